@@ -1,0 +1,66 @@
+namespace Grasshopper.Kernel.Geometry
+{
+    public class Node3Tree
+    {
+        protected Node3List m_list;
+        protected Node3Leaf m_root;
+
+        public Node3Tree()
+        { }
+
+        public Node3Tree(Node3List owner)
+        {
+            m_list = owner;
+        }
+
+        /// <summary>
+        /// Builds the octree over every point in the list. On any false return the previous root is
+        /// kept unchanged. A group limit below 1 is raised to 1.
+        /// </summary>
+        public bool RecreateTree(double growthFactor, bool squareLeaves, int groupLimit)
+        {
+            if (m_list == null) { return false; }
+            if (m_list.Count == 0) { return false; }
+            if (groupLimit < 1) { groupLimit = 1; }
+
+            double x0 = double.MaxValue, x1 = double.MinValue;
+            double y0 = double.MaxValue, y1 = double.MinValue;
+            double z0 = double.MaxValue, z1 = double.MinValue;
+            if (!m_list.BoundingBox(growthFactor, squareLeaves, ref x0, ref x1, ref y0, ref y1, ref z0, ref z1))
+            {
+                return false;
+            }
+
+            // The root box is the one BoundingBox reports, so every point lies inside it.
+            m_root = new Node3Leaf(x0, x1, y0, y1, z0, z1);
+            m_root.SubDivide(m_list, null, groupLimit);
+
+            return true;
+        }
+
+        /// <summary>
+        /// Does nothing until a RecreateTree call has succeeded.
+        /// </summary>
+        public void PerformAction(Node3Leaf.LeafAction func, bool call_on_empty_leaves)
+        {
+            if (m_root == null) { return; }
+            m_root.PerformLeafAction(func, call_on_empty_leaves);
+        }
+        public void PerformAction(Node3Leaf.ILeafAction func, bool call_on_empty_leaves)
+        {
+            if (m_root == null) { return; }
+            m_root.PerformLeafAction(func, call_on_empty_leaves);
+        }
+
+        public Node3Leaf Root
+        {
+            get { return m_root; }
+        }
+
+        public void SolveProximity(Node3Proximity prox)
+        {
+            if (m_root == null) { return; }
+            m_root.SolveProximity(m_list, prox);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace TelteRa.License
+{
+  public class Logging
+  {
+    public Logging()
+    {
+    }
+  }
+}

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Rhino.Geometry;
+
+/*
+  This class implements a hexagon in Space. 
+
+  The hexagon is defined by a base plane and its radius.
+  
+  The corners are aligned with the X axis.
+  
+  Supporting functions are also implemented.
+
+*/
+
+namespace VectorComponents.PointComponents
+{
+  public class GH_Hexagon
+  {
+    //Members
+
+    protected Point3d[] m_C = new Point3d[6];
+
+    /// <summary>
+    /// Corners 0 to 2 all get angle 0 and corners 3 to 5 all get angle pi, so HorizontalHexagon
+    /// sets three coincident corners on each side of the center.
+    /// </summary>
+    protected static double[] cos_pi = new double[6] {
+      Math.Cos (0),
+      Math.Cos (0),
+      Math.Cos (0),
+      Math.Cos (Math.PI),
+      Math.Cos (Math.PI),
+      Math.Cos (Math.PI) };
+
+    protected static double[] sin_pi = new double[6] {  
+      Math.Sin (0), 
+      Math.Sin (0), 
+      Math.Sin (0), 
+      Math.Sin (Math.PI), 
+      Math.Sin (Math.PI), 
+      Math.Sin (Math.PI) };
+
+    /// <summary>
+    /// The same three-and-three pattern at 0.5 pi and 1.5 pi puts the VerticalHexagon corners above
+    /// and below the center.
+    /// </summary>
+    protected static double[] cos_pi_05 = new double[6] {
+      Math.Cos (0.5 * Math.PI),
+      Math.Cos (0.5 * Math.PI),
+      Math.Cos (0.5 * Math.PI),
+      Math.Cos (1.5 * Math.PI),
+      Math.Cos (1.5 * Math.PI),
+      Math.Cos (1.5 * Math.PI) };
+
+    protected static double[] sin_pi_05 = new double[6] {  
+      Math.Sin (0.5 * Math.PI), 
+      Math.Sin (0.5 * Math.PI), 
+      Math.Sin (0.5 * Math.PI), 
+      Math.Sin (1.5 * Math.PI), 
+      Math.Sin (1.5 * Math.PI), 
+      Math.Sin (1.5 * Math.PI) };
+
+    //Constructor
+
+    public GH_Hexagon ()
+    {
+      for (int i = 0; i < m_C.Length; i++)
+        m_C [i] = new Point3d (0, 0, 0);
+    }
+
+    public void HorizontalHexagon (Plane pBase, Point3d pCenter, double dRadius)
+    {
+      for (int i = 0; i < 6; i++)
+        m_C [i] = pBase.PointAt (pCenter.X + dRadius * cos_pi [i], pCenter.Y + dRadius * sin_pi [i]);
+    }
+
+    public void VerticalHexagon (Plane pBase, Point3d pCenter, double dRadius)
+    {
+      for (int i = 0; i < 6; i++)
+        m_C [i] = pBase.PointAt (pCenter.X + dRadius * cos_pi_05 [i], pCenter.Y + dRadius * sin_pi_05 [i]);
+    }
+
+    //Public Functions
+    //------------------------------------------------------------
+
+    public Point3d Corner (int index)
+    {
+      return m_C [index];
+    }
+
+    public void SetCorner (int index, Point3d value)
+    {
+      m_C [index] = value;
+    }
+
+    public Line Edge (int index)
+    {
+      // Edge 5 closes the loop back to corner 0. Any index outside 0 to 5 throws from the array
+      // access.
+      if (index == 5)
+        return new Line (m_C [5], m_C [0]);
+
+      return new Line (m_C [index], m_C [index + 1]);
+    }
+
+    public Polyline Hexagon ()
+    {
+      Polyline ply = new Polyline (7);
+
+      for (int i = 0; i < 6; i++)
+        ply.Add (m_C [i]);
+
+      //close the loop
+      ply.Add (ply.First ());
+
+      return ply;
+    }
+
+    public Plane BasePlane ()
+    {
+      //find centre
+      Point3d pMid = Interpolate (0, 3, 0.5);
+      Point3d pAcross = Interpolate (1, 2, 0.5);
+
+      // The plane takes its origin from the midpoint of corners 0 and 3, its X axis toward corner
+      // 0 and its Y direction toward the midpoint of corners 1 and 2.
+      return new Plane (pMid, m_C [0], pAcross);
+    }
+
+    //Division Points
+
+    public List<Point3d> Divide (int SegmentCount)
+    {
+      List<Point3d> poPoints = new List<Point3d> ((SegmentCount - 1) * 6);
+      // Each of the six edges yields SegmentCount points starting at its begin corner, so the list
+      // ends up holding 6 * SegmentCount points, not the capacity given above.
+      double df = 1.0 / SegmentCount;
+
+      int begin = 0;
+      int end = 0;
+
+      for (int stride = 0; stride < 6; stride++) {
+
+        begin = stride;
+        // The modulo wraps the last edge from corner 5 back to corner 0.
+        end = (stride + 1) % 6;
+
+        // The loop stops half a step short of 1 so that the end corner, which begins the next
+        // edge, is not added twice despite floating point drift in f. With SegmentCount 4, f takes
+        // 0, 0.25, 0.5 and 0.75.
+        for (double f = 0; f <= 1.0 - 0.5 * df; f += df) {
+          poPoints.Add (Interpolate (begin, end, f));
+        }
+      }
+      return poPoints;
+    }
+
+    //Internals
+    //------------------------------------------------------------
+
+    protected Point3d Interpolate (int i0, int i1, double f)
+    {
+      return new Point3d (
+        m_C [i0].X + f * (m_C [i1].X - m_C [i0].X),
+        m_C [i0].Y + f * (m_C [i1].Y - m_C [i0].Y),
+        m_C [i0].Z + f * (m_C [i1].Z - m_C [i0].Z));
+    }
+  }
+}
