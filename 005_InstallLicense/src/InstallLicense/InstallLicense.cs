@@ -25,6 +25,8 @@ namespace InstallLicense
     [STAThread]
     public static int Main(string[] args)
     {
+      // The Eto application of this program, on the Eto platform stand-in (no display here).
+      EtoHeadless.HeadlessPlatform.Init();
       if (args.Length == 0)
       {
         UnsafeNativeMethods.AllocConsole();
@@ -59,7 +61,7 @@ namespace InstallLicense
         var listValidate = new List<string>(args);
         listValidate.RemoveAt(0);
         ValidationStatus validationResult = ValidateLicense(listValidate);
-        if (validationResult == ValidationStatus.ActivationSuccess)
+        if (validationResult == ValidationStatus.Success)
           return 0;
         return (int)validationResult;
 
@@ -192,7 +194,7 @@ namespace InstallLicense
       if (license.HasBeenValidated)
         validateLicense = false;
       // Did the Key expire?
-      if (license.Key.ExpirationMethod != ExpirationMethod.CalendarDate && expireDate < now)
+      if (license.Key.ExpirationMethod != ExpirationMethod.NeverExpires && expireDate < now)
         validateLicense = false;
 
       if (validateLicense)
@@ -214,7 +216,7 @@ namespace InstallLicense
         {
           Console.Out.WriteLine(data.TransportFormat);
         }
-        return ValidationStatus.ActivationSuccess;
+        return ValidationStatus.Success;
       }
 
       ValidationStatus exitCode = data.ExitCode ?? ValidationStatus.UnknownError;

@@ -131,7 +131,7 @@ namespace InstallLicense
         {
           case Product.AccuRender:
             return "AccuRender";
-          case Product.AccuRenderNxt:
+          case Product.AccuRenderNXT:
             return "AccuRender nXt";
           case Product.Bongo:
             return "Bongo";
@@ -139,14 +139,14 @@ namespace InstallLicense
             return "Brazil";
           case Product.Flamingo:
             return "Flamingo";
-          case Product.Mac:
+          case Product.MacRhino:
             return "Rhino for Mac";
-          case Product.NxtRenderFarm:
+          case Product.nXtRenderFarm:
             return "nXt Render Farm";
           case Product.Penguin:
             return "Penguin";
           case Product.Rhino:
-          case Product.Rhino64Bit:
+          case Product.Rhino2:
             return "Rhinoceros";
         }
       }

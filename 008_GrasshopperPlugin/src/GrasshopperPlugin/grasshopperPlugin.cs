@@ -11,6 +11,8 @@ using Rhino.PlugIns;
 using Grasshopper;
 using Grasshopper.Plugin;
 
+[assembly: Guid("B45A29B1-4343-4035-989E-044E8580D9CF")]
+
 namespace GrasshopperPlugin
 {
     /// <summary>

@@ -16,7 +16,7 @@ namespace InstallLicense.ViewModels
             Title = Localization.LocalizeString("Validation Failed", 57);
             NextButtonText = Localization.LocalizeString("Close", 59);
 
-            PanelSidebarImage = Data.Product.GetSidebarImage(Model.InstallStatus.Failed);
+            PanelSidebarImage = Data.Product?.GetSidebarImage(Model.InstallStatus.Failed);
 
             Text = friendlyMessage;
             DetailMessage = detailMessage;

@@ -26,7 +26,7 @@ namespace InstallLicense.ViewModels.Step1
     public override void OnLinkClicked()
     {
       Settings.SaveSetting("RemindAfter", DateTime.Now.ToString("yyyy-MM-dd"));
-      Data.ExitCode = TelteRa.License.ValidationStatus.ActivationSuccess;
+      Data.ExitCode = TelteRa.License.ValidationStatus.Success;
       Controller.Close();
     }
 

@@ -3,7 +3,6 @@
 ///////////////////////////////////////////////////////////////////////////////
 using Eto.Forms;
 using InstallLicense.ViewModels.Step3;
-using InstallLicense.Web;
 using Newtonsoft.Json;
 using Rhino;
 using Rhino.UI;

@@ -173,7 +173,7 @@ namespace InstallLicense.ViewModels.Step4
 
                         Data.ExitCode = v;
 
-                        if (v == ValidationStatus.ValidationSuccess)
+                        if (v == ValidationStatus.Success)
                         {
                             // Validation passed
                             Controller.Push(new CompleteStep(Data));
@@ -233,7 +233,7 @@ namespace InstallLicense.ViewModels.Step4
             if (!license.Read())
                 return ValidationStatus.FileReadError;
 
-            if (status == ValidationStatus.ValidationSuccess)
+            if (status == ValidationStatus.Success)
             {
                 // The license file is rewritten only on success; any other status is returned
                 // without touching the file.

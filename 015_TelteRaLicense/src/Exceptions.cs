@@ -1,0 +1,40 @@
+using System;
+
+namespace TelteRa.License
+{
+  /// <summary>A key string that does not decode to a valid key.</summary>
+  public class BadKeyException : Exception
+  {
+    public BadKeyException() : base("Bad license key") { }
+  }
+
+  /// <summary>A licence (or its part number) that cannot be read or written.</summary>
+  public class BadLicenseException : Exception
+  {
+    public BadLicenseException() : base("Bad license") { }
+    public BadLicenseException(string message) : base(message) { }
+  }
+
+  /// <summary>A validation code string that does not have the validation code's form.</summary>
+  public class BadValidationCodeException : Exception
+  {
+    public BadValidationCodeException() : base("Bad validation code") { }
+  }
+
+  /// <summary>A validation that failed, with its status.</summary>
+  public class ValidationException : Exception
+  {
+    public ValidationException(ValidationStatus status)
+      : this(status, null)
+    {
+    }
+
+    public ValidationException(ValidationStatus status, Exception inner)
+      : base(string.Format("License validation failed: {0}", status), inner)
+    {
+      ValidationStatus = status;
+    }
+
+    public ValidationStatus ValidationStatus { get; private set; }
+  }
+}

@@ -1,0 +1,19 @@
+// Plain stand-in of the macOS binding (MonoMac), written from its callers: only the members that the
+// Mac-only branches of the editor call. Those branches never run off macOS; nothing here calls native code.
+namespace MonoMac.Foundation
+{
+  public class NSUrl : NSObject
+  {
+    private readonly string m_path;
+
+    private NSUrl(string path)
+    {
+      m_path = path;
+    }
+
+    public static NSUrl FromFilename(string path)
+    {
+      return new NSUrl(path);
+    }
+  }
+}

@@ -1,0 +1,13 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: a bitmap for drawing in viewports.
+using System;
+using System.Drawing;
+
+namespace Rhino.Display
+{
+  public class DisplayBitmap : IDisposable
+  {
+    public DisplayBitmap(Bitmap bitmap) { Size = bitmap == null ? Size.Empty : bitmap.Size; }
+    public Size Size { get; }
+    public void Dispose() { }
+  }
+}

@@ -1,0 +1,15 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: the places at which sprites are drawn.
+using System.Collections.Generic;
+using System.Drawing;
+using Rhino.Geometry;
+
+namespace Rhino.Display
+{
+  public class DisplayBitmapDrawList
+  {
+    Point3d[] m_points = new Point3d[0];
+    public void SetPoints(IEnumerable<Point3d> points) { m_points = new List<Point3d>(points).ToArray(); }
+    public void SetPoints(IEnumerable<Point3d> points, Color blendColor) { SetPoints(points); }
+    public BoundingBox BoundingBox { get { return new BoundingBox(m_points); } }
+  }
+}

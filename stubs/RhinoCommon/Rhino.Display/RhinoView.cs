@@ -1,0 +1,26 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: a view of the document. Nothing is
+// shown: the view holds its viewport and redraws nothing.
+using System;
+using System.Drawing;
+
+namespace Rhino.Display
+{
+  public class RhinoView
+  {
+    internal RhinoView(RhinoDoc doc, string name)
+    {
+      Document = doc;
+      MainViewport = new RhinoViewport(this, name);
+      ActiveViewport = MainViewport;
+    }
+    public static bool EnableDrawing { get; set; } = true;
+    public RhinoDoc Document { get; }
+    public RhinoViewport MainViewport { get; }
+    public RhinoViewport ActiveViewport { get; }
+    public Guid ActiveViewportID { get { return MainViewport.Id; } }
+    public IntPtr Handle { get { return IntPtr.Zero; } }
+    public Rectangle ClientRectangle { get { return new Rectangle(0, 0, MainViewport.Size.Width, MainViewport.Size.Height); } }
+    public Rectangle ScreenRectangle { get { return ClientRectangle; } }
+    public void Redraw() { }
+  }
+}

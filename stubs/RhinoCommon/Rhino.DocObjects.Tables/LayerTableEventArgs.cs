@@ -1,0 +1,18 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: what RhinoDoc.LayerTableEvent tells.
+using System;
+
+namespace Rhino.DocObjects.Tables
+{
+  public class LayerTableEventArgs : EventArgs
+  {
+    internal LayerTableEventArgs(RhinoDoc doc, LayerTableEventType type, int index, Layer oldState, Layer newState)
+    {
+      Document = doc; EventType = type; LayerIndex = index; OldState = oldState; NewState = newState;
+    }
+    public RhinoDoc Document { get; }
+    public LayerTableEventType EventType { get; }
+    public int LayerIndex { get; }
+    public Layer OldState { get; }
+    public Layer NewState { get; }
+  }
+}

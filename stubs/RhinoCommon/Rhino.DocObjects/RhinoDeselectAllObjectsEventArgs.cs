@@ -1,0 +1,12 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: what the deselect-all event tells.
+using System;
+
+namespace Rhino.DocObjects
+{
+  public class RhinoDeselectAllObjectsEventArgs : EventArgs
+  {
+    internal RhinoDeselectAllObjectsEventArgs(RhinoDoc doc, int count) { Document = doc; ObjectCount = count; }
+    public RhinoDoc Document { get; }
+    public int ObjectCount { get; }
+  }
+}

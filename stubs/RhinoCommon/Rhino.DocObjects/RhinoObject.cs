@@ -1,0 +1,56 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: an object of the document: its
+// geometry, attributes and selection state.
+using System;
+using Rhino.Geometry;
+
+namespace Rhino.DocObjects
+{
+  public class RhinoObject
+  {
+    static uint g_serial;
+    int m_selected;
+
+    internal RhinoObject(RhinoDoc doc, GeometryBase geometry, ObjectAttributes attributes)
+    {
+      Document = doc;
+      Geometry = geometry;
+      Attributes = attributes ?? new ObjectAttributes();
+      Id = Guid.NewGuid();
+      Attributes.ObjectId = Id;
+      RuntimeSerialNumber = ++g_serial;
+    }
+
+    public Guid Id { get; internal set; }
+    public uint RuntimeSerialNumber { get; }
+    public RhinoDoc Document { get; }
+    public GeometryBase Geometry { get; internal set; }
+    public ObjectAttributes Attributes { get; set; }
+    public string Name { get { return Attributes.Name; } }
+    public bool IsDeleted { get; internal set; }
+    public bool IsHidden { get { return Attributes.Mode == ObjectMode.Hidden; } }
+    public bool IsLocked { get { return Attributes.Mode == ObjectMode.Locked; } }
+    public bool IsNormal { get { return Attributes.Mode == ObjectMode.Normal; } }
+    public bool IsReference { get { return false; } }
+    public bool Visible { get { return Attributes.Visible && !IsHidden; } }
+    public virtual ObjectType ObjectType { get { return Geometry == null ? ObjectType.None : Geometry.ObjectType; } }
+    public string ShortDescription(bool plural) { return ObjectType.ToString().ToLowerInvariant() + (plural ? "s" : ""); }
+
+    /// <summary>0 not selected, 1 selected, 2 selected persistently.</summary>
+    public int IsSelected(bool checkSubObjects) { return m_selected; }
+    public int Select(bool on) { return Select(on, true); }
+    public int Select(bool on, bool syncHighlight)
+    {
+      if (IsDeleted || !Visible) return 0;
+      int was = m_selected;
+      m_selected = on ? 2 : 0;
+      if (was != m_selected) Document?.OnSelect(new[] { this }, on);
+      return on ? 1 : 0;
+    }
+    internal void Unselect() { m_selected = 0; }
+
+    /// <summary>Writes the attributes set on this object back into the document.</summary>
+    public bool CommitChanges() { return Document != null && Document.Objects.ModifyAttributes(this, Attributes, true); }
+
+    public GeometryBase DuplicateGeometry() { return Geometry?.Duplicate(); }
+  }
+}

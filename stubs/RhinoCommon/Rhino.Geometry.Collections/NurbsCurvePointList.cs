@@ -1,0 +1,90 @@
+// Plain stand-in of the host's API type Rhino.Geometry.Collections.NurbsCurvePointList, written from the callers.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Rhino.Geometry;
+
+namespace Rhino.Geometry.Collections;
+
+/// <summary>The control points of a NurbsCurve (a view on the curve's own list).</summary>
+public class NurbsCurvePointList : IEnumerable<ControlPoint>
+{
+  readonly List<ControlPoint> m_points;
+
+  internal NurbsCurvePointList(List<ControlPoint> points)
+  {
+    m_points = points;
+  }
+
+  public int Count { get { return m_points.Count; } }
+
+  public ControlPoint this[int index]
+  {
+    get { return m_points[index]; }
+    set { m_points[index] = value; }
+  }
+
+  public ControlPoint First { get { return m_points[0]; } }
+  public ControlPoint Last { get { return m_points[m_points.Count - 1]; } }
+
+  public bool SetPoint(int index, Point3d point)
+  {
+    return SetPoint(index, point, m_points[index].Weight);
+  }
+
+  public bool SetPoint(int index, Point3d point, double weight)
+  {
+    if (index < 0 || index >= m_points.Count) return false;
+    m_points[index] = new ControlPoint(point, weight);
+    return true;
+  }
+
+  public bool SetPoint(int index, double x, double y, double z)
+  {
+    return SetPoint(index, new Point3d(x, y, z));
+  }
+
+  public bool SetPoint(int index, double x, double y, double z, double weight)
+  {
+    return SetPoint(index, new Point3d(x, y, z), weight);
+  }
+
+  public bool GetPoint(int index, out Point3d point)
+  {
+    point = Point3d.Unset;
+    if (index < 0 || index >= m_points.Count) return false;
+    point = m_points[index].Location;
+    return true;
+  }
+
+  public double GetWeight(int index)
+  {
+    return m_points[index].Weight;
+  }
+
+  public bool SetWeight(int index, double weight)
+  {
+    if (index < 0 || index >= m_points.Count) return false;
+    ControlPoint p = m_points[index];
+    p.Weight = weight;
+    m_points[index] = p;
+    return true;
+  }
+
+  public Polyline ControlPolygon()
+  {
+    List<Point3d> pts = new List<Point3d>();
+    foreach (ControlPoint p in m_points) pts.Add(p.Location);
+    return new Polyline(pts);
+  }
+
+  public IEnumerator<ControlPoint> GetEnumerator()
+  {
+    return m_points.GetEnumerator();
+  }
+
+  IEnumerator IEnumerable.GetEnumerator()
+  {
+    return GetEnumerator();
+  }
+}

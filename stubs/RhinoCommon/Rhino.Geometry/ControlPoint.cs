@@ -1,0 +1,39 @@
+// Plain stand-in of the host's API type Rhino.Geometry.ControlPoint, written from the callers.
+namespace Rhino.Geometry;
+
+/// <summary>A control point: a location and its weight.</summary>
+public struct ControlPoint
+{
+  Point3d m_location;
+  double m_weight;
+
+  public ControlPoint(double x, double y, double z) : this(new Point3d(x, y, z), 1.0) { }
+  public ControlPoint(double x, double y, double z, double weight) : this(new Point3d(x, y, z), weight) { }
+  public ControlPoint(Point3d pt) : this(pt, 1.0) { }
+  public ControlPoint(Point3d pt, double weight)
+  {
+    m_location = pt;
+    m_weight = weight;
+  }
+
+  public static ControlPoint Unset
+  {
+    get { return new ControlPoint(Point3d.Unset, 1.0); }
+  }
+
+  public Point3d Location
+  {
+    get { return m_location; }
+    set { m_location = value; }
+  }
+
+  public double Weight
+  {
+    get { return m_weight; }
+    set { m_weight = value; }
+  }
+
+  public double X { get { return m_location.X; } set { m_location.X = value; } }
+  public double Y { get { return m_location.Y; } set { m_location.Y = value; } }
+  public double Z { get { return m_location.Z; } set { m_location.Z = value; } }
+}

@@ -1,0 +1,24 @@
+// Plain stand-in of the host's API type Rhino.Geometry.Point2f, written from the callers.
+using System;
+
+namespace Rhino.Geometry;
+
+[Serializable]
+public struct Point2f : IEquatable<Point2f>
+{
+  private float m_x, m_y;
+
+  public Point2f(float x, float y) { m_x = x; m_y = y; }
+  public Point2f(double x, double y) { m_x = (float)x; m_y = (float)y; }
+
+  public float X { get => m_x; set => m_x = value; }
+  public float Y { get => m_y; set => m_y = value; }
+
+  public static bool operator ==(Point2f a, Point2f b) { return a.m_x == b.m_x && a.m_y == b.m_y; }
+  public static bool operator !=(Point2f a, Point2f b) { return !(a == b); }
+
+  public bool Equals(Point2f other) { return this == other; }
+  public override bool Equals(object obj) { return obj is Point2f p && this == p; }
+  public override int GetHashCode() { return m_x.GetHashCode() ^ (m_y.GetHashCode() * 397); }
+  public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1}", m_x, m_y); }
+}

@@ -1,0 +1,69 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: a prompt for document objects. The
+// objects already selected are taken when pre-selection is on; else the answer holds object ids
+// (separated by spaces or commas) of objects that pass the filter.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Rhino.DocObjects;
+
+namespace Rhino.Input.Custom
+{
+  public class GetObject : GetBaseClass
+  {
+    readonly List<ObjRef> m_objects = new List<ObjRef>();
+    bool m_preselect = true;
+    int m_min = 1, m_max = 1;
+
+    public ObjectType GeometryFilter { get; set; } = ObjectType.AnyObject;
+    public bool SubObjectSelect { get; set; } = true;
+    public bool GroupSelect { get; set; }
+    public bool DeselectAllBeforePostSelect { get; set; } = true;
+    public bool OneByOnePostSelect { get; set; }
+    public void EnablePreSelect(bool enable, bool ignoreUnacceptablePreselectedObjects) { m_preselect = enable; }
+    public void EnableClearObjectsOnEntry(bool enable) { }
+    public void EnableUnselectObjectsOnExit(bool enable) { }
+
+    public int ObjectCount { get { return m_objects.Count; } }
+    public ObjRef Object(int index) { return m_objects[index]; }
+    public ObjRef[] Objects() { return m_objects.ToArray(); }
+
+    bool Accepts(RhinoObject obj) { return obj != null && (obj.ObjectType & GeometryFilter) != 0; }
+
+    protected override bool TryAnswer(string answer, out GetResult result)
+    {
+      result = GetResult.NoResult;
+      var found = new List<RhinoObject>();
+      foreach (var word in answer.Split(new[] { ' ', ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
+      {
+        if (!Guid.TryParse(word, out var id)) return base.TryAnswer(answer, out result);
+        var obj = RhinoDoc.ActiveDoc.Objects.FindId(id);
+        if (!Accepts(obj)) { RhinoApp.WriteLine("Not an object of the right kind: " + word); return false; }
+        found.Add(obj);
+      }
+      if (found.Count < m_min || (m_max > 0 && found.Count > m_max)) { RhinoApp.WriteLine("Wrong number of objects: " + found.Count); return false; }
+      m_objects.Clear();
+      m_objects.AddRange(found.Select(o => new ObjRef(o)));
+      result = GetResult.Object;
+      return true;
+    }
+
+    public GetResult Get() { return GetMultiple(1, 1); }
+
+    /// <summary>Between minimumNumber and maximumNumber objects (0: no upper limit).</summary>
+    public GetResult GetMultiple(int minimumNumber, int maximumNumber)
+    {
+      m_min = minimumNumber; m_max = maximumNumber;
+      m_objects.Clear();
+      if (m_preselect)
+      {
+        var selected = RhinoDoc.ActiveDoc.Objects.GetSelectedObjects(false, false).Where(Accepts).ToList();
+        if (selected.Count >= Math.Max(1, m_min) && (m_max <= 0 || selected.Count <= m_max))
+        {
+          m_objects.AddRange(selected.Select(o => new ObjRef(o)));
+          return GetResult.Object;
+        }
+      }
+      return Ask();
+    }
+  }
+}

@@ -1,0 +1,41 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: a prompt for a point, typed as x,y,z
+// (or x,y). There is no mouse here: MouseMove and DynamicDraw are never raised.
+using System;
+using Rhino.Geometry;
+
+namespace Rhino.Input.Custom
+{
+  public class GetPoint : GetBaseClass
+  {
+    Plane m_constraint = Plane.Unset;
+
+    public GetPoint() { AcceptPoint(true); }
+
+    public event EventHandler<GetPointMouseEventArgs> MouseMove;
+    public event EventHandler<GetPointDrawEventArgs> DynamicDraw;
+
+    public void SetBasePoint(Point3d basePoint, bool showDistanceInStatusBar) { }
+    public void DrawLineFromPoint(Point3d startPoint, bool showDistanceInStatusBar) { }
+    public void PermitObjectSnap(bool permit) { }
+    public void EnableSnapToCurves(bool enable) { }
+    public void EnableCurveSnapTangentBar(bool drawTangentBarAtSnapPoint, bool drawEndPoints) { }
+    public void EnableCurveSnapPerpBar(bool drawPerpBarAtSnapPoint, bool drawEndPoints) { }
+    public void EnableCurveSnapArrow(bool drawDirectionArrowAtSnapPoint, bool reverseArrow) { }
+    public void EnableDrawLineFromPoint(bool enable) { }
+    public void SetDefaultMessage() { }
+
+    /// <summary>Typed points are moved onto the plane (straight down its normal).</summary>
+    public bool Constrain(Plane plane, bool allowElevator) { m_constraint = plane; return plane.IsValid; }
+    public void ClearConstraints() { m_constraint = Plane.Unset; }
+
+    protected override bool TryAnswer(string answer, out GetResult result)
+    {
+      if (!base.TryAnswer(answer, out result)) return false;
+      if (result == GetResult.Point && m_constraint.IsValid) SetPoint(m_constraint.ClosestPoint(Point()));
+      return true;
+    }
+
+    public GetResult Get() { return Ask(); }
+    public GetResult Get(bool onMouseUp) { return Ask(); }
+  }
+}

@@ -1,0 +1,17 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: a prompt for a string.
+namespace Rhino.Input.Custom
+{
+  public class GetString : GetBaseClass
+  {
+    public GetString() { AcceptString(true); }
+    public GetResult Get() { return Ask(); }
+    /// <summary>The whole answer as the string, spaces and option names included.</summary>
+    public GetResult GetLiteralString()
+    {
+      var answer = RhinoGet.ReadAnswer("");
+      if (answer == null) return GetResult.Cancel;
+      SetString(answer);
+      return GetResult.String;
+    }
+  }
+}

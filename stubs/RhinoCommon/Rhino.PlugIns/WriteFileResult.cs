@@ -1,0 +1,10 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: the result of writing a file.
+namespace Rhino.PlugIns
+{
+  public enum WriteFileResult
+  {
+    Cancel = -1,
+    Failure = 0,
+    Success = 1
+  }
+}

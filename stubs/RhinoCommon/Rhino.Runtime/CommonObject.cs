@@ -1,0 +1,17 @@
+// Plain stand-in of the host's API type Rhino.Runtime.CommonObject, written from the callers.
+using System;
+
+namespace Rhino.Runtime;
+
+/// <summary>Base of the host's geometry objects: validity and disposal.</summary>
+public abstract class CommonObject : IDisposable
+{
+  public virtual bool IsValid { get { return true; } }
+  public bool IsDocumentControlled { get { return false; } }
+  public bool Disposed { get; private set; }
+
+  public void Dispose()
+  {
+    Disposed = true;
+  }
+}

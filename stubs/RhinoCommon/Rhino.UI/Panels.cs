@@ -1,0 +1,56 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: the host's dockable panels. A panel
+// class is recorded at registration under its class GUID; OpenPanel creates it (once) and marks it
+// shown, ClosePanel marks it hidden. Nothing is put on a screen.
+using System;
+using System.Collections.Generic;
+
+namespace Rhino.UI
+{
+  public static class Panels
+  {
+    class Entry
+    {
+      public Type Type;
+      public string Caption;
+      public object Instance;
+      public bool Visible;
+    }
+    static readonly Dictionary<Guid, Entry> g_panels = new Dictionary<Guid, Entry>();
+
+    public static event EventHandler<ShowPanelEventArgs> Show;
+
+    public static void RegisterPanel(Rhino.PlugIns.PlugIn plugin, Type panelType, string caption, object icon)
+    {
+      g_panels[panelType.GUID] = new Entry { Type = panelType, Caption = caption };
+    }
+
+    public static bool IsPanelVisible(Guid panelId) { return g_panels.TryGetValue(panelId, out var e) && e.Visible; }
+
+    /// <summary>The panel's object, created by OpenPanel; null before.</summary>
+    public static object GetPanel(Guid panelId) { return g_panels.TryGetValue(panelId, out var e) ? e.Instance : null; }
+
+    public static void OpenPanel(Guid panelId)
+    {
+      if (!g_panels.TryGetValue(panelId, out var e)) return;
+      uint sn = RhinoDoc.ActiveDoc.RuntimeSerialNumber;
+      if (e.Instance == null)
+      {
+        var withDoc = e.Type.GetConstructor(new[] { typeof(uint) });
+        e.Instance = withDoc != null ? withDoc.Invoke(new object[] { sn }) : Activator.CreateInstance(e.Type);
+      }
+      if (e.Visible) return;
+      e.Visible = true;
+      (e.Instance as IPanel)?.PanelShown(sn);
+      Show?.Invoke(null, new ShowPanelEventArgs(panelId, sn, true));
+    }
+
+    public static void ClosePanel(Guid panelId)
+    {
+      if (!g_panels.TryGetValue(panelId, out var e) || !e.Visible) return;
+      uint sn = RhinoDoc.ActiveDoc.RuntimeSerialNumber;
+      e.Visible = false;
+      (e.Instance as IPanel)?.PanelHidden(sn);
+      Show?.Invoke(null, new ShowPanelEventArgs(panelId, sn, false));
+    }
+  }
+}

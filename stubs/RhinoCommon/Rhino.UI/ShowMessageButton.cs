@@ -1,0 +1,13 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: the buttons of a message box.
+namespace Rhino.UI
+{
+  public enum ShowMessageButton
+  {
+    OK = 0,
+    OKCancel = 1,
+    AbortRetryIgnore = 2,
+    YesNoCancel = 3,
+    YesNo = 4,
+    RetryCancel = 5
+  }
+}

@@ -1,0 +1,16 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: what Panels.Show tells.
+using System;
+
+namespace Rhino.UI
+{
+  public class ShowPanelEventArgs : EventArgs
+  {
+    internal ShowPanelEventArgs(Guid panelId, uint documentSerialNumber, bool show)
+    {
+      PanelId = panelId; DocumentSerialNumber = documentSerialNumber; Show = show;
+    }
+    public Guid PanelId { get; }
+    public uint DocumentSerialNumber { get; }
+    public bool Show { get; }
+  }
+}

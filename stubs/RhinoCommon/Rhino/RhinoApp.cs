@@ -1,0 +1,68 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: the application: command line
+// output to standard output, scripts run through the registered commands.
+using System;
+
+namespace Rhino
+{
+  public static class RhinoApp
+  {
+    public static event EventHandler Idle;
+    public static event EventHandler EscapeKeyPressed;
+
+    public static void WriteLine() { Console.WriteLine(); }
+    public static void WriteLine(string message) { Console.WriteLine(message); }
+    public static void WriteLine(string format, params object[] args) { Console.WriteLine(format, args); }
+    public static void Write(string message) { Console.Write(message); }
+    public static void Write(string format, params object[] args) { Console.Write(format, args); }
+
+    /// <summary>The prompt of the command line; the prompts of the input classes print it.</summary>
+    public static string CommandPrompt { get; set; } = "";
+    public static void SetCommandPrompt(string prompt) { CommandPrompt = prompt; }
+    public static void SetCommandPrompt(string prompt, string promptDefault)
+    {
+      CommandPrompt = string.IsNullOrEmpty(promptDefault) ? prompt : prompt + " <" + promptDefault + ">";
+    }
+
+    /// <summary>Runs a script line such as "-_Name answers": the named command, fed by the rest of the line.</summary>
+    public static bool RunScript(string script, bool echo)
+    {
+      if (echo) Console.WriteLine(script);
+      return Rhino.Commands.Command.RunLine(script) == Rhino.Commands.Result.Success;
+    }
+    public static bool RunScript(string script, string mruDisplayString, bool echo) { return RunScript(script, echo); }
+    public static bool ExecuteCommand(string commandName) { return RunScript(commandName, false); }
+
+    /// <summary>Lets pending window messages run.</summary>
+    public static void Wait() { System.Windows.Forms.Application.DoEvents(); }
+
+    public static IntPtr MainWindowHandle() { return IntPtr.Zero; }
+    public static void SetFocusToMainWindow() { }
+
+    public static Version Version { get { return new Version(5, 5, 0, 0); } }
+    public static int ExeVersion { get { return 5; } }
+    public static int ExeServiceRelease { get { return 5; } }
+
+    /// <summary>The folder of the host's data, under the user's application data.</summary>
+    public static string GetDataDirectory(bool localUser, bool forceDirectoryCreation)
+    {
+      string root = Environment.GetFolderPath(localUser ? Environment.SpecialFolder.ApplicationData : Environment.SpecialFolder.CommonApplicationData);
+      if (string.IsNullOrEmpty(root)) root = System.IO.Path.GetTempPath();
+      string dir = System.IO.Path.Combine(root, "Host");
+      if (forceDirectoryCreation) System.IO.Directory.CreateDirectory(dir);
+      return dir;
+    }
+
+    /// <summary>A sub folder of the data folder, ending in a separator; created when asked.</summary>
+    public static string GetDataDirectory(bool localUser, bool forceDirectoryCreation, string subDirectory)
+    {
+      string dir = System.IO.Path.Combine(GetDataDirectory(localUser, false), subDirectory);
+      if (forceDirectoryCreation) System.IO.Directory.CreateDirectory(dir);
+      return dir + System.IO.Path.DirectorySeparatorChar;
+    }
+
+    /// <summary>This host has no licence dialog of its own: nothing is granted.</summary>
+    public static bool AskUserForRhinoLicense(bool standalone, object parent) { return false; }
+
+    internal static void RaiseIdle() { Idle?.Invoke(null, EventArgs.Empty); }
+  }
+}
