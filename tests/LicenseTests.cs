@@ -20,8 +20,16 @@ namespace Tests;
 // folder, so its licence folder and registry (Mono keeps it in files) are the test's own. No key,
 // validation code or licence file made here passes a check: every case is a refusal, a parse or a
 // format.
-public class LicenseTests
+public class LicenseTests : IDisposable
 {
+  readonly List<string> homes = new List<string>();
+
+  public void Dispose()
+  {
+    foreach (var home in homes)
+      Directory.Delete(home, true);
+  }
+
   const string ProductId = "{781B000C-8D0B-4ED3-8EAD-213BDB848F39}";
   // A key of the right form (20 base32 characters, implementation version 4) whose fields are empty.
   const string EmptyFieldsKey = "G0000000000000000000";
@@ -47,10 +55,11 @@ public class LicenseTests
     return (process.ExitCode, output.Result + error.Result);
   }
 
-  static string NewHome()
+  string NewHome()
   {
     var home = Path.Combine(Path.GetTempPath(), "license-tests-" + Guid.NewGuid().ToString("N"));
     Directory.CreateDirectory(home);
+    homes.Add(home);
     return home;
   }
 
@@ -65,10 +74,20 @@ public class LicenseTests
     Assert.Contains("Syntax: InstallLicense /Install ID LICENSE SN TITLE BUILD", output);
   }
 
+  static string LicenceFile(string home) => Path.Combine(home, ".config", "Host", "License Manager", "Licenses", "781B000C-8D0B-4ED3-8EAD-213BDB848F39.lic");
+
   [Fact]
-  public void IsInstalledAnswersNoWithoutALicenceFile()
+  public void IsInstalledAnswersNoWithoutAReadableLicenceFile()
   {
     var home = NewHome();
+    Assert.Equal(1, Run(home, "/isinstalled", ProductId, "Release").Code);
+    // A standalone licence counts only in its protected form, which is not read here: in clear
+    // text it is refused like an unreadable file.
+    var license = new ZooCommon.ZooLicense { Owner = "owner" };
+    license.Header.ProductId = new Guid(ProductId);
+    license.Header.ProductBuildType = ZooCommon.LicenseBuildType.Release;
+    license.Data.ProductLicense = "VR=4&NT=1&KY=NOT-A-KEY";
+    Assert.True(ZooCommon.ZooLicenseHelper.WriteClearFile(license, LicenceFile(home)));
     Assert.Equal(1, Run(home, "/isinstalled", ProductId, "Release").Code);
     // The wrong number of arguments prints the usage instead.
     Assert.Contains("Possible verbs are", Run(home, "/isinstalled", ProductId).Out);
@@ -94,9 +113,8 @@ public class LicenseTests
   public void UninstallDeletesTheProductsLicenceFile()
   {
     var home = NewHome();
-    var folder = Path.Combine(home, ".config", "Host", "License Manager", "Licenses");
-    Directory.CreateDirectory(folder);
-    var file = Path.Combine(folder, "781B000C-8D0B-4ED3-8EAD-213BDB848F39.lic");
+    var file = LicenceFile(home);
+    Directory.CreateDirectory(Path.GetDirectoryName(file));
     File.WriteAllText(file, "not a licence");
     Assert.Equal(0, Run(home, "/uninstall", ProductId).Code);
     Assert.False(File.Exists(file));
@@ -111,54 +129,42 @@ public class LicenseTests
     Assert.Contains("InvalidLicense", output);
   }
 
-  // The wizard's steps with a controller that keeps the steps pushed; the server step posts to the
-  // licence server stand-in, which refuses every request.
-  class Steps : IValidationWizardController
-  {
-    public readonly List<BaseValidationStep> Pushed = new List<BaseValidationStep>();
-    public Eto.Forms.Button NextButton => null;
-    public Eto.Forms.Control MainContent => null;
-    public void Push(BaseValidationStep step) { lock (Pushed) Pushed.Add(step); }
-    public void Pop() { }
-    public void Close() { }
-    public void Hide() { }
-  }
-
-  static ValidateData WizardData(Steps steps)
+  // The validation wizard on the Eto stand-in. Its data comes from a key given on the command line
+  // (no licence behind it), so it opens on its error page; no licence here can open it elsewhere.
+  static ValidationWizardForm Wizard(string validationServer = null)
   {
     EtoHeadless.HeadlessPlatform.Init();
     var data = new ValidateData(new List<string> { "cdkey=" + EmptyFieldsKey });
-    data.Controller = steps;
-    return data;
+    data.ValidationServer = validationServer;
+    data.InitialErrorMessage = "No licence";
+    return new ValidationWizardForm(data);
   }
 
   [Fact]
   public void ServerStepShowsTheRefusalOfTheLicenceServer()
   {
     using var server = new RefusingLicenceServer();
-    var steps = new Steps();
-    var data = WizardData(steps);
-    data.ValidationServer = server.Url;
-
-    new ValidateWithServer(data).OnShown();
-    for (int i = 0; i < 300 && steps.Pushed.Count == 0; i++)
+    var wizard = Wizard(server.Url);
+    wizard.Push(new ValidateWithServer(wizard.Data));
+    for (int i = 0; i < 300 && !(wizard.MainContent is InstallLicense.Views.ErrorView); i++)
       Thread.Sleep(100);
 
-    var error = Assert.IsType<ErrorStep>(Assert.Single(steps.Pushed));
+    var error = Assert.IsType<ErrorStep>(wizard.DataContext);
+    Assert.IsType<InstallLicense.Views.ErrorView>(wizard.MainContent);
     Assert.Equal(RefusingLicenceServer.Refusal, error.Text);
-    Assert.Equal((int)ValidationStatus.BadKey, error.ErrorCode);
-    Assert.Equal(ValidationStatus.BadKey, data.ExitCode);
+    Assert.Equal((int)ValidationStatus.InvalidLicense, error.ErrorCode);
+    Assert.Equal(ValidationStatus.InvalidLicense, wizard.Data.ExitCode);
     Assert.StartsWith("/license/validate ", server.Requests.Single());
   }
 
   [Fact]
   public void ManualValidationRefusesACodeWithoutAValidLicence()
   {
-    var steps = new Steps();
-    var data = WizardData(steps);
-    data.ValidationCode = "0000-0000-0000-0000-0000";
-    new EnterValidationCode(data).OnNextButtonClicked();
-    var error = Assert.IsType<ErrorStep>(Assert.Single(steps.Pushed));
+    // (The step's page names the product's manual validation site, so it is not shown here.)
+    var wizard = Wizard();
+    wizard.Data.ValidationCode = "0000-0000-0000-0000-0000";
+    new EnterValidationCode(wizard.Data).OnNextButtonClicked();
+    var error = Assert.IsType<ErrorStep>(wizard.DataContext);
     Assert.Equal("Invalid License", error.Text);
   }
 
@@ -304,7 +310,7 @@ sealed class RefusingLicenceServer : IDisposable
       catch { return; }
       using (var reader = new StreamReader(context.Request.InputStream))
         lock (Requests) Requests.Add(context.Request.Url.AbsolutePath + " " + reader.ReadToEnd());
-      var body = Encoding.UTF8.GetBytes("{\"error\":{\"code\":" + (int)ValidationStatus.BadKey + ",\"description\":\"" + Refusal + "\"}}");
+      var body = Encoding.UTF8.GetBytes("{\"error\":{\"code\":" + (int)ValidationStatus.InvalidLicense + ",\"description\":\"" + Refusal + "\"}}");
       context.Response.ContentType = "application/json";
       context.Response.OutputStream.Write(body, 0, body.Length);
       context.Response.Close();

@@ -79,6 +79,17 @@ namespace export_IGES
         return m_options_table;
       }
     }
+    // The shared (layer mapping) settings live in the host's plug-in profile: read when the plug-in
+    // loads, written back when it shuts down.
+    protected override Rhino.PlugIns.LoadReturnCode OnLoad(ref string errorMessage)
+    {
+      LoadSharedSettings();
+      return Rhino.PlugIns.LoadReturnCode.Success;
+    }
+    protected override void OnShutdown()
+    {
+      SaveSharedSettings();
+    }
     private void SaveSharedSettings()
     {
       SaveProfileString("LayerLevelMappingFile", m_layer_level_mapping_file);

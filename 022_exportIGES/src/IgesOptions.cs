@@ -424,11 +424,11 @@ namespace export_IGES
     {
       get
       {
-        // The native name is copied into a StringHolder, which is disposed once the managed string
+        // The native name is copied into a StringWrapper, which is disposed once the managed string
         // has been produced.
-        using (var sh = new StringHolder())
+        using (var sh = new StringWrapper())
         {
-          IntPtr pSh = sh.NonConstPointer();
+          IntPtr pSh = sh.NonConstPointer;
           UnsafeNativeMethods.IgesOptionsGetName(m_ptr, pSh);
           return sh.ToString();
         }

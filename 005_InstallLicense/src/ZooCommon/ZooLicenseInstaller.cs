@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Reflection;
+using System.ServiceModel;
 using InstallLicense;
 using TelteRa.License;
 
@@ -143,11 +144,23 @@ namespace ZooCommon
         return (int)ExitCode.Failure;
       }
 
-      var license = new ZooLicense();
-      license.NodeType = LicenseNodeType.Network;
-      license.Owner = ZooClientSettings.ChannelHostName();
-      license.Header.ProductId = id;
-      license.Header.ProductBuildType = build;
+      // The network licence is the one the Zoo server hands out; the installer only stores it.
+      ZooLicense license = null;
+      try
+      {
+        string url = string.Format("http://{0}:80/teltera/zoo/5/client/basic", ZooClientSettings.ChannelHostName());
+        var factory = new ChannelFactory<IZooClientService>(new BasicHttpBinding(), new EndpointAddress(url));
+        license = factory.CreateChannel().LoanOutLicense(ZooClientSettings.LocalLicenseUser(), id, (int)build, string.Empty);
+      }
+      catch (Exception e)
+      {
+        Log.Message("ZooLicenseInstaller: LoanOutLicense failed: {0}", e.Message);
+      }
+      if (ZooLicense.IsNotValid(license))
+      {
+        Console.WriteLine("The Zoo server '{0}' has no license for product {1}", ZooClientSettings.ZooServerName(), id);
+        return (int)ExitCode.Failure;
+      }
       if (!license.Write())
       {
         Console.WriteLine(LicenseUtil.ValidationReturnCodeDescription(ValidationStatus.UnableToWriteFile));

@@ -14,5 +14,17 @@ namespace MonoMac.AppKit
     {
       get { return NSEventPhase.None; }
     }
+    public double ScrollingDeltaX
+    {
+      get { return 0.0; }
+    }
+    public double ScrollingDeltaY
+    {
+      get { return 0.0; }
+    }
+    public bool IsDirectionInvertedFromDevice
+    {
+      get { return false; }
+    }
   }
 }

@@ -10,6 +10,32 @@ public class Point3dList : RhinoList<Point3d>
   public Point3dList(int initialCapacity) : base(initialCapacity) { }
   public Point3dList(IEnumerable<Point3d> collection) : base(collection) { }
 
+  public CoordinateAccess Z => new CoordinateAccess(this, 2);
+
+  /// <summary>One coordinate of every point of the list.</summary>
+  public struct CoordinateAccess
+  {
+    private readonly Point3dList m_list;
+    private readonly int m_axis;
+
+    internal CoordinateAccess(Point3dList list, int axis)
+    {
+      m_list = list;
+      m_axis = axis;
+    }
+
+    public double this[int index]
+    {
+      get => m_list[index][m_axis];
+      set
+      {
+        var p = m_list[index];
+        p[m_axis] = value;
+        m_list[index] = p;
+      }
+    }
+  }
+
   public void Add(double x, double y, double z)
   {
     Add(new Point3d(x, y, z));

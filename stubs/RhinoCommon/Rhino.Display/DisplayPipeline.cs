@@ -8,6 +8,13 @@ namespace Rhino.Display
 {
   public class DisplayPipeline
   {
+    public static event System.EventHandler<CalculateBoundingBoxEventArgs> CalculateBoundingBox;
+    public static event System.EventHandler<CalculateBoundingBoxEventArgs> CalculateBoundingBoxZoomExtents;
+    public static event System.EventHandler<DrawEventArgs> PostDrawObjects;
+
+    /// <summary>A picture of the viewport: blank, as nothing is drawn here.</summary>
+    public static Bitmap DrawToBitmap(RhinoViewport viewport, int width, int height) { return new Bitmap(width, height); }
+
     readonly Stack<Transform> m_transforms = new Stack<Transform>();
     internal DisplayPipeline(RhinoViewport viewport) { Viewport = viewport; }
 

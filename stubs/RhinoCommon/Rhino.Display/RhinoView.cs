@@ -13,6 +13,9 @@ namespace Rhino.Display
       MainViewport = new RhinoViewport(this, name);
       ActiveViewport = MainViewport;
     }
+    public static event EventHandler<ViewEventArgs> SetActive;
+    /// <summary>A picture of the view: blank, as nothing is drawn here.</summary>
+    public Bitmap CaptureToBitmap(Size size) { return new Bitmap(size.Width, size.Height); }
     public static bool EnableDrawing { get; set; } = true;
     public RhinoDoc Document { get; }
     public RhinoViewport MainViewport { get; }

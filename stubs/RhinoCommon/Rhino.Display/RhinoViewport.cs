@@ -22,6 +22,9 @@ namespace Rhino.Display
     public string Name { get; set; }
     public Size Size { get; set; } = new Size(800, 600);
     public Rectangle Bounds { get { return new Rectangle(System.Drawing.Point.Empty, Size); } }
+    public ViewportType ViewportType { get { return ViewportType.StandardModelingViewport; } }
+    /// <summary>Nothing is shown, so there is nothing to move: true.</summary>
+    public bool ZoomBoundingBox(BoundingBox box) { return box.IsValid; }
     public bool IsParallelProjection { get { return true; } }
     public bool IsPerspectiveProjection { get { return false; } }
     public Point3d CameraLocation { get { return new Point3d(0, 0, CameraHeight); } }
@@ -44,6 +47,11 @@ namespace Rhino.Display
       double x = screenX - Size.Width / 2.0, y = Size.Height / 2.0 - screenY;
       worldLine = new Line(new Point3d(x, y, CameraHeight), new Point3d(x, y, -CameraHeight));
       return true;
+    }
+    /// <summary>Window to clip coordinates around the pick point.</summary>
+    public Transform GetPickTransform(System.Drawing.Point clientPoint)
+    {
+      return Transform.Translation(-(clientPoint.X - Size.Width / 2.0), clientPoint.Y - Size.Height / 2.0, 0) * GetTransform(CoordinateSystem.World, CoordinateSystem.Screen);
     }
     public bool GetFrustumNearPlane(out Plane nearPlane)
     {

@@ -41,6 +41,15 @@ namespace Rhino.DocObjects.Tables
     }
     public InstanceDefinition FindIndex(int index) { return index >= 0 && index < m_defs.Count ? m_defs[index] : null; }
 
+    /// <summary>Makes a linked definition static: it no longer refers to its file.</summary>
+    public bool DestroySourceArchive(InstanceDefinition definition, bool quiet)
+    {
+      if (definition == null || definition.UpdateType == InstanceDefinitionUpdateType.Static) return false;
+      definition.UpdateType = InstanceDefinitionUpdateType.Static;
+      definition.SourceArchive = "";
+      return true;
+    }
+
     public bool Modify(InstanceDefinition idef, string newName, string newDescription, bool quiet)
     {
       if (idef == null || idef.IsDeleted) return false;

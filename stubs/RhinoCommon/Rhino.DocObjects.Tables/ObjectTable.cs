@@ -91,6 +91,10 @@ namespace Rhino.DocObjects.Tables
     {
       return this.Where(o => (o.ObjectType & typeFilter) != 0).ToList();
     }
+    public IEnumerable<RhinoObject> GetObjectList(ObjectEnumeratorSettings settings) { return this.Where(settings.Takes).ToList(); }
+    public int ObjectCount(ObjectEnumeratorSettings filter) { return this.Count(filter.Takes); }
+    /// <summary>Grips are not shown in this host: there is nothing to update.</summary>
+    public bool GripUpdate(RhinoObject obj, bool deleteOriginal) { return obj != null; }
     public IEnumerable<RhinoObject> GetSelectedObjects(bool includeLights, bool includeGrips)
     {
       return this.Where(o => o.IsSelected(false) > 0).ToList();
@@ -132,6 +136,9 @@ namespace Rhino.DocObjects.Tables
     public bool Replace(ObjRef objref, GeometryBase geometry) { return objref != null && Replace(objref.ObjectId, geometry); }
     public bool Replace(Guid objectId, Point3d point) { return Replace(objectId, new Point(point)); }
     public bool Replace(Guid objectId, Line line) { return Replace(objectId, new LineCurve(line)); }
+    public bool Replace(Guid objectId, Polyline polyline) { return Replace(objectId, new PolylineCurve(polyline)); }
+    public bool Replace(Guid objectId, Circle circle) { return Replace(objectId, new ArcCurve(circle)); }
+    public bool Replace(Guid objectId, Arc arc) { return Replace(objectId, new ArcCurve(arc)); }
     public bool Replace(ObjRef objref, Curve curve) { return Replace(objref, (GeometryBase)curve); }
     public bool Replace(ObjRef objref, Brep brep) { return Replace(objref, (GeometryBase)brep); }
     public bool Replace(ObjRef objref, Mesh mesh) { return Replace(objref, (GeometryBase)mesh); }
@@ -181,6 +188,7 @@ namespace Rhino.DocObjects.Tables
 
     public bool Hide(Guid objectId, bool ignoreLayerMode) { return SetMode(FindId(objectId), ObjectMode.Hidden); }
     public bool Show(Guid objectId, bool ignoreLayerMode) { return SetMode(FindId(objectId), ObjectMode.Normal); }
+    public bool Show(RhinoObject obj, bool ignoreLayerMode) { return obj != null && Show(obj.Id, ignoreLayerMode); }
     public bool Lock(Guid objectId, bool ignoreLayerMode) { return SetMode(FindId(objectId), ObjectMode.Locked); }
     public bool Unlock(Guid objectId, bool ignoreLayerMode) { return SetMode(FindId(objectId), ObjectMode.Normal); }
     bool SetMode(RhinoObject obj, ObjectMode mode)

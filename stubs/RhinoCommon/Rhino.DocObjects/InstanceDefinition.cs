@@ -18,6 +18,8 @@ namespace Rhino.DocObjects
     public string Name { get; set; }
     public string Description { get; set; }
     internal Point3d BasePoint { get; }
+    public InstanceDefinitionUpdateType UpdateType { get; internal set; } = InstanceDefinitionUpdateType.Static;
+    public string SourceArchive { get; internal set; } = "";
     public bool IsDeleted { get; internal set; }
     public int ObjectCount { get { return m_objects.Length; } }
     public RhinoObject Object(int index) { return m_objects[index]; }

@@ -13,6 +13,7 @@ namespace Rhino.DocObjects
     }
     public InstanceDefinition InstanceDefinition { get; }
     public Transform InstanceXform { get; internal set; }
+    public Point3d InsertionPoint { get { return InstanceXform * Point3d.Origin; } }
     public override ObjectType ObjectType { get { return ObjectType.InstanceReference; } }
   }
 }

@@ -11,6 +11,8 @@ namespace Rhino.DocObjects
 
     public Guid Id { get; internal set; }
     public int Index { get; internal set; } = -1;
+    public int LayerIndex { get { return Index; } }
+    public bool IsExpanded { get; set; }
     public string Name { get; set; } = "";
     public string FullPath { get { return Name; } }
     public Color Color { get; set; } = Color.Black;

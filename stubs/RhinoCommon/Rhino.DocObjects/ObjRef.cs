@@ -24,6 +24,10 @@ namespace Rhino.DocObjects
     public Mesh Mesh() { return Geometry() as Mesh; }
     public Surface Surface() { return Geometry() as Surface; }
     public PointCloud PointCloud() { return Geometry() as PointCloud; }
+    public ComponentIndex GeometryComponentIndex { get; internal set; } = ComponentIndex.Unset;
+    public BrepEdge Edge() { return Geometry() as BrepEdge; }
+    /// <summary>The referenced curve and the parameter picked on it (unset: nothing was picked on it).</summary>
+    public Curve CurveParameter(out double parameter) { parameter = RhinoMath.UnsetValue; return Curve(); }
     public Point3d SelectionPoint() { return Point3d.Unset; }
   }
 }

@@ -20,7 +20,18 @@ namespace Rhino.DocObjects
     public bool Visible { get; set; } = true;
     public ObjectMode Mode { get; set; } = ObjectMode.Normal;
     public bool IsInstanceDefinitionObject { get; internal set; }
+    public ObjectDecoration ObjectDecoration { get; set; } = ObjectDecoration.None;
+    public Guid DisplayModeOverride { get; private set; }
+    public bool SetDisplayModeOverride(Rhino.Display.DisplayModeDescription mode) { DisplayModeOverride = mode == null ? Guid.Empty : mode.Id; return mode != null; }
+    /// <summary>The colour the object shows: its own, or its layer's.</summary>
+    public Color DrawColor(RhinoDoc document)
+    {
+      if (ColorSource == ObjectColorSource.ColorFromObject || document == null) return ObjectColor;
+      var layer = document.Layers.FindIndex(LayerIndex);
+      return layer == null ? ObjectColor : layer.Color;
+    }
     public int GroupCount { get { return m_groups.Count; } }
+    public Rhino.DocObjects.Custom.UserDataList UserData { get; private set; } = new Rhino.DocObjects.Custom.UserDataList();
 
     public void AddToGroup(int groupIndex) { if (!m_groups.Contains(groupIndex)) m_groups.Add(groupIndex); }
     public void RemoveFromGroup(int groupIndex) { m_groups.Remove(groupIndex); }
@@ -41,6 +52,7 @@ namespace Rhino.DocObjects
       var dup = (ObjectAttributes)MemberwiseClone();
       dup.m_groups = new List<int>(m_groups);
       dup.m_strings = new NameValueCollection(m_strings);
+      dup.UserData = UserData.Copy();
       return dup;
     }
   }

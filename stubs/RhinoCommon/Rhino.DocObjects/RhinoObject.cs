@@ -10,6 +10,11 @@ namespace Rhino.DocObjects
     static uint g_serial;
     int m_selected;
 
+    public static uint NextRuntimeSerialNumber { get { return g_serial + 1; } }
+
+    /// <summary>Render meshes come from the CAD kernel's meshing, which this stand-in does not do: null.</summary>
+    public static ObjRef[] GetRenderMeshes(System.Collections.Generic.IEnumerable<RhinoObject> rhinoObjects, bool okToCreate, bool returnAllObjects) { return null; }
+
     internal RhinoObject(RhinoDoc doc, GeometryBase geometry, ObjectAttributes attributes)
     {
       Document = doc;
@@ -26,6 +31,10 @@ namespace Rhino.DocObjects
     public GeometryBase Geometry { get; internal set; }
     public ObjectAttributes Attributes { get; set; }
     public string Name { get { return Attributes.Name; } }
+    public bool IsValid { get { return Geometry == null || Geometry.IsValid; } }
+    public bool IsSelectable(bool ignoreSelectionState, bool ignoreGripsState, bool ignoreLayerLocking, bool ignoreLayerVisibility) { return !IsDeleted && Visible && !IsLocked; }
+    /// <summary>Selects the whole object; parts of objects are not tracked here.</summary>
+    public int SelectSubObject(ComponentIndex componentIndex, bool select, bool syncHighlight) { return Select(select, syncHighlight); }
     public bool IsDeleted { get; internal set; }
     public bool IsHidden { get { return Attributes.Mode == ObjectMode.Hidden; } }
     public bool IsLocked { get { return Attributes.Mode == ObjectMode.Locked; } }

@@ -19,6 +19,13 @@ namespace Rhino.FileIO
       majorVersion = m_reader.ReadInt32(); minorVersion = m_reader.ReadInt32();
       return true;
     }
+    public bool BeginRead3dmChunk(out uint typecode, out long value)
+    {
+      typecode = 0; value = 0;
+      if (m_reader.BaseStream.Position >= m_reader.BaseStream.Length) return false;
+      typecode = m_reader.ReadUInt32(); value = m_reader.ReadInt64();
+      return true;
+    }
     public bool EndRead3dmChunk(bool suppressPartiallyReadChunkWarning) { return true; }
     public bool ReadBool() { return m_reader.ReadBoolean(); }
     public uint ReadUInt() { return m_reader.ReadUInt32(); }

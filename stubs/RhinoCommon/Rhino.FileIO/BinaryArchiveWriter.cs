@@ -16,6 +16,7 @@ namespace Rhino.FileIO
       m_writer.Write(typecode); m_writer.Write(majorVersion); m_writer.Write(minorVersion);
       return true;
     }
+    public bool BeginWrite3dmChunk(uint typecode, long value) { m_writer.Write(typecode); m_writer.Write(value); return true; }
     public bool EndWrite3dmChunk() { m_writer.Flush(); return true; }
     public void WriteBool(bool value) { m_writer.Write(value); }
     public void WriteUInt(uint value) { m_writer.Write(value); }

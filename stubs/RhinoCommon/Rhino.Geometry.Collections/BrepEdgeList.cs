@@ -4,37 +4,36 @@ using System.Collections;
 using System.Collections.Generic;
 using Rhino.Geometry;
 
-namespace Rhino.Geometry.Collections
+namespace Rhino.Geometry.Collections;
+
+/// <summary>The edges of a Brep.</summary>
+public class BrepEdgeList : IEnumerable<BrepEdge>
 {
-	/// <summary>The edges of a Brep.</summary>
-	public class BrepEdgeList : IEnumerable<BrepEdge>
-	{
-		readonly Brep m_brep;
+  readonly Brep m_brep;
 
-		internal BrepEdgeList(Brep brep)
-		{
-			m_brep = brep;
-		}
+  internal BrepEdgeList(Brep brep)
+  {
+    m_brep = brep;
+  }
 
-		public int Count { get { return m_brep.m_edges.Count; } }
+  public int Count { get { return m_brep.m_edges.Count; } }
 
-		public BrepEdge this[int index]
-		{
-			get
-			{
-				if (index < 0 || index >= Count) throw new IndexOutOfRangeException();
-				return new BrepEdge(m_brep, index);
-			}
-		}
+  public BrepEdge this[int index]
+  {
+    get
+    {
+      if (index < 0 || index >= Count) throw new IndexOutOfRangeException();
+      return new BrepEdge(m_brep, index);
+    }
+  }
 
-		public IEnumerator<BrepEdge> GetEnumerator()
-		{
-			for (int i = 0; i < Count; i++) yield return this[i];
-		}
+  public IEnumerator<BrepEdge> GetEnumerator()
+  {
+    for (int i = 0; i < Count; i++) yield return this[i];
+  }
 
-		IEnumerator IEnumerable.GetEnumerator()
-		{
-			return GetEnumerator();
-		}
-	}
+  IEnumerator IEnumerable.GetEnumerator()
+  {
+    return GetEnumerator();
+  }
 }

@@ -4,37 +4,36 @@ using System.Collections;
 using System.Collections.Generic;
 using Rhino.Geometry;
 
-namespace Rhino.Geometry.Collections
+namespace Rhino.Geometry.Collections;
+
+/// <summary>The vertices of a Brep.</summary>
+public class BrepVertexList : IEnumerable<BrepVertex>
 {
-	/// <summary>The vertices of a Brep.</summary>
-	public class BrepVertexList : IEnumerable<BrepVertex>
-	{
-		readonly Brep m_brep;
+  readonly Brep m_brep;
 
-		internal BrepVertexList(Brep brep)
-		{
-			m_brep = brep;
-		}
+  internal BrepVertexList(Brep brep)
+  {
+    m_brep = brep;
+  }
 
-		public int Count { get { return m_brep.m_vertices.Count; } }
+  public int Count { get { return m_brep.m_vertices.Count; } }
 
-		public BrepVertex this[int index]
-		{
-			get
-			{
-				if (index < 0 || index >= Count) throw new IndexOutOfRangeException();
-				return new BrepVertex(m_brep, index);
-			}
-		}
+  public BrepVertex this[int index]
+  {
+    get
+    {
+      if (index < 0 || index >= Count) throw new IndexOutOfRangeException();
+      return new BrepVertex(m_brep, index);
+    }
+  }
 
-		public IEnumerator<BrepVertex> GetEnumerator()
-		{
-			for (int i = 0; i < Count; i++) yield return this[i];
-		}
+  public IEnumerator<BrepVertex> GetEnumerator()
+  {
+    for (int i = 0; i < Count; i++) yield return this[i];
+  }
 
-		IEnumerator IEnumerable.GetEnumerator()
-		{
-			return GetEnumerator();
-		}
-	}
+  IEnumerator IEnumerable.GetEnumerator()
+  {
+    return GetEnumerator();
+  }
 }

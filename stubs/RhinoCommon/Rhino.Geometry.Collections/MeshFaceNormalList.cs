@@ -4,59 +4,58 @@ using System.Collections;
 using System.Collections.Generic;
 using Rhino.Geometry;
 
-namespace Rhino.Geometry.Collections
+namespace Rhino.Geometry.Collections;
+
+/// <summary>The face normals of a mesh.</summary>
+public class MeshFaceNormalList : IEnumerable<Vector3f>
 {
-	/// <summary>The face normals of a mesh.</summary>
-	public class MeshFaceNormalList : IEnumerable<Vector3f>
-	{
-		readonly Mesh m_mesh;
+  readonly Mesh m_mesh;
 
-		internal MeshFaceNormalList(Mesh mesh)
-		{
-			m_mesh = mesh;
-		}
+  internal MeshFaceNormalList(Mesh mesh)
+  {
+    m_mesh = mesh;
+  }
 
-		List<Vector3f> L { get { return m_mesh.m_face_normals; } }
+  List<Vector3f> L { get { return m_mesh.m_face_normals; } }
 
-		public int Count { get { return L.Count; } }
+  public int Count { get { return L.Count; } }
 
-		public Vector3f this[int index]
-		{
-			get { return L[index]; }
-			set { L[index] = value; }
-		}
+  public Vector3f this[int index]
+  {
+    get { return L[index]; }
+    set { L[index] = value; }
+  }
 
-		public int AddFaceNormal(float x, float y, float z)
-		{
-			L.Add(new Vector3f(x, y, z));
-			return L.Count - 1;
-		}
+  public int AddFaceNormal(float x, float y, float z)
+  {
+    L.Add(new Vector3f(x, y, z));
+    return L.Count - 1;
+  }
 
-		public int AddFaceNormal(Vector3d normal) { return AddFaceNormal((float)normal.X, (float)normal.Y, (float)normal.Z); }
+  public int AddFaceNormal(Vector3d normal) { return AddFaceNormal((float)normal.X, (float)normal.Y, (float)normal.Z); }
 
-		public bool SetFaceNormal(int index, Vector3d normal)
-		{
-			if (index < 0 || index >= L.Count) return false;
-			L[index] = new Vector3f((float)normal.X, (float)normal.Y, (float)normal.Z);
-			return true;
-		}
+  public bool SetFaceNormal(int index, Vector3d normal)
+  {
+    if (index < 0 || index >= L.Count) return false;
+    L[index] = new Vector3f((float)normal.X, (float)normal.Y, (float)normal.Z);
+    return true;
+  }
 
-		public void Clear() { L.Clear(); }
+  public void Clear() { L.Clear(); }
 
-		public bool ComputeFaceNormals()
-		{
-			L.Clear();
-			for (int i = 0; i < m_mesh.m_faces.Count; i++)
-			{
-				Vector3d n = m_mesh.FaceNormal(i);
-				L.Add(new Vector3f((float)n.X, (float)n.Y, (float)n.Z));
-			}
-			return true;
-		}
+  public bool ComputeFaceNormals()
+  {
+    L.Clear();
+    for (int i = 0; i < m_mesh.m_faces.Count; i++)
+    {
+      Vector3d n = m_mesh.FaceNormal(i);
+      L.Add(new Vector3f((float)n.X, (float)n.Y, (float)n.Z));
+    }
+    return true;
+  }
 
-		public bool UnitizeFaceNormals() { return true; }
+  public bool UnitizeFaceNormals() { return true; }
 
-		public IEnumerator<Vector3f> GetEnumerator() { return L.GetEnumerator(); }
-		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
-	}
+  public IEnumerator<Vector3f> GetEnumerator() { return L.GetEnumerator(); }
+  IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 }

@@ -4,213 +4,212 @@ using System.Collections;
 using System.Collections.Generic;
 using Rhino.Geometry;
 
-namespace Rhino.Geometry.Collections
+namespace Rhino.Geometry.Collections;
+
+/// <summary>The vertices of a mesh (a view on the mesh's own list).</summary>
+public class MeshVertexList : IEnumerable<Point3f>
 {
-	/// <summary>The vertices of a mesh (a view on the mesh's own list).</summary>
-	public class MeshVertexList : IEnumerable<Point3f>
-	{
-		readonly Mesh m_mesh;
+  readonly Mesh m_mesh;
 
-		internal MeshVertexList(Mesh mesh)
-		{
-			m_mesh = mesh;
-		}
+  internal MeshVertexList(Mesh mesh)
+  {
+    m_mesh = mesh;
+  }
 
-		List<Point3f> L { get { return m_mesh.m_vertices; } }
+  List<Point3f> L { get { return m_mesh.m_vertices; } }
 
-		public int Count
-		{
-			get { return L.Count; }
-			set
-			{
-				while (L.Count > value) L.RemoveAt(L.Count - 1);
-				while (L.Count < value) L.Add(new Point3f(0, 0, 0));
-			}
-		}
+  public int Count
+  {
+    get { return L.Count; }
+    set
+    {
+      while (L.Count > value) L.RemoveAt(L.Count - 1);
+      while (L.Count < value) L.Add(new Point3f(0, 0, 0));
+    }
+  }
 
-		public Point3f this[int index]
-		{
-			get { return L[index]; }
-			set { L[index] = value; }
-		}
+  public Point3f this[int index]
+  {
+    get { return L[index]; }
+    set { L[index] = value; }
+  }
 
-		public int Add(float x, float y, float z)
-		{
-			L.Add(new Point3f(x, y, z));
-			return L.Count - 1;
-		}
+  public int Add(float x, float y, float z)
+  {
+    L.Add(new Point3f(x, y, z));
+    return L.Count - 1;
+  }
 
-		public int Add(double x, double y, double z)
-		{
-			return Add((float)x, (float)y, (float)z);
-		}
+  public int Add(double x, double y, double z)
+  {
+    return Add((float)x, (float)y, (float)z);
+  }
 
-		public int Add(Point3f vertex)
-		{
-			L.Add(vertex);
-			return L.Count - 1;
-		}
+  public int Add(Point3f vertex)
+  {
+    L.Add(vertex);
+    return L.Count - 1;
+  }
 
-		public int Add(Point3d vertex)
-		{
-			return Add(vertex.X, vertex.Y, vertex.Z);
-		}
+  public int Add(Point3d vertex)
+  {
+    return Add(vertex.X, vertex.Y, vertex.Z);
+  }
 
-		public void AddVertices(IEnumerable<Point3d> vertices)
-		{
-			foreach (Point3d p in vertices) Add(p);
-		}
+  public void AddVertices(IEnumerable<Point3d> vertices)
+  {
+    foreach (Point3d p in vertices) Add(p);
+  }
 
-		public void AddVertices(IEnumerable<Point3f> vertices)
-		{
-			L.AddRange(vertices);
-		}
+  public void AddVertices(IEnumerable<Point3f> vertices)
+  {
+    L.AddRange(vertices);
+  }
 
-		public bool SetVertex(int index, float x, float y, float z)
-		{
-			if (index < 0 || index >= L.Count) return false;
-			L[index] = new Point3f(x, y, z);
-			return true;
-		}
+  public bool SetVertex(int index, float x, float y, float z)
+  {
+    if (index < 0 || index >= L.Count) return false;
+    L[index] = new Point3f(x, y, z);
+    return true;
+  }
 
-		public bool SetVertex(int index, double x, double y, double z)
-		{
-			return SetVertex(index, (float)x, (float)y, (float)z);
-		}
+  public bool SetVertex(int index, double x, double y, double z)
+  {
+    return SetVertex(index, (float)x, (float)y, (float)z);
+  }
 
-		public bool SetVertex(int index, Point3f vertex)
-		{
-			return SetVertex(index, vertex.X, vertex.Y, vertex.Z);
-		}
+  public bool SetVertex(int index, Point3f vertex)
+  {
+    return SetVertex(index, vertex.X, vertex.Y, vertex.Z);
+  }
 
-		public bool SetVertex(int index, Point3d vertex)
-		{
-			return SetVertex(index, vertex.X, vertex.Y, vertex.Z);
-		}
+  public bool SetVertex(int index, Point3d vertex)
+  {
+    return SetVertex(index, vertex.X, vertex.Y, vertex.Z);
+  }
 
-		public Point3d Point3dAt(int index)
-		{
-			return m_mesh.V(index);
-		}
+  public Point3d Point3dAt(int index)
+  {
+    return m_mesh.V(index);
+  }
 
-		public void Clear()
-		{
-			L.Clear();
-			m_mesh.m_normals.Clear();
-			m_mesh.m_colors.Clear();
-			m_mesh.m_texture.Clear();
-		}
+  public void Clear()
+  {
+    L.Clear();
+    m_mesh.m_normals.Clear();
+    m_mesh.m_colors.Clear();
+    m_mesh.m_texture.Clear();
+  }
 
-		/// <summary>Removes the vertices; faces using them go too, the others are renumbered.</summary>
-		public bool Remove(IEnumerable<int> indices, bool shrinkFaces)
-		{
-			HashSet<int> gone = new HashSet<int>(indices);
-			foreach (int i in gone)
-				if (i < 0 || i >= L.Count) return false;
-			int[] map = new int[L.Count];
-			int n = 0;
-			for (int i = 0; i < map.Length; i++) map[i] = gone.Contains(i) ? -1 : n++;
-			List<MeshFace> faces = new List<MeshFace>();
-			foreach (MeshFace f in m_mesh.m_faces)
-			{
-				if (map[f.A] < 0 || map[f.B] < 0 || map[f.C] < 0 || map[f.D] < 0) continue;
-				faces.Add(new MeshFace(map[f.A], map[f.B], map[f.C], map[f.D]));
-			}
-			m_mesh.m_faces.Clear();
-			m_mesh.m_faces.AddRange(faces);
-			m_mesh.m_face_normals.Clear();
-			Keep(L, map);
-			if (m_mesh.m_normals.Count == map.Length) Keep(m_mesh.m_normals, map);
-			if (m_mesh.m_colors.Count == map.Length) Keep(m_mesh.m_colors, map);
-			if (m_mesh.m_texture.Count == map.Length) Keep(m_mesh.m_texture, map);
-			return true;
-		}
+  /// <summary>Removes the vertices; faces using them go too, the others are renumbered.</summary>
+  public bool Remove(IEnumerable<int> indices, bool shrinkFaces)
+  {
+    HashSet<int> gone = new HashSet<int>(indices);
+    foreach (int i in gone)
+      if (i < 0 || i >= L.Count) return false;
+    int[] map = new int[L.Count];
+    int n = 0;
+    for (int i = 0; i < map.Length; i++) map[i] = gone.Contains(i) ? -1 : n++;
+    List<MeshFace> faces = new List<MeshFace>();
+    foreach (MeshFace f in m_mesh.m_faces)
+    {
+      if (map[f.A] < 0 || map[f.B] < 0 || map[f.C] < 0 || map[f.D] < 0) continue;
+      faces.Add(new MeshFace(map[f.A], map[f.B], map[f.C], map[f.D]));
+    }
+    m_mesh.m_faces.Clear();
+    m_mesh.m_faces.AddRange(faces);
+    m_mesh.m_face_normals.Clear();
+    Keep(L, map);
+    if (m_mesh.m_normals.Count == map.Length) Keep(m_mesh.m_normals, map);
+    if (m_mesh.m_colors.Count == map.Length) Keep(m_mesh.m_colors, map);
+    if (m_mesh.m_texture.Count == map.Length) Keep(m_mesh.m_texture, map);
+    return true;
+  }
 
-		public bool Remove(int index, bool shrinkFaces)
-		{
-			return Remove(new int[] { index }, shrinkFaces);
-		}
+  public bool Remove(int index, bool shrinkFaces)
+  {
+    return Remove(new int[] { index }, shrinkFaces);
+  }
 
-		static void Keep<T>(List<T> list, int[] map)
-		{
-			List<T> kept = new List<T>();
-			for (int i = 0; i < map.Length && i < list.Count; i++)
-				if (map[i] >= 0) kept.Add(list[i]);
-			list.Clear();
-			list.AddRange(kept);
-		}
+  static void Keep<T>(List<T> list, int[] map)
+  {
+    List<T> kept = new List<T>();
+    for (int i = 0; i < map.Length && i < list.Count; i++)
+      if (map[i] >= 0) kept.Add(list[i]);
+    list.Clear();
+    list.AddRange(kept);
+  }
 
-		/// <summary>Removes the vertices no face uses; returns how many went.</summary>
-		public int CullUnused()
-		{
-			bool[] used = new bool[L.Count];
-			foreach (MeshFace f in m_mesh.m_faces)
-			{
-				used[f.A] = used[f.B] = used[f.C] = used[f.D] = true;
-			}
-			List<int> unused = new List<int>();
-			for (int i = 0; i < used.Length; i++)
-				if (!used[i]) unused.Add(i);
-			if (unused.Count > 0) Remove(unused, false);
-			return unused.Count;
-		}
+  /// <summary>Removes the vertices no face uses; returns how many went.</summary>
+  public int CullUnused()
+  {
+    bool[] used = new bool[L.Count];
+    foreach (MeshFace f in m_mesh.m_faces)
+    {
+      used[f.A] = used[f.B] = used[f.C] = used[f.D] = true;
+    }
+    List<int> unused = new List<int>();
+    for (int i = 0; i < used.Length; i++)
+      if (!used[i]) unused.Add(i);
+    if (unused.Count > 0) Remove(unused, false);
+    return unused.Count;
+  }
 
-		/// <summary>Vertices sharing a face edge with the vertex.</summary>
-		public int[] GetConnectedVertices(int vertexIndex)
-		{
-			List<int> r = new List<int>();
-			foreach (MeshFace f in m_mesh.m_faces)
-			{
-				int[] ids = f.IsQuad ? new[] { f.A, f.B, f.C, f.D } : new[] { f.A, f.B, f.C };
-				for (int i = 0; i < ids.Length; i++)
-				{
-					if (ids[i] != vertexIndex) continue;
-					int prev = ids[(i + ids.Length - 1) % ids.Length], next = ids[(i + 1) % ids.Length];
-					if (!r.Contains(prev)) r.Add(prev);
-					if (!r.Contains(next)) r.Add(next);
-				}
-			}
-			return r.ToArray();
-		}
+  /// <summary>Vertices sharing a face edge with the vertex.</summary>
+  public int[] GetConnectedVertices(int vertexIndex)
+  {
+    List<int> r = new List<int>();
+    foreach (MeshFace f in m_mesh.m_faces)
+    {
+      int[] ids = f.IsQuad ? new[] { f.A, f.B, f.C, f.D } : new[] { f.A, f.B, f.C };
+      for (int i = 0; i < ids.Length; i++)
+      {
+        if (ids[i] != vertexIndex) continue;
+        int prev = ids[(i + ids.Length - 1) % ids.Length], next = ids[(i + 1) % ids.Length];
+        if (!r.Contains(prev)) r.Add(prev);
+        if (!r.Contains(next)) r.Add(next);
+      }
+    }
+    return r.ToArray();
+  }
 
-		public int[] GetVertexFaces(int vertexIndex)
-		{
-			List<int> r = new List<int>();
-			for (int i = 0; i < m_mesh.m_faces.Count; i++)
-			{
-				MeshFace f = m_mesh.m_faces[i];
-				if (f.A == vertexIndex || f.B == vertexIndex || f.C == vertexIndex || f.D == vertexIndex) r.Add(i);
-			}
-			return r.ToArray();
-		}
+  public int[] GetVertexFaces(int vertexIndex)
+  {
+    List<int> r = new List<int>();
+    for (int i = 0; i < m_mesh.m_faces.Count; i++)
+    {
+      MeshFace f = m_mesh.m_faces[i];
+      if (f.A == vertexIndex || f.B == vertexIndex || f.C == vertexIndex || f.D == vertexIndex) r.Add(i);
+    }
+    return r.ToArray();
+  }
 
-		public Point3d[] ToPoint3dArray()
-		{
-			Point3d[] r = new Point3d[L.Count];
-			for (int i = 0; i < r.Length; i++) r[i] = m_mesh.V(i);
-			return r;
-		}
+  public Point3d[] ToPoint3dArray()
+  {
+    Point3d[] r = new Point3d[L.Count];
+    for (int i = 0; i < r.Length; i++) r[i] = m_mesh.V(i);
+    return r;
+  }
 
-		public Point3f[] ToPoint3fArray()
-		{
-			return L.ToArray();
-		}
+  public Point3f[] ToPoint3fArray()
+  {
+    return L.ToArray();
+  }
 
-		public float[] ToFloatArray()
-		{
-			float[] r = new float[L.Count * 3];
-			for (int i = 0; i < L.Count; i++) { r[3 * i] = L[i].X; r[3 * i + 1] = L[i].Y; r[3 * i + 2] = L[i].Z; }
-			return r;
-		}
+  public float[] ToFloatArray()
+  {
+    float[] r = new float[L.Count * 3];
+    for (int i = 0; i < L.Count; i++) { r[3 * i] = L[i].X; r[3 * i + 1] = L[i].Y; r[3 * i + 2] = L[i].Z; }
+    return r;
+  }
 
-		public IEnumerator<Point3f> GetEnumerator()
-		{
-			return L.GetEnumerator();
-		}
+  public IEnumerator<Point3f> GetEnumerator()
+  {
+    return L.GetEnumerator();
+  }
 
-		IEnumerator IEnumerable.GetEnumerator()
-		{
-			return GetEnumerator();
-		}
-	}
+  IEnumerator IEnumerable.GetEnumerator()
+  {
+    return GetEnumerator();
+  }
 }

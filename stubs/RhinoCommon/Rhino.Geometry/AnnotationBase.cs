@@ -2,30 +2,29 @@
 using System;
 using System.Collections.Generic;
 
-namespace Rhino.Geometry
+namespace Rhino.Geometry;
+
+/// <summary>Base of the annotations: text, text height and the plane they lie in.</summary>
+public abstract class AnnotationBase : GeometryBase
 {
-	/// <summary>Base of the annotations: text, text height and the plane they lie in.</summary>
-	public abstract class AnnotationBase : GeometryBase
-	{
-		public string Text { get; set; }
-		public string PlainText { get { return Text; } }
-		public double TextHeight { get; set; } = 1.0;
-		public Plane Plane { get; set; } = Plane.WorldXY;
+  public string Text { get; set; }
+  public string PlainText { get { return Text; } }
+  public double TextHeight { get; set; } = 1.0;
+  public Plane Plane { get; set; } = Plane.WorldXY;
 
-		/// <summary>The 2d points of the annotation in its plane.</summary>
-		internal abstract IEnumerable<Point2d> PlanePoints();
+  /// <summary>The 2d points of the annotation in its plane.</summary>
+  internal abstract IEnumerable<Point2d> PlanePoints();
 
-		internal override IEnumerable<Point3d> HeldPoints()
-		{
-			foreach (Point2d p in PlanePoints()) yield return Plane.PointAt(p.X, p.Y);
-		}
+  internal override IEnumerable<Point3d> HeldPoints()
+  {
+    foreach (Point2d p in PlanePoints()) yield return Plane.PointAt(p.X, p.Y);
+  }
 
-		internal override bool TransformHeld(Transform xform)
-		{
-			Plane p = Plane;
-			if (!p.Transform(xform)) return false;
-			Plane = p;
-			return true;
-		}
-	}
+  internal override bool TransformHeld(Transform xform)
+  {
+    Plane p = Plane;
+    if (!p.Transform(xform)) return false;
+    Plane = p;
+    return true;
+  }
 }

@@ -11,8 +11,6 @@ public struct Arc : IEquatable<Arc>
   private double m_radius;
   private Interval m_angle;
 
-  public Arc(Circle circle, double angleRadians) : this(circle, new Interval(0.0, angleRadians)) { }
-
   public Arc(Circle circle, Interval angleIntervalRadians)
   {
     m_plane = circle.Plane;
@@ -23,14 +21,6 @@ public struct Arc : IEquatable<Arc>
   public Arc(Plane plane, double radius, double angleRadians)
   {
     m_plane = plane;
-    m_radius = radius;
-    m_angle = new Interval(0.0, angleRadians);
-  }
-
-  public Arc(Point3d center, double radius, double angleRadians)
-  {
-    m_plane = Plane.WorldXY;
-    m_plane.Origin = center;
     m_radius = radius;
     m_angle = new Interval(0.0, angleRadians);
   }
@@ -87,10 +77,7 @@ public struct Arc : IEquatable<Arc>
 
   public Plane Plane { get => m_plane; set => m_plane = value; }
   public double Radius { get => m_radius; set => m_radius = value; }
-  public double Diameter { get => 2.0 * m_radius; set => m_radius = 0.5 * value; }
   public Point3d Center { get => m_plane.Origin; set => m_plane.Origin = value; }
-  public Vector3d Normal => m_plane.ZAxis;
-  public double Circumference => Math.Abs(2.0 * Math.PI * m_radius);
 
   public Interval AngleDomain { get => m_angle; set => m_angle = value; }
   public double StartAngle { get => m_angle.T0; set => m_angle.T0 = value; }
@@ -191,11 +178,8 @@ public struct Arc : IEquatable<Arc>
     return NurbsCurve.CreateFromArc(this);
   }
 
-  public static bool operator ==(Arc a, Arc b) { return a.m_plane == b.m_plane && a.m_radius == b.m_radius && a.m_angle == b.m_angle; }
-  public static bool operator !=(Arc a, Arc b) { return !(a == b); }
-
-  public bool Equals(Arc other) { return this == other; }
-  public override bool Equals(object obj) { return obj is Arc a && this == a; }
+  public bool Equals(Arc other) { return m_plane == other.m_plane && m_radius == other.m_radius && m_angle == other.m_angle; }
+  public override bool Equals(object obj) { return obj is Arc a && Equals(a); }
   public override int GetHashCode() { return m_plane.GetHashCode() ^ m_radius.GetHashCode() ^ m_angle.GetHashCode(); }
 
   public override string ToString()

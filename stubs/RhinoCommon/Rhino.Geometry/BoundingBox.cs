@@ -31,24 +31,6 @@ public struct BoundingBox : IEquatable<BoundingBox>
   public Vector3d Diagonal => m_max - m_min;
   public Point3d Center => 0.5 * (m_max + m_min);
 
-  public double Volume
-  {
-    get
-    {
-      var d = Diagonal;
-      return IsValid ? d.X * d.Y * d.Z : 0.0;
-    }
-  }
-
-  public double Area
-  {
-    get
-    {
-      var d = Diagonal;
-      return IsValid ? 2.0 * (d.X * d.Y + d.Y * d.Z + d.Z * d.X) : 0.0;
-    }
-  }
-
   /// <summary>Point at normalized parameters (0 at Min, 1 at Max) along each axis.</summary>
   public Point3d PointAt(double tx, double ty, double tz)
   {
@@ -76,22 +58,11 @@ public struct BoundingBox : IEquatable<BoundingBox>
     };
   }
 
-  public bool Contains(Point3d point) { return Contains(point, false); }
-
-  public bool Contains(Point3d point, bool strict)
+  /// <summary>Whether the point is inside or on the box.</summary>
+  public bool Contains(Point3d point)
   {
     if (!point.IsValid || !IsValid) return false;
-    if (strict)
-      return m_min.X < point.X && point.X < m_max.X && m_min.Y < point.Y && point.Y < m_max.Y && m_min.Z < point.Z && point.Z < m_max.Z;
     return m_min.X <= point.X && point.X <= m_max.X && m_min.Y <= point.Y && point.Y <= m_max.Y && m_min.Z <= point.Z && point.Z <= m_max.Z;
-  }
-
-  public bool Contains(BoundingBox box) { return Contains(box, false); }
-
-  public bool Contains(BoundingBox box, bool strict)
-  {
-    if (!box.IsValid) return false;
-    return Contains(box.m_min, strict) && Contains(box.m_max, strict);
   }
 
   public void Inflate(double amount) { Inflate(amount, amount, amount); }
@@ -121,27 +92,13 @@ public struct BoundingBox : IEquatable<BoundingBox>
     return changed;
   }
 
-  public Point3d ClosestPoint(Point3d point) { return ClosestPoint(point, true); }
-
-  public Point3d ClosestPoint(Point3d point, bool includeInterior)
+  /// <summary>The point of the box (inside or on it) nearest the test point.</summary>
+  public Point3d ClosestPoint(Point3d point)
   {
-    var rc = new Point3d(
+    return new Point3d(
       Math.Max(m_min.X, Math.Min(m_max.X, point.X)),
       Math.Max(m_min.Y, Math.Min(m_max.Y, point.Y)),
       Math.Max(m_min.Z, Math.Min(m_max.Z, point.Z)));
-    if (includeInterior || !Contains(point, true)) return rc;
-    // inside: move to the nearest face
-    double best = double.MaxValue;
-    int axis = 0;
-    bool toMin = true;
-    for (int i = 0; i < 3; i++)
-    {
-      double dmin = point[i] - m_min[i], dmax = m_max[i] - point[i];
-      if (dmin < best) { best = dmin; axis = i; toMin = true; }
-      if (dmax < best) { best = dmax; axis = i; toMin = false; }
-    }
-    rc[axis] = toMin ? m_min[axis] : m_max[axis];
-    return rc;
   }
 
   public Point3d FurthestPoint(Point3d point)
@@ -152,22 +109,6 @@ public struct BoundingBox : IEquatable<BoundingBox>
       (point.Z - m_min.Z >= m_max.Z - point.Z) ? m_min.Z : m_max.Z);
   }
 
-  /// <summary>Becomes the bounding box of the transformed corners.</summary>
-  public bool Transform(Transform xform)
-  {
-    var corners = GetCorners();
-    if (corners == null) return false;
-    var rc = Empty;
-    foreach (var c in corners)
-    {
-      var p = c;
-      p.Transform(xform);
-      rc.Union(p);
-    }
-    this = rc;
-    return IsValid;
-  }
-
   public void Union(BoundingBox other)
   {
     this = UnionOf(this, other);
@@ -176,11 +117,6 @@ public struct BoundingBox : IEquatable<BoundingBox>
   public void Union(Point3d point)
   {
     this = UnionOf(this, point);
-  }
-
-  public Brep ToBrep()
-  {
-    return Brep.CreateFromBox(this);
   }
 
   private static BoundingBox UnionOf(BoundingBox a, BoundingBox b)
@@ -198,11 +134,8 @@ public struct BoundingBox : IEquatable<BoundingBox>
     return UnionOf(box, new BoundingBox(point, point));
   }
 
-  public static bool operator ==(BoundingBox a, BoundingBox b) { return a.m_min == b.m_min && a.m_max == b.m_max; }
-  public static bool operator !=(BoundingBox a, BoundingBox b) { return !(a == b); }
-
-  public bool Equals(BoundingBox other) { return this == other; }
-  public override bool Equals(object obj) { return obj is BoundingBox b && this == b; }
+  public bool Equals(BoundingBox other) { return m_min == other.m_min && m_max == other.m_max; }
+  public override bool Equals(object obj) { return obj is BoundingBox b && Equals(b); }
   public override int GetHashCode() { return m_min.GetHashCode() ^ (m_max.GetHashCode() * 397); }
 
   public override string ToString()

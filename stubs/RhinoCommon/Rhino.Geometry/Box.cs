@@ -96,14 +96,6 @@ public struct Box : IEquatable<Box>
     };
   }
 
-  public bool Contains(Point3d point) { return Contains(point, false); }
-
-  public bool Contains(Point3d point, bool strict)
-  {
-    m_plane.RemapToPlaneSpace(point, out Point3d q);
-    return m_x.IncludesParameter(q.X, strict) && m_y.IncludesParameter(q.Y, strict) && m_z.IncludesParameter(q.Z, strict);
-  }
-
   public Point3d ClosestPoint(Point3d point)
   {
     m_plane.RemapToPlaneSpace(point, out Point3d q);
@@ -128,13 +120,6 @@ public struct Box : IEquatable<Box>
     m_y.MakeIncreasing();
     m_z.MakeIncreasing();
     return IsValid;
-  }
-
-  /// <summary>Grows the box to hold the point.</summary>
-  public void Union(Point3d point)
-  {
-    m_plane.RemapToPlaneSpace(point, out Point3d q);
-    m_x.Grow(q.X); m_y.Grow(q.Y); m_z.Grow(q.Z);
   }
 
   /// <summary>Moves the plane origin to the projection of the point, keeping the box in place.</summary>
@@ -169,11 +154,8 @@ public struct Box : IEquatable<Box>
     return Brep.CreateFromBox(this);
   }
 
-  public static bool operator ==(Box a, Box b) { return a.m_plane == b.m_plane && a.m_x == b.m_x && a.m_y == b.m_y && a.m_z == b.m_z; }
-  public static bool operator !=(Box a, Box b) { return !(a == b); }
-
-  public bool Equals(Box other) { return this == other; }
-  public override bool Equals(object obj) { return obj is Box b && this == b; }
+  public bool Equals(Box other) { return m_plane == other.m_plane && m_x == other.m_x && m_y == other.m_y && m_z == other.m_z; }
+  public override bool Equals(object obj) { return obj is Box b && Equals(b); }
   public override int GetHashCode() { return m_plane.GetHashCode() ^ m_x.GetHashCode() ^ (m_y.GetHashCode() * 397) ^ (m_z.GetHashCode() * 7919); }
 
   public override string ToString()

@@ -2,32 +2,31 @@
 using System;
 using System.Collections.Generic;
 
-namespace Rhino.Geometry
+namespace Rhino.Geometry;
+
+/// <summary>The boundary loop of a face (faces here are untrimmed: one outer loop each).</summary>
+public class BrepLoop
 {
-	/// <summary>The boundary loop of a face (faces here are untrimmed: one outer loop each).</summary>
-	public class BrepLoop
-	{
-		readonly Brep m_brep;
-		readonly int m_face;
+  readonly Brep m_brep;
+  readonly int m_face;
 
-		internal BrepLoop(Brep brep, int face)
-		{
-			m_brep = brep;
-			m_face = face;
-		}
+  internal BrepLoop(Brep brep, int face)
+  {
+    m_brep = brep;
+    m_face = face;
+  }
 
-		public Brep Brep { get { return m_brep; } }
-		public int LoopIndex { get { return m_face; } }
-		public BrepFace Face { get { return new BrepFace(m_brep, m_face); } }
-		public BrepLoopType LoopType { get { return BrepLoopType.Outer; } }
-		public Rhino.Geometry.Collections.BrepTrimList Trims { get { return new Rhino.Geometry.Collections.BrepTrimList(m_brep, m_face); } }
+  public Brep Brep { get { return m_brep; } }
+  public int LoopIndex { get { return m_face; } }
+  public BrepFace Face { get { return new BrepFace(m_brep, m_face); } }
+  public BrepLoopType LoopType { get { return BrepLoopType.Outer; } }
+  public Rhino.Geometry.Collections.BrepTrimList Trims { get { return new Rhino.Geometry.Collections.BrepTrimList(m_brep, m_face); } }
 
-		public Curve To3dCurve()
-		{
-			List<Curve> curves = new List<Curve>();
-			foreach (int e in m_brep.m_face_edges[m_face]) curves.Add(m_brep.m_edges[e]);
-			Curve[] joined = Curve.JoinCurves(curves, 1e-6);
-			return joined.Length == 1 ? joined[0] : null;
-		}
-	}
+  public Curve To3dCurve()
+  {
+    List<Curve> curves = new List<Curve>();
+    foreach (int e in m_brep.m_face_edges[m_face]) curves.Add(m_brep.m_edges[e]);
+    Curve[] joined = Curve.JoinCurves(curves, 1e-6);
+    return joined.Length == 1 ? joined[0] : null;
+  }
 }

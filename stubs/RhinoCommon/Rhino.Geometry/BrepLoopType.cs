@@ -1,13 +1,12 @@
 // Plain stand-in of the host's API type Rhino.Geometry.BrepLoopType, written from the callers.
-namespace Rhino.Geometry
+namespace Rhino.Geometry;
+
+public enum BrepLoopType
 {
-	public enum BrepLoopType
-	{
-		Unknown,
-		Outer,
-		Inner,
-		Slit,
-		CurveOnSurface,
-		PointOnSurface,
-	}
+  Unknown,
+  Outer,
+  Inner,
+  Slit,
+  CurveOnSurface,
+  PointOnSurface,
 }

@@ -45,6 +45,33 @@ public struct Circle : IEquatable<Circle>
     m_radius = r;
   }
 
+  /// <summary>Circle through the start point, tangent to the direction there, passing through the end point.</summary>
+  public Circle(Point3d startPoint, Vector3d tangentAtP, Point3d pointOnCircle)
+  {
+    var arc = new Arc(startPoint, tangentAtP, pointOnCircle);
+    if (arc.Radius > 0.0 && RhinoMath.IsValidDouble(arc.Radius))
+    {
+      m_plane = arc.Plane;
+      m_radius = arc.Radius;
+    }
+    else
+    {
+      this = Unset;
+    }
+  }
+
+  /// <summary>Circle tangent to two curves: a freeform solve the host kernel does; here it fails (Unset).</summary>
+  public static Circle TryFitCircleTT(Curve c1, Curve c2, double t1, double t2)
+  {
+    return Unset;
+  }
+
+  /// <summary>Circle tangent to three curves: a freeform solve the host kernel does; here it fails (Unset).</summary>
+  public static Circle TryFitCircleTTT(Curve c1, Curve c2, Curve c3, double t1, double t2, double t3)
+  {
+    return Unset;
+  }
+
   /// <summary>Center and normal of the circle through three points; false when they are collinear.</summary>
   internal static bool TryCircumcenter(Point3d a, Point3d b, Point3d c, out Point3d center, out Vector3d normal)
   {
@@ -68,7 +95,6 @@ public struct Circle : IEquatable<Circle>
 
   public Plane Plane { get => m_plane; set => m_plane = value; }
   public double Radius { get => m_radius; set => m_radius = value; }
-  public double Diameter { get => 2.0 * m_radius; set => m_radius = 0.5 * value; }
   public Point3d Center { get => m_plane.Origin; set => m_plane.Origin = value; }
   public Vector3d Normal => m_plane.ZAxis;
   public double Circumference { get => Math.Abs(2.0 * Math.PI * m_radius); set => m_radius = value / (2.0 * Math.PI); }
@@ -131,11 +157,8 @@ public struct Circle : IEquatable<Circle>
     return NurbsCurve.CreateFromCircle(this);
   }
 
-  public static bool operator ==(Circle a, Circle b) { return a.m_plane == b.m_plane && a.m_radius == b.m_radius; }
-  public static bool operator !=(Circle a, Circle b) { return !(a == b); }
-
-  public bool Equals(Circle other) { return this == other; }
-  public override bool Equals(object obj) { return obj is Circle c && this == c; }
+  public bool Equals(Circle other) { return m_plane == other.m_plane && m_radius == other.m_radius; }
+  public override bool Equals(object obj) { return obj is Circle c && Equals(c); }
   public override int GetHashCode() { return m_plane.GetHashCode() ^ m_radius.GetHashCode(); }
 
   public override string ToString()

@@ -1,26 +1,25 @@
 // Plain stand-in of the host's API type Rhino.Geometry.ComponentIndex, written from the callers.
-namespace Rhino.Geometry
+namespace Rhino.Geometry;
+
+/// <summary>Names one part of a geometry object: its kind and its index.</summary>
+public struct ComponentIndex
 {
-	/// <summary>Names one part of a geometry object: its kind and its index.</summary>
-	public struct ComponentIndex
-	{
-		public ComponentIndex(ComponentIndexType type, int index)
-		{
-			ComponentIndexType = type;
-			Index = index;
-		}
+  public ComponentIndex(ComponentIndexType type, int index)
+  {
+    ComponentIndexType = type;
+    Index = index;
+  }
 
-		public ComponentIndexType ComponentIndexType { get; private set; }
-		public int Index { get; private set; }
+  public ComponentIndexType ComponentIndexType { get; private set; }
+  public int Index { get; private set; }
 
-		public static ComponentIndex Unset
-		{
-			get { return new ComponentIndex(ComponentIndexType.InvalidType, -1); }
-		}
+  public static ComponentIndex Unset
+  {
+    get { return new ComponentIndex(ComponentIndexType.InvalidType, -1); }
+  }
 
-		public bool IsUnset()
-		{
-			return ComponentIndexType == ComponentIndexType.InvalidType && Index == -1;
-		}
-	}
+  public bool IsUnset()
+  {
+    return ComponentIndexType == ComponentIndexType.InvalidType && Index == -1;
+  }
 }

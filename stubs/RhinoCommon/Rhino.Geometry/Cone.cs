@@ -19,7 +19,7 @@ public struct Cone
 
   public Plane Plane { get => m_plane; set => m_plane = value; }
 
-  public bool IsValid => m_plane.IsValid && RhinoMath.IsValidDouble(m_height) && RhinoMath.IsValidDouble(m_radius) && m_height != 0.0 && m_radius != 0.0;
+  private bool IsValid => m_plane.IsValid && RhinoMath.IsValidDouble(m_height) && RhinoMath.IsValidDouble(m_radius) && m_height != 0.0 && m_radius != 0.0;
 
   /// <summary>The side as the line from the apex to the base rim revolved around the axis.</summary>
   public RevSurface ToRevSurface()

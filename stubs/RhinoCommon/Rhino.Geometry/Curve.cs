@@ -67,6 +67,16 @@ public abstract class Curve : GeometryBase
     return r;
   }
 
+  /// <summary>Derivatives taken from one side of t (the ends are evaluated inside the domain).</summary>
+  public Vector3d[] DerivativeAt(double t, int derivativeCount, CurveEvaluationSide side)
+  {
+    Interval d = Domain;
+    double h = Math.Max(Math.Abs(d.Length), 1.0) * 1e-9;
+    if (side == CurveEvaluationSide.Below && t > d.Min) t = Math.Max(d.Min, t - h);
+    else if (side == CurveEvaluationSide.Above && t < d.Max) t = Math.Min(d.Max, t + h);
+    return DerivativeAt(t, derivativeCount);
+  }
+
   public virtual Vector3d CurvatureAt(double t)
   {
     Vector3d[] d = DerivativeAt(t, 2);
@@ -186,6 +196,30 @@ public abstract class Curve : GeometryBase
     return true;
   }
 
+  public bool IsPolyline()
+  {
+    Polyline pl;
+    return TryGetPolyline(out pl);
+  }
+
+  public bool IsArc()
+  {
+    Arc a;
+    return TryGetArc(out a);
+  }
+
+  public bool IsCircle()
+  {
+    Circle c;
+    return TryGetCircle(out c);
+  }
+
+  /// <summary>Only circles are known here to be ellipses.</summary>
+  public bool IsEllipse()
+  {
+    return IsCircle();
+  }
+
   public virtual bool TryGetPolyline(out Polyline polyline)
   {
     polyline = null;
@@ -261,6 +295,11 @@ public abstract class Curve : GeometryBase
   public double GetLength(Interval subdomain)
   {
     return LengthBetween(subdomain.T0, subdomain.T1);
+  }
+
+  public double GetLength(double fractionalTolerance, Interval subdomain)
+  {
+    return GetLength(subdomain);
   }
 
   public double GetLength(double fractionalTolerance)
@@ -357,6 +396,83 @@ public abstract class Curve : GeometryBase
     if (!ClosestPoint(testPoint, out t)) return false;
     if (maximumDistance > 0.0 && GeoMath.Dist(PointAt(t), testPoint) > maximumDistance) return false;
     return true;
+  }
+
+  /// <summary>The closest pair of points between this curve and another (sampled, then refined by alternating projection).</summary>
+  public bool ClosestPoints(Curve otherCurve, out Point3d pointOnThisCurve, out Point3d pointOnOtherCurve)
+  {
+    pointOnThisCurve = pointOnOtherCurve = Point3d.Unset;
+    if (otherCurve == null) return false;
+    double best = double.MaxValue;
+    foreach (Point3d p in Samples(32))
+    {
+      double t;
+      if (!otherCurve.ClosestPoint(p, out t)) continue;
+      Point3d q = otherCurve.PointAt(t);
+      if (GeoMath.Dist(p, q) < best) { best = GeoMath.Dist(p, q); pointOnThisCurve = p; pointOnOtherCurve = q; }
+    }
+    if (best == double.MaxValue) return false;
+    for (int i = 0; i < 50; i++)
+    {
+      double s, t;
+      ClosestPoint(pointOnOtherCurve, out s);
+      Point3d p = PointAt(s);
+      otherCurve.ClosestPoint(p, out t);
+      Point3d q = otherCurve.PointAt(t);
+      if (GeoMath.Dist(p, q) >= best - 1e-15) break;
+      best = GeoMath.Dist(p, q);
+      pointOnThisCurve = p;
+      pointOnOtherCurve = q;
+    }
+    return true;
+  }
+
+  /// <summary>
+  /// The closest pair between this curve and the nearest of the objects (points, point clouds,
+  /// curves and meshes are measured; other kinds need the host's kernel and are skipped).
+  /// </summary>
+  public bool ClosestPoints(IEnumerable<GeometryBase> geometry, out Point3d pointOnCurve, out Point3d pointOnObject, out int whichGeometry)
+  {
+    pointOnCurve = pointOnObject = Point3d.Unset;
+    whichGeometry = -1;
+    double best = double.MaxValue;
+    int index = -1;
+    foreach (GeometryBase g in geometry)
+    {
+      index++;
+      Point3d a = Point3d.Unset, b = Point3d.Unset;
+      if (g is Point || g is PointCloud)
+      {
+        IEnumerable<Point3d> pts = g is Point ? new Point3d[] { ((Point)g).Location } : (IEnumerable<Point3d>)((PointCloud)g).GetPoints();
+        double d0 = double.MaxValue;
+        foreach (Point3d p in pts)
+        {
+          double t;
+          ClosestPoint(p, out t);
+          Point3d c = PointAt(t);
+          if (GeoMath.Dist(c, p) < d0) { d0 = GeoMath.Dist(c, p); a = c; b = p; }
+        }
+      }
+      else if (g is Curve)
+      {
+        if (!ClosestPoints((Curve)g, out a, out b)) continue;
+      }
+      else if (g is Mesh)
+      {
+        Mesh m = (Mesh)g;
+        double d0 = double.MaxValue;
+        foreach (Point3d p in Samples(32))
+        {
+          Point3d q = m.ClosestPoint(p);
+          if (GeoMath.Dist(p, q) < d0) { d0 = GeoMath.Dist(p, q); a = p; b = q; }
+        }
+      }
+      else continue;
+      if (!a.IsValid || !b.IsValid) continue;
+      double d = GeoMath.Dist(a, b);
+      if (d < best) { best = d; pointOnCurve = a; pointOnObject = b; whichGeometry = index; }
+    }
+    return whichGeometry >= 0;
   }
 
   public double[] DivideByCount(int segmentCount, bool includeEnds)

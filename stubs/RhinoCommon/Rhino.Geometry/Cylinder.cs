@@ -16,7 +16,7 @@ public struct Cylinder
     m_height = height;
   }
 
-  public bool IsValid => m_base.IsValid && RhinoMath.IsValidDouble(m_height) && m_height != 0.0;
+  private bool IsValid => m_base.IsValid && RhinoMath.IsValidDouble(m_height) && m_height != 0.0;
 
   /// <summary>The side as a line parallel to the axis revolved around it.</summary>
   public RevSurface ToRevSurface()

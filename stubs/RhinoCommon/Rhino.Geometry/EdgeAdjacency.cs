@@ -1,11 +1,10 @@
 // Plain stand-in of the host's API type Rhino.Geometry.EdgeAdjacency, written from the callers.
-namespace Rhino.Geometry
+namespace Rhino.Geometry;
+
+public enum EdgeAdjacency
 {
-	public enum EdgeAdjacency
-	{
-		None,
-		Naked,
-		Interior,
-		NonManifold,
-	}
+  None,
+  Naked,
+  Interior,
+  NonManifold,
 }

@@ -17,11 +17,7 @@ public struct Ellipse
     m_radius2 = radius2;
   }
 
-  public Plane Plane { get => m_plane; set => m_plane = value; }
-  public double Radius1 { get => m_radius1; set => m_radius1 = value; }
-  public double Radius2 { get => m_radius2; set => m_radius2 = value; }
-
-  public bool IsValid => m_plane.IsValid && RhinoMath.IsValidDouble(m_radius1) && RhinoMath.IsValidDouble(m_radius2) && m_radius1 > 0.0 && m_radius2 > 0.0;
+  private bool IsValid => m_plane.IsValid && RhinoMath.IsValidDouble(m_radius1) && RhinoMath.IsValidDouble(m_radius2) && m_radius1 > 0.0 && m_radius2 > 0.0;
 
   /// <summary>The unit circle's NURBS form scaled along the plane's axes by the two radii.</summary>
   public NurbsCurve ToNurbsCurve()

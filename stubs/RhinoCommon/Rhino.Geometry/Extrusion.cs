@@ -2,86 +2,85 @@
 using System;
 using System.Collections.Generic;
 
-namespace Rhino.Geometry
+namespace Rhino.Geometry;
+
+/// <summary>A profile curve swept along a straight path: u along the profile, v along the path.</summary>
+public class Extrusion : Surface
 {
-	/// <summary>A profile curve swept along a straight path: u along the profile, v along the path.</summary>
-	public class Extrusion : Surface
-	{
-		Curve m_profile;
-		Vector3d m_path;
-		bool m_cap;
+  Curve m_profile;
+  Vector3d m_path;
+  bool m_cap;
 
-		Extrusion(Curve profile, Vector3d path, bool cap)
-		{
-			m_profile = profile;
-			m_path = path;
-			m_cap = cap;
-		}
+  Extrusion(Curve profile, Vector3d path, bool cap)
+  {
+    m_profile = profile;
+    m_path = path;
+    m_cap = cap;
+  }
 
-		/// <summary>Extrudes a planar curve along its plane's normal by the height.</summary>
-		public static Extrusion Create(Curve planarCurve, double height, bool cap)
-		{
-			Plane plane;
-			if (planarCurve == null || height == 0.0 || !planarCurve.TryGetPlane(out plane)) return null;
-			Vector3d n = GeoMath.Unit(plane.ZAxis);
-			return new Extrusion(planarCurve.DuplicateCurve(), new Vector3d(n.X * height, n.Y * height, n.Z * height), cap && planarCurve.IsClosed);
-		}
+  /// <summary>Extrudes a planar curve along its plane's normal by the height.</summary>
+  public static Extrusion Create(Curve planarCurve, double height, bool cap)
+  {
+    Plane plane;
+    if (planarCurve == null || height == 0.0 || !planarCurve.TryGetPlane(out plane)) return null;
+    Vector3d n = GeoMath.Unit(plane.ZAxis);
+    return new Extrusion(planarCurve.DuplicateCurve(), new Vector3d(n.X * height, n.Y * height, n.Z * height), cap && planarCurve.IsClosed);
+  }
 
-		public Line PathLine
-		{
-			get { Point3d s = m_profile.PointAtStart; return new Line(s, s + m_path); }
-		}
+  public Line PathLine
+  {
+    get { Point3d s = m_profile.PointAtStart; return new Line(s, s + m_path); }
+  }
 
-		public bool IsCappedAtBottom { get { return m_cap; } }
-		public bool IsCappedAtTop { get { return m_cap; } }
-		public int ProfileCount { get { return 1; } }
+  public bool IsCappedAtBottom { get { return m_cap; } }
+  public bool IsCappedAtTop { get { return m_cap; } }
+  public int ProfileCount { get { return 1; } }
 
-		public override bool IsValid { get { return m_profile.IsValid && GeoMath.Len(m_path) > 0.0; } }
-		public override Interval Domain(int direction) { return direction == 0 ? m_profile.Domain : new Interval(0.0, GeoMath.Len(m_path)); }
+  public override bool IsValid { get { return m_profile.IsValid && GeoMath.Len(m_path) > 0.0; } }
+  public override Interval Domain(int direction) { return direction == 0 ? m_profile.Domain : new Interval(0.0, GeoMath.Len(m_path)); }
 
-		internal override void SetDomainCore(int direction, Interval domain)
-		{
-			if (direction == 0) m_profile.Domain = domain;
-		}
+  internal override void SetDomainCore(int direction, Interval domain)
+  {
+    if (direction == 0) m_profile.Domain = domain;
+  }
 
-		public override Point3d PointAt(double u, double v)
-		{
-			double s = v / GeoMath.Len(m_path);
-			return m_profile.PointAt(u) + new Vector3d(m_path.X * s, m_path.Y * s, m_path.Z * s);
-		}
+  public override Point3d PointAt(double u, double v)
+  {
+    double s = v / GeoMath.Len(m_path);
+    return m_profile.PointAt(u) + new Vector3d(m_path.X * s, m_path.Y * s, m_path.Z * s);
+  }
 
-		/// <summary>The side surface as a Brep (caps need planar trimming, which the host's kernel does).</summary>
-		public Brep ToBrep()
-		{
-			return Brep.CreateFromSurface(this);
-		}
+  /// <summary>The side surface as a Brep (caps need planar trimming, which the host's kernel does).</summary>
+  public Brep ToBrep()
+  {
+    return Brep.CreateFromSurface(this);
+  }
 
-		public Brep ToBrep(bool splitKinkyFaces)
-		{
-			return ToBrep();
-		}
+  public Brep ToBrep(bool splitKinkyFaces)
+  {
+    return ToBrep();
+  }
 
-		internal override IEnumerable<Point3d> HeldPoints()
-		{
-			foreach (Point3d p in m_profile.HeldPoints())
-			{
-				yield return p;
-				yield return p + m_path;
-			}
-		}
+  internal override IEnumerable<Point3d> HeldPoints()
+  {
+    foreach (Point3d p in m_profile.HeldPoints())
+    {
+      yield return p;
+      yield return p + m_path;
+    }
+  }
 
-		internal override bool TransformHeld(Transform xform)
-		{
-			Point3d s = m_profile.PointAtStart;
-			Point3d e = GeoMath.Apply(xform, s + m_path);
-			if (!m_profile.Transform(xform)) return false;
-			m_path = GeoMath.Sub(e, m_profile.PointAtStart);
-			return true;
-		}
+  internal override bool TransformHeld(Transform xform)
+  {
+    Point3d s = m_profile.PointAtStart;
+    Point3d e = GeoMath.Apply(xform, s + m_path);
+    if (!m_profile.Transform(xform)) return false;
+    m_path = GeoMath.Sub(e, m_profile.PointAtStart);
+    return true;
+  }
 
-		internal override GeometryBase DuplicateCore()
-		{
-			return new Extrusion(m_profile.DuplicateCurve(), m_path, m_cap);
-		}
-	}
+  internal override GeometryBase DuplicateCore()
+  {
+    return new Extrusion(m_profile.DuplicateCurve(), m_path, m_cap);
+  }
 }

@@ -99,6 +99,15 @@ public abstract class GeometryBase : Rhino.Runtime.CommonObject
     return b;
   }
 
+  /// <summary>Whether MorphHeld can move this object's held points.</summary>
+  internal virtual bool CanMorph { get { return false; } }
+
+  /// <summary>Moves each held point through the morph (classes that can, override).</summary>
+  internal virtual bool MorphHeld(SpaceMorph morph)
+  {
+    return false;
+  }
+
   public virtual bool IsDeformable { get { return true; } }
   public virtual bool MakeDeformable() { return true; }
 

@@ -10,7 +10,6 @@ public struct Interval : IEquatable<Interval>, IComparable<Interval>, IComparabl
   private double m_t0, m_t1;
 
   public Interval(double t0, double t1) { m_t0 = t0; m_t1 = t1; }
-  public Interval(Interval other) { m_t0 = other.m_t0; m_t1 = other.m_t1; }
 
   public static Interval Unset => new Interval(RhinoMath.UnsetValue, RhinoMath.UnsetValue);
 
@@ -95,10 +94,6 @@ public struct Interval : IEquatable<Interval>, IComparable<Interval>, IComparabl
     else { if (m_t0 > value) m_t0 = value; if (m_t1 < value) m_t1 = value; }
   }
 
-  public static Interval operator +(Interval a, double t) { return new Interval(a.m_t0 + t, a.m_t1 + t); }
-  public static Interval operator +(double t, Interval a) { return new Interval(a.m_t0 + t, a.m_t1 + t); }
-  public static Interval operator -(Interval a, double t) { return new Interval(a.m_t0 - t, a.m_t1 - t); }
-  public static Interval operator -(double t, Interval a) { return new Interval(t - a.m_t0, t - a.m_t1); }
   public static bool operator ==(Interval a, Interval b) { return a.m_t0 == b.m_t0 && a.m_t1 == b.m_t1; }
   public static bool operator !=(Interval a, Interval b) { return !(a == b); }
 

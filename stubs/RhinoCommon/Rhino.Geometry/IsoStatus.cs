@@ -1,14 +1,13 @@
 // Plain stand-in of the host's API type Rhino.Geometry.IsoStatus, written from the callers.
-namespace Rhino.Geometry
+namespace Rhino.Geometry;
+
+public enum IsoStatus
 {
-	public enum IsoStatus
-	{
-		None,
-		X,
-		Y,
-		West,
-		South,
-		East,
-		North,
-	}
+  None,
+  X,
+  Y,
+  West,
+  South,
+  East,
+  North,
 }

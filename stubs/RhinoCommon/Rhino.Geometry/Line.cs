@@ -139,11 +139,6 @@ public struct Line : IEquatable<Line>
     return true;
   }
 
-  public NurbsCurve ToNurbsCurve()
-  {
-    return NurbsCurve.CreateFromLine(this);
-  }
-
   /// <summary>Least-squares line through the points (along their largest spread), spanning their projections.</summary>
   public static bool TryFitLineToPoints(IEnumerable<Point3d> points, out Line fitLine)
   {
@@ -165,11 +160,8 @@ public struct Line : IEquatable<Line>
     return fitLine.IsValid;
   }
 
-  public static bool operator ==(Line a, Line b) { return a.m_from == b.m_from && a.m_to == b.m_to; }
-  public static bool operator !=(Line a, Line b) { return !(a == b); }
-
-  public bool Equals(Line other) { return this == other; }
-  public override bool Equals(object obj) { return obj is Line l && this == l; }
+  public bool Equals(Line other) { return m_from == other.m_from && m_to == other.m_to; }
+  public override bool Equals(object obj) { return obj is Line l && Equals(l); }
   public override int GetHashCode() { return m_from.GetHashCode() ^ (m_to.GetHashCode() * 397); }
 
   public override string ToString()

@@ -115,6 +115,15 @@ public class LineCurve : Curve
     return true;
   }
 
+  internal override bool CanMorph { get { return true; } }
+
+  internal override bool MorphHeld(SpaceMorph morph)
+  {
+    m_from = morph.MorphPoint(m_from);
+    m_to = morph.MorphPoint(m_to);
+    return true;
+  }
+
   internal override GeometryBase DuplicateCore()
   {
     return new LineCurve(this);

@@ -2,38 +2,37 @@
 using System;
 using System.Collections.Generic;
 
-namespace Rhino.Geometry
+namespace Rhino.Geometry;
+
+/// <summary>A linear dimension between two points of its plane, with the text at a third.</summary>
+public class LinearDimension : AnnotationBase
 {
-	/// <summary>A linear dimension between two points of its plane, with the text at a third.</summary>
-	public class LinearDimension : AnnotationBase
-	{
-		public LinearDimension() { }
+  public LinearDimension() { }
 
-		public LinearDimension(Plane dimensionPlane, Point2d extensionLine1End, Point2d extensionLine2End, Point2d pointOnDimensionLine)
-		{
-			Plane = dimensionPlane;
-			ExtensionLine1End = extensionLine1End;
-			ExtensionLine2End = extensionLine2End;
-			DimensionLinePoint = pointOnDimensionLine;
-		}
+  public LinearDimension(Plane dimensionPlane, Point2d extensionLine1End, Point2d extensionLine2End, Point2d pointOnDimensionLine)
+  {
+    Plane = dimensionPlane;
+    ExtensionLine1End = extensionLine1End;
+    ExtensionLine2End = extensionLine2End;
+    DimensionLinePoint = pointOnDimensionLine;
+  }
 
-		public Point2d ExtensionLine1End { get; set; }
-		public Point2d ExtensionLine2End { get; set; }
-		public Point2d DimensionLinePoint { get; set; }
+  public Point2d ExtensionLine1End { get; set; }
+  public Point2d ExtensionLine2End { get; set; }
+  public Point2d DimensionLinePoint { get; set; }
 
-		public double NumericValue
-		{
-			get { return ExtensionLine1End.DistanceTo(ExtensionLine2End); }
-		}
+  public double NumericValue
+  {
+    get { return ExtensionLine1End.DistanceTo(ExtensionLine2End); }
+  }
 
-		internal override IEnumerable<Point2d> PlanePoints()
-		{
-			return new Point2d[] { ExtensionLine1End, ExtensionLine2End, DimensionLinePoint };
-		}
+  internal override IEnumerable<Point2d> PlanePoints()
+  {
+    return new Point2d[] { ExtensionLine1End, ExtensionLine2End, DimensionLinePoint };
+  }
 
-		internal override GeometryBase DuplicateCore()
-		{
-			return new LinearDimension(Plane, ExtensionLine1End, ExtensionLine2End, DimensionLinePoint) { Text = Text, TextHeight = TextHeight };
-		}
-	}
+  internal override GeometryBase DuplicateCore()
+  {
+    return new LinearDimension(Plane, ExtensionLine1End, ExtensionLine2End, DimensionLinePoint) { Text = Text, TextHeight = TextHeight };
+  }
 }

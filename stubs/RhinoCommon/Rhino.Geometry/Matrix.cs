@@ -23,7 +23,7 @@ public class Matrix
 
   public int RowCount => m_items.GetLength(0);
   public int ColumnCount => m_items.GetLength(1);
-  public bool IsSquare => RowCount == ColumnCount;
+  private bool IsSquare => RowCount == ColumnCount;
 
   public bool IsValid
   {
@@ -42,6 +42,13 @@ public class Matrix
   }
 
   /// <summary>Transposes in place: a rows x columns matrix becomes columns x rows.</summary>
+  /// <summary>Sets every diagonal item to the value (other items are left as they are).</summary>
+  public void SetDiagonal(double value)
+  {
+    int n = Math.Min(RowCount, ColumnCount);
+    for (int i = 0; i < n; i++) m_items[i, i] = value;
+  }
+
   public bool Transpose()
   {
     int n = RowCount, m = ColumnCount;

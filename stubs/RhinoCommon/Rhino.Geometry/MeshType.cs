@@ -1,12 +1,11 @@
 // Plain stand-in of the host's API type Rhino.Geometry.MeshType, written from the callers.
-namespace Rhino.Geometry
+namespace Rhino.Geometry;
+
+public enum MeshType
 {
-	public enum MeshType
-	{
-		Default,
-		Render,
-		Analysis,
-		Preview,
-		Any,
-	}
+  Default,
+  Render,
+  Analysis,
+  Preview,
+  Any,
 }

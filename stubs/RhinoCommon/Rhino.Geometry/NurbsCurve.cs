@@ -310,6 +310,15 @@ public class NurbsCurve : Curve
     return true;
   }
 
+  internal override bool CanMorph { get { return true; } }
+
+  internal override bool MorphHeld(SpaceMorph morph)
+  {
+    for (int i = 0; i < m_points.Count; i++)
+      m_points[i] = new ControlPoint(morph.MorphPoint(m_points[i].Location), m_points[i].Weight);
+    return true;
+  }
+
   internal override GeometryBase DuplicateCore()
   {
     return new NurbsCurve(this);

@@ -152,11 +152,6 @@ public struct Plane : IEquatable<Plane>
     return true;
   }
 
-  public bool Rotate(double angle, Vector3d axis)
-  {
-    return Rotate(angle, axis, m_origin);
-  }
-
   public bool Rotate(double angle, Vector3d axis, Point3d centerOfRotation)
   {
     return Transform(Geometry.Transform.Rotation(angle, axis, centerOfRotation));

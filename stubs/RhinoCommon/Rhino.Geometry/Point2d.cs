@@ -28,16 +28,10 @@ public struct Point2d : IEquatable<Point2d>
 
   public static Point2d operator +(Point2d a, Point2d b) { return new Point2d(a.m_x + b.m_x, a.m_y + b.m_y); }
   public static Point2d operator +(Point2d a, Vector2d b) { return new Point2d(a.m_x + b.X, a.m_y + b.Y); }
-  public static Vector2d operator -(Point2d a, Point2d b) { return new Vector2d(a.m_x - b.m_x, a.m_y - b.m_y); }
-  public static Point2d operator -(Point2d a, Vector2d b) { return new Point2d(a.m_x - b.X, a.m_y - b.Y); }
-  public static Point2d operator *(Point2d a, double t) { return new Point2d(a.m_x * t, a.m_y * t); }
   public static Point2d operator *(double t, Point2d a) { return new Point2d(a.m_x * t, a.m_y * t); }
-  public static Point2d operator /(Point2d a, double t) { return new Point2d(a.m_x / t, a.m_y / t); }
-  public static bool operator ==(Point2d a, Point2d b) { return a.m_x == b.m_x && a.m_y == b.m_y; }
-  public static bool operator !=(Point2d a, Point2d b) { return !(a == b); }
 
-  public bool Equals(Point2d other) { return this == other; }
-  public override bool Equals(object obj) { return obj is Point2d p && this == p; }
+  public bool Equals(Point2d other) { return m_x == other.m_x && m_y == other.m_y; }
+  public override bool Equals(object obj) { return obj is Point2d p && Equals(p); }
   public override int GetHashCode() { return m_x.GetHashCode() ^ (m_y.GetHashCode() * 397); }
 
   public override string ToString()

@@ -14,11 +14,8 @@ public struct Point2f : IEquatable<Point2f>
   public float X { get => m_x; set => m_x = value; }
   public float Y { get => m_y; set => m_y = value; }
 
-  public static bool operator ==(Point2f a, Point2f b) { return a.m_x == b.m_x && a.m_y == b.m_y; }
-  public static bool operator !=(Point2f a, Point2f b) { return !(a == b); }
-
-  public bool Equals(Point2f other) { return this == other; }
-  public override bool Equals(object obj) { return obj is Point2f p && this == p; }
+  public bool Equals(Point2f other) { return m_x == other.m_x && m_y == other.m_y; }
+  public override bool Equals(object obj) { return obj is Point2f p && Equals(p); }
   public override int GetHashCode() { return m_x.GetHashCode() ^ (m_y.GetHashCode() * 397); }
   public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1}", m_x, m_y); }
 }

@@ -26,7 +26,7 @@ public struct Point3d : IEquatable<Point3d>, IComparable<Point3d>, IComparable
   public double Y { get => m_y; set => m_y = value; }
   public double Z { get => m_z; set => m_z = value; }
 
-  public double this[int index]
+  internal double this[int index]
   {
     get
     {
@@ -71,25 +71,15 @@ public struct Point3d : IEquatable<Point3d>, IComparable<Point3d>, IComparable
   public static Point3d operator +(Point3d a, Point3d b) { return new Point3d(a.m_x + b.m_x, a.m_y + b.m_y, a.m_z + b.m_z); }
   public static Point3d operator +(Point3d a, Vector3d b) { return new Point3d(a.m_x + b.X, a.m_y + b.Y, a.m_z + b.Z); }
   public static Point3d operator +(Vector3d a, Point3d b) { return new Point3d(a.X + b.m_x, a.Y + b.m_y, a.Z + b.m_z); }
-  public static Point3d operator +(Point3d a, Vector3f b) { return new Point3d(a.m_x + b.X, a.m_y + b.Y, a.m_z + b.Z); }
   public static Vector3d operator -(Point3d a, Point3d b) { return new Vector3d(a.m_x - b.m_x, a.m_y - b.m_y, a.m_z - b.m_z); }
   public static Point3d operator -(Point3d a, Vector3d b) { return new Point3d(a.m_x - b.X, a.m_y - b.Y, a.m_z - b.Z); }
-  public static Point3d operator -(Point3d a) { return new Point3d(-a.m_x, -a.m_y, -a.m_z); }
   public static Point3d operator *(Point3d a, double t) { return new Point3d(a.m_x * t, a.m_y * t, a.m_z * t); }
   public static Point3d operator *(double t, Point3d a) { return new Point3d(a.m_x * t, a.m_y * t, a.m_z * t); }
   public static Point3d operator /(Point3d a, double t) { return new Point3d(a.m_x / t, a.m_y / t, a.m_z / t); }
   public static bool operator ==(Point3d a, Point3d b) { return a.m_x == b.m_x && a.m_y == b.m_y && a.m_z == b.m_z; }
   public static bool operator !=(Point3d a, Point3d b) { return !(a == b); }
-  public static bool operator <(Point3d a, Point3d b) { return a.CompareTo(b) < 0; }
-  public static bool operator >(Point3d a, Point3d b) { return a.CompareTo(b) > 0; }
-  public static bool operator <=(Point3d a, Point3d b) { return a.CompareTo(b) <= 0; }
-  public static bool operator >=(Point3d a, Point3d b) { return a.CompareTo(b) >= 0; }
 
-  public static explicit operator Vector3d(Point3d point) { return new Vector3d(point.m_x, point.m_y, point.m_z); }
-  public static explicit operator Point3d(Vector3d vector) { return new Point3d(vector.X, vector.Y, vector.Z); }
   public static implicit operator Point3d(Point3f point) { return new Point3d(point.X, point.Y, point.Z); }
-  public static implicit operator Point3d(Point4d point) { return new Point3d(point); }
-  public static explicit operator Point3d(Point2d point) { return new Point3d(point.X, point.Y, 0.0); }
 
   public int CompareTo(Point3d other)
   {

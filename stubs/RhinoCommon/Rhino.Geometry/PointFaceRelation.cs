@@ -1,10 +1,9 @@
 // Plain stand-in of the host's API type Rhino.Geometry.PointFaceRelation, written from the callers.
-namespace Rhino.Geometry
+namespace Rhino.Geometry;
+
+public enum PointFaceRelation
 {
-	public enum PointFaceRelation
-	{
-		Exterior,
-		Interior,
-		Boundary,
-	}
+  Exterior,
+  Interior,
+  Boundary,
 }

@@ -232,6 +232,23 @@ public class PolyCurve : Curve
     return true;
   }
 
+  internal override bool CanMorph
+  {
+    get
+    {
+      foreach (Curve c in m_segments)
+        if (!c.CanMorph) return false;
+      return true;
+    }
+  }
+
+  internal override bool MorphHeld(SpaceMorph morph)
+  {
+    if (!CanMorph) return false;
+    foreach (Curve c in m_segments) c.MorphHeld(morph);
+    return true;
+  }
+
   internal override GeometryBase DuplicateCore()
   {
     return new PolyCurve(this);

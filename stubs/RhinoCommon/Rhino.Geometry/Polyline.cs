@@ -11,37 +11,10 @@ public class Polyline : Point3dList
   public Polyline(int initialCapacity) : base(initialCapacity) { }
   public Polyline(IEnumerable<Point3d> collection) : base(collection) { }
 
-  /// <summary>At least two points and at least one segment of non-zero length.</summary>
-  public bool IsValid
-  {
-    get
-    {
-      if (Count < 2) return false;
-      for (int i = 0; i < Count; i++)
-        if (!this[i].IsValid) return false;
-      for (int i = 1; i < Count; i++)
-        if (this[i] != this[i - 1]) return true;
-      return false;
-    }
-  }
-
   /// <summary>Closed when it has at least four points (three segments) and ends where it starts.</summary>
   public bool IsClosed => Count >= 4 && this[0] == this[Count - 1];
 
   public int SegmentCount => Math.Max(0, Count - 1);
-
-  public double Length
-  {
-    get
-    {
-      double len = 0.0;
-      for (int i = 1; i < Count; i++)
-        len += this[i - 1].DistanceTo(this[i]);
-      return len;
-    }
-  }
-
-  public Polyline Duplicate() { return new Polyline(this); }
 
   public Line[] GetSegments()
   {
@@ -63,15 +36,6 @@ public class Polyline : Point3dList
     return new Line(this[i], this[i + 1]).PointAt(t - i);
   }
 
-  public Vector3d TangentAt(double t)
-  {
-    if (Count < 2) return Vector3d.Zero;
-    int i = (int)Math.Floor(t);
-    if (i < 0) i = 0;
-    if (i > Count - 2) i = Count - 2;
-    return new Line(this[i], this[i + 1]).UnitTangent;
-  }
-
   public double ClosestParameter(Point3d testPoint)
   {
     if (Count == 0) return -1.0;
@@ -87,11 +51,6 @@ public class Polyline : Point3dList
       if (d < best) { best = d; rc = i + t; }
     }
     return rc;
-  }
-
-  public Point3d ClosestPoint(Point3d testPoint)
-  {
-    return PointAt(ClosestParameter(testPoint));
   }
 
   /// <summary>Average of the vertices (the closing point counted once).</summary>
@@ -196,6 +155,66 @@ public class Polyline : Point3dList
     }
     if (current.Count > 1) rc.Add(current);
     return rc.ToArray();
+  }
+
+  /// <summary>Triangles (vertex indices) filling a closed, simple polyline, by ear clipping in its best-fit plane;
+  /// null when the polyline is not closed or cannot be triangulated.</summary>
+  public MeshFace[] TriangulateClosedPolyline()
+  {
+    if (!IsClosed) return null;
+    int n = Count - 1;
+    if (n < 3) return null;
+    var pts = GetRange(0, n);
+    if (Plane.FitPlaneToPoints(pts, out Plane plane) == PlaneFitResult.Failure) return null;
+    var u = new double[n];
+    var v = new double[n];
+    double area = 0.0;
+    for (int i = 0; i < n; i++) plane.ClosestParameter(pts[i], out u[i], out v[i]);
+    for (int i = 0; i < n; i++)
+    {
+      int j = (i + 1) % n;
+      area += u[i] * v[j] - u[j] * v[i];
+    }
+    if (area == 0.0) return null;
+    var idx = new List<int>();
+    for (int i = 0; i < n; i++) idx.Add(i);
+    if (area < 0.0) idx.Reverse();
+    var faces = new List<MeshFace>();
+    int guard = 0;
+    while (idx.Count > 3 && guard < 10 * n * n)
+    {
+      guard++;
+      bool clipped = false;
+      for (int k = 0; k < idx.Count; k++)
+      {
+        int a = idx[(k + idx.Count - 1) % idx.Count], b = idx[k], c = idx[(k + 1) % idx.Count];
+        double cross = (u[b] - u[a]) * (v[c] - v[a]) - (v[b] - v[a]) * (u[c] - u[a]);
+        if (cross <= 0.0) continue;
+        bool inside = false;
+        foreach (int p in idx)
+        {
+          if (p == a || p == b || p == c) continue;
+          if (InTriangle(u[p], v[p], u[a], v[a], u[b], v[b], u[c], v[c])) { inside = true; break; }
+        }
+        if (inside) continue;
+        faces.Add(area < 0.0 ? new MeshFace(c, b, a) : new MeshFace(a, b, c));
+        idx.RemoveAt(k);
+        clipped = true;
+        break;
+      }
+      if (!clipped) return null;
+    }
+    if (idx.Count == 3)
+      faces.Add(area < 0.0 ? new MeshFace(idx[2], idx[1], idx[0]) : new MeshFace(idx[0], idx[1], idx[2]));
+    return faces.ToArray();
+  }
+
+  private static bool InTriangle(double px, double py, double ax, double ay, double bx, double by, double cx, double cy)
+  {
+    double d1 = (bx - ax) * (py - ay) - (by - ay) * (px - ax);
+    double d2 = (cx - bx) * (py - by) - (cy - by) * (px - bx);
+    double d3 = (ax - cx) * (py - cy) - (ay - cy) * (px - cx);
+    return d1 >= 0.0 && d2 >= 0.0 && d3 >= 0.0;
   }
 
   /// <summary>A degree 1 curve through the vertices.</summary>

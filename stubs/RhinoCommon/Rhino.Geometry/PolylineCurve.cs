@@ -204,6 +204,14 @@ public class PolylineCurve : Curve
     return true;
   }
 
+  internal override bool CanMorph { get { return true; } }
+
+  internal override bool MorphHeld(SpaceMorph morph)
+  {
+    for (int i = 0; i < m_points.Count; i++) m_points[i] = morph.MorphPoint(m_points[i]);
+    return true;
+  }
+
   internal override GeometryBase DuplicateCore()
   {
     return new PolylineCurve(this);

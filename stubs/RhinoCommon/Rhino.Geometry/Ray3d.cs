@@ -20,10 +20,7 @@ public struct Ray3d : IEquatable<Ray3d>
 
   public Point3d PointAt(double t) { return m_p + t * m_v; }
 
-  public static bool operator ==(Ray3d a, Ray3d b) { return a.m_p == b.m_p && a.m_v == b.m_v; }
-  public static bool operator !=(Ray3d a, Ray3d b) { return !(a == b); }
-
-  public bool Equals(Ray3d other) { return this == other; }
-  public override bool Equals(object obj) { return obj is Ray3d r && this == r; }
+  public bool Equals(Ray3d other) { return m_p == other.m_p && m_v == other.m_v; }
+  public override bool Equals(object obj) { return obj is Ray3d r && Equals(r); }
   public override int GetHashCode() { return m_p.GetHashCode() ^ (m_v.GetHashCode() * 397); }
 }

@@ -67,15 +67,6 @@ public struct Rectangle3d : IEquatable<Rectangle3d>
     return m_plane.PointAt(m_x.ParameterAt(x), m_y.ParameterAt(y));
   }
 
-  /// <summary>Point at a parameter along the outline: 0..4, one unit per edge starting at corner 0.</summary>
-  public Point3d PointAt(double t)
-  {
-    int i = (int)Math.Floor(t);
-    if (i < 0) i = 0;
-    if (i > 3) i = 3;
-    return new Line(Corner(i), Corner((i + 1) % 4)).PointAt(t - i);
-  }
-
   public Point3d ClosestPoint(Point3d point) { return ClosestPoint(point, true); }
 
   public Point3d ClosestPoint(Point3d point, bool includeInterior)
@@ -102,18 +93,12 @@ public struct Rectangle3d : IEquatable<Rectangle3d>
     return Contains(s, t);
   }
 
-  public PointContainment Contains(double x, double y)
+  private PointContainment Contains(double x, double y)
   {
     if (!IsValid) return PointContainment.Unset;
     if (x < m_x.Min || x > m_x.Max || y < m_y.Min || y > m_y.Max) return PointContainment.Outside;
     if (x == m_x.Min || x == m_x.Max || y == m_y.Min || y == m_y.Max) return PointContainment.Coincident;
     return PointContainment.Inside;
-  }
-
-  public void MakeIncreasing()
-  {
-    m_x.MakeIncreasing();
-    m_y.MakeIncreasing();
   }
 
   /// <summary>Moves the plane origin to the point (projected onto the plane) keeping the rectangle in place.</summary>
@@ -123,11 +108,6 @@ public struct Rectangle3d : IEquatable<Rectangle3d>
     m_plane.Origin = m_plane.PointAt(s, t);
     m_x = new Interval(m_x.T0 - s, m_x.T1 - s);
     m_y = new Interval(m_y.T0 - t, m_y.T1 - t);
-  }
-
-  public void RecenterPlane(int index)
-  {
-    RecenterPlane(Corner(index));
   }
 
   /// <summary>Transforms the plane and measures the transformed corners in it.</summary>
@@ -166,11 +146,8 @@ public struct Rectangle3d : IEquatable<Rectangle3d>
     return new Rectangle3d(plane, pts[0].DistanceTo(pts[1]), pts[0].DistanceTo(pts[3]));
   }
 
-  public static bool operator ==(Rectangle3d a, Rectangle3d b) { return a.m_plane == b.m_plane && a.m_x == b.m_x && a.m_y == b.m_y; }
-  public static bool operator !=(Rectangle3d a, Rectangle3d b) { return !(a == b); }
-
-  public bool Equals(Rectangle3d other) { return this == other; }
-  public override bool Equals(object obj) { return obj is Rectangle3d r && this == r; }
+  public bool Equals(Rectangle3d other) { return m_plane == other.m_plane && m_x == other.m_x && m_y == other.m_y; }
+  public override bool Equals(object obj) { return obj is Rectangle3d r && Equals(r); }
   public override int GetHashCode() { return m_plane.GetHashCode() ^ m_x.GetHashCode() ^ (m_y.GetHashCode() * 397); }
 
   public override string ToString()

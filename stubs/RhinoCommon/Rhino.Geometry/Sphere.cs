@@ -24,25 +24,15 @@ public struct Sphere : IEquatable<Sphere>
     m_radius = radius;
   }
 
-  public static Sphere Unset => new Sphere(Plane.Unset, RhinoMath.UnsetValue);
+  private static Sphere Unset => new Sphere(Plane.Unset, RhinoMath.UnsetValue);
 
   public Plane EquitorialPlane { get => m_plane; set => m_plane = value; }
   public Point3d Center { get => m_plane.Origin; set => m_plane.Origin = value; }
   public double Radius { get => m_radius; set => m_radius = value; }
-  public double Diameter { get => 2.0 * m_radius; set => m_radius = 0.5 * value; }
-  public Point3d NorthPole => m_plane.PointAt(0.0, 0.0, m_radius);
-  public Point3d SouthPole => m_plane.PointAt(0.0, 0.0, -m_radius);
+  private Point3d NorthPole => m_plane.PointAt(0.0, 0.0, m_radius);
+  private Point3d SouthPole => m_plane.PointAt(0.0, 0.0, -m_radius);
 
   public bool IsValid => m_plane.IsValid && RhinoMath.IsValidDouble(m_radius) && m_radius > 0.0;
-
-  public BoundingBox BoundingBox
-  {
-    get
-    {
-      var d = new Vector3d(m_radius, m_radius, m_radius);
-      return new BoundingBox(Center - d, Center + d);
-    }
-  }
 
   /// <summary>Point at longitude (around the axis, from the X axis) and latitude (from the equator), in radians.</summary>
   public Point3d PointAt(double longitudeRadians, double latitudeRadians)
@@ -117,12 +107,6 @@ public struct Sphere : IEquatable<Sphere>
     return rev == null ? null : rev.ToNurbsSurface();
   }
 
-  public Brep ToBrep()
-  {
-    var rev = ToRevSurface();
-    return rev == null ? null : Brep.CreateFromSurface(rev);
-  }
-
   /// <summary>Least-squares sphere through the points (solving x²+y²+z² + Dx + Ey + Fz + G = 0).</summary>
   public static Sphere FitSphereToPoints(IEnumerable<Point3d> points)
   {
@@ -186,11 +170,8 @@ public struct Sphere : IEquatable<Sphere>
     return x;
   }
 
-  public static bool operator ==(Sphere a, Sphere b) { return a.m_plane == b.m_plane && a.m_radius == b.m_radius; }
-  public static bool operator !=(Sphere a, Sphere b) { return !(a == b); }
-
-  public bool Equals(Sphere other) { return this == other; }
-  public override bool Equals(object obj) { return obj is Sphere s && this == s; }
+  public bool Equals(Sphere other) { return m_plane == other.m_plane && m_radius == other.m_radius; }
+  public override bool Equals(object obj) { return obj is Sphere s && Equals(s); }
   public override int GetHashCode() { return m_plane.GetHashCode() ^ m_radius.GetHashCode(); }
 
   public override string ToString()

@@ -2,36 +2,43 @@
 using System;
 using System.Collections.Generic;
 
-namespace Rhino.Geometry
+namespace Rhino.Geometry;
+
+/// <summary>A text label at a point.</summary>
+public class TextDot : GeometryBase
 {
-	/// <summary>A text label at a point.</summary>
-	public class TextDot : GeometryBase
-	{
-		public TextDot(string text, Point3d location)
-		{
-			Text = text;
-			Point = location;
-		}
+  public TextDot(string text, Point3d location)
+  {
+    Text = text;
+    Point = location;
+  }
 
-		public string Text { get; set; }
-		public Point3d Point { get; set; }
-		public string SecondaryText { get; set; }
-		public int FontHeight { get; set; } = 14;
-		public string FontFace { get; set; } = "Arial";
+  public string Text { get; set; }
+  public Point3d Point { get; set; }
+  public string SecondaryText { get; set; }
+  public int FontHeight { get; set; } = 14;
+  public string FontFace { get; set; } = "Arial";
 
-		public override bool IsValid { get { return Point.IsValid; } }
+  public override bool IsValid { get { return Point.IsValid; } }
 
-		internal override IEnumerable<Point3d> HeldPoints() { return new Point3d[] { Point }; }
+  internal override IEnumerable<Point3d> HeldPoints() { return new Point3d[] { Point }; }
 
-		internal override bool TransformHeld(Transform xform)
-		{
-			Point = GeoMath.Apply(xform, Point);
-			return true;
-		}
+  internal override bool TransformHeld(Transform xform)
+  {
+    Point = GeoMath.Apply(xform, Point);
+    return true;
+  }
 
-		internal override GeometryBase DuplicateCore()
-		{
-			return new TextDot(Text, Point) { SecondaryText = SecondaryText, FontHeight = FontHeight, FontFace = FontFace };
-		}
-	}
+  internal override bool CanMorph { get { return true; } }
+
+  internal override bool MorphHeld(SpaceMorph morph)
+  {
+    Point = morph.MorphPoint(Point);
+    return true;
+  }
+
+  internal override GeometryBase DuplicateCore()
+  {
+    return new TextDot(Text, Point) { SecondaryText = SecondaryText, FontHeight = FontHeight, FontFace = FontFace };
+  }
 }

@@ -10,14 +10,7 @@ public struct Torus
   private double m_major;
   private double m_minor;
 
-  public Torus(Plane basePlane, double majorRadius, double minorRadius)
-  {
-    m_plane = basePlane;
-    m_major = majorRadius;
-    m_minor = minorRadius;
-  }
-
-  public bool IsValid => m_plane.IsValid && m_major > 0.0 && m_minor > 0.0 && RhinoMath.IsValidDouble(m_major) && RhinoMath.IsValidDouble(m_minor);
+  private bool IsValid => m_plane.IsValid && m_major > 0.0 && m_minor > 0.0 && RhinoMath.IsValidDouble(m_major) && RhinoMath.IsValidDouble(m_minor);
 
   /// <summary>The tube section (a circle around the major circle) revolved around the plane's Z axis.</summary>
   public RevSurface ToRevSurface()

@@ -266,14 +266,15 @@ public struct Transform : IEquatable<Transform>
     return Mirror(mirrorPlane.Origin, mirrorPlane.ZAxis);
   }
 
-  /// <summary>Maps the plane's axes to the given vectors (measured in the plane), keeping its origin.</summary>
+  /// <summary>Maps the plane's X, Y and Z axes to the given vectors, keeping the plane origin in place.</summary>
   public static Transform Shear(Plane plane, Vector3d x, Vector3d y, Vector3d z)
   {
-    var s = new Transform(1.0);
-    s.m_00 = x.X; s.m_01 = y.X; s.m_02 = z.X;
-    s.m_10 = x.Y; s.m_11 = y.Y; s.m_12 = z.Y;
-    s.m_20 = x.Z; s.m_21 = y.Z; s.m_22 = z.Z;
-    return Translation(new Vector3d(plane.Origin)) * s * Translation(-new Vector3d(plane.Origin));
+    var to = new Transform(1.0);
+    to.m_00 = x.X; to.m_01 = y.X; to.m_02 = z.X;
+    to.m_10 = x.Y; to.m_11 = y.Y; to.m_12 = z.Y;
+    to.m_20 = x.Z; to.m_21 = y.Z; to.m_22 = z.Z;
+    // plane coordinates of the point, then origin + x*cx + y*cy + z*cz
+    return Translation(new Vector3d(plane.Origin)) * to * ToPlaneSpace(plane);
   }
 
   public static Transform Multiply(Transform a, Transform b) { return a * b; }
@@ -291,12 +292,6 @@ public struct Transform : IEquatable<Transform>
   {
     p.Transform(m);
     return p;
-  }
-
-  public static Vector3d operator *(Transform m, Vector3d v)
-  {
-    v.Transform(m);
-    return v;
   }
 
   public static bool operator ==(Transform a, Transform b)

@@ -24,7 +24,7 @@ public struct Vector3d : IEquatable<Vector3d>, IComparable<Vector3d>, IComparabl
   public double Y { get => m_y; set => m_y = value; }
   public double Z { get => m_z; set => m_z = value; }
 
-  public double this[int index]
+  internal double this[int index]
   {
     get
     {
@@ -87,7 +87,7 @@ public struct Vector3d : IEquatable<Vector3d>, IComparable<Vector3d>, IComparabl
     return true;
   }
 
-  /// <summary>Sets this vector to one perpendicular to the other.</summary>
+  /// <summary>Sets this vector to one perpendicular to the other (for the Z axis it is the X axis).</summary>
   public bool PerpendicularTo(Vector3d other)
   {
     double ax = Math.Abs(other.m_x), ay = Math.Abs(other.m_y), az = Math.Abs(other.m_z);
@@ -100,8 +100,8 @@ public struct Vector3d : IEquatable<Vector3d>, IComparable<Vector3d>, IComparabl
     else if (az > ax) { i = 2; j = 0; k = 1; }
     else { i = 0; j = 1; k = 2; }
     var rc = new Vector3d();
-    rc[i] = other[j];
-    rc[j] = -other[i];
+    rc[i] = -other[j];
+    rc[j] = other[i];
     rc[k] = 0.0;
     this = rc;
     return other[i] != 0.0;
@@ -166,8 +166,6 @@ public struct Vector3d : IEquatable<Vector3d>, IComparable<Vector3d>, IComparabl
   public static Vector3d operator /(Vector3d a, double t) { return new Vector3d(a.m_x / t, a.m_y / t, a.m_z / t); }
   public static bool operator ==(Vector3d a, Vector3d b) { return a.m_x == b.m_x && a.m_y == b.m_y && a.m_z == b.m_z; }
   public static bool operator !=(Vector3d a, Vector3d b) { return !(a == b); }
-  public static bool operator <(Vector3d a, Vector3d b) { return a.CompareTo(b) < 0; }
-  public static bool operator >(Vector3d a, Vector3d b) { return a.CompareTo(b) > 0; }
 
   public static implicit operator Vector3d(Vector3f vector) { return new Vector3d(vector.X, vector.Y, vector.Z); }
 

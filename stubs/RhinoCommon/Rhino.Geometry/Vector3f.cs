@@ -18,18 +18,8 @@ public struct Vector3f : IEquatable<Vector3f>
 
   public double Length => Math.Sqrt((double)m_x * m_x + (double)m_y * m_y + (double)m_z * m_z);
 
-  public bool Unitize()
-  {
-    double len = Length;
-    if (len <= 0.0) return false;
-    m_x = (float)(m_x / len); m_y = (float)(m_y / len); m_z = (float)(m_z / len);
-    return true;
-  }
-
   public static float operator *(Vector3f a, Vector3f b) { return a.m_x * b.m_x + a.m_y * b.m_y + a.m_z * b.m_z; }
   public static Vector3f operator *(Vector3f a, float t) { return new Vector3f(a.m_x * t, a.m_y * t, a.m_z * t); }
-  public static Vector3f operator +(Vector3f a, Vector3f b) { return new Vector3f(a.m_x + b.m_x, a.m_y + b.m_y, a.m_z + b.m_z); }
-  public static Vector3f operator -(Vector3f a) { return new Vector3f(-a.m_x, -a.m_y, -a.m_z); }
   public static bool operator ==(Vector3f a, Vector3f b) { return a.m_x == b.m_x && a.m_y == b.m_y && a.m_z == b.m_z; }
   public static bool operator !=(Vector3f a, Vector3f b) { return !(a == b); }
 

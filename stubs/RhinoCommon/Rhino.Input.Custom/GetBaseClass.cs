@@ -42,6 +42,7 @@ namespace Rhino.Input.Custom
     public int AddOptionDouble(string englishName, ref OptionDouble numberValue) { return Add(new CommandLineOption(englishName) { Double = numberValue }); }
     public int AddOptionDouble(string englishName, ref OptionDouble numberValue, string prompt) { return AddOptionDouble(englishName, ref numberValue); }
     public int AddOptionInteger(string englishName, ref OptionInteger intValue) { return Add(new CommandLineOption(englishName) { Integer = intValue }); }
+    public int AddOptionInteger(string englishName, ref OptionInteger intValue, string prompt) { return AddOptionInteger(englishName, ref intValue); }
     public int AddOptionList(string englishOptionName, IEnumerable<string> listValues, int listCurrentIndex)
     {
       return Add(new CommandLineOption(englishOptionName) { ListValues = listValues.ToArray(), CurrentListOptionIndex = listCurrentIndex });

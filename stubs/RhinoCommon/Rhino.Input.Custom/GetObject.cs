@@ -19,6 +19,8 @@ namespace Rhino.Input.Custom
     public bool GroupSelect { get; set; }
     public bool DeselectAllBeforePostSelect { get; set; } = true;
     public bool OneByOnePostSelect { get; set; }
+    public bool ObjectsWerePreselected { get; private set; }
+    public void EnablePostSelect(bool enable) { }
     public void EnablePreSelect(bool enable, bool ignoreUnacceptablePreselectedObjects) { m_preselect = enable; }
     public void EnableClearObjectsOnEntry(bool enable) { }
     public void EnableUnselectObjectsOnExit(bool enable) { }
@@ -54,12 +56,14 @@ namespace Rhino.Input.Custom
     {
       m_min = minimumNumber; m_max = maximumNumber;
       m_objects.Clear();
+      ObjectsWerePreselected = false;
       if (m_preselect)
       {
         var selected = RhinoDoc.ActiveDoc.Objects.GetSelectedObjects(false, false).Where(Accepts).ToList();
         if (selected.Count >= Math.Max(1, m_min) && (m_max <= 0 || selected.Count <= m_max))
         {
           m_objects.AddRange(selected.Select(o => new ObjRef(o)));
+          ObjectsWerePreselected = true;
           return GetResult.Object;
         }
       }

@@ -7,6 +7,13 @@ namespace Rhino.Runtime;
 public abstract class CommonObject : IDisposable
 {
   public virtual bool IsValid { get { return true; } }
+  public bool IsValidWithLog(out string log)
+  {
+    bool valid = IsValid;
+    log = valid ? string.Empty : GetType().Name + " is not valid.";
+    return valid;
+  }
+
   public bool IsDocumentControlled { get { return false; } }
   public bool Disposed { get; private set; }
 

@@ -6,10 +6,6 @@ namespace Rhino.UI
 {
   public static class Dialogs
   {
-    public static ShowMessageResult ShowMessage(string message, string title)
-    {
-      return ShowMessage(message, title, ShowMessageButton.OK, ShowMessageIcon.None);
-    }
     public static ShowMessageResult ShowMessage(string message, string title, ShowMessageButton buttons, ShowMessageIcon icon)
     {
       RhinoApp.WriteLine("[" + title + "] " + message);
@@ -21,16 +17,10 @@ namespace Rhino.UI
         default: return ShowMessageResult.Retry;
       }
     }
-    public static System.Windows.Forms.DialogResult ShowMessageBox(string message, string title, System.Windows.Forms.MessageBoxButtons buttons, System.Windows.Forms.MessageBoxIcon icon)
+    public static System.Windows.Forms.DialogResult ShowMessageBox(string message, string title)
     {
       RhinoApp.WriteLine("[" + title + "] " + message);
-      switch (buttons)
-      {
-        case System.Windows.Forms.MessageBoxButtons.YesNo: case System.Windows.Forms.MessageBoxButtons.YesNoCancel: return System.Windows.Forms.DialogResult.Yes;
-        case System.Windows.Forms.MessageBoxButtons.AbortRetryIgnore: return System.Windows.Forms.DialogResult.Abort;
-        case System.Windows.Forms.MessageBoxButtons.RetryCancel: return System.Windows.Forms.DialogResult.Retry;
-        default: return System.Windows.Forms.DialogResult.OK;
-      }
+      return System.Windows.Forms.DialogResult.OK;
     }
   }
 }

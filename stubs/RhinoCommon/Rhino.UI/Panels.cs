@@ -18,6 +18,13 @@ namespace Rhino.UI
     static readonly Dictionary<Guid, Entry> g_panels = new Dictionary<Guid, Entry>();
 
     public static event EventHandler<ShowPanelEventArgs> Show;
+    public static event EventHandler<PanelEventArgs> Closed;
+
+    /// <summary>Tells the listeners of Show that a panel was shown or hidden.</summary>
+    public static void OnShowPanel(Guid panelId, uint documentSerialNumber, bool show)
+    {
+      Show?.Invoke(null, new ShowPanelEventArgs(panelId, documentSerialNumber, show));
+    }
 
     public static void RegisterPanel(Rhino.PlugIns.PlugIn plugin, Type panelType, string caption, object icon)
     {
@@ -51,6 +58,8 @@ namespace Rhino.UI
       e.Visible = false;
       (e.Instance as IPanel)?.PanelHidden(sn);
       Show?.Invoke(null, new ShowPanelEventArgs(panelId, sn, false));
+      (e.Instance as IPanel)?.PanelClosing(sn);
+      Closed?.Invoke(null, new PanelEventArgs(panelId, sn));
     }
   }
 }

@@ -70,6 +70,20 @@ namespace Rhino
     public Rhino.DocObjects.Tables.ViewTable Views { get; }
     public Rhino.DocObjects.Tables.NamedViewTable NamedViews { get; }
 
+    public StringTable Strings { get; } = new StringTable();
+
+    /// <summary>Attributes for a new object: on the current layer.</summary>
+    public Rhino.DocObjects.ObjectAttributes CreateDefaultAttributes()
+    {
+      return new Rhino.DocObjects.ObjectAttributes { LayerIndex = Layers.CurrentLayerIndex };
+    }
+
+    /// <summary>No gumball is shown in this host.</summary>
+    public bool GetGumballPlane(out Rhino.Geometry.Plane plane) { plane = Rhino.Geometry.Plane.Unset; return false; }
+
+    /// <summary>Reading a model file is the CAD kernel's work, which this stand-in does not do: null.</summary>
+    public static RhinoDoc Open(string filePath, out bool wasAlreadyOpen) { wasAlreadyOpen = false; return null; }
+
     public double ModelAbsoluteTolerance { get; set; } = 0.001;
     public double ModelRelativeTolerance { get; set; } = 0.0;
     public double ModelAngleToleranceRadians { get; set; } = Math.PI / 180.0;

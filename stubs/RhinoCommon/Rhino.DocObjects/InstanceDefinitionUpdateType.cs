@@ -1,0 +1,11 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: how a block definition keeps its geometry.
+namespace Rhino.DocObjects
+{
+  public enum InstanceDefinitionUpdateType
+  {
+    Static = 0,
+    Embedded = 1,
+    LinkedAndEmbedded = 2,
+    Linked = 3
+  }
+}

@@ -1,0 +1,40 @@
+// Plain stand-in of the host's API type Rhino.Geometry.SpaceMorph, written from the callers.
+using System;
+
+namespace Rhino.Geometry;
+
+/// <summary>
+/// A deformation of space given point by point (MorphPoint). Morph moves the points a
+/// geometry object holds (control points, vertices); arcs and Breps cannot keep their kind
+/// under a free deformation and are refused (false).
+/// </summary>
+public abstract class SpaceMorph
+{
+  public double Tolerance { get; set; }
+  public bool QuickPreview { get; set; }
+  public bool PreserveStructure { get; set; }
+
+  public abstract Point3d MorphPoint(Point3d point);
+
+  public bool Morph(GeometryBase geometry)
+  {
+    if (geometry == null) return false;
+    return geometry.MorphHeld(this);
+  }
+
+  public bool Morph(ref Plane plane)
+  {
+    Point3d o = MorphPoint(plane.Origin);
+    Point3d x = MorphPoint(plane.Origin + plane.XAxis);
+    Point3d y = MorphPoint(plane.Origin + plane.YAxis);
+    Plane p = new Plane(o, x, y);
+    if (!p.IsValid) return false;
+    plane = p;
+    return true;
+  }
+
+  public static bool IsMorphable(GeometryBase geometry)
+  {
+    return geometry != null && geometry.CanMorph;
+  }
+}

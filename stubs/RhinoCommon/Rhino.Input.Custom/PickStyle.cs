@@ -1,0 +1,11 @@
+// Plain stand-in of the host's API (RhinoCommon), written from its callers: the kinds of picking.
+namespace Rhino.Input.Custom
+{
+  public enum PickStyle
+  {
+    None = 0,
+    PointPick = 1,
+    WindowPick = 2,
+    CrossingPick = 3
+  }
+}
