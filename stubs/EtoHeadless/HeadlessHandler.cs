@@ -56,6 +56,9 @@ namespace EtoHeadless
       if (name.StartsWith("set_", StringComparison.Ordinal) && args.Length == 1)
       {
         var property = name.Substring(4);
+        // A list has no entry past its end: such an index selects nothing, as a platform's list does.
+        if (property == "SelectedIndex" && Get("Widget", typeof(object)) is Eto.Forms.ListControl list && args[0] is int at && at >= list.Items.Count)
+          args[0] = -1;
         var old = Get(property, method.GetParameters()[0].ParameterType);
         Set(property, args[0]);
         if (!Equals(old, args[0])) RaiseChanged(property);

@@ -53,19 +53,25 @@ namespace Host
     /// <summary>Creates the plug-in class and the command classes of one .rhp; loads the plug-in at once if it asks to.</summary>
     static void LoadPlugIn(string path)
     {
-      try
-      {
-        var assembly = Assembly.LoadFrom(path);
-        var types = assembly.GetTypes().Where(t => !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null).ToList();
-        var plugins = types.Where(t => typeof(PlugIn).IsAssignableFrom(t)).Select(t => (PlugIn)Activator.CreateInstance(t)).ToList();
-        foreach (var t in types.Where(t => typeof(Command).IsAssignableFrom(t)))
-          Activator.CreateInstance(t);
-        foreach (var plugin in plugins.Where(p => p.LoadTime == PlugInLoadTime.AtStartup))
-          plugin.EnsureLoaded();
-      }
+      Type[] types;
+      try { types = Assembly.LoadFrom(path).GetTypes(); }
+      catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null).ToArray(); }
+      catch (Exception ex) { RhinoApp.WriteLine("Unable to load plug-in " + Path.GetFileName(path) + ": " + ex.Message); return; }
+      types = types.Where(t => !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null).ToArray();
+      var plugins = types.Where(t => typeof(PlugIn).IsAssignableFrom(t)).Select(t => (PlugIn)Create(t)).Where(p => p != null).ToList();
+      foreach (var t in types.Where(t => typeof(Command).IsAssignableFrom(t)))
+        Create(t);
+      foreach (var plugin in plugins.Where(p => p.LoadTime == PlugInLoadTime.AtStartup))
+        plugin.EnsureLoaded();
+    }
+
+    static object Create(Type type)
+    {
+      try { return Activator.CreateInstance(type); }
       catch (Exception ex)
       {
-        RhinoApp.WriteLine("Unable to load plug-in " + Path.GetFileName(path) + ": " + (ex is ReflectionTypeLoadException rtle ? rtle.LoaderExceptions.First().Message : ex.Message));
+        RhinoApp.WriteLine("Unable to create " + type.FullName + ": " + (ex.InnerException ?? ex).Message);
+        return null;
       }
     }
   }

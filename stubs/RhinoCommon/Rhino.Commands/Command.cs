@@ -22,7 +22,6 @@ namespace Rhino.Commands
     }
 
     public abstract string EnglishName { get; }
-    public virtual string LocalName { get { return EnglishName; } }
     public virtual Guid Id { get { return GetType().GUID; } }
     public Rhino.PlugIns.PlugIn PlugIn { get; internal set; }
     public PersistentSettings Settings
@@ -58,9 +57,9 @@ namespace Rhino.Commands
     }
 
     /// <summary>
-    /// Runs one typed line: the first word names the command ("-" before it: scripted, "_" English
-    /// name, "!" cancels the running command), the rest answers its prompts. An unknown name is
-    /// reported; a command that throws is reported and Failure returned.
+    /// Runs one typed line: the first word names the command ("-" before it: scripted; "_" and "!"
+    /// are dropped), the rest answers its prompts. An unknown name is reported; a command that
+    /// throws is reported and Failure returned.
     /// </summary>
     internal static Result RunLine(string line)
     {
@@ -78,8 +77,10 @@ namespace Rhino.Commands
         RhinoApp.WriteLine("Unknown command: " + name);
         return Result.UnknownCommand;
       }
-      Rhino.Input.RhinoGet.QueueAnswers(words.Skip(1));
-      return command.Run(mode);
+      // A script run from inside a command keeps the answers left for the outer command.
+      var outer = Rhino.Input.RhinoGet.SwapAnswers(words.Skip(1));
+      try { return command.Run(mode); }
+      finally { Rhino.Input.RhinoGet.SwapAnswers(outer); }
     }
 
     Result Run(RunMode mode)
@@ -98,10 +99,9 @@ namespace Rhino.Commands
         RhinoApp.WriteLine("Command " + EnglishName + " failed: " + ex.GetType().FullName + ": " + ex.Message);
         result = Result.Failure;
       }
-      Rhino.Input.RhinoGet.ClearAnswers();
       LastCommandResult = result;
       // The end of a command closes its undo record; the stack still holds it while EndCommand runs.
-      UndoRedo?.Invoke(null, new UndoRedoEventArgs(Id, true));
+      UndoRedo?.Invoke(null, new UndoRedoEventArgs(true));
       EndCommand?.Invoke(this, new CommandEventArgs(this, result, doc));
       g_stack.Remove(this);
       return result;

@@ -7,16 +7,8 @@ namespace Rhino.Commands
   {
     internal CommandEventArgs(Command command, Result result, RhinoDoc doc)
     {
-      CommandId = command.Id;
-      CommandEnglishName = command.EnglishName;
-      CommandResult = result;
-      Document = doc;
       DocumentRuntimeSerialNumber = doc == null ? 0 : doc.RuntimeSerialNumber;
     }
-    public Guid CommandId { get; }
-    public string CommandEnglishName { get; }
-    public Result CommandResult { get; }
-    public RhinoDoc Document { get; }
     public uint DocumentRuntimeSerialNumber { get; }
   }
 }

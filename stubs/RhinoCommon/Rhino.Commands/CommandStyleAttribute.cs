@@ -6,7 +6,6 @@ namespace Rhino.Commands
   [AttributeUsage(AttributeTargets.Class)]
   public sealed class CommandStyleAttribute : Attribute
   {
-    public CommandStyleAttribute(Style styles) { Styles = styles; }
-    public Style Styles { get; }
+    public CommandStyleAttribute(Style styles) { }
   }
 }

@@ -5,8 +5,7 @@ namespace Rhino.Commands
 {
   public class UndoRedoEventArgs : EventArgs
   {
-    internal UndoRedoEventArgs(Guid commandId, bool isEndRecording) { CommandId = commandId; IsEndRecording = isEndRecording; }
-    public Guid CommandId { get; }
+    internal UndoRedoEventArgs(bool isEndRecording) { IsEndRecording = isEndRecording; }
     public bool IsEndRecording { get; }
     public bool IsEndRedo { get { return false; } }
   }

@@ -8,7 +8,6 @@ namespace Rhino.Display
   {
     BoundingBox m_box = BoundingBox.Empty;
     internal CalculateBoundingBoxEventArgs(RhinoViewport viewport, DisplayPipeline display) : base(viewport, display) { }
-    public BoundingBox BoundingBox { get { return m_box; } }
     public void IncludeBoundingBox(BoundingBox box) { m_box.Union(box); }
   }
 }

@@ -6,8 +6,7 @@ namespace Rhino.Display
 {
   public class DisplayBitmap : IDisposable
   {
-    public DisplayBitmap(Bitmap bitmap) { Size = bitmap == null ? Size.Empty : bitmap.Size; }
-    public Size Size { get; }
+    public DisplayBitmap(Bitmap bitmap) { }
     public void Dispose() { }
   }
 }

@@ -8,8 +8,8 @@ namespace Rhino.Display
   public class DisplayBitmapDrawList
   {
     Point3d[] m_points = new Point3d[0];
+    public int MaximumCachedSortLists { get; set; }
     public void SetPoints(IEnumerable<Point3d> points) { m_points = new List<Point3d>(points).ToArray(); }
     public void SetPoints(IEnumerable<Point3d> points, Color blendColor) { SetPoints(points); }
-    public BoundingBox BoundingBox { get { return new BoundingBox(m_points); } }
   }
 }

@@ -5,12 +5,7 @@ namespace Rhino.Display
   public abstract class DisplayConduit
   {
     public bool Enabled { get; set; }
-    protected virtual void CalculateBoundingBox(CalculateBoundingBoxEventArgs e) { }
-    protected virtual void CalculateBoundingBoxZoomExtents(CalculateBoundingBoxEventArgs e) { }
-    protected virtual void PreDrawObjects(DrawEventArgs e) { }
     protected virtual void PreDrawObject(DrawObjectEventArgs e) { }
-    protected virtual void PostDrawObjects(DrawEventArgs e) { }
-    protected virtual void DrawForeground(DrawEventArgs e) { }
     protected virtual void DrawOverlay(DrawEventArgs e) { }
   }
 }

@@ -8,7 +8,6 @@ namespace Rhino.Display
     public DisplayMaterial() { }
     public DisplayMaterial(DisplayMaterial other)
       : this(other.Diffuse, other.Specular, other.Ambient, other.Emission, other.Shine, other.Transparency) { }
-    public DisplayMaterial(Color diffuse) { Diffuse = diffuse; }
     public DisplayMaterial(Color diffuse, double transparency) { Diffuse = diffuse; Transparency = transparency; }
     public DisplayMaterial(Color diffuse, Color specular, Color ambient, Color emission, double shine, double transparency)
     {
@@ -20,7 +19,5 @@ namespace Rhino.Display
     public Color Emission { get; set; } = Color.Black;
     public double Shine { get; set; }
     public double Transparency { get; set; }
-    public Color BackDiffuse { get; set; } = Color.White;
-    public bool IsTwoSided { get; set; }
   }
 }

@@ -7,11 +7,9 @@ namespace Rhino.Display
   public class DisplayModeDescription
   {
     static readonly DisplayModeDescription[] g_modes = { new DisplayModeDescription(new Guid("2f3d7a41-2a1b-4c7e-9f0d-6a0e3b1c5d01"), "Wireframe") };
-    DisplayModeDescription(Guid id, string name) { Id = id; LocalName = name; EnglishName = name; }
+    DisplayModeDescription(Guid id, string name) { Id = id; LocalName = name; }
     public Guid Id { get; }
     public string LocalName { get; }
-    public string EnglishName { get; }
     public static DisplayModeDescription[] GetDisplayModes() { return (DisplayModeDescription[])g_modes.Clone(); }
-    public static DisplayModeDescription GetDisplayMode(Guid id) { return Array.Find(g_modes, m => m.Id == id); }
   }
 }

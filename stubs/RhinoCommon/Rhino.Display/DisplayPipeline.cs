@@ -15,23 +15,16 @@ namespace Rhino.Display
     /// <summary>A picture of the viewport: blank, as nothing is drawn here.</summary>
     public static Bitmap DrawToBitmap(RhinoViewport viewport, int width, int height) { return new Bitmap(width, height); }
 
-    readonly Stack<Transform> m_transforms = new Stack<Transform>();
     internal DisplayPipeline(RhinoViewport viewport) { Viewport = viewport; }
 
     public RhinoViewport Viewport { get; }
     public DisplayPipelineAttributes DisplayPipelineAttributes { get; } = new DisplayPipelineAttributes();
     public bool SupportsShading { get { return true; } }
-    public bool IsDynamicDisplay { get { return false; } }
-    public bool IsPrinting { get { return false; } }
     public int DefaultCurveThickness { get { return 1; } }
-    public Transform ModelTransform { get { return m_transforms.Count == 0 ? Transform.Identity : m_transforms.Peek(); } }
 
-    public void PushModelTransform(Transform xform) { m_transforms.Push(ModelTransform * xform); }
-    public void PopModelTransform() { if (m_transforms.Count > 0) m_transforms.Pop(); }
+    public void PushModelTransform(Transform xform) { }
+    public void PopModelTransform() { }
     public void EnableDepthWriting(bool enable) { }
-    public void EnableDepthTesting(bool enable) { }
-    public void EnableColorWriting(bool enable) { }
-    public void EnableLighting(bool enable) { }
 
     public void DrawLine(Line line, Color color) { }
     public void DrawLine(Line line, Color color, int thickness) { }
@@ -46,52 +39,29 @@ namespace Rhino.Display
     public void DrawArrow(Line line, Color color, double screenSize, double relativeSize) { }
     public void DrawArrows(IEnumerable<Line> lines, Color color) { }
     public void DrawMarker(Point3d tip, Vector3d direction, Color color) { }
-    public void DrawMarker(Point3d tip, Vector3d direction, Color color, int thickness) { }
     public void DrawMarker(Point3d tip, Vector3d direction, Color color, int thickness, double size) { }
     public void DrawMarker(Point3d tip, Vector3d direction, Color color, int thickness, double size, double rotation) { }
-    public void DrawPolyline(IEnumerable<Point3d> polyline, Color color) { }
     public void DrawPolyline(IEnumerable<Point3d> polyline, Color color, int thickness) { }
     public void DrawPolygon(IEnumerable<Point3d> points, Color color, bool filled) { }
-    public void DrawPoint(Point3d point) { }
     public void DrawPoint(Point3d point, Color color) { }
     public void DrawPoint(Point3d point, PointStyle style, int radius, Color color) { }
     public void DrawPoints(IEnumerable<Point3d> points, PointStyle style, int radius, Color color) { }
     public void DrawPointCloud(PointCloud cloud, int size) { }
-    public void DrawPointCloud(PointCloud cloud, int size, Color color) { }
-    public void DrawCircle(Circle circle, Color color) { }
     public void DrawCircle(Circle circle, Color color, int thickness) { }
     public void DrawArc(Arc arc, Color color) { }
     public void DrawArc(Arc arc, Color color, int thickness) { }
-    public void DrawBox(Box box, Color color) { }
     public void DrawBox(Box box, Color color, int thickness) { }
-    public void DrawBox(BoundingBox box, Color color) { }
-    public void DrawBox(BoundingBox box, Color color, int thickness) { }
-    public void DrawCurve(Curve curve, Color color) { }
     public void DrawCurve(Curve curve, Color color, int thickness) { }
-    public void DrawCurvatureGraph(Curve curve, Color color) { }
-    public void DrawCurvatureGraph(Curve curve, Color color, int hairScale) { }
     public void DrawCurvatureGraph(Curve curve, Color color, int hairScale, int hairDensity, int sampleDensity) { }
     public void DrawMeshWires(Mesh mesh, Color color) { }
     public void DrawMeshWires(Mesh mesh, Color color, int thickness) { }
     public void DrawMeshShaded(Mesh mesh, DisplayMaterial material) { }
     public void DrawMeshFalseColors(Mesh mesh) { }
-    public void DrawBrepWires(Brep brep, Color color) { }
-    public void DrawBrepWires(Brep brep, Color color, int wireDensity) { }
-    public void DrawBrepShaded(Brep brep, DisplayMaterial material) { }
-    public void DrawSurface(Surface surface, Color wireColor, int wireDensity) { }
     public void DrawConstructionPlane(Rhino.DocObjects.ConstructionPlane constructionPlane) { }
     public void DrawDot(Point3d worldPosition, string text) { }
-    public void DrawDot(Point3d worldPosition, string text, Color dotColor, Color textColor) { }
-    public void DrawDot(TextDot dot, Color fillColor, Color textColor, Color borderColor) { }
-    public void Draw2dText(string text, Color color, Point3d worldPoint, bool middleJustified) { }
     public void Draw2dText(string text, Color color, Point3d worldPoint, bool middleJustified, int height) { }
-    public void Draw2dText(string text, Color color, Point2d screenCoordinate, bool middleJustified) { }
-    public void Draw2dText(string text, Color color, Point2d screenCoordinate, bool middleJustified, int height) { }
     public void Draw3dText(Text3d text, Color color) { }
-    public void Draw3dText(Text3d text, Color color, Plane textPlane) { }
-    public void Draw3dText(Text3d text, Color color, Point3d textPlaneOrigin) { }
     public void DrawSprites(DisplayBitmap bitmap, DisplayBitmapDrawList items, float size, bool sizeInWorldSpace) { }
-    public void DrawObject(Rhino.DocObjects.RhinoObject rhinoObject) { }
     public void DrawObject(Rhino.DocObjects.RhinoObject rhinoObject, Transform xform) { }
   }
 }

@@ -20,10 +20,6 @@ namespace Rhino.Display
     public RhinoDoc Document { get; }
     public RhinoViewport MainViewport { get; }
     public RhinoViewport ActiveViewport { get; }
-    public Guid ActiveViewportID { get { return MainViewport.Id; } }
-    public IntPtr Handle { get { return IntPtr.Zero; } }
-    public Rectangle ClientRectangle { get { return new Rectangle(0, 0, MainViewport.Size.Width, MainViewport.Size.Height); } }
-    public Rectangle ScreenRectangle { get { return ClientRectangle; } }
-    public void Redraw() { }
+    public Rectangle ScreenRectangle { get { return new Rectangle(0, 0, MainViewport.Size.Width, MainViewport.Size.Height); } }
   }
 }

@@ -20,8 +20,7 @@ namespace Rhino.Display
     public RhinoView ParentView { get; }
     public Guid Id { get; }
     public string Name { get; set; }
-    public Size Size { get; set; } = new Size(800, 600);
-    public Rectangle Bounds { get { return new Rectangle(System.Drawing.Point.Empty, Size); } }
+    internal Size Size { get; } = new Size(800, 600);
     public ViewportType ViewportType { get { return ViewportType.StandardModelingViewport; } }
     /// <summary>Nothing is shown, so there is nothing to move: true.</summary>
     public bool ZoomBoundingBox(BoundingBox box) { return box.IsValid; }
@@ -30,13 +29,11 @@ namespace Rhino.Display
     public Point3d CameraLocation { get { return new Point3d(0, 0, CameraHeight); } }
     public Vector3d CameraDirection { get { return -Vector3d.ZAxis; } }
     public Vector3d CameraZ { get { return Vector3d.ZAxis; } }
-    public Vector3d CameraUp { get { return Vector3d.YAxis; } }
     public Plane ConstructionPlane() { return Plane.WorldXY; }
     public ConstructionPlane GetConstructionPlane() { return new ConstructionPlane(); }
 
     public Point2d WorldToClient(Point3d worldPoint) { return new Point2d(worldPoint.X + Size.Width / 2.0, Size.Height / 2.0 - worldPoint.Y); }
-    public Line ClientToWorld(Point2d clientPoint) { return ClientToWorld(new System.Drawing.Point((int)clientPoint.X, (int)clientPoint.Y)); }
-    public Line ClientToWorld(System.Drawing.Point clientPoint)
+    public Line ClientToWorld(Point2d clientPoint)
     {
       GetFrustumLine(clientPoint.X, clientPoint.Y, out var line);
       return line;

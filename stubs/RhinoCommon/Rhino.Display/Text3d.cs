@@ -12,9 +12,6 @@ namespace Rhino.Display
     public string Text { get; set; }
     public Plane TextPlane { get; set; }
     public double Height { get; set; }
-    public string FontFace { get; set; } = "Arial";
-    public bool Bold { get; set; }
-    public bool Italic { get; set; }
     public BoundingBox BoundingBox
     {
       get

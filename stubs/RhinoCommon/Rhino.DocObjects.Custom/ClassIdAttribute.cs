@@ -6,7 +6,6 @@ namespace Rhino.DocObjects.Custom
   [AttributeUsage(AttributeTargets.Class)]
   public sealed class ClassIdAttribute : Attribute
   {
-    public ClassIdAttribute(string id) { Id = new Guid(id); }
-    public Guid Id { get; }
+    public ClassIdAttribute(string id) { }
   }
 }

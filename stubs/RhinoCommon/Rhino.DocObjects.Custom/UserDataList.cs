@@ -9,7 +9,6 @@ namespace Rhino.DocObjects.Custom
   public class UserDataList
   {
     readonly List<UserData> m_items = new List<UserData>();
-    public int Count { get { return m_items.Count; } }
     public bool Add(UserData userdata)
     {
       if (userdata == null || m_items.Contains(userdata) || Find(userdata.GetType()) != null) return false;

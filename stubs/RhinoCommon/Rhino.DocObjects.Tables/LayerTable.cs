@@ -19,23 +19,14 @@ namespace Rhino.DocObjects.Tables
       m_layers.Add(new Layer { Name = "Default", Index = 0 });
     }
 
-    public int Count { get { return m_layers.Count; } }
     public Layer this[int index] { get { return m_layers[index]; } }
     public IEnumerator<Layer> GetEnumerator() { return m_layers.GetEnumerator(); }
     IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
     public int CurrentLayerIndex { get; private set; }
-    public Layer CurrentLayer { get { return m_layers[CurrentLayerIndex]; } }
-    public bool SetCurrentLayerIndex(int layerIndex, bool quiet)
-    {
-      if (layerIndex < 0 || layerIndex >= m_layers.Count) return false;
-      CurrentLayerIndex = layerIndex;
-      m_doc.OnLayer(new LayerTableEventArgs(m_doc, LayerTableEventType.Current, layerIndex, null, m_layers[layerIndex]));
-      return true;
-    }
 
     /// <summary>Adds a layer; -1 when that name is already taken.</summary>
-    public int Add(Layer layer)
+    int Add(Layer layer)
     {
       if (layer == null || string.IsNullOrEmpty(layer.Name) || Find(layer.Name, true) >= 0) return -1;
       layer.Index = m_layers.Count;
@@ -51,7 +42,6 @@ namespace Rhino.DocObjects.Tables
       var layer = m_layers.FirstOrDefault(l => string.Equals(l.Name, layerName, StringComparison.OrdinalIgnoreCase) && !(ignoreDeletedLayers && l.IsDeleted));
       return layer == null ? -1 : layer.Index;
     }
-    public Layer FindId(Guid id) { return m_layers.FirstOrDefault(l => l.Id == id); }
-    public Layer FindIndex(int index) { return index >= 0 && index < m_layers.Count ? m_layers[index] : null; }
+    internal Layer FindIndex(int index) { return index >= 0 && index < m_layers.Count ? m_layers[index] : null; }
   }
 }

@@ -7,11 +7,9 @@ namespace Rhino.DocObjects.Tables
   {
     internal LayerTableEventArgs(RhinoDoc doc, LayerTableEventType type, int index, Layer oldState, Layer newState)
     {
-      Document = doc; EventType = type; LayerIndex = index; OldState = oldState; NewState = newState;
+      EventType = type; OldState = oldState; NewState = newState;
     }
-    public RhinoDoc Document { get; }
     public LayerTableEventType EventType { get; }
-    public int LayerIndex { get; }
     public Layer OldState { get; }
     public Layer NewState { get; }
   }

@@ -6,7 +6,7 @@ using Rhino.Display;
 
 namespace Rhino.DocObjects.Tables
 {
-  public class ViewTable : IEnumerable<RhinoView>
+  public class ViewTable
   {
     readonly RhinoDoc m_doc;
     readonly List<RhinoView> m_views = new List<RhinoView>();
@@ -16,12 +16,9 @@ namespace Rhino.DocObjects.Tables
       m_views.Add(new RhinoView(doc, "Perspective"));
     }
 
-    public RhinoDoc Document { get { return m_doc; } }
     public bool RedrawEnabled { get; set; } = true;
     public RhinoView ActiveView { get { return m_views[0]; } set { } }
     public void Redraw() { }
     public RhinoView[] GetViewList(bool includeStandardViews, bool includePageViews) { return includeStandardViews ? m_views.ToArray() : new RhinoView[0]; }
-    public IEnumerator<RhinoView> GetEnumerator() { return m_views.GetEnumerator(); }
-    IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
   }
 }

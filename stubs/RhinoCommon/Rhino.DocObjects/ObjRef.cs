@@ -10,7 +10,7 @@ namespace Rhino.DocObjects
     readonly RhinoObject m_object;
     readonly Guid m_id;
 
-    public ObjRef(RhinoObject rhinoObject) { m_object = rhinoObject; m_id = rhinoObject == null ? Guid.Empty : rhinoObject.Id; }
+    internal ObjRef(RhinoObject rhinoObject) { m_object = rhinoObject; m_id = rhinoObject == null ? Guid.Empty : rhinoObject.Id; }
     public ObjRef(Guid id) { m_id = id; m_object = RhinoDoc.ActiveDoc.Objects.FindId(id); }
 
     public void Dispose() { }
@@ -22,12 +22,10 @@ namespace Rhino.DocObjects
     public Point Point() { return Geometry() as Point; }
     public Brep Brep() { return Geometry() as Brep; }
     public Mesh Mesh() { return Geometry() as Mesh; }
-    public Surface Surface() { return Geometry() as Surface; }
     public PointCloud PointCloud() { return Geometry() as PointCloud; }
     public ComponentIndex GeometryComponentIndex { get; internal set; } = ComponentIndex.Unset;
     public BrepEdge Edge() { return Geometry() as BrepEdge; }
     /// <summary>The referenced curve and the parameter picked on it (unset: nothing was picked on it).</summary>
     public Curve CurveParameter(out double parameter) { parameter = RhinoMath.UnsetValue; return Curve(); }
-    public Point3d SelectionPoint() { return Point3d.Unset; }
   }
 }

@@ -7,8 +7,9 @@ using System.Drawing;
 
 namespace Rhino.DocObjects
 {
-  public class ObjectAttributes
+  public class ObjectAttributes : IDisposable
   {
+    public void Dispose() { }
     List<int> m_groups = new List<int>();
     NameValueCollection m_strings = new NameValueCollection();
 
@@ -17,12 +18,11 @@ namespace Rhino.DocObjects
     public int LayerIndex { get; set; }
     public Color ObjectColor { get; set; } = Color.Black;
     public ObjectColorSource ColorSource { get; set; } = ObjectColorSource.ColorFromLayer;
-    public bool Visible { get; set; } = true;
+    internal bool Visible { get; set; } = true;
     public ObjectMode Mode { get; set; } = ObjectMode.Normal;
-    public bool IsInstanceDefinitionObject { get; internal set; }
     public ObjectDecoration ObjectDecoration { get; set; } = ObjectDecoration.None;
-    public Guid DisplayModeOverride { get; private set; }
-    public bool SetDisplayModeOverride(Rhino.Display.DisplayModeDescription mode) { DisplayModeOverride = mode == null ? Guid.Empty : mode.Id; return mode != null; }
+    Guid m_display_mode;
+    public bool SetDisplayModeOverride(Rhino.Display.DisplayModeDescription mode) { m_display_mode = mode == null ? Guid.Empty : mode.Id; return mode != null; }
     /// <summary>The colour the object shows: its own, or its layer's.</summary>
     public Color DrawColor(RhinoDoc document)
     {
@@ -30,13 +30,9 @@ namespace Rhino.DocObjects
       var layer = document.Layers.FindIndex(LayerIndex);
       return layer == null ? ObjectColor : layer.Color;
     }
-    public int GroupCount { get { return m_groups.Count; } }
     public Rhino.DocObjects.Custom.UserDataList UserData { get; private set; } = new Rhino.DocObjects.Custom.UserDataList();
 
     public void AddToGroup(int groupIndex) { if (!m_groups.Contains(groupIndex)) m_groups.Add(groupIndex); }
-    public void RemoveFromGroup(int groupIndex) { m_groups.Remove(groupIndex); }
-    public void RemoveFromAllGroups() { m_groups.Clear(); }
-    public int[] GetGroupList() { return m_groups.Count == 0 ? null : m_groups.ToArray(); }
 
     public bool SetUserString(string key, string value)
     {
@@ -44,8 +40,6 @@ namespace Rhino.DocObjects
       return true;
     }
     public string GetUserString(string key) { return m_strings[key]; }
-    public NameValueCollection GetUserStrings() { return new NameValueCollection(m_strings); }
-    public int UserStringCount { get { return m_strings.Count; } }
 
     public ObjectAttributes Duplicate()
     {

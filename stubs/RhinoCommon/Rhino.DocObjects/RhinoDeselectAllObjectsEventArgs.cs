@@ -5,8 +5,7 @@ namespace Rhino.DocObjects
 {
   public class RhinoDeselectAllObjectsEventArgs : EventArgs
   {
-    internal RhinoDeselectAllObjectsEventArgs(RhinoDoc doc, int count) { Document = doc; ObjectCount = count; }
+    internal RhinoDeselectAllObjectsEventArgs(RhinoDoc doc) { Document = doc; }
     public RhinoDoc Document { get; }
-    public int ObjectCount { get; }
   }
 }

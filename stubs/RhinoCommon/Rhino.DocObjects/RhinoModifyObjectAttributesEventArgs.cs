@@ -7,11 +7,10 @@ namespace Rhino.DocObjects
   {
     internal RhinoModifyObjectAttributesEventArgs(RhinoDoc doc, RhinoObject obj, ObjectAttributes oldAttributes, ObjectAttributes newAttributes)
     {
-      Document = doc; RhinoObject = obj; OldAttributes = oldAttributes; NewAttributes = newAttributes;
+      Document = doc; RhinoObject = obj; NewAttributes = newAttributes;
     }
     public RhinoDoc Document { get; }
     public RhinoObject RhinoObject { get; }
-    public ObjectAttributes OldAttributes { get; }
     public ObjectAttributes NewAttributes { get; }
   }
 }

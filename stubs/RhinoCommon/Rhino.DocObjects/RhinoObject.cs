@@ -30,24 +30,20 @@ namespace Rhino.DocObjects
     public RhinoDoc Document { get; }
     public GeometryBase Geometry { get; internal set; }
     public ObjectAttributes Attributes { get; set; }
-    public string Name { get { return Attributes.Name; } }
     public bool IsValid { get { return Geometry == null || Geometry.IsValid; } }
     public bool IsSelectable(bool ignoreSelectionState, bool ignoreGripsState, bool ignoreLayerLocking, bool ignoreLayerVisibility) { return !IsDeleted && Visible && !IsLocked; }
     /// <summary>Selects the whole object; parts of objects are not tracked here.</summary>
     public int SelectSubObject(ComponentIndex componentIndex, bool select, bool syncHighlight) { return Select(select, syncHighlight); }
-    public bool IsDeleted { get; internal set; }
+    internal bool IsDeleted { get; set; }
     public bool IsHidden { get { return Attributes.Mode == ObjectMode.Hidden; } }
     public bool IsLocked { get { return Attributes.Mode == ObjectMode.Locked; } }
-    public bool IsNormal { get { return Attributes.Mode == ObjectMode.Normal; } }
-    public bool IsReference { get { return false; } }
-    public bool Visible { get { return Attributes.Visible && !IsHidden; } }
+    internal bool Visible { get { return Attributes.Visible && !IsHidden; } }
     public virtual ObjectType ObjectType { get { return Geometry == null ? ObjectType.None : Geometry.ObjectType; } }
-    public string ShortDescription(bool plural) { return ObjectType.ToString().ToLowerInvariant() + (plural ? "s" : ""); }
 
     /// <summary>0 not selected, 1 selected, 2 selected persistently.</summary>
-    public int IsSelected(bool checkSubObjects) { return m_selected; }
+    internal int IsSelected(bool checkSubObjects) { return m_selected; }
     public int Select(bool on) { return Select(on, true); }
-    public int Select(bool on, bool syncHighlight)
+    internal int Select(bool on, bool syncHighlight)
     {
       if (IsDeleted || !Visible) return 0;
       int was = m_selected;
@@ -57,9 +53,6 @@ namespace Rhino.DocObjects
     }
     internal void Unselect() { m_selected = 0; }
 
-    /// <summary>Writes the attributes set on this object back into the document.</summary>
-    public bool CommitChanges() { return Document != null && Document.Objects.ModifyAttributes(this, Attributes, true); }
 
-    public GeometryBase DuplicateGeometry() { return Geometry?.Duplicate(); }
   }
 }

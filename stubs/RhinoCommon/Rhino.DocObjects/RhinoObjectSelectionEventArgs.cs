@@ -7,10 +7,9 @@ namespace Rhino.DocObjects
   {
     internal RhinoObjectSelectionEventArgs(RhinoDoc doc, RhinoObject[] objects, bool selected)
     {
-      Document = doc; RhinoObjects = objects; Selected = selected;
+      Document = doc; RhinoObjects = objects;
     }
     public RhinoDoc Document { get; }
     public RhinoObject[] RhinoObjects { get; }
-    public bool Selected { get; }
   }
 }

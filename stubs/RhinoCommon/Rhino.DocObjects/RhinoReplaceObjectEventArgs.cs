@@ -7,11 +7,9 @@ namespace Rhino.DocObjects
   {
     internal RhinoReplaceObjectEventArgs(RhinoDoc doc, RhinoObject oldObject, RhinoObject newObject)
     {
-      Document = doc; OldRhinoObject = oldObject; NewRhinoObject = newObject;
+      Document = doc; ObjectId = oldObject.Id;
     }
     public RhinoDoc Document { get; }
-    public Guid ObjectId { get { return OldRhinoObject.Id; } }
-    public RhinoObject OldRhinoObject { get; }
-    public RhinoObject NewRhinoObject { get; }
+    public Guid ObjectId { get; }
   }
 }

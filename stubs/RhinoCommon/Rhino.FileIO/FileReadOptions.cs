@@ -3,7 +3,6 @@ namespace Rhino.FileIO
 {
   public class FileReadOptions
   {
-    public bool ImportMode { get; set; }
     public bool OpenMode { get; set; }
   }
 }

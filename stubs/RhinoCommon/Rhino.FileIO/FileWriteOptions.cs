@@ -3,7 +3,6 @@ namespace Rhino.FileIO
 {
   public class FileWriteOptions
   {
-    public bool WriteSelectedObjectsOnly { get; set; }
     public bool SuppressDialogBoxes { get; set; }
   }
 }

@@ -54,13 +54,6 @@ public class MeshFaceList : IEnumerable<MeshFace>
     return AddFace(new MeshFace(vertex1, vertex2, vertex3, vertex4));
   }
 
-  public int[] AddFaces(IEnumerable<MeshFace> faces)
-  {
-    List<int> r = new List<int>();
-    foreach (MeshFace f in faces) r.Add(AddFace(f));
-    return r.ToArray();
-  }
-
   public bool SetFace(int index, MeshFace face)
   {
     if (index < 0 || index >= L.Count) return false;
@@ -81,29 +74,6 @@ public class MeshFaceList : IEnumerable<MeshFace>
   public MeshFace GetFace(int index)
   {
     return L[index];
-  }
-
-  public bool GetFaceVertices(int faceIndex, out Point3f a, out Point3f b, out Point3f c, out Point3f d)
-  {
-    MeshFace f = L[faceIndex];
-    List<Point3f> v = m_mesh.m_vertices;
-    a = v[f.A]; b = v[f.B]; c = v[f.C]; d = v[f.D];
-    return true;
-  }
-
-  public Point3d GetFaceCenter(int faceIndex)
-  {
-    MeshFace f = L[faceIndex];
-    int[] ids = f.IsQuad ? new[] { f.A, f.B, f.C, f.D } : new[] { f.A, f.B, f.C };
-    double x = 0, y = 0, z = 0;
-    foreach (int i in ids) { Point3d p = m_mesh.V(i); x += p.X; y += p.Y; z += p.Z; }
-    return new Point3d(x / ids.Length, y / ids.Length, z / ids.Length);
-  }
-
-  public BoundingBox GetFaceBoundingBox(int faceIndex)
-  {
-    MeshFace f = L[faceIndex];
-    return GeoMath.Box(new Point3d[] { m_mesh.V(f.A), m_mesh.V(f.B), m_mesh.V(f.C), m_mesh.V(f.D) });
   }
 
   /// <summary>Longest edge over shortest edge of the face.</summary>

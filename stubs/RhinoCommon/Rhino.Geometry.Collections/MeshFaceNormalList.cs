@@ -26,21 +26,6 @@ public class MeshFaceNormalList : IEnumerable<Vector3f>
     set { L[index] = value; }
   }
 
-  public int AddFaceNormal(float x, float y, float z)
-  {
-    L.Add(new Vector3f(x, y, z));
-    return L.Count - 1;
-  }
-
-  public int AddFaceNormal(Vector3d normal) { return AddFaceNormal((float)normal.X, (float)normal.Y, (float)normal.Z); }
-
-  public bool SetFaceNormal(int index, Vector3d normal)
-  {
-    if (index < 0 || index >= L.Count) return false;
-    L[index] = new Vector3f((float)normal.X, (float)normal.Y, (float)normal.Z);
-    return true;
-  }
-
   public void Clear() { L.Clear(); }
 
   public bool ComputeFaceNormals()
@@ -53,8 +38,6 @@ public class MeshFaceNormalList : IEnumerable<Vector3f>
     }
     return true;
   }
-
-  public bool UnitizeFaceNormals() { return true; }
 
   public IEnumerator<Vector3f> GetEnumerator() { return L.GetEnumerator(); }
   IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }

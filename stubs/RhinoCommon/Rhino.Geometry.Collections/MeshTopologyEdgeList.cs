@@ -70,11 +70,4 @@ public class MeshTopologyEdgeList
     return m_face_edges[faceIndex].ToArray();
   }
 
-  public int GetEdgeIndex(int topologyVertex1, int topologyVertex2)
-  {
-    int a = Math.Min(topologyVertex1, topologyVertex2), b = Math.Max(topologyVertex1, topologyVertex2);
-    for (int i = 0; i < m_edges.Count; i++)
-      if (m_edges[i].I == a && m_edges[i].J == b) return i;
-    return -1;
-  }
 }

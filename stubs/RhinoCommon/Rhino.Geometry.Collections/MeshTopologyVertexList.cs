@@ -49,28 +49,6 @@ public class MeshTopologyVertexList : IEnumerable<Point3f>
     return m_vertices_of_topo[topologyVertexIndex].ToArray();
   }
 
-  /// <summary>Topology vertices joined to this one by a face edge.</summary>
-  public int[] ConnectedTopologyVertices(int topologyVertexIndex)
-  {
-    List<int> r = new List<int>();
-    foreach (int v in m_vertices_of_topo[topologyVertexIndex])
-      foreach (int n in m_mesh.Vertices.GetConnectedVertices(v))
-      {
-        int t = m_topo_of_vertex[n];
-        if (t != topologyVertexIndex && !r.Contains(t)) r.Add(t);
-      }
-    return r.ToArray();
-  }
-
-  public int[] ConnectedFaces(int topologyVertexIndex)
-  {
-    List<int> r = new List<int>();
-    foreach (int v in m_vertices_of_topo[topologyVertexIndex])
-      foreach (int f in m_mesh.Vertices.GetVertexFaces(v))
-        if (!r.Contains(f)) r.Add(f);
-    return r.ToArray();
-  }
-
   public IEnumerator<Point3f> GetEnumerator()
   {
     for (int i = 0; i < Count; i++) yield return this[i];

@@ -52,21 +52,6 @@ public class MeshVertexColorList : IEnumerable<Color>
 
   public bool SetColor(int index, int red, int green, int blue) { return SetColor(index, Color.FromArgb(red, green, blue)); }
 
-  public bool SetColors(Color[] colors)
-  {
-    if (colors == null || colors.Length != m_mesh.m_vertices.Count) return false;
-    L.Clear();
-    L.AddRange(colors);
-    return true;
-  }
-
-  public bool AppendColors(Color[] colors)
-  {
-    if (colors == null) return false;
-    L.AddRange(colors);
-    return true;
-  }
-
   /// <summary>Gives every vertex the same colour.</summary>
   public bool CreateMonotoneMesh(Color baseColor)
   {

@@ -56,16 +56,6 @@ public class MeshVertexList : IEnumerable<Point3f>
     return Add(vertex.X, vertex.Y, vertex.Z);
   }
 
-  public void AddVertices(IEnumerable<Point3d> vertices)
-  {
-    foreach (Point3d p in vertices) Add(p);
-  }
-
-  public void AddVertices(IEnumerable<Point3f> vertices)
-  {
-    L.AddRange(vertices);
-  }
-
   public bool SetVertex(int index, float x, float y, float z)
   {
     if (index < 0 || index >= L.Count) return false;
@@ -86,11 +76,6 @@ public class MeshVertexList : IEnumerable<Point3f>
   public bool SetVertex(int index, Point3d vertex)
   {
     return SetVertex(index, vertex.X, vertex.Y, vertex.Z);
-  }
-
-  public Point3d Point3dAt(int index)
-  {
-    return m_mesh.V(index);
   }
 
   public void Clear()
@@ -173,33 +158,10 @@ public class MeshVertexList : IEnumerable<Point3f>
     return r.ToArray();
   }
 
-  public int[] GetVertexFaces(int vertexIndex)
-  {
-    List<int> r = new List<int>();
-    for (int i = 0; i < m_mesh.m_faces.Count; i++)
-    {
-      MeshFace f = m_mesh.m_faces[i];
-      if (f.A == vertexIndex || f.B == vertexIndex || f.C == vertexIndex || f.D == vertexIndex) r.Add(i);
-    }
-    return r.ToArray();
-  }
-
   public Point3d[] ToPoint3dArray()
   {
     Point3d[] r = new Point3d[L.Count];
     for (int i = 0; i < r.Length; i++) r[i] = m_mesh.V(i);
-    return r;
-  }
-
-  public Point3f[] ToPoint3fArray()
-  {
-    return L.ToArray();
-  }
-
-  public float[] ToFloatArray()
-  {
-    float[] r = new float[L.Count * 3];
-    for (int i = 0; i < L.Count; i++) { r[3 * i] = L[i].X; r[3 * i + 1] = L[i].Y; r[3 * i + 2] = L[i].Z; }
     return r;
   }
 

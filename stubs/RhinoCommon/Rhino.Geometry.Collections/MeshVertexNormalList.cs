@@ -72,16 +72,6 @@ public class MeshVertexNormalList : IEnumerable<Vector3f>
     return true;
   }
 
-  public bool UnitizeNormals()
-  {
-    for (int i = 0; i < L.Count; i++)
-    {
-      Vector3d v = GeoMath.Unit(new Vector3d(L[i].X, L[i].Y, L[i].Z));
-      L[i] = new Vector3f((float)v.X, (float)v.Y, (float)v.Z);
-    }
-    return true;
-  }
-
   public void Flip()
   {
     for (int i = 0; i < L.Count; i++) L[i] = new Vector3f(-L[i].X, -L[i].Y, -L[i].Z);

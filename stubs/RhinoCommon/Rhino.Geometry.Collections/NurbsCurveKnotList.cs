@@ -25,14 +25,6 @@ public class NurbsCurveKnotList : IEnumerable<double>
     set { m_knots[index] = value; }
   }
 
-  public int KnotMultiplicity(int index)
-  {
-    int m = 0;
-    foreach (double k in m_knots)
-      if (k == m_knots[index]) m++;
-    return m;
-  }
-
   /// <summary>Clamped knots with interior spacing knotSpacing.</summary>
   public bool CreateUniformKnots(double knotSpacing)
   {
@@ -49,19 +41,10 @@ public class NurbsCurveKnotList : IEnumerable<double>
     return true;
   }
 
-  public bool CreatePeriodicKnots(double knotSpacing)
+  internal bool CreatePeriodicKnots(double knotSpacing)
   {
     if (knotSpacing <= 0.0) return false;
     for (int i = 0; i < m_knots.Count; i++) m_knots[i] = (i - m_degree + 1) * knotSpacing;
-    return true;
-  }
-
-  public bool ClampEnd(CurveEnd end)
-  {
-    if (end == CurveEnd.Start || end == CurveEnd.Both)
-      for (int i = 0; i < m_degree - 1; i++) m_knots[i] = m_knots[m_degree - 1];
-    if (end == CurveEnd.End || end == CurveEnd.Both)
-      for (int i = m_knots.Count - m_degree + 1; i < m_knots.Count; i++) m_knots[i] = m_knots[m_knots.Count - m_degree];
     return true;
   }
 

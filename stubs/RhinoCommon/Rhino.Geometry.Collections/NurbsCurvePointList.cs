@@ -57,20 +57,6 @@ public class NurbsCurvePointList : IEnumerable<ControlPoint>
     return true;
   }
 
-  public double GetWeight(int index)
-  {
-    return m_points[index].Weight;
-  }
-
-  public bool SetWeight(int index, double weight)
-  {
-    if (index < 0 || index >= m_points.Count) return false;
-    ControlPoint p = m_points[index];
-    p.Weight = weight;
-    m_points[index] = p;
-    return true;
-  }
-
   public Polyline ControlPolygon()
   {
     List<Point3d> pts = new List<Point3d>();

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>An angular dimension along an arc, its line drawn offset from the arc.</summary>
+[Serializable]
 public class AngularDimension : AnnotationBase
 {
   Arc m_arc;
@@ -19,7 +20,6 @@ public class AngularDimension : AnnotationBase
 
   public Arc Arc { get { return m_arc; } }
   public double Offset { get { return m_offset; } }
-  public double NumericValue { get { return m_arc.Angle; } }
 
   internal override IEnumerable<Point2d> PlanePoints()
   {

@@ -5,10 +5,10 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>Base of the annotations: text, text height and the plane they lie in.</summary>
+[Serializable]
 public abstract class AnnotationBase : GeometryBase
 {
   public string Text { get; set; }
-  public string PlainText { get { return Text; } }
   public double TextHeight { get; set; } = 1.0;
   public Plane Plane { get; set; } = Plane.WorldXY;
 

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>A circular arc (or full circle) evaluated exactly; the domain maps onto the angles.</summary>
+[Serializable]
 public class ArcCurve : Curve
 {
   Point3d m_origin;
@@ -38,9 +39,9 @@ public class ArcCurve : Curve
 
   public Arc Arc { get { return new Arc(new Circle(ArcPlane, m_radius), m_angle); } }
   public double Radius { get { return m_radius; } }
-  public double AngleRadians { get { return m_angle.T1 - m_angle.T0; } }
+  internal double AngleRadians { get { return m_angle.T1 - m_angle.T0; } }
   public double AngleDegrees { get { return AngleRadians * 180.0 / Math.PI; } }
-  public bool IsCompleteCircle { get { return Math.Abs(Math.Abs(AngleRadians) - 2.0 * Math.PI) <= 1e-12; } }
+  internal bool IsCompleteCircle { get { return Math.Abs(Math.Abs(AngleRadians) - 2.0 * Math.PI) <= 1e-12; } }
 
   public override Interval Domain
   {

@@ -18,9 +18,7 @@ public class AreaMassProperties : IDisposable
   }
 
   public double Area { get { return Math.Abs(m_m.M0); } }
-  public double AreaError { get { return 0.0; } }
   public Point3d Centroid { get { return m_m.Centroid; } }
-  public Vector3d CentroidError { get { return new Vector3d(0, 0, 0); } }
   public Vector3d CentroidCoordinatesSecondMoments { get { return Abs(m_m.CentroidSecondMoments); } }
   public Vector3d CentroidCoordinatesSecondMomentsError { get { return new Vector3d(0, 0, 0); } }
   public Vector3d CentroidCoordinatesMomentsOfInertia { get { return Abs(m_m.CentroidMomentsOfInertia); } }

@@ -78,6 +78,14 @@ public struct Box : IEquatable<Box>
 
   public BoundingBox BoundingBox => new BoundingBox(GetCorners());
 
+  /// <summary>True when the point lies inside the box or on its boundary.</summary>
+  public bool Contains(Point3d point)
+  {
+    if (!IsValid) return false;
+    m_plane.RemapToPlaneSpace(point, out Point3d q);
+    return m_x.IncludesParameter(q.X) && m_y.IncludesParameter(q.Y) && m_z.IncludesParameter(q.Z);
+  }
+
   /// <summary>Point at normalized parameters along the three intervals.</summary>
   public Point3d PointAt(double x, double y, double z)
   {

@@ -11,6 +11,7 @@ namespace Rhino.Geometry;
 /// coincident boundary edges share them); the kernel operations of the host (booleans,
 /// lofts, sweeps, trims, planar regions) return what a failed call returns.
 /// </summary>
+[Serializable]
 public class Brep : GeometryBase
 {
   internal List<Surface> m_faces = new List<Surface>();
@@ -121,7 +122,7 @@ public class Brep : GeometryBase
     return b.m_faces.Count == 0 ? null : b;
   }
 
-  public static Brep CreateFromSurface(Surface surface)
+  internal static Brep CreateFromSurface(Surface surface)
   {
     if (surface == null || !surface.IsValid) return null;
     return FromSurfaces(new Surface[] { (Surface)surface.Duplicate() }, 1e-8);
@@ -220,11 +221,6 @@ public class Brep : GeometryBase
     return r.ToArray();
   }
 
-  public Curve[] DuplicateNakedEdgeCurves(bool outer, bool inner)
-  {
-    return outer ? DuplicateEdgeCurves(true) : new Curve[0];
-  }
-
   public Point3d[] DuplicateVertices()
   {
     return m_vertices.ToArray();
@@ -305,7 +301,6 @@ public class Brep : GeometryBase
   public Brep CapPlanarHoles(double tolerance) { return null; }
   public bool MergeCoplanarFaces(double tolerance) { return false; }
   public double GetArea() { return 0.0; }
-  public double GetVolume() { return 0.0; }
 
   internal override IEnumerable<Point3d> HeldPoints()
   {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>An edge of a Brep: evaluates through its edge curve.</summary>
+[Serializable]
 public class BrepEdge : Curve
 {
   readonly Brep m_brep;
@@ -20,9 +21,7 @@ public class BrepEdge : Curve
 
   public Brep Brep { get { return m_brep; } }
   public int EdgeIndex { get { return m_index; } }
-  public Curve EdgeCurve { get { return C; } }
   public BrepVertex StartVertex { get { return new BrepVertex(m_brep, m_brep.m_edge_vertices[m_index][0]); } }
-  public BrepVertex EndVertex { get { return new BrepVertex(m_brep, m_brep.m_edge_vertices[m_index][1]); } }
 
   public EdgeAdjacency Valence
   {
@@ -52,11 +51,6 @@ public class BrepEdge : Curve
   }
 
   public int TrimCount { get { return TrimIndices().Length; } }
-
-  public bool IsSmoothManifoldEdge(double angleToleranceRadians)
-  {
-    return false;
-  }
 
   public override bool IsValid { get { return C.IsValid; } }
   public override Interval Domain { get { return C.Domain; } set { C.Domain = value; } }

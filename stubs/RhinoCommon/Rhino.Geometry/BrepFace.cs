@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>A face of a Brep: evaluates through the face's surface, flipped when reversed.</summary>
+[Serializable]
 public class BrepFace : Surface
 {
   readonly Brep m_brep;
@@ -48,7 +49,6 @@ public class BrepFace : Surface
   public override NurbsSurface ToNurbsSurface() { return S.ToNurbsSurface(); }
   internal override Curve BoundaryCurve(int side) { return S.BoundaryCurve(side); }
 
-  public Surface UnderlyingSurface() { return S; }
   public Surface DuplicateSurface() { return (Surface)S.Duplicate(); }
 
   public Brep DuplicateFace(bool duplicateMeshes)
@@ -81,8 +81,6 @@ public class BrepFace : Surface
     return PointFaceRelation.Interior;
   }
 
-  public BrepLoop OuterLoop { get { return new BrepLoop(m_brep, m_index); } }
-
   public Rhino.Geometry.Collections.BrepLoopList Loops
   {
     get { return new Rhino.Geometry.Collections.BrepLoopList(m_brep, m_index); }
@@ -98,6 +96,9 @@ public class BrepFace : Surface
   }
 
   public bool IsSurface { get { return true; } }
+
+  /// <summary>Splitting a face by curves needs the host's kernel.</summary>
+  public Brep Split(IEnumerable<Curve> curves, double tolerance) { return null; }
 
   public Mesh GetMesh(MeshType meshType) { return null; }
 

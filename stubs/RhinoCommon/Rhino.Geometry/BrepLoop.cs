@@ -17,9 +17,7 @@ public class BrepLoop
   }
 
   public Brep Brep { get { return m_brep; } }
-  public int LoopIndex { get { return m_face; } }
   public BrepFace Face { get { return new BrepFace(m_brep, m_face); } }
-  public BrepLoopType LoopType { get { return BrepLoopType.Outer; } }
   public Rhino.Geometry.Collections.BrepTrimList Trims { get { return new Rhino.Geometry.Collections.BrepTrimList(m_brep, m_face); } }
 
   public Curve To3dCurve()

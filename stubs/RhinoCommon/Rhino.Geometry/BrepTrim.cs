@@ -9,6 +9,7 @@ namespace Rhino.Geometry;
 /// y = v). Faces are untrimmed here, so trims run along the sides of the face's domain; the
 /// trim's domain is its edge's domain.
 /// </summary>
+[Serializable]
 public class BrepTrim : Curve
 {
   readonly Brep m_brep;
@@ -23,7 +24,6 @@ public class BrepTrim : Curve
   }
 
   public Brep Brep { get { return m_brep; } }
-  public int TrimIndex { get { return m_index; } }
   public BrepFace Face { get { return new BrepFace(m_brep, m_face); } }
   public BrepLoop Loop { get { return new BrepLoop(m_brep, m_face); } }
   public BrepEdge Edge { get { return new BrepEdge(m_brep, m_brep.m_face_edges[m_face][m_position]); } }

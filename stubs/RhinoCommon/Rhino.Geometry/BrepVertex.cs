@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>A vertex of a Brep.</summary>
+[Serializable]
 public class BrepVertex : Point
 {
   readonly Brep m_brep;
@@ -17,7 +18,6 @@ public class BrepVertex : Point
   }
 
   public Brep Brep { get { return m_brep; } }
-  public int VertexIndex { get { return m_index; } }
 
   public override Point3d Location
   {

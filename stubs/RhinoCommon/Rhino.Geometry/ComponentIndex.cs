@@ -1,7 +1,10 @@
 // Plain stand-in of the host's API type Rhino.Geometry.ComponentIndex, written from the callers.
+using System;
+
 namespace Rhino.Geometry;
 
 /// <summary>Names one part of a geometry object: its kind and its index.</summary>
+[Serializable]
 public struct ComponentIndex
 {
   public ComponentIndex(ComponentIndexType type, int index)
@@ -18,8 +21,4 @@ public struct ComponentIndex
     get { return new ComponentIndex(ComponentIndexType.InvalidType, -1); }
   }
 
-  public bool IsUnset()
-  {
-    return ComponentIndexType == ComponentIndexType.InvalidType && Index == -1;
-  }
 }

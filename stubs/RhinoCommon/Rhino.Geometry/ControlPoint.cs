@@ -1,7 +1,10 @@
 // Plain stand-in of the host's API type Rhino.Geometry.ControlPoint, written from the callers.
+using System;
+
 namespace Rhino.Geometry;
 
 /// <summary>A control point: a location and its weight.</summary>
+[Serializable]
 public struct ControlPoint
 {
   Point3d m_location;

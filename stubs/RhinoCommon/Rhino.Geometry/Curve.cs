@@ -9,6 +9,7 @@ namespace Rhino.Geometry;
 /// data; the measuring questions (length, closest point, division) are answered here by plain
 /// numeric work on that evaluation. Kernel operations return what a failed call returns.
 /// </summary>
+[Serializable]
 public abstract class Curve : GeometryBase
 {
   protected Curve() { }
@@ -106,7 +107,7 @@ public abstract class Curve : GeometryBase
     return true;
   }
 
-  public bool PerpendicularFrameAt(double t, out Plane plane)
+  internal bool PerpendicularFrameAt(double t, out Plane plane)
   {
     plane = Plane.Unset;
     Plane f;
@@ -237,12 +238,12 @@ public abstract class Curve : GeometryBase
     return false;
   }
 
-  public bool TryGetCircle(out Circle circle)
+  internal bool TryGetCircle(out Circle circle)
   {
     return TryGetCircle(out circle, 1e-8);
   }
 
-  public virtual bool TryGetCircle(out Circle circle, double tolerance)
+  internal virtual bool TryGetCircle(out Circle circle, double tolerance)
   {
     circle = Circle.Unset;
     Arc a;
@@ -339,25 +340,10 @@ public abstract class Curve : GeometryBase
     return true;
   }
 
-  public double[] NormalizedLengthParameters(double[] s, double absoluteTolerance)
-  {
-    double[] r = new double[s.Length];
-    for (int i = 0; i < s.Length; i++)
-      if (!NormalizedLengthParameter(s[i], out r[i])) return null;
-    return r;
-  }
-
   public Point3d PointAtNormalizedLength(double length)
   {
     double t;
     if (!NormalizedLengthParameter(length, out t)) return Point3d.Unset;
-    return PointAt(t);
-  }
-
-  public Point3d PointAtLength(double length)
-  {
-    double t;
-    if (!LengthParameter(length, out t)) return Point3d.Unset;
     return PointAt(t);
   }
 
@@ -607,43 +593,9 @@ public abstract class Curve : GeometryBase
     return c == null ? null : c.ToNurbsCurve();
   }
 
-  public virtual bool SetStartPoint(Point3d point) { return false; }
-  public virtual bool SetEndPoint(Point3d point) { return false; }
-
   public virtual bool ChangeClosedCurveSeam(double t)
   {
     return false;
-  }
-
-  public CurveOrientation ClosedCurveOrientation()
-  {
-    return ClosedCurveOrientation(Plane.WorldXY);
-  }
-
-  public CurveOrientation ClosedCurveOrientation(Vector3d upDirection)
-  {
-    return ClosedCurveOrientation(new Plane(Point3d.Origin, upDirection));
-  }
-
-  /// <summary>Orientation from the signed area of a sampled outline in the plane.</summary>
-  public CurveOrientation ClosedCurveOrientation(Plane plane)
-  {
-    if (!IsClosed) return CurveOrientation.Undefined;
-    double area = 0.0;
-    Point3d? prev = null;
-    foreach (Point3d p in Samples(32))
-    {
-      Vector3d d = GeoMath.Sub(p, plane.Origin);
-      double x = GeoMath.Dot(d, plane.XAxis), y = GeoMath.Dot(d, plane.YAxis);
-      if (prev.HasValue)
-      {
-        Vector3d e = GeoMath.Sub(prev.Value, plane.Origin);
-        area += GeoMath.Dot(e, plane.XAxis) * y - x * GeoMath.Dot(e, plane.YAxis);
-      }
-      prev = p;
-    }
-    if (Math.Abs(area) <= GeoMath.Zero) return CurveOrientation.Undefined;
-    return area > 0 ? CurveOrientation.CounterClockwise : CurveOrientation.Clockwise;
   }
 
   /// <summary>Point containment against the sampled outline in the plane (even-odd rule).</summary>
@@ -722,9 +674,6 @@ public abstract class Curve : GeometryBase
   public static Curve CreateBlendCurve(Curve curveA, Curve curveB, BlendContinuity continuity) { return null; }
   public static Curve CreateBlendCurve(Curve curve0, double t0, bool reverse0, BlendContinuity continuity0, Curve curve1, double t1, bool reverse1, BlendContinuity continuity1) { return null; }
   public static Curve CreateBlendCurve(Curve curveA, Curve curveB, BlendContinuity continuity, double bulgeA, double bulgeB) { return null; }
-  public static Curve CreateInterpolatedCurve(IEnumerable<Point3d> points, int degree) { return null; }
-  public static Curve CreateInterpolatedCurve(IEnumerable<Point3d> points, int degree, CurveKnotStyle knots) { return null; }
-  public static Curve CreateInterpolatedCurve(IEnumerable<Point3d> points, int degree, CurveKnotStyle knots, Vector3d startTangent, Vector3d endTangent) { return null; }
 
   public static bool GetFilletPoints(Curve curve0, Curve curve1, double radius, double t0Base, double t1Base, out double t0, out double t1, out Plane filletPlane)
   {
@@ -738,6 +687,96 @@ public abstract class Curve : GeometryBase
     maxDistance = maxDistanceParameterA = maxDistanceParameterB = 0.0;
     minDistance = minDistanceParameterA = minDistanceParameterB = 0.0;
     return false;
+  }
+
+  public static Curve CreateInterpolatedCurve(IEnumerable<Point3d> points, int degree)
+  {
+    return CreateInterpolatedCurve(points, degree, CurveKnotStyle.Uniform);
+  }
+
+  /// <summary>
+  /// The open curve through the points (global interpolation: parameters by the knot style,
+  /// knots by averaging, control points from the linear system). Periodic styles and end
+  /// tangents are left to the host's kernel and fail.
+  /// </summary>
+  public static Curve CreateInterpolatedCurve(IEnumerable<Point3d> points, int degree, CurveKnotStyle knots)
+  {
+    if (points == null || degree < 1) return null;
+    if (knots != CurveKnotStyle.Uniform && knots != CurveKnotStyle.Chord && knots != CurveKnotStyle.SqrtChord) return null;
+    List<Point3d> q = new List<Point3d>();
+    foreach (Point3d p in points)
+      if (q.Count == 0 || GeoMath.Dist(q[q.Count - 1], p) > 0.0) q.Add(p);
+    int n = q.Count - 1;
+    if (n < 1) return null;
+    if (degree > n) degree = n;
+    if (degree == 1) return new PolylineCurve(q);
+    double[] ub = new double[n + 1];
+    for (int k = 1; k <= n; k++)
+    {
+      double d = GeoMath.Dist(q[k], q[k - 1]);
+      ub[k] = ub[k - 1] + (knots == CurveKnotStyle.Uniform ? 1.0 : knots == CurveKnotStyle.Chord ? d : Math.Sqrt(d));
+    }
+    double total = ub[n];
+    for (int k = 0; k <= n; k++) ub[k] /= total;
+    ub[n] = 1.0;
+    int pd = degree;
+    List<double> full = new List<double>();
+    for (int i = 0; i <= pd; i++) full.Add(0.0);
+    for (int j = 1; j <= n - pd; j++)
+    {
+      double sum = 0.0;
+      for (int i = j; i <= j + pd - 1; i++) sum += ub[i];
+      full.Add(sum / pd);
+    }
+    for (int i = 0; i <= pd; i++) full.Add(1.0);
+    NurbsCurve c = new NurbsCurve(3, false, pd + 1, n + 1);
+    for (int i = 0; i < c.Knots.Count; i++) c.Knots[i] = full[i + 1];
+    // Basis matrix rows: the basis functions at each parameter, by evaluating with unit points.
+    double[,] a = new double[n + 1, n + 1];
+    for (int i = 0; i <= n; i++)
+    {
+      for (int j = 0; j <= n; j++) c.Points[j] = new ControlPoint(j == i ? 1.0 : 0.0, 0, 0);
+      for (int k = 0; k <= n; k++) a[k, i] = c.PointAt(ub[k]).X;
+    }
+    double[,] rhs = new double[n + 1, 3];
+    for (int k = 0; k <= n; k++) { rhs[k, 0] = q[k].X; rhs[k, 1] = q[k].Y; rhs[k, 2] = q[k].Z; }
+    if (!Solve(a, rhs, n + 1)) return null;
+    for (int j = 0; j <= n; j++) c.Points[j] = new ControlPoint(rhs[j, 0], rhs[j, 1], rhs[j, 2]);
+    return c;
+  }
+
+  public static Curve CreateInterpolatedCurve(IEnumerable<Point3d> points, int degree, CurveKnotStyle knots, Vector3d startTangent, Vector3d endTangent)
+  {
+    if (startTangent.IsValid || endTangent.IsValid) return null;
+    return CreateInterpolatedCurve(points, degree, knots);
+  }
+
+  /// <summary>Gaussian elimination with partial pivoting; the solution replaces rhs.</summary>
+  static bool Solve(double[,] a, double[,] rhs, int n)
+  {
+    int m = rhs.GetLength(1);
+    for (int col = 0; col < n; col++)
+    {
+      int piv = col;
+      for (int r = col + 1; r < n; r++)
+        if (Math.Abs(a[r, col]) > Math.Abs(a[piv, col])) piv = r;
+      if (Math.Abs(a[piv, col]) < 1e-14) return false;
+      if (piv != col)
+      {
+        for (int k = 0; k < n; k++) { double t = a[col, k]; a[col, k] = a[piv, k]; a[piv, k] = t; }
+        for (int k = 0; k < m; k++) { double t = rhs[col, k]; rhs[col, k] = rhs[piv, k]; rhs[piv, k] = t; }
+      }
+      for (int r = 0; r < n; r++)
+      {
+        if (r == col || a[r, col] == 0.0) continue;
+        double f = a[r, col] / a[col, col];
+        for (int k = col; k < n; k++) a[r, k] -= f * a[col, k];
+        for (int k = 0; k < m; k++) rhs[r, k] -= f * rhs[col, k];
+      }
+    }
+    for (int r = 0; r < n; r++)
+      for (int k = 0; k < m; k++) rhs[r, k] /= a[r, r];
+    return true;
   }
 
   /// <summary>A degree-d curve through the given control points (open, uniform, clamped).</summary>

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>A profile curve swept along a straight path: u along the profile, v along the path.</summary>
+[Serializable]
 public class Extrusion : Surface
 {
   Curve m_profile;
@@ -19,22 +20,13 @@ public class Extrusion : Surface
   }
 
   /// <summary>Extrudes a planar curve along its plane's normal by the height.</summary>
-  public static Extrusion Create(Curve planarCurve, double height, bool cap)
+  internal static Extrusion Create(Curve planarCurve, double height, bool cap)
   {
     Plane plane;
     if (planarCurve == null || height == 0.0 || !planarCurve.TryGetPlane(out plane)) return null;
     Vector3d n = GeoMath.Unit(plane.ZAxis);
     return new Extrusion(planarCurve.DuplicateCurve(), new Vector3d(n.X * height, n.Y * height, n.Z * height), cap && planarCurve.IsClosed);
   }
-
-  public Line PathLine
-  {
-    get { Point3d s = m_profile.PointAtStart; return new Line(s, s + m_path); }
-  }
-
-  public bool IsCappedAtBottom { get { return m_cap; } }
-  public bool IsCappedAtTop { get { return m_cap; } }
-  public int ProfileCount { get { return 1; } }
 
   public override bool IsValid { get { return m_profile.IsValid && GeoMath.Len(m_path) > 0.0; } }
   public override Interval Domain(int direction) { return direction == 0 ? m_profile.Domain : new Interval(0.0, GeoMath.Len(m_path)); }

@@ -9,6 +9,7 @@ namespace Rhino.Geometry;
 /// Base of every geometry class. Each class lists the points it holds (HeldPoints) and moves
 /// them in TransformHeld; bounding boxes and transforms are done on those points.
 /// </summary>
+[Serializable]
 public abstract class GeometryBase : Rhino.Runtime.CommonObject
 {
   NameValueCollection m_user_strings = new NameValueCollection();
@@ -124,10 +125,4 @@ public abstract class GeometryBase : Rhino.Runtime.CommonObject
     return key == null ? null : m_user_strings[key];
   }
 
-  public NameValueCollection GetUserStrings()
-  {
-    return new NameValueCollection(m_user_strings);
-  }
-
-  public int UserStringCount { get { return m_user_strings.Count; } }
 }

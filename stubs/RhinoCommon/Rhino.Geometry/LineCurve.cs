@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>A straight curve between two points; evaluated exactly.</summary>
+[Serializable]
 public class LineCurve : Curve
 {
   Point3d m_from, m_to;
@@ -92,9 +93,6 @@ public class LineCurve : Curve
     c.m_domain = new Interval(t0, t1);
     return c;
   }
-
-  public override bool SetStartPoint(Point3d point) { m_from = point; return true; }
-  public override bool SetEndPoint(Point3d point) { m_to = point; return true; }
 
   public override NurbsCurve ToNurbsCurve()
   {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>A linear dimension between two points of its plane, with the text at a third.</summary>
+[Serializable]
 public class LinearDimension : AnnotationBase
 {
   public LinearDimension() { }
@@ -17,14 +18,9 @@ public class LinearDimension : AnnotationBase
     DimensionLinePoint = pointOnDimensionLine;
   }
 
-  public Point2d ExtensionLine1End { get; set; }
-  public Point2d ExtensionLine2End { get; set; }
-  public Point2d DimensionLinePoint { get; set; }
-
-  public double NumericValue
-  {
-    get { return ExtensionLine1End.DistanceTo(ExtensionLine2End); }
-  }
+  internal Point2d ExtensionLine1End { get; set; }
+  internal Point2d ExtensionLine2End { get; set; }
+  internal Point2d DimensionLinePoint { get; set; }
 
   internal override IEnumerable<Point2d> PlanePoints()
   {

@@ -11,6 +11,7 @@ namespace Rhino.Geometry;
 /// topology (vertices merged by location, edges between them) is worked out on request.
 /// Meshing of Breps and mesh booleans need the host's kernel and fail here.
 /// </summary>
+[Serializable]
 public class Mesh : GeometryBase
 {
   internal List<Point3f> m_vertices = new List<Point3f>();
@@ -27,7 +28,6 @@ public class Mesh : GeometryBase
   public MeshVertexNormalList Normals { get { return new MeshVertexNormalList(this); } }
   public MeshFaceNormalList FaceNormals { get { return new MeshFaceNormalList(this); } }
   public MeshVertexColorList VertexColors { get { return new MeshVertexColorList(this); } }
-  public MeshTextureCoordinateList TextureCoordinates { get { return new MeshTextureCoordinateList(this); } }
   public MeshTopologyVertexList TopologyVertices { get { return new MeshTopologyVertexList(this); } }
   public MeshTopologyEdgeList TopologyEdges { get { return new MeshTopologyEdgeList(this); } }
 
@@ -98,13 +98,6 @@ public class Mesh : GeometryBase
     foreach (Mesh m in meshes) Append(m);
   }
 
-  /// <summary>Removes vertices no face uses.</summary>
-  public bool Compact()
-  {
-    Vertices.CullUnused();
-    return true;
-  }
-
   public void Flip(bool vertexNormals, bool faceNormals, bool faceOrientation)
   {
     if (vertexNormals)
@@ -115,14 +108,7 @@ public class Mesh : GeometryBase
       for (int i = 0; i < m_faces.Count; i++) m_faces[i] = m_faces[i].Flip();
   }
 
-  public bool UnifyNormals() { return false; }
   public void Weld(double angleToleranceRadians) { }
-  public bool RebuildNormals()
-  {
-    m_normals.Clear();
-    m_face_normals.Clear();
-    return Normals.ComputeNormals();
-  }
 
   /// <summary>A copy with every vertex moved along its vertex normal.</summary>
   public Mesh Offset(double distance)

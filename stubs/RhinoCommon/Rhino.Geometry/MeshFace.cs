@@ -4,6 +4,7 @@ using System;
 namespace Rhino.Geometry;
 
 /// <summary>A triangle (C == D) or quad of vertex indices.</summary>
+[Serializable]
 public struct MeshFace
 {
   int m_a, m_b, m_c, m_d;

@@ -17,8 +17,6 @@ public class MeshingParameters : IDisposable
   public static MeshingParameters Minimal { get { return new MeshingParameters { JaggedSeams = true, GridMinCount = 16, RefineGrid = false, SimplePlanes = true }; } }
   public static MeshingParameters Coarse { get { return new MeshingParameters { GridAmplification = 0.0, GridMinCount = 16, RefineAngle = 20.0 * Math.PI / 180.0, SimplePlanes = true }; } }
   public static MeshingParameters Smooth { get { return new MeshingParameters { GridAspectRatio = 0.0, GridMinCount = 16, Tolerance = 0.01, RefineAngle = 20.0 * Math.PI / 180.0 }; } }
-  public static MeshingParameters FastRenderMesh { get { return Coarse; } }
-  public static MeshingParameters QualityRenderMesh { get { return Smooth; } }
 
   public static MeshingParameters DocumentCurrentSetting(RhinoDoc doc)
   {
@@ -29,7 +27,6 @@ public class MeshingParameters : IDisposable
   public bool RefineGrid { get; set; } = true;
   public bool SimplePlanes { get; set; }
   public bool ComputeCurvature { get; set; }
-  public bool ClosedObjectPostProcess { get; set; }
   public int GridMinCount { get; set; }
   public int GridMaxCount { get; set; }
   public double GridAngle { get; set; } = 20.0 * Math.PI / 180.0;
@@ -41,11 +38,6 @@ public class MeshingParameters : IDisposable
   public double MinimumEdgeLength { get; set; } = 0.0001;
   public double MaximumEdgeLength { get; set; }
   public double RefineAngle { get; set; }
-  public double RefineAngleInDegrees
-  {
-    get { return RefineAngle * 180.0 / Math.PI; }
-    set { RefineAngle = value * Math.PI / 180.0; }
-  }
 
   public void Dispose() { }
 }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>The control object of a cage edit: a NURBS curve or surface cage.</summary>
+[Serializable]
 public class MorphControl : GeometryBase
 {
   internal MorphControl(NurbsCurve curve, NurbsSurface surface)

@@ -9,6 +9,7 @@ namespace Rhino.Geometry;
 /// A NURBS curve holding its control points, weights and knots (point count + degree - 1
 /// knots); evaluated by de Boor's algorithm on the homogeneous points.
 /// </summary>
+[Serializable]
 public class NurbsCurve : Curve
 {
   int m_dimension = 3;
@@ -44,9 +45,8 @@ public class NurbsCurve : Curve
   public int Order { get { return m_order; } }
   public override int Degree { get { return m_order - 1; } }
   public override int Dimension { get { return m_dimension; } }
-  public bool IsRational { get { return m_rational; } }
+  internal bool IsRational { get { return m_rational; } }
   public override bool IsPeriodic { get { return m_periodic; } }
-  public bool HasBezierSpans { get { return false; } }
 
   public override bool IsValid
   {
@@ -74,19 +74,6 @@ public class NurbsCurve : Curve
       for (int i = 0; i < m_knots.Count; i++)
         m_knots[i] = value.T0 + (m_knots[i] - old.T0) / len * (value.T1 - value.T0);
     }
-  }
-
-  public bool MakeRational()
-  {
-    m_rational = true;
-    return true;
-  }
-
-  public bool MakeNonRational()
-  {
-    for (int i = 0; i < m_points.Count; i++) m_points[i] = new ControlPoint(m_points[i].Location, 1.0);
-    m_rational = false;
-    return true;
   }
 
   /// <summary>The full knot vector (the two superfluous end knots added).</summary>
@@ -145,11 +132,6 @@ public class NurbsCurve : Curve
     double sum = 0.0;
     for (int i = index; i < index + Degree; i++) sum += m_knots[i];
     return sum / Degree;
-  }
-
-  public Point3d GrevillePoint(int index)
-  {
-    return PointAt(GrevilleParameter(index));
   }
 
   public override bool Reverse()
@@ -238,21 +220,6 @@ public class NurbsCurve : Curve
     return new NurbsCurve(this);
   }
 
-  public override bool SetStartPoint(Point3d point)
-  {
-    if (m_points.Count == 0 || m_periodic) return false;
-    m_points[0] = new ControlPoint(point, m_points[0].Weight);
-    return true;
-  }
-
-  public override bool SetEndPoint(Point3d point)
-  {
-    if (m_points.Count == 0 || m_periodic) return false;
-    int i = m_points.Count - 1;
-    m_points[i] = new ControlPoint(point, m_points[i].Weight);
-    return true;
-  }
-
   /// <summary>
   /// A curve on the given control points: clamped uniform knots, or, when periodic, the first
   /// degree points repeated at the end with uniform knots.
@@ -279,11 +246,6 @@ public class NurbsCurve : Curve
     for (int i = 0; i < pts.Count; i++) c.m_points[i] = new ControlPoint(pts[i]);
     c.Knots.CreateUniformKnots(1.0);
     return c;
-  }
-
-  public static NurbsCurve CreateFromLine(Line line)
-  {
-    return new LineCurve(line).ToNurbsCurve();
   }
 
   public static NurbsCurve CreateFromArc(Arc arc)

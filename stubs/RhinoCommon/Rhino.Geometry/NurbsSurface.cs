@@ -9,6 +9,7 @@ namespace Rhino.Geometry;
 /// A NURBS surface holding its grid of control points (point (u, v) at u * CountV + v) and
 /// its two knot lists; evaluated from the B-spline basis functions.
 /// </summary>
+[Serializable]
 public class NurbsSurface : Surface
 {
   int m_dimension = 3;
@@ -46,11 +47,9 @@ public class NurbsSurface : Surface
   }
 
   public NurbsSurfacePointList Points { get { return new NurbsSurfacePointList(this, m_points, m_count_u, m_count_v); } }
-  public NurbsSurfaceKnotList KnotsU { get { return new NurbsSurfaceKnotList(m_knots_u, m_order_u - 1); } }
-  public NurbsSurfaceKnotList KnotsV { get { return new NurbsSurfaceKnotList(m_knots_v, m_order_v - 1); } }
-  public int OrderU { get { return m_order_u; } }
-  public int OrderV { get { return m_order_v; } }
-  public bool IsRational { get { return m_rational; } }
+  internal NurbsSurfaceKnotList KnotsU { get { return new NurbsSurfaceKnotList(m_knots_u, m_order_u - 1); } }
+  internal NurbsSurfaceKnotList KnotsV { get { return new NurbsSurfaceKnotList(m_knots_v, m_order_v - 1); } }
+  internal bool IsRational { get { return m_rational; } }
   public override int Degree(int direction) { return (direction == 0 ? m_order_u : m_order_v) - 1; }
 
   public override bool IsValid
@@ -160,6 +159,35 @@ public class NurbsSurface : Surface
     double sum = 0.0;
     for (int i = index; i < index + p; i++) sum += k[i];
     return sum / p;
+  }
+
+  /// <summary>
+  /// The exact iso curve: direction 0 runs along u at v = constantParameter (each column of
+  /// control points blended by the v basis), direction 1 along v at u = constantParameter.
+  /// </summary>
+  public override Curve IsoCurve(int direction, double constantParameter)
+  {
+    bool alongU = direction == 0;
+    int n = alongU ? m_count_u : m_count_v;
+    int order = alongU ? m_order_u : m_order_v;
+    double[] b = alongU ? Basis(m_knots_v, m_order_v - 1, m_count_v, constantParameter) : Basis(m_knots_u, m_order_u - 1, m_count_u, constantParameter);
+    NurbsCurve c = new NurbsCurve(3, m_rational, order, n);
+    for (int i = 0; i < n; i++)
+    {
+      double x = 0, y = 0, z = 0, w = 0;
+      for (int j = 0; j < b.Length; j++)
+      {
+        if (b[j] == 0.0) continue;
+        ControlPoint cp = alongU ? m_points[i * m_count_v + j] : m_points[j * m_count_v + i];
+        double f = b[j] * (m_rational ? cp.Weight : 1.0);
+        x += f * cp.X; y += f * cp.Y; z += f * cp.Z; w += f;
+      }
+      if (w == 0.0) w = 1.0;
+      c.Points[i] = new ControlPoint(new Point3d(x / w, y / w, z / w), w);
+    }
+    List<double> k = alongU ? m_knots_u : m_knots_v;
+    for (int i = 0; i < k.Count; i++) c.Knots[i] = k[i];
+    return c;
   }
 
   public override NurbsSurface ToNurbsSurface()

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>A rectangle of a plane: PointAt(u, v) = origin + u * X + v * Y.</summary>
+[Serializable]
 public class PlaneSurface : Surface
 {
   Plane m_plane;
@@ -54,6 +55,16 @@ public class PlaneSurface : Surface
     u = m_du.ParameterAt(m_x.NormalizedParameterAt(x));
     v = m_dv.ParameterAt(m_y.NormalizedParameterAt(y));
     return true;
+  }
+
+  public override Curve IsoCurve(int direction, double constantParameter)
+  {
+    Interval d = Domain(direction);
+    LineCurve c = direction == 0
+      ? new LineCurve(PointAt(d.T0, constantParameter), PointAt(d.T1, constantParameter))
+      : new LineCurve(PointAt(constantParameter, d.T0), PointAt(constantParameter, d.T1));
+    c.Domain = d;
+    return c;
   }
 
   public override bool TryGetPlane(out Plane plane, double tolerance)

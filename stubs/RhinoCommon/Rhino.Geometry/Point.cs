@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>A point as a geometry object.</summary>
+[Serializable]
 public class Point : GeometryBase
 {
   Point3d m_location;

@@ -26,7 +26,7 @@ public struct Point3d : IEquatable<Point3d>, IComparable<Point3d>, IComparable
   public double Y { get => m_y; set => m_y = value; }
   public double Z { get => m_z; set => m_z = value; }
 
-  internal double this[int index]
+  public double this[int index]
   {
     get
     {

@@ -7,6 +7,7 @@ using System.Drawing;
 namespace Rhino.Geometry;
 
 /// <summary>A list of points with optional colours and normals.</summary>
+[Serializable]
 public class PointCloud : GeometryBase, IEnumerable<PointCloudItem>
 {
   internal List<Point3d> m_points = new List<Point3d>();
@@ -46,9 +47,6 @@ public class PointCloud : GeometryBase, IEnumerable<PointCloudItem>
       return new PointCloudItem(this, index);
     }
   }
-
-  public bool ContainsColors { get { return m_colors.Count > 0 && m_colors.Count == m_points.Count; } }
-  public bool ContainsNormals { get { return m_normals.Count > 0 && m_normals.Count == m_points.Count; } }
 
   public void Add(Point3d point)
   {
@@ -114,13 +112,8 @@ public class PointCloud : GeometryBase, IEnumerable<PointCloudItem>
     m_normals.Clear();
   }
 
-  public void ClearColors() { m_colors.Clear(); }
-  public void ClearNormals() { m_normals.Clear(); }
-
   public Point3d PointAt(int index) { return m_points[index]; }
   public Point3d[] GetPoints() { return m_points.ToArray(); }
-  public Color[] GetColors() { return m_colors.ToArray(); }
-  public Vector3d[] GetNormals() { return m_normals.ToArray(); }
 
   /// <summary>Index of the point nearest to the test point, -1 when empty.</summary>
   public int ClosestPoint(Point3d testPoint)

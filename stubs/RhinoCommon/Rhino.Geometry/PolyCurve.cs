@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>A chain of segment curves; segment i takes the parameters [m_t[i], m_t[i+1]].</summary>
+[Serializable]
 public class PolyCurve : Curve
 {
   List<Curve> m_segments = new List<Curve>();
@@ -18,31 +19,12 @@ public class PolyCurve : Curve
   }
 
   public int SegmentCount { get { return m_segments.Count; } }
-  public Curve SegmentCurve(int index)
-  {
-    return index < 0 || index >= m_segments.Count ? null : m_segments[index];
-  }
 
-  public Interval SegmentDomain(int segmentIndex)
-  {
-    return new Interval(m_t[segmentIndex], m_t[segmentIndex + 1]);
-  }
-
-  public int SegmentIndex(double polycurveParameter)
+  internal int SegmentIndex(double polycurveParameter)
   {
     int i = 0;
     while (i < m_segments.Count - 1 && polycurveParameter > m_t[i + 1]) i++;
     return i;
-  }
-
-  public bool IsNested
-  {
-    get
-    {
-      foreach (Curve c in m_segments)
-        if (c is PolyCurve) return true;
-      return false;
-    }
   }
 
   public bool RemoveNesting()
@@ -88,11 +70,6 @@ public class PolyCurve : Curve
     return Append(new ArcCurve(arc));
   }
 
-  public bool AppendSegment(Curve curve)
-  {
-    return Append(curve);
-  }
-
   public override Interval Domain
   {
     get { return m_t.Count == 0 ? new Interval(0, 0) : new Interval(m_t[0], m_t[m_t.Count - 1]); }
@@ -133,11 +110,6 @@ public class PolyCurve : Curve
     double len = m_t[i + 1] - m_t[i];
     double s = len == 0.0 ? 0.0 : (t - m_t[i]) / len;
     return d.T0 + s * (d.T1 - d.T0);
-  }
-
-  public double SegmentCurveParameter(double polycurveParameter)
-  {
-    return SegmentParameter(SegmentIndex(polycurveParameter), polycurveParameter);
   }
 
   public override Point3d PointAt(double t)

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>A curve through a list of points; segment i spans the parameters [i, i+1].</summary>
+[Serializable]
 public class PolylineCurve : Curve
 {
   List<Point3d> m_points = new List<Point3d>();
@@ -153,20 +154,6 @@ public class PolylineCurve : Curve
     c.m_points.Add(PointAt(t1));
     c.m_t.Add(t1);
     return c;
-  }
-
-  public override bool SetStartPoint(Point3d point)
-  {
-    if (m_points.Count == 0) return false;
-    m_points[0] = point;
-    return true;
-  }
-
-  public override bool SetEndPoint(Point3d point)
-  {
-    if (m_points.Count == 0) return false;
-    m_points[m_points.Count - 1] = point;
-    return true;
   }
 
   public override bool ChangeClosedCurveSeam(double t)

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>A curve revolved about an axis: u runs along the angle, v along the curve.</summary>
+[Serializable]
 public class RevSurface : Surface
 {
   Curve m_curve;

@@ -33,8 +33,4 @@ public abstract class SpaceMorph
     return true;
   }
 
-  public static bool IsMorphable(GeometryBase geometry)
-  {
-    return geometry != null && geometry.CanMorph;
-  }
 }

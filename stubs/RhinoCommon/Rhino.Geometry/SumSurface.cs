@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>The translational surface A(u) + B(v) - B(v0) of two curves.</summary>
+[Serializable]
 public class SumSurface : Surface
 {
   Curve m_a, m_b;

@@ -9,6 +9,7 @@ namespace Rhino.Geometry;
 /// normals, frames and closest points are answered here from that evaluation. Kernel
 /// operations return what a failed call returns.
 /// </summary>
+[Serializable]
 public abstract class Surface : GeometryBase
 {
   protected Surface() { }
@@ -230,16 +231,11 @@ public abstract class Surface : GeometryBase
 
   // Kernel operations of the host: they fail here as a failed call does.
   public Surface Offset(double distance, double tolerance) { return null; }
-  public Surface Extend(IsoStatus edge, double extensionLength, bool smooth) { return null; }
   public Surface Trim(Interval u, Interval v) { return null; }
   public NurbsSurface Rebuild(int uDegree, int vDegree, int uPointCount, int vPointCount) { return null; }
   public Surface Fit(int uDegree, int vDegree, double fitTolerance) { return null; }
-  public Curve Pullback(Curve curve3d, double tolerance) { return null; }
-  public Curve Pushup(Curve curve2d, double tolerance) { return null; }
-  public Curve InterpolatedCurveOnSurface(IEnumerable<Point3d> points, double tolerance) { return null; }
   public Curve ShortPath(Point2d start, Point2d end, double tolerance) { return null; }
   public Curve InterpolatedCurveOnSurfaceUV(IEnumerable<Point2d> points, double tolerance) { return null; }
-  public Curve[] GetIsoCurves(int direction, double constantParameter) { return new Curve[0]; }
   public Surface[] Split(int direction, double parameter) { return new Surface[0]; }
 
   public static Surface CreateExtrusion(Curve profile, Vector3d direction)
@@ -249,5 +245,4 @@ public abstract class Surface : GeometryBase
     return SumSurface.Create(profile, new LineCurve(s, s + direction));
   }
   public static Surface CreateExtrusionToPoint(Curve profile, Point3d apexPoint) { return null; }
-  public static Surface CreatePeriodicSurface(Surface surface, int direction) { return null; }
 }

@@ -14,7 +14,6 @@ public class SurfaceCurvature
 
   internal SurfaceCurvature(Surface s, double u, double v)
   {
-    UVPoint = new Point2d(u, v);
     Point = s.PointAt(u, v);
     Vector3d su, sv;
     s.Partials(u, v, out su, out sv);
@@ -60,7 +59,6 @@ public class SurfaceCurvature
     return new Vector3d(f * (hb * a.X - (ha + hb) * m.X + ha * b.X), f * (hb * a.Y - (ha + hb) * m.Y + ha * b.Y), f * (hb * a.Z - (ha + hb) * m.Z + ha * b.Z));
   }
 
-  public Point2d UVPoint { get; private set; }
   public Point3d Point { get; private set; }
   public Vector3d Normal { get; private set; }
   public double Gaussian { get; private set; }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 namespace Rhino.Geometry;
 
 /// <summary>A text label at a point.</summary>
+[Serializable]
 public class TextDot : GeometryBase
 {
   public TextDot(string text, Point3d location)
@@ -15,9 +16,6 @@ public class TextDot : GeometryBase
 
   public string Text { get; set; }
   public Point3d Point { get; set; }
-  public string SecondaryText { get; set; }
-  public int FontHeight { get; set; } = 14;
-  public string FontFace { get; set; } = "Arial";
 
   public override bool IsValid { get { return Point.IsValid; } }
 
@@ -39,6 +37,6 @@ public class TextDot : GeometryBase
 
   internal override GeometryBase DuplicateCore()
   {
-    return new TextDot(Text, Point) { SecondaryText = SecondaryText, FontHeight = FontHeight, FontFace = FontFace };
+    return new TextDot(Text, Point);
   }
 }

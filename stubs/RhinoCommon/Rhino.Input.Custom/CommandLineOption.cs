@@ -10,10 +10,9 @@ namespace Rhino.Input.Custom
     internal CommandLineOption(string englishName) { EnglishName = englishName; }
 
     public string EnglishName { get; }
-    public string LocalName { get { return EnglishName; } }
     public int Index { get; internal set; }
     public int CurrentListOptionIndex { get; internal set; } = -1;
-    public string StringOptionValue { get; internal set; }
+    internal string StringOptionValue;
     internal OptionToggle Toggle;
     internal OptionDouble Double;
     internal OptionInteger Integer;

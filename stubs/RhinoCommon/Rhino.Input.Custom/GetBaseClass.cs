@@ -19,20 +19,21 @@ namespace Rhino.Input.Custom
     Point3d m_point = Point3d.Unset;
     string m_string;
     string m_prompt = "";
-    protected string m_default_text;
+    string m_default_text;
     GetResult m_result = GetResult.NoResult;
 
     public void Dispose() { }
 
     public void SetCommandPrompt(string prompt) { m_prompt = prompt; }
-    public void SetCommandPromptDefault(string defaultValue) { m_default_text = defaultValue; }
+    /// <summary>Only shown: Enter still answers Nothing (the callers keep their value then).</summary>
+    public void SetCommandPromptDefault(string defaultValue) { m_prompt_default = defaultValue; }
+    string m_prompt_default;
     public void AcceptNothing(bool enable) { m_accept_nothing = enable; }
     public void AcceptNumber(bool enable, bool acceptZero) { m_accept_number = enable; }
     public void AcceptString(bool enable) { m_accept_string = enable; }
-    public void AcceptPoint(bool enable) { m_accept_point = enable; }
+    internal void AcceptPoint(bool enable) { m_accept_point = enable; }
     public void SetDefaultNumber(double defaultNumber) { m_default_text = defaultNumber.ToString(System.Globalization.CultureInfo.InvariantCulture); }
     public void SetDefaultString(string defaultValue) { m_default_text = defaultValue; }
-    public void EnableTransparentCommands(bool enable) { }
     public void ClearCommandOptions() { m_options.Clear(); }
 
     int Add(CommandLineOption option) { m_options.Add(option); option.Index = m_options.Count; return option.Index; }
@@ -63,14 +64,14 @@ namespace Rhino.Input.Custom
       switch (m_result)
       {
         case GetResult.Cancel: return Rhino.Commands.Result.Cancel;
-        case GetResult.Nothing: return Rhino.Commands.Result.Nothing;
+        // Enter where nothing is accepted is a good answer: the callers test for GetResult.Nothing after a Success.
         case GetResult.NoResult: return Rhino.Commands.Result.Failure;
         default: return Rhino.Commands.Result.Success;
       }
     }
 
     /// <summary>What a kind of prompt makes of an answer that is no option: false when it can't use it.</summary>
-    protected virtual bool TryAnswer(string answer, out GetResult result)
+    internal virtual bool TryAnswer(string answer, out GetResult result)
     {
       result = GetResult.NoResult;
       if (m_accept_number && RhinoGet.TryParseNumber(answer, out var number)) { m_number = number; result = GetResult.Number; return true; }
@@ -78,18 +79,19 @@ namespace Rhino.Input.Custom
       if (m_accept_string) { m_string = answer; result = GetResult.String; return true; }
       return false;
     }
-    protected void SetNumber(double number) { m_number = number; }
-    protected void SetPoint(Point3d point) { m_point = point; }
-    protected void SetString(string text) { m_string = text; }
+    internal void SetNumber(double number) { m_number = number; }
+    internal void SetPoint(Point3d point) { m_point = point; }
+    internal void SetString(string text) { m_string = text; }
 
     /// <summary>Reads answers until one is usable: the result of this prompt.</summary>
-    protected GetResult Ask()
+    internal GetResult Ask()
     {
       m_option = null;
       while (true)
       {
         string prompt = m_prompt;
-        if (!string.IsNullOrEmpty(m_default_text)) prompt += " <" + m_default_text + ">";
+        string shown = string.IsNullOrEmpty(m_default_text) ? m_prompt_default : m_default_text;
+        if (!string.IsNullOrEmpty(shown)) prompt += " <" + shown + ">";
         if (m_options.Count > 0) prompt += " ( " + string.Join(" ", m_options.Select(o => o.Describe())) + " )";
         var answer = RhinoGet.ReadAnswer(prompt);
         if (answer == null) return m_result = GetResult.Cancel;

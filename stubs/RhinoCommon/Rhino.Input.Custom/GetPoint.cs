@@ -21,21 +21,19 @@ namespace Rhino.Input.Custom
     public void EnableCurveSnapTangentBar(bool drawTangentBarAtSnapPoint, bool drawEndPoints) { }
     public void EnableCurveSnapPerpBar(bool drawPerpBarAtSnapPoint, bool drawEndPoints) { }
     public void EnableCurveSnapArrow(bool drawDirectionArrowAtSnapPoint, bool reverseArrow) { }
-    public void EnableDrawLineFromPoint(bool enable) { }
-    public void SetDefaultMessage() { }
 
     /// <summary>Typed points are moved onto the plane (straight down its normal).</summary>
     public bool Constrain(Plane plane, bool allowElevator) { m_constraint = plane; return plane.IsValid; }
-    public void ClearConstraints() { m_constraint = Plane.Unset; }
 
-    protected override bool TryAnswer(string answer, out GetResult result)
+    internal override bool TryAnswer(string answer, out GetResult result)
     {
       if (!base.TryAnswer(answer, out result)) return false;
       if (result == GetResult.Point && m_constraint.IsValid) SetPoint(m_constraint.ClosestPoint(Point()));
       return true;
     }
 
+    /// <summary>Typed points are never picked on an object, so there is no object reference.</summary>
+    public Rhino.DocObjects.ObjRef PointOnObject() { return null; }
     public GetResult Get() { return Ask(); }
-    public GetResult Get(bool onMouseUp) { return Ask(); }
   }
 }

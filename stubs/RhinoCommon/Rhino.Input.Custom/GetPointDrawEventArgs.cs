@@ -5,12 +5,9 @@ namespace Rhino.Input.Custom
 {
   public class GetPointDrawEventArgs : Rhino.Display.DrawEventArgs
   {
-    internal GetPointDrawEventArgs(Rhino.Display.RhinoViewport viewport, Rhino.Display.DisplayPipeline display, GetPoint source, Point3d point)
+    internal GetPointDrawEventArgs(Rhino.Display.RhinoViewport viewport, Rhino.Display.DisplayPipeline display)
       : base(viewport, display)
     {
-      Source = source; CurrentPoint = point;
     }
-    public GetPoint Source { get; }
-    public Point3d CurrentPoint { get; }
   }
 }

@@ -6,15 +6,11 @@ namespace Rhino.Input.Custom
 {
   public class GetPointMouseEventArgs : EventArgs
   {
-    internal GetPointMouseEventArgs(Rhino.Display.RhinoViewport viewport, Point3d point, System.Drawing.Point windowPoint)
+    internal GetPointMouseEventArgs(Rhino.Display.RhinoViewport viewport, Point3d point)
     {
-      Viewport = viewport; Point = point; WindowPoint = windowPoint;
+      Viewport = viewport; Point = point;
     }
     public Rhino.Display.RhinoViewport Viewport { get; }
     public Point3d Point { get; }
-    public System.Drawing.Point WindowPoint { get; }
-    public bool ShiftKeyDown { get { return false; } }
-    public bool ControlKeyDown { get { return false; } }
-    public bool LeftButtonDown { get { return false; } }
   }
 }

@@ -6,9 +6,13 @@ namespace Rhino.Input.Custom
   {
     readonly double m_lower = double.MinValue, m_upper = double.MaxValue;
     double m_value;
-    public OptionDouble(double initialValue) { InitialValue = m_value = initialValue; }
-    public OptionDouble(double initialValue, double lowerLimit, double upperLimit) : this(initialValue) { m_lower = lowerLimit; m_upper = upperLimit; }
-    public double InitialValue { get; }
+    public OptionDouble(double initialValue) { m_value = initialValue; }
+    /// <summary>A limit given as RhinoMath.UnsetValue is no limit.</summary>
+    public OptionDouble(double initialValue, double lowerLimit, double upperLimit) : this(initialValue)
+    {
+      if (lowerLimit != RhinoMath.UnsetValue) m_lower = lowerLimit;
+      if (upperLimit != RhinoMath.UnsetValue) m_upper = upperLimit;
+    }
     public double CurrentValue
     {
       get { return m_value; }

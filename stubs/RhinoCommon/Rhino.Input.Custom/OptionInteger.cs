@@ -6,9 +6,8 @@ namespace Rhino.Input.Custom
   {
     readonly int m_lower = int.MinValue, m_upper = int.MaxValue;
     int m_value;
-    public OptionInteger(int initialValue) { InitialValue = m_value = initialValue; }
+    public OptionInteger(int initialValue) { m_value = initialValue; }
     public OptionInteger(int initialValue, int lowerLimit, int upperLimit) : this(initialValue) { m_lower = lowerLimit; m_upper = upperLimit; }
-    public int InitialValue { get; }
     public int CurrentValue
     {
       get { return m_value; }

@@ -5,9 +5,8 @@ namespace Rhino.Input.Custom
   {
     public OptionToggle(bool initialValue, string offValue, string onValue)
     {
-      InitialValue = initialValue; CurrentValue = initialValue; OffText = offValue; OnText = onValue;
+      CurrentValue = initialValue; OffText = offValue; OnText = onValue;
     }
-    public bool InitialValue { get; }
     public bool CurrentValue { get; set; }
     internal string OffText { get; }
     internal string OnText { get; }

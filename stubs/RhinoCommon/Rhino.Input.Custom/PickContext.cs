@@ -9,8 +9,7 @@ namespace Rhino.Input.Custom
     public Rhino.Display.RhinoView View { get; set; }
     public PickStyle PickStyle { get; set; }
     public Line PickLine { get; set; }
-    public Transform PickTransform { get; private set; } = Transform.Identity;
-    public void SetPickTransform(Transform transform) { PickTransform = transform; }
+    public void SetPickTransform(Transform transform) { }
     public void UpdateClippingPlanes() { }
     public void Dispose() { }
   }

@@ -13,7 +13,7 @@ namespace Rhino.Input
 {
   public static class RhinoGet
   {
-    static readonly Queue<string> g_answers = new Queue<string>();
+    static Queue<string> g_answers = new Queue<string>();
     static int g_in_get;
 
     /// <summary>Splits a command line into words; double quotes keep spaces inside one word.</summary>
@@ -37,8 +37,13 @@ namespace Rhino.Input
       if (any) words.Add(word.ToString());
       return words;
     }
-    internal static void QueueAnswers(IEnumerable<string> words) { foreach (var w in words) g_answers.Enqueue(w); }
-    internal static void ClearAnswers() { g_answers.Clear(); }
+    /// <summary>Makes these words the answers to come; returns the answers that were left.</summary>
+    internal static IEnumerable<string> SwapAnswers(IEnumerable<string> words)
+    {
+      var left = g_answers;
+      g_answers = new Queue<string>(words);
+      return left;
+    }
 
     /// <summary>The next answer: a word left on the command line, else a typed line; null at the end of input.</summary>
     internal static string ReadAnswer(string prompt)

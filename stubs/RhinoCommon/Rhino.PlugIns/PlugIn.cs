@@ -30,8 +30,7 @@ namespace Rhino.PlugIns
         return attr == null ? Guid.Empty : new Guid(attr.Value);
       }
     }
-    public string Name { get { return Assembly.GetName().Name; } }
-    public string Version { get { return Assembly.GetName().Version.ToString(); } }
+    internal string Name { get { return Assembly.GetName().Name; } }
     public virtual PlugInLoadTime LoadTime { get { return PlugInLoadTime.WhenNeeded; } }
 
     public string SettingsDirectory

@@ -4,6 +4,7 @@ using System;
 namespace Rhino.Runtime;
 
 /// <summary>Base of the host's geometry objects: validity and disposal.</summary>
+[Serializable]
 public abstract class CommonObject : IDisposable
 {
   public virtual bool IsValid { get { return true; } }
@@ -14,7 +15,6 @@ public abstract class CommonObject : IDisposable
     return valid;
   }
 
-  public bool IsDocumentControlled { get { return false; } }
   public bool Disposed { get; private set; }
 
   public void Dispose()

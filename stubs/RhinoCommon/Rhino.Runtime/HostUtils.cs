@@ -11,11 +11,7 @@ namespace Rhino.Runtime
     public static bool RunningInMono { get { return Type.GetType("Mono.Runtime") != null; } }
 
     /// <summary>Writes the exception to standard output.</summary>
-    public static void ExceptionReport(Exception ex) { ExceptionReport(null, ex); }
-    public static void ExceptionReport(string source, Exception ex)
-    {
-      RhinoApp.WriteLine((source == null ? "" : source + ": ") + ex);
-    }
+    public static void ExceptionReport(Exception ex) { RhinoApp.WriteLine(ex.ToString()); }
     public static void DebugString(string msg) { System.Diagnostics.Debug.WriteLine(msg); }
     public static void DisplayOleAlerts(bool display) { }
 

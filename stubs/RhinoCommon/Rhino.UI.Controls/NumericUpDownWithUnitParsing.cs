@@ -6,6 +6,7 @@ namespace Rhino.UI.Controls
   {
     public NumericUpDownWithUnitParsing(bool parseUnits) { }
     public string AlternateText { get; set; }
+    public string Prefix { get; set; }
     public bool IsAlternateTextVisible { get; set; }
     public bool WantReturnInPanel { get; set; }
   }

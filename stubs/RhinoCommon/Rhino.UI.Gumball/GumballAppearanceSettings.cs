@@ -10,13 +10,9 @@ namespace Rhino.UI.Gumball
     public bool ScaleXEnabled { get; set; } = true;
     public bool ScaleYEnabled { get; set; } = true;
     public bool ScaleZEnabled { get; set; } = true;
-    public bool TranslateXEnabled { get; set; } = true;
-    public bool TranslateYEnabled { get; set; } = true;
-    public bool TranslateZEnabled { get; set; } = true;
     public bool TranslateXYEnabled { get; set; } = true;
     public bool TranslateYZEnabled { get; set; } = true;
     public bool TranslateZXEnabled { get; set; } = true;
-    public bool FreeTranslate { get; set; }
     public bool RelocateEnabled { get; set; } = true;
     public int Radius { get; set; } = 50;
   }

@@ -6,6 +6,5 @@ namespace Rhino.UI.Gumball
   public class GumballFrame
   {
     public Plane Plane { get; set; } = Plane.WorldXY;
-    public Vector3d ScaleGripDistance { get; set; } = new Vector3d(1, 1, 1);
   }
 }

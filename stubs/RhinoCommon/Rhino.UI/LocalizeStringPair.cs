@@ -5,7 +5,7 @@ namespace Rhino.UI
   public class LocalizeStringPair
   {
     public LocalizeStringPair(string english, string local) { English = english; Local = local; }
-    public string English { get; }
+    internal string English { get; }
     public string Local { get; }
     public override string ToString() { return Local; }
     public static implicit operator string(LocalizeStringPair pair) { return pair?.Local; }

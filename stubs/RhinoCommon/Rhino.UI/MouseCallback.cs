@@ -8,6 +8,5 @@ namespace Rhino.UI
     protected virtual void OnMouseDown(MouseCallbackEventArgs e) { }
     protected virtual void OnMouseMove(MouseCallbackEventArgs e) { }
     protected virtual void OnMouseUp(MouseCallbackEventArgs e) { }
-    protected virtual void OnMouseDoubleClick(MouseCallbackEventArgs e) { }
   }
 }

@@ -33,8 +33,6 @@ namespace Rhino.UI
 
     public static bool IsPanelVisible(Guid panelId) { return g_panels.TryGetValue(panelId, out var e) && e.Visible; }
 
-    /// <summary>The panel's object, created by OpenPanel; null before.</summary>
-    public static object GetPanel(Guid panelId) { return g_panels.TryGetValue(panelId, out var e) ? e.Instance : null; }
 
     public static void OpenPanel(Guid panelId)
     {

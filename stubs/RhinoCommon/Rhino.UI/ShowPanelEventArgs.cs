@@ -7,10 +7,9 @@ namespace Rhino.UI
   {
     internal ShowPanelEventArgs(Guid panelId, uint documentSerialNumber, bool show)
     {
-      PanelId = panelId; DocumentSerialNumber = documentSerialNumber; Show = show;
+      PanelId = panelId; Show = show;
     }
     public Guid PanelId { get; }
-    public uint DocumentSerialNumber { get; }
     public bool Show { get; }
   }
 }

@@ -8,6 +8,6 @@ namespace Rhino
     internal DocumentEventArgs(RhinoDoc doc) { Document = doc; }
     public RhinoDoc Document { get; }
     public int DocumentId { get { return (int)DocumentSerialNumber; } }
-    public uint DocumentSerialNumber { get { return Document == null ? 0 : Document.RuntimeSerialNumber; } }
+    internal uint DocumentSerialNumber { get { return Document == null ? 0 : Document.RuntimeSerialNumber; } }
   }
 }

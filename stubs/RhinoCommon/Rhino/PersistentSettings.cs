@@ -16,7 +16,7 @@ namespace Rhino
     readonly PersistentSettings m_parent;
     string m_file;
 
-    public PersistentSettings() { }
+    internal PersistentSettings() { }
     PersistentSettings(PersistentSettings parent) { m_parent = parent; }
 
     /// <summary>Settings read from a file (none when it is missing), written back to it at each change.</summary>
@@ -38,7 +38,7 @@ namespace Rhino
       return root;
     }
 
-    public PersistentSettings GetChild(string key)
+    internal PersistentSettings GetChild(string key)
     {
       if (!m_children.TryGetValue(key, out var child)) m_children[key] = child = new PersistentSettings(this);
       return child;
@@ -89,7 +89,6 @@ namespace Rhino
     public double GetDouble(string key, double defaultValue) { return m_values.TryGetValue(key, out var v) && double.TryParse(v, NumberStyles.Float, Inv, out var d) ? d : defaultValue; }
     public void SetDouble(string key, double value) { Set(key, value.ToString("R", Inv)); }
 
-    public Color GetColor(string key) { return Color.FromArgb(GetInteger(key)); }
     public Color GetColor(string key, Color defaultValue) { return m_values.ContainsKey(key) ? Color.FromArgb(GetInteger(key, defaultValue.ToArgb())) : defaultValue; }
     public void SetColor(string key, Color value) { SetInteger(key, value.ToArgb()); }
 

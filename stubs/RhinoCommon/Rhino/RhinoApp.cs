@@ -13,15 +13,10 @@ namespace Rhino
     public static void WriteLine(string message) { Console.WriteLine(message); }
     public static void WriteLine(string format, params object[] args) { Console.WriteLine(format, args); }
     public static void Write(string message) { Console.Write(message); }
-    public static void Write(string format, params object[] args) { Console.Write(format, args); }
 
     /// <summary>The prompt of the command line; the prompts of the input classes print it.</summary>
     public static string CommandPrompt { get; set; } = "";
     public static void SetCommandPrompt(string prompt) { CommandPrompt = prompt; }
-    public static void SetCommandPrompt(string prompt, string promptDefault)
-    {
-      CommandPrompt = string.IsNullOrEmpty(promptDefault) ? prompt : prompt + " <" + promptDefault + ">";
-    }
 
     /// <summary>Runs a script line such as "-_Name answers": the named command, fed by the rest of the line.</summary>
     public static bool RunScript(string script, bool echo)
@@ -29,7 +24,6 @@ namespace Rhino
       if (echo) Console.WriteLine(script);
       return Rhino.Commands.Command.RunLine(script) == Rhino.Commands.Result.Success;
     }
-    public static bool RunScript(string script, string mruDisplayString, bool echo) { return RunScript(script, echo); }
     public static bool ExecuteCommand(string commandName) { return RunScript(commandName, false); }
 
     /// <summary>Lets pending window messages run.</summary>

@@ -38,7 +38,6 @@ namespace Rhino
       Groups = new Rhino.DocObjects.Tables.GroupTable(this);
       InstanceDefinitions = new Rhino.DocObjects.Tables.InstanceDefinitionTable(this);
       Views = new Rhino.DocObjects.Tables.ViewTable(this);
-      NamedViews = new Rhino.DocObjects.Tables.NamedViewTable(this);
       g_docs.Add(this);
     }
 
@@ -61,14 +60,13 @@ namespace Rhino
     public uint RuntimeSerialNumber { get; }
     public string Name { get; set; } = "";
     public string Path { get; set; } = "";
-    public bool Modified { get; set; }
+    internal bool Modified { get; set; }
 
     public Rhino.DocObjects.Tables.ObjectTable Objects { get; }
     public Rhino.DocObjects.Tables.LayerTable Layers { get; }
     public Rhino.DocObjects.Tables.GroupTable Groups { get; }
     public Rhino.DocObjects.Tables.InstanceDefinitionTable InstanceDefinitions { get; }
     public Rhino.DocObjects.Tables.ViewTable Views { get; }
-    public Rhino.DocObjects.Tables.NamedViewTable NamedViews { get; }
 
     public StringTable Strings { get; } = new StringTable();
 
@@ -85,13 +83,7 @@ namespace Rhino
     public static RhinoDoc Open(string filePath, out bool wasAlreadyOpen) { wasAlreadyOpen = false; return null; }
 
     public double ModelAbsoluteTolerance { get; set; } = 0.001;
-    public double ModelRelativeTolerance { get; set; } = 0.0;
     public double ModelAngleToleranceRadians { get; set; } = Math.PI / 180.0;
-    public double ModelAngleToleranceDegrees
-    {
-      get { return ModelAngleToleranceRadians * 180.0 / Math.PI; }
-      set { ModelAngleToleranceRadians = value * Math.PI / 180.0; }
-    }
     public UnitSystem ModelUnitSystem { get; set; } = UnitSystem.Millimeters;
 
     /// <summary>Undo records are numbered; this host keeps no undo history.</summary>
@@ -105,14 +97,13 @@ namespace Rhino
 
     internal void OnAdd(Rhino.DocObjects.RhinoObject obj) { Modified = true; AddRhinoObject?.Invoke(this, new Rhino.DocObjects.RhinoObjectEventArgs(obj)); }
     internal void OnDelete(Rhino.DocObjects.RhinoObject obj) { Modified = true; DeleteRhinoObject?.Invoke(this, new Rhino.DocObjects.RhinoObjectEventArgs(obj)); }
-    internal void OnUndelete(Rhino.DocObjects.RhinoObject obj) { Modified = true; UndeleteRhinoObject?.Invoke(this, new Rhino.DocObjects.RhinoObjectEventArgs(obj)); }
     internal void OnReplace(Rhino.DocObjects.RhinoObject oldObj, Rhino.DocObjects.RhinoObject newObj) { Modified = true; ReplaceRhinoObject?.Invoke(this, new Rhino.DocObjects.RhinoReplaceObjectEventArgs(this, oldObj, newObj)); }
     internal void OnSelect(IEnumerable<Rhino.DocObjects.RhinoObject> objs, bool selected)
     {
       var e = new Rhino.DocObjects.RhinoObjectSelectionEventArgs(this, objs.ToArray(), selected);
       if (selected) SelectObjects?.Invoke(this, e); else DeselectObjects?.Invoke(this, e);
     }
-    internal void OnDeselectAll(int count) { DeselectAllObjects?.Invoke(this, new Rhino.DocObjects.RhinoDeselectAllObjectsEventArgs(this, count)); }
+    internal void OnDeselectAll() { DeselectAllObjects?.Invoke(this, new Rhino.DocObjects.RhinoDeselectAllObjectsEventArgs(this)); }
     internal void OnModifyAttributes(Rhino.DocObjects.RhinoObject obj, Rhino.DocObjects.ObjectAttributes oldAttributes, Rhino.DocObjects.ObjectAttributes newAttributes)
     {
       Modified = true;
