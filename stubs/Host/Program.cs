@@ -22,9 +22,9 @@ namespace Host
     {
       EtoHeadless.HeadlessPlatform.Init();
       Application.EnableVisualStyles();
+      // The control's handle ties it to this (the UI) thread: the typed commands are invoked on it.
       var ui = new Control();
-      ui.CreateControl();
-      var ignored = ui.Handle;
+      var handle = ui.Handle;
 
       string folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
       var files = args.Length > 0 ? args : Directory.GetFiles(folder, "*.rhp").OrderBy(f => f).ToArray();

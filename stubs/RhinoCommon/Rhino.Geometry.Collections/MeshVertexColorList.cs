@@ -50,8 +50,6 @@ public class MeshVertexColorList : IEnumerable<Color>
     return true;
   }
 
-  public bool SetColor(int index, int red, int green, int blue) { return SetColor(index, Color.FromArgb(red, green, blue)); }
-
   /// <summary>Gives every vertex the same colour.</summary>
   public bool CreateMonotoneMesh(Color baseColor)
   {

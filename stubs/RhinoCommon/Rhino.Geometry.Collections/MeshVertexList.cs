@@ -56,26 +56,21 @@ public class MeshVertexList : IEnumerable<Point3f>
     return Add(vertex.X, vertex.Y, vertex.Z);
   }
 
-  public bool SetVertex(int index, float x, float y, float z)
+  bool SetVertex(int index, float x, float y, float z)
   {
     if (index < 0 || index >= L.Count) return false;
     L[index] = new Point3f(x, y, z);
     return true;
   }
 
-  public bool SetVertex(int index, double x, double y, double z)
-  {
-    return SetVertex(index, (float)x, (float)y, (float)z);
-  }
-
   public bool SetVertex(int index, Point3f vertex)
   {
-    return SetVertex(index, vertex.X, vertex.Y, vertex.Z);
+    return SetVertex(index, (float)vertex.X, (float)vertex.Y, (float)vertex.Z);
   }
 
   public bool SetVertex(int index, Point3d vertex)
   {
-    return SetVertex(index, vertex.X, vertex.Y, vertex.Z);
+    return SetVertex(index, (float)vertex.X, (float)vertex.Y, (float)vertex.Z);
   }
 
   public void Clear()

@@ -36,16 +36,15 @@ public class MeshVertexNormalList : IEnumerable<Vector3f>
   public int Add(Vector3f normal) { return Add(normal.X, normal.Y, normal.Z); }
   public int Add(Vector3d normal) { return Add(normal.X, normal.Y, normal.Z); }
 
-  public bool SetNormal(int index, float x, float y, float z)
+  bool SetNormal(int index, float x, float y, float z)
   {
     if (index < 0 || index >= L.Count) return false;
     L[index] = new Vector3f(x, y, z);
     return true;
   }
 
-  public bool SetNormal(int index, double x, double y, double z) { return SetNormal(index, (float)x, (float)y, (float)z); }
-  public bool SetNormal(int index, Vector3f normal) { return SetNormal(index, normal.X, normal.Y, normal.Z); }
-  public bool SetNormal(int index, Vector3d normal) { return SetNormal(index, normal.X, normal.Y, normal.Z); }
+  public bool SetNormal(int index, Vector3f normal) { return SetNormal(index, (float)normal.X, (float)normal.Y, (float)normal.Z); }
+  public bool SetNormal(int index, Vector3d normal) { return SetNormal(index, (float)normal.X, (float)normal.Y, (float)normal.Z); }
 
   public void Clear() { L.Clear(); }
 

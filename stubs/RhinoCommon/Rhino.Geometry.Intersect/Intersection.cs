@@ -327,26 +327,6 @@ public static class Intersection
     return best;
   }
 
-  public static double MeshRay(Mesh mesh, Ray3d ray, out int[] meshFaceIndices)
-  {
-    double best = -1.0;
-    List<int> faces = new List<int>();
-    int fi = 0;
-    foreach (MeshFace f in mesh.Faces)
-    {
-      foreach (Point3d[] tri in FaceTriangles(mesh, f))
-      {
-        double t = RayTriangle(ray.Position, ray.Direction, tri[0], tri[1], tri[2]);
-        if (t < 0.0) continue;
-        if (best < 0.0 || t < best - Tiny) { best = t; faces.Clear(); faces.Add(fi); }
-        else if (Math.Abs(t - best) <= Tiny && !faces.Contains(fi)) faces.Add(fi);
-      }
-      fi++;
-    }
-    meshFaceIndices = faces.ToArray();
-    return best;
-  }
-
   static IEnumerable<Point3d[]> FaceTriangles(Mesh mesh, MeshFace f)
   {
     Point3d a = P(mesh, f.A), b = P(mesh, f.B), c = P(mesh, f.C);
@@ -465,7 +445,6 @@ public static class Intersection
 
   // Kernel operations of the host: they fail here as a failed call does.
   public static CurveIntersections CurveSelf(Curve curve, double tolerance) { return null; }
-  public static CurveIntersections CurveSurface(Curve curve, Surface surface, double tolerance, double overlapTolerance) { return null; }
   public static CurveIntersections CurveSurface(Curve curve, Interval curveDomain, Surface surface, double tolerance, double overlapTolerance) { return null; }
   public static Line[] MeshMeshFast(Mesh meshA, Mesh meshB) { return null; }
   public static Polyline[] MeshMeshAccurate(Mesh meshA, Mesh meshB, double tolerance) { return null; }

@@ -279,17 +279,12 @@ public class Brep : GeometryBase
   public static Brep CreateTrimmedSurface(BrepFace trimSource, Surface surfaceSource) { return null; }
   public static Brep CreateTrimmedSurface(BrepFace trimSource, Surface surfaceSource, double tolerance) { return null; }
   public static Brep[] CreatePlanarBreps(Curve inputLoop) { return null; }
-  public static Brep[] CreatePlanarBreps(Curve inputLoop, double tolerance) { return null; }
   public static Brep[] CreatePlanarBreps(IEnumerable<Curve> inputLoops) { return null; }
-  public static Brep[] CreatePlanarBreps(IEnumerable<Curve> inputLoops, double tolerance) { return null; }
-  public static Brep CreatePatch(IEnumerable<GeometryBase> geometry, Surface startingSurface, double tolerance) { return null; }
   public static Brep CreatePatch(IEnumerable<GeometryBase> geometry, int uSpans, int vSpans, double tolerance) { return null; }
   public static Brep CreatePatch(IEnumerable<GeometryBase> geometry, Surface startingSurface, int uSpans, int vSpans, bool trim, bool tangency, double pointSpacing, double flexibility, double surfacePull, bool[] fixEdges, double tolerance) { return null; }
   public static Brep CopyTrimCurves(BrepFace trimSource, Surface surfaceSource, double tolerance) { return null; }
   public static Brep TryConvertBrep(GeometryBase geometry) { return null; }
   public static Brep[] CreateSolid(IEnumerable<Brep> breps, double tolerance) { return new Brep[0]; }
-  public static Brep[] CreateFromSweep(Curve rail, Curve shape, bool closed, double tolerance) { return new Brep[0]; }
-  public static Brep[] CreateFromSweep(Curve rail, IEnumerable<Curve> shapes, bool closed, double tolerance) { return new Brep[0]; }
   public static Brep[] CreateFromSweep(Curve rail1, Curve rail2, IEnumerable<Curve> shapes, bool closed, double tolerance) { return new Brep[0]; }
   public static Brep[] CreateFromLoft(IEnumerable<Curve> curves, Point3d start, Point3d end, LoftType loftType, bool closed) { return new Brep[0]; }
   public static Brep[] CreateFromLoftRebuild(IEnumerable<Curve> curves, Point3d start, Point3d end, LoftType loftType, bool closed, int rebuildPointCount) { return new Brep[0]; }

@@ -475,16 +475,6 @@ public abstract class Curve : GeometryBase
     return r.ToArray();
   }
 
-  public double[] DivideByCount(int segmentCount, bool includeEnds, out Point3d[] points)
-  {
-    double[] t = DivideByCount(segmentCount, includeEnds);
-    points = null;
-    if (t == null) return null;
-    points = new Point3d[t.Length];
-    for (int i = 0; i < t.Length; i++) points[i] = PointAt(t[i]);
-    return t;
-  }
-
   public double[] DivideByLength(double segmentLength, bool includeEnds)
   {
     if (segmentLength <= 0.0) return null;
@@ -635,13 +625,6 @@ public abstract class Curve : GeometryBase
     return Contains(testPoint, plane, 1e-8);
   }
 
-  public Polyline ToPolyline(double tolerance, double angleTolerance, double minimumLength, double maximumLength)
-  {
-    Polyline pl;
-    if (TryGetPolyline(out pl)) return pl;
-    return new Polyline(Samples(32));
-  }
-
   public PolylineCurve ToPolyline(int mainSegmentCount, int subSegmentCount, double maxAngleRadians, double maxChordLengthRatio, double maxAspectRatio, double tolerance, double minEdgeLength, double maxEdgeLength, bool keepStartPoint)
   {
     Polyline pl;
@@ -661,7 +644,6 @@ public abstract class Curve : GeometryBase
   public Curve Simplify(CurveSimplifyOptions options, double distanceTolerance, double angleToleranceRadians) { return null; }
   public NurbsCurve Rebuild(int pointCount, int degree, bool preserveTangents) { return null; }
   public Curve Fit(int degree, double fitTolerance, double angleTolerance) { return null; }
-  public Curve PullToBrepFace(BrepFace face, double tolerance) { return null; }
   public static Curve[] PullToBrepFace(Curve curve, BrepFace face, double tolerance) { return new Curve[0]; }
   public static Curve[] ProjectToBrep(Curve curve, Brep brep, Vector3d direction, double tolerance) { return new Curve[0]; }
   public static Curve[] ProjectToBrep(IEnumerable<Curve> curves, IEnumerable<Brep> breps, Vector3d direction, double tolerance) { return new Curve[0]; }
@@ -671,8 +653,6 @@ public abstract class Curve : GeometryBase
   public static Curve[] CreateBooleanIntersection(Curve curveA, Curve curveB, double tolerance) { return new Curve[0]; }
   public static Curve[] CreateBooleanDifference(Curve curveA, Curve curveB) { return new Curve[0]; }
   public static Curve[] CreateBooleanDifference(Curve curveA, Curve curveB, double tolerance) { return new Curve[0]; }
-  public static Curve CreateBlendCurve(Curve curveA, Curve curveB, BlendContinuity continuity) { return null; }
-  public static Curve CreateBlendCurve(Curve curve0, double t0, bool reverse0, BlendContinuity continuity0, Curve curve1, double t1, bool reverse1, BlendContinuity continuity1) { return null; }
   public static Curve CreateBlendCurve(Curve curveA, Curve curveB, BlendContinuity continuity, double bulgeA, double bulgeB) { return null; }
 
   public static bool GetFilletPoints(Curve curve0, Curve curve1, double radius, double t0Base, double t1Base, out double t0, out double t1, out Plane filletPlane)
@@ -787,11 +767,6 @@ public abstract class Curve : GeometryBase
     if (pts.Count == 2) return new LineCurve(pts[0], pts[1]);
     if (degree == 1) return new PolylineCurve(pts);
     return NurbsCurve.Create(false, degree, pts);
-  }
-
-  public static Curve CreateControlPointCurve(IEnumerable<Point3d> points)
-  {
-    return CreateControlPointCurve(points, 3);
   }
 
   /// <summary>

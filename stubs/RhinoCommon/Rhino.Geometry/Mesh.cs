@@ -110,19 +110,8 @@ public class Mesh : GeometryBase
 
   public void Weld(double angleToleranceRadians) { }
 
-  /// <summary>A copy with every vertex moved along its vertex normal.</summary>
-  public Mesh Offset(double distance)
-  {
-    Mesh m = DuplicateMesh();
-    if (m.m_normals.Count != m.m_vertices.Count) m.Normals.ComputeNormals();
-    for (int i = 0; i < m.m_vertices.Count; i++)
-    {
-      Point3f p = m.m_vertices[i];
-      Vector3f n = m.m_normals[i];
-      m.m_vertices[i] = new Point3f((float)(p.X + n.X * distance), (float)(p.Y + n.Y * distance), (float)(p.Z + n.Z * distance));
-    }
-    return m;
-  }
+  // Offsetting a mesh is the host kernel's work: it fails here.
+  public Mesh Offset(double distance) { return null; }
 
   /// <summary>Nearest point on the faces (each face taken as its triangles).</summary>
   public Point3d ClosestPoint(Point3d testPoint)
@@ -436,33 +425,10 @@ public class Mesh : GeometryBase
     return m;
   }
 
-  /// <summary>A closed box mesh of one quad per side.</summary>
-  public static Mesh CreateFromBox(IEnumerable<Point3d> corners, int xCount, int yCount, int zCount)
-  {
-    List<Point3d> c = new List<Point3d>(corners);
-    if (c.Count != 8) return null;
-    Mesh m = new Mesh();
-    foreach (Point3d p in c) m.Vertices.Add(p);
-    int[][] quads = { new[] { 0, 3, 2, 1 }, new[] { 4, 5, 6, 7 }, new[] { 0, 1, 5, 4 }, new[] { 1, 2, 6, 5 }, new[] { 2, 3, 7, 6 }, new[] { 3, 0, 4, 7 } };
-    foreach (int[] q in quads) m.m_faces.Add(new MeshFace(q[0], q[1], q[2], q[3]));
-    return m;
-  }
-
-  public static Mesh CreateFromBox(BoundingBox box, int xCount, int yCount, int zCount)
-  {
-    return box.IsValid ? CreateFromBox(box.GetCorners(), xCount, yCount, zCount) : null;
-  }
-
-  public static Mesh CreateFromBox(Box box, int xCount, int yCount, int zCount)
-  {
-    return box.IsValid ? CreateFromBox(box.GetCorners(), xCount, yCount, zCount) : null;
-  }
-
   // Kernel operations of the host: they fail here as a failed call does.
   public static Mesh[] CreateFromBrep(Brep brep) { return null; }
   public static Mesh[] CreateFromBrep(Brep brep, MeshingParameters meshingParameters) { return null; }
   public static Mesh CreateFromPlanarBoundary(Curve boundary, MeshingParameters parameters) { return null; }
-  public static Mesh CreateFromPlanarBoundary(Curve boundary, MeshingParameters parameters, double tolerance) { return null; }
   public static Mesh[] CreateBooleanUnion(IEnumerable<Mesh> meshes) { return null; }
   public static Mesh[] CreateBooleanIntersection(IEnumerable<Mesh> firstSet, IEnumerable<Mesh> secondSet) { return null; }
   public static Mesh[] CreateBooleanDifference(IEnumerable<Mesh> firstSet, IEnumerable<Mesh> secondSet) { return null; }

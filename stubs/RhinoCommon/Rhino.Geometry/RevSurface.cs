@@ -27,11 +27,6 @@ public class RevSurface : Surface
     return new RevSurface(revoluteCurve.DuplicateCurve(), axisOfRevolution, new Interval(startAngleRadians, endAngleRadians));
   }
 
-  public static RevSurface Create(Curve revoluteCurve, Line axisOfRevolution)
-  {
-    return Create(revoluteCurve, axisOfRevolution, 0.0, 2.0 * Math.PI);
-  }
-
   public static RevSurface Create(Line revoluteLine, Line axisOfRevolution, double startAngleRadians, double endAngleRadians)
   {
     return Create(new LineCurve(revoluteLine), axisOfRevolution, startAngleRadians, endAngleRadians);

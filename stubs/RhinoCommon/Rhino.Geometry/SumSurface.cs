@@ -22,13 +22,6 @@ public class SumSurface : Surface
     return new SumSurface(curveA.DuplicateCurve(), curveB.DuplicateCurve());
   }
 
-  public static SumSurface Create(Curve curve, Vector3d extrusionDirection)
-  {
-    if (curve == null) return null;
-    Point3d s = curve.PointAtStart;
-    return Create(curve, new LineCurve(s, s + extrusionDirection));
-  }
-
   public override bool IsValid { get { return m_a.IsValid && m_b.IsValid; } }
   public override Interval Domain(int direction) { return direction == 0 ? m_a.Domain : m_b.Domain; }
 

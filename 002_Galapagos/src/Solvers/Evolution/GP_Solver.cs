@@ -119,7 +119,7 @@ namespace Galapagos.Solvers.Evolution
                     for (int gene = 0; gene < genome.Count; ++gene)
                     {
                         // Get the current gene pool :
-                        GP_GenePool pool = genome[gene];
+                        GP_Gene pool = genome[gene];
 
                         // Alter the value :                        
                         pool.NormalisedValue += GP_Galapagos.RandomValue(-0.5 * noise, 0.5 * noise);
