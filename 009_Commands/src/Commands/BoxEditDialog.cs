@@ -83,7 +83,7 @@ namespace Commands.Commands
       DataContext = ViewModel;
 
       // Sizing panel
-      m_size_expander = new Expander { Header = Localization.LocalizeString("Size", 853), Expanded = ViewModel.GetSetting<bool>("SizeExpanded", true) };
+      m_size_expander = new Expander { Header = Localization.LocalizeString("Size", 853), Expanded = ViewModel.GetSetting("SizeExpanded", true) };
       var e_size_inc = new NumericUpDownByOrderOfMagnitude { TabIndex = 5 };
       e_size_inc.SetBaseValue(ViewModel.SizeIncrement);
       e_size_inc.ValueChanged += (sender, args) => ViewModel.SizeIncrement = e_size_inc.Value;
@@ -117,7 +117,7 @@ namespace Commands.Commands
       };
 
       // Scaling panel
-      m_scale_expander = new Expander { Header = Localization.LocalizeString("Scale", 854), Expanded = ViewModel.GetSetting<bool>("ScaleExpanded", true) };
+      m_scale_expander = new Expander { Header = Localization.LocalizeString("Scale", 854), Expanded = ViewModel.GetSetting("ScaleExpanded", true) };
       var e_scale_inc = new NumericUpDownByOrderOfMagnitude { TabIndex = 5 };
       e_scale_inc.SetBaseValue(ViewModel.ScaleIncrement);
       e_scale_inc.ValueChanged += (sender, args) => ViewModel.ScaleIncrement = e_scale_inc.Value;
@@ -148,7 +148,7 @@ namespace Commands.Commands
       };
 
       // Move panel
-      m_position_expander = new Expander { Header = Localization.LocalizeString("Position", 855), Expanded = ViewModel.GetSetting<bool>("PositionExpanded", true) };
+      m_position_expander = new Expander { Header = Localization.LocalizeString("Position", 855), Expanded = ViewModel.GetSetting("PositionExpanded", true) };
       var e_move_inc = new NumericUpDownByOrderOfMagnitude { TabIndex = 5 };
       e_move_inc.SetBaseValue(ViewModel.PositionIncrement);
       e_move_inc.ValueChanged += (sender, args) => ViewModel.PositionIncrement = e_move_inc.Value;
@@ -179,7 +179,7 @@ namespace Commands.Commands
       };
 
       // Rotation panel
-      m_rotation_expander = new Expander { Header = Localization.LocalizeString("Rotation", 856), Expanded = ViewModel.GetSetting<bool>("RotationExpanded", true) };
+      m_rotation_expander = new Expander { Header = Localization.LocalizeString("Rotation", 856), Expanded = ViewModel.GetSetting("RotationExpanded", true) };
       var e_rot_inc = new NumericUpDownByOrderOfMagnitude { TabIndex = 5 };
       e_rot_inc.SetBaseValue(ViewModel.RotationIncrement);
       e_rot_inc.ValueChanged += (sender, args) => ViewModel.RotationIncrement = e_rot_inc.Value;
@@ -210,7 +210,7 @@ namespace Commands.Commands
       };
 
       // Options panel
-      m_options_expander = new Expander { Header = Localization.LocalizeString("Options", 857), Expanded = ViewModel.GetSetting<bool>("OptionsExpanded", true) };
+      m_options_expander = new Expander { Header = Localization.LocalizeString("Options", 857), Expanded = ViewModel.GetSetting("OptionsExpanded", true) };
       m_uniform_constraint = new RadioButtonList { Spacing = vspacing, TabIndex = 1 };
       m_uniform_constraint.Items.Add(m_x_string);
       m_uniform_constraint.Items.Add(m_y_string);

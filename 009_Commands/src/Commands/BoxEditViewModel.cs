@@ -1189,7 +1189,7 @@ namespace Commands.Commands
 
         Point blockInsertion = null;
         // The insertion point is offered only when the selection is a single block instance.
-        if (1 == objects.Count && RhinoObject.ObjectType.InstanceReference == objects[0].ObjectType)
+        if (1 == objects.Count && Rhino.DocObjects.ObjectType.InstanceReference == objects[0].ObjectType)
         {
           var blockRef = (InstanceObject)objects[0];
           blockInsertion = new Point(blockRef.InsertionPoint);
@@ -1238,7 +1238,7 @@ namespace Commands.Commands
           };
 
           Point blockInsertion = null;
-          if (RhinoObject.ObjectType.InstanceReference == rh_obj.ObjectType)
+          if (Rhino.DocObjects.ObjectType.InstanceReference == rh_obj.ObjectType)
           {
             var blockRef = (InstanceObject)rh_obj;
             blockInsertion = new Point(blockRef.InsertionPoint);

@@ -11,7 +11,6 @@ using Rhino.UI;
 using Eto.Drawing;
 using Eto.Forms;
 using Command = Rhino.Commands.Command;
-using DialogResult = Rhino.UI.DialogResult;
 
 namespace Commands.Commands
 {

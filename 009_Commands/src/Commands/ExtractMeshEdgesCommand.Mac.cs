@@ -590,7 +590,7 @@ namespace Commands.Commands
     }
   }
 
-  public class ExtractMeshEdgesCommand : Command
+  public class ExtractMeshEdgesCommand : Rhino.Commands.Command
   {
     public ExtractMeshEdgesCommand()
     {

@@ -415,7 +415,7 @@ namespace Commands.Commands
     }
   }
 
-  public class OffsetMeshCommand : Command
+  public class OffsetMeshCommand : Rhino.Commands.Command
   {
     public OffsetMeshCommand() {}
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Commands.Forms;
 using Rhino;
 using Rhino.Commands;
 using Rhino.Geometry;

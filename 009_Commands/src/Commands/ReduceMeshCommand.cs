@@ -414,7 +414,7 @@ namespace Commands.Commands
       private void BuildUi()
       {
         const int separatorSpacing = 5;
-        bool isOsx = HostUtils.RunningOnOSX; // set isOsx based on whether we're running on OSX or not
+        bool isOsx = Rhino.Runtime.HostUtils.RunningOnOSX; // set isOsx based on whether we're running on OSX or not
 
         // Dialog properties
         Title = Localization.LocalizeString("Reduce Mesh Options",150);

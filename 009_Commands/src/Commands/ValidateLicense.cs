@@ -37,7 +37,7 @@ namespace Commands.Commands
                 var result = Program.ValidateLicense(v5Products);
                 // Any status other than Ok fails quietly, with no message written to the command
                 // line.
-                if (result == TelteRa.License.ValidationStatus.Ok)
+                if (result == TelteRa.License.ValidationStatus.Success)
                 {
                     RhinoApp.WriteLine(Rhino.UI.Localization.LocalizeString("Your license has been validated successfully.", 1));
                     return Result.Success;

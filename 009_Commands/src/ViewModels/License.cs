@@ -448,7 +448,7 @@ namespace Commands.ViewModels
       {
         // The parent is told only when the value actually changes. This keeps a selection update
         // from the parent from echoing back in a loop.
-        if (SetProperty(() => IsSelected, ref m_is_selected, value))
+        if (SetProperty(() => IsSelected, value, ref m_is_selected))
         {
           Parent.SetSelection(this, IsSelected);
         }

@@ -96,7 +96,7 @@ namespace Commands.ViewModels
       check_in_button.BindDataContext(c => c.Visible, Binding.Property((License m) => m.CheckInLicenseEnabled), DualBindingMode.OneWay);
 
       var convert_button = new Button();
-      convert_button.Click += (object sender, EventArgs e) => ((License)DataContext).EnterLicenseClicked();
+      convert_button.Click += (object sender, EventArgs e) => ((License)DataContext).ConvertClicked();
       convert_button.BindDataContext(c => c.Text, Binding.Property((License m) => m.ConvertString), DualBindingMode.OneWay);
       convert_button.BindDataContext(c => c.Visible, Binding.Property((License m) => m.ConvertLicenseEnabled), DualBindingMode.OneWay);
 

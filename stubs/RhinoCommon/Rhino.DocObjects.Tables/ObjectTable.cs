@@ -54,6 +54,18 @@ namespace Rhino.DocObjects.Tables
 
     /// <summary>The text is kept as a text dot at the origin of its plane.</summary>
     public Guid AddText(Rhino.Display.Text3d text3d, ObjectAttributes attributes) { return Add(new TextDot(text3d.Text, text3d.TextPlane.Origin), attributes); }
+    /// <summary>A block instance of the definition at that index, placed by the transform.</summary>
+    public Guid AddInstanceObject(int instanceDefinitionIndex, Transform instanceXform) { return AddInstanceObject(instanceDefinitionIndex, instanceXform, null); }
+    public Guid AddInstanceObject(int instanceDefinitionIndex, Transform instanceXform, ObjectAttributes attributes)
+    {
+      var idef = m_doc.InstanceDefinitions[instanceDefinitionIndex];
+      if (idef == null || !instanceXform.IsValid) return Guid.Empty;
+      var obj = new InstanceObject(m_doc, idef, instanceXform, attributes?.Duplicate());
+      m_objects.Add(obj);
+      Report("Added", obj);
+      m_doc.OnAdd(obj);
+      return obj.Id;
+    }
     public RhinoObject Find(Guid objectId) { return FindId(objectId); }
     internal RhinoObject FindId(Guid id) { return m_objects.FirstOrDefault(o => o.Id == id && !o.IsDeleted); }
     public RhinoObject Find(uint runtimeSerialNumber) { return m_objects.FirstOrDefault(o => o.RuntimeSerialNumber == runtimeSerialNumber && !o.IsDeleted); }
@@ -110,6 +122,13 @@ namespace Rhino.DocObjects.Tables
     /// <summary>Moves the object's geometry by the transform, or adds a moved copy and keeps the original.</summary>
     public Guid Transform(RhinoObject obj, Transform xform, bool deleteOriginal)
     {
+      if (obj is InstanceObject instance && deleteOriginal && !obj.IsDeleted && xform.IsValid)
+      {
+        instance.InstanceXform = xform * instance.InstanceXform;
+        Report("Changed", obj);
+        m_doc.OnReplace(obj, obj);
+        return obj.Id;
+      }
       if (obj == null || obj.IsDeleted || obj.Geometry == null) return Guid.Empty;
       var moved = obj.Geometry.Duplicate();
       if (!moved.Transform(xform)) return Guid.Empty;
@@ -117,7 +136,7 @@ namespace Rhino.DocObjects.Tables
       return Add(moved, obj.Attributes);
     }
 
-    internal bool ModifyAttributes(RhinoObject obj, ObjectAttributes newAttributes, bool quiet)
+    public bool ModifyAttributes(RhinoObject obj, ObjectAttributes newAttributes, bool quiet)
     {
       if (obj == null || obj.IsDeleted || newAttributes == null) return false;
       var old = obj.Attributes;

@@ -6,10 +6,11 @@ namespace Rhino.DocObjects
 {
   public class InstanceDefinition
   {
-    readonly RhinoObject[] m_objects = new RhinoObject[0];
+    internal RhinoObject[] m_objects = new RhinoObject[0];
     internal InstanceDefinition() { }
-    internal Guid Id { get; } = Guid.NewGuid();
-    internal string Name { get; set; } = "";
+    public Guid Id { get; } = Guid.NewGuid();
+    public int Index { get; internal set; } = -1;
+    public string Name { get; internal set; } = "";
     public string Description { get; internal set; } = "";
     public InstanceDefinitionUpdateType UpdateType { get; internal set; } = InstanceDefinitionUpdateType.Static;
     public string SourceArchive { get; internal set; } = "";

@@ -12,7 +12,7 @@ namespace Rhino.DocObjects
       InstanceXform = xform;
     }
     public InstanceDefinition InstanceDefinition { get; }
-    internal Transform InstanceXform { get; set; }
+    public Transform InstanceXform { get; internal set; }
     public Point3d InsertionPoint { get { return InstanceXform * Point3d.Origin; } }
     public override ObjectType ObjectType { get { return ObjectType.InstanceReference; } }
   }

@@ -161,9 +161,19 @@ public class ArcCurve : Curve
 
   internal override IEnumerable<Point3d> HeldPoints()
   {
-    List<Point3d> pts = new List<Point3d>();
-    int n = 64;
-    for (int i = 0; i <= n; i++) pts.Add(PointAt(m_domain.T0 + (m_domain.T1 - m_domain.T0) * i / n));
+    // The ends and the points where the arc turns in a world direction bound it exactly.
+    List<Point3d> pts = new List<Point3d> { OnCircle(m_angle.T0, m_radius), OnCircle(m_angle.T1, m_radius) };
+    double lo = Math.Min(m_angle.T0, m_angle.T1), hi = Math.Max(m_angle.T0, m_angle.T1);
+    double[][] axes = { new[] { m_x.X, m_y.X }, new[] { m_x.Y, m_y.Y }, new[] { m_x.Z, m_y.Z } };
+    foreach (double[] k in axes)
+    {
+      double a0 = Math.Atan2(k[1], k[0]);
+      for (int j = -4; j <= 4; j++)
+      {
+        double a = a0 + j * Math.PI;
+        if (a >= lo && a <= hi) pts.Add(OnCircle(a, m_radius));
+      }
+    }
     return pts;
   }
 

@@ -244,5 +244,20 @@ public abstract class Surface : GeometryBase
     Point3d s = profile.PointAtStart;
     return SumSurface.Create(profile, new LineCurve(s, s + direction));
   }
-  public static Surface CreateExtrusionToPoint(Curve profile, Point3d apexPoint) { return null; }
+  /// <summary>The ruled surface from the profile to the apex (degree 1 towards the apex).</summary>
+  public static Surface CreateExtrusionToPoint(Curve profile, Point3d apexPoint)
+  {
+    NurbsCurve c = profile == null ? null : profile.ToNurbsCurve();
+    if (c == null || !apexPoint.IsValid) return null;
+    NurbsSurface s = NurbsSurface.Create(3, c.IsRational, c.Order, 2, c.Points.Count, 2);
+    for (int i = 0; i < c.Points.Count; i++)
+    {
+      s.Points.SetControlPoint(i, 0, c.Points[i]);
+      s.Points.SetControlPoint(i, 1, new ControlPoint(apexPoint, c.Points[i].Weight));
+    }
+    for (int i = 0; i < c.Knots.Count; i++) s.KnotsU[i] = c.Knots[i];
+    s.KnotsV[0] = 0.0;
+    s.KnotsV[1] = 1.0;
+    return s;
+  }
 }

@@ -49,6 +49,8 @@ namespace Rhino.UI
       Show?.Invoke(null, new ShowPanelEventArgs(panelId, sn, true));
     }
 
+    public static void ClosePanel(Type panelType) { ClosePanel(panelType.GUID); }
+
     public static void ClosePanel(Guid panelId)
     {
       if (!g_panels.TryGetValue(panelId, out var e) || !e.Visible) return;

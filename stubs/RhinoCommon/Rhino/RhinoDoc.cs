@@ -91,6 +91,7 @@ namespace Rhino
     public bool EndUndoRecord(uint undoRecordSerialNumber) { return undoRecordSerialNumber != 0 && undoRecordSerialNumber <= m_undo_serial; }
     public uint NextUndoRecordSerialNumber { get { return m_undo_serial + 1; } }
     public void ClearUndoRecords(bool purgeDeletedObjects) { }
+    public void ClearUndoRecords(uint undoSerialNumber, bool purgeDeletedObjects) { }
 
     /// <summary>A file name as given when it exists, else null.</summary>
     public string FindFile(string filename) { return System.IO.File.Exists(filename) ? System.IO.Path.GetFullPath(filename) : null; }
