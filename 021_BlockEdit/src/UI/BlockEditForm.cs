@@ -126,7 +126,7 @@ namespace BlockEdit.UI
       var editor = Editor.Get(m_doc_serial_number);
       if (editor != null)
         editor.BlockEditFormClosed(FormPanel.OkButtonClosed);
-      else if (!Command.InCommand())
+      else if (!Rhino.Commands.Command.InCommand())
           RhinoApp.SetCommandPrompt(string.Empty);
       // PanelClosed returns at once for form-owned panels, so this call has no further effect on
       // the editor.

@@ -163,7 +163,7 @@ namespace BlockEdit.UI
       g_panels.Remove(e.DocumentSerialNumber);
 
       // The prompt is cleared only when no command owns it.
-      if (!Command.InCommand())
+      if (!Rhino.Commands.Command.InCommand())
         RhinoApp.SetCommandPrompt(String.Empty);
     }
 
@@ -206,7 +206,7 @@ namespace BlockEdit.UI
       uint doc_serial_number = RhinoDoc.ActiveDoc == null ? 0 : RhinoDoc.ActiveDoc.RuntimeSerialNumber;
       // A different active document returns false with no message.
       if (doc_serial_number != m_doc_serial_number) return false;
-      if (!Command.InCommand()) return true;
+      if (!Rhino.Commands.Command.InCommand()) return true;
 
       Editor.DisplayMessage(Rhino.UI.LOC.STR("You must cancel currently running command first.\n", this));
       return false;
@@ -228,8 +228,8 @@ namespace BlockEdit.UI
       // attached after a single Disable.
       if (m_command_event_watchers_enabled) return;
       m_command_event_watchers_enabled = true;
-      Command.BeginCommand += CommandBeginCommand;
-      Command.EndCommand += CommandEndCommand;
+      Rhino.Commands.Command.BeginCommand += CommandBeginCommand;
+      Rhino.Commands.Command.EndCommand += CommandEndCommand;
       RhinoApp.Idle += RhinoAppIdle;
       StartMacIdleTimer();
     }
@@ -241,8 +241,8 @@ namespace BlockEdit.UI
     {
       if (!m_command_event_watchers_enabled) return;
       m_command_event_watchers_enabled = false;
-      Command.BeginCommand -= CommandBeginCommand;
-      Command.EndCommand -= CommandEndCommand;
+      Rhino.Commands.Command.BeginCommand -= CommandBeginCommand;
+      Rhino.Commands.Command.EndCommand -= CommandEndCommand;
       RhinoApp.Idle -= RhinoAppIdle;
       StopMacIdleTimer();
     }
@@ -294,7 +294,7 @@ namespace BlockEdit.UI
       bool editing = IsEditing();
       if (e.DocumentRuntimeSerialNumber == m_doc_serial_number && editing)
       {
-        var ids = Command.GetCommandStack();
+        var ids = Rhino.Commands.Command.GetCommandStack();
         // At EndCommand the ending command is still on the stack. Fewer than two entries means
         // nothing else keeps running after it.
         enable = null == ids || ids.Length < 2;
@@ -331,7 +331,7 @@ namespace BlockEdit.UI
 
     static bool InCommandOtherThanBlockEdit()
     {
-      var ids = Command.GetCommandStack();
+      var ids = Rhino.Commands.Command.GetCommandStack();
       // Only the innermost running command is compared.
       return null != ids && ids.Length > 0 && ids[ids.Length - 1] != typeof (BlockEditCommand).GUID;
     }

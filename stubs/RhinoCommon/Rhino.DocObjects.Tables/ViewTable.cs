@@ -19,6 +19,7 @@ namespace Rhino.DocObjects.Tables
     public bool RedrawEnabled { get; set; } = true;
     public RhinoView ActiveView { get { return m_views[0]; } set { } }
     public void Redraw() { }
+    public IEnumerator<RhinoView> GetEnumerator() { return m_views.GetEnumerator(); }
     public RhinoView[] GetViewList(bool includeStandardViews, bool includePageViews) { return includeStandardViews ? m_views.ToArray() : new RhinoView[0]; }
   }
 }

@@ -185,7 +185,7 @@ public class MeshFaceList : IEnumerable<MeshFace>
   }
 
   /// <summary>All faces reachable from the face across shared edges.</summary>
-  public int[] GetConnectedFaces(int faceIndex)
+  internal int[] GetConnectedFaces(int faceIndex)
   {
     MeshTopologyEdgeList edges = m_mesh.TopologyEdges;
     List<int> r = new List<int>();

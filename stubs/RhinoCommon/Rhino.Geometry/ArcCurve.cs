@@ -127,6 +127,17 @@ public class ArcCurve : Curve
     return c;
   }
 
+  /// <summary>A copy lengthened along its circle by the given lengths before the start and after the end.</summary>
+  internal ArcCurve ExtendedBy(double atStart, double atEnd)
+  {
+    double sign = m_angle.T1 >= m_angle.T0 ? 1.0 : -1.0;
+    ArcCurve c = new ArcCurve(this);
+    c.m_angle = new Interval(m_angle.T0 - sign * atStart / m_radius, m_angle.T1 + sign * atEnd / m_radius);
+    if (Math.Abs(c.m_angle.T1 - c.m_angle.T0) > 2.0 * Math.PI) return null;
+    c.m_domain = c.m_angle;
+    return c;
+  }
+
   /// <summary>The exact rational quadratic form, in pieces of at most a quarter turn.</summary>
   public override NurbsCurve ToNurbsCurve()
   {

@@ -263,11 +263,6 @@ public class Brep : GeometryBase
     return maximumDistance <= 0.0 || d <= maximumDistance;
   }
 
-  public bool IsPointInside(Point3d point, double tolerance, bool strictlyIn)
-  {
-    return false;
-  }
-
   // Kernel operations of the host: they fail here as a failed call does.
   public static Brep[] CreateBooleanUnion(IEnumerable<Brep> breps, double tolerance) { return null; }
   public static Brep[] CreateBooleanIntersection(IEnumerable<Brep> firstSet, IEnumerable<Brep> secondSet, double tolerance) { return null; }
@@ -291,8 +286,6 @@ public class Brep : GeometryBase
   public static Brep[] CreateFromLoftRefit(IEnumerable<Curve> curves, Point3d start, Point3d end, LoftType loftType, bool closed, double refitTolerance) { return new Brep[0]; }
   public static Brep CreateEdgeSurface(IEnumerable<Curve> curves) { return null; }
   public Brep[] Split(Brep cutter, double intersectionTolerance) { return new Brep[0]; }
-  public Brep[] Trim(Brep cutter, double intersectionTolerance) { return new Brep[0]; }
-  public Brep[] Trim(Plane cutter, double intersectionTolerance) { return new Brep[0]; }
   public Brep CapPlanarHoles(double tolerance) { return null; }
   public bool MergeCoplanarFaces(double tolerance) { return false; }
   public double GetArea() { return 0.0; }

@@ -632,15 +632,44 @@ public abstract class Curve : GeometryBase
     return new PolylineCurve(pl);
   }
 
+  /// <summary>
+  /// The curve lengthened at its ends: arcs along their circle (Arc style), lines and polylines
+  /// along their end segments, other curves by tangent lines (Line style). Smooth extension of
+  /// freeform curves needs the host's kernel and fails (null).
+  /// </summary>
+  public Curve Extend(CurveEnd side, double length, CurveExtensionStyle style)
+  {
+    if (length <= 0.0 || side == CurveEnd.None || !IsValid) return null;
+    bool atStart = side == CurveEnd.Start || side == CurveEnd.Both;
+    bool atEnd = side == CurveEnd.End || side == CurveEnd.Both;
+    ArcCurve arc = this as ArcCurve;
+    if (arc != null && style == CurveExtensionStyle.Arc)
+      return arc.ExtendedBy(atStart ? length : 0.0, atEnd ? length : 0.0);
+    Polyline pl;
+    if (TryGetPolyline(out pl) && pl.Count >= 2)
+    {
+      List<Point3d> pts = new List<Point3d>(pl);
+      int n = pts.Count - 1;
+      if (atStart) pts[0] = pts[0] + GeoMath.Unit(GeoMath.Sub(pts[0], pts[1])) * length;
+      if (atEnd) pts[n] = pts[n] + GeoMath.Unit(GeoMath.Sub(pts[n], pts[n - 1])) * length;
+      if (pts.Count == 2) return new LineCurve(pts[0], pts[1]);
+      return new PolylineCurve(pts);
+    }
+    if (style != CurveExtensionStyle.Line) return null;
+    PolyCurve pc = new PolyCurve();
+    Point3d a = PointAtStart, b = PointAtEnd;
+    if (atStart) pc.Append(new LineCurve(a - TangentAtStart * length, a));
+    pc.Append(this);
+    if (atEnd) pc.Append(new LineCurve(b, b + TangentAtEnd * length));
+    return pc;
+  }
+
   // Kernel operations of the host: they fail here as a failed call does.
   public Curve[] Offset(Plane plane, double distance, double tolerance, CurveOffsetCornerStyle cornerStyle) { return null; }
   public Curve[] Offset(Point3d directionPoint, Vector3d normal, double distance, double tolerance, CurveOffsetCornerStyle cornerStyle) { return null; }
   public Curve[] OffsetOnSurface(Surface surface, Point2d throughPoint, double tolerance) { return null; }
   public Curve[] OffsetOnSurface(BrepFace face, double distance, double fittingTolerance) { return null; }
   public Curve[] OffsetOnSurface(Surface surface, double distance, double fittingTolerance) { return null; }
-  public Curve Extend(CurveEnd side, double length, CurveExtensionStyle style) { return null; }
-  public Curve Extend(CurveEnd side, CurveExtensionStyle style, Point3d endPoint) { return null; }
-  public Curve Extend(Interval domain) { return null; }
   public Curve Simplify(CurveSimplifyOptions options, double distanceTolerance, double angleToleranceRadians) { return null; }
   public NurbsCurve Rebuild(int pointCount, int degree, bool preserveTangents) { return null; }
   public Curve Fit(int degree, double fitTolerance, double angleTolerance) { return null; }

@@ -1,0 +1,194 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Rhino;
+using Rhino.Commands;
+using Rhino.DocObjects;
+using Rhino.FileIO;
+using Rhino.Geometry;
+using Rhino.PlugIns;
+using Xunit;
+
+namespace Tests;
+
+/// <summary>The block edit tests share the host's one document: they run alone, after the others.</summary>
+[CollectionDefinition("BlockEdit", DisableParallelization = true)]
+public class BlockEditCollection { }
+
+[Collection("BlockEdit")]
+public class BlockEditTests
+{
+  static readonly PlugIn PlugIn = LoadPlugIn();
+
+  /// <summary>Loads BlockEdit.rhp as the host example does (the plug-in class, then its commands) on the headless Eto platform.</summary>
+  static PlugIn LoadPlugIn()
+  {
+    EtoHeadless.HeadlessPlatform.Init();
+    var assembly = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BlockEdit.rhp"));
+    var types = assembly.GetTypes().Where(t => !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null).ToList();
+    var plugIn = (PlugIn)Activator.CreateInstance(types.Single(t => typeof(PlugIn).IsAssignableFrom(t)));
+    foreach (var t in types.Where(t => typeof(Command).IsAssignableFrom(t)))
+      Activator.CreateInstance(t);
+    return plugIn;
+  }
+
+  static RhinoDoc Doc => RhinoDoc.ActiveDoc;
+  static readonly Guid BlockEditPanelId = new Guid("60eae2f6-30a1-4ee9-bfff-81d4f2dd25d4");
+
+  /// <summary>Runs a typed command line through the host's dispatch; what it wrote out.</summary>
+  static string Run(string line)
+  {
+    var old = Console.Out;
+    var output = new StringWriter();
+    Console.SetOut(output);
+    try { RhinoApp.RunScript(line, false); }
+    finally { Console.SetOut(old); }
+    return output.ToString();
+  }
+
+  /// <summary>A block of one line (0,0,0)-(1,0,0) and two instances of it, at x=10 and x=20.</summary>
+  static (InstanceDefinition Definition, InstanceObject A, InstanceObject B) MakeBlock()
+  {
+    int index = Doc.InstanceDefinitions.Add("BlockEditTests" + Guid.NewGuid().ToString("N"), "", Point3d.Origin,
+      new GeometryBase[] { new LineCurve(new Point3d(0, 0, 0), new Point3d(1, 0, 0)) }, null);
+    var a = (InstanceObject)Doc.Objects.Find(Doc.Objects.AddInstanceObject(index, Transform.Translation(10, 0, 0)));
+    var b = (InstanceObject)Doc.Objects.Find(Doc.Objects.AddInstanceObject(index, Transform.Translation(20, 0, 0)));
+    return (Doc.InstanceDefinitions[index], a, b);
+  }
+
+  /// <summary>The model's line that starts at that point (the copy of the block's line being edited).</summary>
+  static RhinoObject LineAt(Point3d start)
+  {
+    return Doc.Objects.SingleOrDefault(o => o.Geometry is LineCurve line && line.PointAtStart.DistanceTo(start) < 1e-9);
+  }
+
+  static Line DefinitionLine(InstanceDefinition definition, int i = 0) { return ((LineCurve)definition.GetObjects()[i].Geometry).Line; }
+
+  [Fact]
+  public void BlockEditPutsTheInstancesObjectsIntoTheModelAndLocksTheRest()
+  {
+    var (definition, a, b) = MakeBlock();
+    try
+    {
+      string output = Run("-_BlockEdit " + a.Id);
+      Assert.Equal(Result.Success, Command.LastCommandResult);
+      Assert.Contains("Added LineCurve", output);
+      Assert.NotNull(LineAt(new Point3d(10, 0, 0)));
+      Assert.True(Doc.Objects.Find(a.Id).IsHidden);
+      Assert.True(Doc.Objects.Find(b.Id).IsLocked);
+      Assert.True(Rhino.UI.Panels.IsPanelVisible(BlockEditPanelId));
+    }
+    finally { Run("-_BlockEditApplyInPlaceEditItemChanges"); }
+    Assert.False(Rhino.UI.Panels.IsPanelVisible(BlockEditPanelId));
+    Assert.Null(LineAt(new Point3d(10, 0, 0)));
+    Assert.False(Doc.Objects.Find(a.Id).IsHidden);
+    Assert.False(Doc.Objects.Find(b.Id).IsLocked);
+  }
+
+  [Fact]
+  public void ApplyWritesTheEditedObjectsIntoTheDefinitionForEveryInstance()
+  {
+    var (definition, a, b) = MakeBlock();
+    try
+    {
+      Run("-_BlockEdit " + a.Id);
+      // The user moves the copy up by 5 (what the Move command does to it).
+      Doc.Objects.Transform(LineAt(new Point3d(10, 0, 0)), Transform.Translation(0, 0, 5), true);
+    }
+    finally { Assert.Contains("updated", Run("-_BlockEditApplyInPlaceEditItemChanges")); }
+    Assert.Equal(new Point3d(0, 0, 5), DefinitionLine(definition).From);
+    Assert.Equal(new Point3d(20, 0, 5), b.InstanceXform * DefinitionLine(definition).From);
+  }
+
+  [Fact]
+  public void AddObjectsMovesAModelObjectIntoTheBlock()
+  {
+    var (definition, a, b) = MakeBlock();
+    var free = Doc.Objects.AddLine(new Point3d(15, 5, 0), new Point3d(16, 5, 0), null);
+    try
+    {
+      Run("-_BlockEdit " + a.Id);
+      Assert.Contains("1 object(s) added", Run("-_BlockEditAddObjects " + free));
+    }
+    finally { Run("-_BlockEditApplyInPlaceEditItemChanges"); }
+    Assert.Null(Doc.Objects.Find(free));
+    Assert.Equal(2, definition.GetObjects().Length);
+    Assert.Contains(new Point3d(5, 5, 0), new[] { DefinitionLine(definition, 0).From, DefinitionLine(definition, 1).From });
+  }
+
+  [Fact]
+  public void RemoveObjectsLeavesTheObjectInTheModelAndOutOfTheBlock()
+  {
+    var (definition, a, b) = MakeBlock();
+    Guid copy;
+    try
+    {
+      Run("-_BlockEdit " + a.Id);
+      copy = LineAt(new Point3d(10, 0, 0)).Id;
+      Assert.Contains("1 object(s) removed", Run("-_BlockEditRemoveObjects " + copy));
+    }
+    finally { Run("-_BlockEditApplyInPlaceEditItemChanges"); }
+    Assert.Empty(definition.GetObjects());
+    Assert.NotNull(Doc.Objects.Find(copy));
+    Assert.False(Doc.Objects.Find(copy).IsLocked);
+  }
+
+  [Fact]
+  public void PickInsertionPointMovesTheBasePointAndKeepsTheInstancesInPlace()
+  {
+    var (definition, a, b) = MakeBlock();
+    try
+    {
+      Run("-_BlockEdit " + a.Id);
+      Run("-_BlockEditPickInsertionPoint 11,0,0");
+    }
+    finally { Run("-_BlockEditApplyInPlaceEditItemChanges"); }
+    Assert.Equal(new Point3d(-1, 0, 0), DefinitionLine(definition).From);
+    Assert.Equal(new Point3d(11, 0, 0), a.InsertionPoint);
+    Assert.Equal(new Point3d(20, 0, 0), b.InstanceXform * DefinitionLine(definition).From);
+  }
+
+  [Fact]
+  public void DocumentDataOfARunningEditIsWrittenAndReadBackToResumeIt()
+  {
+    var (definition, a, b) = MakeBlock();
+    var data = new MemoryStream();
+    try
+    {
+      Run("-_BlockEdit " + a.Id);
+      var writer = (BinaryArchiveWriter)Activator.CreateInstance(typeof(BinaryArchiveWriter), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { data }, null);
+      Assert.True((bool)Invoke("ShouldCallWriteDocument", new FileWriteOptions()));
+      Invoke("WriteDocument", Doc, writer, new FileWriteOptions());
+    }
+    finally { Run("-_BlockEditApplyInPlaceEditItemChanges"); }
+
+    data.Position = 0;
+    var reader = (BinaryArchiveReader)Activator.CreateInstance(typeof(BinaryArchiveReader), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { data }, null);
+    Invoke("ReadDocument", Doc, reader, new FileReadOptions { OpenMode = true });
+    string output;
+    try { output = Run("-_BlockEdit"); }
+    finally { Run("-_BlockEditApplyInPlaceEditItemChanges"); }
+    Assert.Contains("Block edit of \"" + definition.Name + "\" resumed", output);
+    Assert.Contains("Added LineCurve", output);
+  }
+
+  [Fact]
+  public void UnevenlyScaledInstanceIsNotOpenedAndItsBlockStaysAsItWas()
+  {
+    var (definition, a, b) = MakeBlock();
+    Doc.Objects.Transform(b, Transform.Scale(Plane.WorldXY, 1, 2, 1), true);
+    string output;
+    try { output = Run("-_BlockEdit " + b.Id); }
+    finally { Run("-_BlockEditApplyInPlaceEditItemChanges"); }
+    Assert.Contains("Unable to edit non-uniformly scaled block instance", output);
+    Assert.DoesNotContain("Added LineCurve", output);
+    Assert.Single(definition.GetObjects());
+    Assert.False(Doc.Objects.Find(a.Id).IsLocked);
+  }
+
+  static object Invoke(string method, params object[] args)
+  {
+    return typeof(PlugIn).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(PlugIn, args);
+  }
+}
