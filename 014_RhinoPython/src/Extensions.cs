@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using Microsoft.Scripting.Runtime;
 using Microsoft.Scripting.Hosting;
 using IronPython.Runtime.Operations;
@@ -8,6 +9,18 @@ using IronPython.Runtime;
 using IronPython.Compiler;
 
 using Microsoft.Scripting;
+
+// The engine applies these classes to the geometry types when it loads this assembly.
+[assembly: ExtensionType(typeof(Rhino.Geometry.Plane), typeof(IterExtension))]
+[assembly: ExtensionType(typeof(Rhino.Geometry.Point2d), typeof(LengthExtension))]
+[assembly: ExtensionType(typeof(Rhino.Geometry.Point2f), typeof(LengthExtension))]
+[assembly: ExtensionType(typeof(Rhino.Geometry.Point3d), typeof(LengthExtension))]
+[assembly: ExtensionType(typeof(Rhino.Geometry.Point3f), typeof(LengthExtension))]
+[assembly: ExtensionType(typeof(Rhino.Geometry.Point4d), typeof(LengthExtension))]
+[assembly: ExtensionType(typeof(Rhino.Geometry.Vector2d), typeof(LengthExtension))]
+[assembly: ExtensionType(typeof(Rhino.Geometry.Vector2f), typeof(LengthExtension))]
+[assembly: ExtensionType(typeof(Rhino.Geometry.Vector3d), typeof(LengthExtension))]
+[assembly: ExtensionType(typeof(Rhino.Geometry.Vector3f), typeof(LengthExtension))]
 
 
 /// <summary>

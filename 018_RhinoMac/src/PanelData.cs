@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Eto.Forms;
-using Mindscape.Raygun4MacRhino;
 using MonoMac.AppKit;
 using Rhino;
 using Rhino.Commands;

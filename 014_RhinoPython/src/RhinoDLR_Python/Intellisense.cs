@@ -111,7 +111,7 @@ namespace RhinoDLR_Python
                 {
                     module_items = null;
                 }
-                IronPython.Runtime.List module_items_list = module_items as IronPython.Runtime.List;
+                IronPython.Runtime.PythonList module_items_list = module_items as IronPython.Runtime.PythonList;
                 if (null != module_items_list && module_items_list.Count > 0)
                 {
                     completion_data = new List<string>();
@@ -192,7 +192,7 @@ namespace RhinoDLR_Python
                 {
                     List<string> moduleNames = new List<string>();
                     IronPython.Runtime.PythonDictionary dict = pythonModule.Get__dict__();
-                    IronPython.Runtime.List items = dict.items();
+                    List<object> items = dict.items().ToList();
                     for (int i = 0; i < items.Count; i++)
                     {
                         IronPython.Runtime.PythonTuple tuple = items[i] as IronPython.Runtime.PythonTuple;
@@ -288,7 +288,7 @@ namespace RhinoDLR_Python
                         // No try here, unlike the per-member lookup. A failure jumps to the outer
                         // catch, which throws away names already collected and returns false.
                         object module_items = m_intellisense_scope.EvaluateExpression("dir(" + evalItem + ")");
-                        IronPython.Runtime.List module_items_list = module_items as IronPython.Runtime.List;
+                        IronPython.Runtime.PythonList module_items_list = module_items as IronPython.Runtime.PythonList;
                         if (null != module_items_list)
                         {
                             for (int i = 0; i < module_items_list.Count; i++)

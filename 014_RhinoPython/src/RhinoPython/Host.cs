@@ -274,8 +274,7 @@ namespace RhinoPython
                 if( m_engine == null )
                 {
                 var setup = Python.CreateRuntimeSetup(null);
-                // True division, so 1/2 gives 0.5.
-                setup.Options.Add("DivisionOptions", IronPython.PythonDivisionOptions.New);
+                // True division, so 1/2 gives 0.5: Python 3 always divides so, there is no option.
                 if (UseFrames)
                     setup.Options.Add("Frames", true);
                 Microsoft.Scripting.Hosting.ScriptRuntime runtime = new Microsoft.Scripting.Hosting.ScriptRuntime(setup);

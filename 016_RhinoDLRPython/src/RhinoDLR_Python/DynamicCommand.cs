@@ -80,10 +80,11 @@ namespace RhinoDLR_Python
           runcommand = string.Format("{0}.RunCommand(False)", modulename);
         // if import or reload, import module before running the command
         string initcommand = string.Empty;
-        // For "foo.py" after an edit, this yields "reload (foo)\nimport foo". Reload needs the
-        // module already imported, which the first run guarantees.
+        // For "foo.py" after an edit, this drops foo from sys.modules so "import foo" runs it
+        // again (Python 3 has no builtin reload). That needs the module already imported, which
+        // the first run guarantees.
         if (reloadModule)
-          initcommand += "reload (" + modulename + ")\n";
+          initcommand += "import sys\ndel sys.modules['" + modulename + "']\n";
         if (importModule || reloadModule)
           initcommand += "import " + modulename;
         object rtn = m_scriptscope.EvaluateExpression(initcommand, runcommand);

@@ -53,7 +53,11 @@ namespace RhinoDLR_Python
 
       // The scope is reused across runs, so script globals persist until ResetEngine.
       if( m_script == null )
+      {
         m_script = new PythonScriptScope();
+        // The first context setup imports scriptcontext, so the engine needs the paths by then.
+        m_script.SetSearchPaths(IronPythonPlugIn.thePlugIn.SearchPaths);
+      }
 
       if( mode == RunMode.Interactive )
       {

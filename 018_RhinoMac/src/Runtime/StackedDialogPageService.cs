@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
 using Eto.Forms;
-using Mindscape.Raygun4MacRhino;
 using MonoMac.AppKit;
 using MonoMac.Foundation;
 using Rhino;

@@ -263,6 +263,12 @@ public class Brep : GeometryBase
     return maximumDistance <= 0.0 || d <= maximumDistance;
   }
 
+  /// <summary>Point containment needs ray/surface intersection by the host's kernel: it fails (false).</summary>
+  public bool IsPointInside(Point3d point, double tolerance, bool strictlyIn)
+  {
+    return false;
+  }
+
   // Kernel operations of the host: they fail here as a failed call does.
   public static Brep[] CreateBooleanUnion(IEnumerable<Brep> breps, double tolerance) { return null; }
   public static Brep[] CreateBooleanIntersection(IEnumerable<Brep> firstSet, IEnumerable<Brep> secondSet, double tolerance) { return null; }
