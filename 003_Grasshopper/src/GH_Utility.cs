@@ -8,10 +8,8 @@ namespace Grasshopper
   using System.Threading;
   using System.Diagnostics;
   using Grasshopper.Kernel;
-  using Grasshopper.Kernel.IO;
   using Grasshopper.Kernel.Data;
   using Grasshopper.Kernel.Types;
-  using Grasshopper.Special;
   using Grasshopper.GUI;
   using Grasshopper.GUI.Canvas;
   using Grasshopper.GUI.Script;
@@ -49,7 +47,7 @@ namespace Grasshopper
     /// </summary>
     public static bool LikeOperator(string text, string pattern)
     {
-      return StringType.StrLike(text, pattern, CompareMethod.Binary);
+      return StringType.StrLike(text, pattern, Microsoft.VisualBasic.CompareMethod.Binary);
     }
 
     /// <summary>

@@ -4,7 +4,6 @@ using Grasshopper.Kernel;
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI.MRU;
-using Grasshopper.IO;
 using Grasshopper.Plugin;
 
 using GH_IO;

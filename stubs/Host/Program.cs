@@ -37,6 +37,7 @@ namespace Host
         {
           Console.Write("Command: ");
           string line = Console.ReadLine();
+          if (line != null && Console.IsInputRedirected) Console.WriteLine(line);
           if (line == null || line.Trim().Equals("Exit", StringComparison.OrdinalIgnoreCase)) break;
           if (line.Trim().Length == 0) continue;
           ui.Invoke(new Action(() => RhinoApp.RunScript(line, false)));
@@ -47,6 +48,7 @@ namespace Host
       ui.BeginInvoke(new Action(reader.Start));
       Application.Run();
       PlugIn.ShutdownAll();
+      Environment.Exit(0); // the host ends its process, whatever threads its plug-ins left running
       return 0;
     }
 

@@ -14,6 +14,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Geometry;
 using Grasshopper.Kernel.Geometry.Delaunay;
 using Grasshopper.Kernel.Geometry.Voronoi;
+using Plane = Rhino.Geometry.Plane;
 using Grasshopper.Kernel.Graphs;
 using Grasshopper.Resources;
 using System.Linq;

@@ -1,11 +1,10 @@
 using Grasshopper.GUI.Canvas;
-using Grasshopper.GUI.Canvas.Clusters;
 using Grasshopper.GUI.Canvas.Interaction;
 using Grasshopper.GUI.MRU;
 using Grasshopper.GUI.Script;
 using Grasshopper.Kernel;
 using Grasshopper.Plugin;
-using Grasshopper.Utility;
+using static Grasshopper.Utility;
 using GH_IO.Serialization;
 using Microsoft.Win32;
 using Rhino;

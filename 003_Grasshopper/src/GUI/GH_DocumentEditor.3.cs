@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Grasshopper.Plugin;
 using Grasshopper.Kernel;
 using Grasshopper.GUI.Canvas;
-using Grasshopper.Special;
 
 using Grasshopper.Resources;
 using Grasshopper.GUI.Canvas.Interaction;
@@ -22,58 +21,9 @@ namespace Grasshopper.GUI
     public partial class GH_DocumentEditor : Form
     {
         #region members + properties
-        private IContainer components = null;
 
 #pragma warning disable 1591
         #region Toolbar items
-        internal GH_Canvas Canvas { get; set; }
-        internal ToolStripMenuItem mnuStoreCurrentView { get; set; }
-        internal ToolStripMenuItem mnuFocusUpperLeft { get; set; }
-        internal ToolStripMenuItem mnuFocusUpperRight { get; set; }
-        internal ToolStripMenuItem mnuZoomExtents { get; set; }
-        internal ToolStripMenuItem mnuFocusLowerLeft { get; set; }
-        internal ToolStripMenuItem mnuFocusLowerRight { get; set; }
-        internal ToolStripMenuItem mnuZoomSelected { get; set; }
-        internal ToolStripMenuItem mnuDocuments { get; set; }
-        internal ToolStripMenuItem mnuPreviewSettings { get; set; }
-
-        internal ToolStripComboBox ZoomComboBox { get; set; }
-
-        internal ToolStripSplitButton ZoomExtentsButton { get; set; }
-        internal ToolStripMenuItem btnZoomSelected { get; set; }
-        internal ToolStripMenuItem btnZoomUpperLeft { get; set; }
-        internal ToolStripMenuItem btnZoomUpperRight { get; set; }
-        internal ToolStripMenuItem btnZoomLowerLeft { get; set; }
-        internal ToolStripMenuItem btnZoomLowerRight { get; set; }
-
-        internal ToolStripButton PreviewSettingsButton { get; set; }
-        internal ToolStripMenuItem mnuRhinoZoomSelected { get; set; }
-
-        internal ToolStripButton OpenButton { get; set; }
-        internal ToolStripButton SaveButton { get; set; }
-        internal ToolStripButton PreviewOffButton { get; set; }
-        internal ToolStripButton WireframeButton { get; set; }
-        internal ToolStripButton ShadedButton { get; set; }
-        internal ToolStripButton SelectedPreviewButton { get; set; }
-        internal ToolStripSplitButton NamedViewsButton { get; set; }
-        internal ToolStripButton SketchButton { get; set; }
-        internal ToolStripMenuItem btnZoomOnPreview { get; set; }
-
-        internal ToolStripDropDownButton PreviewMeshButton { get; set; }
-        internal ToolStripMenuItem PreviewNoMeshingButton { get; set; }
-        internal ToolStripMenuItem PreviewLowQualityButton { get; set; }
-        internal ToolStripMenuItem PreviewHighQualityButton { get; set; }
-        internal ToolStripMenuItem PreviewDocumentQualityButton { get; set; }
-        internal ToolStripMenuItem PreviewCustomQualityButton { get; set; }
-
-        internal ToolStripMenuItem mnuDisablePreviewMeshing { get; set; }
-        internal ToolStripMenuItem mnuLowQualityMeshing { get; set; }
-        internal ToolStripMenuItem mnuHighQualityMeshing { get; set; }
-        internal ToolStripMenuItem mnuDocumentMeshQuality { get; set; }
-        internal ToolStripMenuItem mnuCustomMeshQuality { get; set; }
-        internal ToolStripMenuItem mnuEditCustomMeshQuality { get; set; }
-
-        internal ToolStripMenuItem BumpPreviewButton { get; set; }
 #pragma warning restore 1591
         #endregion
         #endregion

@@ -24,7 +24,7 @@ namespace Grasshopper.GUI
 			this.lblVersion = new System.Windows.Forms.ToolStripStatusLabel();
 			this.Panel1 = new System.Windows.Forms.Panel();
 			this.Canvas = new Grasshopper.GUI.Canvas.GH_Canvas();
-			this.CanvasToolbar = new Grasshopper.GUI.Base.GH_Toolstrip();
+			this.CanvasToolbar = new Grasshopper.GUI.GH_Toolstrip();
 			this.OpenButton = new System.Windows.Forms.ToolStripButton();
 			this.SaveButton = new System.Windows.Forms.ToolStripButton();
 			this.ToolStripSeparator21 = new System.Windows.Forms.ToolStripSeparator();
@@ -57,7 +57,7 @@ namespace Grasshopper.GUI
 			this.WireframeButton = new System.Windows.Forms.ToolStripButton();
 			this.PreviewOffButton = new System.Windows.Forms.ToolStripButton();
 			this.ToolStripSeparator20 = new System.Windows.Forms.ToolStripSeparator();
-			this.CanvasSplitter = new Grasshopper.GUI.Base.GH_Splitter();
+			this.CanvasSplitter = new Grasshopper.GUI.GH_Splitter();
 			this.Ribbon = new Grasshopper.GUI.Ribbon.GH_Ribbon();
 			this.MainMenu = new Grasshopper.GUI.GH_MenuStrip();
 			this.mnuFile = new System.Windows.Forms.ToolStripMenuItem();

@@ -8,14 +8,13 @@ using System.Windows.Forms;
 using GH_IO.Serialization;
 using Grasshopper.GUI.Base;
 using Grasshopper.GUI.Canvas;
-using Grasshopper.GUI.SDK.Components;
-using Grasshopper.GUI.SDK.Parameters;
 using Grasshopper.Kernel;
 using Grasshopper.Plugin;
 using Rhino;
 using Rhino.DocObjects;
 using Rhino.Display;
 using Rhino.Geometry;
+using Point = System.Drawing.Point;
 using Rhino.Runtime;
 using Rhino.UI;
 
@@ -490,7 +489,6 @@ namespace Grasshopper.GUI
 
     #endregion
 
-    public delegate void AggregateShortcutMenuItemsEventHandler(object sender, GH_MenuShortcutEventArgs e);
     public static event AggregateShortcutMenuItemsEventHandler AggregateShortcutMenuItems;
 
     /// <summary>
@@ -692,41 +690,6 @@ namespace Grasshopper.GUI
     }
   }
 
-  #region EventHandler
-
-  /// <summary>
-  /// A subscriber appends menu items to Items. The list starts empty and belongs to this args
-  /// object.
-  /// </summary>
-  public class GH_MenuShortcutEventArgs : ModifyEventArgs
-  {
-    #region fields
-
-    private List<ToolStripMenuItem> m_items;
-
-    #endregion fields
-
-    #region properties
-
-    public List<ToolStripMenuItem> Items
-    {
-      get { return m_items; }
-    }
-
-    #endregion properties
-
-    #region constructors
-
-    public GH_MenuShortcutEventArgs(GH_DocumentEditor editor)
-      : base(editor)
-    {
-      m_items = new List<ToolStripMenuItem>();
-    }
-
-    #endregion constructors
-  }
-
-  #endregion EventHandler
 
   #endregion class GH_DocumentEditor
 }

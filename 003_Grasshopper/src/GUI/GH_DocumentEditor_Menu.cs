@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 using Rhino.Display;
 using Rhino.Geometry;
+using Point = System.Drawing.Point;
 
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
@@ -709,7 +710,7 @@ namespace Grasshopper.GUI
       mnuPlaneRadius.DropDown.Items.Clear();
       // The menu shows twice the stored radius, that is, the plane size. MenuPlaneRadiusKeyDown
       // halves the typed value again, so a stored 5 shows as 10.
-      GH_DocumentObject.Menu_AppendTextItem(mnuPlaneRadius.DropDown, GH_Format.FormatDouble(CentralSettings.PreviewPlaneRadius * 2.0), MenuPlaneRadiusKeyDown, null);
+      GH_DocumentObject.Menu_AppendTextItem(mnuPlaneRadius.DropDown, GH_Format.FormatDouble(CentralSettings.PreviewPlaneRadius * 2.0), MenuPlaneRadiusKeyDown, null, true);
 
       mnuDrawMeshEdges.Checked = CentralSettings.PreviewMeshEdges;
       mnuFullNames.Checked = CentralSettings.CanvasFullNames;

@@ -11,7 +11,6 @@ using Grasshopper.GUI.Gradient;
 using Grasshopper.Resources;
 using Grasshopper.GUI.EtoControls;
 using Rhino.UI;
-using Grasshopper.GUI.Layout;
 using Color = System.Drawing.Color;
 
 namespace Grasshopper.GUI
@@ -419,7 +418,7 @@ namespace Grasshopper.GUI
       this.prvNormal = new GH_MaterialPreviewControl();
       this.prvNormal.AllowDrop = true;
       this.prvNormal.BackColor = System.Drawing.Color.White;
-      this.prvNormal.BackgroundImage =  GH_Resource.BgTransback;
+      this.prvNormal.BackgroundImage = Grasshopper.Resources.Res_MaterialEditor.BackGround_100x100;
       this.prvNormal.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
       this.prvNormal.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
       this.prvNormal.Colour = System.Drawing.Color.DimGray;
@@ -436,7 +435,7 @@ namespace Grasshopper.GUI
       this.prvSelected = new GH_MaterialPreviewControl();
       this.prvSelected.AllowDrop = true;
       this.prvSelected.BackColor = System.Drawing.Color.White;
-      this.prvSelected.BackgroundImage = GH_Resource.BgTransback;
+      this.prvSelected.BackgroundImage = Grasshopper.Resources.Res_MaterialEditor.BackGround_100x100;
       this.prvSelected.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
       this.prvSelected.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
       this.prvSelected.Colour = System.Drawing.Color.LightSteelBlue;

@@ -560,12 +560,12 @@ namespace Grasshopper.GUI
       var panel = sender as System.Windows.Forms.Control;
       panel.Invalidate();
 
-      if (m_toolTipPoint == Cursor.Position) { return; }
+      if (m_toolTipPoint == System.Windows.Forms.Cursor.Position) { return; }
 
       //Cancel tool tip when moving away from initial point
       if (GH_Tooltip.IsOwner(this.ToSwf())) { GH_Tooltip.Clear(); }
 
-      m_toolTipPoint = Cursor.Position;
+      m_toolTipPoint = System.Windows.Forms.Cursor.Position;
 
       if (m_toolTipTimer != null)
       {
@@ -578,7 +578,7 @@ namespace Grasshopper.GUI
     {
       this.DrawToolbarText(e.Graphics, "Constants", this.rec_constE);
 
-      var cursor = this.panelConstants.PointToClient(Cursor.Position);
+      var cursor = this.panelConstants.PointToClient(System.Windows.Forms.Cursor.Position);
       this.DrawToolbarButton(e.Graphics, this.rec_constE, icon_constE, this.rec_constE.Contains(cursor));
       this.DrawToolbarButton(e.Graphics, this.rec_constPi, icon_constPi, this.rec_constPi.Contains(cursor));
       this.DrawToolbarButton(e.Graphics, this.rec_constPhi, icon_constPhi, this.rec_constPhi.Contains(cursor));
@@ -596,7 +596,7 @@ namespace Grasshopper.GUI
     private void panelOperators_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
     {
       this.DrawToolbarText(e.Graphics, "Operators", this.rec_opAdd);
-      var cursor = this.panelOperators.PointToClient(Cursor.Position);
+      var cursor = this.panelOperators.PointToClient(System.Windows.Forms.Cursor.Position);
 
       this.DrawToolbarButton(e.Graphics, this.rec_opAdd, icon_opAdd, this.rec_opAdd.Contains(cursor));
       this.DrawToolbarButton(e.Graphics, this.rec_opSub, icon_opSub, this.rec_opSub.Contains(cursor));
@@ -622,7 +622,7 @@ namespace Grasshopper.GUI
     private void panelFunctions_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
     {
       this.DrawToolbarText(e.Graphics, "Functions", this.rec_opAdd);
-      var cursor = this.panelFunctions.PointToClient(Cursor.Position);
+      var cursor = this.panelFunctions.PointToClient(System.Windows.Forms.Cursor.Position);
       this.DrawToolbarButton(e.Graphics, this.rec_funcCon, icon_funcCon, this.rec_funcCon.Contains(cursor));
       this.DrawToolbarButton(e.Graphics, this.rec_funcPrc, icon_funcPrc, this.rec_funcPrc.Contains(cursor));
       this.DrawToolbarButton(e.Graphics, this.rec_funcVec, icon_funcVec, this.rec_funcVec.Contains(cursor));
@@ -639,7 +639,7 @@ namespace Grasshopper.GUI
     private void panelConstructs_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
     {
       this.DrawToolbarText(e.Graphics, "Operators", this.rec_opEql);
-      var cursor = this.panelConstructs.PointToClient(Cursor.Position);
+      var cursor = this.panelConstructs.PointToClient(System.Windows.Forms.Cursor.Position);
       this.DrawToolbarButton(e.Graphics, this.rec_opEql, icon_opEql, this.rec_opEql.Contains(cursor));
       this.DrawToolbarButton(e.Graphics, this.rec_opIql, icon_opIql, this.rec_opIql.Contains(cursor));
       this.DrawToolbarButton(e.Graphics, this.rec_opNql, icon_opNql, this.rec_opNql.Contains(cursor));
@@ -899,7 +899,7 @@ namespace Grasshopper.GUI
     void ThreadSafeTick()
     {
       m_toolTipTimer.Stop();
-      if (m_toolTipPoint == Cursor.Position)
+      if (m_toolTipPoint == System.Windows.Forms.Cursor.Position)
       {
         if (this.panelConstants.RectangleToScreen(this.panelConstants.ClientRectangle).Contains(m_toolTipPoint))
           this.panelConstants_MouseHover();
@@ -921,7 +921,7 @@ namespace Grasshopper.GUI
 
     bool panelConstants_MouseHover()
     {
-      var location = this.panelConstants.PointToClient(Cursor.Position);
+      var location = this.panelConstants.PointToClient(System.Windows.Forms.Cursor.Position);
 
       if (this.rec_constE.Contains(location)) return this.ShowToolTip("Constant: e", "The Euler constant (2.718281828459045)", "The numeric constant e is a number with special" + Environment.NewLine + "significance as the function e^x (e raised to the" + Environment.NewLine + "power of x) is its own derivative." + Environment.NewLine + Environment.NewLine +
         "The inverse of e^x is is called the 'Natural " + Environment.NewLine + "Logarithm'.", icon_constE);
@@ -943,7 +943,7 @@ namespace Grasshopper.GUI
 
     bool panelFunctions_MouseHover()
     {
-      var location = this.panelFunctions.PointToClient(Cursor.Position);
+      var location = this.panelFunctions.PointToClient(System.Windows.Forms.Cursor.Position);
 
       if (this.rec_funcCon.Contains(location)) return this.ShowToolTip("Function: If", "A conditional statement", "The If function allows you to specify a conditional" + Environment.NewLine + "statement. The If function consists of three parts;" + Environment.NewLine + "a condition and two results." + Environment.NewLine + Environment.NewLine +
               "The condition must be an expression that evaluates to" + Environment.NewLine + "a Boolean value. The first result is returned if" + Environment.NewLine + "this condition is True, the latter result if the" + Environment.NewLine + "condition is False.", icon_funcCon);
@@ -962,7 +962,7 @@ namespace Grasshopper.GUI
 
     bool panelOperators_MouseHover()
     {
-      var location = this.panelOperators.PointToClient(Cursor.Position);
+      var location = this.panelOperators.PointToClient(System.Windows.Forms.Cursor.Position);
 
       if (this.rec_opAdd.Contains(location))
         return this.ShowToolTip("Operator: Addition", "Add two values together", "Addition can be performed on similar data types" + Environment.NewLine + "(number+number or vector+vector) or types that" + Environment.NewLine + "can be widened into into the same type.", icon_opAdd);
@@ -1005,7 +1005,7 @@ namespace Grasshopper.GUI
 
     bool panelConstructs_MouseHover()
     {
-      var location = this.panelConstructs.PointToClient(Cursor.Position);
+      var location = this.panelConstructs.PointToClient(System.Windows.Forms.Cursor.Position);
       if (this.rec_opEql.Contains(location))
         return this.ShowToolTip("Operator: Equality", "Compare two values for equality", null, icon_opEql);
       if (this.rec_opIql.Contains(location))

@@ -11,6 +11,7 @@ using System.Drawing.Drawing2D;
 using System.Data;
 using Grasshopper.Resources;
 using Rhino.Geometry;
+using Point = System.Drawing.Point;
 using Rhino.Collections;
 
 namespace Grasshopper.GUI

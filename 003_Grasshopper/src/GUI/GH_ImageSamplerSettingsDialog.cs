@@ -13,6 +13,7 @@ using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Parameters;
 using GH_IO.Serialization;
 using Rhino.Geometry;
+using Point = System.Drawing.Point;
 
 namespace Grasshopper.GUI
 {

@@ -270,7 +270,7 @@ namespace Grasshopper.GUI
             {
                 Rectangle box = this.ApplyRegion;
                 box.Inflate(0, -1);
-                GH_GraphicsUtil.RenderHighlightBox(e.Graphics, box);
+                GH_GraphicsUtil.RenderHighlightBox(e.Graphics, box, 0);
             }
             GH_GraphicsUtil.RenderCenteredIcon(e.Graphics, this.ApplyRegion, m_apply);
 

@@ -5,6 +5,7 @@ using System.Drawing.Drawing2D;
 using Rhino;
 using Rhino.DocObjects;
 using Rhino.Geometry;
+using Point = System.Drawing.Point;
 
 using Grasshopper;
 using Grasshopper.Kernel;

@@ -10,6 +10,7 @@ using Rhino;
 using Rhino.Collections;
 using Rhino.Display;
 using Rhino.Geometry;
+using Point = System.Drawing.Point;
 using Grasshopper.GUI.Canvas;
 using Math = System.Math;
 

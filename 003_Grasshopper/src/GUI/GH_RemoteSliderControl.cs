@@ -48,6 +48,17 @@ namespace Grasshopper.GUI
       m_target = null;
     }
 
+    /// <summary>
+    /// Shows the name of the target slider; called whenever the slider changes.
+    /// </summary>
+    private void Target_ObjectChanged(IGH_DocumentObject sender, GH_ObjectChangedEventArgs e)
+    {
+      if (m_target == null) return;
+      this.lblTag.Text = m_target.ImpliedNickName;
+      AdjustLabelWidth();
+      Invalidate();
+    }
+
     private void AdjustLabelWidth()
     {
       SizeF tagSize = GH_FontServer.MeasureString(lblTag.Text, lblTag.Font);

@@ -1625,7 +1625,7 @@ namespace Grasshopper.GUI
               {
                 var box = icon;
                 box.Inflate(-2, -2);
-                GH_GraphicsUtil.RenderHighlightBox(G, box, Corner.NorthWest);
+                GH_GraphicsUtil.RenderHighlightBox(G, box, 2);
               }
 
               Bitmap img = Instances.ComponentServer.EmitObjectIcon(segment.Id);

@@ -516,7 +516,7 @@ namespace Grasshopper.GUI
     protected override void Input_Assign(string text)
     {
       double y = 0;
-      if (GH_Convert.ToDouble(text, out y, GH_Conversion.Secondary))
+      if (GH_Convert.ToDouble(text, ref y, GH_Conversion.Secondary))
       {
         m_slider.Value = Convert.ToDecimal(y);
         Invalidate();
@@ -529,7 +529,7 @@ namespace Grasshopper.GUI
     protected override bool Input_Parse(string text)
     {
       double y = 0;
-      return GH_Convert.ToDouble(text, out y, GH_Conversion.Secondary);
+      return GH_Convert.ToDouble(text, ref y, GH_Conversion.Secondary);
     }
     #endregion
   }

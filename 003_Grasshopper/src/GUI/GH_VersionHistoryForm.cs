@@ -34,6 +34,39 @@ namespace Grasshopper.GUI
       this.CreateProperContents();
     }
 
+    /// <summary>
+    /// Splits the history into releases (each starts at a line beginning with "Version") and lists
+    /// one release control per release, newest (first in the file) on top and expanded.
+    /// </summary>
+    private void CreateProperContents()
+    {
+      this.panelContent.Controls.Clear();
+      if (this.m_history == null || this.m_history.Length == 0)
+      {
+        this.panelContent.Controls.Add(new Label { Text = "No version history is available.", Dock = DockStyle.Top });
+        return;
+      }
+
+      var releases = new System.Collections.Generic.List<System.Collections.Generic.List<string>>();
+      foreach (string line in this.m_history)
+      {
+        if (line != null && line.StartsWith("Version", StringComparison.OrdinalIgnoreCase))
+          releases.Add(new System.Collections.Generic.List<string>());
+        if (releases.Count > 0)
+          releases[releases.Count - 1].Add(line);
+      }
+
+      // Controls docked to the top stack in reverse order of adding.
+      for (int i = releases.Count - 1; i >= 0; i--)
+      {
+        var release = new GH_VersionHistoryRelease();
+        release.Dock = DockStyle.Top;
+        release.PopulateRelease(releases[i]);
+        release.Expanded = (i == 0);
+        this.panelContent.Controls.Add(release);
+      }
+    }
+
     private void btnClose_Click(object sender, EventArgs e)
     {
       this.Close();

@@ -102,6 +102,15 @@ namespace Grasshopper.GUI
       RegisterDefaultRhinoCommonNameSpaces();
     }
 
+    public void RegisterDefaultSystemNameSpaces()
+    {
+      RegisterAssembly(Assembly.GetAssembly(typeof(object)));
+      RegisterAssembly(Assembly.GetAssembly(typeof(System.Linq.Enumerable)));
+      RegisterAssembly(Assembly.GetAssembly(typeof(System.Drawing.Bitmap)));
+      RegisterAssembly(Assembly.GetAssembly(typeof(System.Windows.Forms.Control)));
+      RegisterAssembly(Assembly.GetAssembly(typeof(System.Xml.XmlDocument)));
+    }
+
     public void RegisterDefaultGrasshopperNameSpaces()
     {
       // Each call registers the assembly holding the given type, so several types may name the

@@ -13,7 +13,6 @@ namespace Grasshopper.Getters
   using Grasshopper.Kernel;
   using Grasshopper.Kernel.Data;
   using Grasshopper.Kernel.Types;
-  using Grasshopper.Special;
 
   /// <summary>
   /// Interactive vector input in the Rhino viewport. The StartPoint option moves the base point and

@@ -864,7 +864,7 @@ namespace Grasshopper.Kernel
       {
         try
         {
-          object getter_result = Utility.InvokeGetterSafe(param, "Expression");
+          object getter_result = Grasshopper.Utility.InvokeGetterSafe(param, "Expression");
           if (getter_result != null)
           {
             string expression = getter_result as string;
@@ -892,7 +892,7 @@ namespace Grasshopper.Kernel
         // Add content of persistent data (if any)
         try
         {
-          object getter_result = Utility.InvokeGetterSafe(param, "PersistentData");
+          object getter_result = Grasshopper.Utility.InvokeGetterSafe(param, "PersistentData");
           if (getter_result != null)
           {
             // Serialize to binary stream

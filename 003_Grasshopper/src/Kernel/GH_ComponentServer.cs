@@ -387,7 +387,7 @@ namespace Grasshopper.Kernel
 							if (!path2.Equals(location, StringComparison.OrdinalIgnoreCase))
 							{
 								var gH_KernelAssemblyCopyLocalWarning = new GH_KernelAssemblyCopyLocalWarning();
-								GH_WindowsFormUtil.CenterFormOnScreen(gH_KernelAssemblyCopyLocalWarning, parentIsMain: true);
+								GH_WindowsFormUtil.CenterFormOnScreen(gH_KernelAssemblyCopyLocalWarning, limitToScreen: true);
 								gH_KernelAssemblyCopyLocalWarning.txtFilePath.Text = path2;
 								gH_KernelAssemblyCopyLocalWarning.ShowDialog(Win32.MainRhinoWindow());
 							}
@@ -483,7 +483,7 @@ namespace Grasshopper.Kernel
 								((Eto.Forms.TextControl)gH_ExternalFileConflictDialog.InfoLabel).Text = "Grasshopper has found two identical files. Only one of these can be loaded. You can either choose to load one of these files this time and be confronted with this message again the next time Grasshopper starts, or you can choose to delete one of them now.";
 								gH_ExternalFileConflictDialog.FilePathA = list2[num5].FilePath;
 								gH_ExternalFileConflictDialog.FilePathB = list2[j2].FilePath;
-								GH_EtoUtil.CenterFormOnScreen(gH_ExternalFileConflictDialog, parentIsMain: true);
+								GH_EtoUtil.CenterFormOnScreen(gH_ExternalFileConflictDialog, limitToScreen: true);
 								gH_ExternalFileConflictDialog.ShowModal(RhinoEtoApp.MainWindow);
 								switch (gH_ExternalFileConflictDialog.LoadFileCode)
 								{
@@ -539,7 +539,7 @@ namespace Grasshopper.Kernel
 										((Eto.Forms.TextControl)gH_ExternalFileConflictDialog2.InfoLabel).Text = "Grasshopper has found two different files with the same name. It is technically possible that they represent two different files entirely but it is more likely they are two different versions of the same file.";
 										gH_ExternalFileConflictDialog2.FilePathA = list2[num6].FilePath;
 										gH_ExternalFileConflictDialog2.FilePathB = list2[j3].FilePath;
-										GH_EtoUtil.CenterFormOnScreen(gH_ExternalFileConflictDialog2, parentIsMain: true);
+										GH_EtoUtil.CenterFormOnScreen(gH_ExternalFileConflictDialog2, limitToScreen: true);
 										gH_ExternalFileConflictDialog2.ShowModal(RhinoEtoApp.MainWindow);
 										switch (gH_ExternalFileConflictDialog2.LoadFileCode)
 										{
@@ -603,7 +603,7 @@ namespace Grasshopper.Kernel
 
 		private bool LoadExternalFiles(List<GH_ExternalFile> files)
 		{
-			bool value = Instances.Settings.GetValue("Assemblies:COFF", defaultValue: true);
+			bool value = Instances.Settings.GetValue("Assemblies:COFF", @default: true);
 			if (Instances.AutoShowBanner)
 			{
 				CreateLoadingUI();
@@ -627,7 +627,7 @@ namespace Grasshopper.Kernel
 				}
 				RhinoApp.Wait();
 				System.Windows.Forms.Application.DoEvents();
-				Assembly assembly = Assembly.GetAssembly(typeof(Utility));
+				Assembly assembly = Assembly.GetAssembly(typeof(Grasshopper.Utility));
 				// The kernel's own assembly is parsed first so built-in components claim their
 				// Guids before any plug-in does.
 				ParseGHA(assembly, assembly.Location, GH_LoadingMechanism.Direct);
@@ -706,7 +706,7 @@ namespace Grasshopper.Kernel
 				{
 					var gH_LoadingExceptionBrowser = new GH_LoadingExceptionBrowser();
 					gH_LoadingExceptionBrowser.LoadErrors(m_errors);
-					GH_WindowsFormUtil.CenterFormOnScreen(gH_LoadingExceptionBrowser, parentIsMain: true);
+					GH_WindowsFormUtil.CenterFormOnScreen(gH_LoadingExceptionBrowser, limitToScreen: true);
 					gH_LoadingExceptionBrowser.ShowDialog(Win32.MainRhinoWindow());
 				}
 			}
@@ -741,7 +741,7 @@ namespace Grasshopper.Kernel
 				{
 					var gH_LoadProtectDialog = new GH_LoadProtectDialog();
 					gH_LoadProtectDialog.SetAssemblyName(file.FileName);
-					GH_WindowsFormUtil.CenterFormOnScreen(gH_LoadProtectDialog, parentIsMain: true);
+					GH_WindowsFormUtil.CenterFormOnScreen(gH_LoadProtectDialog, limitToScreen: true);
 					System.Windows.Forms.DialogResult dialogResult = gH_LoadProtectDialog.ShowDialog();
 					if (dialogResult is System.Windows.Forms.DialogResult.Cancel or System.Windows.Forms.DialogResult.Ignore or System.Windows.Forms.DialogResult.No)
 					{
@@ -765,7 +765,7 @@ namespace Grasshopper.Kernel
 				case GH_LoadingDemand.Default:
 					// Default means reading the COFF setting, which here defaults to false, unlike
 					// the startup read that defaults to true.
-					flag = Instances.Settings.GetValue("Assemblies:COFF", defaultValue: false);
+					flag = Instances.Settings.GetValue("Assemblies:COFF", @default: false);
 					break;
 				case GH_LoadingDemand.ForceCOFF:
 					flag = true;
@@ -1723,7 +1723,7 @@ namespace Grasshopper.Kernel
 				{
 					var gH_ComponentGuidConflictDialog = new GH_ComponentGuidConflictDialog();
 					gH_ComponentGuidConflictDialog.SetupDialog(A, B);
-					GH_EtoUtil.CenterFormOnScreen(gH_ComponentGuidConflictDialog, parentIsMain: true);
+					GH_EtoUtil.CenterFormOnScreen(gH_ComponentGuidConflictDialog, limitToScreen: true);
 					gH_ComponentGuidConflictDialog.ShowModal(RhinoEtoApp.MainWindow);
 					solution = gH_ComponentGuidConflictDialog.Solution;
 				}
@@ -1738,7 +1738,7 @@ namespace Grasshopper.Kernel
 		{
 			DestroyLoadingUI();
 			m_banner = new GH_Banner();
-			GH_WindowsFormUtil.CenterFormOnScreen(m_banner, parentIsMain: false);
+			GH_WindowsFormUtil.CenterFormOnScreen(m_banner, limitToScreen: false);
 			m_banner.ShowEasterEggs = false;
 			m_banner.ShowLibraryIcons = false;
 			m_banner.Show(Win32.MainRhinoWindow());
@@ -2583,15 +2583,15 @@ namespace Grasshopper.Kernel
 			const bool value = true;
 			var gH_SettingsServer = new GH_SettingsServer("grasshopper_userobject");
 			var gH_UserObjectProperties = new GH_UserObjectProperties();
-			GH_EtoUtil.CenterFormOnCursor(gH_UserObjectProperties, parentIsMain: true);
+			GH_EtoUtil.CenterFormOnCursor(gH_UserObjectProperties, limitToScreen: true);
 			gH_UserObjectProperties.ObjectIcon = obj.Icon_24x24;
 			((Eto.Forms.TextControl)gH_UserObjectProperties.txtName).Text = obj.Name;
 			((Eto.Forms.TextControl)gH_UserObjectProperties.txtNickName).Text = obj.NickName;
 			((Eto.Forms.TextControl)gH_UserObjectProperties.txtDescription).Text = obj.Description;
 			gH_UserObjectProperties.cmbCategory.Text = gH_SettingsServer.GetValue("DefaultCategory", "User");
 			gH_UserObjectProperties.cmbSubCategory.Text = gH_SettingsServer.GetValue("DefaultSubCategory", "Default");
-			gH_UserObjectProperties.chkHidden.Checked = gH_SettingsServer.GetValue("DefaultHidden", defaultValue: false);
-			gH_UserObjectProperties.chkDropDown.Checked = gH_SettingsServer.GetValue("DefaultDropDown", defaultValue: false);
+			gH_UserObjectProperties.chkHidden.Checked = gH_SettingsServer.GetValue("DefaultHidden", @default: false);
+			gH_UserObjectProperties.chkDropDown.Checked = gH_SettingsServer.GetValue("DefaultDropDown", @default: false);
 			int value2 = gH_SettingsServer.GetValue("DefaultSection", 1);
 			// The stored section is clamped to 1..7, the slider's range, so a corrupted setting
 			// cannot push it out of bounds.
@@ -2622,7 +2622,7 @@ namespace Grasshopper.Kernel
 			gH_UserObject.Exposure = gH_UserObjectProperties.Exposure;
 			gH_UserObject.BaseGuid = obj.ComponentGuid;
 			gH_UserObject.Description.CopyFrom(gH_UserObjectProperties.InstanceDescription);
-			gH_UserObject.CreateDefaultPath(set: true);
+			gH_UserObject.CreateDefaultPath(avoid_conflict: true);
 			gH_UserObject.SetDataFromObject(obj);
 			gH_UserObject.SaveToFile();
 			return true;

@@ -1189,6 +1189,27 @@ namespace Grasshopper.Kernel
 
       return null;
     }
+    internal static T ByteArrayToCommonObject<T>(int rhinoVersion, byte[] data)
+      where T : Rhino.Runtime.CommonObject
+    {
+      // The reverse of CommonObjectToByteArray(int, CommonObject): every failure gives null.
+      try
+      {
+        var so = new SerializationOptions();
+        so.RhinoVersion = rhinoVersion;
+        so.WriteUserData = true;
+
+        var sc = new System.Runtime.Serialization.StreamingContext(System.Runtime.Serialization.StreamingContextStates.All, so);
+        var ms = new System.IO.MemoryStream(GH_IO.Serialization.GH_Compression.Decompress(data));
+
+        var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter(null, sc);
+        return bf.Deserialize(ms) as T;
+      }
+      catch (Exception)
+      {
+        return null;
+      }
+    }
 
 
 
@@ -2431,7 +2452,7 @@ namespace Grasshopper.Kernel
       {
         // Binary pattern match. The text must start with a digit and include a comma followed by a
         // digit, so "-1,2" or "{1,2}" does not enter this branch.
-        if (StringType.StrLike(str, "#*,#*", CompareMethod.Binary))
+        if (StringType.StrLike(str, "#*,#*", Microsoft.VisualBasic.CompareMethod.Binary))
         {
           // Possibly in "number, number" format.
           string str2 = str.Replace("{", string.Empty);
@@ -3958,7 +3979,7 @@ namespace Grasshopper.Kernel
       Boolean b = false;
       if (ToBoolean_Primary(data, ref b))
       {
-        destination = Utility.TernaryIf(b, 1, 0);
+        destination = Grasshopper.Utility.TernaryIf(b, 1, 0);
         return true;
       }
 
@@ -4061,7 +4082,7 @@ namespace Grasshopper.Kernel
       Boolean b = false;
       if (ToBoolean_Primary(data, ref b))
       {
-        destination = Utility.TernaryIf(b, 1.0, 0.0);
+        destination = Grasshopper.Utility.TernaryIf(b, 1.0, 0.0);
         return true;
       }
 
@@ -4244,7 +4265,7 @@ namespace Grasshopper.Kernel
       Boolean b = false;
       if (ToBoolean_Primary(data, ref b))
       {
-        destination = Utility.TernaryIf(b, new Complex(1.0), Complex.Zero);
+        destination = Grasshopper.Utility.TernaryIf(b, new Complex(1.0), Complex.Zero);
         return true;
       }
 
@@ -5426,14 +5447,14 @@ namespace Grasshopper.Kernel
       if (data is bool)
       {
         rc = new Matrix(1, 1);
-        rc[0, 0] = Utility.TernaryIf((bool)data, 1.0, 0.0);
+        rc[0, 0] = Grasshopper.Utility.TernaryIf((bool)data, 1.0, 0.0);
         return true;
       }
 
       if (data is GH_Boolean)
       {
         rc = new Matrix(1, 1);
-        rc[0, 0] = Utility.TernaryIf(((GH_Boolean)data).Value, 1.0, 0.0);
+        rc[0, 0] = Grasshopper.Utility.TernaryIf(((GH_Boolean)data).Value, 1.0, 0.0);
         return true;
       }
 
@@ -6567,7 +6588,7 @@ namespace Grasshopper.Kernel
           try
           {
             GH_Variant parsed = ParseExpression(rc._String, true);
-            if (parsed.Type == GH_VariantType.invalid)
+            if (parsed.Type == GH_VariantType.@null)
               return rc;
 
             return parsed;
@@ -6895,7 +6916,7 @@ namespace Grasshopper.Kernel
       {
         // GH_Time.ToString emits: "Thursday, 19 August 2010"
         // or "Thursday, 19 August 2010 (11:04:23.97)"
-        if (StringType.StrLike(text, "*?,?* #* ####*", CompareMethod.Binary))
+        if (StringType.StrLike(text, "*?,?* #* ####*", Microsoft.VisualBasic.CompareMethod.Binary))
         {
           // Searching starts at offset 10, past the day name, so an earlier "(" is ignored. If
           // there is no ")", br1 stays -1 and Substring throws, which the catch below turns into
@@ -7031,7 +7052,7 @@ namespace Grasshopper.Kernel
       foreach (string chunk in chunks)
       {
         // Handle #### and ##
-        if (StringType.StrLike(chunk, "####", CompareMethod.Binary))
+        if (StringType.StrLike(chunk, "####", Microsoft.VisualBasic.CompareMethod.Binary))
         {
           int temp = 0;
           if (int.TryParse(chunk, out temp))
@@ -7041,7 +7062,7 @@ namespace Grasshopper.Kernel
           }
         }
 
-        if (StringType.StrLike(chunk, "##", CompareMethod.Binary))
+        if (StringType.StrLike(chunk, "##", Microsoft.VisualBasic.CompareMethod.Binary))
         {
           int temp = 0;
           if (int.TryParse(chunk, out temp))
@@ -7054,7 +7075,7 @@ namespace Grasshopper.Kernel
         }
 
         // Handle ##th, ##nd.
-        if (StringType.StrLike(chunk, "#*", CompareMethod.Binary))
+        if (StringType.StrLike(chunk, "#*", Microsoft.VisualBasic.CompareMethod.Binary))
         {
           // Not truly valid but we accept anything really.
           string temp = string.Empty;
@@ -7583,7 +7604,7 @@ namespace Grasshopper.Kernel
 
 
         GH_Variant ghv = ParseExpression(str, true);
-        if (ghv == null || ghv.Type == GH_VariantType.invalid)
+        if (ghv == null || ghv.Type == GH_VariantType.@null)
         {
           // Optimism!
           ghv = ParseExpression("{" + str + "}", true);

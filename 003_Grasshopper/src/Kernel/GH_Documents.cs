@@ -8,11 +8,9 @@ using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Parameters;
 
 using GU = Grasshopper.GUI;
-using GL = Grasshopper.GUI.Layout;
 using GK = Grasshopper.GUI.Canvas.GH_CanvasCommands;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI.Canvas.Interaction;
-using Grasshopper.GUI.Canvas.Collections;
 using Grasshopper.GUI.Gradient;
 using Grasshopper.GUI.Base;
 using System.Drawing;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using GH_IO.Serialization;
 using Grasshopper.GUI;
-using Grasshopper.GUI.Editor;
 using Grasshopper.GUI.Base;
 using Grasshopper.Kernel.Attributes;
 using Grasshopper.Kernel.Undo.Actions;
@@ -36,7 +35,7 @@ namespace Grasshopper.Kernel
     protected GH_PersistentGeometryParam(GH_InstanceDescription nTag, bool bIsListParam)
       : base(nTag)
     {
-      Access = Utility.TernaryIf(bIsListParam, GH_ParamAccess.list, GH_ParamAccess.item);
+      Access = Grasshopper.Utility.TernaryIf(bIsListParam, GH_ParamAccess.list, GH_ParamAccess.item);
     }
     #endregion
 

@@ -9,7 +9,6 @@ using System.Data;
 using System.Linq;
 using GH_IO.Serialization;
 using Grasshopper.GUI;
-using Grasshopper.GUI.Editor;
 using Grasshopper.GUI.Base;
 using Grasshopper.Kernel.Attributes;
 using Grasshopper.Kernel.Undo;
@@ -50,7 +49,7 @@ namespace Grasshopper.Kernel
     protected GH_PersistentParam(GH_InstanceDescription nTag, bool bIsListParam)
       : base(nTag)
     {
-      Access = Utility.TernaryIf(bIsListParam, GH_ParamAccess.list, GH_ParamAccess.item);
+      Access = Grasshopper.Utility.TernaryIf(bIsListParam, GH_ParamAccess.list, GH_ParamAccess.item);
     }
     protected GH_PersistentParam(string name, string nickname, string description, string category, string subcategory)
       : base(new GH_InstanceDescription(name, nickname, description, category, subcategory))

@@ -114,10 +114,10 @@ namespace Grasshopper.Kernel
             var entry_args = new List<string>();
             foreach (ParameterInfo pi in pis)
             {
-              string optl = Utility.TernaryIf(pi.IsOptional, "Optional ", string.Empty);
+              string optl = Grasshopper.Utility.TernaryIf(pi.IsOptional, "Optional ", string.Empty);
               // Only parameters marked out are shown as ByRef; every other parameter is shown as
               // ByVal.
-              string outp = Utility.TernaryIf(pi.IsOut, "ByRef ", "ByVal ");
+              string outp = Grasshopper.Utility.TernaryIf(pi.IsOut, "ByRef ", "ByVal ");
               entry_args.Add(String.Format("{0}{1}{2} As {3}", optl, outp, pi.Name, pi.ParameterType.Name));
             }
             entry += string.Join(", ", entry_args.ToArray());

@@ -156,7 +156,7 @@ namespace Grasshopper.Plugin
       // result but still show the message each time the check fails.
       if (s_IsValidOperatingSystem == null)
       {
-        s_IsValidOperatingSystem = MacHelpers.IsOperatingSystemAtLeastVersion(MonoMac.Foundation.NSProcessInfo.ProcessInfo, s_requiredVersion);
+        s_IsValidOperatingSystem = !HostUtils.RunningOnOSX || MacHelpers.IsOperatingSystemAtLeastVersion(MonoMac.Foundation.NSProcessInfo.ProcessInfo, s_requiredVersion);
       }
       if (s_IsValidOperatingSystem.HasValue && !s_IsValidOperatingSystem.Value)
       {
@@ -439,6 +439,57 @@ namespace Grasshopper.Plugin
         return false;
       }
 
+      return true;
+    }
+    /// <summary>
+    /// Downloads the SDK help collection in the background while the command line shows the
+    /// progress, then stores it in the settings folder. The address comes from the setting
+    /// "SDK:DocumentationUrl".
+    /// </summary>
+    static bool DownloadSDKDocsViaCommandLine()
+    {
+      string url = Instances.Settings.GetValue("SDK:DocumentationUrl", "http://download.example/grasshopper/1.0/docs/en/GrasshopperSDK.zip");
+      m_sdkdocs_data = null;
+      m_sdkdocs_progress = 0;
+      m_sdkdocs_state = GH_SDKDocDownloadState.Downloading;
+
+      try
+      {
+        using (WebClient client = new WebClient())
+        {
+          client.DownloadProgressChanged += WebClientProgressChanged;
+          client.DownloadDataCompleted += WebClientDownloadCompleted;
+          client.DownloadDataAsync(new Uri(url));
+
+          int shown = -1;
+          while (m_sdkdocs_state == GH_SDKDocDownloadState.Downloading)
+          {
+            if (m_sdkdocs_progress != shown)
+            {
+              shown = m_sdkdocs_progress;
+              RhinoApp.CommandPrompt = string.Format("Downloading SDK documentation… {0}%", shown);
+            }
+            RhinoApp.Wait();
+            System.Threading.Thread.Sleep(50);
+          }
+        }
+      }
+      catch (Exception ex)
+      {
+        RhinoApp.WriteLine("SDK documentation download failed: {0}", ex.Message);
+        m_sdkdocs_state = GH_SDKDocDownloadState.Cancelled;
+        return false;
+      }
+
+      if (m_sdkdocs_state != GH_SDKDocDownloadState.Completed || m_sdkdocs_data == null)
+      {
+        RhinoApp.WriteLine("SDK documentation download failed.");
+        return false;
+      }
+
+      string path = Path.Combine(Folders.SettingsFolder, "GrasshopperSDK.zip");
+      File.WriteAllBytes(path, m_sdkdocs_data);
+      RhinoApp.WriteLine("SDK documentation saved to {0}", path);
       return true;
     }
     static void WebClientProgressChanged(object sender, DownloadProgressChangedEventArgs e)

@@ -24,8 +24,6 @@ using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI.Script;
 using Grasshopper.GUI.HTML;
 using Grasshopper.GUI.RemotePanel;
-using Grasshopper.Utility;
-using Grasshopper.Numerical;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Special;
@@ -202,7 +200,7 @@ namespace Grasshopper.Plugin
 
       try
       {
-        Grasshopper.Kernel.Tracing.CloseDebugLog();
+        Grasshopper.Tracing.CloseDebugLog();
       }
       catch (Exception)
       {

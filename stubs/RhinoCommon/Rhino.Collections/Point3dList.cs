@@ -13,7 +13,7 @@ public class Point3dList : RhinoList<Point3d>
   public CoordinateAccess Z => new CoordinateAccess(this, 2);
 
   /// <summary>One coordinate of every point of the list.</summary>
-  public struct CoordinateAccess
+  public sealed class CoordinateAccess
   {
     private readonly Point3dList m_list;
     private readonly int m_axis;

@@ -48,6 +48,7 @@ namespace Rhino.DocObjects.Tables
     public Guid AddMesh(Mesh mesh, ObjectAttributes attributes) { return Add(mesh, attributes); }
     public Guid AddLinearDimension(LinearDimension dimension, ObjectAttributes attributes) { return Add(dimension, attributes); }
     public Guid AddAngularDimension(AngularDimension dimension, ObjectAttributes attributes) { return Add(dimension, attributes); }
+    public Guid AddLeader(string text, Plane plane, IEnumerable<Point2d> points, ObjectAttributes attributes) { return Add(new Leader(text, plane, points), attributes); }
     public Guid AddTextDot(TextDot dot, ObjectAttributes attributes) { return Add(dot, attributes); }
     public Guid AddTextDot(string text, Point3d location) { return Add(new TextDot(text, location), null); }
     public Guid AddTextDot(string text, Point3d location, ObjectAttributes attributes) { return Add(new TextDot(text, location), attributes); }

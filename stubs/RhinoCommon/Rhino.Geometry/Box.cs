@@ -1,6 +1,5 @@
 // Plain stand-in of the host's API type Rhino.Geometry.Box (a plane and three intervals), written from the callers.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 
 namespace Rhino.Geometry;
@@ -27,31 +26,14 @@ public struct Box : IEquatable<Box>
     m_z = new Interval(bbox.Min.Z, bbox.Max.Z);
   }
 
-  /// <summary>The box aligned to the plane that holds the world box's corners.</summary>
+  /// <summary>The box in the plane whose extents are the bounding box measured in plane coordinates
+  /// (as GetBoundingBox(plane) gives it).</summary>
   public Box(Plane basePlane, BoundingBox bbox)
   {
-    this = new Box(basePlane, bbox.GetCorners() ?? new Point3d[0]);
-  }
-
-  /// <summary>The smallest box aligned to the plane that holds the points.</summary>
-  public Box(Plane basePlane, IEnumerable<Point3d> points)
-  {
     m_plane = basePlane;
-    m_x = m_y = m_z = Interval.Unset;
-    bool any = false;
-    foreach (var p in points)
-    {
-      basePlane.RemapToPlaneSpace(p, out Point3d q);
-      if (!any)
-      {
-        m_x = new Interval(q.X, q.X); m_y = new Interval(q.Y, q.Y); m_z = new Interval(q.Z, q.Z);
-        any = true;
-      }
-      else
-      {
-        m_x.Grow(q.X); m_y.Grow(q.Y); m_z.Grow(q.Z);
-      }
-    }
+    m_x = new Interval(bbox.Min.X, bbox.Max.X);
+    m_y = new Interval(bbox.Min.Y, bbox.Max.Y);
+    m_z = new Interval(bbox.Min.Z, bbox.Max.Z);
   }
 
   public static Box Empty => new Box(Plane.WorldXY, Interval.Unset, Interval.Unset, Interval.Unset);

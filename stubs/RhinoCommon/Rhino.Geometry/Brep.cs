@@ -90,7 +90,7 @@ public class Brep : GeometryBase
         Curve ec = m_edges[e];
         bool ends = (GeoMath.Dist(ec.PointAtStart, a) <= tolerance && GeoMath.Dist(ec.PointAtEnd, b) <= tolerance)
           || (GeoMath.Dist(ec.PointAtStart, b) <= tolerance && GeoMath.Dist(ec.PointAtEnd, a) <= tolerance);
-        if (ends && GeoMath.Dist(ec.PointAt(ec.Domain.Mid), m) <= tolerance && !m_edge_faces[e].Contains(fi)) found = e;
+        if (ends && GeoMath.Dist(ec.PointAt(ec.Domain.Mid), m) <= tolerance) found = e;
       }
       if (found < 0)
       {
@@ -263,10 +263,42 @@ public class Brep : GeometryBase
     return maximumDistance <= 0.0 || d <= maximumDistance;
   }
 
-  /// <summary>Point containment needs ray/surface intersection by the host's kernel: it fails (false).</summary>
+  /// <summary>
+  /// Containment in a closed Brep of planar faces, by the parity of a ray's crossings (a point
+  /// within tolerance of a face is inside unless strictlyIn). Curved faces need the host's
+  /// kernel: then it fails (false).
+  /// </summary>
   public bool IsPointInside(Point3d point, double tolerance, bool strictlyIn)
   {
-    return false;
+    if (!IsSolid) return false;
+    List<Plane> planes = new List<Plane>();
+    foreach (Surface f in m_faces)
+    {
+      Plane pl;
+      if (!f.TryGetPlane(out pl, Math.Max(tolerance, 1e-9))) return false;
+      planes.Add(pl);
+    }
+    for (int i = 0; i < m_faces.Count; i++)
+      if (OnFace(m_faces[i], point, tolerance)) return !strictlyIn;
+    Vector3d dir = GeoMath.Unit(new Vector3d(0.5773, 0.5774, 0.5775));
+    int hits = 0;
+    for (int i = 0; i < m_faces.Count; i++)
+    {
+      Vector3d n = planes[i].ZAxis;
+      double dn = GeoMath.Dot(n, dir);
+      if (Math.Abs(dn) < 1e-12) continue;
+      double t = GeoMath.Dot(n, GeoMath.Sub(planes[i].Origin, point)) / dn;
+      if (t <= 0.0) continue;
+      if (OnFace(m_faces[i], point + dir * t, Math.Max(tolerance, 1e-9))) hits++;
+    }
+    return hits % 2 == 1;
+  }
+
+  static bool OnFace(Surface face, Point3d p, double tolerance)
+  {
+    double u, v;
+    if (!face.ClosestPoint(p, out u, out v)) return false;
+    return GeoMath.Dist(face.PointAt(u, v), p) <= tolerance;
   }
 
   // Kernel operations of the host: they fail here as a failed call does.

@@ -15,4 +15,7 @@ public enum Continuity
   G1_locus_continuous,
   G2_locus_continuous,
   Cinfinity,
+  C1_continuous,
+  G1_continuous,
+  Cinfinity_continuous,
 }

@@ -311,17 +311,59 @@ public abstract class Curve : GeometryBase
   /// <summary>Parameter at a given arc length from the start (bisection on the length).</summary>
   internal double ParameterAtLength(double length)
   {
-    Interval d = Domain;
-    if (length <= 0.0) return d.T0;
-    double total = GetLength();
-    if (length >= total) return d.T1;
-    double lo = d.T0, hi = d.T1;
-    for (int i = 0; i < 60; i++)
+    return new LengthTable(this).ParameterAt(length);
+  }
+
+  /// <summary>
+  /// Cumulative arc length at fine steps of the domain, so that many lengths can be turned into
+  /// parameters without measuring the whole curve again (each is refined by Newton's method).
+  /// </summary>
+  internal sealed class LengthTable
+  {
+    readonly Curve m_curve;
+    readonly List<double> m_t = new List<double>();
+    readonly List<double> m_s = new List<double>();
+
+    public LengthTable(Curve curve)
     {
-      double mid = 0.5 * (lo + hi);
-      if (LengthBetween(d.T0, mid) < length) lo = mid; else hi = mid;
+      m_curve = curve;
+      double[] spans = curve.SpanParameters();
+      m_t.Add(spans[0]);
+      m_s.Add(0.0);
+      for (int i = 0; i < spans.Length - 1; i++)
+      {
+        const int n = 8;
+        for (int k = 1; k <= n; k++)
+        {
+          double a = m_t[m_t.Count - 1], b = spans[i] + (spans[i + 1] - spans[i]) * k / n;
+          m_s.Add(m_s[m_s.Count - 1] + curve.LengthBetween(a, b));
+          m_t.Add(b);
+        }
+      }
     }
-    return 0.5 * (lo + hi);
+
+    public double Total { get { return m_s[m_s.Count - 1]; } }
+
+    public double ParameterAt(double length)
+    {
+      if (length <= 0.0) return m_t[0];
+      if (length >= Total) return m_t[m_t.Count - 1];
+      int k = m_s.BinarySearch(length);
+      if (k >= 0) return m_t[k];
+      k = ~k - 1;
+      double t0 = m_t[k], t1 = m_t[k + 1], s0 = m_s[k], s1 = m_s[k + 1];
+      double t = s1 > s0 ? t0 + (length - s0) / (s1 - s0) * (t1 - t0) : t0;
+      for (int i = 0; i < 8; i++)
+      {
+        double f = s0 + m_curve.LengthBetween(t0, t) - length;
+        double speed = GeoMath.Len(m_curve.FirstDerivative(t));
+        if (speed <= 0.0) break;
+        double next = Math.Max(t0, Math.Min(t1, t - f / speed));
+        if (Math.Abs(next - t) <= 1e-15 * Math.Max(1.0, Math.Abs(t))) { t = next; break; }
+        t = next;
+      }
+      return t;
+    }
   }
 
   public bool LengthParameter(double segmentLength, out double t)
@@ -464,26 +506,28 @@ public abstract class Curve : GeometryBase
   public double[] DivideByCount(int segmentCount, bool includeEnds)
   {
     if (segmentCount < 1) return null;
-    double total = GetLength();
+    LengthTable table = new LengthTable(this);
+    double total = table.Total;
     List<double> r = new List<double>();
     int first = includeEnds ? 0 : 1;
     int last = includeEnds ? segmentCount : segmentCount - 1;
     if (!includeEnds && IsClosed) last = segmentCount - 1;
     if (includeEnds && IsClosed) last = segmentCount - 1;
     for (int i = first; i <= last; i++)
-      r.Add(ParameterAtLength(total * i / segmentCount));
+      r.Add(table.ParameterAt(total * i / segmentCount));
     return r.ToArray();
   }
 
   public double[] DivideByLength(double segmentLength, bool includeEnds)
   {
     if (segmentLength <= 0.0) return null;
-    double total = GetLength();
+    LengthTable table = new LengthTable(this);
+    double total = table.Total;
     if (segmentLength > total) return null;
     List<double> r = new List<double>();
     if (includeEnds) r.Add(Domain.T0);
     for (double s = segmentLength; s < total - 1e-12 * Math.Max(1.0, total); s += segmentLength)
-      r.Add(ParameterAtLength(s));
+      r.Add(table.ParameterAt(s));
     if (includeEnds && !IsClosed && Math.Abs(total % segmentLength) < 1e-9 * Math.Max(1.0, total)) r.Add(Domain.T1);
     return r.ToArray();
   }

@@ -59,6 +59,8 @@ namespace Rhino.Input
       try
       {
         var line = Console.ReadLine();
+        // Piped input is not echoed by a terminal: the answer is written after its prompt.
+        if (line != null && Console.IsInputRedirected) Console.WriteLine(line);
         return line?.Trim();
       }
       finally { g_in_get--; }

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using Grasshopper.Kernel.Geometry;
 using Rhino.Geometry;
+using Point = System.Drawing.Point;
 using Rhino.Display;
 
 namespace Grasshopper.GUI.Base
@@ -778,7 +779,7 @@ namespace Grasshopper.GUI.Base
 
         double t01 = 0;
 
-        if (Line2.Intersect(thrustline, baseline, out t01) == LineX.Point)
+        if (Line2.Intersect(thrustline, baseline, ref t01) == LineX.Point)
         {
           Node2 loc01 = thrustline.PointAt(t01);
 
@@ -788,7 +789,7 @@ namespace Grasshopper.GUI.Base
 
           double t02 = 0;
 
-          if (Line2.Intersect(stemline, shortline, out t02) == LineX.Point)
+          if (Line2.Intersect(stemline, shortline, ref t02) == LineX.Point)
           {
             Node2 loc02 = stemline.PointAt(t02);
 

@@ -6,6 +6,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Rhino.Geometry;
+using Point = System.Drawing.Point;
+using Matrix = System.Drawing.Drawing2D.Matrix;
 
 using Grasshopper.Kernel;
 using Grasshopper.GUI;

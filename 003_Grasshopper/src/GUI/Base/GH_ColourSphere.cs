@@ -519,6 +519,30 @@ namespace Grasshopper.GUI.Base
           G.DrawLines(p1, ptsb.ToArray());
       }
     }
+    /// <summary>
+    /// Splits the circle where it crosses the screen plane: a receives the part below it (Z &lt; 0)
+    /// and b the part at or above it, as RenderArc divides arcs. A circle that does not cross goes
+    /// whole to the side of its centre and leaves the other part invalid.
+    /// </summary>
+    private void SplitCircle(Circle c, ref Arc a, ref Arc b)
+    {
+      a = default(Arc);
+      b = default(Arc);
+      var cc = Intersection.PlaneCircle(Plane.WorldXY, c, out double u, out double v);
+      if (cc != PlaneCircleIntersection.Secant)
+      {
+        var whole = new Arc(c, new Interval(0.0, 2.0 * Math.PI));
+        if (c.Center.Z < 0.0) a = whole; else b = whole;
+        return;
+      }
+
+      double t0 = Math.Min(u, v);
+      double t1 = Math.Max(u, v);
+      var first = new Arc(c, new Interval(t0, t1));
+      var second = new Arc(c, new Interval(t1, t0 + 2.0 * Math.PI));
+      if (first.MidPoint.Z < 0.0) { a = first; b = second; }
+      else { a = second; b = first; }
+    }
     private void RenderArc(Graphics G, Arc a, Pen p0, Pen p1)
     {
       if (p0 != null)

@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Rhino;
 using Rhino.Geometry;
+using Point = System.Drawing.Point;
+using Matrix = System.Drawing.Drawing2D.Matrix;
 
 using Grasshopper.Kernel.Attributes;
 using Grasshopper.Kernel;

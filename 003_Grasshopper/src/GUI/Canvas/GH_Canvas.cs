@@ -1142,7 +1142,7 @@ namespace Grasshopper.GUI.Canvas
         {
             if (_mruPanels.Count == 0) return;
             if (DesignMode) return;
-            if (DrawingMode != GH_CanvasMode.Display) return;
+            if (DrawingMode != GH_CanvasMode.Control) return;
 
             Matrix m = graphics.Transform;
             graphics.ResetTransform();
@@ -1594,7 +1594,7 @@ namespace Grasshopper.GUI.Canvas
         {
             // Widgets, the lock overlay, the abort icon and the cluster icon appear only in
             // Display mode. Thumbnails and exports leave them out.
-            if (DrawingMode != GH_CanvasMode.Display) return true;
+            if (DrawingMode != GH_CanvasMode.Control) return true;
 
             if (ValidGraphics)
             {
@@ -1666,7 +1666,7 @@ namespace Grasshopper.GUI.Canvas
                                                         s_cluster_icon.Height);
                         // Pinned at 5,25 in control space. It moves down 12 pixels when the Markov
                         // widget is docked top-left, so the two do not overlap.
-                        if (GH_MarkovWidget.SharedVisible && GH_MarkovWidget.DockCorner==GH_WidgetCorner.TopLeft)
+                        if (GH_MarkovWidget.SharedVisible && GH_MarkovWidget.DockCorner==GH_MarkovWidgetDock.TopLeft)
                             m_clusterRegion.Y += 12;
 
                         Graphics.DrawImage(s_cluster_icon, m_clusterRegion);
@@ -1716,7 +1716,7 @@ namespace Grasshopper.GUI.Canvas
                         m_dragPainter = null;
                 }
 
-                if (m_graphics != null && DrawingMode == GH_CanvasMode.Display)
+                if (m_graphics != null && DrawingMode == GH_CanvasMode.Control)
                     RenderMRUPanels(m_graphics);
             }
 
@@ -3852,7 +3852,7 @@ namespace Grasshopper.GUI.Canvas
                                 // A response of Ignore from Select means the selection changed and
                                 // the whole display has to redraw. Dragging starts only if
                                 // something ended up selected.
-                                if (Document.Select(relevantObject) == GH_ObjectResponse.Ignore)
+                                if (Document.Select(relevantObject) == GH_SelectionState.Changed)
                                     Instances.RedrawAll();
                                 if (Document.SelectedCount > 0)
                                     ActiveInteraction = new GH_DragInteraction(this, e);

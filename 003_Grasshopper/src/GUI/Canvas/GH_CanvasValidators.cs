@@ -8,7 +8,6 @@ using Grasshopper.Kernel.Special;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
-using Grasshopper.GUI.Canvas.SpecialItems;
 
 namespace Grasshopper.GUI.Canvas
 {

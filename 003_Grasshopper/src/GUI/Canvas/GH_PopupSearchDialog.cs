@@ -71,12 +71,12 @@ namespace Grasshopper.GUI.Canvas
 					this.KeyDown += new KeyEventHandler(this.GH_PopupSearchDialog_KeyDown);
 					base.Load += new EventHandler(this.GH_PopupSearchDialog_Load);
 					this.InitializeComponent();
-					this.txtSearch.SetTextReplacements();
+					this.txtSearch.SetTextReplacements(0);
 				}
 
 				private void GH_PopupSearchDialog_Load(object sender, EventArgs e)
 				{
-					this.Controls.FixTextRenderingDefault();
+					GH_WindowsControlUtil.FixTextRenderingDefault(this.Controls);
 					this.SetDefaultMessage();
 				}
 
@@ -422,7 +422,7 @@ namespace Grasshopper.GUI.Canvas
 							// Matches a digit, a comma and a digit anywhere in the text, e.g.
 							// "1,2,3". If point conversion fails, the text can still match the
 							// prefix rules below.
-							if (Operators.LikeString(text, "*#,#*", CompareMethod.Binary))
+							if (Operators.LikeString(text, "*#,#*", Microsoft.VisualBasic.CompareMethod.Binary))
 							{
 								Param_Point param_Point = new Param_Point();
 								Rhino.Geometry.Point3d point3d = default(Rhino.Geometry.Point3d);
@@ -574,7 +574,7 @@ namespace Grasshopper.GUI.Canvas
 								resolved = false;
 							}
 						}
-						if (!resolved && Operators.LikeString(text, "*#:*", CompareMethod.Binary))
+						if (!resolved && Operators.LikeString(text, "*#:*", Microsoft.VisualBasic.CompareMethod.Binary))
 						{
 							bool flag = true;
 							foreach (char c in text)
@@ -595,7 +595,7 @@ namespace Grasshopper.GUI.Canvas
 						}
 						// AM/PM text without a colon, e.g. "3pm", is accepted only if it actually
 						// converts to a time.
-						if (!resolved && (Operators.LikeString(text.ToUpperInvariant(), "*#*PM*", CompareMethod.Binary) || Operators.LikeString(text.ToUpperInvariant(), "*#*AM*", CompareMethod.Binary)))
+						if (!resolved && (Operators.LikeString(text.ToUpperInvariant(), "*#*PM*", Microsoft.VisualBasic.CompareMethod.Binary) || Operators.LikeString(text.ToUpperInvariant(), "*#*AM*", Microsoft.VisualBasic.CompareMethod.Binary)))
 						{
 							DateTime dateTime = default(DateTime);
 							if (GH_Convert.StringToTime(text, ref dateTime))
@@ -604,7 +604,7 @@ namespace Grasshopper.GUI.Canvas
 								resolved = true;
 							}
 						}
-						if (!resolved && Operators.LikeString(text, "*#/#*/*", CompareMethod.Binary))
+						if (!resolved && Operators.LikeString(text, "*#/#*/*", Microsoft.VisualBasic.CompareMethod.Binary))
 						{
 							bool flag2 = true;
 							foreach (char c2 in text)
@@ -631,7 +631,7 @@ namespace Grasshopper.GUI.Canvas
 							{
 								return null;
 							}
-							if (Operators.LikeString(text.ToUpperInvariant(), "*#*[*]*PI*", CompareMethod.Binary))
+							if (Operators.LikeString(text.ToUpperInvariant(), "*#*[*]*PI*", Microsoft.VisualBasic.CompareMethod.Binary))
 							{
 								// A form like "2*pi" must split on '*' into exactly two parts.
 								// Only the numeric factor is kept as the init text.

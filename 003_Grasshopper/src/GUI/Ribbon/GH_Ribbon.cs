@@ -1139,7 +1139,7 @@ namespace Grasshopper.GUI.Ribbon
       GH_RibbonLayoutEditorDialog dialog = new GH_RibbonLayoutEditorDialog();
       // The editor starts from the complete layout, not from the layouts loaded now.
       dialog.LayoutControl.RibbonLayout = Grasshopper.Instances.ComponentServer.CompleteRibbonLayout;
-      dialog.CenterFormOnCursor(true);
+      GH_WindowsFormUtil.CenterFormOnCursor(dialog, true);
       dialog.Show(this.FindForm());
 
       GH_DocumentEditor docEditor = this.FindForm() as GH_DocumentEditor;
@@ -1303,7 +1303,7 @@ namespace Grasshopper.GUI.Ribbon
 
                   if (dropdown == null)
                     return false;
-                  else if (dropdown.FindIconRectangle(id, out iconbox))
+                  else if (dropdown.FindIconRectangle(id, ref iconbox))
                   {
                     iconbox = dropdown.RectangleToScreen(iconbox);
                     return true;

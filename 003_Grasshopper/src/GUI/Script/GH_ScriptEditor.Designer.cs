@@ -14,7 +14,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Attributes;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Plugin;
-using Grasshopper.Exceptions;
 using Grasshopper.GUI.MRU;
 using Grasshopper.GUI.Script;
 using Rhino.UI;

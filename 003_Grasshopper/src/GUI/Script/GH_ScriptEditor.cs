@@ -19,15 +19,12 @@ using Grasshopper.Kernel;
 using Grasshopper.GUI.Base;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Documentation;
-using Grasshopper.Documentation.Plain;
-using Grasshopper.Documentation.Markdown;
 using Grasshopper.GUI.MRU;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Attributes;
 using Grasshopper.Plugin;
-using Grasshopper.Exceptions;
 using Eto.Forms;
 using Eto.Drawing;
 
@@ -62,7 +59,7 @@ namespace Grasshopper.GUI.Script
 
     private System.Drawing.Bitmap m_objectIcon = null;
 
-    private GH_ScriptLanguage m_language = GH_ScriptLanguage.GenericC_Sharp;
+    private GH_ScriptLanguage m_language = GH_ScriptLanguage.CS;
 
     private const int ButtonSize = 32;
 

@@ -94,7 +94,7 @@ namespace Grasshopper.GUI.SettingsControls
         {
             // Only material-preview changes matter here. Other setting kinds leave the swatches as
             // they are.
-            if (e.Kind == GH_DocSettingsKind.MaterialPreview)
+            if (e.Kind == GH_DocumentSettings.Preview)
             {
                 // These assignments raise ColourChanged, which writes the same values back to the
                 // document and redraws.
@@ -226,8 +226,8 @@ namespace Grasshopper.GUI.SettingsControls
         {
 			var resources = new System.ComponentModel.ComponentResourceManager(typeof(GH_DocumentPreviewColourSettingsFrontEnd));
 			this.LabelSelected = new Eto.Forms.Label();
-            this.SelectedPreview = new Grasshopper.GUI.SettingsControls.GH_MaterialPreviewControl();
-            this.NormalPreview = new Grasshopper.GUI.SettingsControls.GH_MaterialPreviewControl();
+            this.SelectedPreview = new Grasshopper.GUI.GH_MaterialPreviewControl();
+            this.NormalPreview = new Grasshopper.GUI.GH_MaterialPreviewControl();
 			this.LabelNormal = new Eto.Forms.Label();
             this.ToolTip = new System.Windows.Forms.ToolTip();
 

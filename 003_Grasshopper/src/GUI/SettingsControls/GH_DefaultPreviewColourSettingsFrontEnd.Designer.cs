@@ -17,8 +17,8 @@ namespace Grasshopper.GUI.SettingsControls
       this.TemplateWarningLabelLabel = new Eto.Forms.Label();
       this.TemplateWarningLabelImage = new Eto.Forms.ImageView();
       this.LabelSelected = new Eto.Forms.Label();
-      this.SelectedPreview = new Grasshopper.GUI.SettingsControls.GH_MaterialPreviewControl();
-      this.NormalPreview = new Grasshopper.GUI.SettingsControls.GH_MaterialPreviewControl();
+      this.SelectedPreview = new Grasshopper.GUI.GH_MaterialPreviewControl();
+      this.NormalPreview = new Grasshopper.GUI.GH_MaterialPreviewControl();
       this.LabelNormal = new Eto.Forms.Label();
       this.ToolTip = new System.Windows.Forms.ToolTip();
       this.GHTooltip = new Grasshopper.GUI.GH_TooltipComponent();

@@ -8,7 +8,6 @@ using Grasshopper.GUI;
 using Grasshopper.GUI.Base;
 
 using System.Drawing;
-using Grasshopper.Kernel.Display;
 using Eto.Forms;
 using Eto.Drawing;
 

@@ -3,7 +3,6 @@ using Eto.Forms;
 using Grasshopper.GUI.Widgets;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.EtoResources;
-using Grasshopper.EtoResources.MacIcons;
 using Grasshopper.Kernel;
 using System;
 

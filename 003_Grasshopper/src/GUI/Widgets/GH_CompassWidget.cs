@@ -7,6 +7,8 @@ using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
+using Point = System.Drawing.Point;
+using Matrix = System.Drawing.Drawing2D.Matrix;
 
 namespace Grasshopper.GUI.Widgets
 {

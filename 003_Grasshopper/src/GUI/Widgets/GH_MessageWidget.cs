@@ -367,7 +367,7 @@ namespace Grasshopper.GUI.Widgets
       // clickable.
       m_boxes.Clear();
 
-      if (canvas.DrawingMode != GH_CanvasMode.Draw)
+      if (canvas.DrawingMode != GH_CanvasMode.Control)
         return;
       // Skips drawing when the zoom fade makes balloons fully invisible.
       if (GH_Canvas.ZoomFadeMedium == 0)

@@ -767,7 +767,7 @@ namespace Grasshopper.Kernel.Attributes
       {
         // The obsolete overlay only appears while the canvas is in select mode and the setting is
         // on.
-        if (Owner.Obsolete && (CentralSettings.CanvasObsoleteTags && canvas.DrawingMode == GH_CanvasMode.Select))
+        if (Owner.Obsolete && (CentralSettings.CanvasObsoleteTags && canvas.DrawingMode == GH_CanvasMode.Control))
           GH_GraphicsUtil.RenderObjectOverlay(graphics, Owner, m_innerBounds);
       }
 
@@ -788,7 +788,7 @@ namespace Grasshopper.Kernel.Attributes
       // Buttons need a variable parameter component, a nonzero zoom fade and select mode.
       if (m_drawZui == false) return;
       if (GH_Canvas.ZoomFadeHigh == 0) return;
-      if (canvas.DrawingMode != GH_CanvasMode.Select) return;
+      if (canvas.DrawingMode != GH_CanvasMode.Control) return;
 
       // Rebuilds the regions after they were cleared by the render pass or by an expired layout.
       if (m_insertRegions == null || m_removeRegions == null)

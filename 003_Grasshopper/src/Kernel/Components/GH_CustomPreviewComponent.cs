@@ -143,7 +143,7 @@ namespace Grasshopper.Kernel.Components
       if (m_items == null) return;
       // The filter is a Visual Basic Like pattern compared case-insensitively; empty or "*" skips
       // the match so every viewport passes.
-      if (!String.IsNullOrEmpty(ViewportFilter) && ViewportFilter != "*" && !StringType.StrLike(args.Viewport.Name, ViewportFilter, CompareMethod.Text))
+      if (!String.IsNullOrEmpty(ViewportFilter) && ViewportFilter != "*" && !StringType.StrLike(args.Viewport.Name, ViewportFilter, Microsoft.VisualBasic.CompareMethod.Text))
         return;
 
       if (this.Attributes.Selected)
@@ -174,7 +174,7 @@ namespace Grasshopper.Kernel.Components
     public override void DrawViewportMeshes(IGH_PreviewArgs args)
     {
       if (m_items == null) return;
-      if (!String.IsNullOrEmpty(ViewportFilter) && ViewportFilter != "*" && !StringType.StrLike(args.Viewport.Name, ViewportFilter, CompareMethod.Text))
+      if (!String.IsNullOrEmpty(ViewportFilter) && ViewportFilter != "*" && !StringType.StrLike(args.Viewport.Name, ViewportFilter, Microsoft.VisualBasic.CompareMethod.Text))
         return;
 
       if (this.Attributes.Selected)

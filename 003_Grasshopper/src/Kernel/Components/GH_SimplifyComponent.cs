@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Grasshopper;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Grouping;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Parameters;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Grasshopper;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Grouping;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Parameters;

@@ -136,7 +136,7 @@ namespace Grasshopper.Kernel.Components
       if (Double.IsNaN(accuracy) || accuracy <= 0.0)
       {
         double potential = accuracy;
-        context.ClosestParticle(x, y, ref potential);
+        context.ClosestParticle(x, y, out potential);
         accuracy = potential * 0.1;
       }
 

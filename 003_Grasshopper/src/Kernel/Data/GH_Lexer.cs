@@ -153,7 +153,7 @@ namespace Grasshopper.Kernel.Data
         if (IsItem)
         {
           result = evaluator.Evaluate(m_item);
-          if (result.Type == GH_VariantType.none) return false;
+          if (result.Type == GH_VariantType.@null) return false;
 
           // Convert.ToInt32 rounds halves to even, so 2.5 gives 2 and 3.5 gives 4. Bools map to 1
           // or 0, strings must parse, and other types fail.
@@ -180,7 +180,7 @@ namespace Grasshopper.Kernel.Data
         for (int i = 0; i <= m_path.Count - 1; i++)
         {
           result = evaluator.Evaluate(m_path[i]);
-          if (result.Type == GH_VariantType.none) return false;
+          if (result.Type == GH_VariantType.@null) return false;
 
           if (result.Type == GH_VariantType.@int)
             path_struct[i] = result._Int;

@@ -662,7 +662,7 @@ namespace Grasshopper.Kernel.Data
             if (path is null)
                 throw new ArgumentNullException("path");
 
-            if (mode == GH_ExpandMode.Nothing)
+            if (mode == GH_ExpandMode.None)
                 return;
 
             int spath = m_data.IndexOfKey(path);
@@ -1082,7 +1082,7 @@ namespace Grasshopper.Kernel.Data
         {
             return new GH_DataStructureEnumerator<T>(this, false);
         }
-        IEnumerator<T> IEnumerable<T>.GetEnumerator()
+        public IEnumerator<T> GetEnumerator()
         {
             return GetEnumerator_Generic();
         }
@@ -1090,7 +1090,7 @@ namespace Grasshopper.Kernel.Data
         #endregion
         #region IEnumerable Members
 
-        public IEnumerator GetEnumerator()
+        IEnumerator IEnumerable.GetEnumerator()
         {
             return new GH_DataStructureEnumerator<T>(this, false);
         }

@@ -658,8 +658,8 @@ namespace Grasshopper.Kernel.Data
         {
           switch (operatorTexts[i - 1].FirstOrDefault())
           {
-            case AndOperator: boolOps.Add(GH_RuleOperator.And); break;
-            case OrOperator: boolOps.Add(GH_RuleOperator.Or); break;
+            case AndOperator: boolOps.Add(GH_RuleOperator.Conjunction); break;
+            case OrOperator: boolOps.Add(GH_RuleOperator.Disjunction); break;
             default: throw new RuleException("Unknown rule operator: {0}", operatorTexts[i - 1]);
           }
         }

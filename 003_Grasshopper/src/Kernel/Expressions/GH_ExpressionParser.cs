@@ -1962,7 +1962,7 @@ namespace Grasshopper.Kernel.Expressions
                     case GH_VariantType.@double: return new GH_Variant((Math.Abs(A._Double - B._Double) < tolDist));
                     case GH_VariantType.@int: return new GH_Variant((int)A._Int == (int)B._Int);
                     // Near equality of strings ignores case: "Abc" ≈ "abc" is true.
-                    case GH_VariantType.@string: return new GH_Variant(((string)A._String.Equals((string)B._String, StringComparison.OrdinalIgnoreCase)));
+                    case GH_VariantType.@string: return new GH_Variant((((string)A._String).Equals((string)B._String, StringComparison.OrdinalIgnoreCase)));
                     case GH_VariantType.point:
                         Point3d pA = A._Point, pB = B._Point;
                         double dX = Math.Abs(pA.X - pB.X), dY = Math.Abs(pA.Y - pB.Y), dZ = Math.Abs(pA.Z - pB.Z);
@@ -2007,7 +2007,7 @@ namespace Grasshopper.Kernel.Expressions
                     case GH_VariantType.@int: return new GH_Variant(((int)A._Int < (int)B._Int));
                     // String ordering uses String.CompareTo, which is culture-sensitive rather
                     // than ordinal.
-                    case GH_VariantType.@string: return new GH_Variant(((string)A._String.CompareTo((string)B._String)) < 0);
+                    case GH_VariantType.@string: return new GH_Variant((((string)A._String).CompareTo((string)B._String)) < 0);
                 }
             }
 
@@ -2032,7 +2032,7 @@ namespace Grasshopper.Kernel.Expressions
                     case GH_VariantType.@bool: return new GH_Variant(((bool)A._Bool != (bool)B._Bool) && ((bool)A._Bool == _bool));
                     case GH_VariantType.@double: return new GH_Variant(((double)A._Double > (double)B._Double));
                     case GH_VariantType.@int: return new GH_Variant(((int)A._Int > (int)B._Int));
-                    case GH_VariantType.@string: return new GH_Variant(((string)A._String.CompareTo((string)B._String)) > 0);
+                    case GH_VariantType.@string: return new GH_Variant((((string)A._String).CompareTo((string)B._String)) > 0);
                 }
             }
 
@@ -2055,7 +2055,7 @@ namespace Grasshopper.Kernel.Expressions
                     case GH_VariantType.@bool: return new GH_Variant(((bool)A._Bool).CompareTo(B._Bool) <= 0);
                     case GH_VariantType.@double: return new GH_Variant(((double)A._Double <= (double)B._Double));
                     case GH_VariantType.@int: return new GH_Variant(((int)A._Int <= (int)B._Int));
-                    case GH_VariantType.@string: return new GH_Variant(((string)A._String.CompareTo((string)B._String)) <= 0);
+                    case GH_VariantType.@string: return new GH_Variant((((string)A._String).CompareTo((string)B._String)) <= 0);
                 }
             }
 
@@ -2078,7 +2078,7 @@ namespace Grasshopper.Kernel.Expressions
                     case GH_VariantType.@bool: return new GH_Variant(((bool)A._Bool).CompareTo(B._Bool) >= 0);
                     case GH_VariantType.@double: return new GH_Variant(((double)A._Double >= (double)B._Double));
                     case GH_VariantType.@int: return new GH_Variant(((int)A._Int >= (int)B._Int));
-                    case GH_VariantType.@string: return new GH_Variant(((string)A._String.CompareTo((string)B._String)) >= 0);
+                    case GH_VariantType.@string: return new GH_Variant((((string)A._String).CompareTo((string)B._String)) >= 0);
                 }
             }
 

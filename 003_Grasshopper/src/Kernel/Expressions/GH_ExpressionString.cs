@@ -77,11 +77,11 @@ namespace Grasshopper.Kernel.Expressions
           if ((((c == linefeed) || (c == @return))))
           {
             isSingleQuote = false;
-            m_t.Add(GH_CharType.NewLine);
+            m_t.Add(GH_CharType.newline);
           }
           else
           {
-            m_t.Add(GH_CharType.SinqQuotedText);
+            m_t.Add(GH_CharType.commentbody);
           }
         }
         else if (isDoubleQuote)
@@ -92,18 +92,18 @@ namespace Grasshopper.Kernel.Expressions
             // typed as text and the loop skips the second one.
             if (Next(i) == dquote)
             {
-              m_t.Add(GH_CharType.DblQuotedText);
-              m_t.Add(GH_CharType.DblQuotedText);
+              m_t.Add(GH_CharType.stringbody);
+              m_t.Add(GH_CharType.stringbody);
               i++;
             }
             else
             {
-              m_t.Add(GH_CharType.DblQuoteClose);
+              m_t.Add(GH_CharType.stringend);
             }
           }
           else
           {
-            m_t.Add(GH_CharType.DblQuotedText);
+            m_t.Add(GH_CharType.stringbody);
           }
         }
         else
@@ -111,33 +111,33 @@ namespace Grasshopper.Kernel.Expressions
           //Not within quotes....
           if (c == quote)
           {
-            m_t.Add(GH_CharType.SingleQuote);
+            m_t.Add(GH_CharType.commentstart);
             isSingleQuote = true;
           }
           else if (c == dquote)
           {
-            m_t.Add(GH_CharType.DblQuoteOpen);
+            m_t.Add(GH_CharType.stringstart);
             isDoubleQuote = true;
           }
           else if (c == dot)
           {
-            m_t.Add(GH_CharType.Dot);
+            m_t.Add(GH_CharType.dot);
           }
           else if (c == comma)
           {
-            m_t.Add(GH_CharType.Comma);
+            m_t.Add(GH_CharType.comma);
           }
           else if (c == colon)
           {
-            m_t.Add(GH_CharType.Colon);
+            m_t.Add(GH_CharType.colon);
           }
           else if (c == scolon)
           {
-            m_t.Add(GH_CharType.Semicolon);
+            m_t.Add(GH_CharType.semicolon);
           }
           else if ((((c == space) || (c == tab))))
           {
-            m_t.Add(GH_CharType.Whitespace);
+            m_t.Add(GH_CharType.whitespace);
           }
           else
           {
@@ -147,13 +147,13 @@ namespace Grasshopper.Kernel.Expressions
             {
               if ((((i == Count - 1)) || (((Next(i) == linefeed) || (Next(i) == @return)))))
               {
-                m_t.Add(GH_CharType.LineContinuation);
+                m_t.Add(GH_CharType.continuation);
                 continue;
               }
             }
 
             //Nothing special, just a normal character.
-            m_t.Add(GH_CharType.Character);
+            m_t.Add(GH_CharType.undefined);
           }
         }
       }

@@ -123,7 +123,7 @@ namespace Grasshopper.Kernel.Expressions
       {
         case GH_VariantType.@bool:
           // Booleans become int 1 or 0.
-          param._data = Utility.TernaryIf(param._Bool, 1, 0);
+          param._data = Grasshopper.Utility.TernaryIf(param._Bool, 1, 0);
           param._type = GH_VariantType.@int;
           break;
 

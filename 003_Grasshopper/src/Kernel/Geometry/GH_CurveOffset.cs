@@ -18,7 +18,7 @@ namespace Grasshopper.Kernel.Geometry
     /// <summary>
     /// Curves are stored in this plane's local coordinates, so offsets happen in its XY.
     /// </summary>
-    Plane m_plane;
+    Rhino.Geometry.Plane m_plane;
     List<GH_SegmentCurve> m_curves = new List<GH_SegmentCurve>();
     #endregion
 
@@ -28,7 +28,7 @@ namespace Grasshopper.Kernel.Geometry
     /// </summary>
     /// <param name="curve">Base curve. This curve will be duplicated. A valid Plane is required.</param>
     /// <param name="offsetPlane">Offset plane.</param>
-    public GH_CurveOffset(Curve curve, Plane offsetPlane)
+    public GH_CurveOffset(Curve curve, Rhino.Geometry.Plane offsetPlane)
       : this(new Curve[] { curve }, offsetPlane)
     { }
 
@@ -37,7 +37,7 @@ namespace Grasshopper.Kernel.Geometry
     /// </summary>
     /// <param name="curves">Base curves. These curves will be duplicated. A valid Plane is required.</param>
     /// <param name="offsetPlane">Offset plane.</param>
-    public GH_CurveOffset(IEnumerable<Curve> curves, Plane offsetPlane)
+    public GH_CurveOffset(IEnumerable<Curve> curves, Rhino.Geometry.Plane offsetPlane)
     {
       if (curves == null)
       {
@@ -55,7 +55,7 @@ namespace Grasshopper.Kernel.Geometry
         // Each input is copied before the change of basis so the caller's curve is not
         // transformed.
         var dup = (Curve)crv.DuplicateCurve();
-        dup.Transform(Transform.ChangeBasis(Plane.WorldXY, offsetPlane));
+        dup.Transform(Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, offsetPlane));
 
         var exp = new List<Curve>();
         if (!ExplodeCurve(exp, dup))
@@ -185,7 +185,7 @@ namespace Grasshopper.Kernel.Geometry
     /// <summary>
     /// Gets the offset plane of this object.
     /// </summary>
-    public Plane OffsetPlane
+    public Rhino.Geometry.Plane OffsetPlane
     {
       get
       {

@@ -109,7 +109,7 @@ namespace Grasshopper.Kernel.Geometry
         geometry.Transform(Transform.Translation(m_trans_1));
     }
 
-    public void MakeSane(ref Plane geometry)
+    public void MakeSane(ref Rhino.Geometry.Plane geometry)
     {
       if (m_trans_0.IsValid)
         geometry.Translate(m_trans_0);
@@ -117,7 +117,7 @@ namespace Grasshopper.Kernel.Geometry
         geometry.Transform(m_scale_0);
     }
 
-    public void MakeInsane(ref Plane geometry)
+    public void MakeInsane(ref Rhino.Geometry.Plane geometry)
     {
       if (m_scale_1.IsValid)
         geometry.Transform(m_scale_1);

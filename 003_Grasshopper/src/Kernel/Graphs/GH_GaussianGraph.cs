@@ -149,9 +149,9 @@ namespace Grasshopper.Kernel.Graphs
 
     #region IO methods
     /// <summary>
-    /// Writes the Gaussian graph to a GH_IO.GH_IWriter object.
+    /// Writes the Gaussian graph to a GH_IO.Serialization.GH_IWriter object.
     /// </summary>
-    /// <param name="writer">GH_IO.GH_IWriter object use for serialization.</param>
+    /// <param name="writer">GH_IO.Serialization.GH_IWriter object use for serialization.</param>
     /// <returns>True on success, false on failure.</returns>
     public override bool Write(GH_IO.Serialization.GH_IWriter writer)
     {
@@ -163,9 +163,9 @@ namespace Grasshopper.Kernel.Graphs
     }
 
     /// <summary>
-    /// Reads the Gaussian graph from a GH_IO.GH_IReader object.
+    /// Reads the Gaussian graph from a GH_IO.Serialization.GH_IReader object.
     /// </summary>
-    /// <param name="reader">GH_IO.GH_IReader object used for de-serialization.</param>
+    /// <param name="reader">GH_IO.Serialization.GH_IReader object used for de-serialization.</param>
     /// <returns>True on success, false on failure.</returns>
     public override bool Read(GH_IO.Serialization.GH_IReader reader)
     {

@@ -374,7 +374,7 @@ namespace Grasshopper.Kernel.Graphs
 
       // Each Pre hook can return HideDefault to replace the default drawing; the matching Post
       // hook still runs either way.
-      if (m_graph.Draw_PreRenderGrid(G, this) != GH_GraphDrawControl.HideDefault)
+      if (m_graph.Draw_PreRenderGrid(G, this) != GH_GraphDrawInstruction.skip)
         Render_GraphGrid(G, m_region);
 
       m_graph.Draw_PostRenderGrid(G, this);
@@ -403,14 +403,14 @@ namespace Grasshopper.Kernel.Graphs
         pg.Dispose();
       }
 
-      if (m_graph.Draw_PreRenderGraph(G, this) != GH_GraphDrawControl.HideDefault)
+      if (m_graph.Draw_PreRenderGraph(G, this) != GH_GraphDrawInstruction.skip)
         Internal_Render_Graph(G);
 
       m_graph.Draw_PostRenderGraph(G, this);
 
       Internal_Render_Grips(G);
 
-      if (m_graph.Draw_PreRenderTags(G, this) != GH_GraphDrawControl.HideDefault)
+      if (m_graph.Draw_PreRenderTags(G, this) != GH_GraphDrawInstruction.skip)
         {
         if (bIncludeDomainTags)
           {
@@ -481,7 +481,7 @@ namespace Grasshopper.Kernel.Graphs
       {
         // When a grip's default drawing is hidden, its Post hook is still called so custom drawing
         // stays paired.
-        if (m_graph.Draw_PreRenderGrip(G, this, i) == GH_GraphDrawControl.HideDefault)
+        if (m_graph.Draw_PreRenderGrip(G, this, i) == GH_GraphDrawInstruction.skip)
         {
           m_graph.Draw_PostRenderGrip(G, this, i);
           continue;

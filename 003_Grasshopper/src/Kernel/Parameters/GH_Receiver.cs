@@ -20,9 +20,7 @@ using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI.SettingsControls;
 using Grasshopper.Kernel.Parameters.Hints;
 using Grasshopper.GUI.HTML;
-using Grasshopper.Kernel.Attributes.ToolTips;
 using Grasshopper.Kernel.Undo;
-using Grasshopper.Kernel.Data.Graft;
 
 namespace Grasshopper.Kernel.Parameters
 {

@@ -8,6 +8,7 @@ using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Parameters;
 
+using Rhino;
 using Rhino.Geometry;
 using Rhino.DocObjects;
 

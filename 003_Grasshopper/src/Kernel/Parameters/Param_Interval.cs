@@ -11,8 +11,6 @@ using Grasshopper.Kernel.Parameters.Hints;
 using Grasshopper.GUI;
 using Grasshopper.Getters;
 using Grasshopper.GUI.Base;
-using Grasshopper.Features;
-using Grasshopper.Extensions.ComponentExtractor;
 
 using Grasshopper.Kernel.Attributes;
 using WinLinkLabel = System.Windows.Forms.LinkLabel;

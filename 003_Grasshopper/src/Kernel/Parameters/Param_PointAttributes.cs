@@ -12,7 +12,6 @@ using Rhino.Input;
 using Rhino.Input.Custom;
 using Rhino.UI;
 using Rhino.UI.Gumball;
-using Grasshopper.Kernel.Exceptions;
 using Grasshopper.Kernel.Attributes;
 
 namespace Grasshopper.Kernel.Parameters

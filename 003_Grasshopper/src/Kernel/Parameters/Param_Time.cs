@@ -8,7 +8,6 @@ using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI;
 using Grasshopper.GUI.HTML;
 using Grasshopper.Kernel.Parameters.Hints;
-using Grasshopper.Kernel.Parameters.Human;
 using Grasshopper.Kernel.Special;
 
 

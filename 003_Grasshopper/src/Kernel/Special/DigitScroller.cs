@@ -237,7 +237,7 @@ namespace Grasshopper.Kernel.Special
         GH_RelevantObjectData obj = new GH_RelevantObjectData(e.CanvasLocation);
 
         obj.CreateObjectData(Owner);
-        if (Owner.OnPingDocument().Select(obj) == GH_ObjectResponse.Handled)
+        if (Owner.OnPingDocument().Select(obj) == GH_SelectionState.Changed)
         {
           return GH_ObjectResponse.Release;
         }

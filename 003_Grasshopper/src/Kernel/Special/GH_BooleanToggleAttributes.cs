@@ -130,7 +130,7 @@ namespace Grasshopper.Kernel.Special
       GH_Capsule bcapsule = GH_Capsule.CreateCapsule(m_button, bp, 1, 0);
       bcapsule.TextOrientation = GH_Orientation.horizontal_center;
       bcapsule.Font = GH_FontServer.StandardItalic;
-      bcapsule.Text = Utility.TernaryIf(Owner.Value, "True", "False");
+      bcapsule.Text = Grasshopper.Utility.TernaryIf(Owner.Value, "True", "False");
       bcapsule.Render(graphics, false, Owner.Locked, false);
       bcapsule.Dispose();
     }

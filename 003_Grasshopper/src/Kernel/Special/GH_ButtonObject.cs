@@ -301,7 +301,7 @@ namespace Grasshopper.Kernel.Special
         {
             // Text is shown in red when it does not parse to a known type; this only affects
             // display and does not store the text.
-            if (GH_Convert.ParseExpression(text, true).Type == GH_VariableType.unknown)
+            if (GH_Convert.ParseExpression(text, true).Type == Expressions.GH_VariantType.unknown)
                 sender.TextBoxItem.ForeColor = Color.Red;
             else
                 sender.TextBoxItem.ForeColor = SystemColors.ControlText;

@@ -56,7 +56,7 @@ namespace Grasshopper.Kernel.Special
 
     protected override Bitmap Icon
     {
-      get { return Resources.Obj_ClusterOutput_24x24; }
+      get { return Grasshopper.Resources.Res_ObjectIcons.Obj_ClusterOutput_24x24; }
     }
 
     protected override IGH_Goo InstantiateT()

@@ -257,7 +257,7 @@ namespace Grasshopper.Kernel.Special
         IGH_Param param = document.FindParameter(subnode);
         if (null == param)
           continue;
-        if (param.Kind == GH_ParamKind.blank)
+        if (param.Kind == GH_ParamKind.unknown)
           continue;
         if (param.Kind == GH_ParamKind.output)
           continue;
@@ -391,7 +391,7 @@ namespace Grasshopper.Kernel.Special
         IGH_Param param = document.FindParameter(subnode);
         if (null == param)
           continue;
-        if (param.Kind == GH_ParamKind.blank)
+        if (param.Kind == GH_ParamKind.unknown)
           continue;
         if (param.Kind == GH_ParamKind.input)
           continue;

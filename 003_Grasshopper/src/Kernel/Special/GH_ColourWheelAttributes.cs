@@ -24,7 +24,7 @@ namespace Grasshopper.Kernel.Special
 		public GH_ColourWheelAttributes(GH_ColourWheel owner)
 		  : base(owner)
 		{
-			Pivot = new Point(0, 0);
+			Pivot = new System.Drawing.Point(0, 0);
 			Bounds = new Rectangle(-100, -100, 200, 200);
 		}
 

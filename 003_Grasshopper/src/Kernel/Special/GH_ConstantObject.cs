@@ -82,7 +82,7 @@ namespace Grasshopper.Kernel.Special
         GH_Variant gH_Variant = GH_Convert.ToVariant(goo);
         // A value the expression language cannot represent still gets defined, with a warning
         // rather than an error.
-        if (gH_Variant.Type == GH_VariantType.unset)
+        if (gH_Variant.Type == GH_VariantType.@null)
         {
           base.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Value of constant cannot be represented by the Expression language");
         }

@@ -192,7 +192,7 @@ namespace Grasshopper.Kernel.Special
                 double val = 0;
                 // Text is mapped only if it parses as a number. An item that fails to parse keeps
                 // its original text, and each failure adds an error.
-                if (GH_Convert.ToDouble(source.QC_Text(), out val, GH_Conversion.Secondary)) {
+                if (GH_Convert.ToDouble(source.QC_Text(), ref val, GH_Conversion.Secondary)) {
                   m_samples.Add(val);
                   // The sample records the input value before mapping, not the mapped result.
                   double converted = m_container.ValueAt(val);

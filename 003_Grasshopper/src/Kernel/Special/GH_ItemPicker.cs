@@ -146,7 +146,7 @@ namespace Grasshopper.Kernel.Special
       // Capture is returned only when hover enters the arrow box, and Release only when it leaves.
       // No change returns nothing here, so repeated moves do not refire.
       if (e.Button == MouseButtons.None) {
-        var contains = PathMenuBounds.Contains(e.CanvasLocation);
+        var contains = ((RectangleF)PathMenuBounds).Contains(e.CanvasLocation);
         if (OverDropDown != contains) {
           OverDropDown = contains;
           sender.Invalidate();
@@ -168,20 +168,20 @@ namespace Grasshopper.Kernel.Special
       // At very low zoom (ZoomFadeLow 0) these controls are not drawn, so clicks fall through to
       // the base behaviour.
       if (e.Button == MouseButtons.Left && GH_Canvas.ZoomFadeLow > 0) {
-        var contains = PathMenuBounds.Contains(e.CanvasLocation);
+        var contains = ((RectangleF)PathMenuBounds).Contains(e.CanvasLocation);
         if (contains) {
           var dropdown = new ToolStripDropDownMenu();
-          var all = Menu_AppendItem(dropdown, "{first}", Menu_PathClicked, true, Owner.TreePath == null);
+          var all = GH_DocumentObject.Menu_AppendItem(dropdown, "{first}", Menu_PathClicked, true, Owner.TreePath == null);
           all.ToolTipText = "Selects whatever path occurs first in the data tree";
           all.Tag = null;
           var tree = Owner.DataTree;
           if (tree != null && tree.PathCount > 0) {
-            Menu_AppendSeparator(dropdown);
+            GH_DocumentObject.Menu_AppendSeparator(dropdown);
             foreach (var path in tree.Paths) {
               // The current path is compared so its menu entry appears checked. Each Tag gets its
               // own GH_Path copy.
               var selected = path.CompareTo(Owner.TreePath) == 0;
-              var p = Menu_AppendItem(dropdown, path.ToString(), Menu_PathClicked, true, selected);
+              var p = GH_DocumentObject.Menu_AppendItem(dropdown, path.ToString(), Menu_PathClicked, true, selected);
               p.Tag = new GH_Path(path);
             }
           }
@@ -191,7 +191,7 @@ namespace Grasshopper.Kernel.Special
           return GH_ObjectResponse.Handled;
         }
 
-        var down = m_scroller.Bounds.Contains(e.CanvasLocation);
+        var down = ((RectangleF)m_scroller.Bounds).Contains(e.CanvasLocation);
         if (down) {
           var handled = m_scroller.MouseDown(e.WinFormsEventArgs, e.CanvasLocation);
           // A drag is tracked only if the scroller claims the press. Otherwise the click is
@@ -227,7 +227,7 @@ namespace Grasshopper.Kernel.Special
         e.Description = null;
         return;
       }
-      if (m_scroller.Bounds.Contains(point)) {
+      if (((RectangleF)m_scroller.Bounds).Contains(point)) {
         e.Text = "Click and drag to adjust the selected item within the current list";
         e.Description = null;
         return;

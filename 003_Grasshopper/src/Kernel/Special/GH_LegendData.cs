@@ -316,7 +316,7 @@ namespace Grasshopper.Kernel.Special
                 {
                     HatchBrush ease = new HatchBrush(HatchStyle.LargeCheckerBoard, Color.White, Color.LightGray);
 
-                    Point origin = graphics.RenderingOrigin;
+                    System.Drawing.Point origin = graphics.RenderingOrigin;
                     // The hatch origin is pinned to the legend corner so the pattern does not
                     // shift as the legend moves. The previous origin is restored afterwards.
                     graphics.RenderingOrigin = area.Location;
@@ -460,7 +460,7 @@ namespace Grasshopper.Kernel.Special
             }
             else
             {
-                LinearGradientBrush gb = new LinearGradientBrush(box, col0, col1, (Utility.TernaryIf(vertical, LinearGradientMode.Vertical, LinearGradientMode.Horizontal)));
+                LinearGradientBrush gb = new LinearGradientBrush(box, col0, col1, (Grasshopper.Utility.TernaryIf(vertical, LinearGradientMode.Vertical, LinearGradientMode.Horizontal)));
                 // A flipped tile wrap stops the colour seam a gradient brush can leave at the far
                 // edge when the float box is rounded.
                 gb.WrapMode = WrapMode.TileFlipXY;

@@ -15,12 +15,10 @@ using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI.HTML;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Parameters.Hints;
-using Grasshopper.Kernel.Text;
 using Grasshopper.Kernel.Graphs;
 using Grasshopper.Kernel.Expressions;
 using Grasshopper.Kernel.Attributes;
 using Grasshopper.Kernel.Types;
-using Grasshopper.Xml;
 
 namespace Grasshopper.Kernel.Special
 {
@@ -129,9 +127,9 @@ namespace Grasshopper.Kernel.Special
 
       try
       {
-        double val;
+        double val = 0;
         // Input that is not a number is silently ignored and leaves the slider unchanged.
-        if (GH_Convert.ToDouble(text, out val, GH_Conversion.Secondary))
+        if (GH_Convert.ToDouble(text, ref val, GH_Conversion.Secondary))
           Owner.TrySetSliderValue(Convert.ToDecimal(val));
       }
       catch (Exception) { }

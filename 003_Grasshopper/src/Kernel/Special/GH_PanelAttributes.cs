@@ -16,6 +16,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using Point = System.Drawing.Point;
 
 namespace Grasshopper.Kernel.Special
 {
@@ -1384,11 +1385,11 @@ namespace Grasshopper.Kernel.Special
         /// </summary>
         private void RenderMargins(GH_Canvas canvas, Graphics graphics)
         {
-            if (m_zuiAnimator.Phase == GH_FadePhase.None) return;
-            if (canvas.DrawingMode != GH_CanvasRenderMode.Screen) return;
+            if (m_zuiAnimator.Phase == GH_FadePhase.Hidden) return;
+            if (canvas.DrawingMode != GH_CanvasMode.Control) return;
 
             #region Backup Matrix
-            Matrix xfmap = graphics.Transform;
+            System.Drawing.Drawing2D.Matrix xfmap = graphics.Transform;
             #endregion
 
             try
@@ -1472,8 +1473,8 @@ namespace Grasshopper.Kernel.Special
         /// </summary>
         private void RenderButtons(GH_Canvas canvas, Graphics graphics)
         {
-            if (m_zuiAnimator.Phase == GH_FadePhase.None) return;
-            if (canvas.DrawingMode != GH_CanvasRenderMode.Screen) return;
+            if (m_zuiAnimator.Phase == GH_FadePhase.Hidden) return;
+            if (canvas.DrawingMode != GH_CanvasMode.Control) return;
 
             Point pt = new Point();
             pt.X = Convert.ToInt32(canvas.Viewport.ProjectX((Bounds.Left + Bounds.Right) * 0.5f));
@@ -1495,7 +1496,7 @@ namespace Grasshopper.Kernel.Special
             caR = centerRect; caR.Offset(+00, +26); ZuiRegions[(int)ZuiElement.DrawPaths] = caR;
             caR = centerRect; caR.Offset(+26, +26); ZuiRegions[(int)ZuiElement.PickColour] = caR;
 
-            Matrix xfmap = graphics.Transform;
+            System.Drawing.Drawing2D.Matrix xfmap = graphics.Transform;
             try
             {
                 graphics.ResetTransform();

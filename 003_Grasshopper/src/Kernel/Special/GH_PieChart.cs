@@ -170,7 +170,7 @@ namespace Grasshopper.Kernel.Special
             if (Bounds.IntersectsWith(rec) == false) return false;
             // Inclusive picks use the base rectangle test. Crossing picks test the actual circle
             // or wedge shapes.
-            if (method == GH_PickBox.Inclusive) return base.IsPickRegion(rec, method);
+            if (method == GH_PickBox.Window) return base.IsPickRegion(rec, method);
 
             if (m_wedges == null || m_wedges.Count == 0)
             {

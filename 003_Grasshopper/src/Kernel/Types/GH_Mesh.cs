@@ -355,7 +355,7 @@ namespace Grasshopper.Kernel.Types
     /// <summary>
     /// Creates a graphical proxy for this data type.
     /// </summary>
-    public override Grasshopper.Kernel.IGH_GooProxy EmitProxy()
+    public override IGH_GooProxy EmitProxy()
     {
       return new GH_MeshProxy(this);
     }

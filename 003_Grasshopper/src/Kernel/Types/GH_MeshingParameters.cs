@@ -148,7 +148,7 @@ namespace Grasshopper.Kernel.Types
     /// Exposes the owner's settings as typed properties for a property grid. Every setter writes
     /// straight into the owner's value, not into a copy.
     /// </summary>
-    public class RhMesherSettings_Proxy : Grasshopper.Kernel.GH_GooProxy<GH_MeshingParameters>
+    public class RhMesherSettings_Proxy : GH_GooProxy<GH_MeshingParameters>
     {
       public RhMesherSettings_Proxy(GH_MeshingParameters owner)
         : base(owner)

@@ -114,7 +114,7 @@ namespace Grasshopper.Kernel.Types
     {
       // On a failed cast the wrapped value may already have been overwritten through the out
       // parameter.
-      return GH_Convert.ToDouble(source, out this.m_value, GH_Conversion.Both);
+      return GH_Convert.ToDouble(source, ref this.m_value, GH_Conversion.Both);
     }
 
     /// <summary>
@@ -352,7 +352,7 @@ namespace Grasshopper.Kernel.Types
       public override bool FromString(string input)
       {
         double x = 0d;
-        if (GH_Convert.ToDouble(input, out x, GH_Conversion.Both))
+        if (GH_Convert.ToDouble(input, ref x, GH_Conversion.Both))
         {
           Owner.Value = x;
           return true;

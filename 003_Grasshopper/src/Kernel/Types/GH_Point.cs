@@ -11,7 +11,6 @@ using Rhino.Geometry;
 using System.Windows.Forms;
 using GH_IO.Serialization;
 using GH_IO.Types;
-using GH_IO.Geometry;
 using System.ComponentModel;
 using System.Drawing;
 using Grasshopper.Kernel.Graphs;

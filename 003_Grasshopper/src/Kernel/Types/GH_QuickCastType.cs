@@ -14,6 +14,10 @@ namespace Grasshopper.Kernel.Types
 		vec,
 		complex,
 		interval,
-		matrix
+		matrix,
+		/// <summary>
+		/// No kind yet (for example before the first value is seen).
+		/// </summary>
+		unset
 	}
 }

@@ -140,7 +140,7 @@ namespace Grasshopper.Kernel.Types
       int t_integer = 0;
       // Numbers and numeric strings become a one-index path, e.g. 3 becomes a path holding the
       // single index 3.
-      if (GH_Convert.ToInt32(source, out t_integer, GH_Conversion.Both))
+      if (GH_Convert.ToInt32(source, ref t_integer, GH_Conversion.Both))
       {
         m_value = new GH_Path(t_integer);
         return true;

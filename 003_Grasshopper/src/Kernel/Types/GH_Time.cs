@@ -374,7 +374,7 @@ namespace Grasshopper.Kernel.Types
         #region IO methods
 
         /// <summary>
-        /// Serialize this instance to a GH_IO.GH_IWriter object.
+        /// Serialize this instance to a GH_IO.Serialization.GH_IWriter object.
         /// </summary>
         public override bool Write(GH_IWriter writer)
         {
@@ -383,7 +383,7 @@ namespace Grasshopper.Kernel.Types
             return true;
         }
         /// <summary>
-        /// Deserialize this instance from a GH_IO.GH_IReader object.
+        /// Deserialize this instance from a GH_IO.Serialization.GH_IReader object.
         /// </summary>
         public override bool Read(GH_IReader reader)
         {

@@ -13,7 +13,6 @@ using Grasshopper.Kernel.Geometry;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Attributes;
-using Grasshopper.Kernel.Special.SelectionWrappers;
 using System.Globalization;
 
 namespace Grasshopper.Kernel.Utility

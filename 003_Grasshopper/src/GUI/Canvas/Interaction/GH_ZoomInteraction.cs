@@ -1,5 +1,6 @@
 using System;
 using Rhino.Geometry;
+using Point = System.Drawing.Point;
 using System.Drawing;
 using System.Windows.Forms;
 

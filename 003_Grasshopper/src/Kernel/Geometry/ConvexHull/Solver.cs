@@ -193,7 +193,7 @@ namespace Grasshopper.Kernel.Geometry.ConvexHull
         /// <summary>
         /// Computes and returns the hull
         /// </summary>
-        public static Polyline ComputeHull(IEnumerable<GH_Point> GH_pts, ref Plane plane)
+        public static Polyline ComputeHull(IEnumerable<GH_Point> GH_pts, ref Rhino.Geometry.Plane plane)
         {
             Node2List pts = new Node2List();
 

@@ -125,15 +125,15 @@ namespace Grasshopper.Kernel.Geometry.Voronoi
     /// <summary>
     /// Constructs a mid plane between 2 points (perpendicular to vector A->B, containing point (0.5(A+B))) 
     /// </summary>
-    public static Plane MidPlane(Point3d A, Point3d B)
+    public static Rhino.Geometry.Plane MidPlane(Point3d A, Point3d B)
     {
       // Coincident points give no normal direction, so the result is Plane.Unset.
-      if (A == B) { return Plane.Unset; }
+      if (A == B) { return Rhino.Geometry.Plane.Unset; }
       Point3d C = 0.5 * (A + B);
       Vector3d v = B - A;
       // The normal points from A toward B, so with B as the cell center, the center lies on the
       // positive side.
-      var result = new Plane(C, v);
+      var result = new Rhino.Geometry.Plane(C, v);
       return result;
     }
 
@@ -167,7 +167,7 @@ namespace Grasshopper.Kernel.Geometry.Voronoi
     public void Slice(Point3d[] pt)
     {
       double[] d = new double[pt.Length];
-      Plane[] p = new Plane[pt.Length];
+      Rhino.Geometry.Plane[] p = new Rhino.Geometry.Plane[pt.Length];
 
       int index = -1;
       for (int i = 0; i < pt.Length; i++)
@@ -200,7 +200,7 @@ namespace Grasshopper.Kernel.Geometry.Voronoi
     /// Slices the cell with the specified plane, keeping points that are behind the plane. 
     /// </summary>
     /// <param name="section"></param>
-    public void Slice(Plane section)
+    public void Slice(Rhino.Geometry.Plane section)
     {
       // Quick test using each facet's midpoint and radius: if no facet can reach the plane, the
       // cell is left alone or emptied without cutting.
@@ -283,7 +283,7 @@ namespace Grasshopper.Kernel.Geometry.Voronoi
     }
 
 
-    private Cell3Facet SliceFacet(Cell3Facet facet, Plane section, List<Line> lines)
+    private Cell3Facet SliceFacet(Cell3Facet facet, Rhino.Geometry.Plane section, List<Line> lines)
     {
       double d = section.DistanceTo(facet.MidPoint);
       // A facet wholly on the negative side, with margin, is discarded; one wholly on the positive

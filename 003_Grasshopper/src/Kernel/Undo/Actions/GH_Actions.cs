@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Exceptions;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Special;
@@ -395,7 +394,7 @@ namespace Grasshopper.Kernel.Undo.Actions
             param.ExpireSolution(false);
             // An output parameter's data comes from its owner component, which must therefore
             // re-solve; the method is invoked by name.
-            if (param.Kind == GH_ParamKind.output) { Utility.InvokeMethodSafe(param, "ExpireOwner"); }
+            if (param.Kind == GH_ParamKind.output) { Grasshopper.Utility.InvokeMethodSafe(param, "ExpireOwner"); }
         }
         protected override void Object_Redo(GH_Document doc, IGH_DocumentObject obj)
         {

@@ -86,7 +86,7 @@ namespace Grasshopper.Kernel.Undo.Actions
             // An output parameter expires its owning component as well, since the owner produced
             // its data.
             if (obj is IGH_Param && ((IGH_Param)obj).Kind == GH_ParamKind.output)
-                Utility.InvokeMethodSafe(obj, "ExpireOwner");
+                Grasshopper.Utility.InvokeMethodSafe(obj, "ExpireOwner");
 
             obj.ExpireSolution(false);
             if (obj is IGH_Component)

@@ -1,0 +1,16 @@
+using System.Windows.Forms;
+
+namespace Grasshopper.GUI.Canvas
+{
+  /// <summary>
+  /// The context menu the canvas shows for itself, its widgets and the objects on it.
+  /// </summary>
+  public class GH_CanvasMenuStrip : ToolStripDropDownMenu
+  {
+    public GH_CanvasMenuStrip()
+    {
+      ShowImageMargin = true;
+      ShowCheckMargin = false;
+    }
+  }
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace Grasshopper.Kernel.Special
+{
+  /// <summary>
+  /// A cluster: a component that runs a nested document, made from a selection of objects or read
+  /// from a file. It is built on the older cluster object and adds the link to its source file and
+  /// the password keys.
+  /// </summary>
+  public class GH_Cluster : GH_Cluster_OBSOLETE
+  {
+    private string m_filePath;
+
+    /// <summary>
+    /// Initializes a new empty cluster object.
+    /// </summary>
+    public GH_Cluster()
+    {
+    }
+
+    public override Guid ComponentGuid
+    {
+      get { return new Guid("{F31D8D7A-7536-4ac8-9C96-FDE61CA70A9B}"); }
+    }
+
+    /// <summary>
+    /// Gets the ID of the nested document, or Guid.Empty while there is none.
+    /// </summary>
+    public Guid DocumentId
+    {
+      get { return InternalDocument == null ? Guid.Empty : InternalDocument.DocumentID; }
+    }
+    /// <summary>
+    /// Gets the file this cluster was read from, or null.
+    /// </summary>
+    public string FilePath
+    {
+      get { return m_filePath; }
+    }
+
+    /// <summary>
+    /// Turns the selected objects of a document into this cluster. The selected objects are copied
+    /// into the nested document; optionally the cluster takes their place in the document, and the
+    /// change is recorded for undo.
+    /// </summary>
+    public bool CreateFromSelection(GH_Document document, bool addToDocument, bool removeSelection, bool recordUndo)
+    {
+      if (document == null)
+        throw new ArgumentNullException(nameof(document));
+
+      var selection = document.SelectedObjects();
+      if (!CreateFromSelection(document))
+        return false;
+
+      if (removeSelection)
+      {
+        if (recordUndo)
+          document.UndoUtil.RecordRemoveObjectEvent("Cluster", selection);
+        document.RemoveObjects(selection, false);
+      }
+      if (addToDocument)
+      {
+        document.AddObject(this, false);
+        if (recordUndo)
+          document.UndoUtil.RecordAddObjectEvent("Cluster", this);
+      }
+      return true;
+    }
+
+    /// <summary>
+    /// Reads a document file into this cluster and places it at the pivot.
+    /// Throws an IOException if the file cannot be read.
+    /// </summary>
+    public void CreateFromFilePath(string path, Point pivot)
+    {
+      GH_DocumentIO io = new GH_DocumentIO();
+      if (!io.Open(path))
+        throw new IOException("Cluster file could not be read: " + path);
+
+      CreateFromDocument(io.Document);
+      m_filePath = path;
+
+      if (Attributes == null)
+        CreateAttributes();
+      Attributes.Pivot = pivot;
+      Attributes.ExpireLayout();
+    }
+
+    #region password keys
+    /// <summary>
+    /// Makes the key of a password (its SHA-256 hash). Null for an empty password.
+    /// </summary>
+    public static byte[] CreateKey(string password)
+    {
+      if (string.IsNullOrEmpty(password))
+        return null;
+      using (SHA256 sha = SHA256.Create())
+        return sha.ComputeHash(Encoding.UTF8.GetBytes(password));
+    }
+    /// <summary>
+    /// True when both keys exist and are identical.
+    /// </summary>
+    public static bool DoKeysMatch(byte[] a, byte[] b)
+    {
+      if (a == null || b == null) return false;
+      if (a.Length != b.Length) return false;
+      for (int i = 0; i < a.Length; i++)
+        if (a[i] != b[i]) return false;
+      return true;
+    }
+    #endregion
+  }
+}
