@@ -688,7 +688,7 @@ namespace Grasshopper.Plugin
 
           // The first pair of paths is absolute and used for writing files. They are then replaced
           // with bare file names, so the summary page links relative to the export folder.
-          m_html_path = string.Format("{0}\\{1}.{2}.{3}.htm", root_folder, m_category, m_subcategory, m_uuid);
+          m_html_path = string.Format("{0}" + Path.DirectorySeparatorChar + "{1}.{2}.{3}.htm", root_folder, m_category, m_subcategory, m_uuid);
           m_html_path = this.StripInvalidPathChars(m_html_path);
           // An existing file is deleted before writing, so a re-export overwrites earlier output.
           if (File.Exists(m_html_path))
@@ -697,7 +697,7 @@ namespace Grasshopper.Plugin
 
           if (obj.Icon_24x24 != null)
           {
-            m_icon_path = string.Format("{0}\\{1}.{2}.{3}.png", root_folder, m_category, m_subcategory, m_uuid);
+            m_icon_path = string.Format("{0}" + Path.DirectorySeparatorChar + "{1}.{2}.{3}.png", root_folder, m_category, m_subcategory, m_uuid);
             m_icon_path = this.StripInvalidPathChars(m_icon_path);
             if (File.Exists(m_icon_path))
               File.Delete(m_icon_path);
@@ -729,7 +729,7 @@ namespace Grasshopper.Plugin
           // separators included, passes through here.
           if (char.IsLetterOrDigit(c))
             charlist.Add(c);
-          else if ("\\.: (){}[]_+-#&".IndexOf(c) >= 0)
+          else if (("\\.: (){}[]_+-#&" + Path.DirectorySeparatorChar).IndexOf(c) >= 0)
             charlist.Add(c);
         }
         return new string(charlist.ToArray());
@@ -779,7 +779,7 @@ namespace Grasshopper.Plugin
         {
           // The image is written under a fixed "gh_help_" prefix and then exposed as a relative
           // name for links. If saving fails, IconPath keeps the absolute path or stays null.
-          m_icon_path = string.Format("{0}\\gh_help_{1}.png", root_folder, name);
+          m_icon_path = string.Format("{0}" + Path.DirectorySeparatorChar + "gh_help_{1}.png", root_folder, name);
           if (File.Exists(m_icon_path))
             File.Delete(m_icon_path);
           img.Save(m_icon_path);
@@ -877,7 +877,7 @@ namespace Grasshopper.Plugin
 
           // The summary file name embeds the version string, so exports of different versions can
           // sit side by side in one folder.
-          m_path = string.Format("{0}\\Grasshopper({1}) Help Summary.htm", root_folder, Versioning.VersionString);
+          m_path = string.Format("{0}" + Path.DirectorySeparatorChar + "Grasshopper({1}) Help Summary.htm", root_folder, Versioning.VersionString);
           if (File.Exists(m_path))
             File.Delete(m_path);
           File.WriteAllText(m_path, tbl2.HtmlFormat());

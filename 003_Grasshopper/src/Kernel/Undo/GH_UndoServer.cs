@@ -11,11 +11,6 @@ namespace Grasshopper.Kernel.Undo
   /// </summary>
   public class GH_UndoServer
   {
-    /// <summary>
-    /// Records beyond this count are dropped from the bottom of the undo stack.
-    /// </summary>
-    private const int MaxRecords = 256;
-
     private readonly GH_Document m_doc;
     private readonly List<GH_UndoRecord> m_undo = new List<GH_UndoRecord>();
     private readonly List<GH_UndoRecord> m_redo = new List<GH_UndoRecord>();
@@ -65,8 +60,6 @@ namespace Grasshopper.Kernel.Undo
       }
 
       m_undo.Insert(0, record);
-      if (m_undo.Count > MaxRecords)
-        m_undo.RemoveRange(MaxRecords, m_undo.Count - MaxRecords);
 
       m_doc.OnUndoStateChanged(GH_UndoOperation.RecordAdded, record);
     }
