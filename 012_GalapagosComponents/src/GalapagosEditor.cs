@@ -441,8 +441,8 @@ namespace GalapagosComponents
         {
             switch (Grasshopper.CentralSettings.PruderyLevel)
             {
-                case Grasshopper.GUI.GH_PruderyFilter.Prim:
-                case Grasshopper.GUI.GH_PruderyFilter.Sec:
+                case Grasshopper.GUI.GH_PruderyFilter.None:
+                case Grasshopper.GUI.GH_PruderyFilter.Low:
                     GA_SolverButton.Image = Resources.GA_Solver;
                     break;
                 default:
@@ -479,39 +479,39 @@ namespace GalapagosComponents
             Writer.WriteHorizontalGradient(First, Second, 10, 1);
 
             Writer.WriteDivStart(css.BlockContent, css.Text);
-            Writer.WriteLink("http://blog.example/2011/03/04/epatps01/", "Evolutionary Principles applied to Problem Solving");
+            Writer.WriteLink("http://blog.example/2011/03/04/epatps01/", "Evolutionary Principles applied to Problem Solving", new string[0]);
             Writer.WriteDivEnd();
 
             Writer.WriteDivStart(css.BlockContent, css.Text);
-            Writer.WriteLink("http://blog.example/2011/03/04/fitness-functions/", "Evolutionary Solvers: Fitness Functions");
+            Writer.WriteLink("http://blog.example/2011/03/04/fitness-functions/", "Evolutionary Solvers: Fitness Functions", new string[0]);
             Writer.WriteDivEnd();
 
             Writer.WriteDivStart(css.BlockContent, css.Text);
-            Writer.WriteLink("http://blog.example/2011/03/04/selection-mechanisms/", "Evolutionary Solvers: Selection");
+            Writer.WriteLink("http://blog.example/2011/03/04/selection-mechanisms/", "Evolutionary Solvers: Selection", new string[0]);
             Writer.WriteDivEnd();
 
             Writer.WriteDivStart(css.BlockContent, css.Text);
-            Writer.WriteLink("http://blog.example/2011/03/04/coupling-algorithms/", "Evolutionary Solvers: Coupling");
+            Writer.WriteLink("http://blog.example/2011/03/04/coupling-algorithms/", "Evolutionary Solvers: Coupling", new string[0]);
             Writer.WriteDivEnd();
 
             Writer.WriteDivStart(css.BlockContent, css.Text);
-            Writer.WriteLink("http://blog.example/2011/03/05/evolutionary-solver-coalescence-algorithms/", "Evolutionary Solvers: Coalescence");
+            Writer.WriteLink("http://blog.example/2011/03/05/evolutionary-solver-coalescence-algorithms/", "Evolutionary Solvers: Coalescence", new string[0]);
             Writer.WriteDivEnd();
 
             Writer.WriteDivStart(css.BlockContent, css.Text);
-            Writer.WriteLink("http://blog.example/2011/03/05/evolutionary-solver-mutations/", "Evolutionary Solvers: Mutations");
+            Writer.WriteLink("http://blog.example/2011/03/05/evolutionary-solver-mutations/", "Evolutionary Solvers: Mutations", new string[0]);
             Writer.WriteDivEnd();
 
             Writer.WriteDivStart(css.BlockContent, css.Text);
-            Writer.WriteLink("http://blog.example/2011/03/07/define-fitness/", "Define \"Fitness\"....");
+            Writer.WriteLink("http://blog.example/2011/03/07/define-fitness/", "Define \"Fitness\"....", new string[0]);
             Writer.WriteDivEnd();
 
             Writer.WriteDivStart(css.BlockContent, css.Text);
-            Writer.WriteLink("http://blog.example/2011/03/09/fitness-pressure/", "Fitness Pressure");
+            Writer.WriteLink("http://blog.example/2011/03/09/fitness-pressure/", "Fitness Pressure", new string[0]);
             Writer.WriteDivEnd();
 
             Writer.WriteDivStart(css.BlockContent, css.Text);
-            Writer.WriteLink("http://blog.example/2011/07/31/on-getting-lucky-in-higher-dimensions/", "On getting lucky in higher dimensions");
+            Writer.WriteLink("http://blog.example/2011/07/31/on-getting-lucky-in-higher-dimensions/", "On getting lucky in higher dimensions", new string[0]);
             Writer.WriteDivEnd();
 
             BlogBrowser.LoadHtml(Writer.ComposeHTMLDocument(css.Default), null);
@@ -634,6 +634,96 @@ namespace GalapagosComponents
 
             if (GA_SolverButton.Checked) { await StartGASolver(adam, deviation); }
             if (SA_SolverButton.Checked) { await StartSASolver(adam); }
+        }
+
+        private async Task StartGASolver(GP_Genome adam, double deviation)
+        {
+            CreateFitnessDelegate();
+            if (m_delegate == null) { EnableEditorMode(); return; }
+            CreateEvolutionUI();
+            m_abort = false; m_mutate = 0.0; m_start = DateTime.Now;
+            SetViewportDisplay();
+
+            // The founder generation: GA_InitialBoost times the population size (at least GA_MinimumSize),
+            // spread around the start genome; deviation 1.0 spreads it over the whole space.
+            if (adam == null) { adam = m_delegate.CreateGenome(); }
+            GP_Species species = new GP_Species();
+            GP_Population founder = new GP_Population(species);
+            int size = Math.Max(m_settings.GA_InitialSize * m_settings.GA_InitialBoost, m_settings.GA_MinimumSize);
+            GP_DensitySearch search = new GP_DensitySearch(adam.Count);
+            search.SetMinMaxFromGenome(adam);
+            founder.Add(new GP_Genome(adam));
+            while (founder.Count < size)
+            {
+                GP_Genome genome;
+                if (deviation >= 1.0) { genome = search.FindIsolatedGenome(GP_DensitySearchMethod.NearestNeighbour); search.AddGenome(genome); }
+                else
+                {
+                    genome = new GP_Genome(adam);
+                    for (int i = 0; i < genome.Count; i++) { genome[i].NormalisedValue += Galapagos.GP_Galapagos.RandomValue(-deviation, deviation); }
+                }
+                founder.Add(genome);
+            }
+            founder.GenomeSolved += GenomeSolved;
+            founder.ComputeFitness(m_delegate.ComputeFitness, AbortDelegate, m_settings);
+            founder.GenomeSolved -= GenomeSolved;
+            species.Populations.Add(founder);
+
+            GP_Solver solver = new GP_Solver();
+            solver.Species = species;
+            solver.Settings = m_settings;
+            solver.FitnessDelegate = m_delegate.ComputeFitness;
+            solver.AbortDelegate = AbortDelegate;
+            solver.GenomeSolved += GenomeSolved;
+
+            GP_SolverInstruction instruction = GP_SolverInstruction.@continue;
+            while (instruction == GP_SolverInstruction.@continue && !AbortDelegate())
+            {
+                double noise = m_mutate; m_mutate = 0.0;
+                instruction = solver.Evolve(noise);
+                m_GA_Species.SetStatistics(species.Populations);
+                txtRecord.Text = string.Format("Galapagos Species Record{0}Generation {1}: best fitness {2}", Environment.NewLine,
+                    species.Populations.Count - 1, species.Populations.MostRecent.FittestGenome?.Fitness);
+                await Task.Yield();
+            }
+            solver.GenomeSolved -= GenomeSolved;
+
+            // Leave the model at the fittest genome found.
+            GP_Genome best = species.Populations.MostRecent.FittestGenome;
+            if (best != null) { m_delegate.ComputeFitness(best); }
+            ResetViewportDisplay();
+            EnableEditorMode();
+        }
+
+        private async Task StartSASolver(GP_Genome adam)
+        {
+            CreateFitnessDelegate();
+            if (m_delegate == null) { EnableEditorMode(); return; }
+            CreateAnnealingUI();
+            m_abort = false; m_start = DateTime.Now;
+            SetViewportDisplay();
+
+            Galapagos.Solvers.Annealing.GP_Solver solver = new Galapagos.Solvers.Annealing.GP_Solver();
+            solver.Settings = m_settings;
+            solver.FitnessDelegate = m_delegate.ComputeFitness;
+            solver.AbortDelegate = AbortDelegate;
+            solver.GenomeSolved += GenomeSolved;
+            m_SA_TrackDisplay.History = solver.History;
+
+            // One track per call; NextTrack ends a track early (AbortDelegate), Stop ends the run.
+            GP_Genome start = adam ?? m_delegate.CreateGenome();
+            GP_SolverInstruction instruction = GP_SolverInstruction.@continue;
+            while (!m_abort && instruction != GP_SolverInstruction.complete)
+            {
+                m_nextTrack = false;
+                instruction = solver.Anneal(solver.FittestGenome ?? start);
+                await Task.Yield();
+            }
+            solver.GenomeSolved -= GenomeSolved;
+
+            if (solver.FittestGenome != null) { m_delegate.ComputeFitness(solver.FittestGenome); }
+            ResetViewportDisplay();
+            EnableEditorMode();
         }
 
         /// <summary>

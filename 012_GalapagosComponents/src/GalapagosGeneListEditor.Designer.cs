@@ -126,7 +126,7 @@ namespace GalapagosComponents {
       this.CountScroller.Suffix = null;
       this.CountScroller.TabIndex = 1;
       this.CountScroller.Value = new decimal(new int[] { 10, 0, 0, 0 });
-      this.GH_HorizontalSeparator1.DisplayMode = GH_SeparatorDisplay.Center;
+      this.GH_HorizontalSeparator1.DisplayMode = GH_SeparatorDisplay.Etched;
       this.GH_HorizontalSeparator1.Dock = DockStyle.Fill;
       this.GH_HorizontalSeparator1.Location = new Point(0, 44);
       this.GH_HorizontalSeparator1.Margin = new Padding(0);
@@ -150,7 +150,7 @@ namespace GalapagosComponents {
       this.DecimalSlider.Name = "DecimalSlider";
       this.DecimalSlider.RailBrightColour = SystemColors.ControlLightLight;
       this.DecimalSlider.RailDarkColour = SystemColors.ControlDark;
-      this.DecimalSlider.RailDisplay = Grasshopper.GUI.Base.GH_SliderRailDisplay.TickMark;
+      this.DecimalSlider.RailDisplay = Grasshopper.GUI.Base.GH_SliderRailDisplay.Etched;
       this.DecimalSlider.RailEmptyColour = SystemColors.Control;
       this.DecimalSlider.RailFullColour = SystemColors.Highlight;
       this.DecimalSlider.ShadowSize = new Padding(5, 5, 0, 0);
@@ -160,7 +160,7 @@ namespace GalapagosComponents {
       this.DecimalSlider.TabIndex = 8;
       this.DecimalSlider.TextColour = SystemColors.ControlText;
       this.DecimalSlider.TickCount = 7;
-      this.DecimalSlider.TickDisplay = Grasshopper.GUI.Base.GH_SliderTickDisplay.OuterTicks;
+      this.DecimalSlider.TickDisplay = Grasshopper.GUI.Base.GH_SliderTickDisplay.Simple;
       this.DecimalSlider.TickFrequency = 6;
       this.DecimalSlider.Type = Grasshopper.GUI.Base.GH_SliderAccuracy.Float;
       this.DecimalSlider.Value = new decimal(new int[] { 2, 0, 0, 0 });

@@ -364,7 +364,7 @@ namespace GalapagosComponents {
       slider.DrawControlShadows = false;
       slider.DrawControlBackground = false;
       slider.GripDisplay = GH_SliderGripDisplay.Numeric;
-      slider.RailDisplay = GH_SliderRailDisplay.TickMark;
+      slider.RailDisplay = GH_SliderRailDisplay.Etched;
       slider.TickDisplay = GH_SliderTickDisplay.None;
       slider.TickCount = 5;
       slider.TickFrequency = 2;

@@ -77,7 +77,7 @@ namespace GalapagosComponents
 			switch ((int)Grasshopper.CentralSettings.PruderyLevel)
 			{
 				case (int)GH_PruderyFilter.None:
-				case (int)GH_PruderyFilter.Moderate:
+				case (int)GH_PruderyFilter.Low:
 					InbreedingLabel.Text = "Inbreeding";
 					break;
 				default:
@@ -245,26 +245,26 @@ namespace GalapagosComponents
 			SA_DriftRate.Presets.AddPreset("Shuffle", 25.00d, "Use in cases where genes somewhat depend on each other");
 			SA_DriftRate.Presets.AddPreset("Subdue", 0.000d, "Use in cases where genes are unrelated");
 
-			GA_StagnantIterations.Presets.AddPreset("The Dude", 200, "Use in cases of unpredictable solution attraction basins");
-			GA_StagnantIterations.Presets.AddPreset("Relaxed", 100, "Use in cases of lots of local maxima");
-			GA_StagnantIterations.Presets.AddPreset("Calm", 050, "Sensible default, good things take time");
-			GA_StagnantIterations.Presets.AddPreset("Antsy", 020, "Use in cases of few local maxima");
-			GA_StagnantIterations.Presets.AddPreset("Fidgety", 010, "Use in cases of obvious solutions");
-			GA_StagnantIterations.Presets.AddPreset("Jittery", 005, "Seriously, sit down and relax, it'll take longer than this to find a good solution");
+			GA_StagnantIterations.Presets.AddPreset("The Dude", 200m, "Use in cases of unpredictable solution attraction basins");
+			GA_StagnantIterations.Presets.AddPreset("Relaxed", 100m, "Use in cases of lots of local maxima");
+			GA_StagnantIterations.Presets.AddPreset("Calm", 050m, "Sensible default, good things take time");
+			GA_StagnantIterations.Presets.AddPreset("Antsy", 020m, "Use in cases of few local maxima");
+			GA_StagnantIterations.Presets.AddPreset("Fidgety", 010m, "Use in cases of obvious solutions");
+			GA_StagnantIterations.Presets.AddPreset("Jittery", 005m, "Seriously, sit down and relax, it'll take longer than this to find a good solution");
 
-			GA_PopulationSize.Presets.AddPreset("XS", 10, "Use in cases of obvious solutions and no local maxima");
-			GA_PopulationSize.Presets.AddPreset("S", 20, "Use in cases of simple solutions and few local maxima");
-			GA_PopulationSize.Presets.AddPreset("M", 35, "Use this sensible default if you're confused");
-			GA_PopulationSize.Presets.AddPreset("L", 50, "Use in cases of multiple maxima");
-			GA_PopulationSize.Presets.AddPreset("XL", 100, "Use in cases of similar local maxima");
-			GA_PopulationSize.Presets.AddPreset("Mississippi", 200, "Use in cases of many similar local maxima");
+			GA_PopulationSize.Presets.AddPreset("XS", 10m, "Use in cases of obvious solutions and no local maxima");
+			GA_PopulationSize.Presets.AddPreset("S", 20m, "Use in cases of simple solutions and few local maxima");
+			GA_PopulationSize.Presets.AddPreset("M", 35m, "Use this sensible default if you're confused");
+			GA_PopulationSize.Presets.AddPreset("L", 50m, "Use in cases of multiple maxima");
+			GA_PopulationSize.Presets.AddPreset("XL", 100m, "Use in cases of similar local maxima");
+			GA_PopulationSize.Presets.AddPreset("Mississippi", 200m, "Use in cases of many similar local maxima");
 
-			GA_PopulationBoost.Presets.AddPreset("Ginormous", 50, "Use in cases of many and similar local maxima");
-			GA_PopulationBoost.Presets.AddPreset("Humongous", 20, "Use in cases of many and similar local maxima");
-			GA_PopulationBoost.Presets.AddPreset("Massive", 10, "Use in cases of similar local maxima");
-			GA_PopulationBoost.Presets.AddPreset("Large", 05, "Use when there's a few local maxima");
-			GA_PopulationBoost.Presets.AddPreset("Normal", 02, "This is a sensible default");
-			GA_PopulationBoost.Presets.AddPreset("None", 01, "Use in cases of obvious solutions");
+			GA_PopulationBoost.Presets.AddPreset("Ginormous", 50m, "Use in cases of many and similar local maxima");
+			GA_PopulationBoost.Presets.AddPreset("Humongous", 20m, "Use in cases of many and similar local maxima");
+			GA_PopulationBoost.Presets.AddPreset("Massive", 10m, "Use in cases of similar local maxima");
+			GA_PopulationBoost.Presets.AddPreset("Large", 05m, "Use when there's a few local maxima");
+			GA_PopulationBoost.Presets.AddPreset("Normal", 02m, "This is a sensible default");
+			GA_PopulationBoost.Presets.AddPreset("None", 01m, "Use in cases of obvious solutions");
 
 
 			// The inbreeding preset names depend on the prudery level read at load time. The
@@ -272,19 +272,19 @@ namespace GalapagosComponents
 			switch ((int)Grasshopper.CentralSettings.PruderyLevel)
 			{
 				case (int)GH_PruderyFilter.None:
-				case (int)GH_PruderyFilter.Moderate:
-					GA_Inbreeding.Presets.AddPreset("Incestuous", 90, "Genomes pick similar mates, incestuous mating might converge too quickly");
-					GA_Inbreeding.Presets.AddPreset("Ideal", 75, "Genomes pick mates that are not too different, not too similar");
-					GA_Inbreeding.Presets.AddPreset("Borderline", 50, "Genomes pick mates that are fairly different, use when the fitness landscape is rough");
-					GA_Inbreeding.Presets.AddPreset("Questionable", 00, "Genomes pick mates on the far end of the spectrum");
-					GA_Inbreeding.Presets.AddPreset("Zoophilic", -50, "Genomes pick very different mates, zoophilic mating will result in long runtimes");
+				case (int)GH_PruderyFilter.Low:
+					GA_Inbreeding.Presets.AddPreset("Incestuous", 90m, "Genomes pick similar mates, incestuous mating might converge too quickly");
+					GA_Inbreeding.Presets.AddPreset("Ideal", 75m, "Genomes pick mates that are not too different, not too similar");
+					GA_Inbreeding.Presets.AddPreset("Borderline", 50m, "Genomes pick mates that are fairly different, use when the fitness landscape is rough");
+					GA_Inbreeding.Presets.AddPreset("Questionable", 00m, "Genomes pick mates on the far end of the spectrum");
+					GA_Inbreeding.Presets.AddPreset("Zoophilic", -50m, "Genomes pick very different mates, zoophilic mating will result in long runtimes");
 					break;
 				default:
-					GA_Inbreeding.Presets.AddPreset("Low", 90, "Genomes pick similar mates, low blending might converge too quickly");
-					GA_Inbreeding.Presets.AddPreset("Ideal", 75, "Genomes pick mates that are not too different, not too similar");
-					GA_Inbreeding.Presets.AddPreset("Borderline", 50, "Genomes pick mates that are fairly different, use when the fitness landscape is rough");
-					GA_Inbreeding.Presets.AddPreset("High", 00, "Genomes pick mates on the far end of the spectrum");
-					GA_Inbreeding.Presets.AddPreset("Very high", -50, "Genomes pick very different mates, high blending will result in long runtimes");
+					GA_Inbreeding.Presets.AddPreset("Low", 90m, "Genomes pick similar mates, low blending might converge too quickly");
+					GA_Inbreeding.Presets.AddPreset("Ideal", 75m, "Genomes pick mates that are not too different, not too similar");
+					GA_Inbreeding.Presets.AddPreset("Borderline", 50m, "Genomes pick mates that are fairly different, use when the fitness landscape is rough");
+					GA_Inbreeding.Presets.AddPreset("High", 00m, "Genomes pick mates on the far end of the spectrum");
+					GA_Inbreeding.Presets.AddPreset("Very high", -50m, "Genomes pick very different mates, high blending will result in long runtimes");
 					break;
 			}
 
@@ -567,7 +567,7 @@ namespace GalapagosComponents
 			lblGeneric_Threshold = new Eto.Forms.Label();
 			this.AnnealingGroup.Padding = 5;
 			this.AnnealingGroup.Text = "Annealing Solver";
-			this.GH_HorizontalSeparator3.DisplayMode = Grasshopper.GUI.GH_SeparatorDisplay.Line;
+			this.GH_HorizontalSeparator3.DisplayMode = Grasshopper.GUI.GH_SeparatorDisplay.Etched;
 			this.GH_HorizontalSeparator3.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.GH_HorizontalSeparator3.Location = new System.Drawing.Point(0, 40);
 			this.GH_HorizontalSeparator3.Margin = new System.Windows.Forms.Padding(0);
@@ -691,7 +691,7 @@ namespace GalapagosComponents
 			lblGA_Maintain.Text = "Maintain";
 			lblGA_Maintain.TextAlignment = Eto.Forms.TextAlignment.Right;
 			lblGA_Maintain.VerticalAlignment = Eto.Forms.VerticalAlignment.Center;
-			this.GH_HorizontalSeparator2.DisplayMode = Grasshopper.GUI.GH_SeparatorDisplay.Line;
+			this.GH_HorizontalSeparator2.DisplayMode = Grasshopper.GUI.GH_SeparatorDisplay.Etched;
 			this.GH_HorizontalSeparator2.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.GH_HorizontalSeparator2.Location = new System.Drawing.Point(0, 60);
 			this.GH_HorizontalSeparator2.Margin = new System.Windows.Forms.Padding(0);
@@ -822,7 +822,7 @@ namespace GalapagosComponents
 			lblGeneric_Threshold.TextAlignment = Eto.Forms.TextAlignment.Right;
 			lblGeneric_Threshold.VerticalAlignment = Eto.Forms.VerticalAlignment.Center;
 			((Eto.Forms.Control)this.ThresholdValue).ToolTip = "Acceptable fitness (leave blank to disable)";
-			this.GH_HorizontalSeparator1.DisplayMode = Grasshopper.GUI.GH_SeparatorDisplay.Line;
+			this.GH_HorizontalSeparator1.DisplayMode = Grasshopper.GUI.GH_SeparatorDisplay.Etched;
 			this.GH_HorizontalSeparator1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.GH_HorizontalSeparator1.Location = new System.Drawing.Point(0, 40);
 			this.GH_HorizontalSeparator1.Margin = new System.Windows.Forms.Padding(0);

@@ -51,7 +51,7 @@ namespace CurveComponents
       pManager.AddPlaneParameter("Plane", "P", "Arc plane", GH_ParamAccess.item);
       pManager.AddNumberParameter("Radius", "R", "Arc radius", GH_ParamAccess.item);
       // Hides the plane preview (output 1). The arc and radius outputs stay visible.
-      this.HideParameter(1);
+      pManager.HideParameter(1);
     }
     #endregion
 

@@ -53,7 +53,7 @@ namespace CurveComponents
       pManager.AddPlaneParameter("Plane", "P", "Arc plane", GH_ParamAccess.item);
       pManager.AddNumberParameter("Radius", "R", "Arc radius", GH_ParamAccess.item);
       // Hides the plane preview (output 1).
-      this.HideParameter(1);
+      pManager.HideParameter(1);
     }
     public override GH_Exposure Exposure
     {

@@ -56,8 +56,8 @@ namespace CurveComponents
       pManager.AddArcParameter("Second arc", "A2", "Segment segment of bi-arc curve", GH_ParamAccess.item);
       pManager.AddCurveParameter("Bi-Arc", "B", "Resulting bi-arc.", GH_ParamAccess.item);
       // Both single arcs are hidden, so only the joined curve previews by default.
-      this.HideParameter(0);
-      this.HideParameter(1);
+      pManager.HideParameter(0);
+      pManager.HideParameter(1);
     }
     public override GH_Exposure Exposure
     {

@@ -6,6 +6,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 
+using Rhino;
 using Rhino.Geometry;
 using Rhino.Collections;
 

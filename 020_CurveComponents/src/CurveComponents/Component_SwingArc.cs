@@ -51,7 +51,7 @@ namespace CurveComponents
       pManager.AddCurveParameter("Curve A", "A", "First resulting swing arc curve", GH_ParamAccess.item);
       pManager.AddCurveParameter("Curve B", "B", "Second resulting swing arc curve", GH_ParamAccess.item);
       pManager.AddCircleParameter("Circles", "C", "Tangent circles that define the swing curves", GH_ParamAccess.list);
-      this.HideParameter(2);
+      pManager.HideParameter(2);
     }
     public override GH_Exposure Exposure
     {

@@ -9,6 +9,7 @@ namespace Rhino.Display
   {
     Point3d[] m_points = new Point3d[0];
     public int MaximumCachedSortLists { get; set; }
+    internal int Count { get { return m_points.Length; } }
     public void SetPoints(IEnumerable<Point3d> points) { m_points = new List<Point3d>(points).ToArray(); }
     public void SetPoints(IEnumerable<Point3d> points, Color blendColor) { SetPoints(points); }
     Color[] m_colors = new Color[0];

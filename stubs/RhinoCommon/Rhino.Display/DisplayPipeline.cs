@@ -1,5 +1,6 @@
 // Plain stand-in of the host's API (RhinoCommon), written from its callers: the drawing pipeline of a viewport.
-// This host shows no viewports: every draw call is accepted and draws nothing.
+// This host shows no viewports: every draw call is accepted and draws nothing; sprite and false-colour mesh draws
+// write one line to standard output. A view's Redraw draws one frame through the drawing hooks.
 using System.Collections.Generic;
 using System.Drawing;
 using Rhino.Geometry;
@@ -16,6 +17,14 @@ namespace Rhino.Display
     public static Bitmap DrawToBitmap(RhinoViewport viewport, int width, int height) { return new Bitmap(width, height); }
 
     internal DisplayPipeline(RhinoViewport viewport) { Viewport = viewport; }
+
+    /// <summary>One frame of a viewport: the hooks are asked for their bounding box, then to draw.</summary>
+    internal static void DrawFrame(RhinoViewport viewport)
+    {
+      DisplayPipeline display = new DisplayPipeline(viewport);
+      CalculateBoundingBox?.Invoke(null, new CalculateBoundingBoxEventArgs(viewport, display));
+      PostDrawObjects?.Invoke(null, new DrawEventArgs(viewport, display));
+    }
 
     public RhinoViewport Viewport { get; }
     public DisplayPipelineAttributes DisplayPipelineAttributes { get; } = new DisplayPipelineAttributes();
@@ -56,12 +65,12 @@ namespace Rhino.Display
     public void DrawMeshWires(Mesh mesh, Color color) { }
     public void DrawMeshWires(Mesh mesh, Color color, int thickness) { }
     public void DrawMeshShaded(Mesh mesh, DisplayMaterial material) { }
-    public void DrawMeshFalseColors(Mesh mesh) { }
+    public void DrawMeshFalseColors(Mesh mesh) { System.Console.WriteLine("DrawMeshFalseColors: {0} vertices, {1} faces", mesh.Vertices.Count, mesh.Faces.Count); }
     public void DrawConstructionPlane(Rhino.DocObjects.ConstructionPlane constructionPlane) { }
     public void DrawDot(Point3d worldPosition, string text) { }
     public void Draw2dText(string text, Color color, Point3d worldPoint, bool middleJustified, int height) { }
     public void Draw3dText(Text3d text, Color color) { }
-    public void DrawSprites(DisplayBitmap bitmap, DisplayBitmapDrawList items, float size, bool sizeInWorldSpace) { }
+    public void DrawSprites(DisplayBitmap bitmap, DisplayBitmapDrawList items, float size, bool sizeInWorldSpace) { System.Console.WriteLine("DrawSprites: {0} sprites, size {1}", items.Count, size.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
     public void DrawObject(Rhino.DocObjects.RhinoObject rhinoObject, Transform xform) { }
   }
 }

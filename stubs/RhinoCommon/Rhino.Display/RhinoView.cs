@@ -17,6 +17,8 @@ namespace Rhino.Display
     /// <summary>A picture of the view: blank, as nothing is drawn here.</summary>
     public Bitmap CaptureToBitmap(Size size) { return new Bitmap(size.Width, size.Height); }
     public static bool EnableDrawing { get; set; } = true;
+    /// <summary>Draws one frame of the active viewport.</summary>
+    public void Redraw() { if (EnableDrawing) DisplayPipeline.DrawFrame(ActiveViewport); }
     public RhinoDoc Document { get; }
     public RhinoViewport MainViewport { get; }
     public RhinoViewport ActiveViewport { get; }

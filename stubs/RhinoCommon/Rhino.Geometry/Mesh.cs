@@ -131,6 +131,14 @@ public class Mesh : GeometryBase
     return best;
   }
 
+  /// <summary>Index of the nearest face, with the nearest point on it; -1 beyond maximumDistance (when positive).</summary>
+  public int ClosestPoint(Point3d testPoint, out Point3d pointOnMesh, double maximumDistance)
+  {
+    MeshPoint mp = ClosestMeshPoint(testPoint, maximumDistance);
+    pointOnMesh = mp == null ? Point3d.Unset : mp.Point;
+    return mp == null ? -1 : mp.FaceIndex;
+  }
+
   internal Point3d V(int i)
   {
     return new Point3d(m_vertices[i].X, m_vertices[i].Y, m_vertices[i].Z);

@@ -21,6 +21,8 @@ namespace Rhino.Input.Custom
     public void EnableCurveSnapTangentBar(bool drawTangentBarAtSnapPoint, bool drawEndPoints) { }
     public void EnableCurveSnapPerpBar(bool drawPerpBarAtSnapPoint, bool drawEndPoints) { }
     public void EnableCurveSnapArrow(bool drawDirectionArrowAtSnapPoint, bool reverseArrow) { }
+    /// <summary>Snapping follows the mouse, which is not here; typed points are taken as typed.</summary>
+    public void AddSnapPoint(Point3d point) { }
 
     /// <summary>Typed points are moved onto the plane (straight down its normal).</summary>
     public bool Constrain(Plane plane, bool allowElevator) { m_constraint = plane; return plane.IsValid; }
