@@ -1,7 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using Grasshopper;
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Parameters;
+using Grasshopper.Kernel.Special;
 using Xunit;
 
 namespace Tests;
@@ -42,5 +47,51 @@ public class GalapagosComponentsTests
     {
       File.Delete(path);
     }
+  }
+
+  static GH_NumberSlider Slider(GH_Document doc, decimal value)
+  {
+    var slider = new GH_NumberSlider();
+    slider.Slider.DecimalPlaces = 0;
+    slider.Slider.Minimum = 0;
+    slider.Slider.Maximum = 20;
+    slider.Slider.Value = value;
+    doc.AddObject(slider, false);
+    return slider;
+  }
+
+  [Fact]
+  public void EditorStartEvolvesTheSlidersTowardsTheBestFitness()
+  {
+    EtoHeadless.HeadlessPlatform.Init();
+    var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
+    // Fitness is the first slider's value, so the best genome puts it at its maximum, 20.
+    GH_NumberSlider a = Slider(doc, 3), b = Slider(doc, 7);
+    var fitness = new Param_Number();
+    doc.AddObject(fitness, false);
+    fitness.AddSource(a);
+    doc.NewSolution(false);
+
+    dynamic solver = Instances.ComponentServer.EmitObject(GalapagosId);
+    solver.Output = fitness.InstanceGuid;
+    solver.Inputs.Add(a.InstanceGuid);
+    solver.Inputs.Add(b.InstanceGuid);
+    solver.Settings.GA_FruitlessLimit = 5;
+    doc.AddObject((IGH_DocumentObject)solver, false);
+
+    Type editorType = ((object)solver).GetType().Assembly.GetType("GalapagosComponents.GalapagosEditor");
+    dynamic editor = Activator.CreateInstance(editorType);
+    editor.SetOwner(solver);
+    var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+    var gaButton = (System.Windows.Forms.ToolStripButton)editorType.GetField("GA_SolverButton", flags).GetValue(editor);
+    gaButton.Checked = true;
+    var run = (Task)editorType.GetMethod("StartUtil", flags).Invoke(editor, new object[] { null, 1.0 });
+    while (!run.IsCompleted)
+      System.Windows.Forms.Application.DoEvents();
+    run.Wait();
+
+    // The run ends with the model at the fittest genome it found.
+    Assert.Equal(20m, a.Slider.Value);
+    Assert.Equal(20.0, fitness.VolatileData.AllData(true).Cast<Grasshopper.Kernel.Types.GH_Number>().Single().Value);
   }
 }
