@@ -53,6 +53,9 @@ namespace EtoHeadless
       var name = method.Name;
       if (HandlerType == typeof(Eto.Forms.Screen.IScreensHandler))
         return name == "get_Screens" ? new[] { PrimaryScreen() } : (object)PrimaryScreen();
+      // A window is on the one screen there is.
+      if (name == "get_Screen" && typeof(Eto.Forms.Window.IHandler).IsAssignableFrom(HandlerType))
+        return PrimaryScreen();
       if (name.StartsWith("set_", StringComparison.Ordinal) && args.Length == 1)
       {
         var property = name.Substring(4);

@@ -56,6 +56,8 @@ public class MeshFaceList : IEnumerable<MeshFace>
 
   public bool SetFace(int index, MeshFace face)
   {
+    // Setting the face one past the end appends it, so a list can be filled by index.
+    if (index == L.Count) { L.Add(face); return true; }
     if (index < 0 || index >= L.Count) return false;
     L[index] = face;
     return true;

@@ -58,6 +58,8 @@ public class MeshVertexList : IEnumerable<Point3f>
 
   bool SetVertex(int index, float x, float y, float z)
   {
+    // Setting the vertex one past the end appends it, so a list can be filled by index.
+    if (index == L.Count) { L.Add(new Point3f(x, y, z)); return true; }
     if (index < 0 || index >= L.Count) return false;
     L[index] = new Point3f(x, y, z);
     return true;
