@@ -8,7 +8,7 @@ public class EtoTests
   // A dialog built on the headless platform: the values set through its controls read back, a
   // checkbox set in code raises CheckedChanged as on a real platform, ShowModal returns at once with
   // the current result, and the OK button closes it with the result its own click handler computes.
-  // (The real-dialog test comes once 010's Loft Options or 003's developer settings compile.)
+  // (A real dialog of the parts on this platform: SurfaceTests' Loft Options test.)
   [Fact]
   public void DialogOnHeadlessPlatformKeepsValuesAndComputesItsResult()
   {

@@ -18,7 +18,7 @@ namespace SurfaceComponents
     }
     public override Bitmap Icon
     {
-      get { return Properties.Resources.SurfaceComponentsLibrary; }
+      get { return global::SurfaceComponents.Resources.SurfaceComponentsLibrary; }
     }
     public override string Description
     {

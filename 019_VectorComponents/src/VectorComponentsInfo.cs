@@ -9,7 +9,7 @@ namespace VectorComponents
         public override string Name => "Vector Components";
 
         //Return a 24x24 pixel bitmap to represent this GHA library.
-        public override Bitmap Icon => Properties.Resources.VectorComponentsLibrary;
+        public override Bitmap Icon => global::VectorComponents.Resources.VectorComponentsLibrary;
 
         //Return a short string describing the purpose of this GHA library.
         public override string Description => "Provides components for point, vector and plane operations";

@@ -110,8 +110,8 @@ namespace MathComponents.ArrayComponents
         // Mild and Offending use the standard icon. Every other level gets the Safe icon.
         switch (CentralSettings.PruderyLevel)
         {
-          case GH_PruderyFilter.Mild:
-          case GH_PruderyFilter.Offending:
+          case GH_PruderyFilter.None:
+          case GH_PruderyFilter.Low:
             return Properties.Resources.Duplicate_24x24;
           default:
             return Properties.Resources.Duplicate_Safe_24x24;

@@ -114,7 +114,7 @@ namespace MathComponents.ArrayComponents
           int     offsetI = 0;
           // Items whose offset lands outside the tree, and cannot be wrapped, are skipped, so A
           // and B may hold fewer items than the input tree.
-          if (!mask.OffsetPath(P, j, tree, out offsetP, out offsetI))
+          if (!mask.OffsetPath(P, j, tree, ref offsetP, ref offsetI))
             continue;
 
           // Get current value and append to "A" list at path P

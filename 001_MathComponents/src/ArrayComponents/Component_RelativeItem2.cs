@@ -88,7 +88,7 @@ namespace MathComponents.ArrayComponents
           int     offsetI = 0;
           // The offset is checked against tree B, so tree A's paths and indices need not exist in
           // tree B.
-          if (!mask.OffsetPath(P, j, treeB, out offsetP, out offsetI))
+          if (!mask.OffsetPath(P, j, treeB, ref offsetP, ref offsetI))
             continue;
 
           // Get current value and append to "A" list at path P

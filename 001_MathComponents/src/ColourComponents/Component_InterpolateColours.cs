@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
+using MathComponents.Helpers;
 
 namespace MathComponents.ColourComponents
 {

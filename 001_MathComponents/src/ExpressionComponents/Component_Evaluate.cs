@@ -272,7 +272,7 @@ namespace MathComponents.ExpressionComponents
 
                 // A void result means the expression yielded no value, so output null and list the
                 // variable names to help diagnose it.
-                if (result.Type == GH_VariantType.Void)
+                if (result.Type == GH_VariantType.@null)
                 {
                     List<string> names = new List<string>();
 

@@ -131,7 +131,7 @@ namespace MathComponents.ExpressionComponents
                     switch (Owner.RuntimeMessageLevel)
                     {
                         case GH_RuntimeMessageLevel.Remark:
-                            pal = GH_Palette.Remote; break;
+                            pal = GH_Palette.Normal; break;
                         case GH_RuntimeMessageLevel.Warning:
                             pal = GH_Palette.Warning; break;
                         case GH_RuntimeMessageLevel.Error:

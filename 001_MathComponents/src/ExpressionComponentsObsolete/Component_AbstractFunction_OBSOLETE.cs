@@ -50,7 +50,7 @@ namespace MathComponents.ExpressionComponentsObsolete
     }
     public override void CreateAttributes()
     {
-      this.m_attributes = (IGH_Attributes) new AbstractFunctionComponentAttributes((GH_Component) this);
+      this.m_attributes = (IGH_Attributes) new AbstractFunctionComponentAttributes(this);
     }
     protected abstract override Bitmap Icon { get; }
 

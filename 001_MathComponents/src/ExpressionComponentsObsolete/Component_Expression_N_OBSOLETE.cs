@@ -272,7 +272,7 @@ namespace MathComponents.ExpressionComponentsObsolete
 
                 GH_Variant result = expPar.Evaluate(m_queue);
 
-                if (result.Type == GH_VariantType.Null)
+                if (result.Type == GH_VariantType.@null)
                 {
                     string input = string.Empty;
                     foreach(GH_Variant v in vars) {

@@ -53,12 +53,12 @@ namespace MathComponents.ExpressionComponentsObsolete
 
                 switch (result.Type)
                 {
-                    case Grasshopper.Kernel.Expressions.GH_VariantType.Null:
+                    case Grasshopper.Kernel.Expressions.GH_VariantType.@null:
                         {
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Expression returned a NULL value");
                             break;
                         }
-                    case Grasshopper.Kernel.Expressions.GH_VariantType.Unknown:
+                    case Grasshopper.Kernel.Expressions.GH_VariantType.unknown:
                         {
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Expression returned an UNKNOWN value");
                             break;
@@ -177,12 +177,12 @@ namespace MathComponents.ExpressionComponentsObsolete
 
                 switch (result.Type)
                 {
-                    case Grasshopper.Kernel.Expressions.GH_VariantType.Null:
+                    case Grasshopper.Kernel.Expressions.GH_VariantType.@null:
                         {
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Expression returned a NULL value");
                             break;
                         }
-                    case Grasshopper.Kernel.Expressions.GH_VariantType.Unknown:
+                    case Grasshopper.Kernel.Expressions.GH_VariantType.unknown:
                         {
                             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Expression returned an UNKNOWN value");
                             break;

@@ -78,7 +78,7 @@ namespace MathComponents.FunctionComponents
     /// Explicit, Profanity and Violence levels show the standard icon. Every other level gets the
     /// alternate one.
     /// </summary>
-    protected override Bitmap Icon { get { switch (CentralSettings.PruderyLevel) { case GH_PruderyFilter.Explicit: case GH_PruderyFilter.Profanity: case GH_PruderyFilter.Violence: return MathComponents.Properties.Resources.Random_24x24; default: return MathComponents.Properties.Resources.Random_Safe__24x24; } } }
+    protected override Bitmap Icon { get { switch (CentralSettings.PruderyLevel) { case GH_PruderyFilter.None: case GH_PruderyFilter.Low: case GH_PruderyFilter.Medium: return MathComponents.Properties.Resources.Random_24x24; default: return MathComponents.Properties.Resources.Random_Safe__24x24; } } }
     public override Guid ComponentGuid { get { return new Guid("{B7E4E0EF-A01D-48c4-93BE-2A12D4417E22}"); } }
     protected override string HelpDescription
     {

@@ -15,7 +15,7 @@ namespace MathComponents.OperatorComponents
     public class Component_BlurNumbers : GH_Component
     {
         public Component_BlurNumbers()
-            : base("Blur Numbers", "NBlur", "Blur a list of numbers by averaging neighbours", "Math", "Util")
+            : base("Blur Numbers", "NBlur", "Blur a list of numbers by averaging neighbours", "Maths", "Util")
         {
         }
 

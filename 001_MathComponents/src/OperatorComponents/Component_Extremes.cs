@@ -72,11 +72,11 @@ namespace MathComponents.OperatorComponents
 				GH_QuickCastType type = cast.QC_Type;
 				switch (type)
 				{
-					case GH_QuickCastType.logic:
-					case GH_QuickCastType.integer:
-					case GH_QuickCastType.number:
+					case GH_QuickCastType.@bool:
+					case GH_QuickCastType.@int:
+					case GH_QuickCastType.num:
 					case GH_QuickCastType.text:
-					case GH_QuickCastType.vector:
+					case GH_QuickCastType.vec:
 						break;
 					default:
 						{
@@ -103,7 +103,7 @@ namespace MathComponents.OperatorComponents
 			/// compute extremes
 			switch (casttype)
 			{
-				case GH_QuickCastType.logic:
+				case GH_QuickCastType.@bool:
 					{
 						// With booleans the minimum is true only if every item is true and the
 						// maximum is true if any item is, like AND and OR.
@@ -120,7 +120,7 @@ namespace MathComponents.OperatorComponents
 						DA.SetData(1, maxi);
 					}
 					break;
-				case GH_QuickCastType.integer:
+				case GH_QuickCastType.@int:
 					{
 						// The starting values are the opposite extremes, so the first item
 						// replaces both of them.
@@ -138,7 +138,7 @@ namespace MathComponents.OperatorComponents
 						DA.SetData(1, maxi);
 					}
 					break;
-				case GH_QuickCastType.number:
+				case GH_QuickCastType.num:
 					{
 						double mini = double.MaxValue;
 						double maxi = double.MinValue;
@@ -171,7 +171,7 @@ namespace MathComponents.OperatorComponents
 						DA.SetData(1, maxi);
 					}
 					break;
-				case GH_QuickCastType.vector:
+				case GH_QuickCastType.vec:
 					{
 						Vector3d mini = casts[0].QC_Vec();
 						Vector3d maxi = casts[0].QC_Vec();
@@ -217,36 +217,36 @@ namespace MathComponents.OperatorComponents
 				return true;
 			}
 
-			if (t0 == GH_QuickCastType.integer & t1 == GH_QuickCastType.logic)
+			if (t0 == GH_QuickCastType.@int & t1 == GH_QuickCastType.@bool)
 			{
 				return true;
 			}
 
-			if (t0 == GH_QuickCastType.logic & t1 == GH_QuickCastType.integer)
+			if (t0 == GH_QuickCastType.@bool & t1 == GH_QuickCastType.@int)
 			{
-				t0 = GH_QuickCastType.integer;
+				t0 = GH_QuickCastType.@int;
 				return true;
 			}
 
-			if (t0 == GH_QuickCastType.number & t1 == GH_QuickCastType.logic)
-			{
-				return true;
-			}
-
-			if (t0 == GH_QuickCastType.logic & t1 == GH_QuickCastType.number)
-			{
-				t0 = GH_QuickCastType.number;
-				return true;
-			}
-
-			if (t0 == GH_QuickCastType.number & t1 == GH_QuickCastType.integer)
+			if (t0 == GH_QuickCastType.num & t1 == GH_QuickCastType.@bool)
 			{
 				return true;
 			}
 
-			if (t0 == GH_QuickCastType.integer & t1 == GH_QuickCastType.number)
+			if (t0 == GH_QuickCastType.@bool & t1 == GH_QuickCastType.num)
 			{
-				t0 = GH_QuickCastType.number;
+				t0 = GH_QuickCastType.num;
+				return true;
+			}
+
+			if (t0 == GH_QuickCastType.num & t1 == GH_QuickCastType.@int)
+			{
+				return true;
+			}
+
+			if (t0 == GH_QuickCastType.@int & t1 == GH_QuickCastType.num)
+			{
+				t0 = GH_QuickCastType.num;
 				return true;
 			}
 
@@ -258,7 +258,7 @@ namespace MathComponents.OperatorComponents
 		// Allows removal of input parameters while more than one remains
 		public bool CanRemoveParameter(GH_ParameterSide side, int index)
 		{
-			if (side == GH_ParameterSide.output) { return false; }
+			if (side == GH_ParameterSide.Output) { return false; }
 			// At least one input must remain.
 			if (Params.Input.Count <= 1) { return false; } // there must be a minimum amount of input pins
 
@@ -268,7 +268,7 @@ namespace MathComponents.OperatorComponents
 		// Allows insertion of input parameters
 		public bool CanInsertParameter(GH_ParameterSide side, int index)
 		{
-			return side == GH_ParameterSide.input;
+			return side == GH_ParameterSide.Input;
 		}
 
 		// return empty object for creating new parameter

@@ -10,6 +10,7 @@ namespace MathComponents.OperatorComponents
 	using System.Drawing;
 	using Rhino.Geometry;
 	using MathComponents.ColourComponents;
+	using MathComponents.Helpers;
 
 	/// <summary>
 	/// Summation of a variable list of inputs 
@@ -31,22 +32,22 @@ namespace MathComponents.OperatorComponents
 				{
 					switch (m_type)
 					{
-						case GH_QuickCastType.integer:
+						case GH_QuickCastType.@int:
 							// The integer total is kept in a long so that sums past the int range
 							// do not wrap; such totals come out as a number instead, e.g.
 							// int.MaxValue + 1 gives 2147483648.0.
 							if (m_integer > int.MaxValue) { return new GH_Number(Convert.ToDouble(m_integer)); }
 							if (m_integer < int.MinValue) { return new GH_Number(Convert.ToDouble(m_integer)); }
 							return new GH_Integer(Convert.ToInt32(m_integer));
-						case GH_QuickCastType.number:
+						case GH_QuickCastType.num:
 							return new GH_Number(m_number);
 						case GH_QuickCastType.complex:
 							return new GH_ComplexNumber(m_complex);
-						case GH_QuickCastType.colour:
+						case GH_QuickCastType.col:
 							return new GH_Colour(m_color);
-						case GH_QuickCastType.point:
+						case GH_QuickCastType.pt:
 							return new GH_Point(m_point);
-						case GH_QuickCastType.vector:
+						case GH_QuickCastType.vec:
 							return new GH_Vector(m_vector);
 						default:
 							return null;
@@ -87,7 +88,7 @@ namespace MathComponents.OperatorComponents
 					GH_Variant variant = GH_Convert.ParseExpression(data.QC_Text(), true);
 					// An expression that does not evaluate may still name a colour, so colour
 					// parsing is tried before the text is rejected.
-					if (variant.Type == GH_VariantType.unset)
+					if (variant.Type == GH_VariantType.@null)
 					{
 						Color color = new Color();
 						if (GH_Convert.ToColor(data.QC_Text(), ref color, GH_Conversion.Primary))
@@ -104,21 +105,21 @@ namespace MathComponents.OperatorComponents
 					{
 						// Reached only when the text parsed as a colour, which has already
 						// replaced data above.
-						case GH_VariantType.unset:
+						case GH_VariantType.@null:
 							break;
-						case GH_VariantType.logic:
+						case GH_VariantType.@bool:
 							data = new GH_Boolean(variant._Bool);
 							break;
 						case GH_VariantType.complex:
 							data = new GH_ComplexNumber(variant._Complex);
 							break;
-						case GH_VariantType.number:
+						case GH_VariantType.@double:
 							data = new GH_Number(variant._Double);
 							break;
-						case GH_VariantType.integer:
+						case GH_VariantType.@int:
 							data = new GH_Integer(variant._Int);
 							break;
-						case GH_VariantType.point3d:
+						case GH_VariantType.point:
 							data = new GH_Point(variant._Point);
 							break;
 						default:
@@ -129,97 +130,97 @@ namespace MathComponents.OperatorComponents
 				}
 				switch (data.QC_Type)
 				{
-					case GH_QuickCastType.logic:
+					case GH_QuickCastType.@bool:
 						{
 							// A true boolean counts as 1 and a false one as 0 against integer,
 							// number and complex totals.
 							switch (m_type)
 							{
-								case GH_QuickCastType.integer:
+								case GH_QuickCastType.@int:
 									if (data.QC_Bool()) { m_integer += 1; }
 									return true;
-								case GH_QuickCastType.number:
+								case GH_QuickCastType.num:
 									if (data.QC_Bool()) { m_number += 1; }
 									return true;
 								case GH_QuickCastType.complex:
 									if (data.QC_Bool()) { m_complex += new Complex(1, 0); }
 									return true;
-								case GH_QuickCastType.point:
+								case GH_QuickCastType.pt:
 									message = "Booleans cannot be added to points";
 									return false;
-								case GH_QuickCastType.vector:
+								case GH_QuickCastType.vec:
 									message = "Booleans cannot be added to vectors";
 									return false;
-								case GH_QuickCastType.colour:
+								case GH_QuickCastType.col:
 									message = "Booleans cannot be added to colours";
 									return false;
 								default:
 									{
-										m_type = GH_QuickCastType.integer;
+										m_type = GH_QuickCastType.@int;
 										if (data.QC_Bool()) { m_integer = 1; }
 										else { m_integer = 0; }
 										return true;
 									}
 							}
 						}
-					case GH_QuickCastType.integer:
+					case GH_QuickCastType.@int:
 						{
 							switch (m_type)
 							{
-								case GH_QuickCastType.integer:
+								case GH_QuickCastType.@int:
 									m_integer += data.QC_Int();
 									return true;
-								case GH_QuickCastType.number:
+								case GH_QuickCastType.num:
 									m_number += data.QC_Int();
 									return true;
 								case GH_QuickCastType.complex:
 									m_complex += new Complex(data.QC_Int(), 0);
 									return true;
-								case GH_QuickCastType.point:
+								case GH_QuickCastType.pt:
 									message = "Integers cannot be added to points";
 									return false;
-								case GH_QuickCastType.vector:
+								case GH_QuickCastType.vec:
 									message = "Integers cannot be added to vectors";
 									return false;
-								case GH_QuickCastType.colour:
+								case GH_QuickCastType.col:
 									message = "Numbers cannot be added to colours";
 									return false;
 								default:
 									{
-										m_type = GH_QuickCastType.integer;
+										m_type = GH_QuickCastType.@int;
 										m_integer = data.QC_Int();
 										return true;
 									}
 							}
 						}
-					case GH_QuickCastType.number:
+					case GH_QuickCastType.num:
 						{
 							switch (m_type)
 							{
-								case GH_QuickCastType.integer:
-									m_type = GH_QuickCastType.number;
+								case GH_QuickCastType.@int:
+									m_type = GH_QuickCastType.num;
 									// An integer total is widened to a number here and keeps its
 									// value, e.g. total 3 plus 0.5 gives number 3.5.
 									m_number = m_integer + data.QC_Num();
 									return true;
-								case GH_QuickCastType.number:
+								case GH_QuickCastType.num:
 									m_number += data.QC_Num();
 									return true;
 								case GH_QuickCastType.complex:
 									m_complex += new Complex(data.QC_Num(), 0);
 									return true;
-								case GH_QuickCastType.point:
+								case GH_QuickCastType.pt:
 									message = "Numbers cannot be added to points";
 									return false;
-								case GH_QuickCastType.vector:
+								case GH_QuickCastType.vec:
 									message = "Numbers cannot be added to vectors";
 									return false;
-								case GH_QuickCastType.colour:
+								case GH_QuickCastType.col:
 									message = "Numbers cannot be added to colours";
 									return false;
 								default:
 									{
-										m_type = GH_QuickCastType.number;
+										m_type = GH_QuickCastType.num;
 										m_number = data.QC_Num();
 										return true;
 									}
@@ -229,26 +230,26 @@ namespace MathComponents.OperatorComponents
 						{
 							switch (m_type)
 							{
-								case GH_QuickCastType.integer:
+								case GH_QuickCastType.@int:
 									m_type = GH_QuickCastType.complex;
 									// Integer and number totals are widened to complex with a zero
 									// imaginary part before the new value is added.
 									m_complex = new Complex(m_integer, 0) + data.QC_Complex();
 									return true;
-								case GH_QuickCastType.number:
+								case GH_QuickCastType.num:
 									m_type = GH_QuickCastType.complex;
 									m_complex = (new Complex(m_number, 0)) + data.QC_Complex();
 									return true;
 								case GH_QuickCastType.complex:
 									m_complex += data.QC_Complex();
 									return true;
-								case GH_QuickCastType.point:
+								case GH_QuickCastType.pt:
 									message = "Complex numbers cannot be added to points";
 									return false;
-								case GH_QuickCastType.vector:
+								case GH_QuickCastType.vec:
 									message = "Complex numbers cannot be added to vectors";
 									return false;
-								case GH_QuickCastType.colour:
+								case GH_QuickCastType.col:
 									message = "Complex numbers cannot be added to colours";
 									return false;
 								default:
@@ -259,26 +260,26 @@ namespace MathComponents.OperatorComponents
 									}
 							}
 						}
-					case GH_QuickCastType.colour:
+					case GH_QuickCastType.col:
 						{
 							switch (m_type)
 							{
-								case GH_QuickCastType.integer:
+								case GH_QuickCastType.@int:
 									message = "colours cannot be added to points";
 									return false;
-								case GH_QuickCastType.number:
+								case GH_QuickCastType.num:
 									message = "colours cannot be added to points";
 									return false;
 								case GH_QuickCastType.complex:
 									message = "colours cannot be added to points";
 									return false;
-								case GH_QuickCastType.point:
+								case GH_QuickCastType.pt:
 									message = "colours cannot be added to points";
 									return false;
-								case GH_QuickCastType.vector:
+								case GH_QuickCastType.vec:
 									message = "colours cannot be added to vectors";
 									return false;
-								case GH_QuickCastType.colour:
+								case GH_QuickCastType.col:
 									// Channels are summed as ints so that byte overflow cannot
 									// wrap, e.g. R 200 + 100 = 300; ColourUtil.ColourFromARGB then
 									// builds the stored colour from these sums.
@@ -290,71 +291,71 @@ namespace MathComponents.OperatorComponents
 									return true;
 								default:
 									{
-										m_type = GH_QuickCastType.colour;
+										m_type = GH_QuickCastType.col;
 										m_color = data.QC_Col();
 										return true;
 									}
 							}
 						}
-					case GH_QuickCastType.point:
+					case GH_QuickCastType.pt:
 						{
 							switch (m_type)
 							{
-								case GH_QuickCastType.integer:
+								case GH_QuickCastType.@int:
 									message = "Points cannot be added to integers";
 									return false;
-								case GH_QuickCastType.number:
+								case GH_QuickCastType.num:
 									message = "Points cannot be added to numbers";
 									return false;
 								case GH_QuickCastType.complex:
 									message = "Points cannot be added to complex numbers";
 									return false;
-								case GH_QuickCastType.point:
+								case GH_QuickCastType.pt:
 									m_point += data.QC_Pt();
 									return true;
-								case GH_QuickCastType.vector:
+								case GH_QuickCastType.vec:
 									// A point added to a vector total is taken as its offset from
 									// the origin, so the total stays a vector.
 									m_vector += data.QC_Pt() - Point3d.Origin;
 									return true;
-								case GH_QuickCastType.colour:
+								case GH_QuickCastType.col:
 									message = "Points cannot be added to colours";
 									return false;
 								default:
 									{
-										m_type = GH_QuickCastType.point;
+										m_type = GH_QuickCastType.pt;
 										m_point = data.QC_Pt();
 										return true;
 									}
 							}
 						}
-					case GH_QuickCastType.vector:
+					case GH_QuickCastType.vec:
 						{
 							switch (m_type)
 							{
-								case GH_QuickCastType.integer:
+								case GH_QuickCastType.@int:
 									message = "Vectors cannot be added to integers";
 									return false;
-								case GH_QuickCastType.number:
+								case GH_QuickCastType.num:
 									message = "Vectors cannot be added to numbers";
 									return false;
 								case GH_QuickCastType.complex:
 									message = "Vectors cannot be added to complex numbers";
 									return false;
-								case GH_QuickCastType.point:
+								case GH_QuickCastType.pt:
 									// A vector added to a point total moves the point, so the
 									// total stays a point.
 									m_point += data.QC_Vec();
 									return true;
-								case GH_QuickCastType.vector:
+								case GH_QuickCastType.vec:
 									m_vector += data.QC_Vec();
 									return true;
-								case GH_QuickCastType.colour:
+								case GH_QuickCastType.col:
 									message = "Vectors cannot be added to colours";
 									return false;
 								default:
 									{
-										m_type = GH_QuickCastType.vector;
+										m_type = GH_QuickCastType.vec;
 										m_vector = data.QC_Vec();
 										return true;
 									}
@@ -380,7 +381,7 @@ namespace MathComponents.OperatorComponents
 				"Addition",
 				"A+B",
 				"Mathematical addition",
-				"Math", "Operators"
+				"Maths", "Operators"
 			)
 		{
 		}
@@ -468,13 +469,13 @@ namespace MathComponents.OperatorComponents
 
 		#region IGH_VariableParameterComponent interface implementation
 		// can input parameters be inserted
-		public bool CanInsertParameter(GH_ParameterSide side, int index) { return side == GH_ParameterSide.input; }
+		public bool CanInsertParameter(GH_ParameterSide side, int index) { return side == GH_ParameterSide.Input; }
 
 		// can input parameters be removed
 		public bool CanRemoveParameter(GH_ParameterSide side, int index)
 		{
 			// can never remove items from the output
-			if (side == GH_ParameterSide.output) { return false; }
+			if (side == GH_ParameterSide.Output) { return false; }
 
 			// must have at least two input items
 			if (Params.Input.Count < 2) { return false; }

@@ -78,8 +78,8 @@ namespace MathComponents.StringComponents
       // upper-casing above.
       if (string.IsNullOrEmpty(pattern) == false)
       {
-        if (caseSensitive) { if (Grasshopper.StringType.StrLikeBinary(text, pattern) == false) { DA.SetData(0, false); return; } }
-        else { if (Grasshopper.StringType.StrLikeBinary(text.ToUpperInvariant(), pattern.ToUpperInvariant()) == false) { DA.SetData(0, false); return; } }
+        if (caseSensitive) { if (Microsoft.VisualBasic.CompilerServices.StringType.StrLikeBinary(text, pattern) == false) { DA.SetData(0, false); return; } }
+        else { if (Microsoft.VisualBasic.CompilerServices.StringType.StrLikeBinary(text.ToUpperInvariant(), pattern.ToUpperInvariant()) == false) { DA.SetData(0, false); return; } }
       }
 
       if (string.IsNullOrEmpty(regex) == false)

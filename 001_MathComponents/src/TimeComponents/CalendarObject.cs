@@ -438,7 +438,7 @@ namespace MathComponents.TimeComponents {
         this.YearParameter = this.m_yearAnimator.CurrentValue();
         // While the snap animation runs, a redraw is scheduled so Render keeps advancing it; it is
         // dropped once over.
-        if (this.m_yearAnimator.Phase == GH_AnimationPhase.Over) {
+        if (this.m_yearAnimator.Phase == GH_AnimationPhase.After) {
           this.m_yearAnimator = null;
         } else {
           canvas.ScheduleRegen(5);
@@ -446,7 +446,7 @@ namespace MathComponents.TimeComponents {
       }
       if (this.m_monthAnimator != null) {
         this.MonthParameter = this.m_monthAnimator.CurrentValue();
-        if (this.m_monthAnimator.Phase == GH_AnimationPhase.Over) {
+        if (this.m_monthAnimator.Phase == GH_AnimationPhase.After) {
           this.m_monthAnimator = null;
         } else {
           canvas.ScheduleRegen(5);

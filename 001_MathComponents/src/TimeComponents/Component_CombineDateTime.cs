@@ -9,7 +9,7 @@ namespace MathComponents.TimeComponents
     public class Component_CombineDateTime : GH_Component
     {
         public Component_CombineDateTime()
-            : base("Combine Date & Time", "CDate", "Combine a pure date and a pure time into a single date", "Math", "Time")
+            : base("Combine Date & Time", "CDate", "Combine a pure date and a pure time into a single date", "Maths", "Time")
         { }
 
         protected override System.Drawing.Bitmap Icon

@@ -16,7 +16,7 @@ namespace MathComponents.TimeComponents
   public class Component_CreateDate : GH_Component
   {
     public Component_CreateDate()
-      : base("Construct Date", "Date", "Construct a date and time instance.", "Math", "Time")
+      : base("Construct Date", "Date", "Construct a date and time instance.", "Maths", "Time")
     { }
 
     protected override System.Drawing.Bitmap Icon

@@ -36,7 +36,7 @@ namespace MathComponents.TimeComponents
     /// Initializes a new instance of the Component_CreateDateExotic class.
     /// </summary>
     public Component_CreateDateExotic()
-      : base("Construct Exotic Date", "DateEx", "Construct a date using a specific calendar", "Math", "Time")
+      : base("Construct Exotic Date", "DateEx", "Construct a date using a specific calendar", "Maths", "Time")
     {
       // Set the calendar before UpdateMessage so the label under the component shows it from the
       // start.

@@ -15,7 +15,7 @@ namespace MathComponents.TimeComponents
     /// Initializes a new instance of the Component_CreateSmoothTime class.
     /// </summary>
     public Component_CreateSmoothTime()
-      : base("Construct Smooth Time", "SmTime", "Construct a time instance from smooth components", "Math", "Time")
+      : base("Construct Smooth Time", "SmTime", "Construct a time instance from smooth components", "Maths", "Time")
     {
     }
 

@@ -14,7 +14,7 @@ namespace MathComponents.TimeComponents
     /// Initializes a new instance of the Component_CreateTime class.
     /// </summary>
     public Component_CreateTime()
-      : base("Construct Time", "Time", "Construct a time instance", "Math", "Time")
+      : base("Construct Time", "Time", "Construct a time instance", "Maths", "Time")
     {
     }
 

@@ -12,7 +12,7 @@ namespace MathComponents.TimeComponents
 
     public Component_DateRange()
       : base("Date Range", "RDate", "Create a range of successive dates or times",
-             "Math", "Time")
+             "Maths", "Time")
     {
     }
 
@@ -85,16 +85,16 @@ namespace MathComponents.TimeComponents
 
       switch (kind)
       {
-        case GH_TimeKind.Pure:
+        case GH_TimeKind.Mixed:
           AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Interpolation requires both A and B to represent pure times");
           return;
-        case GH_TimeKind.Date:
+        case GH_TimeKind.PureTime:
           // Both ends are shifted by the same number of ticks, so the spacing between values does
           // not change.
           ta -= 2;
           tb -= 2;
           break;
-        case GH_TimeKind.DateTime:
+        case GH_TimeKind.PureDate:
           ta -= 1;
           tb -= 1;
           break;
@@ -125,7 +125,7 @@ namespace MathComponents.TimeComponents
 
       // Results are converted back to pure times only for the Date and Time kinds. DateTime
       // results are left as computed.
-      if (kind == GH_TimeKind.Date || kind == GH_TimeKind.Time)
+      if (kind == GH_TimeKind.PureTime || kind == GH_TimeKind.Mixed)
       {
         for (int i = 0; i <= times.Count - 1; i++)
           times[i] = GH_Convert.CreatePureTime(times[i]);

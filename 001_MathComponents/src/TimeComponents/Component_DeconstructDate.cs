@@ -13,7 +13,7 @@ namespace MathComponents.TimeComponents
     /// Initializes a new instance of the Component_DeconstructDate class.
     /// </summary>
     public Component_DeconstructDate()
-      : base("Deconstruct Date", "DDate", "Deconstruct a date into years, months, days, hours, minutes and seconds", "Math", "Time")
+      : base("Deconstruct Date", "DDate", "Deconstruct a date into years, months, days, hours, minutes and seconds", "Maths", "Time")
     {
     }
 

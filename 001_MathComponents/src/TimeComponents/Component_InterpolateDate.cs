@@ -9,7 +9,7 @@ namespace MathComponents.TimeComponents
     public class Component_InterpolateDate : GH_Component
     {
         public Component_InterpolateDate()
-            : base("Interpolate Date", "IntDate", "Interpolate between two dates or times.", "Math", "Time")
+            : base("Interpolate Date", "IntDate", "Interpolate between two dates or times.", "Maths", "Time")
         { }
 
         protected override System.Drawing.Bitmap Icon
@@ -63,16 +63,16 @@ namespace MathComponents.TimeComponents
             GH_TimeKind timeKind = GH_Convert.GetTimeKind(dateA, dateB);
             switch (timeKind)
             {
-                case GH_TimeKind.Time:
+                case GH_TimeKind.Mixed:
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Interpolation requires both A and B to represent pure times");
                     return;
 
-                case GH_TimeKind.Date:
+                case GH_TimeKind.PureTime:
                     ticksA -= 2;
                     ticksB -= 2;
                     break;
 
-                case GH_TimeKind.DateTime:
+                case GH_TimeKind.PureDate:
                     ticksA -= 1;
                     ticksB -= 1;
                     break;
@@ -85,7 +85,7 @@ namespace MathComponents.TimeComponents
             DateTime tInterp = new DateTime(interpTicks);
 
             // For the Date kind, the result is passed through CreatePureTime.
-            if (timeKind == GH_TimeKind.Date)
+            if (timeKind == GH_TimeKind.PureTime)
             {
                 DA.SetData(0, GH_Convert.CreatePureTime(tInterp));
             }

@@ -102,8 +102,10 @@ namespace Grasshopper.Kernel
       string[] parts = text.Trim().Trim('{', '}', '(', ')', '[', ']').Split(new[] { ',', ';', ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
       foreach (string part in parts)
       {
+        // Plain numbers only: the secondary number conversion of a text comes back here through
+        // the vector conversion, so calling it would never end.
         double d = 0.0;
-        if (!ToDouble_Secondary(part, ref d))
+        if (!double.TryParse(part, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d))
           return false;
         numbers.Add(d);
       }

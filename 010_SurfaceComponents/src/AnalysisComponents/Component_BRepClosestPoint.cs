@@ -67,7 +67,7 @@ namespace SurfaceComponents.AnalysisComponents
       get { return new Guid("{4BEEAD95-8AA2-4613-8BB9-24758A0F5C4C}"); }
     }
 
-    protected override System.Drawing.Bitmap Icon { get { return Others.Resources.BRepClosestPoint_24x24; } }
+    protected override System.Drawing.Bitmap Icon { get { return global::SurfaceComponents.Resources.BRepClosestPoint_24x24; } }
     public override IEnumerable<string> Keywords { get { return new string[] { "CP", "Nearest" }; } }
   }
 }

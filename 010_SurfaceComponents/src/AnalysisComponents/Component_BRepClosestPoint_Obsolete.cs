@@ -62,7 +62,7 @@ namespace SurfaceComponents.AnalysisComponents
       get { return new Guid("{CDD5D441-3BAD-4f19-A370-6CF180B6F0FA}"); }
     }
 
-    protected override System.Drawing.Bitmap Icon { get { return Others.Resources.BRepClosestPoint_24x24; } }
+    protected override System.Drawing.Bitmap Icon { get { return global::SurfaceComponents.Resources.BRepClosestPoint_24x24; } }
     public override IEnumerable<string> Keywords { get { return new string[] { "CP", "Nearest" }; } }
   }
 }

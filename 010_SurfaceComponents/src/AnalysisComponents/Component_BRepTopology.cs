@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Rhino.Geometry;
+using Plane = Rhino.Geometry.Plane;
 
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
@@ -639,7 +640,7 @@ namespace SurfaceComponents.AnalysisComponents
 
         public override GH_Exposure Exposure { get { return GH_Exposure.secondary | GH_Exposure.obscure; } }
         public override Guid ComponentGuid { get { return new Guid("{866EE39D-9EBF-4E1D-B209-324C56825605}"); } }
-        protected override Bitmap Icon { get { return SurfaceComponents.Resources.BrepTopology_24x24; } }
+        protected override Bitmap Icon { get { return global::SurfaceComponents.Resources.BrepTopology_24x24; } }
 
         public override BoundingBox ClippingBox
         {

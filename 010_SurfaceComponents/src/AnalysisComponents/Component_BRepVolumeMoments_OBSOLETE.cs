@@ -77,6 +77,6 @@ namespace SurfaceComponents.AnalysisComponents
       get { return new Guid("{FFDFCFC5-3933-4c38-B680-8BB530E243FF}"); }
     }
 
-    protected override System.Drawing.Bitmap Icon { get { return Others.Resources.VolumeMoments_24x24; } }
+    protected override System.Drawing.Bitmap Icon { get { return global::SurfaceComponents.Resources.VolumeMoments_24x24; } }
   }
 }

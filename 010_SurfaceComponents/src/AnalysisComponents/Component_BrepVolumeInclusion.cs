@@ -58,6 +58,6 @@ namespace SurfaceComponents.AnalysisComponents
       get { return new Guid("{E03561F8-0E66-41d3-AFDE-62049F152443}"); }
     }
 
-    protected override System.Drawing.Bitmap Icon { get { return Others.Resources.BrepInclusion_24x24; } }
+    protected override System.Drawing.Bitmap Icon { get { return global::SurfaceComponents.Resources.BrepInclusion_24x24; } }
   }
 }

@@ -79,6 +79,6 @@ namespace SurfaceComponents.AnalysisComponents
       get { return new Guid("{859DAA86-3AB7-49cb-9EDA-F2811C984070}"); }
     }
 
-    protected override System.Drawing.Bitmap Icon { get { return Others.Resources.BrepInclusionMultiple_24x24; } }
+    protected override System.Drawing.Bitmap Icon { get { return global::SurfaceComponents.Resources.BrepInclusionMultiple_24x24; } }
   }
 }

@@ -28,7 +28,7 @@ namespace SurfaceComponents.AnalysisComponents
 
     protected override Bitmap Icon
     {
-      get { return Others.Resources.ShapeInsideBrep_24x24; }
+      get { return global::SurfaceComponents.Resources.ShapeInsideBrep_24x24; }
     }
 
     public override GH_Exposure Exposure { get { return GH_Exposure.quinary; } }

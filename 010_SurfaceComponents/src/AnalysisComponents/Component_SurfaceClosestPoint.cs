@@ -86,7 +86,7 @@ namespace SurfaceComponents.AnalysisComponents
       get { return new Guid("{4A9E9A8E-0943-4438-B360-129C30F2BB0F}"); }
     }
 
-    protected override System.Drawing.Bitmap Icon { get { return Others.Resources.SurfaceClosestPoint_24x24; } }
+    protected override System.Drawing.Bitmap Icon { get { return global::SurfaceComponents.Resources.SurfaceClosestPoint_24x24; } }
     public override IEnumerable<string> Keywords { get { return new string[] { "CP", "Nearest" }; } }
   }
 }

@@ -64,6 +64,6 @@ namespace SurfaceComponents.AnalysisComponents
 
        public override GH_Exposure Exposure { get { return GH_Exposure.secondary | GH_Exposure.obscure; } }
        public override Guid ComponentGuid { get { return new Guid("{F241E42E-8983-4ed3-B869-621C07630B00}"); } }
-       protected override Bitmap Icon { get { return SurfaceComponents.Resources.SurfaceDimensions_24x24; } }
+       protected override Bitmap Icon { get { return global::SurfaceComponents.Resources.SurfaceDimensions_24x24; } }
     }
 }

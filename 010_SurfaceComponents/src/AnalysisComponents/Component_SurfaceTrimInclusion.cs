@@ -55,6 +55,6 @@ namespace SurfaceComponents.AnalysisComponents
       get { return new Guid("{F881810B-96DE-4668-A95A-F9A6D683E65C}"); }
     }
 
-    protected override System.Drawing.Bitmap Icon { get { return Others.Resources.TrimInclusion_24x24; } }
+    protected override System.Drawing.Bitmap Icon { get { return global::SurfaceComponents.Resources.TrimInclusion_24x24; } }
   }
 }

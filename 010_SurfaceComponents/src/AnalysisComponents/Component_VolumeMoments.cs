@@ -95,6 +95,6 @@ namespace SurfaceComponents.AnalysisComponents
       get { return new Guid("{4B5F79E1-C2B3-4b9c-B97D-470145A3CA74}"); }
     }
 
-    protected override System.Drawing.Bitmap Icon { get { return Others.Resources.VolumeMoments_24x24; } }
+    protected override System.Drawing.Bitmap Icon { get { return global::SurfaceComponents.Resources.VolumeMoments_24x24; } }
   }
 }

@@ -1,4 +1,3 @@
-using SurfaceComponents.Properties;
 using System;
 using System.Collections.Generic;
 using Grasshopper.Kernel;

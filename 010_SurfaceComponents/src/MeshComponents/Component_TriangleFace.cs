@@ -2,7 +2,6 @@ using System;
 using Rhino.Geometry;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
-using SurfaceComponents.Properties;
 
 namespace SurfaceComponents.MeshComponents
 {

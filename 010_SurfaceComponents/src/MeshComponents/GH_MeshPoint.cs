@@ -1,11 +1,14 @@
 using System;
 using System.Windows.Forms;
+using GH_IO;
 using GH_IO.Serialization;
+using Microsoft.VisualBasic.CompilerServices;
 using Grasshopper;
 using Grasshopper.GUI;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Geometry.SpatialTrees;
 using Grasshopper.Kernel.Types;
+using Rhino;
 using Rhino.Geometry;
 
 namespace SurfaceComponents.MeshComponents
@@ -183,7 +186,7 @@ namespace SurfaceComponents.MeshComponents
         {
             target = default(T);
             GH_Integer integer = new GH_Integer(Index);
-            return integer.CastTo(ref target);
+            return integer.CastTo(out target);
         }
 
         public object ScriptVariable()

@@ -5,7 +5,6 @@ using Rhino.Geometry.Intersect;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel;
-using SurfaceComponents.Properties;
 
 namespace SurfaceComponents.ShadingComponents
 {
@@ -65,7 +64,7 @@ namespace SurfaceComponents.ShadingComponents
       // The shape goes in first so it can shade itself. Obstructions are appended after it.
       mmeshes.Add(main);
       DA.GetDataList(1, mmeshes);
-      Mesh MasterMesh = SurfaceComponents.ShadingComponents.Component_Occlusion.CreateMasterMesh(mmeshes);
+      Mesh MasterMesh = global::SurfaceComponents.ShadingComponents.Component_Occlusion.CreateMasterMesh(mmeshes);
 
       bool lambert = false;
       DA.GetData(4, ref lambert);

@@ -5,7 +5,6 @@ using Rhino.Geometry.Intersect;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel;
-using SurfaceComponents.Properties;
 
 namespace SurfaceComponents.ShadingComponents
 {

@@ -92,7 +92,7 @@ namespace SurfaceComponents.SolidComponents
 
     protected override System.Drawing.Bitmap Icon
     {
-      get { return SurfaceComponents.Resources.BRepLineIntersection_24x24; }
+      get { return global::SurfaceComponents.Resources.BRepLineIntersection_24x24; }
     }
   }
 }

@@ -100,7 +100,7 @@ namespace SurfaceComponents.SurfaceComponents
 
     protected override System.Drawing.Bitmap Icon
     {
-      get { return Properties.Resources.JoinBreps_24x24; }
+      get { return global::SurfaceComponents.Resources.JoinBreps_24x24; }
     }
   }
 }

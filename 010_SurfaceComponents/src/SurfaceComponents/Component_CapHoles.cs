@@ -92,6 +92,6 @@ namespace SurfaceComponents.SurfaceComponents
     }
     public override GH_Exposure Exposure => GH_Exposure.tertiary | GH_Exposure.obscure;
     public override Guid ComponentGuid => new Guid("{F6409A9C-3D2A-4B14-9F2C-E3C3F2CB72F8}");
-    protected override System.Drawing.Bitmap Icon => Properties.Resources.CapHoles_24x24;
+    protected override System.Drawing.Bitmap Icon => global::SurfaceComponents.Resources.CapHoles_24x24;
   }
 }

@@ -48,6 +48,6 @@ namespace SurfaceComponents.SurfaceComponents
     }
     public override GH_Exposure Exposure => GH_Exposure.tertiary;
     public override Guid ComponentGuid => new Guid("{B648D933-DDEA-4e75-834C-8F6F3793E311}");
-    protected override System.Drawing.Bitmap Icon => Properties.Resources.CapPlanarHoles_24x24;
+    protected override System.Drawing.Bitmap Icon => global::SurfaceComponents.Resources.CapPlanarHoles_24x24;
   }
 }

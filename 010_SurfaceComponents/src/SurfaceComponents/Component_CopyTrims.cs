@@ -62,7 +62,7 @@ namespace SurfaceComponents.SurfaceComponents
 
     protected override System.Drawing.Bitmap Icon
     {
-      get { return Properties.Resources.ReTrim_24x24; }
+      get { return global::SurfaceComponents.Resources.ReTrim_24x24; }
     }
   }
 }

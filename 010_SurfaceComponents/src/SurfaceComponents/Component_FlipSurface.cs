@@ -106,6 +106,6 @@ namespace SurfaceComponents.SurfaceComponents
     }
     public override GH_Exposure Exposure => GH_Exposure.quarternary | GH_Exposure.obscure;
     public override Guid ComponentGuid => new Guid("{C3D1F2B8-8596-4e8d-8861-C28BA8FFB4F4}");
-    protected override System.Drawing.Bitmap Icon => Properties.Resources.BrepFlipNormals_24x24;
+    protected override System.Drawing.Bitmap Icon => global::SurfaceComponents.Resources.BrepFlipNormals_24x24;
   }
 }

@@ -110,7 +110,7 @@ namespace SurfaceComponents.SurfaceComponents
 
     protected override System.Drawing.Bitmap Icon
     {
-      get { return Properties.Resources.SubSurface_24x24; }
+      get { return global::SurfaceComponents.Resources.SubSurface_24x24; }
     }
   }
 }

@@ -14,7 +14,7 @@ namespace SurfaceComponents.SurfaceComponents
   {
     public Component_MapOntoSurface() : base("Map to Surface", "Map Srf", "Map a curve onto a surface via control points.", "Transform", "Morph") { }
     public override Guid ComponentGuid => new Guid("{FC5B7D12-7247-4de0-81BC-9B2C2F8F72F6}");
-    protected override System.Drawing.Bitmap Icon => Properties.Resources.MapOntoSurface_24x24;
+    protected override System.Drawing.Bitmap Icon => global::SurfaceComponents.Resources.MapOntoSurface_24x24;
     public override GH_Exposure Exposure => GH_Exposure.tertiary;
     protected override void RegisterInputParams(GH_InputParamManager pManager)
     {

@@ -61,7 +61,7 @@ namespace SurfaceComponents.SurfaceComponents
 
     protected override System.Drawing.Bitmap Icon
     {
-      get { return Properties.Resources.MergeCoplanarFaces_24x24; }
+      get { return global::SurfaceComponents.Resources.MergeCoplanarFaces_24x24; }
     }
   }
 }

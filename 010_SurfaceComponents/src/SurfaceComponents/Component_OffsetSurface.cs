@@ -62,6 +62,6 @@ namespace SurfaceComponents.SurfaceComponents
     }
     public override GH_Exposure Exposure => GH_Exposure.quarternary | GH_Exposure.obscure;
     public override Guid ComponentGuid => new Guid("{B25C5762-F90E-4839-9FC5-74B74AB42B1E}");
-    protected override System.Drawing.Bitmap Icon => Properties.Resources.SurfaceOffset_24x24;
+    protected override System.Drawing.Bitmap Icon => global::SurfaceComponents.Resources.SurfaceOffset_24x24;
   }
 }

@@ -85,6 +85,6 @@ namespace SurfaceComponents.SurfaceComponents
     }
     public override GH_Exposure Exposure => GH_Exposure.quarternary | GH_Exposure.obscure;
     public override Guid ComponentGuid => new Guid("{E7E43403-F913-4d83-8AFF-5B1C7A7F9FBC}");
-    protected override System.Drawing.Bitmap Icon => Properties.Resources.SurfaceOffsetLoose_24x24;
+    protected override System.Drawing.Bitmap Icon => global::SurfaceComponents.Resources.SurfaceOffsetLoose_24x24;
   }
 }

@@ -73,7 +73,7 @@ namespace SurfaceComponents.SurfaceComponents
 
     protected override System.Drawing.Bitmap Icon
     {
-      get { return Properties.Resources.CopyTrims_24x24; }
+      get { return global::SurfaceComponents.Resources.CopyTrims_24x24; }
     }
   }
 }

@@ -70,7 +70,7 @@ namespace SurfaceComponents.SurfaceComponents
 
     protected override System.Drawing.Bitmap Icon
     {
-      get { return Properties.Resources.RailRevolve_24x24; }
+      get { return global::SurfaceComponents.Resources.RailRevolve_24x24; }
     }
 
     public override GH_Exposure Exposure

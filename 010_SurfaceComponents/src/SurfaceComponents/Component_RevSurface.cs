@@ -72,7 +72,7 @@ namespace SurfaceComponents.SurfaceComponents
 
     protected override System.Drawing.Bitmap Icon
     {
-      get { return Properties.Resources.Revolve_24x24; }
+      get { return global::SurfaceComponents.Resources.Revolve_24x24; }
     }
   }
 }

@@ -32,7 +32,7 @@ namespace SurfaceComponents.SurfaceComponents
 
     protected override System.Drawing.Bitmap Icon
     {
-      get { return Properties.Resources.Sweep2_24x24; }
+      get { return global::SurfaceComponents.Resources.Sweep2_24x24; }
     }
 
     public override GH_Exposure Exposure

@@ -63,7 +63,7 @@ namespace SurfaceComponents.SurfaceComponents
 
     protected override System.Drawing.Bitmap Icon
     {
-      get { return Properties.Resources.UnTrim_24x24; }
+      get { return global::SurfaceComponents.Resources.UnTrim_24x24; }
     }
   }
 }

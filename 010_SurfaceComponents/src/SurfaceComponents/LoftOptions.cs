@@ -29,7 +29,7 @@ namespace SurfaceComponents.SurfaceComponents
       m_rebuild = 10;
       m_refit = 0.01;
       m_type = LoftType.Normal;
-      m_ends = LoftEnds.None;
+      m_ends = LoftEnds.a;
       m_simp = LoftSimplify.None;
     }
     /// <summary>

@@ -4,7 +4,6 @@ using Rhino;
 using Rhino.Geometry;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
-using Grasshopper.UI;
 using Grasshopper.Kernel.Parameters;
 using Rhino.Runtime;
 using Rhino.Collections;

@@ -6,7 +6,6 @@ namespace SurfaceComponents.SurfaceComponents
     using Rhino.Geometry;
     using Grasshopper.Kernel;
     using Grasshopper.Kernel.Types;
-    using Grasshopper.UI;
     using Grasshopper.Kernel.Parameters;
     using Rhino.Runtime;
     using System.Collections.Generic;

@@ -7,7 +7,6 @@ namespace SurfaceComponents.SurfaceComponents
     using Rhino.Geometry;
     using Grasshopper.Kernel;
     using Grasshopper.Kernel.Types;
-    using Grasshopper.UI;
     using Grasshopper.Kernel.Parameters;
     using Rhino.Runtime;
     using Rhino.Collections;
@@ -65,7 +64,7 @@ namespace SurfaceComponents.SurfaceComponents
                     this.numFit.DecimalPlaces = 0;
                     this.numFit.Value = args.RebuildCount;
                     break;
-                case Rhino.Geometry.LoftSimplify.Refit:
+                case LoftSimplify.Refit:
                     this.cmbSimplify.SelectedIndex = 2;
                     this.lblFit.Text = "Tolerance";
                     this.lblFit.Enabled = true;

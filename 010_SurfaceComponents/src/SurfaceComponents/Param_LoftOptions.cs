@@ -9,19 +9,15 @@ using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI.Base;
 using Grasshopper.GUI.HTML;
-using Grasshopper.Geometry;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Attributes;
-using Grasshopper.Kernel.Collections;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Expressions;
 using Grasshopper.Kernel.Geometry;
 using Grasshopper.Kernel.Geometry.Delaunay;
 using Grasshopper.Kernel.Geometry.Voronoi;
-using Grasshopper.Kernel.Grips;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Special;
-using Grasshopper.Kernel.Statistics;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Types.Transforms;
 
@@ -160,7 +156,7 @@ namespace SurfaceComponents.SurfaceComponents
 
         public override Guid ComponentGuid => new Guid("{A8DA9901-F5FB-49ec-9CD1-DFA7B788263E}");
 
-        protected override System.Drawing.Bitmap Icon => global::SurfaceComponents.Properties.Resources.Parameter_LoftOptions_24x24;
+        protected override System.Drawing.Bitmap Icon => global::SurfaceComponents.Resources.Parameter_LoftOptions_24x24;
 
     }
 }

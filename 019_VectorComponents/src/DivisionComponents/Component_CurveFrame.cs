@@ -4,7 +4,6 @@ using Grasshopper.Kernel.Types;
 using Rhino;
 using Rhino.Geometry;
 
-using VectorComponents.Properties;
 
 namespace VectorComponents.DivisionComponents {
 	/// <summary>

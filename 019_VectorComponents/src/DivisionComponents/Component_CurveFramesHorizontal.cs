@@ -5,7 +5,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 
-using VectorComponents.Properties;
 
 namespace VectorComponents.DivisionComponents {
 	/// <summary>

@@ -6,7 +6,6 @@ using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Rhino.Geometry.Intersect;
 
-using VectorComponents.Properties;
 
 namespace VectorComponents.DivisionComponents {
 	/// <summary>

@@ -7,7 +7,6 @@ using Rhino;
 using Rhino.Geometry;
 using Rhino.Geometry.Intersect;
 
-using VectorComponents.Properties;
 
 
 namespace VectorComponents.DivisionComponents {

@@ -128,7 +128,7 @@ namespace VectorComponents.DivisionComponents
         {
             get
             {
-                return VectorComponents.Resources.SurfaceFrames_24x24;
+                return global::VectorComponents.Resources.SurfaceFrames_24x24;
             }
         }
 

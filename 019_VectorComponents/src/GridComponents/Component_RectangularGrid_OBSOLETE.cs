@@ -61,7 +61,7 @@ namespace VectorComponents.GridComponents
         {
             get
             {
-                return VectorComponents.Resources.RectangularGrid_24x24;
+                return global::VectorComponents.Resources.RectangularGrid_24x24;
             }
         }
 

@@ -76,7 +76,7 @@ namespace VectorComponents.GridComponents
         {
             get
             {
-                return VectorComponents.Resources.SquareGrid_24x24;
+                return global::VectorComponents.Resources.SquareGrid_24x24;
             }
         }
 

@@ -64,7 +64,7 @@ namespace VectorComponents.GridComponents
         {
             get
             {
-                return VectorComponents.Resources.SquareGrid_24x24;
+                return global::VectorComponents.Resources.SquareGrid_24x24;
             }
         }
 

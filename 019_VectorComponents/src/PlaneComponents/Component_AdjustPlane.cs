@@ -34,7 +34,7 @@ namespace VectorComponents.PlaneComponents
     {
       get
       {
-        return VectorComponents.Properties.Resources.AdjustPlane_24x24;
+        return global::VectorComponents.Resources.AdjustPlane_24x24;
       }
     }
 

@@ -36,7 +36,7 @@ namespace VectorComponents.PlaneComponents
     {
       get
       {
-        return VectorComponents.Properties.Resources.StraightenPlane_24x24;
+        return global::VectorComponents.Resources.StraightenPlane_24x24;
       }
     }
 

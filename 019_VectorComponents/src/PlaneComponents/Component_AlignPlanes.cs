@@ -210,7 +210,7 @@ namespace VectorComponents.PlaneComponents
     {
       get
       {
-        return VectorComponents.Properties.Resources.AlignPlanes_24x24;
+        return global::VectorComponents.Resources.AlignPlanes_24x24;
       }
     }
 

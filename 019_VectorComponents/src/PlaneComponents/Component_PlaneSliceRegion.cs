@@ -28,7 +28,7 @@ namespace VectorComponents.PlaneComponents
 
     protected override void RegisterInputParams(GH_InputParamManager pManager)
     {
-      pManager.AddPlaneParameter("Plane", "P", "Region plane and origin", GH_ParamAccess.item, Plane.WorldXY);
+      pManager.AddPlaneParameter("Plane", "P", "Region plane and origin", GH_ParamAccess.item, Rhino.Geometry.Plane.WorldXY);
       pManager.AddPlaneParameter("Bounds", "B", "Region bounding planes", GH_ParamAccess.list);
     }
 
@@ -57,8 +57,8 @@ namespace VectorComponents.PlaneComponents
 
     protected override void SolveInstance(IGH_DataAccess DA)
     {
-      var plane = Plane.Unset;
-      var intersectPlanes = new List<Plane>();
+      var plane = Rhino.Geometry.Plane.Unset;
+      var intersectPlanes = new List<Rhino.Geometry.Plane>();
 
       if (!DA.GetData(0, ref plane))
       {
@@ -156,7 +156,7 @@ namespace VectorComponents.PlaneComponents
         return;
       }
       // Map from world XY onto the region plane
-      poly.Transform(Transform.PlaneToPlane(Plane.WorldXY, plane));
+      poly.Transform(Transform.PlaneToPlane(Rhino.Geometry.Plane.WorldXY, plane));
       DA.SetData(0, poly);
     }
 

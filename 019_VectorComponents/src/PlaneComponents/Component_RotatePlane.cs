@@ -55,7 +55,7 @@ namespace VectorComponents.PlaneComponents
     {
       get
       {
-        return VectorComponents.Properties.Resources.RotatePlane_24x24;
+        return global::VectorComponents.Resources.RotatePlane_24x24;
       }
     }
 

@@ -1,3 +1,4 @@
+using Grasshopper;
 using Grasshopper.Kernel;
 using Rhino.Display;
 using Rhino.Geometry;

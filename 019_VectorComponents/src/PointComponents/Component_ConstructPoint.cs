@@ -88,7 +88,7 @@ namespace VectorComponents.PointComponents
     {
       get
       {
-        return VectorComponents.Properties.Resources.PointFromXYZ_24x24;
+        return global::VectorComponents.Resources.PointFromXYZ_24x24;
       }
     }
 
@@ -196,7 +196,7 @@ namespace VectorComponents.PointComponents
     {
       get
       {
-        return VectorComponents.Properties.Resources.PointFromXYZ_24x24;
+        return global::VectorComponents.Resources.PointFromXYZ_24x24;
       }
     }
 

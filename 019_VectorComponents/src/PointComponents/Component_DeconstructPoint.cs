@@ -86,7 +86,7 @@ namespace VectorComponents.PointComponents
     {
       get
       {
-        return VectorComponents.Properties.Resources.PointComponents_24x24;
+        return global::VectorComponents.Resources.PointComponents_24x24;
       }
     }
 
@@ -194,7 +194,7 @@ namespace VectorComponents.PointComponents
     {
       get
       {
-        return VectorComponents.Properties.Resources.PointComponents_24x24;
+        return global::VectorComponents.Resources.PointComponents_24x24;
       }
     }
 

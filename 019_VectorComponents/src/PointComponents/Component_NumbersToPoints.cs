@@ -29,7 +29,7 @@ namespace VectorComponents.PointComponents
 
         protected override Bitmap Icon
         {
-            get { return Properties.Resources.NumbersToPoints_24x24; }
+            get { return global::VectorComponents.Resources.NumbersToPoints_24x24; }
         }
 
         public override GH_Exposure Exposure

@@ -8,7 +8,6 @@ using Grasshopper.Kernel.Types;
 
 using Rhino.Geometry;
 
-using VectorComponents.Properties;
 
 namespace VectorComponents.PointComponents
 {

@@ -13,7 +13,6 @@ using Grasshopper.Kernel.Data;
 using Rhino.Geometry;
 using Rhino;
 
-using VectorComponents.Properties;
 
 namespace VectorComponents.PointComponents
 {

@@ -103,7 +103,7 @@ namespace VectorComponents.PointComponents
     {
       get
       {
-        return VectorComponents.Properties.Resources.PolarPoint_24x24;
+        return global::VectorComponents.Resources.PolarPoint_24x24;
       }
     }
 

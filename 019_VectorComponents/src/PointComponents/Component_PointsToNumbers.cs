@@ -28,7 +28,7 @@ namespace VectorComponents.PointComponents
 
         protected override Bitmap Icon
         {
-            get { return Properties.Resources.PointsToNumbers_24x24; }
+            get { return global::VectorComponents.Resources.PointsToNumbers_24x24; }
         }
 
         public override GH_Exposure Exposure

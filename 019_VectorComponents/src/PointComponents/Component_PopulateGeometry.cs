@@ -11,7 +11,6 @@ using Rhino;
 using Rhino.Geometry;
 using Rhino.Collections;
 
-using VectorComponents.Properties;
 
 namespace VectorComponents.PointComponents
 {

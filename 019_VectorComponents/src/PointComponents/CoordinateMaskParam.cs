@@ -23,7 +23,7 @@ namespace VectorComponents.PointComponents
 
         protected override Bitmap Icon
         {
-            get { return Properties.Resources.CoordinateMaskParameter_24x24; }
+            get { return global::VectorComponents.Resources.CoordinateMaskParameter_24x24; }
         }
 
         public override GH_Exposure Exposure

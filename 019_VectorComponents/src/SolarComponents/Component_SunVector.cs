@@ -21,7 +21,7 @@ namespace VectorComponents.SolarComponents
         {
         }
 
-        protected override System.Drawing.Bitmap Icon => Properties.Resources.SolarIncidence_24x24;
+        protected override System.Drawing.Bitmap Icon => global::VectorComponents.Resources.SolarIncidence_24x24;
 
         /// <summary>
         /// This method defines the exposure of this component in the Toolbar.

@@ -102,7 +102,7 @@ namespace VectorComponents.VectorComponents
         /// </summary>
         protected override Bitmap Icon
         {
-            get { return Properties.Resources.VectorFromXYZ_24x24; }
+            get { return global::VectorComponents.Resources.VectorFromXYZ_24x24; }
         }
 
         /// <summary>

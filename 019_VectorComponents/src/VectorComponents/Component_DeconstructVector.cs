@@ -85,7 +85,7 @@ namespace VectorComponents.VectorComponents
         /// </summary>
         protected override Bitmap Icon
         {
-            get { return Properties.Resources.VectorComponents_24x24; }
+            get { return global::VectorComponents.Resources.VectorComponents_24x24; }
         }
 
         /// <summary>

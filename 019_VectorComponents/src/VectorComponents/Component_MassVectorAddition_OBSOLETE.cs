@@ -107,7 +107,7 @@ namespace VectorComponents.VectorComponents
         /// </summary>
         protected override Bitmap Icon
         {
-            get { return Properties.Resources.VectorMassAddition_24x24; }
+            get { return global::VectorComponents.Resources.VectorMassAddition_24x24; }
         }
 
         /// <summary>

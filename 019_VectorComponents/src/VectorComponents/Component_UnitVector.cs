@@ -81,7 +81,7 @@ namespace VectorComponents.VectorComponents
         /// </summary>
         protected override Bitmap Icon
         {
-            get { return Properties.Resources.VectorUnitize_24x24; }
+            get { return global::VectorComponents.Resources.VectorUnitize_24x24; }
         }
 
         /// <summary>

@@ -103,7 +103,7 @@ namespace VectorComponents.VectorComponents
         /// </summary>
         protected override Bitmap Icon
         {
-            get { return Properties.Resources.Vector2Pt_24x24; }
+            get { return global::VectorComponents.Resources.Vector2Pt_24x24; }
         }
 
         /// <summary>

@@ -100,7 +100,7 @@ namespace VectorComponents.VectorComponents
         /// </summary>
         protected override Bitmap Icon
         {
-            get { return Properties.Resources.VectorAmplitude_24x24; }
+            get { return global::VectorComponents.Resources.VectorAmplitude_24x24; }
         }
 
         /// <summary>

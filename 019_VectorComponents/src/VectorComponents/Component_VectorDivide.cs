@@ -98,7 +98,7 @@ namespace VectorComponents.VectorComponents
         /// </summary>
         protected override Bitmap Icon
         {
-            get { return Properties.Resources.VectorDivide_24x24; }
+            get { return global::VectorComponents.Resources.VectorDivide_24x24; }
         }
 
         /// <summary>

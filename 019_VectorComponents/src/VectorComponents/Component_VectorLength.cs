@@ -78,7 +78,7 @@ namespace VectorComponents.VectorComponents
         /// </summary>
         protected override Bitmap Icon
         {
-            get { return Properties.Resources.VectorLength_24x24; }
+            get { return global::VectorComponents.Resources.VectorLength_24x24; }
         }
 
         /// <summary>

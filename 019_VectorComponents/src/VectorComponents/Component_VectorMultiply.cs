@@ -92,7 +92,7 @@ namespace VectorComponents.VectorComponents
         /// </summary>
         protected override Bitmap Icon
         {
-            get { return Properties.Resources.VectorMultiply_24x24; }
+            get { return global::VectorComponents.Resources.VectorMultiply_24x24; }
         }
 
         /// <summary>

@@ -79,7 +79,7 @@ namespace VectorComponents.VectorComponents
         /// </summary>
         protected override Bitmap Icon
         {
-            get { return Properties.Resources.VectorReverse_24x24; }
+            get { return global::VectorComponents.Resources.VectorReverse_24x24; }
         }
 
         /// <summary>

@@ -111,7 +111,7 @@ namespace VectorComponents.VectorComponents
         /// </summary>
         protected override Bitmap Icon
         {
-            get { return Properties.Resources.VectorRotate_24x24; }
+            get { return global::VectorComponents.Resources.VectorRotate_24x24; }
         }
 
         /// <summary>

@@ -101,7 +101,7 @@ namespace VectorComponents.VectorComponents
         /// </summary>
         protected override Bitmap Icon
         {
-            get { return Properties.Resources.VectorAddition_24x24; }
+            get { return global::VectorComponents.Resources.VectorAddition_24x24; }
         }
 
         /// <summary>

@@ -23,7 +23,8 @@ namespace Grasshopper.Kernel.Geometry
             m_start = start;
             m_startIndex = startIndex;
             m_maxCount = Math.Max(0, maxCount);
-            m_min2 = minRadius * minRadius;
+            // A minimum of zero or below (callers pass double.MinValue for none) sets no lower bound.
+            m_min2 = minRadius > 0.0 ? minRadius * minRadius : 0.0;
             m_max2 = maxRadius * maxRadius;
         }
 

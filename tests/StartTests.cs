@@ -1,0 +1,362 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Threading;
+using Grasshopper;
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Data;
+using Grasshopper.Kernel.Parameters;
+using Grasshopper.Kernel.Types;
+using Rhino;
+using Rhino.Geometry;
+using Xunit;
+
+namespace Tests;
+
+/// <summary>
+/// The start (issue 7): GrasshopperPlugin.rhp loaded by the host example's own loader, its commands
+/// run as the host runs them, through RhinoApp.RunScript; the editor is a WinForms window, so these
+/// share the GUI collection.
+/// </summary>
+[Collection("GuiTests")]
+public class StartTests
+{
+  static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
+
+  static StartTests()
+  {
+    EtoHeadless.HeadlessPlatform.Init();
+    Assembly.LoadFrom(Path.Combine(Bin, "Host.exe")).GetType("Host.Program")
+      .GetMethod("LoadPlugIn", BindingFlags.NonPublic | BindingFlags.Static)
+      .Invoke(null, new object[] { Path.Combine(Bin, "GrasshopperPlugin.rhp") });
+  }
+
+  /// <summary>Runs a script line; whether it succeeded and what it wrote to the command line.</summary>
+  static (bool Ok, string Output) Run(string script)
+  {
+    var old = Console.Out;
+    var output = new StringWriter();
+    Console.SetOut(output);
+    try { return (RhinoApp.RunScript(script, false), output.ToString()); }
+    finally { Console.SetOut(old); }
+  }
+
+  static string NewFolder()
+  {
+    string folder = Path.Combine(Path.GetTempPath(), "StartTests_" + Guid.NewGuid().ToString("N"));
+    Directory.CreateDirectory(folder);
+    return folder;
+  }
+
+  static Guid Proxy(string category, string subCategory, string name)
+  {
+    return Instances.ComponentServer.ObjectProxies
+      .Single(p => p.Desc.Category == category && p.Desc.SubCategory == subCategory && p.Desc.Name == name && p.Exposure != GH_Exposure.hidden).Guid;
+  }
+
+  /// <summary>
+  /// Numbers 2 and 3 (a core parameter) -> Mass Addition (MathComponents.gha) -> Length of Line SDL
+  /// (CurveComponents.gha) from (1,2,0) along X: written as a .ghx through GH_DocumentIO, as the editor saves.
+  /// </summary>
+  static string WriteTestDocument(string folder)
+  {
+    var doc = new GH_Document(RhinoDoc.ActiveDoc);
+    var numbers = new Param_Number { NickName = "N" };
+    numbers.PersistentData.Append(new GH_Number(2), new GH_Path(0));
+    numbers.PersistentData.Append(new GH_Number(3), new GH_Path(0));
+    var sum = (IGH_Component)Instances.ComponentServer.EmitObject(Proxy("Maths", "Operators", "Mass Addition"));
+    var line = (IGH_Component)Instances.ComponentServer.EmitObject(Proxy("Curve", "Primitive", "Line SDL"));
+    doc.AddObject(numbers, false);
+    doc.AddObject(sum, false);
+    doc.AddObject(line, false);
+    sum.Params.Input[0].AddSource(numbers);
+    line.Params.Input[2].AddSource(sum.Params.Output[0]);
+    ((Param_Point)line.Params.Input[0]).PersistentData.Append(new GH_Point(new Point3d(1, 2, 0)));
+    var direction = (Param_Vector)line.Params.Input[1];
+    direction.PersistentData.Clear();
+    direction.PersistentData.Append(new GH_Vector(Vector3d.XAxis));
+    string path = Path.Combine(folder, "start.ghx");
+    doc.FilePath = path;
+    Assert.True(new GH_DocumentIO(doc).Save());
+    return path;
+  }
+
+  static GH_Document Active => Instances.ActiveCanvas.Document;
+
+  static IGH_Component LineOf(GH_Document doc) => doc.Objects.OfType<IGH_Component>().Single(c => c.Name == "Line SDL");
+
+  static Line SolvedLine(GH_Document doc) => ((GH_Line)LineOf(doc).Params.Output[0].VolatileData.AllData(true).Single()).Value;
+
+  [Fact]
+  public void GrasshopperCommandOpensEditorWithLoadedLibraries()
+  {
+    Assert.True(Run("Grasshopper").Ok);
+    Assert.True(Instances.DocumentEditor.Visible);
+    // The component server it shows has loaded the libraries from bin/Components.
+    var loaded = Instances.ComponentServer.Libraries.Select(l => Path.GetFileName(l.Location)).ToList();
+    Assert.Contains("MathComponents.gha", loaded);
+    Assert.Contains("CurveComponents.gha", loaded);
+    // ExplicitHistory opens the same editor.
+    Assert.True(Run("-Grasshopper Window Hide _Enter").Ok);
+    Assert.False(Instances.DocumentEditor != null && Instances.DocumentEditor.Visible);
+    Assert.True(Run("ExplicitHistory").Ok);
+    Assert.True(Instances.DocumentEditor.Visible);
+  }
+
+  [Fact]
+  public void ScriptedDocumentOpensSolvesSavesAndReopens()
+  {
+    string folder = NewFolder();
+    string ghx = WriteTestDocument(folder);
+    Assert.True(Run("-Grasshopper Document Open \"" + ghx + "\" _Enter").Ok);
+    Assert.Equal(ghx, Active.FilePath);
+    Assert.Equal(new Line(1, 2, 0, 6, 2, 0), SolvedLine(Active));
+
+    foreach (var name in new[] { "saved.gh", "saved.ghx" })
+    {
+      string path = Path.Combine(folder, name);
+      Assert.True(Run("-Grasshopper Document SaveAs \"" + path + "\" _Enter").Ok);
+      var io = new GH_DocumentIO();
+      Assert.True(io.Open(path));
+      Assert.Equal(Active.Objects.Select(o => o.InstanceGuid).OrderBy(g => g), io.Document.Objects.Select(o => o.InstanceGuid).OrderBy(g => g));
+    }
+    Assert.True(Run("-Grasshopper Document Save _Enter").Ok);
+
+    Assert.True(Run("-Grasshopper Document Open \"" + Path.Combine(folder, "saved.gh") + "\" _Enter").Ok);
+    Assert.Equal(new Line(1, 2, 0, 6, 2, 0), SolvedLine(Active));
+    Assert.True(Run("-Grasshopper Document Close _Enter").Ok);
+    Assert.True(Run("-Grasshopper Document CloseAll _Enter").Ok);
+    Assert.Equal(0, Instances.DocumentServer.DocumentCount);
+  }
+
+  [Fact]
+  public void ScriptedWindowSolverAndBannerOptions()
+  {
+    Assert.True(Run("-Grasshopper Window Hide _Enter").Ok);
+    Assert.True(Run("-Grasshopper Window Load _Enter").Ok);
+    Assert.False(Instances.DocumentEditor.Visible);
+    Assert.True(Run("-Grasshopper Window Toggle _Enter").Ok);
+    Assert.True(Instances.DocumentEditor.Visible);
+    Assert.True(Run("-Grasshopper Window Toggle _Enter").Ok);
+    Assert.False(Instances.DocumentEditor.Visible);
+    Assert.True(Run("-Grasshopper Window Show _Enter").Ok);
+    Assert.True(Instances.DocumentEditor.Visible);
+
+    Assert.True(Run("-Grasshopper Solver Disable _Enter").Ok);
+    Assert.False(GH_Document.EnableSolutions);
+    Assert.True(Run("-Grasshopper Solver Toggle _Enter").Ok);
+    Assert.True(GH_Document.EnableSolutions);
+    Assert.True(Run("-Grasshopper Solver Disable _Enter").Ok);
+    Assert.True(Run("-Grasshopper Solver Enable _Enter").Ok);
+    Assert.True(GH_Document.EnableSolutions);
+
+    Assert.True(Run("-Grasshopper Banner Disable _Enter").Ok);
+    Assert.False(Instances.AutoShowBanner);
+    Assert.True(Run("-Grasshopper Banner Enable _Enter").Ok);
+    Assert.True(Instances.AutoShowBanner);
+  }
+
+  [Fact]
+  public void BakeSelectedPutsSolvedLineIntoHostDocument()
+  {
+    string ghx = WriteTestDocument(NewFolder());
+    Assert.True(Run("-Grasshopper Document Open \"" + ghx + "\" _Enter").Ok);
+    LineOf(Active).Attributes.Selected = true;
+    var before = RhinoDoc.ActiveDoc.Objects.Select(o => o.Id).ToList();
+
+    // The editor's Bake Selected runs -_GrasshopperBake through the host, as its menu does.
+    var old = Console.Out;
+    var output = new StringWriter();
+    Console.SetOut(output);
+    var bake = (System.Windows.Forms.ToolStripMenuItem)typeof(Grasshopper.GUI.GH_DocumentEditor)
+      .GetProperty("mnuBakeSelected", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Instances.DocumentEditor);
+    try { bake.PerformClick(); }
+    finally { Console.SetOut(old); }
+
+    var added = RhinoDoc.ActiveDoc.Objects.Where(o => !before.Contains(o.Id)).ToList();
+    Assert.Single(added);
+    Assert.Contains("Added LineCurve " + added[0].Id, output.ToString());
+    var curve = (Curve)added[0].Geometry;
+    Assert.Equal(new Point3d(1, 2, 0), curve.PointAtStart);
+    Assert.Equal(new Point3d(6, 2, 0), curve.PointAtEnd);
+    Assert.Equal(Rhino.Commands.Result.Success, Rhino.Commands.Command.LastCommandResult);
+  }
+
+  [Fact]
+  public void HostExampleStartsPluginAndSavesOpenedDocument()
+  {
+    string folder = NewFolder();
+    string ghx = WriteTestDocument(folder);
+    string gh = Path.Combine(folder, "host.gh");
+    var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, "Host.exe") + "\" GrasshopperPlugin.rhp")
+    {
+      RedirectStandardInput = true,
+      RedirectStandardOutput = true,
+      UseShellExecute = false,
+      WorkingDirectory = Bin,
+    };
+    using (var host = Process.Start(info))
+    {
+      host.StandardInput.Write("-Grasshopper Document Open \"" + ghx + "\" _Enter\n-Grasshopper Document SaveAs \"" + gh + "\" _Enter\nExit\n");
+      host.StandardInput.Close();
+      host.StandardOutput.ReadToEnd();
+      Assert.True(host.WaitForExit(120000), "the host did not end");
+    }
+    var saved = new GH_DocumentIO();
+    Assert.True(saved.Open(gh));
+    var original = new GH_DocumentIO();
+    Assert.True(original.Open(ghx));
+    Assert.Equal(original.Document.Objects.Select(o => o.InstanceGuid).OrderBy(g => g), saved.Document.Objects.Select(o => o.InstanceGuid).OrderBy(g => g));
+  }
+
+  [Fact]
+  public void FoldersAndDeveloperSettingsCommandsRun()
+  {
+    Assert.True(Run("GrasshopperFolders Settings").Ok);
+    // Without a folder chosen there is nothing to open.
+    Assert.False(Run("GrasshopperFolders _Enter").Ok);
+    // The dialog is shown through the Eto stand-in, whose ShowModal returns its default: not OK.
+    var (ok, output) = Run("GrasshopperDeveloperSettings");
+    Assert.False(ok);
+    Assert.DoesNotContain("failed", output);
+  }
+
+  [Fact]
+  public void ExportHelpWritesHelpPagesIntoChosenFolder()
+  {
+    string folder = NewFolder();
+    // The folder dialog opens on the folder used last; OK takes it.
+    Instances.Settings.SetValue("Help:ExportFolder", folder);
+    var timer = new System.Windows.Forms.Timer { Interval = 200 };
+    timer.Tick += (s, e) =>
+    {
+      var dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().LastOrDefault(f => f.AcceptButton != null);
+      if (dialog == null) return;
+      timer.Stop();
+      dialog.AcceptButton.PerformClick();
+    };
+    timer.Start();
+    try { Assert.True(Run("GrasshopperExportHelp").Ok); }
+    finally { timer.Dispose(); }
+    var pages = Directory.GetFiles(folder, "*.htm").Select(Path.GetFileName).ToList();
+    Assert.Contains(pages, p => p.StartsWith("Grasshopper(") && p.EndsWith("Help Summary.htm"));
+    Assert.Contains("Curve.Primitive.4c619bc9-39fd-4717-82a6-1e07ea237bbe.htm", pages);
+  }
+
+  [Fact]
+  public void GetSDKDocumentationDownloadsFromSetAddress()
+  {
+    var port = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+    port.Start();
+    string prefix = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
+    port.Stop();
+    byte[] zip = { 80, 75, 5, 6, 1, 2, 3 };
+    using var listener = new HttpListener();
+    listener.Prefixes.Add(prefix);
+    listener.Start();
+    var server = new Thread(() =>
+    {
+      var context = listener.GetContext();
+      context.Response.ContentLength64 = zip.Length;
+      context.Response.OutputStream.Write(zip, 0, zip.Length);
+      context.Response.Close();
+    }) { IsBackground = true };
+    server.Start();
+    Instances.Settings.SetValue("SDK:DocumentationUrl", prefix + "GrasshopperSDK.zip");
+    string target = Path.Combine(Folders.SettingsFolder, "GrasshopperSDK.zip");
+    if (File.Exists(target)) File.Delete(target);
+
+    Assert.True(Run("GrasshopperGetSDKDocumentation").Ok);
+    Assert.Equal(zip, File.ReadAllBytes(target));
+  }
+
+  /// <summary>Compiles a tiny library with mono's C# compiler; references are paths.</summary>
+  static string Compile(string folder, string name, string extension, string source, params string[] references)
+  {
+    string cs = Path.Combine(folder, name + ".cs");
+    File.WriteAllText(cs, source);
+    string output = Path.Combine(folder, name + extension);
+    string facades = Path.Combine(Path.GetDirectoryName(typeof(object).Assembly.Location), "Facades", "netstandard.dll");
+    var refs = references.Concat(new[] { "System.Drawing.dll", "System.Windows.Forms.dll", facades }).Select(r => " -r:\"" + r + "\"");
+    var info = new ProcessStartInfo("mcs", "-target:library -nowarn:1685 -out:\"" + output + "\"" + string.Concat(refs) + " \"" + cs + "\"")
+    {
+      RedirectStandardOutput = true,
+      UseShellExecute = false,
+    };
+    using (var mcs = Process.Start(info))
+    {
+      string log = mcs.StandardOutput.ReadToEnd();
+      mcs.WaitForExit();
+      Assert.True(mcs.ExitCode == 0, log);
+    }
+    return output;
+  }
+
+  const string PlainComponent = @"
+using System;
+using Grasshopper.Kernel;
+public class {0} : GH_Component
+{{
+  public {0}() : base(""{1}"", ""{1}"", ""A test component"", ""StartTests"", ""Rules"") {{ }}
+  protected override void RegisterInputParams(GH_InputParamManager p) {{ }}
+  protected override void RegisterOutputParams(GH_OutputParamManager p) {{ }}
+  protected override void SolveInstance(IGH_DataAccess da) {{ }}
+  public override Guid ComponentGuid {{ get {{ return new Guid(""{{5A27E5A3-0C1A-4B5E-9E33-6A1D2E7C0B11}}""); }} }}
+}}";
+
+  [Fact]
+  public void UnloadPluginAndTheLibraryLoadingRules()
+  {
+    string folder = NewFolder();
+    string[] gh = { Path.Combine(Bin, "Grasshopper.dll"), Path.Combine(Bin, "GH_IO.dll"), Path.Combine(Bin, "RhinoCommon.dll") };
+    // No info class: the server describes it by a stub of the assembly.
+    string plain = Compile(folder, "StartTestsPlain", ".gha", string.Format(PlainComponent, "PlainComponent", "Plain"), gh);
+    // An info class, and a component with the Guid of the one above.
+    string withInfo = Compile(folder, "StartTestsInfo", ".gha", string.Format(PlainComponent, "CopyComponent", "Copy") + @"
+public class StartTestsInfo : GH_AssemblyInfo
+{
+  public override string Name { get { return ""Start Tests Info""; } }
+  public override Guid Id { get { return new Guid(""{7D0C52F4-1D55-4D0B-8C51-2F3A4B5C6D7E}""); } }
+}", gh);
+    // Built against a newer Grasshopper than this one (its public type alone would load).
+    Directory.CreateDirectory(Path.Combine(folder, "newer"));
+    string newerKernel = Compile(Path.Combine(folder, "newer"), "Grasshopper", ".dll", "[assembly: System.Reflection.AssemblyVersion(\"1.0.9999.0\")] public class NewerBase { }");
+    string newer = Compile(folder, "StartTestsNewer", ".gha", "class Hidden : NewerBase { } public class NewerThing { }", newerKernel);
+
+    Environment.SetEnvironmentVariable("GRASSHOPPER_PLUGINS", string.Join(";", plain, withInfo, newer));
+    try
+    {
+      var before = Instances.ComponentServer;
+      Assert.True(Run("GrasshopperUnloadPlugin").Ok);
+      Assert.Null(Instances.DocumentEditor);
+      // The next use loads every library again, the listed ones too.
+      var server = Instances.ComponentServer;
+      Assert.NotSame(before, server);
+      var libraries = server.Libraries;
+
+      var stub = libraries.Single(l => l.Location == plain);
+      Assert.IsType<GH_AssemblyInfoStub>(stub);
+      Assert.Equal("StartTestsPlain", stub.Name);
+      var info = libraries.Single(l => l.Location == withInfo);
+      Assert.Equal("Start Tests Info", info.Name);
+      Assert.Equal(new Guid("{7D0C52F4-1D55-4D0B-8C51-2F3A4B5C6D7E}"), info.Id);
+      Assert.DoesNotContain(libraries, l => l.Location == newer);
+
+      // The first component of a Guid stays; the later one is discarded.
+      Assert.Equal("Plain", server.EmitObject(new Guid("{5A27E5A3-0C1A-4B5E-9E33-6A1D2E7C0B11}")).Name);
+      Assert.Equal(1, server.DiscardedProxies);
+
+      // The kernel's core libraries are known by the ids their info classes give.
+      Assert.True(libraries.Single(l => Path.GetFileName(l.Location) == "MathComponents.gha").IsCoreLibrary);
+      Assert.False(stub.IsCoreLibrary);
+    }
+    finally
+    {
+      Environment.SetEnvironmentVariable("GRASSHOPPER_PLUGINS", null);
+      Run("GrasshopperUnloadPlugin");
+    }
+  }
+}
