@@ -5,6 +5,7 @@ using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Geometry;
+using Plane = Rhino.Geometry.Plane;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 

@@ -6,6 +6,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Geometry;
+using Plane = Rhino.Geometry.Plane;
 using Rhino.Geometry;
 
 namespace TriangulationComponents

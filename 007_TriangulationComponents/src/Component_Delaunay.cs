@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using Grasshopper.Kernel.Geometry;
+using Plane = Rhino.Geometry.Plane;
 using Grasshopper.Kernel.Types;
 
 namespace TriangulationComponents

@@ -5,9 +5,11 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using System.Drawing;
 using Grasshopper.Kernel.Geometry.Voronoi;
+using Rhino;
 using Rhino.Geometry;
 using Rhino.Geometry.Intersect;
 using Grasshopper.Kernel.Geometry;
+using Plane = Rhino.Geometry.Plane;
 using Rhino.Collections;
 
 namespace TriangulationComponents

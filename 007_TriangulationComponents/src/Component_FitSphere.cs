@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Grasshopper.Kernel;
+using Rhino;
 using Rhino.Geometry;
 using Grasshopper.Kernel.Types;
 using Rhino.Collections;

@@ -130,7 +130,7 @@ namespace TriangulationComponents
 
           // The ray passed in has already been shortened to the nearest hit so far, so a later hit
           // must be closer to replace it.
-          switch (Component_IsovistRay.LineObstacleIntersect(ray, obstacle, out endpoint))
+          switch (Component_IsovistRay.LineObstacleIntersect(ray, obstacle, ref endpoint))
           {
             case Component_IsovistRay.LineObstacleResult.NoResult:
             case Component_IsovistRay.LineObstacleResult.NullObstacle:

@@ -1,4 +1,5 @@
 using Grasshopper.Kernel.Geometry;
+using Plane = Rhino.Geometry.Plane;
 using Grasshopper.Kernel.Geometry.Voronoi;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
@@ -105,7 +106,7 @@ namespace TriangulationComponents
       Transform plane_to_xy = Transform.Unset;
       Transform xy_to_plane = Transform.Unset;
       Node2List site_2list = null;
-      if (!TwoDUtil.MapPointsToPlane(gh_pts, ref plane, out plane_to_xy, out xy_to_plane, out site_2list))
+      if (!TwoDUtil.MapPointsToPlane(gh_pts, ref plane, ref plane_to_xy, ref xy_to_plane, ref site_2list))
       {
         this.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, TwoDUtil.LastError);
         return;
@@ -133,7 +134,7 @@ namespace TriangulationComponents
       {
         double xmin = 0, ymin = 0, xmax = 0, ymax = 0;
         // Fallback boundary is the site bounding rectangle in plane coordinates.
-        site_2list.BoundingBox(2, false, out xmin, out xmax, out ymin, out ymax);
+        site_2list.BoundingBox(2, false, ref xmin, ref xmax, ref ymin, ref ymax);
         boundaries_para = new Node2List();
         boundaries_para.Append(new Node2(xmin, ymin));
         boundaries_para.Append(new Node2(xmax, ymin));

@@ -5,6 +5,7 @@ using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Geometry;
+using Plane = Rhino.Geometry.Plane;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Mesh = Rhino.Geometry.Mesh;
@@ -82,7 +83,7 @@ namespace TriangulationComponents
 
       // xform1 and xform2 are filled by the mapping but not used afterwards; only the mapped node
       // list matters here.
-      if (!TwoDUtil.MapPointsToPlane(inputpoints, ref plane, ref xform1, ref xform2, out pointlist))
+      if (!TwoDUtil.MapPointsToPlane(inputpoints, ref plane, ref xform1, ref xform2, ref pointlist))
       {
         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, TwoDUtil.LastError);
         return;

@@ -5,6 +5,7 @@ using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Geometry;
+using Plane = Rhino.Geometry.Plane;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Mesh = Rhino.Geometry.Mesh;
@@ -75,7 +76,7 @@ namespace TriangulationComponents
       // list, so no projection is chosen by the user.
       var plane = Plane.WorldXY;
 
-      if (!TwoDUtil.MapPointsToPlane(inputpoints, ref plane, ref xform1, ref xform2, out pointlist))
+      if (!TwoDUtil.MapPointsToPlane(inputpoints, ref plane, ref xform1, ref xform2, ref pointlist))
       {
         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, TwoDUtil.LastError);
         return;

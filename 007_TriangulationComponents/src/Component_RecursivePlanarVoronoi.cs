@@ -5,13 +5,13 @@ using System.Linq;
 using Rhino.Geometry;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Geometry;
+using Plane = Rhino.Geometry.Plane;
 using Grasshopper.Kernel.Geometry.Delaunay;
 using Grasshopper.Kernel.Geometry.Voronoi;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Expressions;
 using System.Drawing;
 using Grasshopper.Kernel.Parameters;
-using Grasshopper.Kernel.Exceptions;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Attributes;
 

@@ -1,5 +1,6 @@
 using System;
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Types;
 using Rhino;
 using Rhino.Geometry;
 

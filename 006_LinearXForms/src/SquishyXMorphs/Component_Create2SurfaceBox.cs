@@ -71,7 +71,7 @@ namespace SquishyXMorphs
 
       // Corners 0-3 come from surface A and 4-7 from surface B. A reversed UV direction on one
       // surface crosses the box's edges into a twist.
-      GH_TwistedBox box = new GH_TwistedBox();
+      global::Grasshopper.Kernel.Types.GH_TwistedBox box = new global::Grasshopper.Kernel.Types.GH_TwistedBox();
       box.Corner(0, p0);
       box.Corner(1, p1);
       box.Corner(2, p2);

@@ -77,7 +77,7 @@ namespace SquishyXMorphs
 
       // Corners 0-3 form the base and 4-7 the top, in matching order; changing this pairing twists
       // the box differently.
-      GH_TwistedBox box = new GH_TwistedBox();
+      global::Grasshopper.Kernel.Types.GH_TwistedBox box = new global::Grasshopper.Kernel.Types.GH_TwistedBox();
       box.Corner(0, p0);
       box.Corner(1, p1);
       box.Corner(2, p2);

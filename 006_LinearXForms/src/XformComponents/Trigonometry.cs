@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using Point = System.Drawing.Point;
 
 using Rhino.Geometry;
 
@@ -656,7 +657,7 @@ namespace XformComponents
     public class TriangleTrigAttributes : GH_ComponentAttributes
     {
 
-        public TriangleTrigAttributes(TriangleTrig owner) :
+        public TriangleTrigAttributes(GH_Component owner) :
             base(owner)
         {
         }
@@ -776,9 +777,9 @@ namespace XformComponents
     /// The general triangle node takes any mix of the three angles and three edges and outputs
     /// everything SolveAll can resolve.
     /// </summary>
-    public class TriangleTrig : GH_Component
+    public class TriangleTrig_OBSOLETE : GH_Component
     {
-        public TriangleTrig() : 
+        public TriangleTrig_OBSOLETE() : 
             base("Triangle Trigonometry", "Trig", "Obtuse triangle trigonometry", "Math", "Trig")
         {
         }
