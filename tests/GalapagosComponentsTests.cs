@@ -94,4 +94,126 @@ public class GalapagosComponentsTests
     Assert.Equal(20m, a.Slider.Value);
     Assert.Equal(20.0, fitness.VolatileData.AllData(true).Cast<Grasshopper.Kernel.Types.GH_Number>().Single().Value);
   }
+
+  // Runs the editor's Start with the given solver button checked, pumping the UI until the run ends.
+  static void StartFromEditor(dynamic solver, string solverButton)
+  {
+    Type editorType = ((object)solver).GetType().Assembly.GetType("GalapagosComponents.GalapagosEditor");
+    dynamic editor = Activator.CreateInstance(editorType);
+    editor.SetOwner(solver);
+    var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+    foreach (string name in new[] { "GA_SolverButton", "SA_SolverButton" })
+      ((System.Windows.Forms.ToolStripButton)editorType.GetField(name, flags).GetValue(editor)).Checked = name == solverButton;
+    var run = (Task)editorType.GetMethod("StartUtil", flags).Invoke(editor, new object[] { null, 1.0 });
+    while (!run.IsCompleted)
+      System.Windows.Forms.Application.DoEvents();
+    run.Wait();
+  }
+
+  [Fact]
+  public void EditorStartAnnealsTheSlidersWithinTheRuntimeLimit()
+  {
+    EtoHeadless.HeadlessPlatform.Init();
+    var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
+    GH_NumberSlider a = Slider(doc, 3), b = Slider(doc, 7);
+    var fitness = new Param_Number();
+    doc.AddObject(fitness, false);
+    fitness.AddSource(a);
+    doc.NewSolution(false);
+
+    dynamic solver = Instances.ComponentServer.EmitObject(GalapagosId);
+    solver.Output = fitness.InstanceGuid;
+    solver.Inputs.Add(a.InstanceGuid);
+    solver.Inputs.Add(b.InstanceGuid);
+    // The annealer restarts tracks until stopped: only the runtime limit ends this run.
+    solver.Settings.UseRuntimeLimit = true;
+    solver.Settings.RuntimeLimit = TimeSpan.FromSeconds(3);
+    doc.AddObject((IGH_DocumentObject)solver, false);
+
+    var watch = System.Diagnostics.Stopwatch.StartNew();
+    StartFromEditor(solver, "SA_SolverButton");
+
+    Assert.InRange(watch.Elapsed.TotalSeconds, 2.5, 30);
+    Assert.Equal(20m, a.Slider.Value);
+    Assert.Equal(20.0, fitness.VolatileData.AllData(true).Cast<Grasshopper.Kernel.Types.GH_Number>().Single().Value);
+  }
+
+  [Fact]
+  public void GenePoolGenesAreEvolvedAndItsEditorLeavesItOnCancel()
+  {
+    EtoHeadless.HeadlessPlatform.Init();
+    var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
+    dynamic pool = Instances.ComponentServer.EmitObject(new Guid("{21553C44-EA62-475e-A8BB-62B2A3EE5CA5}"));
+    pool.Count = 2;
+    pool.Decimals = 0;
+    pool.Minimum = 0m;
+    pool.Maximum = 20m;
+    pool[0] = 3m;
+    pool[1] = 7m;
+    doc.AddObject((IGH_DocumentObject)pool, false);
+    // Fitness is the average of both genes: best when both sit at 20.
+    var fitness = new Param_Number();
+    doc.AddObject(fitness, false);
+    fitness.AddSource((IGH_Param)pool);
+    doc.NewSolution(false);
+
+    dynamic solver = Instances.ComponentServer.EmitObject(GalapagosId);
+    solver.Output = fitness.InstanceGuid;
+    solver.Inputs.Add(((IGH_DocumentObject)pool).InstanceGuid);
+    solver.Settings.GA_FruitlessLimit = 5;
+    doc.AddObject((IGH_DocumentObject)solver, false);
+    StartFromEditor(solver, "GA_SolverButton");
+
+    Assert.Equal(20m, (decimal)pool[0]);
+    Assert.Equal(20m, (decimal)pool[1]);
+    Assert.All(fitness.VolatileData.AllData(true).Cast<Grasshopper.Kernel.Types.GH_Number>(), n => Assert.Equal(20.0, n.Value));
+
+    // The editor opens on the Eto stand-in, whose ShowModal closes at once without OK: nothing changes.
+    pool.ShowEditor();
+    Assert.Equal(2, (int)pool.Count);
+    Assert.Equal(20m, (decimal)pool.Maximum);
+  }
+
+  [Fact]
+  public void FitnessLandscapeRaisesAGridOfValuesAndRejectsAMismatchedCount()
+  {
+    var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
+    var landscape = (IGH_Component)Instances.ComponentServer.EmitObject(new Guid("{FE9DB51E-1AC6-4298-B9DC-6ACF3008C8F2}"));
+    doc.AddObject(landscape, false);
+    ((Param_Rectangle)landscape.Params.Input[0]).PersistentData.Append(new Grasshopper.Kernel.Types.GH_Rectangle(
+      new Rhino.Geometry.Rectangle3d(Rhino.Geometry.Plane.WorldXY, new Rhino.Geometry.Interval(0, 30), new Rhino.Geometry.Interval(0, 20))));
+    var values = (Param_Number)landscape.Params.Input[1];
+    for (int i = 0; i < 12; i++)
+      values.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Number(i));
+    var count = (Param_Integer)landscape.Params.Input[2];
+    count.PersistentData.Clear();
+    count.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(4));
+    doc.NewSolution(false);
+
+    var mesh = landscape.Params.Output[0].VolatileData.AllData(true).Cast<Grasshopper.Kernel.Types.GH_Mesh>().Single().Value;
+    Assert.Equal(12, mesh.Vertices.Count);
+    Assert.Equal(new[] { 0.0, 11.0 }, new[] { mesh.Vertices.Min(v => (double)v.Z), mesh.Vertices.Max(v => (double)v.Z) });
+
+    // 12 values do not split into rows of 5.
+    count.PersistentData.Clear();
+    count.PersistentData.Append(new Grasshopper.Kernel.Types.GH_Integer(5));
+    count.ExpireSolution(false);
+    doc.NewSolution(false);
+    Assert.Contains("divisible", string.Join(" ", landscape.RuntimeMessages(GH_RuntimeMessageLevel.Error)));
+    Assert.DoesNotContain(landscape.Params.Output[0].VolatileData.AllData(true), g => g is Grasshopper.Kernel.Types.GH_Mesh);
+  }
+
+  [Fact]
+  public void NumberSetComesFromTheServerAndCarriesItsNumbers()
+  {
+    var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
+    var set = (IGH_Param)Instances.ComponentServer.EmitObject(new Guid("{6D62DC91-25DC-415c-A3B3-03D0A39C575A}"));
+    Assert.Equal("Galapagos_NumberCollection", set.GetType().Name);
+    GH_NumberSlider a = Slider(doc, 4);
+    doc.AddObject(set, false);
+    set.AddSource(a);
+    doc.NewSolution(false);
+    Assert.Equal(4.0, set.VolatileData.AllData(true).Cast<Grasshopper.Kernel.Types.GH_Number>().Single().Value);
+    Assert.False(set.Attributes.HasInputGrip);
+  }
 }
