@@ -135,6 +135,20 @@ public class PythonTests
   }
 
   [Fact]
+  public void RunScriptFilesAreRecordedMostRecentFirstInMruList()
+  {
+    string gone = ScriptFile("pass\n"), first = ScriptFile("pass\n"), second = ScriptFile("print('second ran')\n");
+    using var host = new PythonHost();
+    foreach (var file in new[] { gone, first, second }) host.Type("-RunPythonScript " + file);
+    host.WaitFor("second ran");
+    File.Delete(gone);
+    host.Type("-RunPythonScript " + first);
+    host.Exit();
+    string records = Directory.GetFiles(Path.Combine(host.Home, ".config", "Host"), "mrurecords.txt", SearchOption.AllDirectories)[0];
+    Assert.Equal(new[] { first, second }, File.ReadAllLines(records));
+  }
+
+  [Fact]
   public void AtomEditorListenerAnswersOnItsPortUntilStopped()
   {
     int port = FreePort();

@@ -37,6 +37,7 @@ namespace RhinoDLR_Python
     /// </summary>
     protected override LoadReturnCode OnLoad(ref string errorMessage)
     {
+      Utility.MRUFileServer.InitializeMRUFileServer();
       foreach (var file in Directory.GetFiles(UserScriptDirectory(), "*.py"))
       {
         string name;

@@ -183,6 +183,7 @@ namespace RhinoDLR_Python
           // The script's folder is put first so its sibling modules are found before others.
           paths.Insert(0, path);
           m_script.SetSearchPaths(paths);
+          ScriptEditor.Model.Documents.Open(m_codeToExecute);
           m_script.ExecuteFile(m_codeToExecute);
         }
         else

@@ -18,6 +18,26 @@ namespace ScriptEditor.Model
             ScriptDocument doc;
             return m_documents.TryGetValue(id, out doc) ? doc : null;
         }
+
+        /// <summary>
+        /// The document of the script file, added when it is not open yet; announced as opened
+        /// either way.
+        /// </summary>
+        public static ScriptDocument Open(string path)
+        {
+            string fullPath = System.IO.Path.GetFullPath(path);
+            ScriptDocument doc = null;
+            foreach (var open in m_documents.Values)
+                if (string.Equals(open.FullPath, fullPath, StringComparison.InvariantCultureIgnoreCase))
+                    doc = open;
+            if (doc == null)
+            {
+                doc = new ScriptDocument { Id = Guid.NewGuid(), FullPath = fullPath };
+                m_documents.Add(doc.Id, doc);
+            }
+            DocumentEvents.FireOpenDocument(doc.Id);
+            return doc;
+        }
     }
 
     /// <summary>
