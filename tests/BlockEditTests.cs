@@ -9,6 +9,7 @@ using Rhino.FileIO;
 using Rhino.Geometry;
 using Rhino.PlugIns;
 using Xunit;
+using static Tests.HostExample;
 
 namespace Tests;
 
@@ -36,17 +37,6 @@ public class BlockEditTests
   static RhinoDoc Doc => RhinoDoc.ActiveDoc;
   static readonly Guid BlockEditPanelId = new Guid("60eae2f6-30a1-4ee9-bfff-81d4f2dd25d4");
 
-  /// <summary>Runs a typed command line through the host's dispatch; what it wrote out.</summary>
-  static string Run(string line)
-  {
-    var old = Console.Out;
-    var output = new StringWriter();
-    Console.SetOut(output);
-    try { RhinoApp.RunScript(line, false); }
-    finally { Console.SetOut(old); }
-    return output.ToString();
-  }
-
   /// <summary>A block of one line (0,0,0)-(1,0,0) and two instances of it, at x=10 and x=20.</summary>
   static (InstanceDefinition Definition, InstanceObject A, InstanceObject B) MakeBlock()
   {
@@ -71,7 +61,7 @@ public class BlockEditTests
     var (definition, a, b) = MakeBlock();
     try
     {
-      string output = Run("-_BlockEdit " + a.Id);
+      string output = RunScript("-_BlockEdit " + a.Id).Output;
       Assert.Equal(Result.Success, Command.LastCommandResult);
       Assert.Contains("Added LineCurve", output);
       Assert.NotNull(LineAt(new Point3d(10, 0, 0)));
@@ -79,7 +69,7 @@ public class BlockEditTests
       Assert.True(Doc.Objects.Find(b.Id).IsLocked);
       Assert.True(Rhino.UI.Panels.IsPanelVisible(BlockEditPanelId));
     }
-    finally { Run("-_BlockEditApplyInPlaceEditItemChanges"); }
+    finally { RunScript("-_BlockEditApplyInPlaceEditItemChanges"); }
     Assert.False(Rhino.UI.Panels.IsPanelVisible(BlockEditPanelId));
     Assert.Null(LineAt(new Point3d(10, 0, 0)));
     Assert.False(Doc.Objects.Find(a.Id).IsHidden);
@@ -92,11 +82,11 @@ public class BlockEditTests
     var (definition, a, b) = MakeBlock();
     try
     {
-      Run("-_BlockEdit " + a.Id);
+      RunScript("-_BlockEdit " + a.Id);
       // The user moves the copy up by 5 (what the Move command does to it).
       Doc.Objects.Transform(LineAt(new Point3d(10, 0, 0)), Transform.Translation(0, 0, 5), true);
     }
-    finally { Assert.Contains("updated", Run("-_BlockEditApplyInPlaceEditItemChanges")); }
+    finally { Assert.Contains("updated", RunScript("-_BlockEditApplyInPlaceEditItemChanges").Output); }
     Assert.Equal(new Point3d(0, 0, 5), DefinitionLine(definition).From);
     Assert.Equal(new Point3d(20, 0, 5), b.InstanceXform * DefinitionLine(definition).From);
   }
@@ -108,10 +98,10 @@ public class BlockEditTests
     var free = Doc.Objects.AddLine(new Point3d(15, 5, 0), new Point3d(16, 5, 0), null);
     try
     {
-      Run("-_BlockEdit " + a.Id);
-      Assert.Contains("1 object(s) added", Run("-_BlockEditAddObjects " + free));
+      RunScript("-_BlockEdit " + a.Id);
+      Assert.Contains("1 object(s) added", RunScript("-_BlockEditAddObjects " + free).Output);
     }
-    finally { Run("-_BlockEditApplyInPlaceEditItemChanges"); }
+    finally { RunScript("-_BlockEditApplyInPlaceEditItemChanges"); }
     Assert.Null(Doc.Objects.Find(free));
     Assert.Equal(2, definition.GetObjects().Length);
     Assert.Contains(new Point3d(5, 5, 0), new[] { DefinitionLine(definition, 0).From, DefinitionLine(definition, 1).From });
@@ -124,11 +114,11 @@ public class BlockEditTests
     Guid copy;
     try
     {
-      Run("-_BlockEdit " + a.Id);
+      RunScript("-_BlockEdit " + a.Id);
       copy = LineAt(new Point3d(10, 0, 0)).Id;
-      Assert.Contains("1 object(s) removed", Run("-_BlockEditRemoveObjects " + copy));
+      Assert.Contains("1 object(s) removed", RunScript("-_BlockEditRemoveObjects " + copy).Output);
     }
-    finally { Run("-_BlockEditApplyInPlaceEditItemChanges"); }
+    finally { RunScript("-_BlockEditApplyInPlaceEditItemChanges"); }
     Assert.Empty(definition.GetObjects());
     Assert.NotNull(Doc.Objects.Find(copy));
     Assert.False(Doc.Objects.Find(copy).IsLocked);
@@ -140,10 +130,10 @@ public class BlockEditTests
     var (definition, a, b) = MakeBlock();
     try
     {
-      Run("-_BlockEdit " + a.Id);
-      Run("-_BlockEditPickInsertionPoint 11,0,0");
+      RunScript("-_BlockEdit " + a.Id);
+      RunScript("-_BlockEditPickInsertionPoint 11,0,0");
     }
-    finally { Run("-_BlockEditApplyInPlaceEditItemChanges"); }
+    finally { RunScript("-_BlockEditApplyInPlaceEditItemChanges"); }
     Assert.Equal(new Point3d(-1, 0, 0), DefinitionLine(definition).From);
     Assert.Equal(new Point3d(11, 0, 0), a.InsertionPoint);
     Assert.Equal(new Point3d(20, 0, 0), b.InstanceXform * DefinitionLine(definition).From);
@@ -156,19 +146,19 @@ public class BlockEditTests
     var data = new MemoryStream();
     try
     {
-      Run("-_BlockEdit " + a.Id);
+      RunScript("-_BlockEdit " + a.Id);
       var writer = (BinaryArchiveWriter)Activator.CreateInstance(typeof(BinaryArchiveWriter), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { data }, null);
       Assert.True((bool)Invoke("ShouldCallWriteDocument", new FileWriteOptions()));
       Invoke("WriteDocument", Doc, writer, new FileWriteOptions());
     }
-    finally { Run("-_BlockEditApplyInPlaceEditItemChanges"); }
+    finally { RunScript("-_BlockEditApplyInPlaceEditItemChanges"); }
 
     data.Position = 0;
     var reader = (BinaryArchiveReader)Activator.CreateInstance(typeof(BinaryArchiveReader), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { data }, null);
     Invoke("ReadDocument", Doc, reader, new FileReadOptions { OpenMode = true });
     string output;
-    try { output = Run("-_BlockEdit"); }
-    finally { Run("-_BlockEditApplyInPlaceEditItemChanges"); }
+    try { output = RunScript("-_BlockEdit").Output; }
+    finally { RunScript("-_BlockEditApplyInPlaceEditItemChanges"); }
     Assert.Contains("Block edit of \"" + definition.Name + "\" resumed", output);
     Assert.Contains("Added LineCurve", output);
   }
@@ -179,8 +169,8 @@ public class BlockEditTests
     var (definition, a, b) = MakeBlock();
     Doc.Objects.Transform(b, Transform.Scale(Plane.WorldXY, 1, 2, 1), true);
     string output;
-    try { output = Run("-_BlockEdit " + b.Id); }
-    finally { Run("-_BlockEditApplyInPlaceEditItemChanges"); }
+    try { output = RunScript("-_BlockEdit " + b.Id).Output; }
+    finally { RunScript("-_BlockEditApplyInPlaceEditItemChanges"); }
     Assert.Contains("Unable to edit non-uniformly scaled block instance", output);
     Assert.DoesNotContain("Added LineCurve", output);
     Assert.Single(definition.GetObjects());

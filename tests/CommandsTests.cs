@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using Rhino;
 using Rhino.Geometry;
 using Xunit;
+using static Tests.HostExample;
 
 namespace Tests;
 
@@ -13,31 +12,13 @@ namespace Tests;
 // into the host document, then each command typed as a script line through RhinoApp.RunScript.
 public class CommandsTests
 {
-  static readonly object Gate = new object();
-
   static CommandsTests()
   {
     EtoHeadless.HeadlessPlatform.Init();
-    string bin = AppDomain.CurrentDomain.BaseDirectory;
-    Assembly.LoadFrom(Path.Combine(bin, "Host.exe")).GetType("Host.Program")
-      .GetMethod("LoadPlugIn", BindingFlags.NonPublic | BindingFlags.Static)
-      .Invoke(null, new object[] { Path.Combine(bin, "Commands.rhp") });
+    HostExample.LoadPlugIn("Commands.rhp");
   }
 
   static RhinoDoc Doc => RhinoDoc.ActiveDoc;
-
-  /// <summary>Runs a script line; whether it succeeded and what it wrote to the command line.</summary>
-  static (bool Ok, string Output) Run(string script)
-  {
-    lock (Gate)
-    {
-      var old = Console.Out;
-      var output = new StringWriter();
-      Console.SetOut(output);
-      try { return (RhinoApp.RunScript(script, false), output.ToString()); }
-      finally { Console.SetOut(old); }
-    }
-  }
 
   /// <summary>
   /// Four unit-ish faces: 0 floor (normal +Z), 1 wall welded to it (normal +X), 2 a floor quad next to
@@ -89,7 +70,7 @@ public class CommandsTests
     var id = AddTestMesh();
     var before = new HashSet<Guid>(Doc.Objects.Select(o => o.Id));
 
-    var (ok, output) = Run(string.Format(script, id));
+    var (ok, output) = RunScript(string.Format(script, id));
 
     Assert.True(ok, output);
     var added = NewObjects(before);
@@ -111,7 +92,7 @@ public class CommandsTests
     var id = AddTestMesh();
     var before = new HashSet<Guid>(Doc.Objects.Select(o => o.Id));
 
-    var (ok, output) = Run(string.Format(script, id));
+    var (ok, output) = RunScript(string.Format(script, id));
 
     Assert.False(ok, output);
     Assert.Empty(NewObjects(before));
@@ -124,7 +105,7 @@ public class CommandsTests
     var id = AddTestMesh();
     var before = new HashSet<Guid>(Doc.Objects.Select(o => o.Id));
 
-    var (ok, output) = Run($"-_ExtractMeshEdges {id} ExtractBy=Unwelded JoinResults=No _Enter");
+    var (ok, output) = RunScript($"-_ExtractMeshEdges {id} ExtractBy=Unwelded JoinResults=No _Enter");
 
     Assert.True(ok, output);
     // 14 topology edges; only the one shared by the floor and the wall is welded.
@@ -141,7 +122,7 @@ public class CommandsTests
     var line = Doc.Objects.Add(new LineCurve(new Point3d(0, 0, 0), new Point3d(10, 0, 0)), null);
     Doc.Objects.UnselectAll();
 
-    var (ok, output) = Run($"-_PointDeviation {p1},{p2} {line} Deviations GoodPoint=0.5 BadPoint=2 Ignore=10 _Enter _Enter");
+    var (ok, output) = RunScript($"-_PointDeviation {p1},{p2} {line} Deviations GoodPoint=0.5 BadPoint=2 Ignore=10 _Enter _Enter");
 
     Assert.True(ok, output);
     Assert.Contains("Close point count: 2", output);
@@ -153,7 +134,7 @@ public class CommandsTests
   [Fact]
   public void ValidateLicenseIsRefusedWithoutAValidLicence()
   {
-    var (ok, output) = Run("ValidateLicense");
+    var (ok, output) = RunScript("ValidateLicense");
 
     Assert.False(ok);
     Assert.Contains("License validation failed", output);
@@ -163,8 +144,8 @@ public class CommandsTests
   [Fact]
   public void TestValidationDebuggingTogglesTheSetting()
   {
-    var first = Run("TestValidationDebugging").Output;
-    var second = Run("TestValidationDebugging").Output;
+    var first = RunScript("TestValidationDebugging").Output;
+    var second = RunScript("TestValidationDebugging").Output;
 
     Assert.Contains(first.Contains("enabled") ? "Validation debugging disabled" : "Validation debugging enabled", second);
   }
@@ -172,7 +153,7 @@ public class CommandsTests
   [Fact]
   public void TestSetEnvironmentVariableSetsItForTheProcess()
   {
-    var (ok, _) = Run("TestSetEnvironmentVariable COMMANDS_TEST_VARIABLE set-by-command");
+    var (ok, _) = RunScript("TestSetEnvironmentVariable COMMANDS_TEST_VARIABLE set-by-command");
 
     Assert.True(ok);
     Assert.Equal("set-by-command", Environment.GetEnvironmentVariable("COMMANDS_TEST_VARIABLE"));
@@ -186,7 +167,7 @@ public class CommandsTests
   [InlineData("MoveUVN", "A4210A3D-B39C-4D63-80D9-61D1F45E7CD2")]
   public void PanelCommandShowsItsPanel(string script, string panelId)
   {
-    var (ok, output) = Run(script);
+    var (ok, output) = RunScript(script);
 
     Assert.True(ok, output);
     Assert.True(Rhino.UI.Panels.IsPanelVisible(new Guid(panelId)));
@@ -203,7 +184,7 @@ public class CommandsTests
     ((List<Rhino.DocObjects.RhinoObject>)type.GetField("Objects").GetValue(command)).Add(Doc.Objects.Find(id));
     ((List<Transform>)type.GetField("Xforms").GetValue(command)).Add(Transform.Translation(0, 0, 5));
 
-    var (ok, output) = Run("ApplyBoxEdit");
+    var (ok, output) = RunScript("ApplyBoxEdit");
 
     Assert.True(ok, output);
     Assert.Equal(5.0, Centre((Mesh)Doc.Objects.Find(id).Geometry, 0).Z, 6);
@@ -213,7 +194,7 @@ public class CommandsTests
   [Fact]
   public void TestDotNetCrashShowsItsFormAndReturns()
   {
-    var (ok, output) = Run("TestDotNetCrash");
+    var (ok, output) = RunScript("TestDotNetCrash");
 
     Assert.True(ok, output);
   }

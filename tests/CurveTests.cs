@@ -6,7 +6,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -454,8 +453,7 @@ public class CurveTests
     // The grip (30 wide) travels along the rail (the box less 10 on each side).
     float stroke = box.Width - 20 - 30;
     var grip = new PointF(box.X + 10 + 0.5f * stroke + 15, box.Y + 0.5f * box.Height);
-    GH_CanvasMouseEvent At(PointF p) =>
-      new GH_CanvasMouseEvent(canvas.Viewport, new MouseEventArgs(MouseButtons.Left, 1, (int)Math.Round(canvas.Viewport.ProjectPoint(p).X), (int)Math.Round(canvas.Viewport.ProjectPoint(p).Y), 0));
+    GH_CanvasMouseEvent At(PointF p) => GuiTests.At(canvas, p, MouseButtons.Left);
 
     var widget = point.Attributes;
     Assert.Equal(GH_ObjectResponse.Capture, widget.RespondToMouseDown(canvas, At(grip)));
@@ -482,11 +480,7 @@ public class CurveTests
   /// <summary>Serves one PNG at /gallery.png on this machine; everything else is 404.</summary>
   static HttpListener ServeImage(Bitmap image, out string prefix)
   {
-    var probe = new TcpListener(IPAddress.Loopback, 0);
-    probe.Start();
-    int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-    probe.Stop();
-    prefix = "http://127.0.0.1:" + port + "/";
+    prefix = "http://127.0.0.1:" + Local.FreePort() + "/";
     var listener = new HttpListener();
     listener.Prefixes.Add(prefix);
     listener.Start();

@@ -65,17 +65,10 @@ public class GHIOTests
     }
   }
 
-  private static string NewTempFolder()
-  {
-    string folder = Path.Combine(Path.GetTempPath(), "ghio_" + Guid.NewGuid().ToString("N"));
-    Directory.CreateDirectory(folder);
-    return folder;
-  }
-
   [Fact]
   public void ObjectWrittenToGhAndGhxFilesReadsBackEqual()
   {
-    string folder = NewTempFolder();
+    string folder = Local.NewFolder("ghio_");
     var original = new Sample();
     foreach (string name in new[] { "def.gh", "def.ghx" })
     {
@@ -174,7 +167,7 @@ public class GHIOTests
   [Fact]
   public void StoredPathIsFoundAgainBesideAMovedArchive()
   {
-    string a = NewTempFolder(), b = NewTempFolder();
+    string a = Local.NewFolder("ghio_"), b = Local.NewFolder("ghio_");
     var archive = new GH_Archive();
     archive.Path = Path.Combine(a, "doc.ghx");
     archive.AppendObject(new ImageRef { File = Path.Combine(a, "img", "x.png") }, "Image");
@@ -193,7 +186,7 @@ public class GHIOTests
   [Fact]
   public void CorruptFilesAreReportedNotThrown()
   {
-    string folder = NewTempFolder();
+    string folder = Local.NewFolder("ghio_");
     var archive = new GH_Archive();
     archive.AppendObject(new Sample(), "Definition");
     byte[] binary = archive.Serialize_Binary();

@@ -78,17 +78,7 @@ public class GalapagosComponentsTests
     solver.Inputs.Add(b.InstanceGuid);
     solver.Settings.GA_FruitlessLimit = 5;
     doc.AddObject((IGH_DocumentObject)solver, false);
-
-    Type editorType = ((object)solver).GetType().Assembly.GetType("GalapagosComponents.GalapagosEditor");
-    dynamic editor = Activator.CreateInstance(editorType);
-    editor.SetOwner(solver);
-    var flags = BindingFlags.NonPublic | BindingFlags.Instance;
-    var gaButton = (System.Windows.Forms.ToolStripButton)editorType.GetField("GA_SolverButton", flags).GetValue(editor);
-    gaButton.Checked = true;
-    var run = (Task)editorType.GetMethod("StartUtil", flags).Invoke(editor, new object[] { null, 1.0 });
-    while (!run.IsCompleted)
-      System.Windows.Forms.Application.DoEvents();
-    run.Wait();
+    StartFromEditor(solver, "GA_SolverButton");
 
     // The run ends with the model at the fittest genome it found.
     Assert.Equal(20m, a.Slider.Value);

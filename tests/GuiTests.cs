@@ -34,7 +34,7 @@ public class GuiTests
   }
 
   /// <summary>A canvas mouse event at a point given in canvas units.</summary>
-  private static GH_CanvasMouseEvent At(GH_Canvas canvas, PointF canvasPoint, MouseButtons button)
+  internal static GH_CanvasMouseEvent At(GH_Canvas canvas, PointF canvasPoint, MouseButtons button)
   {
     PointF control = canvas.Viewport.ProjectPoint(canvasPoint);
     return new GH_CanvasMouseEvent(canvas.Viewport, new MouseEventArgs(button, 1, (int)System.Math.Round(control.X), (int)System.Math.Round(control.Y), 0));

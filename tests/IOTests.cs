@@ -2,15 +2,15 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using Grasshopper;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Xunit;
+using static Tests.ComponentDoc;
 
 namespace Tests;
 
+/// <summary>The components of bin/Components/IOComponents.gha, in one document each test, on files the test makes.</summary>
 public class IOTests
 {
   static readonly Guid ImportPdbId = new Guid("{383929C0-6515-4899-8B4B-3BD0D0B32471}");
@@ -18,43 +18,11 @@ public class IOTests
   static readonly Guid ImportCoordsId = new Guid("{B8A66384-FC66-4574-A8A9-AD18E610D623}");
   static readonly Guid Import3dmId = new Guid("{F055C5D7-5D97-4964-90C7-8E9EEE9A8A39}");
 
-  /// <summary>
-  /// Components come from the component server (which loads bin/Components/IOComponents.gha), are placed
-  /// in one enabled document, their inputs set as persistent data (expired as an edit expires them), and the document solved.
-  /// </summary>
-  sealed class Doc
-  {
-    public readonly GH_Document Document = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
-
-    public IGH_Component Add(Guid id)
-    {
-      var c = (IGH_Component)Instances.ComponentServer.EmitObject(id);
-      Assert.NotNull(c);
-      Document.AddObject(c, false);
-      return c;
-    }
-
-    public static void Set<T>(IGH_Param input, params T[] values) where T : class, IGH_Goo
-    {
-      var p = (GH_PersistentParam<T>)input;
-      p.PersistentData.Clear();
-      p.PersistentData.AppendRange(values, new GH_Path(0));
-      p.ExpireSolution(false);
-    }
-
-    public void Solve() { Document.NewSolution(false); }
-  }
-
   static string TempFile(string name, params string[] lines)
   {
     string path = Path.Combine(Path.GetTempPath(), "iotest_" + Guid.NewGuid().ToString("N") + "_" + name);
     File.WriteAllLines(path, lines);
     return path;
-  }
-
-  static object[] Out(IGH_Component c, int index)
-  {
-    return c.Params.Output[index].VolatileData.AllData(true).Select(g => g.ScriptVariable()).ToArray();
   }
 
   static string[] Errors(IGH_Component c)
@@ -92,11 +60,11 @@ public class IOTests
     };
   }
 
-  static IGH_Component[] ImportMolecule(Doc d, string file)
+  static IGH_Component[] ImportMolecule(ComponentDoc d, string file)
   {
     var pdb = d.Add(ImportPdbId);
     var data = d.Add(AtomDataId);
-    Doc.Set(pdb.Params.Input[0], new GH_String(file));
+    Set(pdb.Params.Input[0], new GH_String(file));
     data.Params.Input[0].AddSource(pdb.Params.Output[0]);
     d.Solve();
     return new[] { pdb, data };
@@ -105,7 +73,7 @@ public class IOTests
   [Fact]
   public void ImportPdbReadsAtomsOfAllModelsAndConectBonds()
   {
-    var d = new Doc();
+    var d = new ComponentDoc();
     string good = TempFile("good.pdb", Molecule(3));
     string repeated = TempFile("repeated.pdb", Molecule(1));
     try
@@ -113,14 +81,14 @@ public class IOTests
       var pdb = ImportMolecule(d, good)[0];
       Assert.Empty(Errors(pdb));
       Assert.Equal(4, Out(pdb, 0).Length);
-      var bonds = Out(pdb, 1).Cast<Line>().ToArray();
+      var bonds = Out<Line>(pdb, 1);
       Assert.Equal(2, bonds.Length);
       Assert.Equal(new Point3d(11.104, 6.134, -6.504), bonds[0].From);
       Assert.Equal(new Point3d(11.639, 6.071, -5.147), bonds[0].To);
       Assert.Equal(new Point3d(1, 2, 3), bonds[1].To);
 
       // Model 2 reuses serial number 1: the whole file gives no result.
-      Doc.Set(pdb.Params.Input[0], new GH_String(repeated));
+      Set(pdb.Params.Input[0], new GH_String(repeated));
       d.Solve();
       Assert.Empty(Out(pdb, 0));
       Assert.Equal(new[] { "File could not be parsed" }, Errors(pdb));
@@ -135,7 +103,7 @@ public class IOTests
   [Fact]
   public void AtomDataSplitsEachAtom()
   {
-    var d = new Doc();
+    var d = new ComponentDoc();
     string file = TempFile("atoms.pdb", Molecule(3));
     try
     {
@@ -161,7 +129,7 @@ public class IOTests
   [Fact]
   public void ImportCoordinatesReadsChosenColumnsAndSkipsComments()
   {
-    var d = new Doc();
+    var d = new ComponentDoc();
     string file = TempFile("points.txt",
       "# x;y;z",
       "index only",
@@ -173,17 +141,17 @@ public class IOTests
     try
     {
       var c = d.Add(ImportCoordsId);
-      Doc.Set(c.Params.Input[0], new GH_String(file));
-      Doc.Set(c.Params.Input[1], new GH_String(";"));
-      Doc.Set(c.Params.Input[2], new GH_String("#"));
+      Set(c.Params.Input[0], new GH_String(file));
+      Set(c.Params.Input[1], new GH_String(";"));
+      Set(c.Params.Input[2], new GH_String("#"));
       // X and Z read swapped columns.
-      Doc.Set(c.Params.Input[3], new GH_Integer(2));
-      Doc.Set(c.Params.Input[5], new GH_Integer(0));
+      Set(c.Params.Input[3], new GH_Integer(2));
+      Set(c.Params.Input[5], new GH_Integer(0));
       d.Solve();
       // A bad number and a missing column read as 0.
       Assert.Equal(new object[] { new Point3d(3, 2, 1), new Point3d(6, 0, 4), new Point3d(0, 8, 7) }, Out(c, 0));
 
-      Doc.Set(c.Params.Input[1], new GH_String(""));
+      Set(c.Params.Input[1], new GH_String(""));
       d.Solve();
       Assert.Empty(Out(c, 0));
       Assert.Equal(new[] { "Separator may not be zero-length" }, Errors(c));
@@ -197,13 +165,13 @@ public class IOTests
   [Fact]
   public void Import3dmReachesTheHostReaderAndReportsAMissingFile()
   {
-    var d = new Doc();
+    var d = new ComponentDoc();
     string file = TempFile("model.3dm", "not a model");
     string missing = Path.Combine(Path.GetTempPath(), "iotest_" + Guid.NewGuid().ToString("N") + "_missing.3dm");
     try
     {
       var c = d.Add(Import3dmId);
-      Doc.Set(c.Params.Input[0], new GH_String(file), new GH_String(missing));
+      Set(c.Params.Input[0], new GH_String(file), new GH_String(missing));
       d.Solve();
       Assert.Empty(Out(c, 0));
       // The host's reader gives what a failed read gives.

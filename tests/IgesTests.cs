@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -96,17 +95,7 @@ public class IgesTests
   public void HostRunsTheOptionsCommandAndKeepsTheProfile()
   {
     string data = Path.Combine(Path.GetTempPath(), "IgesTests-host-" + Guid.NewGuid().ToString("N"));
-    string bin = AppDomain.CurrentDomain.BaseDirectory;
-    var info = new ProcessStartInfo("mono", "\"" + Path.Combine(bin, "Host.exe") + "\" ExportIges.rhp")
-    {
-      RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = bin,
-    };
-    info.EnvironmentVariables["XDG_CONFIG_HOME"] = data;
-    using var host = Process.Start(info);
-    host.StandardInput.Write("IGESExportOptionsDialog\nExit\n");
-    host.StandardInput.Close();
-    string output = host.StandardOutput.ReadToEnd();
-    Assert.True(host.WaitForExit(60000), "the host did not end");
+    string output = HostExample.Run("IGESExportOptionsDialog\nExit\n", data, "ExportIges.rhp").Output;
 
     Assert.DoesNotContain("failed", output);
     Assert.Contains("/LayerLevelMapping=false", File.ReadAllText(Path.Combine(data, "Host", "profile.txt")));

@@ -294,7 +294,7 @@ sealed class RefusingLicenceServer : IDisposable
 
   public RefusingLicenceServer()
   {
-    var port = 20000 + new Random().Next(20000);
+    var port = Local.FreePort();
     Url = "http://127.0.0.1:" + port;
     listener.Prefixes.Add(Url + "/");
     listener.Start();

@@ -9,6 +9,7 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Xunit;
+using static Tests.ComponentDoc;
 
 namespace Tests;
 
@@ -58,11 +59,6 @@ public class MathTests
     }
     doc.NewSolution(false);
     return component;
-  }
-
-  static object[] Out(IGH_Component component, int output)
-  {
-    return component.Params.Output[output].VolatileData.AllData(true).Select(g => g.ScriptVariable()).ToArray();
   }
 
   [Fact]

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -84,15 +83,6 @@ public class PythonTests
     return path;
   }
 
-  static int FreePort()
-  {
-    var l = new TcpListener(IPAddress.Loopback, 0);
-    l.Start();
-    int port = ((IPEndPoint)l.LocalEndpoint).Port;
-    l.Stop();
-    return port;
-  }
-
   static string Post(int port, string request, string json)
   {
     using var client = new WebClient { Proxy = null };
@@ -151,7 +141,7 @@ public class PythonTests
   [Fact]
   public void AtomEditorListenerAnswersOnItsPortUntilStopped()
   {
-    int port = FreePort();
+    int port = Local.FreePort();
     string file = ScriptFile("print('run by the editor')\n");
     string extra = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pypath_" + Guid.NewGuid().ToString("N"))).FullName;
     using var host = new PythonHost();
@@ -175,7 +165,7 @@ public class PythonTests
   [Fact]
   public void CodeCompletionListsMembersOfTypedNameAndHelpGivesDocString()
   {
-    int port = FreePort();
+    int port = Local.FreePort();
     using var host = new PythonHost();
     host.Type("-SetAtomEditorListenerPort " + port);
     host.Type("StartAtomEditorListener");

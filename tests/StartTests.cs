@@ -13,6 +13,7 @@ using Grasshopper.Kernel.Types;
 using Rhino;
 using Rhino.Geometry;
 using Xunit;
+using static Tests.HostExample;
 
 namespace Tests;
 
@@ -29,26 +30,7 @@ public class StartTests
   static StartTests()
   {
     EtoHeadless.HeadlessPlatform.Init();
-    Assembly.LoadFrom(Path.Combine(Bin, "Host.exe")).GetType("Host.Program")
-      .GetMethod("LoadPlugIn", BindingFlags.NonPublic | BindingFlags.Static)
-      .Invoke(null, new object[] { Path.Combine(Bin, "GrasshopperPlugin.rhp") });
-  }
-
-  /// <summary>Runs a script line; whether it succeeded and what it wrote to the command line.</summary>
-  static (bool Ok, string Output) Run(string script)
-  {
-    var old = Console.Out;
-    var output = new StringWriter();
-    Console.SetOut(output);
-    try { return (RhinoApp.RunScript(script, false), output.ToString()); }
-    finally { Console.SetOut(old); }
-  }
-
-  static string NewFolder()
-  {
-    string folder = Path.Combine(Path.GetTempPath(), "StartTests_" + Guid.NewGuid().ToString("N"));
-    Directory.CreateDirectory(folder);
-    return folder;
+    HostExample.LoadPlugIn("GrasshopperPlugin.rhp");
   }
 
   static Guid Proxy(string category, string subCategory, string name)
@@ -93,77 +75,77 @@ public class StartTests
   [Fact]
   public void GrasshopperCommandOpensEditorWithLoadedLibraries()
   {
-    Assert.True(Run("Grasshopper").Ok);
+    Assert.True(RunScript("Grasshopper").Ok);
     Assert.True(Instances.DocumentEditor.Visible);
     // The component server it shows has loaded the libraries from bin/Components.
     var loaded = Instances.ComponentServer.Libraries.Select(l => Path.GetFileName(l.Location)).ToList();
     Assert.Contains("MathComponents.gha", loaded);
     Assert.Contains("CurveComponents.gha", loaded);
     // ExplicitHistory opens the same editor.
-    Assert.True(Run("-Grasshopper Window Hide _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Window Hide _Enter").Ok);
     Assert.False(Instances.DocumentEditor != null && Instances.DocumentEditor.Visible);
-    Assert.True(Run("ExplicitHistory").Ok);
+    Assert.True(RunScript("ExplicitHistory").Ok);
     Assert.True(Instances.DocumentEditor.Visible);
   }
 
   [Fact]
   public void ScriptedDocumentOpensSolvesSavesAndReopens()
   {
-    string folder = NewFolder();
+    string folder = Local.NewFolder("StartTests_");
     string ghx = WriteTestDocument(folder);
-    Assert.True(Run("-Grasshopper Document Open \"" + ghx + "\" _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Document Open \"" + ghx + "\" _Enter").Ok);
     Assert.Equal(ghx, Active.FilePath);
     Assert.Equal(new Line(1, 2, 0, 6, 2, 0), SolvedLine(Active));
 
     foreach (var name in new[] { "saved.gh", "saved.ghx" })
     {
       string path = Path.Combine(folder, name);
-      Assert.True(Run("-Grasshopper Document SaveAs \"" + path + "\" _Enter").Ok);
+      Assert.True(RunScript("-Grasshopper Document SaveAs \"" + path + "\" _Enter").Ok);
       var io = new GH_DocumentIO();
       Assert.True(io.Open(path));
       Assert.Equal(Active.Objects.Select(o => o.InstanceGuid).OrderBy(g => g), io.Document.Objects.Select(o => o.InstanceGuid).OrderBy(g => g));
     }
-    Assert.True(Run("-Grasshopper Document Save _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Document Save _Enter").Ok);
 
-    Assert.True(Run("-Grasshopper Document Open \"" + Path.Combine(folder, "saved.gh") + "\" _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Document Open \"" + Path.Combine(folder, "saved.gh") + "\" _Enter").Ok);
     Assert.Equal(new Line(1, 2, 0, 6, 2, 0), SolvedLine(Active));
-    Assert.True(Run("-Grasshopper Document Close _Enter").Ok);
-    Assert.True(Run("-Grasshopper Document CloseAll _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Document Close _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Document CloseAll _Enter").Ok);
     Assert.Equal(0, Instances.DocumentServer.DocumentCount);
   }
 
   [Fact]
   public void ScriptedWindowSolverAndBannerOptions()
   {
-    Assert.True(Run("-Grasshopper Window Hide _Enter").Ok);
-    Assert.True(Run("-Grasshopper Window Load _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Window Hide _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Window Load _Enter").Ok);
     Assert.False(Instances.DocumentEditor.Visible);
-    Assert.True(Run("-Grasshopper Window Toggle _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Window Toggle _Enter").Ok);
     Assert.True(Instances.DocumentEditor.Visible);
-    Assert.True(Run("-Grasshopper Window Toggle _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Window Toggle _Enter").Ok);
     Assert.False(Instances.DocumentEditor.Visible);
-    Assert.True(Run("-Grasshopper Window Show _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Window Show _Enter").Ok);
     Assert.True(Instances.DocumentEditor.Visible);
 
-    Assert.True(Run("-Grasshopper Solver Disable _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Solver Disable _Enter").Ok);
     Assert.False(GH_Document.EnableSolutions);
-    Assert.True(Run("-Grasshopper Solver Toggle _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Solver Toggle _Enter").Ok);
     Assert.True(GH_Document.EnableSolutions);
-    Assert.True(Run("-Grasshopper Solver Disable _Enter").Ok);
-    Assert.True(Run("-Grasshopper Solver Enable _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Solver Disable _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Solver Enable _Enter").Ok);
     Assert.True(GH_Document.EnableSolutions);
 
-    Assert.True(Run("-Grasshopper Banner Disable _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Banner Disable _Enter").Ok);
     Assert.False(Instances.AutoShowBanner);
-    Assert.True(Run("-Grasshopper Banner Enable _Enter").Ok);
+    Assert.True(RunScript("-Grasshopper Banner Enable _Enter").Ok);
     Assert.True(Instances.AutoShowBanner);
   }
 
   [Fact]
   public void BakeSelectedPutsSolvedLineIntoHostDocument()
   {
-    string ghx = WriteTestDocument(NewFolder());
-    Assert.True(Run("-Grasshopper Document Open \"" + ghx + "\" _Enter").Ok);
+    string ghx = WriteTestDocument(Local.NewFolder("StartTests_"));
+    Assert.True(RunScript("-Grasshopper Document Open \"" + ghx + "\" _Enter").Ok);
     LineOf(Active).Attributes.Selected = true;
     var before = RhinoDoc.ActiveDoc.Objects.Select(o => o.Id).ToList();
 
@@ -188,23 +170,10 @@ public class StartTests
   [Fact]
   public void HostExampleStartsPluginAndSavesOpenedDocument()
   {
-    string folder = NewFolder();
+    string folder = Local.NewFolder("StartTests_");
     string ghx = WriteTestDocument(folder);
     string gh = Path.Combine(folder, "host.gh");
-    var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, "Host.exe") + "\" GrasshopperPlugin.rhp")
-    {
-      RedirectStandardInput = true,
-      RedirectStandardOutput = true,
-      UseShellExecute = false,
-      WorkingDirectory = Bin,
-    };
-    using (var host = Process.Start(info))
-    {
-      host.StandardInput.Write("-Grasshopper Document Open \"" + ghx + "\" _Enter\n-Grasshopper Document SaveAs \"" + gh + "\" _Enter\nExit\n");
-      host.StandardInput.Close();
-      host.StandardOutput.ReadToEnd();
-      Assert.True(host.WaitForExit(120000), "the host did not end");
-    }
+    HostExample.Run("-Grasshopper Document Open \"" + ghx + "\" _Enter\n-Grasshopper Document SaveAs \"" + gh + "\" _Enter\nExit\n", null, "GrasshopperPlugin.rhp");
     var saved = new GH_DocumentIO();
     Assert.True(saved.Open(gh));
     var original = new GH_DocumentIO();
@@ -215,11 +184,11 @@ public class StartTests
   [Fact]
   public void FoldersAndDeveloperSettingsCommandsRun()
   {
-    Assert.True(Run("GrasshopperFolders Settings").Ok);
+    Assert.True(RunScript("GrasshopperFolders Settings").Ok);
     // Without a folder chosen there is nothing to open.
-    Assert.False(Run("GrasshopperFolders _Enter").Ok);
+    Assert.False(RunScript("GrasshopperFolders _Enter").Ok);
     // The dialog is shown through the Eto stand-in, whose ShowModal returns its default: not OK.
-    var (ok, output) = Run("GrasshopperDeveloperSettings");
+    var (ok, output) = RunScript("GrasshopperDeveloperSettings");
     Assert.False(ok);
     Assert.DoesNotContain("failed", output);
   }
@@ -227,7 +196,7 @@ public class StartTests
   [Fact]
   public void ExportHelpWritesHelpPagesIntoChosenFolder()
   {
-    string folder = NewFolder();
+    string folder = Local.NewFolder("StartTests_");
     // The folder dialog opens on the folder used last; OK takes it.
     Instances.Settings.SetValue("Help:ExportFolder", folder);
     var timer = new System.Windows.Forms.Timer { Interval = 200 };
@@ -239,7 +208,7 @@ public class StartTests
       dialog.AcceptButton.PerformClick();
     };
     timer.Start();
-    try { Assert.True(Run("GrasshopperExportHelp").Ok); }
+    try { Assert.True(RunScript("GrasshopperExportHelp").Ok); }
     finally { timer.Dispose(); }
     var pages = Directory.GetFiles(folder, "*.htm").Select(Path.GetFileName).ToList();
     Assert.Contains(pages, p => p.StartsWith("Grasshopper(") && p.EndsWith("Help Summary.htm"));
@@ -249,10 +218,7 @@ public class StartTests
   [Fact]
   public void GetSDKDocumentationDownloadsFromSetAddress()
   {
-    var port = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-    port.Start();
-    string prefix = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
-    port.Stop();
+    string prefix = "http://127.0.0.1:" + Local.FreePort() + "/";
     byte[] zip = { 80, 75, 5, 6, 1, 2, 3 };
     using var listener = new HttpListener();
     listener.Prefixes.Add(prefix);
@@ -269,7 +235,7 @@ public class StartTests
     string target = Path.Combine(Folders.SettingsFolder, "GrasshopperSDK.zip");
     if (File.Exists(target)) File.Delete(target);
 
-    Assert.True(Run("GrasshopperGetSDKDocumentation").Ok);
+    Assert.True(RunScript("GrasshopperGetSDKDocumentation").Ok);
     Assert.Equal(zip, File.ReadAllBytes(target));
   }
 
@@ -310,7 +276,7 @@ public class {0} : GH_Component
   [Fact]
   public void UnloadPluginAndTheLibraryLoadingRules()
   {
-    string folder = NewFolder();
+    string folder = Local.NewFolder("StartTests_");
     string[] gh = { Path.Combine(Bin, "Grasshopper.dll"), Path.Combine(Bin, "GH_IO.dll"), Path.Combine(Bin, "RhinoCommon.dll") };
     // No info class: the server describes it by a stub of the assembly.
     string plain = Compile(folder, "StartTestsPlain", ".gha", string.Format(PlainComponent, "PlainComponent", "Plain"), gh);
@@ -330,7 +296,7 @@ public class StartTestsInfo : GH_AssemblyInfo
     try
     {
       var before = Instances.ComponentServer;
-      Assert.True(Run("GrasshopperUnloadPlugin").Ok);
+      Assert.True(RunScript("GrasshopperUnloadPlugin").Ok);
       Assert.Null(Instances.DocumentEditor);
       // The next use loads every library again, the listed ones too.
       var server = Instances.ComponentServer;
@@ -356,7 +322,7 @@ public class StartTestsInfo : GH_AssemblyInfo
     finally
     {
       Environment.SetEnvironmentVariable("GRASSHOPPER_PLUGINS", null);
-      Run("GrasshopperUnloadPlugin");
+      RunScript("GrasshopperUnloadPlugin");
     }
   }
 }

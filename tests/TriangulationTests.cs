@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
-using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Xunit;
+using static Tests.ComponentDoc;
 
 namespace Tests;
 
@@ -16,33 +16,16 @@ namespace Tests;
 [Collection("GuiTests")]
 public class TriangulationTests
 {
-  readonly GH_Document doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
+  readonly ComponentDoc d = new ComponentDoc();
 
   IGH_Component Add(string guid, int pointInput, params Point3d[] points)
   {
-    var c = (IGH_Component)Instances.ComponentServer.EmitObject(new Guid(guid));
-    Assert.NotNull(c);
-    doc.AddObject(c, false);
+    var c = d.Add(guid);
     if (points.Length > 0) Set(c.Params.Input[pointInput], points.Select(p => new GH_Point(p)).ToArray());
     return c;
   }
 
-  static void Set<T>(IGH_Param input, params T[] values) where T : class, IGH_Goo
-  {
-    var p = (GH_PersistentParam<T>)input;
-    p.PersistentData.Clear();
-    p.PersistentData.AppendRange(values, new GH_Path(0));
-    p.ExpireSolution(false);
-  }
-
   static void Geo(IGH_Param input, params IGH_GeometricGoo[] values) { Set(input, values); }
-
-  void Solve() { doc.NewSolution(false); }
-
-  static T[] Out<T>(IGH_Component c, int index)
-  {
-    return c.Params.Output[index].VolatileData.AllData(true).Select(g => (T)g.ScriptVariable()).ToArray();
-  }
 
   static Point3d Pt(double x, double y, double z = 0) { return new Point3d(x, y, z); }
   static void Near(Point3d expected, Point3d actual) { Assert.True(expected.DistanceTo(actual) < 1e-6, expected + " != " + actual); }
@@ -57,7 +40,7 @@ public class TriangulationTests
     var hull = Add("{9D0C5284-EA24-4f9f-A183-EF57FC48B5B8}", 0, Square);
     // Two points cannot be triangulated.
     var tooFew = Add("{1EB4F6FF-3547-4184-BEAD-1B01E7CFD668}", 0, Pt(0, 0), Pt(1, 0));
-    Solve();
+    d.Solve();
 
     var mesh = Out<Mesh>(delaunay, 0).Single();
     Assert.Equal(5, mesh.Vertices.Count);
@@ -82,7 +65,7 @@ public class TriangulationTests
     // The seed's only neighbour is the seed itself.
     var alone = Add("{7B181BE1-30E7-4a97-915A-1B461741AEF8}", 1, Pt(5, 5, 5));
     Set(alone.Params.Input[0], new GH_Point(Pt(5, 5, 5)));
-    Solve();
+    d.Solve();
 
     var cells = Out<Curve>(planar, 0);
     Assert.Equal(2, cells.Length);
@@ -104,7 +87,7 @@ public class TriangulationTests
     // A maximum radius below every gap links nothing.
     var tight = Add("{E504D619-4467-437a-92FA-C6822D16B066}", 0, Pt(0, 0, 0), Pt(1, 0, 9));
     Set(tight.Params.Input[3], new GH_Number(0.5));
-    Solve();
+    d.Solve();
 
     // In the plane (0,0) and (1,0) are closest; in space the lifted point is far from both.
     Assert.Equal(new[] { 1, 0, 3, 2 }, Out<int>(flat, 1));
@@ -121,7 +104,7 @@ public class TriangulationTests
     var oc = Add("{A59A68AD-FDD6-41dd-88F0-D7A6FB8D2E16}", 0, Square.Select(p => p + new Vector3d(0, 0, p.X)).ToArray());
     Set(oc.Params.Input[2], new GH_Integer(2));
     var whole = Add("{8102032B-9699-4949-AB12-3017A31D1062}", 0, Square);
-    Solve();
+    d.Solve();
 
     Assert.Equal(5, quad.Params.Output[1].VolatileData.PathCount);
     Assert.Equal(5, quad.Params.Output[1].VolatileData.DataCount);
@@ -152,7 +135,7 @@ public class TriangulationTests
     shelf.Translate(0, 0, 3);
     var project = Add("{5184B8CB-B71E-4def-A590-CD2C9BC58906}", 0, Pt(2, 2, 10));
     Geo(project.Params.Input[2], new GH_Mesh(floor), new GH_Mesh(shelf));
-    Solve();
+    d.Solve();
 
     Assert.Equal(new[] { 5.0, 10, 10, 10 }, Out<double>(isovist, 1).Select(d => Math.Round(d, 9)));
     Assert.Equal(new[] { 0, -1, -1, -1 }, Out<int>(isovist, 2));
@@ -171,7 +154,7 @@ public class TriangulationTests
     // Two points make no sphere, and three no facet dome.
     var tooFew = Add("{E7FFB3AF-2D77-4804-A260-755308BF8285}", 0, Pt(0, 0), Pt(1, 0));
     var dome = Add("{190C0070-8CBF-4347-94C2-D84BBB488D55}", 0, Pt(0, 0), Pt(1, 0), Pt(0, 1));
-    Solve();
+    d.Solve();
 
     Near(Pt(1, 2, 3), Out<Point3d>(fit, 0).Single());
     Assert.Equal(2, Out<double>(fit, 1).Single(), 9);

@@ -1,53 +1,19 @@
 using System;
 using System.Linq;
-using Grasshopper;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Xunit;
+using static Tests.ComponentDoc;
 
 namespace Tests;
 
+/// <summary>The components of bin/Components/VectorComponents.gha, in one document each test.</summary>
 public class VectorTests
 {
-  /// <summary>
-  /// Components come from the component server (which loads bin/Components/VectorComponents.gha), are
-  /// placed in one enabled document, their inputs set as persistent data or wired, and the document solved.
-  /// </summary>
-  sealed class Doc
-  {
-    public readonly GH_Document Document = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
-
-    public IGH_Component Add(string guid)
-    {
-      var c = (IGH_Component)Instances.ComponentServer.EmitObject(new Guid(guid));
-      Assert.NotNull(c);
-      Document.AddObject(c, false);
-      return c;
-    }
-
-    public static void Set<T>(IGH_Param input, params T[] values) where T : class, IGH_Goo
-    {
-      var p = (GH_PersistentParam<T>)input;
-      p.PersistentData.Clear();
-      p.PersistentData.AppendRange(values, new GH_Path(0));
-      p.ExpireSolution(false);
-    }
-
-    public static void Wire(IGH_Param input, IGH_Param source) { input.AddSource(source); }
-
-    public void Solve() { Document.NewSolution(false); }
-  }
-
   static GH_Number[] N(params double[] v) { return v.Select(x => new GH_Number(x)).ToArray(); }
   static GH_Vector V(double x, double y, double z) { return new GH_Vector(new Vector3d(x, y, z)); }
   static GH_Point P(double x, double y, double z) { return new GH_Point(new Point3d(x, y, z)); }
-
-  static T[] Out<T>(IGH_Component c, int index)
-  {
-    return c.Params.Output[index].VolatileData.AllData(true).Select(g => (T)g.ScriptVariable()).ToArray();
-  }
 
   static void Near(double expected, double actual) { Assert.Equal(expected, actual, 9); }
   static void Near(Point3d expected, Point3d actual) { Assert.True(expected.DistanceTo(actual) < 1e-9, expected + " != " + actual); }
@@ -56,38 +22,38 @@ public class VectorTests
   [Fact]
   public void PointComponentsConstructMeasureSortAndCull()
   {
-    var d = new Doc();
+    var d = new ComponentDoc();
     var pt = d.Add("{3581F42A-9592-4549-BD6B-1C0FC39D067B}");
-    Doc.Set(pt.Params.Input[0], N(1, 4, 2, 1));
-    Doc.Set(pt.Params.Input[1], N(2, 0, 2, 2));
-    Doc.Set(pt.Params.Input[2], N(0, 3, 0, 0.05));
+    Set(pt.Params.Input[0], N(1, 4, 2, 1));
+    Set(pt.Params.Input[1], N(2, 0, 2, 2));
+    Set(pt.Params.Input[2], N(0, 3, 0, 0.05));
     var decon = d.Add("{9ABAE6B7-FA1D-448c-9209-4A8155345841}");
-    Doc.Wire(decon.Params.Input[0], pt.Params.Output[0]);
+    decon.Params.Input[0].AddSource(pt.Params.Output[0]);
     var dist = d.Add("{93B8E93D-F932-402c-B435-84BE04D87666}");
-    Doc.Wire(dist.Params.Input[0], pt.Params.Output[0]);
-    Doc.Set(dist.Params.Input[1], P(1, 2, 3));
+    dist.Params.Input[0].AddSource(pt.Params.Output[0]);
+    Set(dist.Params.Input[1], P(1, 2, 3));
     var sort = d.Add("{4E86BA36-05E2-4cc0-A0F5-3AD57C91F04E}");
-    Doc.Wire(sort.Params.Input[0], pt.Params.Output[0]);
+    sort.Params.Input[0].AddSource(pt.Params.Output[0]);
     var cull = d.Add("{6EAFFBB2-3392-441a-8556-2DC126AA8910}");
-    Doc.Wire(cull.Params.Input[0], pt.Params.Output[0]);
+    cull.Params.Input[0].AddSource(pt.Params.Output[0]);
     var closest = d.Add("{446014C4-C11C-45a7-8839-C45DC60950D6}");
-    Doc.Set(closest.Params.Input[0], P(0, 0, 0));
-    Doc.Wire(closest.Params.Input[1], pt.Params.Output[0]);
-    Doc.Set(closest.Params.Input[2], new GH_Integer(2));
+    Set(closest.Params.Input[0], P(0, 0, 0));
+    closest.Params.Input[1].AddSource(pt.Params.Output[0]);
+    Set(closest.Params.Input[2], new GH_Integer(2));
     // A count of zero is refused with an error.
     var none = d.Add("{446014C4-C11C-45a7-8839-C45DC60950D6}");
-    Doc.Set(none.Params.Input[0], P(0, 0, 0));
-    Doc.Wire(none.Params.Input[1], pt.Params.Output[0]);
-    Doc.Set(none.Params.Input[2], new GH_Integer(0));
+    Set(none.Params.Input[0], P(0, 0, 0));
+    none.Params.Input[1].AddSource(pt.Params.Output[0]);
+    Set(none.Params.Input[2], new GH_Integer(0));
     var pop2 = d.Add("{E2D958E8-9F08-44f7-BF47-A684882D0B2A}");
-    Doc.Set(pop2.Params.Input[0], new GH_Rectangle(new Rectangle3d(Plane.WorldXY, 10, 5)));
-    Doc.Set(pop2.Params.Input[1], new GH_Integer(6));
+    Set(pop2.Params.Input[0], new GH_Rectangle(new Rectangle3d(Plane.WorldXY, 10, 5)));
+    Set(pop2.Params.Input[1], new GH_Integer(6));
     var pop3 = d.Add("{E202025B-DC8E-4c51-AE19-4415B172886F}");
-    Doc.Set(pop3.Params.Input[0], new GH_Box(new Box(Plane.WorldXY, new Interval(0, 2), new Interval(0, 3), new Interval(0, 4))));
-    Doc.Set(pop3.Params.Input[1], new GH_Integer(7));
+    Set(pop3.Params.Input[0], new GH_Box(new Box(Plane.WorldXY, new Interval(0, 2), new Interval(0, 3), new Interval(0, 4))));
+    Set(pop3.Params.Input[1], new GH_Integer(7));
     var pull = d.Add("{902289DA-28DC-454B-98D4-B8F8AA234516}");
-    Doc.Set(pull.Params.Input[0], P(3, 4, 5));
-    Doc.Set<IGH_GeometricGoo>(pull.Params.Input[1], new GH_Line(new Line(0, 0, 0, 10, 0, 0)), new GH_Plane(new Plane(new Point3d(0, 0, 4), Vector3d.ZAxis)));
+    Set(pull.Params.Input[0], P(3, 4, 5));
+    Set<IGH_GeometricGoo>(pull.Params.Input[1], new GH_Line(new Line(0, 0, 0, 10, 0, 0)), new GH_Plane(new Plane(new Point3d(0, 0, 4), Vector3d.ZAxis)));
     d.Solve();
 
     Assert.Equal(new[] { 1.0, 4, 2, 1 }, Out<double>(decon, 0));
@@ -124,28 +90,28 @@ public class VectorTests
   [Fact]
   public void VectorComponentsComputeThroughTheDocument()
   {
-    var d = new Doc();
+    var d = new ComponentDoc();
     var amp = d.Add("{6EC39468-DAE7-4ffa-A766-F2AB22A2C62E}");
-    Doc.Set(amp.Params.Input[0], V(3, 4, 0), V(0, 0, 2));
-    Doc.Set(amp.Params.Input[1], N(10));
+    Set(amp.Params.Input[0], V(3, 4, 0), V(0, 0, 2));
+    Set(amp.Params.Input[1], N(10));
     var angle = d.Add("{B464FCCB-50E7-41bd-9789-8438DB9BEA9F}");
-    Doc.Set(angle.Params.Input[0], V(1, 0, 0));
-    Doc.Set(angle.Params.Input[1], V(0, 1, 0), V(-1, 0, 0));
+    Set(angle.Params.Input[0], V(1, 0, 0));
+    Set(angle.Params.Input[1], V(0, 1, 0), V(-1, 0, 0));
     var cross = d.Add("{2A5CFB31-028A-4b34-B4E1-9B20AE15312E}");
-    Doc.Set(cross.Params.Input[0], V(2, 0, 0));
-    Doc.Set(cross.Params.Input[1], V(0, 3, 0));
+    Set(cross.Params.Input[0], V(2, 0, 0));
+    Set(cross.Params.Input[1], V(0, 3, 0));
     var dot = d.Add("{43B9EA8F-F772-40f2-9880-011A9C3CBBB0}");
-    Doc.Set(dot.Params.Input[0], V(1, 2, 3));
-    Doc.Set(dot.Params.Input[1], V(4, 5, 6), V(0, 0, 0));
+    Set(dot.Params.Input[0], V(1, 2, 3));
+    Set(dot.Params.Input[1], V(4, 5, 6), V(0, 0, 0));
     var rot = d.Add("{B6D7BA20-CF74-4191-A756-2216A36E30A7}");
-    Doc.Set(rot.Params.Input[0], V(1, 0, 0));
-    Doc.Set(rot.Params.Input[1], V(0, 0, 1));
-    Doc.Set(rot.Params.Input[2], N(Math.PI / 2));
+    Set(rot.Params.Input[0], V(1, 0, 0));
+    Set(rot.Params.Input[1], V(0, 0, 1));
+    Set(rot.Params.Input[2], N(Math.PI / 2));
     var unitX = d.Add("{79F9FBB3-8F1D-4d9a-88A9-F7961B1012CD}");
-    Doc.Set(unitX.Params.Input[0], N(1, 2.5));
+    Set(unitX.Params.Input[0], N(1, 2.5));
     var unit = d.Add("{D2DA1306-259A-4994-85A4-672D8A4C7805}");
     // A zero vector cannot be unitized and passes through unchanged.
-    Doc.Set(unit.Params.Input[0], V(0, 3, 4), V(0, 0, 0));
+    Set(unit.Params.Input[0], V(0, 3, 4), V(0, 0, 0));
     d.Solve();
 
     var a = Out<Vector3d>(amp, 0);
@@ -168,34 +134,34 @@ public class VectorTests
   [Fact]
   public void PlaneComponentsConstructTransformAndIntersect()
   {
-    var d = new Doc();
+    var d = new ComponentDoc();
     var con = d.Add("{BC3E379E-7206-4e7b-B63A-FF61F4B38A3E}");
-    Doc.Set(con.Params.Input[0], P(1, 2, 3));
-    Doc.Set(con.Params.Input[1], V(0, 2, 0));
-    Doc.Set(con.Params.Input[2], V(-1, 0, 0));
+    Set(con.Params.Input[0], P(1, 2, 3));
+    Set(con.Params.Input[1], V(0, 2, 0));
+    Set(con.Params.Input[2], V(-1, 0, 0));
     var pt3 = d.Add("{C98A6015-7A2F-423c-BC66-BDC505249B45}");
-    Doc.Set(pt3.Params.Input[0], P(0, 0, 0));
-    Doc.Set(pt3.Params.Input[1], P(0, 0, 2));
-    Doc.Set(pt3.Params.Input[2], P(0, 3, 0));
+    Set(pt3.Params.Input[0], P(0, 0, 0));
+    Set(pt3.Params.Input[1], P(0, 0, 2));
+    Set(pt3.Params.Input[2], P(0, 3, 0));
     var fit = d.Add("{33BFC73C-19B2-480b-81E6-F3523A012EA6}");
-    Doc.Set(fit.Params.Input[0], P(0, 0, 1), P(2, 0, 1), P(0, 2, 1), P(2, 2, 1));
+    Set(fit.Params.Input[0], P(0, 0, 1), P(2, 0, 1), P(0, 2, 1), P(2, 2, 1));
     var align = d.Add("{E76040EC-3B91-41e1-8E00-C74C23B89391}");
-    Doc.Set(align.Params.Input[0], Pl(Plane.WorldXY));
+    Set(align.Params.Input[0], Pl(Plane.WorldXY));
     // A zero guide is refused; the plane passes through unchanged.
-    Doc.Set(align.Params.Input[1], V(0, 5, 1), V(0, 0, 0));
+    Set(align.Params.Input[1], V(0, 5, 1), V(0, 0, 0));
     var rot = d.Add("{F6F14B09-6497-4564-8403-09E4EB5A6B82}");
-    Doc.Set(rot.Params.Input[0], Pl(Plane.WorldXY));
-    Doc.Set(rot.Params.Input[1], N(Math.PI / 2));
+    Set(rot.Params.Input[0], Pl(Plane.WorldXY));
+    Set(rot.Params.Input[1], N(Math.PI / 2));
     var off = d.Add("{3A0C7BDA-3D22-4588-8BAB-03F57A52A6EA}");
-    Doc.Wire(off.Params.Input[0], con.Params.Output[0]);
-    Doc.Set(off.Params.Input[1], N(2, -1));
+    off.Params.Input[0].AddSource(con.Params.Output[0]);
+    Set(off.Params.Input[1], N(2, -1));
     var cp = d.Add("{B075C065-EFDA-4c9f-9CC9-288362B1B4B9}");
-    Doc.Set(cp.Params.Input[0], P(3, 4, 5), P(1, 1, -2));
-    Doc.Set(cp.Params.Input[1], Pl(Plane.WorldXY));
+    Set(cp.Params.Input[0], P(3, 4, 5), P(1, 1, -2));
+    Set(cp.Params.Input[1], Pl(Plane.WorldXY));
     var ppx = d.Add("{290CF9C4-0711-4704-851E-4C99E3343AC5}");
-    Doc.Set(ppx.Params.Input[0], Pl(Plane.WorldXY));
+    Set(ppx.Params.Input[0], Pl(Plane.WorldXY));
     // The second plane is parallel to the first: no line.
-    Doc.Set(ppx.Params.Input[1], Pl(Plane.WorldYZ), Pl(new Plane(new Point3d(0, 0, 4), Vector3d.ZAxis)));
+    Set(ppx.Params.Input[1], Pl(Plane.WorldYZ), Pl(new Plane(new Point3d(0, 0, 4), Vector3d.ZAxis)));
     d.Solve();
 
     var c = Out<Plane>(con, 0)[0];
@@ -230,26 +196,26 @@ public class VectorTests
   [Fact]
   public void GridComponentsLayOutCellsAndPoints()
   {
-    var d = new Doc();
+    var d = new ComponentDoc();
     var sq = d.Add("{717A1E25-A075-4530-BC80-D43ECC2500D9}");
-    Doc.Set(sq.Params.Input[1], N(2));
-    Doc.Set(sq.Params.Input[2], new GH_Integer(3));
-    Doc.Set(sq.Params.Input[3], new GH_Integer(2));
+    Set(sq.Params.Input[1], N(2));
+    Set(sq.Params.Input[2], new GH_Integer(3));
+    Set(sq.Params.Input[3], new GH_Integer(2));
     var rec = d.Add("{1A25AAE0-0B56-497a-85B2-CC5BF7E4B96B}");
-    Doc.Set(rec.Params.Input[3], new GH_Integer(2));
-    Doc.Set(rec.Params.Input[4], new GH_Integer(1));
+    Set(rec.Params.Input[3], new GH_Integer(2));
+    Set(rec.Params.Input[4], new GH_Integer(1));
     var hex = d.Add("{125DC122-8544-4617-945E-BB9A0C101C50}");
-    Doc.Set(hex.Params.Input[2], new GH_Integer(2));
-    Doc.Set(hex.Params.Input[3], new GH_Integer(2));
+    Set(hex.Params.Input[2], new GH_Integer(2));
+    Set(hex.Params.Input[3], new GH_Integer(2));
     var tri = d.Add("{86A9944B-DEA5-4126-9433-9E95FF07927A}");
-    Doc.Set(tri.Params.Input[2], new GH_Integer(2));
-    Doc.Set(tri.Params.Input[3], new GH_Integer(1));
+    Set(tri.Params.Input[2], new GH_Integer(2));
+    Set(tri.Params.Input[3], new GH_Integer(1));
     var rad = d.Add("{66EEDC35-187D-4dab-B49B-408491B1255F}");
-    Doc.Set(rad.Params.Input[2], new GH_Integer(2));
-    Doc.Set(rad.Params.Input[3], new GH_Integer(4));
+    Set(rad.Params.Input[2], new GH_Integer(2));
+    Set(rad.Params.Input[3], new GH_Integer(4));
     // A polar extent below 3 is refused.
     var bad = d.Add("{66EEDC35-187D-4dab-B49B-408491B1255F}");
-    Doc.Set(bad.Params.Input[3], new GH_Integer(2));
+    Set(bad.Params.Input[3], new GH_Integer(2));
     d.Solve();
 
     Assert.Equal(6, sq.Params.Output[0].VolatileData.DataCount);
@@ -278,26 +244,26 @@ public class VectorTests
   [Fact]
   public void DivisionComponentsDivideCurvesAndPlaceFrames()
   {
-    var d = new Doc();
+    var d = new ComponentDoc();
     var line = new GH_Curve(new LineCurve(new Point3d(0, 0, 0), new Point3d(10, 0, 0)));
     var square = new GH_Curve(new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 4, 0), new Point3d(0, 4, 0), new Point3d(0, 0, 0) }));
     var div = d.Add("{2162E72E-72FC-4bf8-9459-D4D82FA8AA14}");
-    Doc.Set(div.Params.Input[0], line, square);
-    Doc.Set(div.Params.Input[1], new GH_Integer(4));
+    Set(div.Params.Input[0], line, square);
+    Set(div.Params.Input[1], new GH_Integer(4));
     var len = d.Add("{FDC466A9-D3B8-4056-852A-09DBA0F74ACA}");
-    Doc.Set(len.Params.Input[0], line);
-    Doc.Set(len.Params.Input[1], N(3));
+    Set(len.Params.Input[0], line);
+    Set(len.Params.Input[1], N(3));
     var dist = d.Add("{1E531C08-9C80-46d6-8850-1B50D1DAE69F}");
-    Doc.Set(dist.Params.Input[0], line);
+    Set(dist.Params.Input[0], line);
     // The sphere-curve intersections are the CAD kernel's work (none here): only the start point
     // comes out. A zero distance is refused.
-    Doc.Set(dist.Params.Input[1], N(4, 0));
+    Set(dist.Params.Input[1], N(4, 0));
     var frames = d.Add("{0E94542A-2E46-4793-9F98-2200B06B28F4}");
-    Doc.Set(frames.Params.Input[0], line);
-    Doc.Set(frames.Params.Input[1], new GH_Integer(2));
+    Set(frames.Params.Input[0], line);
+    Set(frames.Params.Input[1], new GH_Integer(2));
     var perp = d.Add("{983C7600-980C-44da-BC53-C804067F667F}");
-    Doc.Set(perp.Params.Input[0], line);
-    Doc.Set(perp.Params.Input[1], new GH_Integer(2));
+    Set(perp.Params.Input[0], line);
+    Set(perp.Params.Input[1], new GH_Integer(2));
     d.Solve();
 
     var dp = Branches(div, 0);
@@ -320,19 +286,19 @@ public class VectorTests
   [Fact]
   public void CloudAndDotDisplayDrawInTheViewport()
   {
-    var d = new Doc();
+    var d = new ComponentDoc();
     var cloud = d.Add("{059B72B0-9BB3-4542-A805-2DCD27493164}");
     // The unset point is culled; the single colour serves every point.
-    Doc.Set(cloud.Params.Input[0], P(0, 0, 0), P(1, 0, 0), new GH_Point(Point3d.Unset), P(0, 2, 0));
-    Doc.Set(cloud.Params.Input[1], new GH_Colour(System.Drawing.Color.Red));
-    Doc.Set(cloud.Params.Input[2], N(2));
+    Set(cloud.Params.Input[0], P(0, 0, 0), P(1, 0, 0), new GH_Point(Point3d.Unset), P(0, 2, 0));
+    Set(cloud.Params.Input[1], new GH_Colour(System.Drawing.Color.Red));
+    Set(cloud.Params.Input[2], N(2));
     // A size of zero or less is warned about and draws nothing.
     var none = d.Add("{059B72B0-9BB3-4542-A805-2DCD27493164}");
-    Doc.Set(none.Params.Input[0], P(5, 5, 5));
-    Doc.Set(none.Params.Input[2], N(-1));
+    Set(none.Params.Input[0], P(5, 5, 5));
+    Set(none.Params.Input[2], N(-1));
     var dots = d.Add("{6B1BD8B2-47A4-4AA6-A471-3FD91C62A486}");
-    Doc.Set(dots.Params.Input[0], P(0, 0, 0), P(3, 0, 0));
-    Doc.Set(dots.Params.Input[1], new GH_Colour(System.Drawing.Color.Blue));
+    Set(dots.Params.Input[0], P(0, 0, 0), P(3, 0, 0));
+    Set(dots.Params.Input[1], new GH_Colour(System.Drawing.Color.Blue));
     // Greedy, as its menu item sets it: the fine mesh is built during the solution, not on a thread.
     dots.GetType().GetProperty("Greedy").SetValue(dots, true);
     d.Solve();

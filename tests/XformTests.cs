@@ -7,6 +7,7 @@ using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using Xunit;
+using static Tests.ComponentDoc;
 
 namespace Tests;
 
@@ -17,27 +18,9 @@ namespace Tests;
 [Collection("GuiTests")]
 public class XformTests
 {
-  readonly GH_Document doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
-
-  IGH_Component Add(string guid)
-  {
-    var c = (IGH_Component)Instances.ComponentServer.EmitObject(new Guid(guid));
-    Assert.NotNull(c);
-    doc.AddObject(c, false);
-    return c;
-  }
-
-  static void Set<T>(IGH_Param input, params T[] values) where T : class, IGH_Goo
-  {
-    var p = (GH_PersistentParam<T>)input;
-    p.PersistentData.Clear();
-    p.PersistentData.AppendRange(values, new GH_Path(0));
-    p.ExpireSolution(false);
-  }
+  readonly ComponentDoc d = new ComponentDoc();
 
   static void Geo(IGH_Param input, params IGH_GeometricGoo[] values) { Set(input, values); }
-
-  void Solve() { doc.NewSolution(false); }
 
   static GH_Point P(double x, double y, double z) { return new GH_Point(new Point3d(x, y, z)); }
   static GH_Number N(double v) { return new GH_Number(v); }
@@ -59,20 +42,20 @@ public class XformTests
   [Fact]
   public void EuclideanComponentsMoveMirrorAndOrient()
   {
-    var move = Add("{E9EB1DCF-92F6-4d4d-84AE-96222D60F56B}");
+    var move = d.Add("{E9EB1DCF-92F6-4d4d-84AE-96222D60F56B}");
     Geo(move.Params.Input[0], P(1, 2, 3), P(0, 0, 0));
-    var mirror = Add("{F12DAA2F-4FD5-48c1-8AC3-5DEA476912CA}");
+    var mirror = d.Add("{F12DAA2F-4FD5-48c1-8AC3-5DEA476912CA}");
     mirror.Params.Input[0].AddSource(move.Params.Output[0]);
-    var orient = Add("{378D0690-9DA0-4dd1-AB16-1D15246E7C22}");
+    var orient = d.Add("{378D0690-9DA0-4dd1-AB16-1D15246E7C22}");
     Geo(orient.Params.Input[0], P(1, 0, 0), P(0, 2, 0));
     Set(orient.Params.Input[2], Pl(new Plane(new Point3d(5, 5, 0), Vector3d.YAxis, -Vector3d.XAxis)));
-    var away = Add("{DD9F597A-4DB0-42B1-9CB2-5607EC97DB09}");
+    var away = d.Add("{DD9F597A-4DB0-42B1-9CB2-5607EC97DB09}");
     Geo(away.Params.Input[0], P(3, 4, 0));
     Geo(away.Params.Input[1], P(0, 0, 0));
     // Orient without geometry still yields its transform.
-    var bare = Add("{378D0690-9DA0-4dd1-AB16-1D15246E7C22}");
+    var bare = d.Add("{378D0690-9DA0-4dd1-AB16-1D15246E7C22}");
     Set(bare.Params.Input[2], Pl(new Plane(new Point3d(5, 5, 0), Vector3d.YAxis, -Vector3d.XAxis)));
-    Solve();
+    d.Solve();
 
     var moved = Points(move);
     Near(new Point3d(1, 2, 13), moved[0]);
@@ -95,24 +78,24 @@ public class XformTests
   [Fact]
   public void AffineComponentsShearProjectAndMap()
   {
-    var shear = Add("{F19EE36C-F21F-4e25-BE4C-4CA4B30EDA0D}");
+    var shear = d.Add("{F19EE36C-F21F-4e25-BE4C-4CA4B30EDA0D}");
     Geo(shear.Params.Input[0], P(2, 3, 0), P(0, 0, 1));
     Set(shear.Params.Input[2], N(Math.PI / 2));
-    var shearV = Add("{5A27203A-E05F-4eea-B80F-A5F29A00FDF2}");
+    var shearV = d.Add("{5A27203A-E05F-4eea-B80F-A5F29A00FDF2}");
     Geo(shearV.Params.Input[0], P(2, 3, 0), P(0, 0, 2));
     Set(shearV.Params.Input[3], P(1, 0, 1));
-    var project = Add("{24E913C9-7530-436d-B81D-BC3AA27296A4}");
+    var project = d.Add("{24E913C9-7530-436d-B81D-BC3AA27296A4}");
     Geo(project.Params.Input[0], P(1, 2, 3), P(-4, 5, -6));
     Set(project.Params.Input[1], Pl(Plane.WorldXY));
-    var map = Add("{17D40004-489E-42D9-AD10-857F7B436801}");
+    var map = d.Add("{17D40004-489E-42D9-AD10-857F7B436801}");
     Geo(map.Params.Input[0], P(1, 1, 0), P(0, 0, 0));
     Set(map.Params.Input[1], new GH_Rectangle(new Rectangle3d(Plane.WorldXY, 2, 2)));
     Set(map.Params.Input[2], new GH_Rectangle(new Rectangle3d(new Plane(new Point3d(10, 0, 0), Vector3d.XAxis, Vector3d.YAxis), 4, 6)));
     // A grip at the base origin gives no shear direction.
-    var noGrip = Add("{5A27203A-E05F-4eea-B80F-A5F29A00FDF2}");
+    var noGrip = d.Add("{5A27203A-E05F-4eea-B80F-A5F29A00FDF2}");
     Geo(noGrip.Params.Input[0], P(1, 1, 1));
     Set(noGrip.Params.Input[2], P(0, 0, 0));
-    Solve();
+    d.Solve();
 
     // Points in the base plane stay; the Z axis tips over by the X angle.
     var sheared = Points(shear);
@@ -135,21 +118,21 @@ public class XformTests
   [Fact]
   public void ArrayComponentsCopyGeometry()
   {
-    var linear = Add("{E87DB220-A0A0-4D67-A405-F97FD14B2D7A}");
+    var linear = d.Add("{E87DB220-A0A0-4D67-A405-F97FD14B2D7A}");
     Geo(linear.Params.Input[0], P(1, 1, 0));
     Set(linear.Params.Input[2], new GH_Integer(4));
-    var polar = Add("{FCA5AD7E-ECAC-401D-A357-EDDA0A251CBC}");
+    var polar = d.Add("{FCA5AD7E-ECAC-401D-A357-EDDA0A251CBC}");
     Geo(polar.Params.Input[0], P(1, 0, 0));
     Set(polar.Params.Input[2], new GH_Integer(4));
-    var rect = Add("{E521F7C8-92F4-481C-888B-EEA109E3D6E9}");
+    var rect = d.Add("{E521F7C8-92F4-481C-888B-EEA109E3D6E9}");
     Geo(rect.Params.Input[0], P(0, 0, 0));
-    var box = Add("{9F6F954C-BA7B-4428-BF1E-1768CDFF666C}");
+    var box = d.Add("{9F6F954C-BA7B-4428-BF1E-1768CDFF666C}");
     Geo(box.Params.Input[0], P(0, 0, 0));
     // A negative count is refused and the component reports the failure.
-    var negative = Add("{E87DB220-A0A0-4D67-A405-F97FD14B2D7A}");
+    var negative = d.Add("{E87DB220-A0A0-4D67-A405-F97FD14B2D7A}");
     Geo(negative.Params.Input[0], P(1, 1, 0));
     Set(negative.Params.Input[2], new GH_Integer(-1));
-    Solve();
+    d.Solve();
 
     Assert.Equal(new[] { 1.0, 11, 21, 31 }, Points(linear).Select(p => p.X));
     Assert.Equal(4, linear.Params.Output[1].VolatileData.DataCount);
@@ -171,23 +154,23 @@ public class XformTests
   [Fact]
   public void MorphComponentsDeformSpaceAndBuildTwistedBoxes()
   {
-    var twist = Add("{9509CB30-D24F-4F55-A5AC-BF0B12A06CFA}");
+    var twist = d.Add("{9509CB30-D24F-4F55-A5AC-BF0B12A06CFA}");
     Geo(twist.Params.Input[0], P(1, 0, 10), P(1, 0, 0));
     Set(twist.Params.Input[1], new GH_Line(new Line(0, 0, 0, 0, 0, 10)));
-    var taper = Add("{AD0EE51E-C86F-4668-8DE5-B55B850F6001}");
+    var taper = d.Add("{AD0EE51E-C86F-4668-8DE5-B55B850F6001}");
     Geo(taper.Params.Input[0], P(1, 0, 0), P(1, 0, 10));
     Set(taper.Params.Input[1], new GH_Line(new Line(0, 0, 0, 0, 0, 10)));
     Set(taper.Params.Input[2], N(1));
     Set(taper.Params.Input[3], N(3));
-    var surfaceBox = Add("{4F65C681-9331-4818-9D54-6290CAE686C3}");
+    var surfaceBox = d.Add("{4F65C681-9331-4818-9D54-6290CAE686C3}");
     Set(surfaceBox.Params.Input[0], new GH_Surface(new PlaneSurface(Plane.WorldXY, new Interval(0, 10), new Interval(0, 5))));
     Set(surfaceBox.Params.Input[1], new GH_Interval2D(new UVInterval(new Interval(0, 10), new Interval(0, 5))));
     Set(surfaceBox.Params.Input[2], N(2));
     // A degenerate bending arc is refused.
-    var bend = Add("{539F5564-4FC0-4FC1-A7D3-B802FA2EF072}");
+    var bend = d.Add("{539F5564-4FC0-4FC1-A7D3-B802FA2EF072}");
     Geo(bend.Params.Input[0], P(1, 0, 0));
     Set(bend.Params.Input[1], new GH_Arc(new Arc(Plane.WorldXY, 1e-9, Math.PI / 2)));
-    Solve();
+    d.Solve();
 
     // A quarter turn at the end of the axis, none at its start.
     var twisted = Points(twist);
@@ -207,27 +190,27 @@ public class XformTests
   [Fact]
   public void TrigComponentsSolveTriangles()
   {
-    var trig = Add("{92AF1A02-9B87-43A0-8C45-0CE1B81555EC}");
+    var trig = d.Add("{92AF1A02-9B87-43A0-8C45-0CE1B81555EC}");
     Set(trig.Params.Input[3], N(3));
     Set(trig.Params.Input[4], N(4));
     Set(trig.Params.Input[5], N(5));
-    var right = Add("{E75D4624-8EE2-4067-AC8D-C56BDC901D83}");
+    var right = d.Add("{E75D4624-8EE2-4067-AC8D-C56BDC901D83}");
     Set(right.Params.Input[2], N(3));
     Set(right.Params.Input[3], N(4));
-    var centre = Add("{21D0767C-5340-4087-AA09-398D0E706908}");
+    var centre = d.Add("{21D0767C-5340-4087-AA09-398D0E706908}");
     Set(centre.Params.Input[0], P(0, 0, 0));
     Set(centre.Params.Input[1], P(4, 0, 0));
     Set(centre.Params.Input[2], P(1, 3, 0));
     // Edges that cannot close: the visible solver calls it an error, the hidden one a warning.
-    var open = Add("{92AF1A02-9B87-43A0-8C45-0CE1B81555EC}");
-    var openOld = Add("{2286BFD2-42FF-4B23-88F4-DDC84D679B58}");
+    var open = d.Add("{92AF1A02-9B87-43A0-8C45-0CE1B81555EC}");
+    var openOld = d.Add("{2286BFD2-42FF-4B23-88F4-DDC84D679B58}");
     foreach (var c in new[] { open, openOld })
     {
       Set(c.Params.Input[3], N(1));
       Set(c.Params.Input[4], N(1));
       Set(c.Params.Input[5], N(5));
     }
-    Solve();
+    d.Solve();
 
     var angles = Numbers(trig);
     Near(Math.Asin(0.6), angles[0]);
@@ -250,19 +233,19 @@ public class XformTests
     numbers.PersistentData.AppendRange(new[] { 1.0, 0, 0, 5, 0, 1, 0, 6, 0, 0, 1, 7, 0, 0, 0, 1 }.Select(N), new GH_Path(0));
     // A branch one number short cannot make a matrix.
     numbers.PersistentData.AppendRange(Enumerable.Repeat(N(1), 15), new GH_Path(1));
-    doc.AddObject(numbers, false);
+    d.Document.AddObject(numbers, false);
     var matrix = (IGH_Param)Instances.ComponentServer.EmitObject(new Guid("{93C24899-F456-4785-84F2-314958B9347B}"));
-    doc.AddObject(matrix, false);
+    d.Document.AddObject(matrix, false);
     matrix.AddSource(numbers);
     var source = new Param_GenericObject();
     var m = new Matrix(2, 2);
     m[0, 1] = 4;
     source.PersistentData.Append(new GH_Matrix(m));
-    doc.AddObject(source, false);
+    d.Document.AddObject(source, false);
     var display = (IGH_Param)Instances.ComponentServer.EmitObject(new Guid("{B6D27AA4-A61F-4d08-B76E-1105FEF0E9E4}"));
-    doc.AddObject(display, false);
+    d.Document.AddObject(display, false);
     display.AddSource(source);
-    Solve();
+    d.Solve();
 
     var xform = ((GH_Transform)matrix.VolatileData.AllData(true).Single()).Value;
     var p = new Point3d(1, 1, 1);

@@ -17,7 +17,7 @@ public class GH_Chunk : GH_IReader, GH_IWriter
 {
   private string m_name;
   private int m_index;
-  private GH_Archive m_archive;
+  private readonly GH_Archive m_archive;
 
   private readonly List<GH_Item> m_items = new List<GH_Item>();
   private readonly Dictionary<string, int> m_itemLookup = new Dictionary<string, int>(StringComparer.Ordinal);
@@ -349,12 +349,6 @@ public class GH_Chunk : GH_IReader, GH_IWriter
     m_comments.AddRange(source.m_comments);
     m_chunks.Clear();
     m_chunks.AddRange(source.m_chunks);
-    foreach (GH_Chunk chunk in m_chunks) chunk.SetArchive(m_archive);
-  }
-  internal void SetArchive(GH_Archive archive)
-  {
-    m_archive = archive;
-    foreach (GH_Chunk chunk in m_chunks) chunk.SetArchive(archive);
   }
 
   internal void WriteXml(XmlWriter xml)

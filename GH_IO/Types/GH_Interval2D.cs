@@ -8,11 +8,6 @@ public struct GH_Interval2D
   public GH_Interval1D u;
   public GH_Interval1D v;
 
-  public GH_Interval2D(GH_Interval1D nu, GH_Interval1D nv)
-  {
-    u = nu;
-    v = nv;
-  }
   public GH_Interval2D(double u0, double u1, double v0, double v1)
   {
     u = new GH_Interval1D(u0, u1);

@@ -22,9 +22,6 @@ namespace EtoHeadless
     /// <summary>The Eto handler interface this handler was created for.</summary>
     public Type HandlerType { get; set; }
 
-    /// <summary>The values set on this handler, by property name.</summary>
-    public IDictionary<string, object> Values => values;
-
     // Starting values where a real platform's control does not start at the type's default.
     static readonly Dictionary<string, object> Defaults = new Dictionary<string, object>
     {

@@ -148,7 +148,6 @@ u1bool WriteIGESFile(const wchar16 *fileName, void *pDoc, const void *pConstWrit
 
 /* Read back what the engine was given (for the tests of the plug-in that pushes it). */
 const wchar16 *IgesStandInHeaderAuthor(void) { return g_header.author; }
-int IgesStandInHeaderUnits(void) { return g_header.units; }
 const wchar16 *IgesStandInWriteOptionsName(void) { return g_write_options ? g_write_options->name : NULL; }
 int IgesStandInWriteCalls(void) { return g_write_calls; }
 

@@ -1,5 +1,5 @@
 using System;
-using System.Drawing;
+using Grasshopper.GUI;
 using Grasshopper.Kernel.Types;
 
 namespace MathComponents.Helpers
@@ -15,7 +15,7 @@ namespace MathComponents.Helpers
     /// </summary>
     public static GH_Colour ColourFromARGB(int a, int r, int g, int b)
     {
-      return new GH_Colour(Color.FromArgb(Clamp(a), Clamp(r), Clamp(g), Clamp(b)));
+      return new GH_Colour(GH_GraphicsUtil.ColourARGB(a, r, g, b));
     }
 
     /// <summary>
@@ -30,11 +30,6 @@ namespace MathComponents.Helpers
     private static int ToByte(double unit)
     {
       return (int)Math.Round(Math.Max(0.0, Math.Min(1.0, unit)) * 255.0);
-    }
-
-    private static int Clamp(int channel)
-    {
-      return Math.Max(0, Math.Min(255, channel));
     }
   }
 }

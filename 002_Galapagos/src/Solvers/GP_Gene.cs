@@ -78,10 +78,5 @@ namespace Galapagos.Solvers
 		{
 			m_value = Math.Max(m_lower, Math.Min(m_upper, value));
 		}
-
-		public override string ToString()
-		{
-			return string.Format("{0} [{1}..{2}]", m_value, m_lower, m_upper);
-		}
 	}
 }

@@ -149,10 +149,5 @@ namespace Galapagos.Solvers
 			if (b) return 1;
 			return m_fitness_internal.CompareTo(other.m_fitness_internal);
 		}
-
-		public override string ToString()
-		{
-			return string.Format("Genome ({0} genes, fitness {1})", Count, m_fitness);
-		}
 	}
 }

@@ -42,10 +42,6 @@ namespace Grasshopper.GUI
     {
       get { return m_args.Button; }
     }
-    public int Clicks
-    {
-      get { return m_args.Clicks; }
-    }
     public int Delta
     {
       get { return m_args.Delta; }
@@ -78,8 +74,5 @@ namespace Grasshopper.GUI
     {
       get { return m_canvas.Y; }
     }
-
-    /// <summary>Set by a handler once it has dealt with the event.</summary>
-    public bool Handled { get; set; }
   }
 }

@@ -6,12 +6,15 @@ using Grasshopper.Kernel;
 namespace Grasshopper.GUI
 {
   /// <summary>
-  /// Lists every entry of a settings server with its type and value.
+  /// Lists the entries of a settings server that match the search text and shows the selected
+  /// entry in a property grid through its value provider, where the value can be edited.
   /// </summary>
   public class GH_SettingsServerBrowser : Form
   {
     private GH_SettingsServer m_server;
-    private readonly ListView m_list;
+    private readonly TextBox m_search;
+    private readonly ListBox m_list;
+    private readonly PropertyGrid m_grid;
 
     public GH_SettingsServerBrowser()
     {
@@ -19,11 +22,15 @@ namespace Grasshopper.GUI
       ClientSize = new Size(600, 450);
       ShowInTaskbar = false;
 
-      m_list = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true };
-      m_list.Columns.Add("Name", 260);
-      m_list.Columns.Add("Type", 80);
-      m_list.Columns.Add("Value", 240);
+      m_search = new TextBox { Dock = DockStyle.Top };
+      m_search.TextChanged += SearchTextChanged;
+      m_list = new ListBox { Dock = DockStyle.Left, Width = 260, IntegralHeight = false };
+      m_list.SelectedIndexChanged += ListSelectedIndexChanged;
+      m_grid = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false };
+
+      Controls.Add(m_grid);
       Controls.Add(m_list);
+      Controls.Add(m_search);
     }
 
     /// <summary>Settings server whose entries are listed.</summary>
@@ -34,35 +41,27 @@ namespace Grasshopper.GUI
       {
         m_server = value;
         Text = m_server == null ? "Settings" : "Settings: " + m_server.DatabaseName;
-        m_list.Items.Clear();
-        if (m_server == null) return;
-        foreach (string name in m_server.EntryNames())
-        {
-          GH_SettingsType type = m_server.EntryType(name);
-          var item = new ListViewItem(name);
-          item.SubItems.Add(type.ToString().TrimStart('_'));
-          item.SubItems.Add(ValueText(name, type));
-          m_list.Items.Add(item);
-        }
+        FillList();
       }
     }
 
-    private string ValueText(string name, GH_SettingsType type)
+    private void FillList()
     {
-      switch (type)
-      {
-        case GH_SettingsType._boolean: return m_server.GetValue(name, false).ToString();
-        case GH_SettingsType._byte: return m_server.GetValue(name, (byte)0).ToString();
-        case GH_SettingsType._integer: return m_server.GetValue(name, 0).ToString();
-        case GH_SettingsType._double: return m_server.GetValue(name, 0.0).ToString();
-        case GH_SettingsType._string: return m_server.GetValue(name, string.Empty);
-        case GH_SettingsType._date: return m_server.GetValue(name, DateTime.MinValue).ToString();
-        case GH_SettingsType._color: return m_server.GetValue(name, Color.Empty).ToString();
-        case GH_SettingsType._point: return m_server.GetValue(name, Point.Empty).ToString();
-        case GH_SettingsType._size: return m_server.GetValue(name, Size.Empty).ToString();
-        case GH_SettingsType._rectangle: return m_server.GetValue(name, Rectangle.Empty).ToString();
-        default: return string.Empty;
-      }
+      m_list.Items.Clear();
+      m_grid.SelectedObject = null;
+      if (m_server == null) return;
+      foreach (GH_SettingsServer.GH_SingleSetting setting in m_server.Search(m_search.Text))
+        m_list.Items.Add(setting);
+    }
+
+    private void SearchTextChanged(object sender, EventArgs e)
+    {
+      FillList();
+    }
+    private void ListSelectedIndexChanged(object sender, EventArgs e)
+    {
+      var setting = m_list.SelectedItem as GH_SettingsServer.GH_SingleSetting;
+      m_grid.SelectedObject = setting == null ? null : setting.ValueProvider();
     }
   }
 }

@@ -86,10 +86,12 @@ namespace Grasshopper.GUI
         return;
       }
 
+      string template = m_animator.FileTemplate;
       m_animator.FileTemplate = m_fileTemplate.Text;
       string reason = null;
       if (!m_animator.IsValidFileTemplate(ref reason))
       {
+        m_animator.FileTemplate = template;
         m_message.Text = reason;
         return;
       }

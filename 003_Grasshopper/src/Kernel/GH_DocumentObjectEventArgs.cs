@@ -3,15 +3,12 @@ using System;
 namespace Grasshopper.Kernel
 {
   /// <summary>
-  /// Arguments of GH_DocumentObject.ObjectChanged: what changed, either as a known event type or
-  /// as a custom event name, with an optional tag.
+  /// Arguments of GH_DocumentObject.ObjectChanged: what changed, as a known event type (Unset for
+  /// a custom event).
   /// </summary>
   public class GH_ObjectChangedEventArgs : EventArgs
   {
-    private readonly IGH_DocumentObject m_sender;
     private readonly GH_ObjectEventType m_type;
-    private readonly string m_customType;
-    private readonly object m_tag;
 
     public GH_ObjectChangedEventArgs(IGH_DocumentObject sender, GH_ObjectEventType type)
       : this(sender, type, null)
@@ -19,9 +16,7 @@ namespace Grasshopper.Kernel
     }
     public GH_ObjectChangedEventArgs(IGH_DocumentObject sender, GH_ObjectEventType type, object tag)
     {
-      m_sender = sender;
       m_type = type;
-      m_tag = tag;
     }
     /// <summary> A custom event leaves Type at Unset. </summary>
     public GH_ObjectChangedEventArgs(IGH_DocumentObject sender, string customType)
@@ -30,19 +25,10 @@ namespace Grasshopper.Kernel
     }
     public GH_ObjectChangedEventArgs(IGH_DocumentObject sender, string customType, object tag)
     {
-      m_sender = sender;
       m_type = GH_ObjectEventType.Unset;
-      m_customType = customType;
-      m_tag = tag;
     }
 
-    public IGH_DocumentObject Sender => m_sender;
-
     public GH_ObjectEventType Type => m_type;
-
-    public string CustomType => m_customType;
-
-    public object Tag => m_tag;
   }
 
   /// <summary>

@@ -10,20 +10,17 @@ namespace Grasshopper.Kernel
     {
         private readonly string m_message;
         private readonly GH_RuntimeMessageLevel m_type;
-        private readonly string m_source;
         private readonly DateTime m_event;
 
         public GH_RuntimeMessage(string message, GH_RuntimeMessageLevel type, string source)
         {
             m_message = message;
             m_type = type;
-            m_source = source;
             m_event = DateTime.Now;
         }
 
         public string Message { get { return m_message; } }
         public GH_RuntimeMessageLevel Type { get { return m_type; } }
-        public string Source { get { return m_source; } }
         /// <summary> The moment the message was made. </summary>
         public DateTime Event { get { return m_event; } }
     }

@@ -18,9 +18,6 @@ namespace Grasshopper.Kernel
         /// <summary> Disables gap logic on all outputs. </summary>
         void DisableGapLogic();
 
-        /// <summary> Disables gap logic on one output. </summary>
-        void DisableGapLogic(int index);
-
         /// <summary> Gets the path into which the given output will write during this iteration. </summary>
         GH_Path ParameterTargetPath(int index);
 
@@ -30,19 +27,13 @@ namespace Grasshopper.Kernel
         /// <summary> Aborts the solution of the component. </summary>
         void AbortComponentSolution();
 
-        bool GetData<T>(string name, ref T destination);
         bool GetData<T>(int index, ref T destination);
-        bool GetDataList<T>(string name, List<T> list);
         bool GetDataList<T>(int index, List<T> list);
-        bool GetDataTree<T>(string name, out GH_Structure<T> tree) where T : IGH_Goo;
         bool GetDataTree<T>(int index, out GH_Structure<T> tree) where T : IGH_Goo;
 
         bool SetData(string paramName, object data);
         bool SetData(int index, object data);
-        bool SetData(int index, object data, int indexOverride);
-        bool SetDataList(string name, IEnumerable list);
         bool SetDataList(int index, IEnumerable list);
-        bool SetDataList(int index, IEnumerable list, int itemIndexOverride);
         bool SetDataTree(int index, IGH_DataTree tree);
         bool SetDataTree(int index, IGH_Structure tree);
 

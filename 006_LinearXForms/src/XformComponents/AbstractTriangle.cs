@@ -16,7 +16,7 @@ namespace XformComponents {
         private const double Sixth = 1.0 / 6.0;
 
         #region Constructor
-        protected AbstractTriangle(string name, string nickname, string description) : base(name, nickname, description, "Math", "Trig") {
+        protected AbstractTriangle(string name, string nickname, string description) : base(name, nickname, description, "Maths", "Trig") {
         }
         #endregion
 

@@ -23,7 +23,7 @@ namespace XformComponents {
         private bool _gammaDegrees;
 
         public TriangleTrig()
-            : base("Triangle Trigonometry", "Trig", "Generic triangle trigonometry", "Math", "Trig") {
+            : base("Triangle Trigonometry", "Trig", "Generic triangle trigonometry", "Maths", "Trig") {
         }
 
         public override void CreateAttributes() {

@@ -556,7 +556,7 @@ namespace XformComponents
     public class RightTriangleTrig : GH_Component
     {
         public RightTriangleTrig() :
-            base("Right Trigonometry", "RTrig", "Right triangle trigonometry", "Math", "Trig")
+            base("Right Trigonometry", "RTrig", "Right triangle trigonometry", "Maths", "Trig")
         {
         }
 
@@ -780,7 +780,7 @@ namespace XformComponents
     public class TriangleTrig_OBSOLETE : GH_Component
     {
         public TriangleTrig_OBSOLETE() : 
-            base("Triangle Trigonometry", "Trig", "Obtuse triangle trigonometry", "Math", "Trig")
+            base("Triangle Trigonometry", "Trig", "Obtuse triangle trigonometry", "Maths", "Trig")
         {
         }
 

@@ -16,7 +16,6 @@ namespace RhinoDLR_Python
     public ModuleItem Parent { get; set; }
     /// <summary>Null or empty until looked up.</summary>
     public string Doc { get; set; }
-    public IList<ModuleItem> Children { get { return m_children; } }
 
     public void Add(ModuleItem child)
     {

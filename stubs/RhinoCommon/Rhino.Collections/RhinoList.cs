@@ -9,16 +9,8 @@ public class RhinoList<T> : List<T>
   public RhinoList(int initialCapacity) : base(initialCapacity) { }
   public RhinoList(IEnumerable<T> collection) : base(collection) { }
 
-  /// <summary>The first item; setting it on an empty list adds it.</summary>
-  public T First
-  {
-    get => Count == 0 ? default(T) : this[0];
-    set
-    {
-      if (Count == 0) Add(value);
-      else this[0] = value;
-    }
-  }
+  /// <summary>The first item.</summary>
+  public T First => Count == 0 ? default(T) : this[0];
 
   /// <summary>The last item; setting it on an empty list adds it.</summary>
   public T Last

@@ -7,8 +7,6 @@ namespace Rhino.Commands
     Cancel = 1,
     Nothing = 2,
     Failure = 3,
-    UnknownCommand = 4,
-    CancelModelessDialog = 5,
-    ExitRhino = 0x0FFFFFFF
+    UnknownCommand = 4
   }
 }

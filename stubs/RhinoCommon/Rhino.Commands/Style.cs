@@ -6,7 +6,6 @@ namespace Rhino.Commands
   [Flags]
   public enum Style
   {
-    None = 0,
     Hidden = 1,
     ScriptRunner = 2,
     Transparent = 4,

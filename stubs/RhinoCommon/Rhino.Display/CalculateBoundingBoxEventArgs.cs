@@ -6,8 +6,8 @@ namespace Rhino.Display
 {
   public class CalculateBoundingBoxEventArgs : DrawEventArgs
   {
-    BoundingBox m_box = BoundingBox.Empty;
     internal CalculateBoundingBoxEventArgs(RhinoViewport viewport, DisplayPipeline display) : base(viewport, display) { }
-    public void IncludeBoundingBox(BoundingBox box) { m_box.Union(box); }
+    /// <summary>Nothing is shown, so no view is fitted to the box: it is not kept.</summary>
+    public void IncludeBoundingBox(BoundingBox box) { }
   }
 }

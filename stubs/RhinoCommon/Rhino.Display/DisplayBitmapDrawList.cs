@@ -11,8 +11,7 @@ namespace Rhino.Display
     public int MaximumCachedSortLists { get; set; }
     internal int Count { get { return m_points.Length; } }
     public void SetPoints(IEnumerable<Point3d> points) { m_points = new List<Point3d>(points).ToArray(); }
-    public void SetPoints(IEnumerable<Point3d> points, Color blendColor) { SetPoints(points); }
-    Color[] m_colors = new Color[0];
-    public void SetPoints(IEnumerable<Point3d> points, IEnumerable<Color> colors) { SetPoints(points); m_colors = new List<Color>(colors).ToArray(); }
+    /// <summary>The colours only tint the sprites, which are not drawn here.</summary>
+    public void SetPoints(IEnumerable<Point3d> points, IEnumerable<Color> colors) { SetPoints(points); }
   }
 }

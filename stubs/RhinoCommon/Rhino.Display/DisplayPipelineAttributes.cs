@@ -5,6 +5,6 @@ namespace Rhino.Display
 {
   public class DisplayPipelineAttributes
   {
-    public Color ObjectColor { get; set; } = Color.Black;
+    public Color ObjectColor { get; } = Color.Black;
   }
 }

@@ -1,5 +1,5 @@
 // Plain stand-in of the host's API (RhinoCommon), written from its callers: a view of the document. Nothing is
-// shown: the view holds its viewport and redraws nothing.
+// shown: the view holds its viewport; Redraw runs one frame through the drawing hooks.
 using System;
 using System.Drawing;
 

@@ -45,10 +45,10 @@ namespace Rhino.Display
       worldLine = new Line(new Point3d(x, y, CameraHeight), new Point3d(x, y, -CameraHeight));
       return true;
     }
-    /// <summary>Window to clip coordinates around the pick point.</summary>
+    /// <summary>World to window coordinates, shifted so that the pick point is the middle of the window.</summary>
     public Transform GetPickTransform(System.Drawing.Point clientPoint)
     {
-      return Transform.Translation(-(clientPoint.X - Size.Width / 2.0), clientPoint.Y - Size.Height / 2.0, 0) * GetTransform(CoordinateSystem.World, CoordinateSystem.Screen);
+      return Transform.Translation(-(clientPoint.X - Size.Width / 2.0), -(clientPoint.Y - Size.Height / 2.0), 0) * GetTransform(CoordinateSystem.World, CoordinateSystem.Screen);
     }
     public bool GetFrustumNearPlane(out Plane nearPlane)
     {

@@ -4,7 +4,6 @@ namespace Rhino.Display
   public enum ViewportType
   {
     StandardModelingViewport = 0,
-    PageViewMainViewport = 1,
-    DetailViewport = 2
+    PageViewMainViewport = 1
   }
 }

@@ -4,9 +4,8 @@ namespace Rhino.DocObjects.Tables
 {
   public class GroupTable
   {
-    readonly RhinoDoc m_doc;
     int m_count;
-    internal GroupTable(RhinoDoc doc) { m_doc = doc; }
+    internal GroupTable() { }
 
     /// <summary>A new, empty group; its index.</summary>
     public int Add() { return m_count++; }

@@ -14,16 +14,15 @@ namespace Rhino.DocObjects.Tables
 
     public InstanceDefinition Find(Guid instanceId, bool ignoreDeletedInstanceDefinitions)
     {
-      return m_defs.FirstOrDefault(d => d.Id == instanceId && !(ignoreDeletedInstanceDefinitions && d.IsDeleted));
+      return m_defs.FirstOrDefault(d => d.Id == instanceId);
     }
 
-    public int Count { get { return m_defs.Count; } }
     public InstanceDefinition this[int index] { get { return index >= 0 && index < m_defs.Count ? m_defs[index] : null; } }
 
     /// <summary>A new definition of copies of the geometry, moved so that basePoint is its origin; -1 when the name is taken.</summary>
     public int Add(string name, string description, Point3d basePoint, IEnumerable<GeometryBase> geometry, IEnumerable<ObjectAttributes> attributes)
     {
-      if (string.IsNullOrEmpty(name) || m_defs.Any(d => !d.IsDeleted && d.Name.Equals(name, StringComparison.OrdinalIgnoreCase))) return -1;
+      if (string.IsNullOrEmpty(name) || m_defs.Any(d => d.Name.Equals(name, StringComparison.OrdinalIgnoreCase))) return -1;
       var idef = new InstanceDefinition { Name = name, Description = description ?? "", Index = m_defs.Count };
       idef.m_objects = DefinitionObjects(geometry, attributes, Transform.Translation(Point3d.Origin - basePoint));
       m_defs.Add(idef);
@@ -35,7 +34,7 @@ namespace Rhino.DocObjects.Tables
     public bool ModifyGeometry(int idefIndex, IEnumerable<GeometryBase> newGeometry, IEnumerable<ObjectAttributes> newAttributes)
     {
       var idef = this[idefIndex];
-      if (idef == null || idef.IsDeleted || newGeometry == null) return false;
+      if (idef == null || newGeometry == null) return false;
       idef.m_objects = DefinitionObjects(newGeometry, newAttributes, Transform.Identity);
       RhinoApp.WriteLine("Changed block definition \"" + idef.Name + "\" geometry (" + idef.m_objects.Length + " objects)");
       return true;
@@ -77,7 +76,7 @@ namespace Rhino.DocObjects.Tables
 
     public bool Modify(InstanceDefinition idef, string newName, string newDescription, bool quiet)
     {
-      if (idef == null || idef.IsDeleted) return false;
+      if (idef == null) return false;
       idef.Name = newName; idef.Description = newDescription;
       RhinoApp.WriteLine("Changed block definition \"" + newName + "\"");
       return true;

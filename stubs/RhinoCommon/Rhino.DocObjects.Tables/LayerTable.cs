@@ -23,7 +23,7 @@ namespace Rhino.DocObjects.Tables
     public IEnumerator<Layer> GetEnumerator() { return m_layers.GetEnumerator(); }
     IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
-    public int CurrentLayerIndex { get; private set; }
+    public int CurrentLayerIndex { get; }
 
     /// <summary>Adds a layer; -1 when that name is already taken.</summary>
     int Add(Layer layer)

@@ -4,10 +4,6 @@ namespace Rhino.DocObjects.Tables
   public enum LayerTableEventType
   {
     Added = 0,
-    Deleted = 1,
-    Undeleted = 2,
-    Modified = 3,
-    Sorted = 4,
-    Current = 5
+    Modified = 3
   }
 }

@@ -67,8 +67,7 @@ namespace Rhino.DocObjects.Tables
       m_doc.OnAdd(obj);
       return obj.Id;
     }
-    public RhinoObject Find(Guid objectId) { return FindId(objectId); }
-    internal RhinoObject FindId(Guid id) { return m_objects.FirstOrDefault(o => o.Id == id && !o.IsDeleted); }
+    public RhinoObject Find(Guid objectId) { return m_objects.FirstOrDefault(o => o.Id == objectId && !o.IsDeleted); }
     public RhinoObject Find(uint runtimeSerialNumber) { return m_objects.FirstOrDefault(o => o.RuntimeSerialNumber == runtimeSerialNumber && !o.IsDeleted); }
     /// <summary>Objects with a user string under the key whose value matches (* and ? are wildcards), on the
     /// object attributes and/or the geometry, of the filtered types (None: all types).</summary>
@@ -96,14 +95,15 @@ namespace Rhino.DocObjects.Tables
       m_doc.OnDelete(obj);
       return true;
     }
-    public bool Delete(Guid objectId, bool quiet) { return Delete(FindId(objectId), quiet); }
+    public bool Delete(Guid objectId, bool quiet) { return Delete(Find(objectId), quiet); }
 
     /// <summary>Puts a copy of the geometry in place of the object's, keeping its id and attributes.</summary>
     internal bool Replace(Guid objectId, GeometryBase geometry)
     {
-      var old = FindId(objectId);
+      var old = Find(objectId);
       if (old == null || geometry == null) return false;
       var replacement = new RhinoObject(m_doc, geometry.Duplicate(), old.Attributes) { Id = old.Id };
+      replacement.Attributes.ObjectId = old.Id;
       old.IsDeleted = true;
       m_objects[m_objects.IndexOf(old)] = replacement;
       Report("Replaced", replacement);
@@ -157,7 +157,7 @@ namespace Rhino.DocObjects.Tables
       return ModifyAttributes(obj, attributes, true);
     }
 
-    public bool Select(Guid objectId) { var o = FindId(objectId); return o != null && o.Select(true) > 0; }
+    public bool Select(Guid objectId) { var o = Find(objectId); return o != null && o.Select(true) > 0; }
     public int UnselectAll()
     {
       int count = 0;

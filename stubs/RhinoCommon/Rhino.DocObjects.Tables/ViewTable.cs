@@ -8,16 +8,14 @@ namespace Rhino.DocObjects.Tables
 {
   public class ViewTable
   {
-    readonly RhinoDoc m_doc;
     readonly List<RhinoView> m_views = new List<RhinoView>();
     internal ViewTable(RhinoDoc doc)
     {
-      m_doc = doc;
       m_views.Add(new RhinoView(doc, "Perspective"));
     }
 
     public bool RedrawEnabled { get; set; } = true;
-    public RhinoView ActiveView { get { return m_views[0]; } set { } }
+    public RhinoView ActiveView { get { return m_views[0]; } }
     public void Redraw() { }
     public IEnumerator<RhinoView> GetEnumerator() { return m_views.GetEnumerator(); }
     public RhinoView[] GetViewList(bool includeStandardViews, bool includePageViews) { return includeStandardViews ? m_views.ToArray() : new RhinoView[0]; }

@@ -14,7 +14,6 @@ namespace Rhino.DocObjects
     public string Description { get; internal set; } = "";
     public InstanceDefinitionUpdateType UpdateType { get; internal set; } = InstanceDefinitionUpdateType.Static;
     public string SourceArchive { get; internal set; } = "";
-    internal bool IsDeleted { get; set; }
     public RhinoObject[] GetObjects() { return (RhinoObject[])m_objects.Clone(); }
   }
 }

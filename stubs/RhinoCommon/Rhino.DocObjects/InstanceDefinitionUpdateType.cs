@@ -4,7 +4,6 @@ namespace Rhino.DocObjects
   public enum InstanceDefinitionUpdateType
   {
     Static = 0,
-    Embedded = 1,
     LinkedAndEmbedded = 2,
     Linked = 3
   }

@@ -11,12 +11,12 @@ namespace Rhino.DocObjects
     public Guid Id { get; internal set; }
     internal int Index { get; set; } = -1;
     public int LayerIndex { get { return Index; } }
-    public bool IsExpanded { get; set; }
+    public bool IsExpanded { get; }
     public string Name { get; set; } = "";
     internal Color Color { get; set; } = Color.Black;
-    public bool IsVisible { get; set; } = true;
-    public bool IsLocked { get; set; }
-    public Guid ParentLayerId { get; set; }
-    public bool IsDeleted { get; internal set; }
+    public bool IsVisible { get; } = true;
+    public bool IsLocked { get; }
+    public Guid ParentLayerId { get; }
+    public bool IsDeleted { get; }
   }
 }

@@ -11,7 +11,7 @@ namespace Rhino.DocObjects
     readonly Guid m_id;
 
     internal ObjRef(RhinoObject rhinoObject) { m_object = rhinoObject; m_id = rhinoObject == null ? Guid.Empty : rhinoObject.Id; }
-    public ObjRef(Guid id) { m_id = id; m_object = RhinoDoc.ActiveDoc.Objects.FindId(id); }
+    public ObjRef(Guid id) { m_id = id; m_object = RhinoDoc.ActiveDoc.Objects.Find(id); }
 
     public void Dispose() { }
 

@@ -1,7 +1,6 @@
 // Plain stand-in of the host's API (RhinoCommon), written from its callers: the attributes of a document object
-// (name, layer, colour, groups, user strings).
+// (name, layer, colour, user strings).
 using System;
-using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Drawing;
 
@@ -10,7 +9,6 @@ namespace Rhino.DocObjects
   public class ObjectAttributes : IDisposable
   {
     public void Dispose() { }
-    List<int> m_groups = new List<int>();
     NameValueCollection m_strings = new NameValueCollection();
 
     public Guid ObjectId { get; internal set; }
@@ -18,11 +16,10 @@ namespace Rhino.DocObjects
     public int LayerIndex { get; set; }
     public Color ObjectColor { get; set; } = Color.Black;
     public ObjectColorSource ColorSource { get; set; } = ObjectColorSource.ColorFromLayer;
-    internal bool Visible { get; set; } = true;
     public ObjectMode Mode { get; set; } = ObjectMode.Normal;
     public ObjectDecoration ObjectDecoration { get; set; } = ObjectDecoration.None;
-    Guid m_display_mode;
-    public bool SetDisplayModeOverride(Rhino.Display.DisplayModeDescription mode) { m_display_mode = mode == null ? Guid.Empty : mode.Id; return mode != null; }
+    /// <summary>Nothing is drawn in this host: the override is not kept.</summary>
+    public bool SetDisplayModeOverride(Rhino.Display.DisplayModeDescription mode) { return mode != null; }
     /// <summary>The colour the object shows: its own, or its layer's.</summary>
     public Color DrawColor(RhinoDoc document)
     {
@@ -32,7 +29,8 @@ namespace Rhino.DocObjects
     }
     public Rhino.DocObjects.Custom.UserDataList UserData { get; private set; } = new Rhino.DocObjects.Custom.UserDataList();
 
-    public void AddToGroup(int groupIndex) { if (!m_groups.Contains(groupIndex)) m_groups.Add(groupIndex); }
+    /// <summary>Nothing in this host reads groups back: the membership is not kept.</summary>
+    public void AddToGroup(int groupIndex) { }
 
     public bool SetUserString(string key, string value)
     {
@@ -44,7 +42,6 @@ namespace Rhino.DocObjects
     public ObjectAttributes Duplicate()
     {
       var dup = (ObjectAttributes)MemberwiseClone();
-      dup.m_groups = new List<int>(m_groups);
       dup.m_strings = new NameValueCollection(m_strings);
       dup.UserData = UserData.Copy();
       return dup;

@@ -4,8 +4,6 @@ namespace Rhino.DocObjects
   public enum ObjectColorSource
   {
     ColorFromLayer = 0,
-    ColorFromObject = 1,
-    ColorFromMaterial = 2,
-    ColorFromParent = 3
+    ColorFromObject = 1
   }
 }

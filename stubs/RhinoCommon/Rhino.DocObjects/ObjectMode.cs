@@ -5,7 +5,6 @@ namespace Rhino.DocObjects
   {
     Normal = 0,
     Hidden = 1,
-    Locked = 2,
-    InstanceDefinitionObject = 3
+    Locked = 2
   }
 }

@@ -37,7 +37,7 @@ namespace Rhino.DocObjects
     internal bool IsDeleted { get; set; }
     public bool IsHidden { get { return Attributes.Mode == ObjectMode.Hidden; } }
     public bool IsLocked { get { return Attributes.Mode == ObjectMode.Locked; } }
-    internal bool Visible { get { return Attributes.Visible && !IsHidden; } }
+    internal bool Visible { get { return !IsHidden; } }
     public virtual ObjectType ObjectType { get { return Geometry == null ? ObjectType.None : Geometry.ObjectType; } }
 
     /// <summary>0 not selected, 1 selected, 2 selected persistently.</summary>

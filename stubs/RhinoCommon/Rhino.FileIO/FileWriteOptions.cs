@@ -3,6 +3,6 @@ namespace Rhino.FileIO
 {
   public class FileWriteOptions
   {
-    public bool SuppressDialogBoxes { get; set; }
+    public bool SuppressDialogBoxes { get; }
   }
 }

@@ -41,11 +41,6 @@ public class BrepFaceList : IEnumerable<BrepFace>
     return true;
   }
 
-  public bool SplitKinkyFaces(double kinkTolerance)
-  {
-    return SplitKinkyFaces();
-  }
-
   public IEnumerator<BrepFace> GetEnumerator()
   {
     for (int i = 0; i < Count; i++) yield return this[i];

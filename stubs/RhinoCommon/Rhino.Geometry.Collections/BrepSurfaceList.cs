@@ -16,7 +16,6 @@ public class BrepSurfaceList : IEnumerable<Surface>
     m_brep = brep;
   }
 
-  public int Count { get { return m_brep.m_faces.Count; } }
   public Surface this[int index] { get { return m_brep.m_faces[index]; } }
 
   public IEnumerator<Surface> GetEnumerator() { return m_brep.m_faces.GetEnumerator(); }

@@ -6,22 +6,19 @@ using Rhino.Geometry;
 
 namespace Rhino.Geometry.Collections;
 
-/// <summary>The trims of a Brep, or of the loop of one face.</summary>
+/// <summary>The trims of a Brep.</summary>
 public class BrepTrimList : IEnumerable<BrepTrim>
 {
   readonly List<BrepTrim> m_trims = new List<BrepTrim>();
 
-  internal BrepTrimList(Brep brep) : this(brep, -1) { }
-
-  internal BrepTrimList(Brep brep, int face)
+  internal BrepTrimList(Brep brep)
   {
     int index = 0;
     for (int f = 0; f < brep.m_face_edges.Count; f++)
       for (int p = 0; p < brep.m_face_edges[f].Count; p++, index++)
-        if (face < 0 || face == f) m_trims.Add(new BrepTrim(brep, f, p, index));
+        m_trims.Add(new BrepTrim(brep, f, p, index));
   }
 
-  public int Count { get { return m_trims.Count; } }
   public BrepTrim this[int index] { get { return m_trims[index]; } }
 
   public IEnumerator<BrepTrim> GetEnumerator()

@@ -23,7 +23,6 @@ public class MeshFaceList : IEnumerable<MeshFace>
   public MeshFace this[int index]
   {
     get { return L[index]; }
-    set { L[index] = value; }
   }
 
   public int QuadCount
@@ -66,11 +65,6 @@ public class MeshFaceList : IEnumerable<MeshFace>
   public bool SetFace(int index, int vertex1, int vertex2, int vertex3)
   {
     return SetFace(index, new MeshFace(vertex1, vertex2, vertex3));
-  }
-
-  public bool SetFace(int index, int vertex1, int vertex2, int vertex3, int vertex4)
-  {
-    return SetFace(index, new MeshFace(vertex1, vertex2, vertex3, vertex4));
   }
 
   public MeshFace GetFace(int index)
@@ -118,17 +112,6 @@ public class MeshFaceList : IEnumerable<MeshFace>
     if (normals) m_mesh.m_face_normals.AddRange(keptNormals);
     if (compact) m_mesh.Vertices.CullUnused();
     return gone.Count;
-  }
-
-  public void RemoveAt(int index)
-  {
-    DeleteFaces(new int[] { index }, false);
-  }
-
-  public void Clear()
-  {
-    L.Clear();
-    m_mesh.m_face_normals.Clear();
   }
 
   /// <summary>Splits every quad into two triangles along its shorter diagonal.</summary>

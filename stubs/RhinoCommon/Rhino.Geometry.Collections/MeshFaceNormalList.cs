@@ -23,7 +23,6 @@ public class MeshFaceNormalList : IEnumerable<Vector3f>
   public Vector3f this[int index]
   {
     get { return L[index]; }
-    set { L[index] = value; }
   }
 
   public void Clear() { L.Clear(); }

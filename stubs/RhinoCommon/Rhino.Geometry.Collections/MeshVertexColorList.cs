@@ -22,11 +22,6 @@ public class MeshVertexColorList : IEnumerable<Color>
   public int Count
   {
     get { return L.Count; }
-    set
-    {
-      while (L.Count > value) L.RemoveAt(L.Count - 1);
-      while (L.Count < value) L.Add(Color.Black);
-    }
   }
 
   public Color this[int index]
@@ -40,8 +35,6 @@ public class MeshVertexColorList : IEnumerable<Color>
     L.Add(color);
     return L.Count - 1;
   }
-
-  public int Add(int red, int green, int blue) { return Add(Color.FromArgb(red, green, blue)); }
 
   public bool SetColor(int index, Color color)
   {

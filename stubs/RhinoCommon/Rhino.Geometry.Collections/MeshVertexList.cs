@@ -21,11 +21,6 @@ public class MeshVertexList : IEnumerable<Point3f>
   public int Count
   {
     get { return L.Count; }
-    set
-    {
-      while (L.Count > value) L.RemoveAt(L.Count - 1);
-      while (L.Count < value) L.Add(new Point3f(0, 0, 0));
-    }
   }
 
   public Point3f this[int index]
@@ -45,12 +40,6 @@ public class MeshVertexList : IEnumerable<Point3f>
     return Add((float)x, (float)y, (float)z);
   }
 
-  public int Add(Point3f vertex)
-  {
-    L.Add(vertex);
-    return L.Count - 1;
-  }
-
   public int Add(Point3d vertex)
   {
     return Add(vertex.X, vertex.Y, vertex.Z);
@@ -65,22 +54,9 @@ public class MeshVertexList : IEnumerable<Point3f>
     return true;
   }
 
-  public bool SetVertex(int index, Point3f vertex)
-  {
-    return SetVertex(index, (float)vertex.X, (float)vertex.Y, (float)vertex.Z);
-  }
-
   public bool SetVertex(int index, Point3d vertex)
   {
     return SetVertex(index, (float)vertex.X, (float)vertex.Y, (float)vertex.Z);
-  }
-
-  public void Clear()
-  {
-    L.Clear();
-    m_mesh.m_normals.Clear();
-    m_mesh.m_colors.Clear();
-    m_mesh.m_texture.Clear();
   }
 
   /// <summary>Removes the vertices; faces using them go too, the others are renumbered.</summary>
@@ -106,11 +82,6 @@ public class MeshVertexList : IEnumerable<Point3f>
     if (m_mesh.m_colors.Count == map.Length) Keep(m_mesh.m_colors, map);
     if (m_mesh.m_texture.Count == map.Length) Keep(m_mesh.m_texture, map);
     return true;
-  }
-
-  public bool Remove(int index, bool shrinkFaces)
-  {
-    return Remove(new int[] { index }, shrinkFaces);
   }
 
   static void Keep<T>(List<T> list, int[] map)

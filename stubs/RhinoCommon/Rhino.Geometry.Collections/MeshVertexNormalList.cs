@@ -23,7 +23,6 @@ public class MeshVertexNormalList : IEnumerable<Vector3f>
   public Vector3f this[int index]
   {
     get { return L[index]; }
-    set { L[index] = value; }
   }
 
   public int Add(float x, float y, float z)
@@ -33,7 +32,6 @@ public class MeshVertexNormalList : IEnumerable<Vector3f>
   }
 
   public int Add(double x, double y, double z) { return Add((float)x, (float)y, (float)z); }
-  public int Add(Vector3f normal) { return Add(normal.X, normal.Y, normal.Z); }
   public int Add(Vector3d normal) { return Add(normal.X, normal.Y, normal.Z); }
 
   bool SetNormal(int index, float x, float y, float z)
@@ -43,7 +41,6 @@ public class MeshVertexNormalList : IEnumerable<Vector3f>
     return true;
   }
 
-  public bool SetNormal(int index, Vector3f normal) { return SetNormal(index, (float)normal.X, (float)normal.Y, (float)normal.Z); }
   public bool SetNormal(int index, Vector3d normal) { return SetNormal(index, (float)normal.X, (float)normal.Y, (float)normal.Z); }
 
   public void Clear() { L.Clear(); }
@@ -69,11 +66,6 @@ public class MeshVertexNormalList : IEnumerable<Vector3f>
       L.Add(new Vector3f((float)v.X, (float)v.Y, (float)v.Z));
     }
     return true;
-  }
-
-  public void Flip()
-  {
-    for (int i = 0; i < L.Count; i++) L[i] = new Vector3f(-L[i].X, -L[i].Y, -L[i].Z);
   }
 
   public IEnumerator<Vector3f> GetEnumerator() { return L.GetEnumerator(); }

@@ -24,14 +24,6 @@ public class NurbsCurvePointList : IEnumerable<ControlPoint>
     set { m_points[index] = value; }
   }
 
-  public ControlPoint First { get { return m_points[0]; } }
-  public ControlPoint Last { get { return m_points[m_points.Count - 1]; } }
-
-  public bool SetPoint(int index, Point3d point)
-  {
-    return SetPoint(index, point, m_points[index].Weight);
-  }
-
   public bool SetPoint(int index, Point3d point, double weight)
   {
     if (index < 0 || index >= m_points.Count) return false;
@@ -39,22 +31,9 @@ public class NurbsCurvePointList : IEnumerable<ControlPoint>
     return true;
   }
 
-  public bool SetPoint(int index, double x, double y, double z)
-  {
-    return SetPoint(index, new Point3d(x, y, z));
-  }
-
   public bool SetPoint(int index, double x, double y, double z, double weight)
   {
     return SetPoint(index, new Point3d(x, y, z), weight);
-  }
-
-  public bool GetPoint(int index, out Point3d point)
-  {
-    point = Point3d.Unset;
-    if (index < 0 || index >= m_points.Count) return false;
-    point = m_points[index].Location;
-    return true;
   }
 
   public Polyline ControlPolygon()

@@ -17,8 +17,6 @@ public class NurbsSurfaceKnotList : IEnumerable<double>
     m_degree = degree;
   }
 
-  public int Count { get { return m_knots.Count; } }
-
   public double this[int index]
   {
     get { return m_knots[index]; }

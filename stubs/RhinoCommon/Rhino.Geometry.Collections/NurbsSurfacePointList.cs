@@ -24,7 +24,6 @@ public class NurbsSurfacePointList : IEnumerable<ControlPoint>
 
   public int CountU { get { return m_count_u; } }
   public int CountV { get { return m_count_v; } }
-  public int Count { get { return m_points.Count; } }
 
   public ControlPoint GetControlPoint(int u, int v)
   {
@@ -35,19 +34,6 @@ public class NurbsSurfacePointList : IEnumerable<ControlPoint>
   {
     if (u < 0 || v < 0 || u >= m_count_u || v >= m_count_v) return false;
     m_points[u * m_count_v + v] = cp;
-    return true;
-  }
-
-  public bool SetControlPoint(int u, int v, Point3d point)
-  {
-    return SetControlPoint(u, v, new ControlPoint(point));
-  }
-
-  public bool GetPoint(int u, int v, out Point3d point)
-  {
-    point = Point3d.Unset;
-    if (u < 0 || v < 0 || u >= m_count_u || v >= m_count_v) return false;
-    point = m_points[u * m_count_v + v].Location;
     return true;
   }
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using Rhino.Geometry;
+using static Rhino.Geometry.GeoMath;
 
 namespace Rhino.Geometry.Intersect;
 
@@ -14,13 +15,8 @@ public static class Intersection
   const double Tiny = 1e-12;
 
   static Vector3d V(Point3d a, Point3d b) { return new Vector3d(b.X - a.X, b.Y - a.Y, b.Z - a.Z); }
-  static double Dot(Vector3d a, Vector3d b) { return a.X * b.X + a.Y * b.Y + a.Z * b.Z; }
-  static Vector3d Cross(Vector3d a, Vector3d b) { return new Vector3d(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X); }
   static Vector3d Mul(Vector3d a, double s) { return new Vector3d(a.X * s, a.Y * s, a.Z * s); }
   static Point3d Add(Point3d p, Vector3d v) { return new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z); }
-  static double Len(Vector3d v) { return Math.Sqrt(Dot(v, v)); }
-  static Vector3d Unit(Vector3d v) { double l = Len(v); return l > 0 ? Mul(v, 1.0 / l) : v; }
-  static double Dist(Point3d a, Point3d b) { return Len(V(a, b)); }
   static Point3d At(Line l, double t) { return Add(l.From, Mul(V(l.From, l.To), t)); }
   static double Clamp01(double t) { return t < 0 ? 0 : (t > 1 ? 1 : t); }
 
@@ -329,21 +325,15 @@ public static class Intersection
 
   static IEnumerable<Point3d[]> FaceTriangles(Mesh mesh, MeshFace f)
   {
-    Point3d a = P(mesh, f.A), b = P(mesh, f.B), c = P(mesh, f.C);
+    Point3d a = mesh.V(f.A), b = mesh.V(f.B), c = mesh.V(f.C);
     yield return new[] { a, b, c };
-    if (f.IsQuad) yield return new[] { a, c, P(mesh, f.D) };
+    if (f.IsQuad) yield return new[] { a, c, mesh.V(f.D) };
   }
 
   static IEnumerable<Point3d[]> Triangles(Mesh mesh)
   {
     foreach (MeshFace f in mesh.Faces)
       foreach (Point3d[] t in FaceTriangles(mesh, f)) yield return t;
-  }
-
-  static Point3d P(Mesh mesh, int i)
-  {
-    Point3f p = mesh.Vertices[i];
-    return new Point3d(p.X, p.Y, p.Z);
   }
 
   /// <summary>Moeller-Trumbore: the ray parameter of the hit, or -1.</summary>

@@ -14,8 +14,6 @@ public class FlowSpaceMorph : SpaceMorph
   readonly Curve m_c0, m_c1;
   readonly bool m_prevent_stretching;
 
-  public FlowSpaceMorph(Curve curve0, Curve curve1, bool preventStretching) : this(curve0, curve1, false, false, preventStretching) { }
-
   public FlowSpaceMorph(Curve curve0, Curve curve1, bool reverseCurve0, bool reverseCurve1, bool preventStretching)
   {
     m_c0 = curve0.DuplicateCurve();

@@ -16,10 +16,6 @@ public class SplopSpaceMorph : SpaceMorph
   readonly Point2d m_param;
   readonly double m_scale, m_angle;
 
-  public SplopSpaceMorph(Plane plane, Surface surface, Point2d surfaceParam) : this(plane, surface, surfaceParam, 1.0, 0.0) { }
-
-  public SplopSpaceMorph(Plane plane, Surface surface, Point2d surfaceParam, double scale) : this(plane, surface, surfaceParam, scale, 0.0) { }
-
   public SplopSpaceMorph(Plane plane, Surface surface, Point2d surfaceParam, double scale, double angle)
   {
     m_plane = plane;

@@ -17,8 +17,6 @@ public class StretchSpaceMorph : SpaceMorph
     m_length = length;
   }
 
-  public StretchSpaceMorph(Point3d start, Point3d end, Point3d point) : this(start, end, start.DistanceTo(point)) { }
-
   public override Point3d MorphPoint(Point3d point)
   {
     double l = m_start.DistanceTo(m_end);

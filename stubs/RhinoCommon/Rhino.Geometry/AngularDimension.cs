@@ -18,9 +18,6 @@ public class AngularDimension : AnnotationBase
     Plane = arc.Plane;
   }
 
-  public Arc Arc { get { return m_arc; } }
-  public double Offset { get { return m_offset; } }
-
   internal override IEnumerable<Point2d> PlanePoints()
   {
     double r = m_arc.Radius + m_offset;

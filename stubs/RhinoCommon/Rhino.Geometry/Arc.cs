@@ -82,10 +82,10 @@ public struct Arc : IEquatable<Arc>
   public Interval AngleDomain { get => m_angle; set => m_angle = value; }
   public double StartAngle { get => m_angle.T0; set => m_angle.T0 = value; }
   public double EndAngle { get => m_angle.T1; set => m_angle.T1 = value; }
-  public double Angle { get => m_angle.Length; set => m_angle.T1 = m_angle.T0 + value; }
+  public double Angle { get => m_angle.Length; }
   public double StartAngleDegrees { get => RhinoMath.ToDegrees(StartAngle); set => StartAngle = RhinoMath.ToRadians(value); }
   public double EndAngleDegrees { get => RhinoMath.ToDegrees(EndAngle); set => EndAngle = RhinoMath.ToRadians(value); }
-  public double AngleDegrees { get => RhinoMath.ToDegrees(Angle); set => Angle = RhinoMath.ToRadians(value); }
+  public double AngleDegrees { get => RhinoMath.ToDegrees(Angle); }
 
   public bool IsValid =>
     RhinoMath.IsValidDouble(m_radius) && m_radius > 0.0 && m_plane.IsValid && m_angle.IsValid &&

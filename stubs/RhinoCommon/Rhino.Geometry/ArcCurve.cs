@@ -14,11 +14,8 @@ public class ArcCurve : Curve
   Interval m_angle;
   Interval m_domain;
 
-  public ArcCurve() : this(new Circle(Plane.WorldXY, 1.0)) { }
   public ArcCurve(Arc arc) : this(arc.Plane, arc.Radius, arc.AngleDomain) { }
-  public ArcCurve(Arc arc, double t0, double t1) : this(arc) { m_domain = new Interval(t0, t1); }
   public ArcCurve(Circle circle) : this(circle.Plane, circle.Radius, new Interval(0.0, 2.0 * Math.PI)) { }
-  public ArcCurve(Circle circle, double t0, double t1) : this(circle) { m_domain = new Interval(t0, t1); }
   public ArcCurve(ArcCurve other)
   {
     m_origin = other.m_origin; m_x = other.m_x; m_y = other.m_y;
@@ -38,9 +35,7 @@ public class ArcCurve : Curve
   Plane ArcPlane { get { return new Plane(m_origin, m_x, m_y); } }
 
   public Arc Arc { get { return new Arc(new Circle(ArcPlane, m_radius), m_angle); } }
-  public double Radius { get { return m_radius; } }
   internal double AngleRadians { get { return m_angle.T1 - m_angle.T0; } }
-  public double AngleDegrees { get { return AngleRadians * 180.0 / Math.PI; } }
   internal bool IsCompleteCircle { get { return Math.Abs(Math.Abs(AngleRadians) - 2.0 * Math.PI) <= 1e-12; } }
 
   public override Interval Domain

@@ -108,14 +108,6 @@ public class AreaMassProperties : IDisposable
     return o * o * i1 + 2 * o * x * iu + 2 * o * y * iv + x * x * iuu + y * y * ivv + 2 * x * y * iuv;
   }
 
-  public static AreaMassProperties Compute(IEnumerable<Mesh> meshes)
-  {
-    Mesh all = new Mesh();
-    foreach (Mesh m in meshes) all.Append(m);
-    return Compute(all);
-  }
-
   // Areas of freeform surfaces need the host's kernel.
   public static AreaMassProperties Compute(Brep brep) { return null; }
-  public static AreaMassProperties Compute(Surface surface) { return null; }
 }

@@ -144,12 +144,6 @@ public class Brep : GeometryBase
     return FromSurfaces(faces, 1e-8 * Math.Max(1.0, GeoMath.Dist(c[0], c[6])));
   }
 
-  public static Brep CreateFromBox(BoundingBox box)
-  {
-    if (!box.IsValid) return null;
-    return CreateFromBox(box.GetCorners());
-  }
-
   public static Brep CreateFromBox(Box box)
   {
     if (!box.IsValid) return null;
@@ -304,12 +298,10 @@ public class Brep : GeometryBase
   // Kernel operations of the host: they fail here as a failed call does.
   public static Brep[] CreateBooleanUnion(IEnumerable<Brep> breps, double tolerance) { return null; }
   public static Brep[] CreateBooleanIntersection(IEnumerable<Brep> firstSet, IEnumerable<Brep> secondSet, double tolerance) { return null; }
-  public static Brep[] CreateBooleanIntersection(Brep firstBrep, Brep secondBrep, double tolerance) { return null; }
   public static Brep[] CreateBooleanDifference(IEnumerable<Brep> firstSet, IEnumerable<Brep> secondSet, double tolerance) { return null; }
   public static Brep[] CreateBooleanDifference(Brep firstBrep, Brep secondBrep, double tolerance) { return null; }
   public static Brep[] CreatePipe(Curve rail, double radius, bool localBlending, PipeCapMode cap, bool fitRail, double absoluteTolerance, double angleToleranceRadians) { return new Brep[0]; }
   public static Brep[] CreatePipe(Curve rail, IEnumerable<double> railRadiiParameters, IEnumerable<double> radii, bool localBlending, PipeCapMode cap, bool fitRail, double absoluteTolerance, double angleToleranceRadians) { return new Brep[0]; }
-  public static Brep CreateTrimmedSurface(BrepFace trimSource, Surface surfaceSource) { return null; }
   public static Brep CreateTrimmedSurface(BrepFace trimSource, Surface surfaceSource, double tolerance) { return null; }
   public static Brep[] CreatePlanarBreps(Curve inputLoop) { return null; }
   public static Brep[] CreatePlanarBreps(IEnumerable<Curve> inputLoops) { return null; }

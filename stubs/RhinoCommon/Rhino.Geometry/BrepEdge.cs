@@ -19,7 +19,6 @@ public class BrepEdge : Curve
 
   Curve C { get { return m_brep.m_edges[m_index]; } }
 
-  public Brep Brep { get { return m_brep; } }
   public int EdgeIndex { get { return m_index; } }
   public BrepVertex StartVertex { get { return new BrepVertex(m_brep, m_brep.m_edge_vertices[m_index][0]); } }
 

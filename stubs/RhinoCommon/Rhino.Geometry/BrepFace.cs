@@ -19,14 +19,11 @@ public class BrepFace : Surface
 
   Surface S { get { return m_brep.m_faces[m_index]; } }
 
-  public Brep Brep { get { return m_brep; } }
-  public int FaceIndex { get { return m_index; } }
   public int SurfaceIndex { get { return m_index; } }
 
   public bool OrientationIsReversed
   {
     get { return m_brep.m_reversed[m_index]; }
-    set { m_brep.m_reversed[m_index] = value; }
   }
 
   public override bool IsValid { get { return S.IsValid; } }
@@ -99,8 +96,6 @@ public class BrepFace : Surface
 
   /// <summary>Splitting a face by curves needs the host's kernel.</summary>
   public Brep Split(IEnumerable<Curve> curves, double tolerance) { return null; }
-
-  public Mesh GetMesh(MeshType meshType) { return null; }
 
   internal override IEnumerable<Point3d> HeldPoints() { return S.HeldPoints(); }
   internal override bool TransformHeld(Transform xform) { return S.Transform(xform); }

@@ -16,10 +16,6 @@ public class BrepLoop
     m_face = face;
   }
 
-  public Brep Brep { get { return m_brep; } }
-  public BrepFace Face { get { return new BrepFace(m_brep, m_face); } }
-  public Rhino.Geometry.Collections.BrepTrimList Trims { get { return new Rhino.Geometry.Collections.BrepTrimList(m_brep, m_face); } }
-
   public Curve To3dCurve()
   {
     List<Curve> curves = new List<Curve>();

@@ -23,10 +23,7 @@ public class BrepTrim : Curve
     m_index = index;
   }
 
-  public Brep Brep { get { return m_brep; } }
   public BrepFace Face { get { return new BrepFace(m_brep, m_face); } }
-  public BrepLoop Loop { get { return new BrepLoop(m_brep, m_face); } }
-  public BrepEdge Edge { get { return new BrepEdge(m_brep, m_brep.m_face_edges[m_face][m_position]); } }
 
   Surface S { get { return m_brep.m_faces[m_face]; } }
   Curve EdgeCurve { get { return m_brep.m_edges[m_brep.m_face_edges[m_face][m_position]]; } }

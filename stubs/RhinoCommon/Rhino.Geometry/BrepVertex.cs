@@ -17,8 +17,6 @@ public class BrepVertex : Point
     m_index = index;
   }
 
-  public Brep Brep { get { return m_brep; } }
-
   public override Point3d Location
   {
     get { return m_brep == null ? base.Location : m_brep.m_vertices[m_index]; }

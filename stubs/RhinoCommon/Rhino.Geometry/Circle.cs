@@ -10,8 +10,6 @@ public struct Circle : IEquatable<Circle>
   private Plane m_plane;
   private double m_radius;
 
-  public Circle(double radius) : this(Plane.WorldXY, radius) { }
-
   public Circle(Plane plane, double radius)
   {
     m_plane = plane;

@@ -17,7 +17,7 @@ public struct Cone
     m_radius = radius;
   }
 
-  public Plane Plane { get => m_plane; set => m_plane = value; }
+  public Plane Plane { get => m_plane; }
 
   private bool IsValid => m_plane.IsValid && RhinoMath.IsValidDouble(m_height) && RhinoMath.IsValidDouble(m_radius) && m_height != 0.0 && m_radius != 0.0;
 

@@ -19,11 +19,6 @@ public struct ControlPoint
     m_weight = weight;
   }
 
-  public static ControlPoint Unset
-  {
-    get { return new ControlPoint(Point3d.Unset, 1.0); }
-  }
-
   public Point3d Location
   {
     get { return m_location; }
@@ -33,10 +28,9 @@ public struct ControlPoint
   public double Weight
   {
     get { return m_weight; }
-    set { m_weight = value; }
   }
 
-  public double X { get { return m_location.X; } set { m_location.X = value; } }
-  public double Y { get { return m_location.Y; } set { m_location.Y = value; } }
-  public double Z { get { return m_location.Z; } set { m_location.Z = value; } }
+  public double X { get { return m_location.X; } }
+  public double Y { get { return m_location.Y; } }
+  public double Z { get { return m_location.Z; } }
 }

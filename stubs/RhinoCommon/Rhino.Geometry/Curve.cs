@@ -17,7 +17,6 @@ public abstract class Curve : GeometryBase
   public abstract Interval Domain { get; set; }
   public abstract Point3d PointAt(double t);
   public virtual int Degree { get { return 1; } }
-  public virtual int Dimension { get { return 3; } }
   public virtual int SpanCount { get { return SpanParameters().Length - 1; } }
 
   /// <summary>First derivative; subclasses with exact derivatives override.</summary>
@@ -303,11 +302,6 @@ public abstract class Curve : GeometryBase
     return GetLength(subdomain);
   }
 
-  public double GetLength(double fractionalTolerance)
-  {
-    return GetLength();
-  }
-
   /// <summary>Parameter at a given arc length from the start (bisection on the length).</summary>
   internal double ParameterAtLength(double length)
   {
@@ -416,13 +410,6 @@ public abstract class Curve : GeometryBase
     }
     double tt = 0.5 * (lo + hi);
     if (GeoMath.Dist(PointAt(tt), testPoint) < best) t = tt;
-    return true;
-  }
-
-  public bool ClosestPoint(Point3d testPoint, out double t, double maximumDistance)
-  {
-    if (!ClosestPoint(testPoint, out t)) return false;
-    if (maximumDistance > 0.0 && GeoMath.Dist(PointAt(t), testPoint) > maximumDistance) return false;
     return true;
   }
 
@@ -590,27 +577,6 @@ public abstract class Curve : GeometryBase
     return new Curve[] { a, b };
   }
 
-  public Curve[] Split(IEnumerable<double> t)
-  {
-    List<double> ts = new List<double>(t);
-    ts.Sort();
-    Interval d = Domain;
-    List<Curve> r = new List<Curve>();
-    double start = d.T0;
-    foreach (double u in ts)
-    {
-      if (u <= start || u >= d.T1) continue;
-      Curve c = Trim(start, u);
-      if (c == null) return new Curve[0];
-      r.Add(c);
-      start = u;
-    }
-    Curve e = Trim(start, d.T1);
-    if (e == null) return new Curve[0];
-    r.Add(e);
-    return r.ToArray();
-  }
-
   public Curve DuplicateCurve()
   {
     return (Curve)Duplicate();
@@ -619,12 +585,6 @@ public abstract class Curve : GeometryBase
   public virtual NurbsCurve ToNurbsCurve()
   {
     return null;
-  }
-
-  public NurbsCurve ToNurbsCurve(Interval subdomain)
-  {
-    Curve c = Trim(subdomain);
-    return c == null ? null : c.ToNurbsCurve();
   }
 
   public virtual bool ChangeClosedCurveSeam(double t)
@@ -655,13 +615,6 @@ public abstract class Curve : GeometryBase
         inside = !inside;
     }
     return inside ? PointContainment.Inside : PointContainment.Outside;
-  }
-
-  public PointContainment Contains(Point3d testPoint)
-  {
-    Plane p;
-    if (!TryGetPlane(out p)) return PointContainment.Unset;
-    return Contains(testPoint, p, 1e-8);
   }
 
   public PointContainment Contains(Point3d testPoint, Plane plane)
@@ -710,22 +663,15 @@ public abstract class Curve : GeometryBase
 
   // Kernel operations of the host: they fail here as a failed call does.
   public Curve[] Offset(Plane plane, double distance, double tolerance, CurveOffsetCornerStyle cornerStyle) { return null; }
-  public Curve[] Offset(Point3d directionPoint, Vector3d normal, double distance, double tolerance, CurveOffsetCornerStyle cornerStyle) { return null; }
-  public Curve[] OffsetOnSurface(Surface surface, Point2d throughPoint, double tolerance) { return null; }
   public Curve[] OffsetOnSurface(BrepFace face, double distance, double fittingTolerance) { return null; }
-  public Curve[] OffsetOnSurface(Surface surface, double distance, double fittingTolerance) { return null; }
   public Curve Simplify(CurveSimplifyOptions options, double distanceTolerance, double angleToleranceRadians) { return null; }
   public NurbsCurve Rebuild(int pointCount, int degree, bool preserveTangents) { return null; }
   public Curve Fit(int degree, double fitTolerance, double angleTolerance) { return null; }
   public static Curve[] PullToBrepFace(Curve curve, BrepFace face, double tolerance) { return new Curve[0]; }
   public static Curve[] ProjectToBrep(Curve curve, Brep brep, Vector3d direction, double tolerance) { return new Curve[0]; }
-  public static Curve[] ProjectToBrep(IEnumerable<Curve> curves, IEnumerable<Brep> breps, Vector3d direction, double tolerance) { return new Curve[0]; }
   public static Curve[] CreateBooleanUnion(IEnumerable<Curve> curves) { return new Curve[0]; }
-  public static Curve[] CreateBooleanUnion(IEnumerable<Curve> curves, double tolerance) { return new Curve[0]; }
   public static Curve[] CreateBooleanIntersection(Curve curveA, Curve curveB) { return new Curve[0]; }
-  public static Curve[] CreateBooleanIntersection(Curve curveA, Curve curveB, double tolerance) { return new Curve[0]; }
   public static Curve[] CreateBooleanDifference(Curve curveA, Curve curveB) { return new Curve[0]; }
-  public static Curve[] CreateBooleanDifference(Curve curveA, Curve curveB, double tolerance) { return new Curve[0]; }
   public static Curve CreateBlendCurve(Curve curveA, Curve curveB, BlendContinuity continuity, double bulgeA, double bulgeB) { return null; }
 
   public static bool GetFilletPoints(Curve curve0, Curve curve1, double radius, double t0Base, double t1Base, out double t0, out double t1, out Plane filletPlane)

@@ -19,15 +19,6 @@ public class Extrusion : Surface
     m_cap = cap;
   }
 
-  /// <summary>Extrudes a planar curve along its plane's normal by the height.</summary>
-  internal static Extrusion Create(Curve planarCurve, double height, bool cap)
-  {
-    Plane plane;
-    if (planarCurve == null || height == 0.0 || !planarCurve.TryGetPlane(out plane)) return null;
-    Vector3d n = GeoMath.Unit(plane.ZAxis);
-    return new Extrusion(planarCurve.DuplicateCurve(), new Vector3d(n.X * height, n.Y * height, n.Z * height), cap && planarCurve.IsClosed);
-  }
-
   public override bool IsValid { get { return m_profile.IsValid && GeoMath.Len(m_path) > 0.0; } }
   public override Interval Domain(int direction) { return direction == 0 ? m_profile.Domain : new Interval(0.0, GeoMath.Len(m_path)); }
 
@@ -46,11 +37,6 @@ public class Extrusion : Surface
   public Brep ToBrep()
   {
     return Brep.CreateFromSurface(this);
-  }
-
-  public Brep ToBrep(bool splitKinkyFaces)
-  {
-    return ToBrep();
   }
 
   internal override IEnumerable<Point3d> HeldPoints()

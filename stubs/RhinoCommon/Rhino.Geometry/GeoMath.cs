@@ -19,14 +19,6 @@ internal static class GeoMath
       (x.M20 * p.X + x.M21 * p.Y + x.M22 * p.Z + x.M23) / w);
   }
 
-  public static Vector3d ApplyVector(Transform x, Vector3d v)
-  {
-    return new Vector3d(
-      x.M00 * v.X + x.M01 * v.Y + x.M02 * v.Z,
-      x.M10 * v.X + x.M11 * v.Y + x.M12 * v.Z,
-      x.M20 * v.X + x.M21 * v.Y + x.M22 * v.Z);
-  }
-
   public static double Dist(Point3d a, Point3d b)
   {
     double dx = a.X - b.X, dy = a.Y - b.Y, dz = a.Z - b.Z;

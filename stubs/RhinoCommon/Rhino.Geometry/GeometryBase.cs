@@ -73,11 +73,6 @@ public abstract class GeometryBase : Rhino.Runtime.CommonObject
     return Transform(Rhino.Geometry.Transform.Rotation(angleRadians, rotationAxis, rotationCenter));
   }
 
-  public bool Scale(double scaleFactor)
-  {
-    return Transform(Rhino.Geometry.Transform.Scale(Point3d.Origin, scaleFactor));
-  }
-
   public BoundingBox GetBoundingBox(bool accurate)
   {
     return GeoMath.Box(HeldPoints());
@@ -91,13 +86,6 @@ public abstract class GeometryBase : Rhino.Runtime.CommonObject
   public BoundingBox GetBoundingBox(Plane plane)
   {
     return GeoMath.Box(HeldPoints(), plane);
-  }
-
-  public BoundingBox GetBoundingBox(Plane plane, out Box worldBox)
-  {
-    BoundingBox b = GetBoundingBox(plane);
-    worldBox = b.IsValid ? new Box(plane, b) : Box.Unset;
-    return b;
   }
 
   /// <summary>Whether MorphHeld can move this object's held points.</summary>

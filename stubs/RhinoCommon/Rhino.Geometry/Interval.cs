@@ -24,12 +24,6 @@ public struct Interval : IEquatable<Interval>, IComparable<Interval>, IComparabl
       if (index == 1) return m_t1;
       throw new IndexOutOfRangeException();
     }
-    set
-    {
-      if (index == 0) m_t0 = value;
-      else if (index == 1) m_t1 = value;
-      else throw new IndexOutOfRangeException();
-    }
   }
 
   public double Min => Math.Min(m_t0, m_t1);

@@ -9,8 +9,6 @@ namespace Rhino.Geometry;
 [Serializable]
 public class Leader : AnnotationBase
 {
-  public Leader() { }
-
   public Leader(string text, Plane plane, IEnumerable<Point2d> points)
   {
     Text = text;

@@ -31,23 +31,18 @@ public struct Line : IEquatable<Line>
 
   public Point3d From { get => m_from; set => m_from = value; }
   public Point3d To { get => m_to; set => m_to = value; }
-  public double FromX { get => m_from.X; set => m_from.X = value; }
-  public double FromY { get => m_from.Y; set => m_from.Y = value; }
-  public double FromZ { get => m_from.Z; set => m_from.Z = value; }
-  public double ToX { get => m_to.X; set => m_to.X = value; }
-  public double ToY { get => m_to.Y; set => m_to.Y = value; }
-  public double ToZ { get => m_to.Z; set => m_to.Z = value; }
+  public double FromX { get => m_from.X; }
+  public double FromY { get => m_from.Y; }
+  public double FromZ { get => m_from.Z; }
+  public double ToX { get => m_to.X; }
+  public double ToY { get => m_to.Y; }
+  public double ToZ { get => m_to.Z; }
 
   public bool IsValid => m_from.IsValid && m_to.IsValid && m_from != m_to;
 
   public double Length
   {
     get => m_from.DistanceTo(m_to);
-    set
-    {
-      var d = UnitTangent;
-      m_to = m_from + d * value;
-    }
   }
 
   public Vector3d Direction => m_to - m_from;

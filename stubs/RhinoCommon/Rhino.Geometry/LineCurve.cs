@@ -11,7 +11,6 @@ public class LineCurve : Curve
   Point3d m_from, m_to;
   Interval m_domain;
 
-  public LineCurve() : this(new Point3d(0, 0, 0), new Point3d(0, 0, 0)) { }
   public LineCurve(Point3d from, Point3d to)
   {
     m_from = from;
@@ -19,14 +18,12 @@ public class LineCurve : Curve
     m_domain = new Interval(0.0, GeoMath.Dist(from, to));
   }
   public LineCurve(Line line) : this(line.From, line.To) { }
-  public LineCurve(Line line, double t0, double t1) : this(line.From, line.To) { m_domain = new Interval(t0, t1); }
   public LineCurve(Point2d from, Point2d to) : this(new Point3d(from.X, from.Y, 0), new Point3d(to.X, to.Y, 0)) { }
   public LineCurve(LineCurve other) : this(other.m_from, other.m_to) { m_domain = other.m_domain; }
 
   public Line Line
   {
     get { return new Line(m_from, m_to); }
-    set { m_from = value.From; m_to = value.To; }
   }
 
   public override Interval Domain

@@ -8,8 +8,6 @@ namespace Rhino.Geometry;
 [Serializable]
 public class LinearDimension : AnnotationBase
 {
-  public LinearDimension() { }
-
   public LinearDimension(Plane dimensionPlane, Point2d extensionLine1End, Point2d extensionLine2End, Point2d pointOnDimensionLine)
   {
     Plane = dimensionPlane;

@@ -93,11 +93,6 @@ public class Mesh : GeometryBase
     if (faceNormals) m_face_normals.AddRange(other.m_face_normals); else m_face_normals.Clear();
   }
 
-  public void Append(IEnumerable<Mesh> meshes)
-  {
-    foreach (Mesh m in meshes) Append(m);
-  }
-
   public void Flip(bool vertexNormals, bool faceNormals, bool faceOrientation)
   {
     if (vertexNormals)
@@ -191,11 +186,6 @@ public class Mesh : GeometryBase
     return new Point3d(x, y, z);
   }
 
-  public Point3d PointAt(MeshPoint meshPoint)
-  {
-    return PointAt(meshPoint.FaceIndex, meshPoint.T[0], meshPoint.T[1], meshPoint.T[2], meshPoint.T[3]);
-  }
-
   public Vector3d NormalAt(int faceIndex, double t0, double t1, double t2, double t3)
   {
     if (faceIndex < 0 || faceIndex >= m_faces.Count) return Vector3d.Unset;
@@ -207,11 +197,6 @@ public class Mesh : GeometryBase
     return GeoMath.Unit(new Vector3d(x, y, z));
   }
 
-  public Vector3d NormalAt(MeshPoint meshPoint)
-  {
-    return NormalAt(meshPoint.FaceIndex, meshPoint.T[0], meshPoint.T[1], meshPoint.T[2], meshPoint.T[3]);
-  }
-
   public Color ColorAt(int faceIndex, double t0, double t1, double t2, double t3)
   {
     if (faceIndex < 0 || faceIndex >= m_faces.Count || m_colors.Count != m_vertices.Count) return Color.Transparent;
@@ -220,11 +205,6 @@ public class Mesh : GeometryBase
     double a = 0, r = 0, g = 0, b = 0;
     for (int i = 0; i < 4; i++) { Color c = m_colors[ids[i]]; a += w[i] * c.A; r += w[i] * c.R; g += w[i] * c.G; b += w[i] * c.B; }
     return Color.FromArgb(Byte(a), Byte(r), Byte(g), Byte(b));
-  }
-
-  public Color ColorAt(MeshPoint meshPoint)
-  {
-    return ColorAt(meshPoint.FaceIndex, meshPoint.T[0], meshPoint.T[1], meshPoint.T[2], meshPoint.T[3]);
   }
 
   static int Byte(double v)
@@ -444,7 +424,6 @@ public class Mesh : GeometryBase
   public Mesh Offset(double distance, bool solidify) { return null; }
 
   public Mesh[] Split(Plane plane) { return null; }
-  public Mesh[] Split(Mesh mesh) { return null; }
   public Mesh[] Split(IEnumerable<Mesh> meshes) { return null; }
 
   internal override IEnumerable<Point3d> HeldPoints()

@@ -15,8 +15,6 @@ public struct MeshFace
     m_a = a; m_b = b; m_c = c; m_d = d;
   }
 
-  public static MeshFace Unset { get { return new MeshFace(-1, -1, -1, -1); } }
-
   public int A { get { return m_a; } set { m_a = value; } }
   public int B { get { return m_b; } set { m_b = value; } }
   public int C { get { return m_c; } set { m_c = value; } }
@@ -34,17 +32,6 @@ public struct MeshFace
         case 3: return m_d;
       }
       throw new IndexOutOfRangeException();
-    }
-    set
-    {
-      switch (index)
-      {
-        case 0: m_a = value; break;
-        case 1: m_b = value; break;
-        case 2: m_c = value; break;
-        case 3: m_d = value; break;
-        default: throw new IndexOutOfRangeException();
-      }
     }
   }
 
@@ -68,9 +55,6 @@ public struct MeshFace
   {
     return IsTriangle ? new MeshFace(m_a, m_c, m_b) : new MeshFace(m_a, m_d, m_c, m_b);
   }
-
-  public void Set(int a, int b, int c) { Set(a, b, c, c); }
-  public void Set(int a, int b, int c, int d) { m_a = a; m_b = b; m_c = c; m_d = d; }
 
   public override string ToString()
   {

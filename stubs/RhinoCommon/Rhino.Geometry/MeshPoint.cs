@@ -18,5 +18,4 @@ public class MeshPoint
   public int FaceIndex { get; private set; }
   public double[] T { get; private set; }
   public Point3d Point { get; private set; }
-  public ComponentIndex ComponentIndex { get { return new ComponentIndex(ComponentIndexType.MeshFace, FaceIndex); } }
 }

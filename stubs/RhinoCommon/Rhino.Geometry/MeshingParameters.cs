@@ -8,11 +8,6 @@ public class MeshingParameters : IDisposable
 {
   public MeshingParameters() { }
 
-  public MeshingParameters(double density)
-  {
-    GridAmplification = density;
-  }
-
   public static MeshingParameters Default { get { return new MeshingParameters(); } }
   public static MeshingParameters Minimal { get { return new MeshingParameters { JaggedSeams = true, GridMinCount = 16, RefineGrid = false, SimplePlanes = true }; } }
   public static MeshingParameters Coarse { get { return new MeshingParameters { GridAmplification = 0.0, GridMinCount = 16, RefineAngle = 20.0 * Math.PI / 180.0, SimplePlanes = true }; } }

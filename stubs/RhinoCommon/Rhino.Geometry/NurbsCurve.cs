@@ -44,7 +44,6 @@ public class NurbsCurve : Curve
   public NurbsCurveKnotList Knots { get { return new NurbsCurveKnotList(m_knots, Degree); } }
   public int Order { get { return m_order; } }
   public override int Degree { get { return m_order - 1; } }
-  public override int Dimension { get { return m_dimension; } }
   internal bool IsRational { get { return m_rational; } }
   public override bool IsPeriodic { get { return m_periodic; } }
 

@@ -49,7 +49,6 @@ public class NurbsSurface : Surface
   public NurbsSurfacePointList Points { get { return new NurbsSurfacePointList(this, m_points, m_count_u, m_count_v); } }
   internal NurbsSurfaceKnotList KnotsU { get { return new NurbsSurfaceKnotList(m_knots_u, m_order_u - 1); } }
   internal NurbsSurfaceKnotList KnotsV { get { return new NurbsSurfaceKnotList(m_knots_v, m_order_v - 1); } }
-  internal bool IsRational { get { return m_rational; } }
   public override int Degree(int direction) { return (direction == 0 ? m_order_u : m_order_v) - 1; }
 
   public override bool IsValid
@@ -235,11 +234,6 @@ public class NurbsSurface : Surface
   // Kernel operations of the host: they fail here as a failed call does.
   public static NurbsSurface CreateThroughPoints(IEnumerable<Point3d> points, int uCount, int vCount, int uDegree, int vDegree, bool uClosed, bool vClosed) { return null; }
   public static NurbsSurface CreateRailRevolvedSurface(Curve profile, Curve rail, Line axis, bool scaleHeight) { return null; }
-  public static NurbsSurface CreateNetworkSurface(IEnumerable<Curve> curves, int continuity, double edgeTolerance, double interiorTolerance, double angleTolerance, out int error)
-  {
-    error = 1;
-    return null;
-  }
   public static NurbsSurface CreateNetworkSurface(IEnumerable<Curve> uCurves, int uContinuityStart, int uContinuityEnd, IEnumerable<Curve> vCurves, int vContinuityStart, int vContinuityEnd, double edgeTolerance, double interiorTolerance, double angleTolerance, out int error)
   {
     error = 1;

@@ -19,11 +19,6 @@ public struct Plane : IEquatable<Plane>
   private Point3d m_origin;
   private Vector3d m_xaxis, m_yaxis, m_zaxis;
 
-  public Plane(Plane other)
-  {
-    m_origin = other.m_origin; m_xaxis = other.m_xaxis; m_yaxis = other.m_yaxis; m_zaxis = other.m_zaxis;
-  }
-
   /// <summary>Plane through the origin with the given normal; the X axis is any perpendicular.</summary>
   public Plane(Point3d origin, Vector3d normal)
   {

@@ -12,7 +12,6 @@ public class PlaneSurface : Surface
   Interval m_x, m_y;
   Interval m_du, m_dv;
 
-  public PlaneSurface() : this(Plane.WorldXY, new Interval(0, 1), new Interval(0, 1)) { }
   public PlaneSurface(Plane plane, Interval xExtents, Interval yExtents)
   {
     m_plane = plane;

@@ -15,8 +15,8 @@ public struct Point2d : IEquatable<Point2d>
   public static Point2d Origin => new Point2d(0, 0);
   public static Point2d Unset => new Point2d(RhinoMath.UnsetValue, RhinoMath.UnsetValue);
 
-  public double X { get => m_x; set => m_x = value; }
-  public double Y { get => m_y; set => m_y = value; }
+  public double X { get => m_x; }
+  public double Y { get => m_y; }
 
   public bool IsValid => RhinoMath.IsValidDouble(m_x) && RhinoMath.IsValidDouble(m_y);
 

@@ -8,11 +8,10 @@ public struct Point2f : IEquatable<Point2f>
 {
   private float m_x, m_y;
 
-  public Point2f(float x, float y) { m_x = x; m_y = y; }
   public Point2f(double x, double y) { m_x = (float)x; m_y = (float)y; }
 
-  public float X { get => m_x; set => m_x = value; }
-  public float Y { get => m_y; set => m_y = value; }
+  public float X { get => m_x; }
+  public float Y { get => m_y; }
 
   public bool Equals(Point2f other) { return m_x == other.m_x && m_y == other.m_y; }
   public override bool Equals(object obj) { return obj is Point2f p && Equals(p); }

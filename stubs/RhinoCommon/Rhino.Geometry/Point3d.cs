@@ -13,11 +13,6 @@ public struct Point3d : IEquatable<Point3d>, IComparable<Point3d>, IComparable
   public Point3d(Point3d point) { m_x = point.m_x; m_y = point.m_y; m_z = point.m_z; }
   public Point3d(Vector3d vector) { m_x = vector.X; m_y = vector.Y; m_z = vector.Z; }
   public Point3d(Point3f point) { m_x = point.X; m_y = point.Y; m_z = point.Z; }
-  public Point3d(Point4d point)
-  {
-    double w = (point.W != 0.0) ? 1.0 / point.W : 1.0;
-    m_x = point.X * w; m_y = point.Y * w; m_z = point.Z * w;
-  }
 
   public static Point3d Origin => new Point3d(0, 0, 0);
   public static Point3d Unset => new Point3d(RhinoMath.UnsetValue, RhinoMath.UnsetValue, RhinoMath.UnsetValue);

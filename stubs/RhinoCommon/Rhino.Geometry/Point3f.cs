@@ -11,8 +11,8 @@ public struct Point3f : IEquatable<Point3f>
   public Point3f(float x, float y, float z) { m_x = x; m_y = y; m_z = z; }
 
 
-  public float X { get => m_x; set => m_x = value; }
-  public float Y { get => m_y; set => m_y = value; }
+  public float X { get => m_x; }
+  public float Y { get => m_y; }
   public float Z { get => m_z; set => m_z = value; }
 
   public bool Equals(Point3f other) { return m_x == other.m_x && m_y == other.m_y && m_z == other.m_z; }

@@ -31,13 +31,6 @@ public class PolylineCurve : Curve
 
   public int PointCount { get { return m_points.Count; } }
   public Point3d Point(int index) { return m_points[index]; }
-  public void SetPoint(int index, Point3d point) { m_points[index] = point; }
-  public double Parameter(int index) { return m_t[index]; }
-
-  public Polyline ToPolyline()
-  {
-    return new Polyline(m_points);
-  }
 
   public override int SpanCount { get { return Math.Max(0, m_points.Count - 1); } }
 

@@ -23,16 +23,6 @@ public struct Rectangle3d : IEquatable<Rectangle3d>
     m_y = height;
   }
 
-  /// <summary>Rectangle in the plane with opposite corners at the projections of the two points.</summary>
-  public Rectangle3d(Plane plane, Point3d cornerA, Point3d cornerB)
-  {
-    m_plane = plane;
-    plane.ClosestParameter(cornerA, out double x0, out double y0);
-    plane.ClosestParameter(cornerB, out double x1, out double y1);
-    m_x = new Interval(x0, x1);
-    m_y = new Interval(y0, y1);
-  }
-
   public static Rectangle3d Unset => new Rectangle3d(Plane.Unset, Interval.Unset, Interval.Unset);
 
   public Plane Plane { get => m_plane; set => m_plane = value; }

@@ -10,7 +10,6 @@ namespace Rhino.Geometry;
 /// </summary>
 public abstract class SpaceMorph
 {
-  public double Tolerance { get; set; }
   public bool QuickPreview { get; set; }
   public bool PreserveStructure { get; set; }
 
@@ -21,16 +20,4 @@ public abstract class SpaceMorph
     if (geometry == null) return false;
     return geometry.MorphHeld(this);
   }
-
-  public bool Morph(ref Plane plane)
-  {
-    Point3d o = MorphPoint(plane.Origin);
-    Point3d x = MorphPoint(plane.Origin + plane.XAxis);
-    Point3d y = MorphPoint(plane.Origin + plane.YAxis);
-    Plane p = new Plane(o, x, y);
-    if (!p.IsValid) return false;
-    plane = p;
-    return true;
-  }
-
 }

@@ -27,7 +27,7 @@ public struct Sphere : IEquatable<Sphere>
   private static Sphere Unset => new Sphere(Plane.Unset, RhinoMath.UnsetValue);
 
   public Plane EquitorialPlane { get => m_plane; set => m_plane = value; }
-  public Point3d Center { get => m_plane.Origin; set => m_plane.Origin = value; }
+  public Point3d Center { get => m_plane.Origin; }
   public double Radius { get => m_radius; set => m_radius = value; }
   private Point3d NorthPole => m_plane.PointAt(0.0, 0.0, m_radius);
   private Point3d SouthPole => m_plane.PointAt(0.0, 0.0, -m_radius);

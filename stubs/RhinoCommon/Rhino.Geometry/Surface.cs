@@ -87,15 +87,6 @@ public abstract class Surface : GeometryBase
     return true;
   }
 
-  public bool Evaluate(double u, double v, int numberDerivatives, out Point3d point, out Vector3d[] derivatives)
-  {
-    point = PointAt(u, v);
-    Vector3d su, sv;
-    Partials(u, v, out su, out sv);
-    derivatives = numberDerivatives >= 1 ? new Vector3d[] { su, sv } : new Vector3d[0];
-    return point.IsValid;
-  }
-
   /// <summary>Closest point by a sampled search refined on a shrinking grid.</summary>
   public virtual bool ClosestPoint(Point3d testPoint, out double u, out double v)
   {
@@ -219,24 +210,11 @@ public abstract class Surface : GeometryBase
     return Brep.CreateFromSurface(this);
   }
 
-  public virtual Surface Reverse(int direction)
-  {
-    return null;
-  }
-
-  public virtual Surface Transpose()
-  {
-    return null;
-  }
-
   // Kernel operations of the host: they fail here as a failed call does.
   public Surface Offset(double distance, double tolerance) { return null; }
   public Surface Trim(Interval u, Interval v) { return null; }
-  public NurbsSurface Rebuild(int uDegree, int vDegree, int uPointCount, int vPointCount) { return null; }
-  public Surface Fit(int uDegree, int vDegree, double fitTolerance) { return null; }
   public Curve ShortPath(Point2d start, Point2d end, double tolerance) { return null; }
   public Curve InterpolatedCurveOnSurfaceUV(IEnumerable<Point2d> points, double tolerance) { return null; }
-  public Surface[] Split(int direction, double parameter) { return new Surface[0]; }
 
   public static Surface CreateExtrusion(Curve profile, Vector3d direction)
   {

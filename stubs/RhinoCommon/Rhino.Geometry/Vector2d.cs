@@ -11,8 +11,8 @@ public struct Vector2d : IEquatable<Vector2d>
 
   public Vector2d(double x, double y) { m_x = x; m_y = y; }
 
-  public double X { get => m_x; set => m_x = value; }
-  public double Y { get => m_y; set => m_y = value; }
+  public double X { get => m_x; }
+  public double Y { get => m_y; }
 
   public bool Equals(Vector2d other) { return m_x == other.m_x && m_y == other.m_y; }
   public override bool Equals(object obj) { return obj is Vector2d v && Equals(v); }

@@ -12,9 +12,9 @@ public struct Vector3f : IEquatable<Vector3f>
 
   public static Vector3f Unset => new Vector3f((float)RhinoMath.UnsetValue, (float)RhinoMath.UnsetValue, (float)RhinoMath.UnsetValue);
 
-  public float X { get => m_x; set => m_x = value; }
-  public float Y { get => m_y; set => m_y = value; }
-  public float Z { get => m_z; set => m_z = value; }
+  public float X { get => m_x; }
+  public float Y { get => m_y; }
+  public float Z { get => m_z; }
 
   public double Length => Math.Sqrt((double)m_x * m_x + (double)m_y * m_y + (double)m_z * m_z);
 

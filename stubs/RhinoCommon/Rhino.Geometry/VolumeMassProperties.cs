@@ -63,5 +63,4 @@ public class VolumeMassProperties : IDisposable
 
   // Volumes of freeform solids need the host's kernel.
   public static VolumeMassProperties Compute(Brep brep) { return null; }
-  public static VolumeMassProperties Compute(Surface surface) { return null; }
 }

@@ -48,7 +48,7 @@ namespace Rhino.Input.Custom
         int colon = word.IndexOf(':'), part = -1;
         if (colon > 0 && !int.TryParse(word.Substring(colon + 1), out part)) return base.TryAnswer(answer, out result);
         if (!Guid.TryParse(colon > 0 ? word.Substring(0, colon) : word, out var id)) return base.TryAnswer(answer, out result);
-        var obj = RhinoDoc.ActiveDoc.Objects.FindId(id);
+        var obj = RhinoDoc.ActiveDoc.Objects.Find(id);
         var partType = colon < 0 ? Rhino.Geometry.ComponentIndexType.InvalidType : MeshPartType(obj);
         if (colon < 0 ? !Accepts(obj) : partType == Rhino.Geometry.ComponentIndexType.InvalidType) { RhinoApp.WriteLine("Not an object of the right kind: " + word); return false; }
         found.Add(new ObjRef(obj) { GeometryComponentIndex = colon < 0 ? Rhino.Geometry.ComponentIndex.Unset : new Rhino.Geometry.ComponentIndex(partType, part) });

@@ -3,9 +3,6 @@ namespace Rhino.Input.Custom
 {
   public enum PickStyle
   {
-    None = 0,
-    PointPick = 1,
-    WindowPick = 2,
-    CrossingPick = 3
+    PointPick = 1
   }
 }

@@ -6,12 +6,12 @@ namespace Rhino.PlugIns
 {
   public class LicenseStatus
   {
-    public Guid ProductId { get; set; }
-    public string LicenseTitle { get; set; }
+    public Guid ProductId { get; }
+    public string LicenseTitle { get; }
     public LicenseType LicenseType { get; set; }
-    public LicenseBuildType BuildType { get; set; }
+    public LicenseBuildType BuildType { get; }
     public string SerialNumber { get; set; }
-    public DateTime? CheckOutExpirationDate { get; set; }
-    public System.Drawing.Icon ProductIcon { get; set; }
+    public DateTime? CheckOutExpirationDate { get; }
+    public System.Drawing.Icon ProductIcon { get; }
   }
 }

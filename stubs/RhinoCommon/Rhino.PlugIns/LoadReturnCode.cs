@@ -4,7 +4,6 @@ namespace Rhino.PlugIns
   public enum LoadReturnCode
   {
     Success = 1,
-    ErrorShowDialog = 0,
-    ErrorNoDialog = -1
+    ErrorShowDialog = 0
   }
 }

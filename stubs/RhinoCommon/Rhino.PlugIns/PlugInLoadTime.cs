@@ -3,11 +3,7 @@ namespace Rhino.PlugIns
 {
   public enum PlugInLoadTime
   {
-    Disabled = 0,
     AtStartup = 1,
-    WhenNeeded = 2,
-    WhenNeededIgnoreDockingBars = 6,
-    WhenNeededOrOptionsDialog = 10,
-    WhenNeededOrTabbedDockBar = 18
+    WhenNeeded = 2
   }
 }

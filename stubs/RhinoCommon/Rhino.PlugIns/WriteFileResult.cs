@@ -3,7 +3,6 @@ namespace Rhino.PlugIns
 {
   public enum WriteFileResult
   {
-    Cancel = -1,
     Failure = 0,
     Success = 1
   }

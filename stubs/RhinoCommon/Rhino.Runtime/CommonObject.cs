@@ -15,10 +15,7 @@ public abstract class CommonObject : IDisposable
     return valid;
   }
 
-  public bool Disposed { get; private set; }
-
   public void Dispose()
   {
-    Disposed = true;
   }
 }

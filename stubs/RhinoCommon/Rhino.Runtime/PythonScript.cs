@@ -11,7 +11,7 @@ namespace Rhino.Runtime
 
     public Action<string> Output { get; set; }
     public object ScriptContextDoc { get; set; }
-    public int ContextId { get; set; } = 1;
+    public int ContextId { get; } = 1;
 
     public abstract PythonCompiledCode Compile(string script);
     public abstract bool ContainsVariable(string name);

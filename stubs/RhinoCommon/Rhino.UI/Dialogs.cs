@@ -9,13 +9,7 @@ namespace Rhino.UI
     public static ShowMessageResult ShowMessage(string message, string title, ShowMessageButton buttons, ShowMessageIcon icon)
     {
       RhinoApp.WriteLine("[" + title + "] " + message);
-      switch (buttons)
-      {
-        case ShowMessageButton.OKCancel: case ShowMessageButton.OK: return ShowMessageResult.OK;
-        case ShowMessageButton.AbortRetryIgnore: return ShowMessageResult.Abort;
-        case ShowMessageButton.YesNoCancel: case ShowMessageButton.YesNo: return ShowMessageResult.Yes;
-        default: return ShowMessageResult.Retry;
-      }
+      return buttons == ShowMessageButton.OK ? ShowMessageResult.OK : ShowMessageResult.Yes;
     }
     public static System.Windows.Forms.DialogResult ShowMessageBox(string message, string title)
     {

@@ -7,7 +7,7 @@ namespace Rhino.UI
     public string Title { get; set; } = "";
     public string Filter { get; set; } = "";
     public string InitialDirectory { get; set; } = "";
-    public string FileName { get; set; } = "";
+    public string FileName { get; } = "";
     public bool ShowDialog()
     {
       RhinoApp.WriteLine("[" + Title + "] no file chosen");

@@ -11,7 +11,6 @@ namespace Rhino.UI
     class Entry
     {
       public Type Type;
-      public string Caption;
       public object Instance;
       public bool Visible;
     }
@@ -28,7 +27,7 @@ namespace Rhino.UI
 
     public static void RegisterPanel(Rhino.PlugIns.PlugIn plugin, Type panelType, string caption, object icon)
     {
-      g_panels[panelType.GUID] = new Entry { Type = panelType, Caption = caption };
+      g_panels[panelType.GUID] = new Entry { Type = panelType };
     }
 
     public static bool IsPanelVisible(Guid panelId) { return g_panels.TryGetValue(panelId, out var e) && e.Visible; }

@@ -4,10 +4,7 @@ namespace Rhino.UI
   public enum ShowMessageButton
   {
     OK = 0,
-    OKCancel = 1,
-    AbortRetryIgnore = 2,
     YesNoCancel = 3,
-    YesNo = 4,
-    RetryCancel = 5
+    YesNo = 4
   }
 }

@@ -14,7 +14,7 @@ namespace Rhino
     public static void WriteLine(string format, params object[] args) { Console.WriteLine(format, args); }
     public static void Write(string message) { Console.Write(message); }
 
-    /// <summary>The prompt of the command line; the prompts of the input classes print it.</summary>
+    /// <summary>The prompt of the command line. It is not shown: the input classes print their own prompt when they ask.</summary>
     public static string CommandPrompt { get; set; } = "";
     public static void SetCommandPrompt(string prompt) { CommandPrompt = prompt; }
 

@@ -35,7 +35,7 @@ namespace Rhino
       RuntimeSerialNumber = ++g_serial;
       Objects = new Rhino.DocObjects.Tables.ObjectTable(this);
       Layers = new Rhino.DocObjects.Tables.LayerTable(this);
-      Groups = new Rhino.DocObjects.Tables.GroupTable(this);
+      Groups = new Rhino.DocObjects.Tables.GroupTable();
       InstanceDefinitions = new Rhino.DocObjects.Tables.InstanceDefinitionTable(this);
       Views = new Rhino.DocObjects.Tables.ViewTable(this);
       g_docs.Add(this);
@@ -58,9 +58,8 @@ namespace Rhino
     public static RhinoDoc FromRuntimeSerialNumber(uint serialNumber) { return g_docs.FirstOrDefault(d => d.RuntimeSerialNumber == serialNumber); }
 
     public uint RuntimeSerialNumber { get; }
-    public string Name { get; set; } = "";
-    public string Path { get; set; } = "";
-    internal bool Modified { get; set; }
+    public string Name { get; } = "";
+    public string Path { get; } = "";
 
     public Rhino.DocObjects.Tables.ObjectTable Objects { get; }
     public Rhino.DocObjects.Tables.LayerTable Layers { get; }
@@ -83,22 +82,21 @@ namespace Rhino
     public static RhinoDoc Open(string filePath, out bool wasAlreadyOpen) { wasAlreadyOpen = false; return null; }
 
     public double ModelAbsoluteTolerance { get; set; } = 0.001;
-    public double ModelAngleToleranceRadians { get; set; } = Math.PI / 180.0;
-    public UnitSystem ModelUnitSystem { get; set; } = UnitSystem.Millimeters;
+    public double ModelAngleToleranceRadians { get; } = Math.PI / 180.0;
+    public UnitSystem ModelUnitSystem { get; } = UnitSystem.Millimeters;
 
     /// <summary>Undo records are numbered; this host keeps no undo history.</summary>
     public uint BeginUndoRecord(string description) { return ++m_undo_serial; }
     public bool EndUndoRecord(uint undoRecordSerialNumber) { return undoRecordSerialNumber != 0 && undoRecordSerialNumber <= m_undo_serial; }
     public uint NextUndoRecordSerialNumber { get { return m_undo_serial + 1; } }
-    public void ClearUndoRecords(bool purgeDeletedObjects) { }
     public void ClearUndoRecords(uint undoSerialNumber, bool purgeDeletedObjects) { }
 
     /// <summary>A file name as given when it exists, else null.</summary>
     public string FindFile(string filename) { return System.IO.File.Exists(filename) ? System.IO.Path.GetFullPath(filename) : null; }
 
-    internal void OnAdd(Rhino.DocObjects.RhinoObject obj) { Modified = true; AddRhinoObject?.Invoke(this, new Rhino.DocObjects.RhinoObjectEventArgs(obj)); }
-    internal void OnDelete(Rhino.DocObjects.RhinoObject obj) { Modified = true; DeleteRhinoObject?.Invoke(this, new Rhino.DocObjects.RhinoObjectEventArgs(obj)); }
-    internal void OnReplace(Rhino.DocObjects.RhinoObject oldObj, Rhino.DocObjects.RhinoObject newObj) { Modified = true; ReplaceRhinoObject?.Invoke(this, new Rhino.DocObjects.RhinoReplaceObjectEventArgs(this, oldObj, newObj)); }
+    internal void OnAdd(Rhino.DocObjects.RhinoObject obj) { AddRhinoObject?.Invoke(this, new Rhino.DocObjects.RhinoObjectEventArgs(obj)); }
+    internal void OnDelete(Rhino.DocObjects.RhinoObject obj) { DeleteRhinoObject?.Invoke(this, new Rhino.DocObjects.RhinoObjectEventArgs(obj)); }
+    internal void OnReplace(Rhino.DocObjects.RhinoObject oldObj, Rhino.DocObjects.RhinoObject newObj) { ReplaceRhinoObject?.Invoke(this, new Rhino.DocObjects.RhinoReplaceObjectEventArgs(this, oldObj, newObj)); }
     internal void OnSelect(IEnumerable<Rhino.DocObjects.RhinoObject> objs, bool selected)
     {
       var e = new Rhino.DocObjects.RhinoObjectSelectionEventArgs(this, objs.ToArray(), selected);
@@ -107,9 +105,8 @@ namespace Rhino
     internal void OnDeselectAll() { DeselectAllObjects?.Invoke(this, new Rhino.DocObjects.RhinoDeselectAllObjectsEventArgs(this)); }
     internal void OnModifyAttributes(Rhino.DocObjects.RhinoObject obj, Rhino.DocObjects.ObjectAttributes oldAttributes, Rhino.DocObjects.ObjectAttributes newAttributes)
     {
-      Modified = true;
       ModifyObjectAttributes?.Invoke(this, new Rhino.DocObjects.RhinoModifyObjectAttributesEventArgs(this, obj, oldAttributes, newAttributes));
     }
-    internal void OnLayer(Rhino.DocObjects.Tables.LayerTableEventArgs e) { Modified = true; LayerTableEvent?.Invoke(this, e); }
+    internal void OnLayer(Rhino.DocObjects.Tables.LayerTableEventArgs e) { LayerTableEvent?.Invoke(this, e); }
   }
 }

@@ -21,14 +21,6 @@ namespace Galapagos.GUI.Particles
 		}
 
 		/// <summary>
-		/// Gets the number of particles.
-		/// </summary>
-		public int Count
-		{
-			get { return m_particles.Length; }
-		}
-
-		/// <summary>
 		/// Stops any solution in progress and removes all particles.
 		/// </summary>
 		public void ResetSystem()

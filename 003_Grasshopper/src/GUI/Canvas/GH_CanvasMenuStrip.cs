@@ -7,10 +7,5 @@ namespace Grasshopper.GUI.Canvas
   /// </summary>
   public class GH_CanvasMenuStrip : ToolStripDropDownMenu
   {
-    public GH_CanvasMenuStrip()
-    {
-      ShowImageMargin = true;
-      ShowCheckMargin = false;
-    }
   }
 }

@@ -8,19 +8,13 @@ namespace Grasshopper.GUI.Canvas
   /// </summary>
   public class GH_CanvasObjectMouseDownEventArgs : EventArgs
   {
-    private readonly GH_Canvas m_canvas;
     private readonly GH_RelevantObjectData m_object;
 
     public GH_CanvasObjectMouseDownEventArgs(GH_Canvas canvas, GH_RelevantObjectData obj)
     {
-      m_canvas = canvas;
       m_object = obj;
     }
 
-    public GH_Canvas Canvas
-    {
-      get { return m_canvas; }
-    }
     /// <summary>The object under the mouse.</summary>
     public GH_RelevantObjectData Object
     {

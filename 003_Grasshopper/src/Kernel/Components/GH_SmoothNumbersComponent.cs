@@ -38,7 +38,7 @@ namespace Grasshopper.Kernel.Components
     /// Initializes a new instance of the GH_SmoothNumbersComponent class.
     /// </summary>
     public GH_SmoothNumbersComponent()
-      : base("Smooth Numbers", "Smooth", "Smooth out changing numbers over time", "Math", "Util")
+      : base("Smooth Numbers", "Smooth", "Smooth out changing numbers over time", "Maths", "Util")
     {
     }
 

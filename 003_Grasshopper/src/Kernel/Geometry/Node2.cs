@@ -1,12 +1,10 @@
 using System;
-using System.Diagnostics;
 
 namespace Grasshopper.Kernel.Geometry
 {
   /// <summary>
   /// Node2 is a lightweight two-dimensional point with an integer tag, the planar twin of Node3.
   /// </summary>
-  [DebuggerDisplay("{DebuggerDisplay}")]
   public class Node2 : IComparable<Node2>
   {
     public double x;
@@ -45,21 +43,6 @@ namespace Grasshopper.Kernel.Geometry
     }
 
     #region methods
-    /// <summary>
-    /// Duplicates the current node.
-    /// </summary>
-    public Node2 Duplicate()
-    {
-      return new Node2(this);
-    }
-    /// <summary>
-    /// Sets the node location, overriding current location.
-    /// </summary>
-    public void Set(double nX, double nY)
-    {
-      this.x = nX;
-      this.y = nY;
-    }
     /// <summary>
     /// The vector from B to A.
     /// </summary>
@@ -144,11 +127,6 @@ namespace Grasshopper.Kernel.Geometry
     public override string ToString()
     {
       return String.Format("{0:0.00},{1:0.00} ({2})", x, y, tag);
-    }
-
-    public string DebuggerDisplay
-    {
-      get { return ToString(); }
     }
     #endregion
 

@@ -54,11 +54,6 @@ namespace Grasshopper.Kernel.Geometry
         public double x_mid { get { return 0.5 * (m_x0 + m_x1); } }
         public double y_mid { get { return 0.5 * (m_y0 + m_y1); } }
 
-        public Node2Leaf A { get { return m_A; } }
-        public Node2Leaf B { get { return m_B; } }
-        public Node2Leaf C { get { return m_C; } }
-        public Node2Leaf D { get { return m_D; } }
-
         private IEnumerable<Node2Leaf> Children
         {
             get

@@ -53,11 +53,6 @@ namespace Grasshopper.Kernel.Geometry
             m_root.PerformLeafAction(func, call_on_empty_leaves);
         }
 
-        public Node2Leaf Root
-        {
-            get { return m_root; }
-        }
-
         public void SolveProximity(Node2Proximity prox)
         {
             if (m_root == null) { return; }

@@ -10,7 +10,6 @@ namespace Grasshopper.Kernel.Geometry
   public class Vec2
   {
     private const double m_unit_tolerance = 1e-32;
-    private const double m_angle_tolerance = 0.0017453292519943296; // 0.1 degrees
 
     public double x;
     public double y;

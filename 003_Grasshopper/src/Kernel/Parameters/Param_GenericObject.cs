@@ -277,7 +277,7 @@ namespace Grasshopper.Kernel.Parameters
             }
 
             GH_Variant val = GH_Convert.ParseExpression(iText, false);
-            if (null == val || val.Type == GH_VariantType.unknown)
+            if (null == val || val.Type == GH_VariantType.@null)
                 sender.TextBoxItem.ForeColor = Color.Red;
             else
                 sender.TextBoxItem.ForeColor = SystemColors.WindowText;
@@ -300,7 +300,7 @@ namespace Grasshopper.Kernel.Parameters
                     if (input.Length > 0)
                     {
                         GH_Variant val = GH_Convert.ParseExpression(input, false);
-                        if (val != null && val.Type != GH_VariantType.unknown)
+                        if (val != null && val.Type != GH_VariantType.@null)
                             PersistentData.Append(val.ToGoo());
                     }
                     OnObjectChanged(GH_ObjectEventType.PersistentData);
@@ -407,7 +407,7 @@ namespace Grasshopper.Kernel.Parameters
                             // Text that fails to parse is kept as a plain string rather than
                             // dropped, unlike the single-item editor.
                             GH_Variant val = GH_Convert.ParseExpression(text, false);
-                            if (null == val || val.Type == GH_VariantType.unknown)
+                            if (null == val || val.Type == GH_VariantType.@null)
                                 output.Append(new GH_String(text), path);
                             else
                                 output.Append(val.ToGoo(), path);

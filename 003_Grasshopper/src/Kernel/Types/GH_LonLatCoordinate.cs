@@ -16,10 +16,6 @@ namespace Grasshopper.Kernel.Types
     {
       m_value = new Point2d(0.0, 0.0);
     }
-    public GH_LonLatCoordinate(double longitude, double latitude)
-      : base(new Point2d(longitude, latitude))
-    {
-    }
     public GH_LonLatCoordinate(GH_LonLatCoordinate other)
       : base(other.m_value)
     {
@@ -31,14 +27,6 @@ namespace Grasshopper.Kernel.Types
     }
 
     #region properties
-    public double Longitude
-    {
-      get { return m_value.X; }
-    }
-    public double Latitude
-    {
-      get { return m_value.Y; }
-    }
     public override bool IsValid
     {
       get { return Math.Abs(m_value.X) <= 180.0 && Math.Abs(m_value.Y) <= 90.0; }

@@ -186,7 +186,7 @@ namespace Grasshopper.Kernel.Geometry.Voronoi
       {
         // No edge reaches into the circle: either the circle lies wholly inside the cell, or the
         // cell lies outside the circle.
-        if (!Contains(poly, M)) return null;
+        if (!new Region2(poly).Contains(M)) return null;
         curve.Append(new Arc(new Circle(centre, radius), new Interval(0.0, Math.PI)));
         curve.Append(new Arc(new Circle(centre, radius), new Interval(Math.PI, 2.0 * Math.PI)));
         return curve;
@@ -209,17 +209,6 @@ namespace Grasshopper.Kernel.Geometry.Voronoi
         }
       }
       return curve;
-    }
-    private static bool Contains(List<Node2> poly, Node2 pt)
-    {
-      bool inside = false;
-      for (int i = 0, j = poly.Count - 1; i < poly.Count; j = i++)
-      {
-        if ((poly[i].y > pt.y) != (poly[j].y > pt.y) &&
-            pt.x < (poly[j].x - poly[i].x) * (pt.y - poly[i].y) / (poly[j].y - poly[i].y) + poly[i].x)
-          inside = !inside;
-      }
-      return inside;
     }
     #endregion
 
