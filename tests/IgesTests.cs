@@ -58,6 +58,25 @@ public class IgesTests
     Assert.False(File.Exists(path));
   }
 
+  // The host example's own Export command: the selected objects go to the plug-in whose file types
+  // list ".igs", which reads the type named on the line and hands it to the engine.
+  [Fact]
+  public void HostExportCommandHandsTheTypeOnTheLineToTheEngine()
+  {
+    Activator.CreateInstance(Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Host.exe")).GetType("Host.ExportCommand"), true);
+    var doc = RhinoDoc.ActiveDoc;
+    doc.Objects.UnselectAll();
+    doc.Objects.Select(doc.Objects.AddPoint(new Rhino.Geometry.Point3d(1, 2, 3), null));
+    int writes = IgesStandInWriteCalls();
+
+    var (ok, output) = HostExample.RunScript("-Export out.igs \"SolidWorks solids\" _Enter");
+
+    Assert.False(ok);
+    Assert.Contains("Unable to export 1 objects to out.igs", output);
+    Assert.Equal(writes + 1, IgesStandInWriteCalls());
+    Assert.Equal("SolidWorks solids", Marshal.PtrToStringUni(IgesStandInWriteOptionsName()));
+  }
+
   [Fact]
   public void OptionsDialogCommandStoresTheTypesThatReadBack()
   {

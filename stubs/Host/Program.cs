@@ -26,6 +26,7 @@ namespace Host
       var ui = new Control();
       var handle = ui.Handle;
 
+      new ExportCommand(); // the host's own command
       string folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
       var files = args.Length > 0 ? args : Directory.GetFiles(folder, "*.rhp").OrderBy(f => f).ToArray();
       foreach (var file in files)

@@ -3,6 +3,7 @@ namespace Rhino.FileIO
 {
   public class FileWriteOptions
   {
-    public bool SuppressDialogBoxes { get; }
+    public bool SuppressDialogBoxes { get; set; }
+    public bool WriteSelectedObjectsOnly { get; set; }
   }
 }

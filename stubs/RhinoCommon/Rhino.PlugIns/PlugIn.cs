@@ -12,7 +12,7 @@ namespace Rhino.PlugIns
 {
   public abstract class PlugIn
   {
-    static readonly List<PlugIn> g_plugins = new List<PlugIn>();
+    internal static readonly List<PlugIn> g_plugins = new List<PlugIn>();
     bool m_loaded;
     PersistentSettings m_settings;
 
