@@ -70,6 +70,7 @@ public class IgesTests
     int writes = IgesStandInWriteCalls();
 
     var (ok, output) = HostExample.RunScript("-Export out.igs \"SolidWorks solids\" _Enter");
+    doc.Objects.UnselectAll();
 
     Assert.False(ok);
     Assert.Contains("Unable to export 1 objects to out.igs", output);
