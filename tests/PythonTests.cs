@@ -101,6 +101,16 @@ public class PythonTests
   }
 
   [Fact]
+  public void ScriptReadsLinesTypedAfterItsCommandAsStandardInput()
+  {
+    string file = ScriptFile("import sys\na = input('first? ')\nb = sys.stdin.readline()\nprint('read', repr(a), repr(b))\n");
+    string output = Run("-RunPythonScript " + file, "", "Bob");
+    Assert.Contains("first? : \n", output);
+    Assert.Contains("read '' 'Bob\\n'", output);
+    Assert.DoesNotContain("Unknown command", output);
+  }
+
+  [Fact]
   public void RunPythonScriptInlineCodeKeepsItsScopeUntilResetEngine()
   {
     string output = Run("-RunPythonScript \"x = 6 * 7\"", "-RunPythonScript \"print('x is', x)\"", "-RunPythonScript ResetEngine \"print('x is', x)\"");

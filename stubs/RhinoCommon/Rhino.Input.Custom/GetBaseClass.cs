@@ -81,7 +81,15 @@ namespace Rhino.Input.Custom
     }
     internal void SetNumber(double number) { m_number = number; }
     internal void SetPoint(Point3d point) { m_point = point; }
-    internal void SetString(string text) { m_string = text; }
+
+    /// <summary>Reads one answer as it is typed: the whole line, empty or not, is the string.</summary>
+    internal GetResult AskLiteral()
+    {
+      var answer = RhinoGet.ReadAnswer(m_prompt);
+      if (answer == null) return m_result = GetResult.Cancel;
+      m_string = answer;
+      return m_result = GetResult.String;
+    }
 
     /// <summary>Reads answers until one is usable: the result of this prompt.</summary>
     internal GetResult Ask()

@@ -6,12 +6,6 @@ namespace Rhino.Input.Custom
     public GetString() { AcceptString(true); }
     public GetResult Get() { return Ask(); }
     /// <summary>The whole answer as the string, spaces and option names included.</summary>
-    public GetResult GetLiteralString()
-    {
-      var answer = RhinoGet.ReadAnswer("");
-      if (answer == null) return GetResult.Cancel;
-      SetString(answer);
-      return GetResult.String;
-    }
+    public GetResult GetLiteralString() { return AskLiteral(); }
   }
 }
