@@ -27,6 +27,8 @@ namespace Host
       var handle = ui.Handle;
 
       string folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+      // Mono's VBCodeProvider runs `vbnc` from the PATH: the stand-in in bin/Vbnc (the Read File parser).
+      Environment.SetEnvironmentVariable("PATH", Path.Combine(folder, "Vbnc") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
       var files = args.Length > 0 ? args : Directory.GetFiles(folder, "*.rhp").OrderBy(f => f).ToArray();
       foreach (var file in files)
         LoadPlugIn(Path.GetFullPath(file));

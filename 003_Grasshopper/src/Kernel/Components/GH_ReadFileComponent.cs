@@ -241,7 +241,7 @@ namespace Grasshopper.Kernel.Components
         try
         {
           var content = File.ReadAllText(filename);
-          DA.SetDataList(0, content);
+          DA.SetDataList(0, new[] { content });
         }
         catch (Exception e)
         {
