@@ -4,9 +4,11 @@ using System.IO;
 using System.Linq;
 using Grasshopper;
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Components;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
+using GH_IO.Serialization;
 using Xunit;
 
 namespace Tests;
@@ -133,5 +135,79 @@ public class KernelTests
     {
       File.Delete(path);
     }
+  }
+}
+
+/// <summary>
+/// Params > Input > Read File from the component server; its VB line parser is compiled by the vbnc
+/// stand-in (bin/Vbnc), which this process puts on its PATH as the host example does.
+/// </summary>
+[Collection("GuiTests")]
+public class ReadFileTests
+{
+  static readonly Guid ReadFileId = new Guid("{6587FCBF-E3CF-480a-B2F5-641794474194}");
+  const string Text = "alpha\nbeta,2\ngamma 3\n";
+
+  static ReadFileTests()
+  {
+    string vbnc = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Vbnc");
+    Environment.SetEnvironmentVariable("PATH", vbnc + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
+  }
+
+  /// <summary>Read File on a new 3-line file, in the given mode, solved.</summary>
+  static GH_ReadFileComponent ReadThreeLines(ComponentDoc doc, bool perLine, out string path)
+  {
+    path = Path.Combine(Local.NewFolder("ReadFile_"), "three.txt");
+    File.WriteAllText(path, Text);
+    var read = (GH_ReadFileComponent)doc.Add(ReadFileId);
+    read.PerLineParse = perLine;
+    ComponentDoc.Set(read.Params.Input[0], new GH_String(path));
+    Solve(doc);
+    return read;
+  }
+
+  /// <summary>
+  /// Solves without the editor's status bar, which this process may not have: the first compile
+  /// takes over 2 s, and a solution that long is reported there in the default mode.
+  /// </summary>
+  static void Solve(ComponentDoc doc) { doc.Document.NewSolution(false, GH_SolutionMode.Silent); }
+
+  [Fact]
+  public void PerLineGivesEachLineThroughTheCompiledParser()
+  {
+    var doc = new ComponentDoc();
+    var read = ReadThreeLines(doc, true, out string path);
+    Assert.Empty(read.RuntimeMessages(GH_RuntimeMessageLevel.Error));
+    Assert.Equal(new[] { "alpha", "beta,2", "gamma 3" }, ComponentDoc.Out<string>(read, 0));
+
+    // A missing file gives its message.
+    ComponentDoc.Set(read.Params.Input[0], new GH_String(path + ".absent"));
+    Solve(doc);
+    Assert.Contains(read.RuntimeMessages(GH_RuntimeMessageLevel.Error), m => m.Contains("Could not find file"));
+  }
+
+  [Fact]
+  public void TotalFileGivesTheTextAsOneItem()
+  {
+    var read = ReadThreeLines(new ComponentDoc(), false, out _);
+    Assert.Equal(new[] { Text }, ComponentDoc.Out<string>(read, 0));
+  }
+
+  [Fact]
+  public void ParserWithAMistakeShowsTheCompilersError()
+  {
+    var doc = new ComponentDoc();
+    var read = ReadThreeLines(doc, true, out _);
+    // Its parser code as a document holds it, "Return line" miswritten, read back as a document is opened.
+    var archive = new GH_LooseChunk("ReadFile");
+    read.Write(archive);
+    ((GH_IWriter)archive.FindChunk("UserCode")).SetString("Line", 1, "Return lin +");
+    read.Read(archive);
+    read.ExpireSolution(false);
+    Solve(doc);
+    var errors = read.RuntimeMessages(GH_RuntimeMessageLevel.Error);
+    Assert.Contains(errors, m => m.Contains("'lin' is not declared"));
+    Assert.Contains("There is no valid parser available.", errors);
+    Assert.Empty(ComponentDoc.Out(read, 0));
   }
 }
