@@ -182,6 +182,41 @@ public class StartTests
   }
 
   [Fact]
+  public void PythonScriptDrivesEditorThroughPluginObject()
+  {
+    // A slider (0..10 at 2) into Mass Addition, opened by a script in a host where Grasshopper was never typed.
+    string folder = Local.NewFolder("StartTests_");
+    var doc = new GH_Document(RhinoDoc.ActiveDoc);
+    var slider = new Grasshopper.Kernel.Special.GH_NumberSlider();
+    slider.Slider.Maximum = 10;
+    slider.Slider.Value = 2;
+    var sum = (IGH_Component)Instances.ComponentServer.EmitObject(Proxy("Maths", "Operators", "Mass Addition"));
+    doc.AddObject(slider, false);
+    doc.AddObject(sum, false);
+    sum.Params.Input[0].AddSource(slider);
+    doc.FilePath = Path.Combine(folder, "slider.ghx");
+    Assert.True(new GH_DocumentIO(doc).Save());
+    string script = Path.Combine(folder, "drive.py");
+    File.WriteAllText(script, "import Rhino, clr, System\n" +
+      "gh = Rhino.RhinoApp.GetPlugInObject('GrasshopperPlugin')\n" +
+      "print('opened', gh.OpenDocument(r'" + doc.FilePath + "'), gh.SetSliderValue('" + slider.InstanceGuid + "', 7))\n" +
+      "gh.RunSolver(False)\n" +
+      "clr.AddReference('Grasshopper')\n" +
+      "import Grasshopper\n" +
+      "canvas = Grasshopper.Instances.ActiveCanvas\n" +
+      "sum = [o for o in canvas.Document.Objects if o.Name == 'Mass Addition'][0]\n" +
+      "print('sum', list(sum.Params.Output[0].VolatileData.AllData(True))[0])\n" +
+      "print('drawn', canvas.GenerateHiResImageTile(canvas.Viewport, System.Drawing.Color.White) is not None)\n");
+    var (output, exitCode) = HostExample.Run("-RunPythonScript \"" + script + "\"\nExit\n", null, "RhinoDLR_Python.rhp", "GrasshopperPlugin.rhp");
+    Assert.Equal(0, exitCode);
+    Assert.Contains("opened True True", output);
+    Assert.Contains("sum 7.0", output);
+    // The plug-in's OnLoad loaded the skin, so the canvas objects draw without a display error.
+    Assert.Contains("drawn True", output);
+    Assert.DoesNotContain("display error", output);
+  }
+
+  [Fact]
   public void FoldersAndDeveloperSettingsCommandsRun()
   {
     Assert.True(RunScript("GrasshopperFolders Settings").Ok);

@@ -145,6 +145,14 @@ namespace GrasshopperPlugin
             return LoadReturnCode.ErrorShowDialog;
         }
 
+        /// <summary>
+        /// The script interface through which scripts load, show and drive the editor.
+        /// </summary>
+        public override object GetPlugInObject()
+        {
+            return new GH_RhinoScriptInterface();
+        }
+
 
 
         protected override void OnShutdown()

@@ -53,6 +53,8 @@ namespace Rhino.PlugIns
 
     protected virtual LoadReturnCode OnLoad(ref string errorMessage) { return LoadReturnCode.Success; }
     protected virtual void OnShutdown() { }
+    /// <summary>The object this plug-in hands to scripts; none by default.</summary>
+    public virtual object GetPlugInObject() { return null; }
     protected virtual bool ShouldCallWriteDocument(Rhino.FileIO.FileWriteOptions options) { return false; }
     protected virtual void WriteDocument(RhinoDoc doc, Rhino.FileIO.BinaryArchiveWriter archive, Rhino.FileIO.FileWriteOptions options) { }
     protected virtual void ReadDocument(RhinoDoc doc, Rhino.FileIO.BinaryArchiveReader archive, Rhino.FileIO.FileReadOptions options) { }
@@ -60,6 +62,8 @@ namespace Rhino.PlugIns
     /// <summary>The loaded plug-in whose assembly has that [assembly: Guid], or null.</summary>
     public static PlugIn Find(Guid pluginId) { return g_plugins.FirstOrDefault(p => p.Id == pluginId); }
     public static Dictionary<Guid, string> GetInstalledPlugIns() { return g_plugins.ToDictionary(p => p.Id, p => p.Name); }
+    /// <summary>The loaded plug-in whose assembly has that name (case ignored), or null.</summary>
+    internal static PlugIn Find(string name) { return g_plugins.FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)); }
     internal static PlugIn FindForAssembly(Assembly assembly) { return g_plugins.FirstOrDefault(p => p.Assembly == assembly); }
 
     /// <summary>Runs OnLoad once; a failure is written out and false returned.</summary>

@@ -26,6 +26,13 @@ namespace Rhino
     }
     public static bool ExecuteCommand(string commandName) { return RunScript(commandName, false); }
 
+    /// <summary>The object of the plug-in of that name (its assembly's name), loaded first; null when none is loaded or it fails to load.</summary>
+    public static object GetPlugInObject(string pluginName)
+    {
+      var plugin = Rhino.PlugIns.PlugIn.Find(pluginName);
+      return plugin != null && plugin.EnsureLoaded() ? plugin.GetPlugInObject() : null;
+    }
+
     /// <summary>Lets pending window messages run.</summary>
     public static void Wait() { System.Windows.Forms.Application.DoEvents(); }
 
