@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
@@ -120,10 +121,7 @@ public class GuiTests
   [Fact]
   public void EditorOpensWithMenuRibbonTabsAndEmptyCanvas()
   {
-    var editor = new GH_DocumentEditor();
-    editor.Show();
-    Application.DoEvents();
-    try
+    InShownEditor(editor =>
     {
       var menu = editor.Controls.OfType<MenuStrip>().First();
       Assert.NotEmpty(menu.Items);
@@ -132,6 +130,61 @@ public class GuiTests
       Assert.Contains(ribbon.Tabs, tab => tab.Panels.Count > 0);
       var canvas = FindControl<GH_Canvas>(editor);
       Assert.False(canvas.IsDocument);
+    });
+  }
+
+  [Fact]
+  public void SearchPopupPlacesComponentOnEnterAndClosesOnEscape()
+  {
+    InShownEditor(editor =>
+    {
+      var canvas = FindControl<GH_Canvas>(editor);
+      var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc);
+      canvas.Document = doc;
+      // Each key reaches the popup's text box while it has the focus; hiding the popup takes it away.
+      GH_PopupSearchDialog Type(string text, Keys key)
+      {
+        Assert.True(canvas.ShowComponentSearchBox(canvas.PointToScreen(new Point(300, 200))));
+        var popup = editor.OwnedForms.OfType<GH_PopupSearchDialog>().Last();
+        var box = popup.Controls.OfType<TextBox>().First();
+        box.Focus();
+        box.Text = text;
+        typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { new KeyEventArgs(key) });
+        Application.DoEvents();
+        return popup;
+      }
+
+      Assert.True(Type("Addition", Keys.Return).IsDisposed);
+      Assert.Equal("Addition", doc.Objects.Single().Name);
+      Assert.True(Type("Pan", Keys.Escape).IsDisposed);
+      Assert.Equal(1, doc.ObjectCount);
+    });
+  }
+
+  [Fact]
+  public void FileMenuDropsRibbonLayoutSubmenuOnCloseAndRebuildsItOnOpening()
+  {
+    InShownEditor(editor =>
+    {
+      var file = (ToolStripMenuItem)editor.Controls.OfType<MenuStrip>().First().Items["mnuFile"];
+      var layout = (ToolStripMenuItem)file.DropDownItems["mnuRibbonLayout"];
+      foreach (bool open in new[] { true, false, true, false })
+      {
+        if (open) file.ShowDropDown(); else file.HideDropDown();
+        Application.DoEvents();
+        Assert.Equal(open, layout.HasDropDownItems);
+      }
+    });
+  }
+
+  private static void InShownEditor(System.Action<GH_DocumentEditor> job)
+  {
+    var editor = new GH_DocumentEditor();
+    editor.Show();
+    Application.DoEvents();
+    try
+    {
+      job(editor);
     }
     finally
     {

@@ -307,7 +307,7 @@ namespace Grasshopper.GUI
     private void MnuFileDropDownClosed(object sender, EventArgs e)
     {
       EnableAllDropDownItems(mnuFile);
-      mnuRibbonLayout.DropDown = null;
+      mnuRibbonLayout.DropDownItems.Clear();
     }
     private void MnuFileDropDownOpening(object sender, EventArgs e)
     {

@@ -133,6 +133,8 @@ namespace Grasshopper.GUI.Canvas
 				private void FadeOut()
 				{
 					// The form is hidden before the editor is brought to the front, then closed.
+					// Hiding can raise LostFocus again, so its handler is detached first.
+					this.txtSearch.LostFocus -= new EventHandler(this.txtSearch_LostFocus);
 					this.Hide();
 					if (Instances.DocumentEditor != null) {
 						Instances.DocumentEditor.BringToFront();
