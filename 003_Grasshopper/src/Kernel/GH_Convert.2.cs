@@ -185,13 +185,19 @@ namespace Grasshopper.Kernel
     }
 
     /// <summary>
-    /// A vector gives the point at its tip, a plane its origin; text with two or three numbers is
-    /// parsed (z is 0 for two).
+    /// A host point object gives its location, a vector the point at its tip, a plane its origin;
+    /// text with two or three numbers is parsed (z is 0 for two).
     /// </summary>
     public static bool ToPoint3d_Secondary(object data, ref Point3d rc)
     {
       if (data == null)
         return false;
+
+      if (data is Rhino.Geometry.Point)
+      {
+        rc = ((Rhino.Geometry.Point)data).Location;
+        return true;
+      }
 
       Vector3d vec = Vector3d.Unset;
       if (ToVector3d_Primary(data, ref vec))

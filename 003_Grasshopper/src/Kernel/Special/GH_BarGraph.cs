@@ -154,6 +154,37 @@ namespace Grasshopper.Kernel.Special
       return new double[] { 0.0, 0.25, 0.50, 0.75, 1.00 };
     }
 
+    protected override void Render(GH_Canvas canvas, Graphics graphics, GH_CanvasChannel channel)
+    {
+      if (channel == GH_CanvasChannel.Wires)
+      {
+        if (Owner.SourceCount > 0) { RenderIncomingWires(canvas.Painter, Owner.Sources, Owner.WireDisplay); }
+      }
+      else if (channel == GH_CanvasChannel.Objects)
+      {
+        RectangleF bounds = this.Bounds;
+        if (!canvas.Viewport.IsVisible(ref bounds, 10)) { return; }
+
+        GH_Capsule capsule = GH_Capsule.CreateCapsule(this.Bounds, GH_Palette.Hidden, 5, 30);
+        capsule.AddInputGrip(this.InputGrip.Y);
+        capsule.AddOutputGrip(this.OutputGrip.Y);
+        capsule.Render(graphics, this.Selected, Owner.Locked, true);
+        capsule.Dispose();
+
+        // The bars and their gridlines are drawn only once data has made at least one bar.
+        Rectangle rec = GraphRectangle(GH_Convert.ToRectangle(GraphBounds));
+        RenderAreaFill(canvas, rec);
+        double factor = 1.0;
+        double[] series = SolveScaleSeries(rec, ref factor);
+        if (series != null)
+        {
+          RenderPercentLines(canvas, rec, series);
+          RenderGraphBars(canvas, rec, factor);
+        }
+        RenderAreaOutline(canvas, rec);
+      }
+    }
+
     protected void RenderAreaFill(GH_Canvas canvas, System.Drawing.Rectangle rec)
     {
       // Fades the fill out with zoom and skips it once it would be almost invisible.
