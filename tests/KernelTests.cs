@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using Grasshopper;
+using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Parameters;
+using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Types;
+using Rhino.Geometry;
 using Xunit;
 
 namespace Tests;
@@ -132,6 +136,85 @@ public class KernelTests
     finally
     {
       File.Delete(path);
+    }
+  }
+
+  // Core objects of the editor: culture names, the Geometry Cache, the Bar Graph.
+
+  [Fact]
+  public void CultureParameterConvertsNamesThroughTheCultureTable()
+  {
+    var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
+    var text = new Param_String();
+    // A name is matched exactly, or else by its closest English name when that is fewer than 10 edits away.
+    foreach (string s in new[] { "en-US", "German", "no culture is known by a name like this one" })
+      text.PersistentData.Append(new GH_String(s), new GH_Path(0));
+    var culture = new Param_Culture();
+    doc.AddObject(text, false);
+    doc.AddObject(culture, false);
+    culture.AddSource(text);
+    doc.NewSolution(false);
+
+    var names = culture.VolatileData.AllData(true).Select(g => ((GH_Culture)g).Value.Name).ToArray();
+    Assert.Equal(new[] { "en-US", "de" }, names);
+    Assert.Contains("Data conversion failed from Text to Culture", culture.RuntimeMessages(GH_RuntimeMessageLevel.Error));
+  }
+
+  [Fact]
+  public void GeometryCacheBakesAndLoadsPointsAndLines()
+  {
+    var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
+    var points = new Param_Point();
+    points.PersistentData.AppendRange(new[] { new GH_Point(new Point3d(1, 2, 3)), new GH_Point(new Point3d(4, 5, 6)) }, new GH_Path(0));
+    var lines = new Param_Line();
+    lines.PersistentData.Append(new GH_Line(new Line(new Point3d(0, 0, 0), new Point3d(10, 0, 0))), new GH_Path(0));
+    var bake = new GH_GeometryCache();
+    var load = new GH_GeometryCache();
+    foreach (var obj in new IGH_DocumentObject[] { points, lines, bake, load })
+      doc.AddObject(obj, false);
+    // Placing a cache clears its name; both are named after, as the user names them.
+    bake.NickName = load.NickName = "cache_" + Guid.NewGuid().ToString("N");
+    bake.AddSource(points);
+    bake.AddSource(lines);
+    doc.NewSolution(false);
+
+    bake.WriteGeometryCache();
+    load.ReadGeometryCache();
+    load.ExpireSolution(false);
+    doc.NewSolution(false);
+
+    var loaded = load.VolatileData.AllData(false).ToArray();
+    Assert.Equal(new[] { new Point3d(1, 2, 3), new Point3d(4, 5, 6) }, loaded.Take(2).Select(g => ((GH_Point)g).Value).ToArray());
+    Assert.Equal(10.0, ((GH_Curve)loaded[2]).Value.GetLength(), 6);
+  }
+
+  [Fact]
+  public void BarGraphDrawsItsBarsOnTheCanvas()
+  {
+    // The editor's start loads its skin (the palettes objects are drawn in).
+    GH_Skin.LoadSkin();
+    var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
+    var canvas = new GH_Canvas { Document = doc };
+    var numbers = new Param_Number();
+    numbers.PersistentData.AppendRange(new[] { 1.0, 2, 2, 3, 3, 3 }.Select(v => new GH_Number(v)), new GH_Path(0));
+    var graph = new GH_BarGraph();
+    doc.AddObject(numbers, false);
+    doc.AddObject(graph, false);
+    graph.Attributes.Pivot = new PointF(100, 50);
+    graph.AddSource(numbers);
+    doc.NewSolution(false);
+    // The editor lays objects out before it paints them.
+    numbers.Attributes.PerformLayout();
+    graph.Attributes.PerformLayout();
+
+    using (var image = canvas.GenerateHiResImageTile(new GH_Viewport(canvas.Viewport) { Width = 400, Height = 300 }, Color.White))
+    {
+      int bar = graph.GraphColour.ToArgb(), filled = 0;
+      for (int x = 100; x < 250; x++)
+        for (int y = 50; y < 200; y++)
+          if (image.GetPixel(x, y).ToArgb() == bar) filled++;
+      // The bars of 1, 2 and 3 values fill over 1000 pixels of the 150 x 150 graph.
+      Assert.True(filled > 500, filled + " pixels of the bar colour");
     }
   }
 }
