@@ -124,6 +124,34 @@ public class BlockEditTests
     Assert.False(Doc.Objects.Find(copy).IsLocked);
   }
 
+  // The instance, then the objects for each button, are selected beforehand, as a user selects them.
+  [Fact]
+  public void PanelAddAndRemoveButtonsActOnThePreselectedObjects()
+  {
+    var (definition, a, b) = MakeBlock();
+    var free = Doc.Objects.AddLine(new Point3d(15, 5, 0), new Point3d(16, 5, 0), null);
+    Guid copy;
+    try
+    {
+      Doc.Objects.UnselectAll();
+      Doc.Objects.Select(a.Id);
+      Assert.Contains("Added LineCurve", RunScript("BlockEdit").Output);
+      copy = LineAt(new Point3d(10, 0, 0)).Id;
+      var panelType = PlugIn.Assembly.GetType("BlockEdit.UI.BlockEditPanel");
+      var panel = ((System.Collections.IDictionary)panelType.GetField("g_panels", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[Doc.RuntimeSerialNumber];
+      foreach (var (button, selected) in new[] { ("AddButton", free), ("RemoveButton", copy) })
+      {
+        Doc.Objects.UnselectAll();
+        Doc.Objects.Select(selected);
+        ((Eto.Forms.Button)panelType.GetProperty(button, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel)).PerformClick();
+      }
+    }
+    finally { RunScript("-_BlockEditApplyInPlaceEditItemChanges"); }
+    Assert.Equal(new Point3d(5, 5, 0), DefinitionLine(definition).From);
+    Assert.Single(definition.GetObjects());
+    Assert.NotNull(Doc.Objects.Find(copy));
+  }
+
   [Fact]
   public void PickInsertionPointMovesTheBasePointAndKeepsTheInstancesInPlace()
   {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Rhino;
 using Rhino.Geometry;
 using Xunit;
@@ -189,6 +190,33 @@ public class CommandsTests
     Assert.True(ok, output);
     Assert.Equal(5.0, Centre((Mesh)Doc.Objects.Find(id).Geometry, 0).Z, 6);
     Assert.Empty((List<Rhino.DocObjects.RhinoObject>)type.GetField("Objects").GetValue(command));
+  }
+
+  // With a box selected, the BoxEdit panel shows its size by itself (its UI timer), and Apply gives it the size typed in.
+  [Fact]
+  public void BoxEditPanelShowsTheSelectedBoxAndApplyResizesIt()
+  {
+    RunScript("-_BoxEdit Visible=No");
+    Doc.Objects.UnselectAll();
+    var id = Doc.Objects.AddBrep(Brep.CreateFromBox(new Box(Plane.WorldXY, new Interval(0, 2), new Interval(0, 3), new Interval(0, 4))), null);
+    Doc.Objects.Select(id);
+
+    Assert.True(RunScript("BoxEdit").Ok);
+
+    var entries = typeof(Rhino.UI.Panels).GetField("g_panels", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+    var entry = entries.GetType().GetProperty("Item").GetValue(entries, new object[] { new Guid("14F035DC-C7E5-4EA5-BFAF-891CADF90BD0") });
+    var panel = entry.GetType().GetField("Instance").GetValue(entry);
+    object Field(string name) => panel.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+    var apply = (Eto.Forms.Button)Field("m_apply_button");
+    var size = new[] { "SizeX", "SizeY", "SizeZ" }.Select(n => (Eto.Forms.NumericStepper)Field(n)).ToArray();
+    for (var end = DateTime.Now.AddSeconds(10); DateTime.Now < end && !(apply.Enabled && size[2].Value == 4);)
+      System.Windows.Forms.Application.DoEvents();
+    Assert.Equal(new[] { 2.0, 3.0, 4.0 }, size.Select(s => s.Value));
+
+    size[0].Value = 5;
+    apply.PerformClick();
+    var box = Doc.Objects.Find(id).Geometry.GetBoundingBox(true);
+    Assert.True((box.Max - box.Min - new Vector3d(5, 3, 4)).Length < 1e-9, (box.Max - box.Min).ToString());
   }
 
   [Fact]

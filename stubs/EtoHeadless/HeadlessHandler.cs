@@ -1,6 +1,7 @@
 // Stand-in for the control handlers of an Eto.Forms platform: one generic handler for every Eto
 // handler interface. Properties keep the value last set (or the platform's usual starting value),
-// methods do nothing and return the empty answer; nothing is drawn and no event comes by itself.
+// methods do nothing and return the empty answer; nothing is drawn and no event comes by itself but
+// a started UI timer's Elapsed, on the WinForms message loop of the thread that started it.
 // As on a real platform, a value set through a control that changes it raises that control's
 // "<Property>Changed" event (a checkbox set in code raises CheckedChanged). The few members whose
 // plain answer is not "nothing" (running an invoked action, a message box's answer, the pixels of
@@ -61,7 +62,7 @@ namespace EtoHeadless
           args[0] = -1;
         var old = Get(property, method.GetParameters()[0].ParameterType);
         Set(property, args[0]);
-        if (!Equals(old, args[0])) RaiseChanged(property);
+        if (!Equals(old, args[0])) Raise("On" + property + "Changed");
         return null;
       }
       if (name.StartsWith("get_", StringComparison.Ordinal) && args.Length == 0)
@@ -82,6 +83,10 @@ namespace EtoHeadless
           return null;
         case "Create":
           Create(method, args);
+          return null;
+        case "Start":
+        case "Stop":
+          if (HandlerType == typeof(Eto.Forms.UITimer.IHandler)) RunTimer(name == "Start");
           return null;
         case "ShowDialog":
           if (typeof(Eto.Forms.MessageBox.IHandler).IsAssignableFrom(HandlerType))
@@ -142,13 +147,27 @@ namespace EtoHeadless
       }
     }
 
-    // Calls the widget's On<Property>Changed (Text, Checked, SelectedIndex, Value ...), if it has one.
-    void RaiseChanged(string property)
+    System.Windows.Forms.Timer timer;
+
+    // A UI timer ticks at its interval (in seconds) on this thread's message loop until stopped.
+    void RunTimer(bool start)
+    {
+      timer?.Dispose();
+      timer = null;
+      if (!start) return;
+      timer = new System.Windows.Forms.Timer { Interval = Math.Max(1, (int)(1000 * (double)Get("Interval", typeof(double)))) };
+      timer.Tick += (sender, e) => Raise("OnElapsed");
+      timer.Start();
+    }
+
+    // Calls the widget's event method of that name (On<Property>Changed for Text, Checked,
+    // SelectedIndex, Value ..., OnElapsed), if it has one.
+    void Raise(string eventMethod)
     {
       if (!(Get("Widget", typeof(object)) is Eto.Widget widget)) return;
       var raise = widget.GetType()
         .GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-        .FirstOrDefault(m => m.Name == "On" + property + "Changed" && m.GetParameters().Length == 1
+        .FirstOrDefault(m => m.Name == eventMethod && m.GetParameters().Length == 1
           && m.GetParameters()[0].ParameterType == typeof(EventArgs));
       raise?.Invoke(widget, new object[] { EventArgs.Empty });
     }

@@ -59,6 +59,7 @@ namespace Rhino.Input.Custom
     public Point3d Point() { return m_point; }
     public string StringResult() { return m_string; }
     public GetResult Result() { return m_result; }
+    internal GetResult SetResult(GetResult result) { return m_result = result; }
     public Rhino.Commands.Result CommandResult()
     {
       switch (m_result)

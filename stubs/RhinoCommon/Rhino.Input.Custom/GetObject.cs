@@ -75,7 +75,7 @@ namespace Rhino.Input.Custom
         {
           m_objects.AddRange(selected.Select(o => new ObjRef(o)));
           ObjectsWerePreselected = true;
-          return GetResult.Object;
+          return SetResult(GetResult.Object);
         }
       }
       return Ask();
