@@ -146,10 +146,14 @@ public class BlockEditTests
         ((Eto.Forms.Button)panelType.GetProperty(button, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel)).PerformClick();
       }
     }
-    finally { RunScript("-_BlockEditApplyInPlaceEditItemChanges"); }
+    finally
+    {
+      RunScript("-_BlockEditApplyInPlaceEditItemChanges");
+      Doc.Objects.UnselectAll();
+    }
     Assert.Equal(new Point3d(5, 5, 0), DefinitionLine(definition).From);
     Assert.Single(definition.GetObjects());
-    Assert.NotNull(Doc.Objects.Find(copy));
+    Assert.True(Doc.Objects.Delete(copy, true));
   }
 
   [Fact]

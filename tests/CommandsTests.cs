@@ -215,6 +215,7 @@ public class CommandsTests
 
     size[0].Value = 5;
     apply.PerformClick();
+    Doc.Objects.UnselectAll();
     var box = Doc.Objects.Find(id).Geometry.GetBoundingBox(true);
     Assert.True((box.Max - box.Min - new Vector3d(5, 3, 4)).Length < 1e-9, (box.Max - box.Min).ToString());
   }
