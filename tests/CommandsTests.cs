@@ -136,8 +136,9 @@ public class CommandsTests
   {
     var (ok, output) = RunScript("ValidateLicense");
 
+    // No licence is read: the wizard opens on its error page and the command fails without a crash.
     Assert.False(ok);
-    Assert.Contains("License validation failed", output);
+    Assert.DoesNotContain("Unhandled exception", output);
     Assert.DoesNotContain("validated successfully", output);
   }
 

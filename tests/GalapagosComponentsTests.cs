@@ -83,10 +83,17 @@ public class GalapagosComponentsTests
     // The run ends with the model at the fittest genome it found.
     Assert.Equal(20m, a.Slider.Value);
     Assert.Equal(20.0, fitness.VolatileData.AllData(true).Cast<Grasshopper.Kernel.Types.GH_Number>().Single().Value);
+
+    // With no fitness linked, Start does not run and leaves the editor ready to start again.
+    solver.Output = Guid.Empty;
+    object editor = StartFromEditor(solver, "GA_SolverButton");
+    var start = (System.Windows.Forms.ToolStripSplitButton)editor.GetType().GetField("StartSolver", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+    Assert.True(start.Enabled);
   }
 
-  // Runs the editor's Start with the given solver button checked, pumping the UI until the run ends.
-  static void StartFromEditor(dynamic solver, string solverButton)
+  // Runs the editor's Start with the given solver button checked (and the runtime limit ticked in its
+  // settings if asked), pumping the UI until the run ends; the editor.
+  static object StartFromEditor(dynamic solver, string solverButton, bool tickRuntimeLimit = false)
   {
     Type editorType = ((object)solver).GetType().Assembly.GetType("GalapagosComponents.GalapagosEditor");
     dynamic editor = Activator.CreateInstance(editorType);
@@ -94,10 +101,18 @@ public class GalapagosComponentsTests
     var flags = BindingFlags.NonPublic | BindingFlags.Instance;
     foreach (string name in new[] { "GA_SolverButton", "SA_SolverButton" })
       ((System.Windows.Forms.ToolStripButton)editorType.GetField(name, flags).GetValue(editor)).Checked = name == solverButton;
+    if (tickRuntimeLimit)
+    {
+      object settings = editorType.GetField("SolverSettings", flags).GetValue(editor);
+      ((Eto.Forms.CheckBox)settings.GetType().GetProperty("RuntimeLimit", flags).GetValue(settings)).Checked = true;
+    }
     var run = (Task)editorType.GetMethod("StartUtil", flags).Invoke(editor, new object[] { null, 1.0 });
-    while (!run.IsCompleted)
+    var watch = System.Diagnostics.Stopwatch.StartNew();
+    while (!run.IsCompleted && watch.Elapsed.TotalSeconds < 60)
       System.Windows.Forms.Application.DoEvents();
+    Assert.True(run.IsCompleted, "the run did not end");
     run.Wait();
+    return editor;
   }
 
   [Fact]
@@ -115,13 +130,13 @@ public class GalapagosComponentsTests
     solver.Output = fitness.InstanceGuid;
     solver.Inputs.Add(a.InstanceGuid);
     solver.Inputs.Add(b.InstanceGuid);
-    // The annealer restarts tracks until stopped: only the runtime limit ends this run.
-    solver.Settings.UseRuntimeLimit = true;
+    // The annealer restarts tracks until stopped: only the runtime limit, ticked in the editor, ends
+    // this run.
     solver.Settings.RuntimeLimit = TimeSpan.FromSeconds(3);
     doc.AddObject((IGH_DocumentObject)solver, false);
 
     var watch = System.Diagnostics.Stopwatch.StartNew();
-    StartFromEditor(solver, "SA_SolverButton");
+    StartFromEditor(solver, "SA_SolverButton", true);
 
     Assert.InRange(watch.Elapsed.TotalSeconds, 2.5, 30);
     Assert.Equal(20m, a.Slider.Value);

@@ -124,9 +124,12 @@ public class LicenseTests : IDisposable
   [Fact]
   public void ValidateRefusesAProductWithoutAReadableLicence()
   {
-    var (code, output) = Run(NewHome(), "/validate", ProductId);
-    Assert.NotEqual(0, code);
-    Assert.Contains("InvalidLicense", output);
+    // Debug shows the steps: the unreadable licence reaches the wizard's error page, and the exit
+    // code is UnknownError's (1999, 207 as a process exit code).
+    var (code, output) = Run(NewHome(), "/validate", ProductId, "Debug");
+    Assert.Equal((int)ValidationStatus.UnknownError & 0xFF, code);
+    Assert.Contains("Unable to read license file for product.", output);
+    Assert.Contains("Validation Step: Validation Failed", output);
   }
 
   // The validation wizard on the Eto stand-in. Its data comes from a key given on the command line

@@ -230,7 +230,7 @@ public class MathTests
   {
     Assert.Equal(new object[] { 0.0, 2.0, 4.0, 6.0, 8.0, 10.0 }, Out(Solve("Sets/Sequence/Range", new Interval(0, 10), 5), 0));
     Assert.Equal(new object[] { 1.0, 4.0, 7.0, 10.0 }, Out(Solve("Sets/Sequence/Series", 1.0, 3.0, 4), 0));
-    Assert.Equal(new object[] { 0.0, 1.0, 1.0, 2.0, 3.0, 5.0 }, Out(Solve("Sets/Sequence/Fibonacci", 0.0, 1.0, 4), 0));
+    Assert.Equal(new object[] { 0.0, 1.0, 1.0, 2.0 }, Out(Solve("Sets/Sequence/Fibonacci", 0.0, 1.0, 4), 0));
 
     // A reversed range is made increasing; the same seed gives the same numbers.
     var random = Out(Solve("Sets/Sequence/Random", new Interval(5, 1), 3, 7, true), 0).Cast<double>().ToArray();
@@ -241,6 +241,13 @@ public class MathTests
     var negative = Solve("Sets/Sequence/Series", 1.0, 1.0, -1);
     Assert.Empty(Out(negative, 0));
     Assert.Contains("Series with negative count ignored.", negative.RuntimeMessages(GH_RuntimeMessageLevel.Warning));
+  }
+
+  [Fact]
+  public void ItemIndexFindsEqualNumbersAndText()
+  {
+    Assert.Equal(new object[] { 1 }, Out(Solve("Sets/List/Item Index", new[] { 10.0, 20.0, 30.0 }, 20.0), 0));
+    Assert.Equal(new object[] { 2 }, Out(Solve("Sets/List/Item Index", new[] { "a", "b", "c" }, "c"), 0));
   }
 
   [Fact]

@@ -117,6 +117,9 @@ public class SurfaceTests
     Set(mesh.Params.Input[0], P(0, 0, 0), P(1, 0, 0), P(1, 1, 0), P(0, 1, 0));
     mesh.Params.Input[1].AddSource(quad.Params.Output[0]);
     var flat = MeshBox(d, 2, 0);
+    var sphere = d.Add("{0A391EAC-5048-443c-9C1B-F592299B6DD6}");
+    Set(sphere.Params.Input[2], I(6));
+    Set(sphere.Params.Input[3], I(3));
     d.Solve();
 
     var m = ComponentDoc.Out<Mesh>(box, 0).Single();
@@ -127,6 +130,8 @@ public class SurfaceTests
     Assert.Equal(4, built.Vertices.Count);
     Assert.True(built.Faces[0].IsQuad);
     Assert.Equal(new[] { "Insufficient faces in the x-direction." }, Errors(flat));
+    // Six faces around (U) and three from pole to pole (V): two poles and two rings of six.
+    Assert.Equal(2 + 2 * 6, ComponentDoc.Out<Mesh>(sphere, 0).Single().Vertices.Count);
   }
 
   [Fact]
@@ -145,6 +150,13 @@ public class SurfaceTests
     var eval = d.Add("{B2DC090F-B022-4264-8889-87E22979336E}");
     eval.Params.Input[0].AddSource(box.Params.Output[0]);
     eval.Params.Input[1].AddSource(closest.Params.Output[2]);
+    // The same mesh point through its text form, as a typed one comes in.
+    var text = new Grasshopper.Kernel.Parameters.Param_String();
+    d.Document.AddObject(text, false);
+    text.AddSource(closest.Params.Output[2]);
+    var typed = d.Add("{B2DC090F-B022-4264-8889-87E22979336E}");
+    typed.Params.Input[0].AddSource(box.Params.Output[0]);
+    typed.Params.Input[1].AddSource(text);
     // Circum-circles are for triangles only: a box of quads gives none.
     var circles = d.Add("{D8CF1555-A0D5-43cb-8A10-46F8C014DB3A}");
     circles.Params.Input[0].AddSource(box.Params.Output[0]);
@@ -160,6 +172,7 @@ public class SurfaceTests
       Assert.True((centers[i] + faceNormals[i]).DistanceTo(new Point3d(1, 1, 1)) < 1e-9 || (centers[i] - faceNormals[i]).DistanceTo(new Point3d(1, 1, 1)) < 1e-9);
     Near(new Point3d(1, 0.5, 2), ComponentDoc.Out<Point3d>(closest, 0).Single());
     Near(new Point3d(1, 0.5, 2), ComponentDoc.Out<Point3d>(eval, 0).Single());
+    Near(new Point3d(1, 0.5, 2), ComponentDoc.Out<Point3d>(typed, 0).Single());
     Assert.Equal(new Vector3d(0, 0, 1), ComponentDoc.Out<Vector3d>(eval, 1).Single());
     Assert.Empty(ComponentDoc.Out<Circle>(circles, 0));
   }

@@ -917,6 +917,7 @@ namespace GalapagosComponents
             if (param == null)
             {
                 Grasshopper.Tracing.Assert(new Guid("{8F18B8C3-E29A-4a87-AB52-57859986BC25}"), "Phenotype parameter could not be found");
+                m_delegate = null;
                 return;
             }
             else

@@ -397,6 +397,10 @@ namespace GalapagosComponents
 		{
 			RuntimeHours.Enabled = RuntimeLimit.Checked == true;
 			RuntimeMinutes.Enabled = RuntimeLimit.Checked == true;
+			if (m_settings != null)
+			{
+				m_settings.UseRuntimeLimit = RuntimeLimit.Checked == true;
+			}
 		}
 
 		/// <summary>

@@ -13,6 +13,7 @@ namespace TelteRa.License
   {
     public BadLicenseException() : base("Bad license") { }
     public BadLicenseException(string message) : base(message) { }
+    public BadLicenseException(string message, Exception inner) : base(message, inner) { }
   }
 
   /// <summary>A validation code string that does not have the validation code's form.</summary>
@@ -21,8 +22,11 @@ namespace TelteRa.License
     public BadValidationCodeException() : base("Bad validation code") { }
   }
 
-  /// <summary>A validation that failed, with its status.</summary>
-  public class ValidationException : Exception
+  /// <summary>
+  /// A validation that failed, with its status. A licence that cannot be read fails with it, so it
+  /// is a bad licence to the callers that catch those.
+  /// </summary>
+  public class ValidationException : BadLicenseException
   {
     public ValidationException(ValidationStatus status)
       : this(status, null)

@@ -40,9 +40,10 @@ namespace MathComponents.ArrayComponents
         return;
       }
 
-      // IndexOf uses the goo's Equals, so a match depends on how each data type defines equality,
-      // and only the first match is reported.
-      DA.SetData(0, L.IndexOf(item));
+      // Numbers, integers and text match by value, other data by the goo's Equals; only the
+      // first match is reported.
+      DA.SetData(0, L.FindIndex(g => item is GH_Number || item is GH_Integer || item is GH_String
+        ? g != null && Equals(g.ScriptVariable(), item.ScriptVariable()) : Equals(g, item)));
     }
 
     public override GH_Exposure Exposure

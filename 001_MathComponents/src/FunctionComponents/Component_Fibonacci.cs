@@ -58,10 +58,10 @@ namespace MathComponents.FunctionComponents
       var src = seedA;
       var ref_ = seedB;
       var myList = new List<GH_Number>();
-      // Both seeds are always emitted before the loop, whatever the count.
+      // The seeds are the first two of the N values.
       myList.Add(new GH_Number(src));
-      myList.Add(new GH_Number(ref_));
-      for (var i = 1; i <= count; i++)
+      if (count > 1) myList.Add(new GH_Number(ref_));
+      for (var i = 3; i <= count; i++)
       {
         // Two variables hold the last pair. ref_ becomes the new sum, and subtracting the old src
         // gives back the old ref_. With seeds 0 and 1 the loop emits 1, 2, 3, 5, 8.

@@ -193,8 +193,9 @@ namespace InstallLicense
       bool validateLicense = true;
       if (license.HasBeenValidated)
         validateLicense = false;
-      // Did the Key expire?
-      if (license.Key.ExpirationMethod != ExpirationMethod.NeverExpires && expireDate < now)
+      // Did the Key expire? A licence that could not be read has no key (Undefined), so it goes to
+      // the wizard, whose error page refuses it.
+      if (license.Key.ExpirationMethod != ExpirationMethod.NeverExpires && license.Key.ExpirationMethod != ExpirationMethod.Undefined && expireDate < now)
         validateLicense = false;
 
       if (validateLicense)

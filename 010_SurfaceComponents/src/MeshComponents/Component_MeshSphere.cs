@@ -67,9 +67,8 @@ namespace SurfaceComponents.MeshComponents
       // Setting the equatorial plane after construction orients the poles along the base plane's Z
       // axis.
       iSphere.EquitorialPlane = iBase;
-      // Mesh.CreateFromSphere takes u and v in this order, so the V count goes into its first
-      // count argument and U into its second.
-      iData.SetData(0, Mesh.CreateFromSphere(iSphere, iV, iU));
+      // Mesh.CreateFromSphere takes the count around the sphere (U) first, then pole to pole (V).
+      iData.SetData(0, Mesh.CreateFromSphere(iSphere, iU, iV));
     }
 
     public override GH_Exposure Exposure

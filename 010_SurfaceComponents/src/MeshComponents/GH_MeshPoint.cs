@@ -141,7 +141,7 @@ namespace SurfaceComponents.MeshComponents
             try
             {
                 string text = source.ToString();
-                if (!String.IsNullOrEmpty(text) && StringType.StrLikeBinary(text, "*?[*?;*?;*?;*?]")) 
+                if (!String.IsNullOrEmpty(text) && StringType.StrLikeBinary(text, "*?[[]*?;*?;*?;*?]")) 
                 {
                     int openI = text.IndexOf('[');
                     int closeI = text.LastIndexOf(']');
