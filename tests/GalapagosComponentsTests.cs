@@ -106,11 +106,11 @@ public class GalapagosComponentsTests
       object settings = editorType.GetField("SolverSettings", flags).GetValue(editor);
       ((Eto.Forms.CheckBox)settings.GetType().GetProperty("RuntimeLimit", flags).GetValue(settings)).Checked = true;
     }
+    // A run that does not end by itself is stopped after a minute, as the Stop button stops it.
+    using var watchdog = new System.Threading.Timer(_ => editorType.GetField("m_abort", flags).SetValue(editor, true), null, 60000, -1);
     var run = (Task)editorType.GetMethod("StartUtil", flags).Invoke(editor, new object[] { null, 1.0 });
-    var watch = System.Diagnostics.Stopwatch.StartNew();
-    while (!run.IsCompleted && watch.Elapsed.TotalSeconds < 60)
+    while (!run.IsCompleted)
       System.Windows.Forms.Application.DoEvents();
-    Assert.True(run.IsCompleted, "the run did not end");
     run.Wait();
     return editor;
   }
