@@ -149,14 +149,20 @@ namespace EtoHeadless
 
     System.Windows.Forms.Timer timer;
 
-    // A UI timer ticks at its interval (in seconds) on this thread's message loop until stopped.
+    // A UI timer ticks at its interval (in seconds) on this thread's message loop until stopped. An
+    // error in its Elapsed handler is written out, as an application's unhandled-error report is, and
+    // does not reach whatever code pumped the messages.
     void RunTimer(bool start)
     {
       timer?.Dispose();
       timer = null;
       if (!start) return;
       timer = new System.Windows.Forms.Timer { Interval = Math.Max(1, (int)(1000 * (double)Get("Interval", typeof(double)))) };
-      timer.Tick += (sender, e) => Raise("OnElapsed");
+      timer.Tick += (sender, e) =>
+      {
+        try { Raise("OnElapsed"); }
+        catch (TargetInvocationException ex) { Console.WriteLine("Unhandled exception in a UI timer: " + ex.InnerException.Message); }
+      };
       timer.Start();
     }
 
