@@ -215,7 +215,7 @@ public class KernelTests
       for (int x = 100; x < 250; x++)
         for (int y = 50; y < 200; y++)
           if (image.GetPixel(x, y).ToArgb() == bar) filled++;
-      // The bars of 1, 2 and 3 values fill over 1000 pixels of the 150 x 150 graph.
+      // The bars of 1, 2 and 3 values fill well over 500 pixels of the 150 x 150 graph.
       Assert.True(filled > 500, filled + " pixels of the bar colour");
     }
   }
