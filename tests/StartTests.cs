@@ -142,6 +142,20 @@ public class StartTests
   }
 
   [Fact]
+  public void ScriptedLineTakesSeveralOptionGroups()
+  {
+    string ghx = WriteTestDocument(Local.NewFolder("StartTests_"));
+    try
+    {
+      Assert.True(RunScript("-Grasshopper Banner Disable Solver Disable Document Open \"" + ghx + "\" _Enter").Ok);
+      Assert.False(Instances.AutoShowBanner);
+      Assert.False(GH_Document.EnableSolutions);
+      Assert.Equal(ghx, Active.FilePath);
+    }
+    finally { RunScript("-Grasshopper Solver Enable Banner Enable _Enter"); }
+  }
+
+  [Fact]
   public void BakeSelectedPutsSolvedLineIntoHostDocument()
   {
     string ghx = WriteTestDocument(Local.NewFolder("StartTests_"));

@@ -193,25 +193,23 @@ namespace Grasshopper.Plugin
       go.AddOption("Solver");
       go.AddOption("Banner");
 
-      // The outer prompt repeats until the user picks nothing or cancels. Each sub-menu replaces
-      // `go`, so after one sub-choice the loop calls Get on that sub-menu's options, and its
-      // English names match none of the outer cases.
+      GetOption sub;
       while (go.Get() == GetResult.Option)
       {
         switch (go.Option().EnglishName)
         {
           case "Window":
-            go = new GetOption();
-            go.SetCommandPrompt("Grasshopper Window");
-            go.AcceptNothing(true);
-            go.AddOption("Load");
-            go.AddOption("Show");
-            go.AddOption("Hide");
-            go.AddOption("Toggle");
+            sub = new GetOption();
+            sub.SetCommandPrompt("Grasshopper Window");
+            sub.AcceptNothing(true);
+            sub.AddOption("Load");
+            sub.AddOption("Show");
+            sub.AddOption("Hide");
+            sub.AddOption("Toggle");
 
-            if (go.Get() == GetResult.Option)
+            if (sub.Get() == GetResult.Option)
             {
-              switch (go.Option().EnglishName)
+              switch (sub.Option().EnglishName)
               {
                 case "Load":
                   Commands.ShowGrasshopperEditor(false);
@@ -230,16 +228,16 @@ namespace Grasshopper.Plugin
             break;
 
           case "Solver":
-            go = new GetOption();
-            go.SetCommandPrompt("Grasshopper Solver");
-            go.AcceptNothing(true);
-            go.AddOption("Enable");
-            go.AddOption("Disable");
-            go.AddOption("Toggle");
+            sub = new GetOption();
+            sub.SetCommandPrompt("Grasshopper Solver");
+            sub.AcceptNothing(true);
+            sub.AddOption("Enable");
+            sub.AddOption("Disable");
+            sub.AddOption("Toggle");
 
-            if (go.Get() == GetResult.Option)
+            if (sub.Get() == GetResult.Option)
             {
-              switch (go.Option().EnglishName)
+              switch (sub.Option().EnglishName)
               {
                 case "Enable":
                   GH_Document.EnableSolutions = true;
@@ -255,18 +253,18 @@ namespace Grasshopper.Plugin
             break;
 
           case "Document":
-            go = new GetOption();
-            go.SetCommandPrompt("Grasshopper Document");
-            go.AcceptNothing(true);
-            go.AddOption("Open");
-            go.AddOption("Save");
-            go.AddOption("SaveAs");
-            go.AddOption("Close");
-            go.AddOption("CloseAll");
+            sub = new GetOption();
+            sub.SetCommandPrompt("Grasshopper Document");
+            sub.AcceptNothing(true);
+            sub.AddOption("Open");
+            sub.AddOption("Save");
+            sub.AddOption("SaveAs");
+            sub.AddOption("Close");
+            sub.AddOption("CloseAll");
 
-            if (go.Get() == GetResult.Option)
+            if (sub.Get() == GetResult.Option)
             {
-              switch (go.Option().EnglishName)
+              switch (sub.Option().EnglishName)
               {
                 case "Open":
                   // Open first ensures an editor instance exists, without showing it, so
@@ -296,15 +294,15 @@ namespace Grasshopper.Plugin
             break;
 
           case "Banner":
-            go = new GetOption();
-            go.SetCommandPrompt("Grasshopper Banner");
-            go.AcceptNothing(true);
-            go.AddOption("Enable");
-            go.AddOption("Disable");
+            sub = new GetOption();
+            sub.SetCommandPrompt("Grasshopper Banner");
+            sub.AcceptNothing(true);
+            sub.AddOption("Enable");
+            sub.AddOption("Disable");
 
-            if (go.Get() == GetResult.Option)
+            if (sub.Get() == GetResult.Option)
             {
-              switch (go.Option().EnglishName)
+              switch (sub.Option().EnglishName)
               {
                 case "Enable":
                   Instances.AutoShowBanner = true;
