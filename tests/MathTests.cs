@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using Grasshopper;
 using Grasshopper.GUI;
 using Grasshopper.Kernel;
@@ -134,6 +136,20 @@ public class MathTests
     evaluate.OnPingDocument().NewSolution(false);
     Assert.Empty(Out(evaluate, 0));
     Assert.Contains(evaluate.RuntimeMessages(GH_RuntimeMessageLevel.Error), m => m.Contains("invalid name"));
+  }
+
+  [Fact]
+  public void RenamingAnEvaluateVariableSolvesItAgain()
+  {
+    var evaluate = Solve("Maths/Script/Evaluate", "a+1", 5);
+    Assert.Empty(Out(evaluate, 0));
+    // The new name is typed into the variable's menu box and accepted with Return.
+    var menu = new ToolStripDropDown();
+    evaluate.Params.Input[1].AppendMenuItems(menu);
+    var box = menu.Items.OfType<ToolStripTextBox>().First();
+    box.Text = "a";
+    typeof(ToolStripControlHost).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { new KeyEventArgs(Keys.Return) });
+    Assert.Equal(new[] { 6.0 }, Out(evaluate, 0).Select(Convert.ToDouble));
   }
 
   static string EditorAnswer;

@@ -181,7 +181,7 @@ namespace MathComponents.ExpressionComponents
 
             if (e.ParameterIndex == 0)
                 return; //Variable names are irrelevant for the expression parameter
-            else if (e.OriginalArguments.Type == GH_ObjectEventType.NickName)
+            else if (e.OriginalArguments.Type == GH_ObjectEventType.NickNameAccepted)
             {
                 ExpireSolution(true);
             }

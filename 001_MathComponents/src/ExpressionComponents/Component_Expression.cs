@@ -332,7 +332,7 @@ namespace MathComponents.ExpressionComponents
             if (e.ParameterSide == GH_ParameterSide.Output) return;
 
             // An input parameter's name was changed.
-            if (e.OriginalArguments.Type == GH_ObjectEventType.NickName)
+            if (e.OriginalArguments.Type == GH_ObjectEventType.NickNameAccepted)
                 ExpireSolution(true);
         }
 
