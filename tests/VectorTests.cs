@@ -323,4 +323,34 @@ public class VectorTests
     Assert.Contains("DrawSprites: 3 sprites, size 2", draws);
     Assert.Contains(string.Format("DrawMeshFalseColors: {0} vertices, {1} faces", 2 * sphere.Vertices.Count, 2 * sphere.Faces.Count), draws);
   }
+
+  [Fact]
+  public void VectorDisplayAppliesItsGradientByLengthFromTheMenu()
+  {
+    var d = new ComponentDoc();
+    var display = d.Add("{2A3F7078-2E25-4dd4-96F7-0EFB491BD61C}");
+    Set(display.Params.Input[0], P(0, 0, 0));
+    Set(display.Params.Input[1], V(1, 0, 0), V(3, 0, 0), V(2, 0, 0));
+    d.Solve();
+    System.Windows.Forms.ToolStripMenuItem Item()
+    {
+      var menu = new System.Windows.Forms.ToolStripDropDown();
+      display.AppendMenuItems(menu);
+      return menu.Items.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == "Apply Gradient");
+    }
+    try
+    {
+      Item().PerformClick();
+      Assert.True(Item().Checked);
+      Rhino.RhinoDoc.ActiveDoc.Views.ActiveView.Redraw();
+      // The shortest vector takes the gradient's start, the longest its end.
+      var gradient = (Grasshopper.GUI.Gradient.GH_Gradient)display.GetType().GetProperty("Gradient").GetValue(display);
+      var colours = (System.Collections.Generic.List<System.Drawing.Color>)display.GetType()
+        .GetField("m_colours", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(display);
+      Assert.Equal(new[] { 0, 1, 0.5 }.Select(t => gradient.ColourAt(t).ToArgb()), colours.Select(c => c.ToArgb()));
+      Item().PerformClick();
+      Assert.False(Item().Checked);
+    }
+    finally { d.Document.Dispose(); }
+  }
 }

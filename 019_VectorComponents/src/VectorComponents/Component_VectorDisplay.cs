@@ -163,7 +163,7 @@ namespace VectorComponents.VectorComponents
       RCS.ValueChanged += Menu_RelativeSizeChanged;
       Menu_AppendCustomItem(ArrowHeadMenu.DropDown, RCS, null, true, 150, false);
 
-      Menu_AppendItem(menu, "Apply Gradient", Menu_ApplyGradientClicked, m_applyGradient);
+      Menu_AppendItem(menu, "Apply Gradient", Menu_ApplyGradientClicked, true, m_applyGradient);
       Menu_AppendItem(menu, "Gradient…", Menu_GradientClicked);
     }
 
