@@ -58,10 +58,15 @@ namespace Rhino.PlugIns
     protected virtual bool ShouldCallWriteDocument(Rhino.FileIO.FileWriteOptions options) { return false; }
     protected virtual void WriteDocument(RhinoDoc doc, Rhino.FileIO.BinaryArchiveWriter archive, Rhino.FileIO.FileWriteOptions options) { }
     protected virtual void ReadDocument(RhinoDoc doc, Rhino.FileIO.BinaryArchiveReader archive, Rhino.FileIO.FileReadOptions options) { }
+    /// <summary>The pages this plug-in adds to the host's options window; none by default.</summary>
+    protected virtual void OptionsDialogPages(List<Rhino.UI.OptionsDialogPage> pages) { }
+    /// <summary>The pages this plug-in adds to a document's properties window; none by default.</summary>
+    protected virtual void DocumentPropertiesDialogPages(RhinoDoc doc, List<Rhino.UI.OptionsDialogPage> pages) { }
 
     /// <summary>The loaded plug-in whose assembly has that [assembly: Guid], or null.</summary>
     public static PlugIn Find(Guid pluginId) { return g_plugins.FirstOrDefault(p => p.Id == pluginId); }
-    public static Dictionary<Guid, string> GetInstalledPlugIns() { return g_plugins.ToDictionary(p => p.Id, p => p.Name); }
+    /// <summary>Each id once, with the first plug-in's name (those without an [assembly: Guid] share the empty id).</summary>
+    public static Dictionary<Guid, string> GetInstalledPlugIns() { return g_plugins.GroupBy(p => p.Id).ToDictionary(g => g.Key, g => g.First().Name); }
     /// <summary>The loaded plug-in whose assembly has that name (case ignored), or null.</summary>
     internal static PlugIn Find(string name) { return g_plugins.FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)); }
     internal static PlugIn FindForAssembly(Assembly assembly) { return g_plugins.FirstOrDefault(p => p.Assembly == assembly); }
