@@ -1,9 +1,13 @@
 // Plain stand-in of the macOS binding (MonoMac), written from its callers: only the members that the
-// Mac-only runtime pieces (018) use. Those pieces never run off macOS; nothing here calls native code.
+// Mac-only runtime pieces (018) use. No native view is made; each view gets its own non-zero handle.
 namespace MonoMac.AppKit
 {
-  /// <summary>A view with no native object behind it, so its Handle stays zero.</summary>
+  /// <summary>A view with no native object behind it; its Handle names it to the host's native side.</summary>
   public class NSView : NSResponder
   {
+    public NSView()
+    {
+      Handle = NewHandle();
+    }
   }
 }

@@ -1,5 +1,5 @@
 // Plain stand-in of the macOS binding (MonoMac), written from its callers: only the members that the
-// Mac-only branches of the editor call. Those branches never run off macOS; nothing here calls native code.
+// Mac-only branches of the editor and the Mac runtime pieces (018) call; nothing here calls native code.
 using System;
 using MonoMac.ObjCRuntime;
 
@@ -7,9 +7,15 @@ namespace MonoMac.Foundation
 {
   public class NSObject
   {
-    public IntPtr Handle
+    static long g_last_handle;
+
+    /// <summary>Zero, unless the object stands for a native one (a view or an image made here).</summary>
+    public IntPtr Handle { get; protected set; }
+
+    /// <summary>A handle no other object made in this process has.</summary>
+    protected static IntPtr NewHandle()
     {
-      get { return IntPtr.Zero; }
+      return new IntPtr(System.Threading.Interlocked.Increment(ref g_last_handle));
     }
 
     /// <summary>Without a native object no selector is answered.</summary>
