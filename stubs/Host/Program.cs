@@ -26,8 +26,12 @@ namespace Host
       var ui = new Control();
       var handle = ui.Handle;
 
-      new ExportCommand(); // the host's own command
+      new ExportCommand(); // the host's own commands
+      new OptionsCommand();
+      new DocumentPropertiesCommand();
       string folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+      // As the Mac host does, the runtime hooks its stacked-dialog service into the native side.
+      Assembly.LoadFrom(Path.Combine(folder, "RhinoMac.dll")).GetType("RhinoMac.Runtime.StackedDialogPageService").GetMethod("SetHooks").Invoke(null, null);
       // Mono's VBCodeProvider runs `vbnc` from the PATH: the stand-in in bin/Vbnc (the Read File parser).
       Environment.SetEnvironmentVariable("PATH", Path.Combine(folder, "Vbnc") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
       var files = args.Length > 0 ? args : Directory.GetFiles(folder, "*.rhp").OrderBy(f => f).ToArray();
