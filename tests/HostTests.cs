@@ -30,4 +30,19 @@ public class HostTests
     Assert.Contains("Unknown command: Other", output);
     Assert.Equal(0, code);
   }
+
+  // The Mac runtime's stacked-dialog service, hooked in at start, asks each plug-in for its pages; the
+  // native side's stand-in shows them, then closes the window.
+  [Fact]
+  public void OptionsAndDocumentPropertiesShowThePlugInsPages()
+  {
+    string output = HostExample.Run("Options\nOptions\nDocumentProperties\n", null).Output;
+    Assert.Contains("Options: page 1 \"Licenses\" (Commands.ViewModels.LicenseOptionsViewModel+LicenseOptionsPage) appended\nOptions: page 1 Show -> 2\nOptions: page 1 IsVisible -> 3\nOptions: page 1 Hide -> 4\nOptions: page 1 Delete -> 1", output);
+    Assert.Contains("Options: page 2 \"Licenses\"", output);
+    Assert.Contains("Document 1 Properties: page 1 \"Licenses\" (Commands.ViewModels.LicenseOptions+CommandsOptionsPage) appended", output);
+    Assert.Contains("Document 1 Properties: page 1 Hide -> 7", output);
+    output = HostExample.Run("Options\nNoSuchCommand\n", null, "GrasshopperPlugin.rhp").Output;
+    Assert.Contains("Options: no plug-in appended a page", output);
+    Assert.Contains("Unknown command: NoSuchCommand", output);
+  }
 }
