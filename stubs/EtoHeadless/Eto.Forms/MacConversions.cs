@@ -1,6 +1,6 @@
 // Stand-in for the conversions of the Eto Mac platform that the Mac runtime pieces (018) call: an Eto
 // control to a native view (ToNative) and a page image or icon to a native image (ToNSImage). They
-// return the MonoMac stand-in types, which have no native object here (their Handle is zero).
+// return the MonoMac stand-in types, which have no native object here (each has a handle of its own).
 using MonoMac.AppKit;
 
 namespace Eto.Forms
