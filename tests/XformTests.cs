@@ -188,6 +188,24 @@ public class XformTests
   }
 
   [Fact]
+  public void TwistedBoxParameterStoresBoxesFromTypedCorners()
+  {
+    var param = (IGH_Param)Instances.ComponentServer.EmitObject(new Guid("{6DB039C4-CAD1-4549-BD45-E31CB0F71692}"));
+    d.Document.AddObject(param, false);
+    var menu = new System.Windows.Forms.ContextMenuStrip();
+    param.AppendMenuItems(menu);
+    // Eight corners make one box; Enter at the next first corner ends the boxes.
+    var typed = Console.In;
+    Console.SetIn(new System.IO.StringReader("0,0,0\n2,0,0\n2,2,0\n0,2,0\n0,0,3\n2,0,3\n2,2,3\n0,2,3\n\n"));
+    try { menu.Items.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == "Set Multiple Twisted Boxes").PerformClick(); }
+    finally { Console.SetIn(typed); }
+    d.Solve();
+
+    var corners = ((GH_TwistedBox)param.VolatileData.AllData(true).Single()).Value;
+    Near(new Point3d(2, 2, 3), corners[6]);
+  }
+
+  [Fact]
   public void TrigComponentsSolveTriangles()
   {
     var trig = d.Add("{92AF1A02-9B87-43A0-8C45-0CE1B81555EC}");

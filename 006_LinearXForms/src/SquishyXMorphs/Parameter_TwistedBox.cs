@@ -98,12 +98,11 @@ namespace SquishyXMorphs
           if (firstPass) break;
         }
 
-        // Finishing without a complete box counts as cancel, so values is never cleared to empty
-        // here.
+        // Finishing without a complete box counts as cancel, so values is never set to an empty
+        // list here.
         if (boxes.Count == 0) return GH_GetterResult.cancel;
 
-        values.Clear();
-        values.AddRange(boxes);
+        values = boxes;
         return GH_GetterResult.success;
       }
       finally

@@ -1,5 +1,6 @@
 // Plain stand-in of the host's API (RhinoCommon), written from its callers: a prompt for a point, typed as x,y,z
-// (or x,y). There is no mouse here: MouseMove and DynamicDraw are never raised.
+// (or x,y). There is no mouse here: a typed point is where the pointer would be at the click, so MouseMove is raised
+// there before Get returns; DynamicDraw is never raised.
 using System;
 using Rhino.Geometry;
 
@@ -36,6 +37,12 @@ namespace Rhino.Input.Custom
 
     /// <summary>Typed points are never picked on an object, so there is no object reference.</summary>
     public Rhino.DocObjects.ObjRef PointOnObject() { return null; }
-    public GetResult Get() { return Ask(); }
+    public GetResult Get()
+    {
+      GetResult result = Ask();
+      if (result == GetResult.Point)
+        MouseMove?.Invoke(this, new GetPointMouseEventArgs(RhinoDoc.ActiveDoc.Views.ActiveView.ActiveViewport, Point()));
+      return result;
+    }
   }
 }
