@@ -216,6 +216,22 @@ public class SurfaceTests
     Assert.Equal(new[] { 12 }, ComponentDoc.Out<int>(tri, 1));
   }
 
+  [Fact]
+  public void MeshWeldMergesCornersWhoseFacesMeetWithinTheAngle()
+  {
+    var d = new ComponentDoc();
+    // The default angle, 180 degrees, welds every corner of a box; at 45 its square corners stay apart.
+    var all = d.Add("{9F6D85C9-1143-4538-BCA7-69DCB11A74EF}");
+    all.Params.Input[0].AddSource(MeshBox(d, 2, 1).Params.Output[0]);
+    var none = d.Add("{9F6D85C9-1143-4538-BCA7-69DCB11A74EF}");
+    none.Params.Input[0].AddSource(MeshBox(d, 2, 1).Params.Output[0]);
+    Set(none.Params.Input[1], N(Math.PI / 4));
+    d.Solve();
+
+    Assert.Equal(8, ComponentDoc.Out<Mesh>(all, 0).Single().Vertices.Count);
+    Assert.Equal(24, ComponentDoc.Out<Mesh>(none, 0).Single().Vertices.Count);
+  }
+
   static GH_Curve L(double x0, double y0, double z0, double x1, double y1, double z1)
   {
     return new GH_Curve(new LineCurve(new Point3d(x0, y0, z0), new Point3d(x1, y1, z1)));

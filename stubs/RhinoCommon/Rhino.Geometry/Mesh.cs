@@ -103,7 +103,45 @@ public class Mesh : GeometryBase
       for (int i = 0; i < m_faces.Count; i++) m_faces[i] = m_faces[i].Flip();
   }
 
-  public void Weld(double angleToleranceRadians) { }
+  /// <summary>Merges the vertices at one location where the normals of the faces meeting there differ by less than the angle.</summary>
+  public void Weld(double angleToleranceRadians)
+  {
+    List<Vector3d>[] normals = new List<Vector3d>[m_vertices.Count];
+    for (int i = 0; i < normals.Length; i++) normals[i] = new List<Vector3d>();
+    for (int i = 0; i < m_faces.Count; i++)
+    {
+      MeshFace f = m_faces[i];
+      foreach (int v in f.IsQuad ? new[] { f.A, f.B, f.C, f.D } : new[] { f.A, f.B, f.C }) normals[v].Add(FaceNormal(i));
+    }
+    int[] to = new int[m_vertices.Count];
+    for (int i = 0; i < to.Length; i++) to[i] = i;
+    MeshTopologyVertexList tv = TopologyVertices;
+    for (int t = 0; t < tv.Count; t++)
+    {
+      int[] ids = tv.MeshVertexIndices(t);
+      for (int a = 1; a < ids.Length; a++)
+        for (int b = 0; b < a; b++)
+          if (normals[ids[a]].Exists(na => normals[ids[b]].Exists(nb => Vector3d.VectorAngle(na, nb) < angleToleranceRadians)))
+            to[Root(to, ids[a])] = Root(to, ids[b]);
+    }
+    for (int i = 0; i < m_faces.Count; i++)
+    {
+      MeshFace f = m_faces[i];
+      m_faces[i] = new MeshFace(Root(to, f.A), Root(to, f.B), Root(to, f.C), Root(to, f.D));
+    }
+    List<int> merged = new List<int>();
+    for (int i = 0; i < to.Length; i++) if (to[i] != i) merged.Add(i);
+    bool had = m_normals.Count > 0, hadFace = m_face_normals.Count > 0;
+    Vertices.Remove(merged, false);
+    if (had) Normals.ComputeNormals();
+    if (hadFace) FaceNormals.ComputeFaceNormals();
+  }
+
+  static int Root(int[] to, int i)
+  {
+    while (to[i] != i) i = to[i];
+    return i;
+  }
 
   // Offsetting a mesh is the host kernel's work: it fails here.
   public Mesh Offset(double distance) { return null; }
