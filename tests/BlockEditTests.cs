@@ -156,6 +156,30 @@ public class BlockEditTests
     Assert.True(Doc.Objects.Delete(copy, true));
   }
 
+  // The first edit's panel closed is dropped: the second edit gets a new one, working on its block.
+  [Fact]
+  public void SecondBlockEditInOneRunHasAWorkingPanel()
+  {
+    var (definition, a, b) = MakeBlock();
+    var free = Doc.Objects.AddLine(new Point3d(15, 5, 0), new Point3d(16, 5, 0), null);
+    RunScript("-_BlockEdit " + a.Id);
+    RunScript("-_BlockEditApplyInPlaceEditItemChanges");
+    try
+    {
+      RunScript("-_BlockEdit " + a.Id);
+      var panel = OpenedPanel(BlockEditPanelId);
+      Doc.Objects.UnselectAll();
+      Doc.Objects.Select(free);
+      ((Eto.Forms.Button)panel.GetType().GetProperty("AddButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel)).PerformClick();
+    }
+    finally
+    {
+      RunScript("-_BlockEditApplyInPlaceEditItemChanges");
+      Doc.Objects.UnselectAll();
+    }
+    Assert.Equal(2, definition.GetObjects().Length);
+  }
+
   [Fact]
   public void PickInsertionPointMovesTheBasePointAndKeepsTheInstancesInPlace()
   {

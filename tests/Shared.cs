@@ -74,6 +74,13 @@ static class HostExample
     finally { Console.SetOut(old); }
   }
 
+  /// <summary>The panel that the host's panel list made when it opened the panel of that id.</summary>
+  public static object OpenedPanel(Guid panelId)
+  {
+    var entry = ((System.Collections.IDictionary)typeof(Rhino.UI.Panels).GetField("g_panels", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[panelId];
+    return entry.GetType().GetField("Instance").GetValue(entry);
+  }
+
   /// <summary>
   /// Runs bin/Host.exe with the given plug-ins and typed lines on its standard input (its settings
   /// under configHome when one is given); its output and exit code.

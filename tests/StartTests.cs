@@ -250,6 +250,22 @@ public class StartTests
     Assert.Contains("Curve.Primitive.4c619bc9-39fd-4717-82a6-1e07ea237bbe.htm", pages);
   }
 
+  // View > Remote Control Panel opens the panel on the canvas's document (the one whose published items it shows).
+  [Fact]
+  public void RemoteControlPanelFromViewMenuFollowsTheCanvasDocument()
+  {
+    Assert.True(RunScript("-Grasshopper Document Open \"" + WriteTestDocument(Local.NewFolder("StartTests_")) + "\" _Enter").Ok);
+    MenuItem("mnuRemoteControlPanel").PerformClick();
+    try { Assert.Same(Active, ((Grasshopper.GUI.RemotePanel.RemoteControlPanel)OpenedPanel(Instances.GrasshopperPluginId)).Document); }
+    finally { Instances.HideRemotePanel(); }
+  }
+
+  static System.Windows.Forms.ToolStripMenuItem MenuItem(string name)
+  {
+    return (System.Windows.Forms.ToolStripMenuItem)typeof(Grasshopper.GUI.GH_DocumentEditor)
+      .GetProperty(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Instances.DocumentEditor);
+  }
+
   [Fact]
   public void GetSDKDocumentationDownloadsFromSetAddress()
   {

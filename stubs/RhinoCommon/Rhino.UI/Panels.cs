@@ -1,6 +1,7 @@
 // Plain stand-in of the host's API (RhinoCommon), written from its callers: the host's dockable panels. A panel
-// class is recorded at registration under its class GUID; OpenPanel creates it (once) and marks it
-// shown, ClosePanel marks it hidden. Nothing is put on a screen.
+// class is recorded at registration under its class GUID; OpenPanel creates it, loads it (an Eto control's
+// Load events) and marks it shown, ClosePanel marks it hidden, unloads it and drops it, so the next
+// OpenPanel creates it anew. Nothing is put on a screen.
 using System;
 using System.Collections.Generic;
 
@@ -35,15 +36,12 @@ namespace Rhino.UI
 
     public static void OpenPanel(Guid panelId)
     {
-      if (!g_panels.TryGetValue(panelId, out var e)) return;
+      if (!g_panels.TryGetValue(panelId, out var e) || e.Visible) return;
       uint sn = RhinoDoc.ActiveDoc.RuntimeSerialNumber;
-      if (e.Instance == null)
-      {
-        var withDoc = e.Type.GetConstructor(new[] { typeof(uint) });
-        e.Instance = withDoc != null ? withDoc.Invoke(new object[] { sn }) : Activator.CreateInstance(e.Type);
-      }
-      if (e.Visible) return;
+      var withDoc = e.Type.GetConstructor(new[] { typeof(uint) });
+      e.Instance = withDoc != null ? withDoc.Invoke(new object[] { sn }) : Activator.CreateInstance(e.Type);
       e.Visible = true;
+      (e.Instance as Eto.Forms.Control)?.AttachNative();
       (e.Instance as IPanel)?.PanelShown(sn);
       Show?.Invoke(null, new ShowPanelEventArgs(panelId, sn, true));
     }
@@ -59,6 +57,8 @@ namespace Rhino.UI
       Show?.Invoke(null, new ShowPanelEventArgs(panelId, sn, false));
       (e.Instance as IPanel)?.PanelClosing(sn);
       Closed?.Invoke(null, new PanelEventArgs(panelId, sn));
+      (e.Instance as Eto.Forms.Control)?.DetachNative();
+      e.Instance = null;
     }
   }
 }
