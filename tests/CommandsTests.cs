@@ -175,6 +175,20 @@ public class CommandsTests
     Assert.True(Rhino.UI.Panels.IsPanelVisible(new Guid(panelId)));
   }
 
+  // The Macro Editor's Run runs each line of its macro, the lone "!" (cancel the previous command) skipped.
+  [Fact]
+  public void MacroEditorRunRunsEveryCommandOfTheMacro()
+  {
+    Assert.True(RunScript("-_MacroEditor Visible=Yes _Enter").Ok);
+    var panel = OpenedPanel(new Guid("52606b82-9bc4-493a-b2b4-d2073d995529"));
+    Eto.Forms.Control Part(string name) => (Eto.Forms.Control)panel.GetType().GetProperty(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+    ((Eto.Forms.TextArea)Part("MacroTextArea")).Text = "TestSetEnvironmentVariable COMMANDS_MACRO_FIRST one\r\n! _TestSetEnvironmentVariable COMMANDS_MACRO_SECOND two";
+    ((Eto.Forms.Button)Part("RunButton")).PerformClick();
+
+    Assert.Equal("one", Environment.GetEnvironmentVariable("COMMANDS_MACRO_FIRST"));
+    Assert.Equal("two", Environment.GetEnvironmentVariable("COMMANDS_MACRO_SECOND"));
+  }
+
   // The BoxEdit panel hands its objects and transforms to ApplyBoxEdit and runs it; here they are
   // handed over the same way.
   [Fact]

@@ -243,7 +243,9 @@ public class StartTests
       dialog.AcceptButton.PerformClick();
     };
     timer.Start();
-    try { Assert.True(RunScript("GrasshopperExportHelp").Ok); }
+    Assert.True(RunScript("Grasshopper").Ok);
+    // Help > Export Help runs "! _GrasshopperExportHelp" through the host.
+    try { MenuItem("mnuExportHelp").PerformClick(); }
     finally { timer.Dispose(); }
     var pages = Directory.GetFiles(folder, "*.htm").Select(Path.GetFileName).ToList();
     Assert.Contains(pages, p => p.StartsWith("Grasshopper(") && p.EndsWith("Help Summary.htm"));

@@ -58,12 +58,13 @@ namespace Rhino.Commands
 
     /// <summary>
     /// Runs one typed line: the first word names the command ("-" before it: scripted; "_" and "!"
-    /// are dropped), the rest answers its prompts. An unknown name is reported; a command that
-    /// throws is reported and Failure returned.
+    /// are dropped, a lone "!" before it too), the rest answers its prompts. An unknown name is
+    /// reported; a command that throws is reported and Failure returned.
     /// </summary>
     internal static Result RunLine(string line)
     {
       var words = Rhino.Input.RhinoGet.SplitWords(line);
+      if (words.Count > 0 && words[0] == "!") words.RemoveAt(0);
       if (words.Count == 0) return Result.Nothing;
       string name = words[0];
       var mode = RunMode.Interactive;

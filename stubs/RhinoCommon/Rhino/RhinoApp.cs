@@ -1,6 +1,7 @@
 // Plain stand-in of the host's API (RhinoCommon), written from its callers: the application: command line
 // output to standard output, scripts run through the registered commands.
 using System;
+using System.Linq;
 
 namespace Rhino
 {
@@ -18,11 +19,15 @@ namespace Rhino
     public static string CommandPrompt { get; set; } = "";
     public static void SetCommandPrompt(string prompt) { CommandPrompt = prompt; }
 
-    /// <summary>Runs a script line such as "-_Name answers": the named command, fed by the rest of the line.</summary>
+    /// <summary>
+    /// Runs a script: each of its lines such as "-_Name answers" in turn, the named command fed by the
+    /// rest of its line. True when every command succeeded.
+    /// </summary>
     public static bool RunScript(string script, bool echo)
     {
       if (echo) Console.WriteLine(script);
-      return Rhino.Commands.Command.RunLine(script) == Rhino.Commands.Result.Success;
+      var results = script.Split('\r', '\n').Where(line => line.Trim().Length > 0).Select(Rhino.Commands.Command.RunLine).ToList();
+      return results.Count > 0 && results.All(r => r == Rhino.Commands.Result.Success);
     }
     public static bool ExecuteCommand(string commandName) { return RunScript(commandName, false); }
 
