@@ -257,11 +257,29 @@ public class StartTests
       dialog.AcceptButton.PerformClick();
     };
     timer.Start();
-    try { Assert.True(RunScript("GrasshopperExportHelp").Ok); }
+    Assert.True(RunScript("Grasshopper").Ok);
+    // Help > Export Help runs "! _GrasshopperExportHelp" through the host.
+    try { MenuItem("mnuExportHelp").PerformClick(); }
     finally { timer.Dispose(); }
     var pages = Directory.GetFiles(folder, "*.htm").Select(Path.GetFileName).ToList();
     Assert.Contains(pages, p => p.StartsWith("Grasshopper(") && p.EndsWith("Help Summary.htm"));
     Assert.Contains("Curve.Primitive.4c619bc9-39fd-4717-82a6-1e07ea237bbe.htm", pages);
+  }
+
+  // View > Remote Control Panel opens the panel on the canvas's document (the one whose published items it shows).
+  [Fact]
+  public void RemoteControlPanelFromViewMenuFollowsTheCanvasDocument()
+  {
+    Assert.True(RunScript("-Grasshopper Document Open \"" + WriteTestDocument(Local.NewFolder("StartTests_")) + "\" _Enter").Ok);
+    MenuItem("mnuRemoteControlPanel").PerformClick();
+    try { Assert.Same(Active, ((Grasshopper.GUI.RemotePanel.RemoteControlPanel)OpenedPanel(Instances.GrasshopperPluginId)).Document); }
+    finally { Instances.HideRemotePanel(); }
+  }
+
+  static System.Windows.Forms.ToolStripMenuItem MenuItem(string name)
+  {
+    return (System.Windows.Forms.ToolStripMenuItem)typeof(Grasshopper.GUI.GH_DocumentEditor)
+      .GetProperty(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Instances.DocumentEditor);
   }
 
   [Fact]
