@@ -231,7 +231,7 @@ namespace Grasshopper.GUI
     private int m_expandedheight = -1;
     private int m_collapsedHeight = -1;
     private Size m_pasteoffset = new Size(0, 0);
-    private System.Windows.Forms.Timer withEventsField_m_statusbar_timer = new System.Windows.Forms.Timer();
+    private System.Windows.Forms.Timer withEventsField_m_statusbar_timer;
     
     #endregion members
 
@@ -255,6 +255,7 @@ namespace Grasshopper.GUI
 
       this.SetFloating();
       m_shepard = new GH_FormShepard(this);
+      m_statusbar_timer = new System.Windows.Forms.Timer();
 
       VisibleChanged += DocumentEditorVisibleChanged;
       KeyDown += EditorKeyDown;

@@ -21,7 +21,7 @@ namespace Grasshopper.GUI
       private static Control m_owner = null;
       private static object m_tag;
 
-      private static Timer withEventsField_m_timer = new Timer();
+      private static Timer withEventsField_m_timer;
 
       /// <summary>
       /// Replacing the timer through this property moves the Tick handler to the new instance, so
@@ -45,6 +45,7 @@ namespace Grasshopper.GUI
       } // This timer tries to find out if the ALT button is pressed.
 
       private GH_Tooltip() { }
+      static GH_Tooltip() { m_timer = new Timer(); }
 
       /// <summary>
       /// Builds a fresh form when there is none or the previous one was disposed, for example by
