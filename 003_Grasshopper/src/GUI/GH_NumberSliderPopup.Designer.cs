@@ -15,6 +15,7 @@ namespace Grasshopper.GUI
 
             this.btnOK = new Button { Text = "OK" };
             this.btnCancel = new Button { Text = "Cancel" };
+            this.btnCancel.Click += btnCancel_Click;
 
             this.txtName = new TextBox();
             this.txtExpression = new TextBox();
@@ -35,6 +36,10 @@ namespace Grasshopper.GUI
 
             this.numLower = new GH_DigitScroller { Size = new System.Drawing.Size(250, 20), Prefix = "Min" };
             this.numUpper = new GH_DigitScroller { Size = new System.Drawing.Size(250, 20), Prefix = "Max" };
+            this.numLower.MaximumValue = 999999m;
+            this.numLower.MinimumValue = -1000000m;
+            this.numUpper.MaximumValue = 1000000m;
+            this.numUpper.MinimumValue = -999999m;
             this.numRange = new GH_DigitScroller { Size = new System.Drawing.Size(250, 20), Prefix = "Range" };
             this.numValue = new GH_DigitScroller { Size = new System.Drawing.Size(250, 20), Prefix = "Value" };
             this.sldValue = new GH_Slider { Size = new System.Drawing.Size(250, 20) };
