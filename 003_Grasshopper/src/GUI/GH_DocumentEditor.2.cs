@@ -655,6 +655,8 @@ namespace Grasshopper.GUI
       if (HostUtils.RunningOnOSX)
         browser.Height = 450;
       browser.FileSelected += MruBrowserFilePicked;
+      // Mono sizes a drop-down from its items' preferred sizes, which for a panel is its minimum.
+      browser.MinimumSize = new Size(250, 450);
 
       Grasshopper.Kernel.GH_DocumentObject.Menu_AppendCustomItem(MRUMenu, browser);
       // Menu_AppendCustomItem is relied on to add the timeline host as the first item, which is

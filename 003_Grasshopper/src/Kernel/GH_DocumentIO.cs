@@ -50,7 +50,7 @@ namespace Grasshopper.Kernel
     #region open
     /// <summary>
     /// Reads a .gh or .ghx file into a new document, which replaces Document.
-    /// The new document gets the file path and starts unmodified.
+    /// The new document gets the file path and starts unmodified; the file goes first in the recent files.
     /// </summary>
     public bool Open(string path)
     {
@@ -66,6 +66,8 @@ namespace Grasshopper.Kernel
       doc.Thumbnail = ReadThumbnail(archive);
       doc.IsModified = false;
       m_doc = doc;
+      Instances.MruServer.AppendRecentFileRecord(DateTime.Now, path);
+      Instances.MruServer.WriteList();
       return true;
     }
     /// <summary>
@@ -87,7 +89,7 @@ namespace Grasshopper.Kernel
     #region save
     /// <summary>
     /// Writes Document to its file path; without a path this is SaveAs.
-    /// A successful save clears the modified flag.
+    /// A successful save clears the modified flag and puts the file first in the recent files.
     /// </summary>
     public bool Save()
     {
@@ -96,6 +98,8 @@ namespace Grasshopper.Kernel
 
       if (!WriteDocument(m_doc, m_doc.FilePath)) return false;
       m_doc.IsModified = false;
+      Instances.MruServer.AppendRecentFileRecord(DateTime.Now, m_doc.FilePath);
+      Instances.MruServer.WriteList();
       return true;
     }
     /// <summary>
