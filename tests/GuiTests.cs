@@ -1,6 +1,8 @@
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
@@ -201,5 +203,102 @@ public class GuiTests
       if (deeper != null) return deeper;
     }
     return null;
+  }
+
+  [Fact]
+  public void FileSaveShowsItsMessageInTheStatusBar()
+  {
+    InShownEditor(editor =>
+    {
+      var canvas = FindControl<GH_Canvas>(editor);
+      canvas.Document = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { FilePath = Path.Combine(Local.NewFolder("GuiTests_"), "saved.ghx") };
+      var file = (ToolStripMenuItem)editor.Controls.OfType<MenuStrip>().First().Items["mnuFile"];
+      file.DropDownItems["mnuSaveDocument"].PerformClick();
+      var label = FindControl<StatusStrip>(editor).Items["lblMessage"];
+      // The message is shown on the status bar timer's first tick.
+      for (int i = 0; i < 100 && !label.Text.StartsWith("Save successfully completed"); i++)
+      {
+        Thread.Sleep(10);
+        Application.DoEvents();
+      }
+      Assert.StartsWith("Save successfully completed", label.Text);
+    });
+  }
+
+  private static System.Action<GH_NumberSliderPopup> SliderEdit;
+
+  static GuiTests()
+  {
+    // The slider editor, once loaded, gets the running test's edit; it shows nothing here.
+    Eto.Style.Add<GH_NumberSliderPopup>(null, dialog => dialog.Load += (s, e) => SliderEdit?.Invoke(dialog));
+  }
+
+  [Fact]
+  public void SliderDoubleClickEditorAppliesRangeAndValueOnOkAndNothingOnCancel()
+  {
+    EtoHeadless.HeadlessPlatform.Init();
+    var canvas = NewCanvas(out var doc);
+    var slider = new Grasshopper.Kernel.Special.GH_NumberSlider();
+    doc.AddObject(slider, false);
+    slider.Attributes.PerformLayout();
+    // The name part of the slider opens the editor.
+    var name = new PointF(slider.Attributes.Bounds.Left + 3, slider.Attributes.Bounds.Top + 5);
+    bool answer = false;
+    void Edit(bool ok)
+    {
+      SliderEdit = dialog =>
+      {
+        // Each value is entered as a user's finished edit of that scroller.
+        void Enter(string scroller, decimal value)
+        {
+          var digits = (GH_DigitScroller)typeof(GH_NumberSliderPopup).GetProperty(scroller, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+          digits.Value = value;
+          digits.DigitScroller.OnValueChanged(false);
+        }
+        Enter("numUpper", 20);
+        Enter("numLower", 10);
+        Enter("numValue", 15);
+        // The result starts at the other answer, so the closing button's own answer is seen.
+        dialog.Result = !ok;
+        (ok ? dialog.DefaultButton : dialog.AbortButton).PerformClick();
+        answer = dialog.Result;
+      };
+      try { slider.Attributes.RespondToMouseDoubleClick(canvas, At(canvas, name, MouseButtons.Left)); }
+      finally { SliderEdit = null; }
+    }
+
+    Edit(false);
+    Assert.False(answer);
+    Assert.Equal((0m, 1m, 0.25m), (slider.Slider.Minimum, slider.Slider.Maximum, slider.Slider.Value));
+    Edit(true);
+    Assert.True(answer);
+    Assert.Equal((10m, 20m, 15m), (slider.Slider.Minimum, slider.Slider.Maximum, slider.Slider.Value));
+  }
+
+  [Fact]
+  public void OpenedAndSavedFilesComeFirstInRecentFilesAfterRestart()
+  {
+    string folder = Local.NewFolder("GuiTests_");
+    string saved = Path.Combine(folder, "saved.ghx"), opened = Path.Combine(folder, "opened.ghx");
+    Assert.True(new GH_DocumentIO(new GH_Document(Rhino.RhinoDoc.ActiveDoc) { FilePath = saved }).Save());
+    File.Copy(saved, opened);
+    Assert.True(new GH_DocumentIO().Open(opened));
+
+    // A restart reads the list that was written, newest last.
+    var restarted = new Grasshopper.GUI.MRU.GH_MRU_Server();
+    restarted.ReadList();
+    Assert.Equal(new[] { saved, opened }, restarted.Records.Skip(restarted.Records.Count - 2).Select(r => r.FilePath));
+    InShownEditor(editor =>
+    {
+      var file = (ToolStripMenuItem)editor.Controls.OfType<MenuStrip>().First().Items["mnuFile"];
+      file.ShowDropDown();
+      var recent = (ToolStripMenuItem)file.DropDownItems["mnuRecentFiles"];
+      Assert.True(recent.Enabled);
+      recent.ShowDropDown();
+      Application.DoEvents();
+      // The list is shown at its full size, not shrunk to the drop-down's empty size.
+      Assert.True(recent.DropDown.Height >= 450);
+      file.HideDropDown();
+    });
   }
 }
