@@ -1,17 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using System.Windows.Forms;
 
 namespace Grasshopper.Kernel.Special
 {
   /// <summary>
   /// A cluster: a component that runs a nested document, made from a selection of objects or read
   /// from a file. It is built on the older cluster object and adds the link to its source file and
-  /// the password keys.
+  /// the password keys, and it owns the copy of its nested document that is edited on the canvas.
   /// </summary>
-  public class GH_Cluster : GH_Cluster_OBSOLETE
+  public class GH_Cluster : GH_Cluster_OBSOLETE, IGH_DocumentOwner
   {
     private string m_filePath;
 
@@ -88,6 +90,56 @@ namespace Grasshopper.Kernel.Special
         CreateAttributes();
       Attributes.Pivot = pivot;
       Attributes.ExpireLayout();
+    }
+
+    public override void AppendAdditionalMenuItems(ToolStripDropDown menu)
+    {
+      base.AppendAdditionalMenuItems(menu);
+      Menu_AppendSeparator(menu);
+      Menu_AppendItem(menu, "Edit Cluster", Menu_EditClusterClicked, InternalDocument != null);
+    }
+    /// <summary>
+    /// Opens a copy of the nested document on the canvas, owned by this cluster. Saved edits come
+    /// back through DocumentModified; a discarded copy leaves the cluster as it was.
+    /// </summary>
+    private void Menu_EditClusterClicked(object sender, EventArgs e)
+    {
+      GH_Document copy = GH_Document.DuplicateDocument(InternalDocument);
+      if (copy == null)
+        return;
+
+      copy.Owner = this;
+      Instances.DocumentServer.AddDocument(copy);
+      Instances.ActiveCanvas.Document = copy;
+    }
+
+    /// <summary>
+    /// Takes a copy of a handed-back document as the nested document, since the server disposes the
+    /// one handed back. The inputs and outputs are rebuilt and get the old wires (proxies aside) by
+    /// index, and the cluster keeps its place.
+    /// </summary>
+    public new void DocumentModified(GH_Document document)
+    {
+      GH_Document copy = GH_Document.DuplicateDocument(document);
+      if (copy == null)
+        return;
+
+      List<List<IGH_Param>> sources = Params.Input.ConvertAll(p => new List<IGH_Param>(p.Sources));
+      List<List<IGH_Param>> recipients = Params.Output.ConvertAll(p => new List<IGH_Param>(p.Recipients));
+      PointF pivot = Attributes.Pivot;
+
+      CreateFromDocument(copy);
+      Attributes.Pivot = pivot;
+      Attributes.ExpireLayout();
+
+      for (int i = 0; i < Math.Min(sources.Count, Params.Input.Count); i++)
+        foreach (IGH_Param source in sources[i])
+          if (!(source is IGH_ProxyParameter))
+            Params.Input[i].AddSource(source);
+      for (int i = 0; i < Math.Min(recipients.Count, Params.Output.Count); i++)
+        foreach (IGH_Param recipient in recipients[i])
+          recipient.AddSource(Params.Output[i]);
+      ExpireSolution(true);
     }
 
     #region password keys
