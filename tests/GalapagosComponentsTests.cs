@@ -108,9 +108,13 @@ public class GalapagosComponentsTests
     }
     // A run that does not end by itself is stopped after a minute, as the Stop button stops it.
     using var watchdog = new System.Threading.Timer(_ => editorType.GetField("m_abort", flags).SetValue(editor, true), null, 60000, -1);
+    // As after a click on Start, the run goes on on this (the UI) thread between its yields.
+    var context = System.Threading.SynchronizationContext.Current;
+    System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
     var run = (Task)editorType.GetMethod("StartUtil", flags).Invoke(editor, new object[] { null, 1.0 });
     while (!run.IsCompleted)
       System.Windows.Forms.Application.DoEvents();
+    System.Threading.SynchronizationContext.SetSynchronizationContext(context);
     run.Wait();
     return editor;
   }

@@ -4,7 +4,7 @@
 // a started UI timer's Elapsed, on the WinForms message loop of the thread that started it.
 // As on a real platform, a value set through a control that changes it raises that control's
 // "<Property>Changed" event (a checkbox set in code raises CheckedChanged). The few members whose
-// plain answer is not "nothing" (running an invoked action, a message box's answer, the pixels of
+// plain answer is not "nothing" (running an invoked action on the UI thread, a message box's answer, the pixels of
 // a bitmap, the screen, system fonts and colours, the arguments of Create) are answered below.
 using System;
 using System.Collections;
@@ -71,7 +71,16 @@ namespace EtoHeadless
       switch (name)
       {
         case "Invoke":
-          if (args.Length == 1 && args[0] is Action invoked) invoked();
+          // As on a platform, the action of a thread that the program started runs on the UI thread
+          // (that of the open windows), the thread waiting for it. Where no UI thread pumps (the
+          // headless Eto loop returns at once), a pool or synchronization-context thread runs it in place.
+          if (args.Length == 1 && args[0] is Action invoked)
+          {
+            var window = SynchronizationContext.Current == null && !Thread.CurrentThread.IsThreadPoolThread
+              ? System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault() : null;
+            if (window != null && window.InvokeRequired) window.Invoke(invoked);
+            else invoked();
+          }
           return null;
         case "AsyncInvoke":
           if (args.Length == 1 && args[0] is Action posted)
