@@ -3,9 +3,11 @@
 // methods do nothing and return the empty answer; nothing is drawn and no event comes by itself but
 // a started UI timer's Elapsed, on the WinForms message loop of the thread that started it.
 // As on a real platform, a value set through a control that changes it raises that control's
-// "<Property>Changed" event (a checkbox set in code raises CheckedChanged). The few members whose
-// plain answer is not "nothing" (running an invoked action, a message box's answer, the pixels of
-// a bitmap, the screen, system fonts and colours, the arguments of Create) are answered below.
+// "<Property>Changed" event (a checkbox set in code raises CheckedChanged, a tree view's SelectedItem
+// its SelectionChanged), a window closed in code raises Closing and Closed, and a container's
+// controls are loaded and unloaded with it. The few members whose plain answer is not "nothing"
+// (running an invoked action, a message box's answer, the pixels of a bitmap, the screen, system
+// fonts and colours, the arguments of Create) are answered below.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -36,6 +38,7 @@ namespace EtoHeadless
       { "Text", string.Empty },
       { "Checked", (bool?)false },
       { "Increment", 1.0 },
+      { "RecurseToChildren", true },
     };
 
     // Create(...) arguments kept under the name of the property that reads them back.
@@ -54,6 +57,9 @@ namespace EtoHeadless
       // A window is on the one screen there is.
       if (name == "get_Screen" && typeof(Eto.Forms.Window.IHandler).IsAssignableFrom(HandlerType))
         return PrimaryScreen();
+      // A container shows its controls, so its loading and unloading reach them (RecurseToChildren).
+      if (name == "get_VisualControls" && Get("Widget", typeof(object)) is Eto.Forms.Container container)
+        return container.Controls;
       if (name.StartsWith("set_", StringComparison.Ordinal) && args.Length == 1)
       {
         var property = name.Substring(4);
@@ -62,7 +68,9 @@ namespace EtoHeadless
           args[0] = -1;
         var old = Get(property, method.GetParameters()[0].ParameterType);
         Set(property, args[0]);
-        if (!Equals(old, args[0])) Raise("On" + property + "Changed");
+        // A tree view tells of a new selected item by its SelectionChanged.
+        var changed = HandlerType == typeof(Eto.Forms.TreeView.IHandler) && property == "SelectedItem" ? "OnSelectionChanged" : "On" + property + "Changed";
+        if (!Equals(old, args[0])) Raise(changed);
         return null;
       }
       if (name.StartsWith("get_", StringComparison.Ordinal) && args.Length == 0)
@@ -83,6 +91,12 @@ namespace EtoHeadless
           return null;
         case "Create":
           Create(method, args);
+          return null;
+        case "Close":
+          // A window closes as on a platform: Closing may cancel it, else Closed (which unloads it).
+          var closing = new System.ComponentModel.CancelEventArgs();
+          Raise("OnClosing", closing);
+          if (!closing.Cancel) Raise("OnClosed");
           return null;
         case "Start":
         case "Stop":
@@ -167,15 +181,16 @@ namespace EtoHeadless
     }
 
     // Calls the widget's event method of that name (On<Property>Changed for Text, Checked,
-    // SelectedIndex, Value ..., OnElapsed), if it has one.
-    void Raise(string eventMethod)
+    // SelectedIndex, Value ..., OnElapsed, OnClosing, OnClosed), if it has one.
+    void Raise(string eventMethod, EventArgs e = null)
     {
       if (!(Get("Widget", typeof(object)) is Eto.Widget widget)) return;
+      e = e ?? EventArgs.Empty;
       var raise = widget.GetType()
         .GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
         .FirstOrDefault(m => m.Name == eventMethod && m.GetParameters().Length == 1
-          && m.GetParameters()[0].ParameterType == typeof(EventArgs));
-      raise?.Invoke(widget, new object[] { EventArgs.Empty });
+          && m.GetParameters()[0].ParameterType == e.GetType());
+      raise?.Invoke(widget, new object[] { e });
     }
 
     object Get(string property, Type type)

@@ -2,7 +2,8 @@
 // Eto dialogs, panels and forms of the parts can be created, filled and driven without a display.
 // Every handler interface of Eto gets one generic handler (HeadlessHandler) that keeps what is set on
 // it, raises no event by itself (only a value changed in code raises its Changed event, as on a real
-// platform, and a started UITimer its Elapsed) and draws nothing; ShowModal returns at once, Application.Run returns.
+// platform, a window closed in code its Closing and Closed, and a started UITimer its Elapsed) and
+// draws nothing; ShowModal returns at once, Application.Run returns.
 using System;
 using System.Linq;
 using System.Reflection;
