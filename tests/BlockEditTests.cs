@@ -220,6 +220,28 @@ public class BlockEditTests
   }
 
   [Fact]
+  public void NestedBlockChosenInThePanelsTreeIsEditedInPlace()
+  {
+    string suffix = Guid.NewGuid().ToString("N");
+    int inner = Doc.InstanceDefinitions.Add("BlockEditTestsInner" + suffix, "", Point3d.Origin,
+      new GeometryBase[] { new LineCurve(new Point3d(0, 0, 0), new Point3d(1, 0, 0)) }, null);
+    int outer = Doc.InstanceDefinitions.Add("BlockEditTestsOuter" + suffix, "", Point3d.Origin,
+      new GeometryBase[] { new InstanceReferenceGeometry(Doc.InstanceDefinitions[inner].Id, Transform.Translation(3, 0, 0)) }, null);
+    var instance = Doc.Objects.AddInstanceObject(outer, Transform.Translation(10, 0, 0));
+    try
+    {
+      RunScript("-_BlockEdit " + instance);
+      Assert.Null(LineAt(new Point3d(13, 0, 0)));
+      var panelType = PlugIn.Assembly.GetType("BlockEdit.UI.BlockEditPanel");
+      var panel = ((System.Collections.IDictionary)panelType.GetField("g_panels", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[Doc.RuntimeSerialNumber];
+      var tree = (Eto.Forms.TreeView)panelType.GetProperty("Tree", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+      tree.SelectedItem = tree.SelectedItem[0];
+      Assert.NotNull(LineAt(new Point3d(13, 0, 0)));
+    }
+    finally { RunScript("-_BlockEditApplyInPlaceEditItemChanges"); }
+  }
+
+  [Fact]
   public void UnevenlyScaledInstanceIsNotOpenedAndItsBlockStaysAsItWas()
   {
     var (definition, a, b) = MakeBlock();

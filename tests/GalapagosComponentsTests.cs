@@ -60,14 +60,15 @@ public class GalapagosComponentsTests
     return slider;
   }
 
-  [Fact]
-  public void EditorStartEvolvesTheSlidersTowardsTheBestFitness()
+  // A document of two sliders (3 and 7) and a solver that changes both, its fitness the value of the
+  // first slider; the solver.
+  static dynamic SolverOnTwoSliders(out GH_NumberSlider a, out Param_Number fitness)
   {
     EtoHeadless.HeadlessPlatform.Init();
     var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
-    // Fitness is the first slider's value, so the best genome puts it at its maximum, 20.
-    GH_NumberSlider a = Slider(doc, 3), b = Slider(doc, 7);
-    var fitness = new Param_Number();
+    a = Slider(doc, 3);
+    GH_NumberSlider b = Slider(doc, 7);
+    fitness = new Param_Number();
     doc.AddObject(fitness, false);
     fitness.AddSource(a);
     doc.NewSolution(false);
@@ -76,8 +77,16 @@ public class GalapagosComponentsTests
     solver.Output = fitness.InstanceGuid;
     solver.Inputs.Add(a.InstanceGuid);
     solver.Inputs.Add(b.InstanceGuid);
-    solver.Settings.GA_FruitlessLimit = 5;
     doc.AddObject((IGH_DocumentObject)solver, false);
+    return solver;
+  }
+
+  [Fact]
+  public void EditorStartEvolvesTheSlidersTowardsTheBestFitness()
+  {
+    // Fitness is the first slider's value, so the best genome puts it at its maximum, 20.
+    dynamic solver = SolverOnTwoSliders(out GH_NumberSlider a, out Param_Number fitness);
+    solver.Settings.GA_FruitlessLimit = 5;
     StartFromEditor(solver, "GA_SolverButton");
 
     // The run ends with the model at the fittest genome it found.
@@ -116,24 +125,48 @@ public class GalapagosComponentsTests
   }
 
   [Fact]
+  public void ClosingTheEditorStopsItsRunAndUnhooksItAndItsSettingsPanel()
+  {
+    dynamic solver = SolverOnTwoSliders(out _, out _);
+    // No generation is ever fruitless enough: only Stop, or closing the editor, ends this run.
+    solver.Settings.GA_FruitlessLimit = int.MaxValue;
+
+    Type editorType = ((object)solver).GetType().Assembly.GetType("GalapagosComponents.GalapagosEditor");
+    var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+    dynamic editor = Activator.CreateInstance(editorType);
+    object settings = editorType.GetField("SolverSettings", flags).GetValue(editor);
+    editor.SetOwner(solver);
+    editor.Show();
+    var run = (Task)editorType.GetMethod("StartUtil", flags).Invoke(editor, new object[] { null, 1.0 });
+    Assert.False(Rhino.Display.RhinoView.EnableDrawing);
+    Assert.Contains(settings, PruderyLevelListeners());
+
+    // A run that closing does not stop is stopped after a minute, as the Stop button stops it.
+    using var watchdog = new System.Threading.Timer(_ => editorType.GetField("m_abort", flags).SetValue(editor, true), null, 60000, -1);
+    var watch = System.Diagnostics.Stopwatch.StartNew();
+    editor.Close();
+    while (!run.IsCompleted)
+      System.Windows.Forms.Application.DoEvents();
+    Assert.InRange(watch.Elapsed.TotalSeconds, 0, 30);
+    Assert.True(Rhino.Display.RhinoView.EnableDrawing);
+    Assert.DoesNotContain((object)editor, PruderyLevelListeners());
+    Assert.DoesNotContain(settings, PruderyLevelListeners());
+  }
+
+  // The objects whose handlers listen to the static CentralSettings.PruderyLevelChanged event.
+  static object[] PruderyLevelListeners()
+  {
+    var listeners = (Delegate)typeof(CentralSettings).GetField("PruderyLevelChanged", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+    return listeners == null ? new object[0] : listeners.GetInvocationList().Select(d => d.Target).ToArray();
+  }
+
+  [Fact]
   public void EditorStartAnnealsTheSlidersWithinTheRuntimeLimit()
   {
-    EtoHeadless.HeadlessPlatform.Init();
-    var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
-    GH_NumberSlider a = Slider(doc, 3), b = Slider(doc, 7);
-    var fitness = new Param_Number();
-    doc.AddObject(fitness, false);
-    fitness.AddSource(a);
-    doc.NewSolution(false);
-
-    dynamic solver = Instances.ComponentServer.EmitObject(GalapagosId);
-    solver.Output = fitness.InstanceGuid;
-    solver.Inputs.Add(a.InstanceGuid);
-    solver.Inputs.Add(b.InstanceGuid);
+    dynamic solver = SolverOnTwoSliders(out GH_NumberSlider a, out Param_Number fitness);
     // The annealer restarts tracks until stopped: only the runtime limit, ticked in the editor, ends
     // this run.
     solver.Settings.RuntimeLimit = TimeSpan.FromSeconds(3);
-    doc.AddObject((IGH_DocumentObject)solver, false);
 
     var watch = System.Diagnostics.Stopwatch.StartNew();
     StartFromEditor(solver, "SA_SolverButton", true);
