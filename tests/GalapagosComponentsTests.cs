@@ -60,6 +60,36 @@ public class GalapagosComponentsTests
     return slider;
   }
 
+  // As after a click on Start, the editor's run goes on on this (the UI) thread between its yields:
+  // its continuations are queued here and run by the loop that pumps the UI until the run ends (a
+  // control made meanwhile does not put the WinForms context, whose posts go to another thread, in its place).
+  sealed class ThisThread : System.Threading.SynchronizationContext
+  {
+    readonly System.Collections.Concurrent.ConcurrentQueue<Action> posted = new System.Collections.Concurrent.ConcurrentQueue<Action>();
+    readonly System.Threading.SynchronizationContext previous = Current;
+
+    public override void Post(System.Threading.SendOrPostCallback d, object state) => posted.Enqueue(() => d(state));
+
+    public static Task Start(Type editorType, object editor)
+    {
+      System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
+      SetSynchronizationContext(new ThisThread());
+      return (Task)editorType.GetMethod("StartUtil", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { null, 1.0 });
+    }
+
+    public static void RunUntil(Task run)
+    {
+      var loop = (ThisThread)Current;
+      while (!run.IsCompleted)
+      {
+        while (loop.posted.TryDequeue(out Action next)) next();
+        System.Windows.Forms.Application.DoEvents();
+      }
+      SetSynchronizationContext(loop.previous);
+      System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = true;
+    }
+  }
+
   // A document of two sliders (3 and 7) and a solver that changes both, its fitness the value of the
   // first slider; the solver.
   static dynamic SolverOnTwoSliders(out GH_NumberSlider a, out Param_Number fitness)
@@ -117,13 +147,8 @@ public class GalapagosComponentsTests
     }
     // A run that does not end by itself is stopped after a minute, as the Stop button stops it.
     using var watchdog = new System.Threading.Timer(_ => editorType.GetField("m_abort", flags).SetValue(editor, true), null, 60000, -1);
-    // As after a click on Start, the run goes on on this (the UI) thread between its yields.
-    var context = System.Threading.SynchronizationContext.Current;
-    System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
-    var run = (Task)editorType.GetMethod("StartUtil", flags).Invoke(editor, new object[] { null, 1.0 });
-    while (!run.IsCompleted)
-      System.Windows.Forms.Application.DoEvents();
-    System.Threading.SynchronizationContext.SetSynchronizationContext(context);
+    var run = ThisThread.Start(editorType, editor);
+    ThisThread.RunUntil(run);
     run.Wait();
     return editor;
   }
@@ -141,9 +166,7 @@ public class GalapagosComponentsTests
     object settings = editorType.GetField("SolverSettings", flags).GetValue(editor);
     editor.SetOwner(solver);
     editor.Show();
-    var context = System.Threading.SynchronizationContext.Current;
-    System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
-    var run = (Task)editorType.GetMethod("StartUtil", flags).Invoke(editor, new object[] { null, 1.0 });
+    var run = ThisThread.Start(editorType, editor);
     Assert.False(Rhino.Display.RhinoView.EnableDrawing);
     Assert.Contains(settings, PruderyLevelListeners());
 
@@ -151,9 +174,7 @@ public class GalapagosComponentsTests
     using var watchdog = new System.Threading.Timer(_ => editorType.GetField("m_abort", flags).SetValue(editor, true), null, 60000, -1);
     var watch = System.Diagnostics.Stopwatch.StartNew();
     editor.Close();
-    while (!run.IsCompleted)
-      System.Windows.Forms.Application.DoEvents();
-    System.Threading.SynchronizationContext.SetSynchronizationContext(context);
+    ThisThread.RunUntil(run);
     Assert.InRange(watch.Elapsed.TotalSeconds, 0, 30);
     Assert.True(Rhino.Display.RhinoView.EnableDrawing);
     Assert.DoesNotContain((object)editor, PruderyLevelListeners());

@@ -302,7 +302,8 @@ public class StartTests
     string target = Path.Combine(Folders.SettingsFolder, "GrasshopperSDK.zip");
     if (File.Exists(target)) File.Delete(target);
 
-    Assert.True(RunScript("GrasshopperGetSDKDocumentation").Ok);
+    var run = RunScript("GrasshopperGetSDKDocumentation");
+    Assert.True(run.Ok, run.Output);
     Assert.Equal(zip, File.ReadAllBytes(target));
   }
 
