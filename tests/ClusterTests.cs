@@ -27,9 +27,6 @@ public class ClusterTests
     LoadPlugIn("GrasshopperPlugin.rhp");
   }
 
-  static void Click(object owner, string member) =>
-    ((ToolStripMenuItem)owner.GetType().GetProperty(member, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner)).PerformClick();
-
   static Param_Number Number(GH_Document doc, double value)
   {
     var p = new Param_Number();
@@ -58,7 +55,7 @@ public class ClusterTests
     add.Params.Input[1].AddSource(ten);
     result.AddSource(add.Params.Output[0]);
     add.Attributes.Selected = ten.Attributes.Selected = true;
-    Click(Instances.DocumentEditor, "mnuClusterSelection");
+    MenuItem("mnuClusterSelection").PerformClick();
     double Result() => ((GH_Number)result.VolatileData.AllData(true).Single()).Value;
     Assert.Equal(12, Result());
 

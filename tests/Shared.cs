@@ -74,6 +74,13 @@ static class HostExample
     finally { Console.SetOut(old); }
   }
 
+  /// <summary>The editor's menu item of that name.</summary>
+  public static System.Windows.Forms.ToolStripMenuItem MenuItem(string name)
+  {
+    return (System.Windows.Forms.ToolStripMenuItem)typeof(Grasshopper.GUI.GH_DocumentEditor)
+      .GetProperty(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Grasshopper.Instances.DocumentEditor);
+  }
+
   /// <summary>The panel that the host's panel list made when it opened the panel of that id.</summary>
   public static object OpenedPanel(Guid panelId)
   {

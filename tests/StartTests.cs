@@ -167,9 +167,7 @@ public class StartTests
     var old = Console.Out;
     var output = new StringWriter();
     Console.SetOut(output);
-    var bake = (System.Windows.Forms.ToolStripMenuItem)typeof(Grasshopper.GUI.GH_DocumentEditor)
-      .GetProperty("mnuBakeSelected", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Instances.DocumentEditor);
-    try { bake.PerformClick(); }
+    try { MenuItem("mnuBakeSelected").PerformClick(); }
     finally { Console.SetOut(old); }
 
     var added = RhinoDoc.ActiveDoc.Objects.Where(o => !before.Contains(o.Id)).ToList();
@@ -274,12 +272,6 @@ public class StartTests
     MenuItem("mnuRemoteControlPanel").PerformClick();
     try { Assert.Same(Active, ((Grasshopper.GUI.RemotePanel.RemoteControlPanel)OpenedPanel(Instances.GrasshopperPluginId)).Document); }
     finally { Instances.HideRemotePanel(); }
-  }
-
-  static System.Windows.Forms.ToolStripMenuItem MenuItem(string name)
-  {
-    return (System.Windows.Forms.ToolStripMenuItem)typeof(Grasshopper.GUI.GH_DocumentEditor)
-      .GetProperty(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Instances.DocumentEditor);
   }
 
   [Fact]
