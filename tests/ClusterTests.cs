@@ -60,11 +60,17 @@ public class ClusterTests
     Assert.Equal(12, Result());
 
     var cluster = parent.Objects.OfType<GH_Cluster>().Single();
+    // The cluster's input takes only its outside source, no proxy of the inner hook.
+    Assert.Same(x, cluster.Params.Input[0].Sources.Single());
     var menu = new ToolStripDropDownMenu();
     cluster.AppendAdditionalMenuItems(menu);
     menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Edit Cluster").PerformClick();
     GH_Document edited = canvas.Document;
     Assert.Same(cluster, edited.Owner);
+    // Drawn by the canvas, each hook has its name box laid out.
+    canvas.GenerateHiResImageTile(canvas.Viewport, System.Drawing.Color.White).Dispose();
+    Assert.False(((GH_ClusterInputHookAttributes)edited.Objects.OfType<GH_ClusterInputHook>().Single().Attributes).NameBounds.IsEmpty);
+    Assert.False(((GH_ClusterOutputHookAttributes)edited.Objects.OfType<GH_ClusterOutputHook>().Single().Attributes).NameBounds.IsEmpty);
     ComponentDoc.Set(edited.Objects.OfType<Param_Number>().Single(), new GH_Number(20));
 
     typeof(GH_Canvas).GetMethod("MenuSaveClusterReturnToParentClicked", BindingFlags.NonPublic | BindingFlags.Instance)
@@ -73,5 +79,6 @@ public class ClusterTests
     Assert.DoesNotContain(edited, Instances.DocumentServer.AllDocuments);
     Assert.Same(cluster, parent.Objects.OfType<GH_Cluster>().Single());
     Assert.Equal(22, Result());
+    Assert.Same(x, cluster.Params.Input[0].Sources.Single());
   }
 }

@@ -315,7 +315,10 @@ namespace Grasshopper.Kernel.Special
         case 1: //Duplicate the parameter that it's holding currently.
           // A hook with exactly one recipient gives its parameter type, names and description to
           // the new cluster input.
+          // The copy reads back the recipient's own source (this hook) as a proxy, which is dropped.
           replica = GH_ComponentParamServer.CreateDuplicate(hook.Recipients[0]);
+          if (null != replica)
+            replica.ClearProxySources();
           break;
 
         default: //Let's see if all recipients are the same type.

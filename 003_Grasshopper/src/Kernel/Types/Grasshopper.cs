@@ -360,6 +360,17 @@ namespace Grasshopper.Kernel.Special
 		}
 
 		/// <summary>
+		/// The name box sits 4 units in from the pivot, sized to the nick name; the hook is 24 high,
+		/// so its grip is 12 below the pivot, and runs 16 units past the name box to its point.
+		/// </summary>
+		protected override void Layout()
+		{
+			int width = GH_FontServer.StringWidth(Owner.NickName, GH_FontServer.Standard) + 8;
+			NameBounds = new RectangleF(Pivot.X + 4f, Pivot.Y + 4f, width, 16f);
+			Bounds = new RectangleF(Pivot.X, Pivot.Y, width + 20f, 24f);
+		}
+
+		/// <summary>
 		/// A point is tested against the cheap rectangle first, and only then against the exact
 		/// hook outline.
 		/// </summary>
