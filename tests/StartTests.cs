@@ -229,6 +229,33 @@ public class StartTests
   }
 
   [Fact]
+  public void RecentFilesOpenedAndPickedThenHostExitsWithZero()
+  {
+    // File > Recent Files opened three times, then a file picked from it: a list left to the
+    // finalizer ended the host with 255 after the display closed.
+    string folder = Local.NewFolder("StartTests_");
+    string ghx = WriteTestDocument(folder), script = Path.Combine(folder, "recent.py");
+    File.WriteAllText(script, "import clr; clr.AddReference('Grasshopper'); clr.AddReference('System.Windows.Forms')\nimport Grasshopper, System\n" +
+      "from System.Windows.Forms import Application, Control, MenuStrip, MouseButtons, MouseEventArgs\n" +
+      "file = [c for c in Grasshopper.Instances.DocumentEditor.Controls if isinstance(c, MenuStrip)][0].Items['mnuFile']\n" +
+      "recent = file.DropDownItems['mnuRecentFiles']\n" +
+      "for pick in (False, False, False, True):\n" +
+      "  file.ShowDropDown(); recent.ShowDropDown(); Application.DoEvents()\n" +
+      "  if pick: clr.GetClrType(Control).GetMethod('OnMouseDown', System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)" +
+      ".Invoke(recent.DropDownItems[0].Control, (MouseEventArgs(MouseButtons.Left, 1, 100, 20, 0),))\n" +
+      "  else: recent.HideDropDown(); file.HideDropDown()\n" +
+      "  Application.DoEvents()\n" +
+      "print('opened', Grasshopper.Instances.ActiveCanvas.Document.FilePath)\n");
+    var (output, exitCode) = HostExample.Run("-Grasshopper Document Open \"" + ghx + "\" _Enter\n-Grasshopper Document Close _Enter\n-RunPythonScript \"" + script + "\"\nExit\n",
+      folder, "RhinoDLR_Python.rhp", "GrasshopperPlugin.rhp");
+    Assert.True(exitCode == 0, output);
+    Assert.Contains("opened " + ghx, output);
+    string settings = Path.Combine(folder, "Host", "Plug-ins");
+    Assert.Contains(ghx, File.ReadAllText(Path.Combine(settings, "grasshopper_mru.xml")));
+    Assert.True(File.Exists(Path.Combine(settings, "grasshopper_gui.xml")));
+  }
+
+  [Fact]
   public void FoldersAndDeveloperSettingsCommandsRun()
   {
     Assert.True(RunScript("GrasshopperFolders Settings").Ok);

@@ -302,12 +302,14 @@ namespace Grasshopper.GUI
     /// <summary>
     /// Closing the menu re-enables every item, so keyboard shortcuts keep working even for items
     /// that the opening handler disabled; the ribbon layout submenu is dropped and rebuilt on the
-    /// next opening.
+    /// next opening. The recent files list is disposed here and on its own opening, so that Mono
+    /// does not finalize its double-buffered timelines after the display is closed.
     /// </summary>
     private void MnuFileDropDownClosed(object sender, EventArgs e)
     {
       EnableAllDropDownItems(mnuFile);
       mnuRibbonLayout.DropDownItems.Clear();
+      while (MRUMenu.Items.Count > 0) MRUMenu.Items[0].Dispose();
     }
     private void MnuFileDropDownOpening(object sender, EventArgs e)
     {
@@ -631,7 +633,7 @@ namespace Grasshopper.GUI
     #region MRU
     private void MnuRecentFilesDropDownOpening(object sender, EventArgs e)
     {
-      MRUMenu.Items.Clear();
+      while (MRUMenu.Items.Count > 0) MRUMenu.Items[0].Dispose();
 
       MRUMenu.AutoSize = false;
       MRUMenu.Width = 250;
@@ -660,7 +662,7 @@ namespace Grasshopper.GUI
 
       Grasshopper.Kernel.GH_DocumentObject.Menu_AppendCustomItem(MRUMenu, browser);
       // Menu_AppendCustomItem is relied on to add the timeline host as the first item, which is
-      // why index 0 is cast without a check. The items were cleared just above.
+      // why index 0 is cast without a check. The items were disposed just above.
       ToolStripControlHost item = (ToolStripControlHost)MRUMenu.Items[0];
       item.AutoSize = false;
       item.Width = MRUMenu.DisplayRectangle.Width;
