@@ -35,6 +35,14 @@ public class ClusterTests
     return p;
   }
 
+  static IGH_Component Addition(GH_Document doc)
+  {
+    var add = (IGH_Component)Instances.ComponentServer.EmitObject(Instances.ComponentServer.ObjectProxies
+      .Single(p => p.Desc.Name == "Addition" && p.Desc.Category == "Maths" && p.Exposure != GH_Exposure.hidden).Guid);
+    doc.AddObject(add, false);
+    return add;
+  }
+
   [Fact]
   public void EditedClusterSavedAndClosedComputesWithTheEdit()
   {
@@ -46,9 +54,7 @@ public class ClusterTests
     // x = 2 -> (x + 10) -> result; the addition and its 10 become the cluster.
     var x = Number(parent, 2);
     var ten = Number(parent, 10);
-    var add = (IGH_Component)Instances.ComponentServer.EmitObject(Instances.ComponentServer.ObjectProxies
-      .Single(p => p.Desc.Name == "Addition" && p.Desc.Category == "Maths" && p.Exposure != GH_Exposure.hidden).Guid);
-    parent.AddObject(add, false);
+    var add = Addition(parent);
     var result = new Param_Number();
     parent.AddObject(result, false);
     add.Params.Input[0].AddSource(x);
@@ -80,5 +86,35 @@ public class ClusterTests
     Assert.Same(cluster, parent.Objects.OfType<GH_Cluster>().Single());
     Assert.Equal(22, Result());
     Assert.Same(x, cluster.Params.Input[0].Sources.Single());
+  }
+
+  [Fact]
+  public void ClusterUndoneAndRedoneInOneStepWithTheWiresDownstream()
+  {
+    Assert.True(RunScript("Grasshopper").Ok);
+    GH_Document doc = Instances.DocumentServer.AddNewDocument();
+    Instances.ActiveCanvas.Document = doc;
+    var add = Addition(doc);
+    add.Params.Input[0].AddSource(Number(doc, 2));
+    add.Params.Input[1].AddSource(Number(doc, 3));
+    var panel = new GH_Panel();
+    doc.AddObject(panel, false);
+    panel.AddSource(add.Params.Output[0]);
+    add.Attributes.Selected = true;
+    MenuItem("mnuClusterSelection").PerformClick();
+    string Shown() => panel.VolatileData.AllData(true).Single().ToString();
+
+    MenuItem("mnuUndo").PerformClick();
+    Assert.Equal(0, doc.UndoServer.UndoCount);
+    Assert.Empty(doc.Objects.OfType<GH_Cluster>());
+    var back = (IGH_Component)doc.FindObject(add.InstanceGuid, true);
+    Assert.Same(back.Params.Output[0], panel.Sources.Single());
+    Assert.All(back.Params.Input, input => Assert.Single(input.Sources));
+    Assert.Equal("5.0", Shown());
+
+    MenuItem("mnuRedo").PerformClick();
+    Assert.Same(doc.Objects.OfType<GH_Cluster>().Single().Params.Output[0], panel.Sources.Single());
+    Assert.Null(doc.FindObject(add.InstanceGuid, true));
+    Assert.Equal("5.0", Shown());
   }
 }

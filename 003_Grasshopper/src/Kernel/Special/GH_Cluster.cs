@@ -5,6 +5,8 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
+using Grasshopper.Kernel.Undo;
+using Grasshopper.Kernel.Undo.Actions;
 
 namespace Grasshopper.Kernel.Special
 {
@@ -55,21 +57,21 @@ namespace Grasshopper.Kernel.Special
         throw new ArgumentNullException(nameof(document));
 
       var selection = document.SelectedObjects();
+      // The removal is recorded before the objects downstream are wired to the cluster, so that its
+      // undo wires them to the selection again; removal and addition are one record.
+      GH_UndoRecord record = recordUndo && removeSelection ? document.UndoUtil.CreateRemoveObjectEvent("Cluster", selection) : new GH_UndoRecord("Cluster");
       if (!CreateFromSelection(document))
         return false;
 
       if (removeSelection)
-      {
-        if (recordUndo)
-          document.UndoUtil.RecordRemoveObjectEvent("Cluster", selection);
         document.RemoveObjects(selection, false);
-      }
       if (addToDocument)
       {
         document.AddObject(this, false);
-        if (recordUndo)
-          document.UndoUtil.RecordAddObjectEvent("Cluster", this);
+        record.AddAction(new GH_AddObjectAction(this));
       }
+      if (recordUndo)
+        document.UndoUtil.RecordEvent(record);
       return true;
     }
 
