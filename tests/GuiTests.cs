@@ -164,6 +164,34 @@ public class GuiTests
   }
 
   [Fact]
+  public void ReturnInSetNumberBoxSetsTheNumberAndLeavesTheMenuOpen()
+  {
+    InShownEditor(editor =>
+    {
+      var canvas = FindControl<GH_Canvas>(editor);
+      canvas.Document = new GH_Document(Rhino.RhinoDoc.ActiveDoc);
+      var param = (Param_Number)PlaceNumber(canvas, canvas.Document, new PointF(100, 100));
+      var menu = new ContextMenuStrip();
+      param.AppendMenuItems(menu);
+      menu.Show(canvas, new Point(100, 100));
+      var setNumber = menu.Items.OfType<ToolStripMenuItem>().First(item => item.Text == "Set Number");
+      setNumber.ShowDropDown();
+      var box = setNumber.DropDownItems.OfType<ToolStripTextBox>().First();
+      box.Text = "7";
+      box.Select();
+      // Mono's message loop hands the key to the open drop-down, then to the box, then dispatches it.
+      var key = Message.Create(box.TextBox.Handle, 0x100, (System.IntPtr)Keys.Return, System.IntPtr.Zero);
+      Assert.NotEqual(PreProcessControlState.MessageProcessed, setNumber.DropDown.PreProcessControlMessage(ref key));
+      Assert.NotEqual(PreProcessControlState.MessageProcessed, box.TextBox.PreProcessControlMessage(ref key));
+      typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box.TextBox, new object[] { new KeyEventArgs(Keys.Return) });
+
+      Assert.Equal(7.0, param.PersistentData.FirstItem(false).Value);
+      Assert.True(setNumber.DropDown.Visible);
+      menu.Close();
+    });
+  }
+
+  [Fact]
   public void FileMenuDropsRibbonLayoutSubmenuOnCloseAndRebuildsItOnOpening()
   {
     InShownEditor(editor =>

@@ -48,7 +48,7 @@ namespace Grasshopper.GUI
       // The starting text is kept so Cancel can restore it.
       m_originalText = nText;
       m_dropDown = nDropDown;
-      m_textItem = new ToolStripTextBox();
+      m_textItem = new MenuTextItem();
       m_textItem.Text = nText;
       m_textItem.BorderStyle = BorderStyle.FixedSingle;
       m_textItem.GotFocus += new EventHandler(this.TextItemGotFocus);
@@ -205,6 +205,19 @@ namespace Grasshopper.GUI
           break;
       }
       return l;
+    }
+
+    /// <summary>
+    /// The text item, which leaves Return to its text box.
+    /// </summary>
+    private class MenuTextItem : ToolStripTextBox
+    {
+      protected override bool ProcessDialogKey(Keys keyData)
+      {
+        // Mono hands each key to the open drop-down first, which would take Return on this
+        // selected item as a click that closes the menus, so it would never reach KeyDown.
+        return keyData != Keys.Return && base.ProcessDialogKey(keyData);
+      }
     }
     #endregion
   }
