@@ -256,6 +256,26 @@ public class StartTests
   }
 
   [Fact]
+  public void RibbonDropdownClosedByItsLabelThenLeftShownAndHostExitsWithZero()
+  {
+    // The Input panel's drop-down closed by a release on a label (as a drag from it ends), then
+    // opened again and left shown: its disposal lost the focus and closed it anew, until SIGSEGV.
+    string folder = Local.NewFolder("StartTests_"), script = Path.Combine(folder, "dropdown.py");
+    File.WriteAllText(script, "import clr; clr.AddReference('Grasshopper'); clr.AddReference('System.Windows.Forms')\nimport Grasshopper, System\n" +
+      "from System.Windows.Forms import Application, Control, MouseButtons, MouseEventArgs\n" +
+      "panel = [p for p in Grasshopper.Instances.DocumentEditor.Controls.Find('Ribbon', True)[0].ActiveTab.Panels if p.Name == 'Input'][0]\n" +
+      "for leave in (False, True):\n" +
+      "  dropdown = panel.DisplayDropdown(True); Application.DoEvents()\n" +
+      "  if not leave: clr.GetClrType(Control).GetMethod('OnMouseUp', System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)" +
+      ".Invoke(dropdown.Controls['pnlContent'].Controls[0], (MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0),))\n" +
+      "  Application.DoEvents()\n" +
+      "  print('disposed', dropdown.IsDisposed)\n");
+    var (output, exitCode) = HostExample.Run("Grasshopper\n-RunPythonScript \"" + script + "\"\nExit\n", folder, "RhinoDLR_Python.rhp", "GrasshopperPlugin.rhp");
+    Assert.True(exitCode == 0, output);
+    Assert.Contains("disposed True\ndisposed False", output);
+  }
+
+  [Fact]
   public void FoldersAndDeveloperSettingsCommandsRun()
   {
     Assert.True(RunScript("GrasshopperFolders Settings").Ok);

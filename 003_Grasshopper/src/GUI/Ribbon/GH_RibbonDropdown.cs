@@ -82,8 +82,9 @@ namespace Grasshopper.GUI.Ribbon
 
     private void GH_RibbonPanelDropdown_LostFocus(object sender, EventArgs e)
     {
-      // Losing focus closes the form unless AutoClose is off.
-      if (AutoClose)
+      // Losing focus closes the form unless AutoClose is off, or the form is already being disposed
+      // (destroying its handle takes the focus away, and closing it again would dispose it anew).
+      if (AutoClose && !Disposing)
       {
         FadeOut();
       }
