@@ -225,6 +225,36 @@ public class GuiTests
     });
   }
 
+  [Fact]
+  public void AboutShowsTheBannerWithItsTextAndAClickClosesIt()
+  {
+    InShownEditor(editor =>
+    {
+      GH_Banner banner = null;
+      Size size = Size.Empty;
+      var shown = new Bitmap(600, 300);
+      // The banner is modal: it is drawn and clicked from a timer of its own message loop.
+      var timer = new System.Windows.Forms.Timer { Interval = 100 };
+      timer.Tick += (s, e) =>
+      {
+        timer.Stop();
+        banner = Application.OpenForms.OfType<GH_Banner>().Single(form => form.Modal);
+        size = banner.Size;
+        banner.DrawToBitmap(shown, banner.ClientRectangle);
+        typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(banner, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0) });
+      };
+      timer.Start();
+      var help = (ToolStripMenuItem)editor.Controls.OfType<MenuStrip>().First().Items["mnuHelp"];
+      help.DropDownItems["mnuAbout"].PerformClick();
+
+      Assert.Equal(new Size(500, 200), size);
+      Assert.True(banner.IsDisposed);
+      // The copyright line is drawn at the bottom right of the banner.
+      Color back = shown.GetPixel(2, 100);
+      Assert.Contains(Enumerable.Range(300, 190), x => Enumerable.Range(180, 15).Any(y => shown.GetPixel(x, y) != back));
+    });
+  }
+
   private static System.Action<GH_NumberSliderPopup> SliderEdit;
 
   static GuiTests()

@@ -228,31 +228,78 @@ public class StartTests
     Assert.DoesNotContain("display error", output);
   }
 
+  /// <summary>
+  /// Runs the host with the typed lines, then a script that drives the editor's own controls (its
+  /// main menu strip as `menu`, `Raise(control, 'OnMouseDown', e)` for an event the control raises
+  /// itself), then Exit; its settings under folder.
+  /// </summary>
+  static (string Output, int ExitCode) RunEditorScript(string folder, string lines, string script)
+  {
+    string file = Path.Combine(folder, "editor.py");
+    File.WriteAllText(file, EditorScript + script);
+    return HostExample.Run(lines + "-RunPythonScript \"" + file + "\"\nExit\n", folder, "RhinoDLR_Python.rhp", "GrasshopperPlugin.rhp");
+  }
+
+  const string EditorScript = "import clr; clr.AddReference('Grasshopper'); clr.AddReference('System.Windows.Forms')\nimport Grasshopper, System\n" +
+    "from System.Windows.Forms import Application, Control, MenuStrip, MouseButtons, MouseEventArgs\n" +
+    "menu = [c for c in Grasshopper.Instances.DocumentEditor.Controls if isinstance(c, MenuStrip)][0]\n" +
+    "def Raise(control, name, e): clr.GetClrType(Control).GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, (e,))\n";
+
   [Fact]
   public void RecentFilesOpenedAndPickedThenHostExitsWithZero()
   {
     // File > Recent Files opened three times, then a file picked from it: a list left to the
     // finalizer ended the host with 255 after the display closed.
     string folder = Local.NewFolder("StartTests_");
-    string ghx = WriteTestDocument(folder), script = Path.Combine(folder, "recent.py");
-    File.WriteAllText(script, "import clr; clr.AddReference('Grasshopper'); clr.AddReference('System.Windows.Forms')\nimport Grasshopper, System\n" +
-      "from System.Windows.Forms import Application, Control, MenuStrip, MouseButtons, MouseEventArgs\n" +
-      "file = [c for c in Grasshopper.Instances.DocumentEditor.Controls if isinstance(c, MenuStrip)][0].Items['mnuFile']\n" +
+    string ghx = WriteTestDocument(folder);
+    var (output, exitCode) = RunEditorScript(folder, "-Grasshopper Document Open \"" + ghx + "\" _Enter\n-Grasshopper Document Close _Enter\n", "file = menu.Items['mnuFile']\n" +
       "recent = file.DropDownItems['mnuRecentFiles']\n" +
       "for pick in (False, False, False, True):\n" +
       "  file.ShowDropDown(); recent.ShowDropDown(); Application.DoEvents()\n" +
-      "  if pick: clr.GetClrType(Control).GetMethod('OnMouseDown', System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)" +
-      ".Invoke(recent.DropDownItems[0].Control, (MouseEventArgs(MouseButtons.Left, 1, 100, 20, 0),))\n" +
+      "  if pick: Raise(recent.DropDownItems[0].Control, 'OnMouseDown', MouseEventArgs(MouseButtons.Left, 1, 100, 20, 0))\n" +
       "  else: recent.HideDropDown(); file.HideDropDown()\n" +
       "  Application.DoEvents()\n" +
       "print('opened', Grasshopper.Instances.ActiveCanvas.Document.FilePath)\n");
-    var (output, exitCode) = HostExample.Run("-Grasshopper Document Open \"" + ghx + "\" _Enter\n-Grasshopper Document Close _Enter\n-RunPythonScript \"" + script + "\"\nExit\n",
-      folder, "RhinoDLR_Python.rhp", "GrasshopperPlugin.rhp");
     Assert.True(exitCode == 0, output);
     Assert.Contains("opened " + ghx, output);
     string settings = Path.Combine(folder, "Host", "Plug-ins");
     Assert.Contains(ghx, File.ReadAllText(Path.Combine(settings, "grasshopper_mru.xml")));
     Assert.True(File.Exists(Path.Combine(settings, "grasshopper_gui.xml")));
+  }
+
+  [Fact]
+  public void PreviewPlaneSizeShownThenDisplayOpenedTwiceMoreShowsTheStoredSize()
+  {
+    // Each opening of Display put a new text box in the sub-menu; the one it took out was not
+    // disposed, and Mono painting it ended the host.
+    var (output, exitCode) = RunEditorScript(Local.NewFolder("StartTests_"), "Grasshopper\n", "display = menu.Items['mnuDisplay']\n" +
+      "for i in range(3):\n" +
+      "  display.ShowDropDown(); display.DropDownItems['mnuPlaneRadius'].ShowDropDown(); Application.DoEvents()\n" +
+      "  print('size', display.DropDownItems['mnuPlaneRadius'].DropDownItems[0].Text)\n" +
+      "  display.HideDropDown(); Application.DoEvents()\n");
+    Assert.True(exitCode == 0, output);
+    // The stored radius 4 shows as a plane size of 8.
+    Assert.Equal(3, output.Split('\n').Count(line => line.Trim() == "size 8.0"));
+  }
+
+  [Fact]
+  public void NavigationPaneClosesByItsIconAndByLosingTheFocus()
+  {
+    // Closing destroys the pane's window, which takes its focus: the LostFocus handler closed the
+    // closing pane again, and again, until the host ended with SIGSEGV.
+    string folder = Local.NewFolder("StartTests_"), ghx = WriteTestDocument(folder);
+    var (output, exitCode) = RunEditorScript(folder, "-Grasshopper Document Open \"" + ghx + "\" _Enter\n", "from Grasshopper.GUI.Canvas import GH_NavigationPaneDialog\n" +
+      "for way in ('icon', 'focus'):\n" +
+      "  Grasshopper.Instances.ActiveCanvas.ShowNavigationPane(); Application.DoEvents()\n" +
+      "  pane = [f for f in Grasshopper.Instances.DocumentEditor.OwnedForms if isinstance(f, GH_NavigationPaneDialog)][-1]\n" +
+      "  click = MouseEventArgs(MouseButtons.Left, 1, pane.Width - 14, 14, 0)\n" +
+      "  if way == 'icon': Raise(pane, 'OnMouseDown', click); Raise(pane, 'OnMouseUp', click)\n" +
+      "  else: Raise(pane, 'OnLostFocus', System.EventArgs.Empty)\n" +
+      "  Application.DoEvents()\n" +
+      "  print('closed by', way, pane.IsDisposed)\n");
+    Assert.True(exitCode == 0, output);
+    Assert.Contains("closed by icon True", output);
+    Assert.Contains("closed by focus True", output);
   }
 
   [Fact]

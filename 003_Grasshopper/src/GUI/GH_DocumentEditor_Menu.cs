@@ -701,13 +701,16 @@ namespace Grasshopper.GUI
     private void MnuDisplayDropDownClosed(object sender, EventArgs e)
     {
       EnableAllDropDownItems(mnuDisplay);
+      // The plane size text box is disposed here and on the menu's opening, so that Mono neither
+      // paints one taken out of its menu nor finalizes one after the display is closed.
+      while (mnuPlaneRadius.DropDown.Items.Count > 0) mnuPlaneRadius.DropDown.Items[0].Dispose();
     }
     private void MnuDisplayDropDownOpening(object sender, EventArgs e)
     {
       mnuDrawIcons.Checked = CentralSettings.CanvasObjectIcons;
       mnuDrawFancyWires.Checked = CentralSettings.CanvasFancyWires;
 
-      mnuPlaneRadius.DropDown.Items.Clear();
+      while (mnuPlaneRadius.DropDown.Items.Count > 0) mnuPlaneRadius.DropDown.Items[0].Dispose();
       // The menu shows twice the stored radius, that is, the plane size. MenuPlaneRadiusKeyDown
       // halves the typed value again, so a stored 5 shows as 10.
       GH_DocumentObject.Menu_AppendTextItem(mnuPlaneRadius.DropDown, GH_Format.FormatDouble(CentralSettings.PreviewPlaneRadius * 2.0), MenuPlaneRadiusKeyDown, null, true);

@@ -103,10 +103,13 @@ namespace Grasshopper.GUI.Canvas
         }
 
         /// <summary>
-        /// Clicking anywhere else closes the pane.
+        /// Clicking anywhere else closes the pane. Closing destroys the window, which takes the
+        /// focus away again; a pane already being disposed is not closed a second time.
         /// </summary>
         private void GH_NavigationPaneDialog_LostFocus(object sender, EventArgs e)
         {
+            if (Disposing)
+                return;
             this.Hide();
             this.Close();
         }
@@ -149,8 +152,10 @@ namespace Grasshopper.GUI.Canvas
 
                     if (this.CloseRegion().Contains(e.Location))
                     {
-                        this.Hide();
-                        this.Close();
+                        // The pane closes on the release: a window closed while the button is
+                        // down never gets the release, and Mono then takes the left button as
+                        // still held in the next window clicked.
+                        m_mouseMode = MouseMode.Close;
                     }
                     else if (this.DragRegion().Contains(e.Location))
                     {
@@ -266,6 +271,10 @@ namespace Grasshopper.GUI.Canvas
                             break;
                         case MouseMode.Drag:
                             m_mouseMode = MouseMode.Pan;
+                            break;
+                        case MouseMode.Close:
+                            this.Hide();
+                            this.Close();
                             break;
                     }
                     break;
