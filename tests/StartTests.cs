@@ -256,6 +256,45 @@ public class StartTests
   }
 
   [Fact]
+  public void ObjectMenuNameBoxTakesReturnAndEscapeThenHostExitsWithZero()
+  {
+    // Run once for each line typed after it: prints the Number param's name and whether the menu
+    // before was disposed, right-clicks the param as a user does and posts the line's keys (a key's
+    // name, or a character) to the name box of the menu shown; an empty line opens Set Multiple
+    // Numbers instead, then closes the menu. A key ended the host, Return and Escape left the menu
+    // open, the editor was squeezed to a strip and a menu left to the finalizer ended the host with 255.
+    string folder = Local.NewFolder("StartTests_");
+    string ghx = WriteTestDocument(folder), script = Path.Combine(folder, "name.py");
+    File.WriteAllText(script, @"import clr; clr.AddReference('Grasshopper'); clr.AddReference('System.Windows.Forms')
+import Grasshopper, System
+from System.Windows.Forms import Application, Control, Keys, MouseButtons, MouseEventArgs
+F = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance
+canvas = Grasshopper.Instances.ActiveCanvas; param = [o for o in canvas.Document.Objects if o.Name == 'Number'][0]
+Application.DoEvents(); last = System.AppDomain.CurrentDomain.GetData('menu')
+print('name', param.NickName, last is None or last.IsDisposed)
+param.Attributes.Pivot = System.Drawing.PointF(200, 100); param.Attributes.ExpireLayout(); param.Attributes.PerformLayout()
+b = param.Attributes.Bounds; at = canvas.Viewport.ProjectPoint(System.Drawing.PointF(b.X + b.Width / 2, b.Y + b.Height / 2))
+clr.GetClrType(Control).GetMethod('OnMouseUp', F).Invoke(canvas, (MouseEventArgs(MouseButtons.Right, 1, int(at.X), int(at.Y), 0),))
+menu = clr.GetClrType(Application).GetProperty('KeyboardCapture', F).GetValue(None); System.AppDomain.CurrentDomain.SetData('menu', menu)
+xplat = clr.GetClrType(Control).Assembly.GetType('System.Windows.Forms.XplatUI'); msg = xplat.Assembly.GetType('System.Windows.Forms.Msg')
+post = xplat.GetMethod('PostMessage', F, None, System.Array[System.Type]((System.IntPtr, msg, System.IntPtr, System.IntPtr)), None)
+keys = input().split(); box = menu.Items[0].Control.Controls[0]; box.Focus()
+for key in keys:
+  post.Invoke(None, (box.Handle, System.Enum.ToObject(msg, 0x102 if len(key) == 1 else 0x100), System.IntPtr(ord(key) if len(key) == 1 else int(getattr(Keys, key))), System.IntPtr.Zero))
+if not keys:
+  item = [i for i in menu.Items if i.Text == 'Set Multiple Numbers'][0]; item.ShowDropDown(); Application.DoEvents()
+  host = item.DropDownItems[0]; print('editor', host.Control.Height >= 300 and host.Bounds.Height >= host.Control.Height); menu.Close()
+");
+    string run = "-RunPythonScript \"" + script + "\"\n";
+    var (output, exitCode) = HostExample.Run("-Grasshopper Document Open \"" + ghx + "\" _Enter\n" + run + "End A b Return\n" + run + "c Escape\n" + run + "\nExit\n",
+      folder, "RhinoDLR_Python.rhp", "GrasshopperPlugin.rhp");
+    Assert.True(exitCode == 0, output);
+    Assert.Contains("name N True", output);
+    Assert.True(2 == output.Split('\n').Count(line => line.StartsWith("name NAb True")), output);
+    Assert.Contains("editor True", output);
+  }
+
+  [Fact]
   public void FoldersAndDeveloperSettingsCommandsRun()
   {
     Assert.True(RunScript("GrasshopperFolders Settings").Ok);

@@ -41,6 +41,10 @@ namespace Grasshopper.GUI
         control.Width = width;
         control.Dock = DockStyle.Fill;
       }
+      // Mono lays out a drop-down by its items' preferred sizes, which the minimum size bounds. The
+      // control takes the drop-down's font first, as it would when shown, so it is scaled to it now.
+      control.Font = dropdown.Font;
+      control.MinimumSize = control.Size;
       // GotFocus does not bubble, so every nested child control needs its own subscription for
       // first focus to be detected.
       this.RecursiveFocusHandler(this.m_customItem);
@@ -170,16 +174,13 @@ namespace Grasshopper.GUI
     }
  
     /// <summary>
-    /// Hides this dropdown and each parent before closing, so nested menus vanish together instead
-    /// of one level at a time.
+    /// Closes the outermost dropdown, which closes those it cascades to, so nested menus vanish
+    /// together instead of one level at a time. Under Mono a hidden dropdown no longer closes.
     /// </summary>
     public void CloseEntireMenuStructure() {
-      this.m_dropdown.Hide();
       List<ToolStripDropDown> list = this.CascadingDropDowns();
-      foreach (ToolStripDropDown toolStripDropDown in list) {
-        toolStripDropDown.Hide();
-      }
-      this.m_dropdown.Close(ToolStripDropDownCloseReason.AppClicked);
+      list.Insert(0, this.m_dropdown);
+      list[list.Count - 1].Close(ToolStripDropDownCloseReason.AppClicked);
     }
  
     /// <summary>

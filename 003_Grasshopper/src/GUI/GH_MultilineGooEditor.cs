@@ -241,6 +241,14 @@ namespace Grasshopper.GUI
         {
             InvokeGotFocus(this, e);
         }
+        /// <summary>
+        /// In a menu the top-level control is a drop-down, on which the main menu's shortcut items
+        /// fail under Mono, so command keys are handed on only inside a form.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            return (TopLevelControl is Form) && base.ProcessCmdKey(ref msg, keyData);
+        }
 
         #endregion
 

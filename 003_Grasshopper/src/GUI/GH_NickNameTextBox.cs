@@ -51,6 +51,15 @@ namespace Grasshopper.GUI
             }
         }
 
+        /// <summary>
+        /// The box is shown in a drop-down, on which the main menu's shortcut items fail under
+        /// Mono, so command keys are handed on only inside a form.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            return (TopLevelControl is Form) && base.ProcessCmdKey(ref msg, keyData);
+        }
+
         public string OldNickName
         {
             get { return m_old_nickname; }

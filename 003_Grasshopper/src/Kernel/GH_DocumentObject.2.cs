@@ -982,7 +982,6 @@ namespace Grasshopper.Kernel
           if (!(C is ContextMenuStrip)) return;
 
           ContextMenuStrip Box = (ContextMenuStrip)C;
-          Box.Hide();
           Box.Close();
         }
         private void Menu_NickNameChangeCancelled(GH_NickNameTextBox sender)
@@ -994,7 +993,6 @@ namespace Grasshopper.Kernel
           if (!(C is ContextMenuStrip)) return;
 
           ContextMenuStrip Box = (ContextMenuStrip)C;
-          Box.Hide();
           Box.Close();
 
           // The values captured when the box was built are restored, but this does not record an

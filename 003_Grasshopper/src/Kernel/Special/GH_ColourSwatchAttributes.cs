@@ -107,7 +107,8 @@ namespace Grasshopper.Kernel.Special
         // Resetting the counter lets the first change from this menu record a single undo step.
         m_changeCount = 0;
 
-        ToolStripDropDownMenu menu = new ToolStripDropDownMenu();
+        // A canvas menu strip disposes itself once closed, picker and all.
+        ToolStripDropDownMenu menu = new GH_CanvasMenuStrip();
         menu.ShowCheckMargin = false;
         menu.ShowImageMargin = false;
         GH_DocumentObject.Menu_AppendColourPicker(menu, Owner.SwatchColour, ColourChanged);
