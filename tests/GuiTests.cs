@@ -164,14 +164,14 @@ public class GuiTests
   }
 
   [Fact]
-  public void ReturnInSetNumberBoxSetsTheNumberAndLeavesTheMenuOpen()
+  public void ReturnInSetNumberBoxSetsTheNumberAndLeavesTheMenuOpenThenEscapeClosesIt()
   {
     InShownEditor(editor =>
     {
       var canvas = FindControl<GH_Canvas>(editor);
       canvas.Document = new GH_Document(Rhino.RhinoDoc.ActiveDoc);
       var param = (Param_Number)PlaceNumber(canvas, canvas.Document, new PointF(100, 100));
-      var menu = new ContextMenuStrip();
+      var menu = new GH_CanvasMenuStrip();
       param.AppendMenuItems(menu);
       menu.Show(canvas, new Point(100, 100));
       var setNumber = menu.Items.OfType<ToolStripMenuItem>().First(item => item.Text == "Set Number");
@@ -187,7 +187,10 @@ public class GuiTests
 
       Assert.Equal(7.0, param.PersistentData.FirstItem(false).Value);
       Assert.True(setNumber.DropDown.Visible);
-      menu.Close();
+      // Escape in the box closes the whole menu, which the canvas's menu disposes (a hidden one stayed open).
+      typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box.TextBox, new object[] { new KeyEventArgs(Keys.Escape) });
+      Application.DoEvents();
+      Assert.True(menu.IsDisposed);
     });
   }
 

@@ -176,14 +176,14 @@ namespace Grasshopper.GUI
       CloseEntireMenuStructure();
     }
     /// <summary>
-    /// Hides the drop-down holding the text box and all drop-downs it cascades from.
+    /// Closes the outermost drop-down the text box cascades from, which closes the others with it.
+    /// Under Mono a hidden drop-down no longer closes.
     /// </summary>
     public void CloseEntireMenuStructure()
     {
-      m_dropDown.Hide();
       List<ToolStripDropDown> l = CascadingDropDowns();
-      foreach (ToolStripDropDown item in l)
-        item.Hide();
+      l.Insert(0, m_dropDown);
+      l[l.Count - 1].Close(ToolStripDropDownCloseReason.AppClicked);
     }
 
     private List<ToolStripDropDown> CascadingDropDowns()
