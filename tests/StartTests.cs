@@ -287,15 +287,15 @@ public class StartTests
   public void PreviewPlaneSizeShownThenDisplayOpenedTwiceMoreShowsTheStoredSize()
   {
     // Each opening of Display put a new text box in the sub-menu; the one it took out was not
-    // disposed, and Mono painting it ended the host.
+    // disposed, and Mono painting it ended the host. The box, once focused, disabled the menu for good.
     var (output, exitCode) = RunEditorScript(Local.NewFolder("StartTests_"), "Grasshopper\n", "display = menu.Items['mnuDisplay']\n" +
       "for i in range(3):\n" +
       "  display.ShowDropDown(); display.DropDownItems['mnuPlaneRadius'].ShowDropDown(); Application.DoEvents()\n" +
-      "  print('size', display.DropDownItems['mnuPlaneRadius'].DropDownItems[0].Text)\n" +
-      "  display.HideDropDown(); Application.DoEvents()\n");
+      "  box = display.DropDownItems['mnuPlaneRadius'].DropDownItems[0]; print('size', box.Text, display.DropDown.Enabled)\n" +
+      "  Raise(box.Control, 'OnGotFocus', System.EventArgs.Empty); display.HideDropDown(); Application.DoEvents()\n");
     Assert.True(exitCode == 0, output);
     // The stored radius 4 shows as a plane size of 8.
-    Assert.Equal(3, output.Split('\n').Count(line => line.Trim() == "size 8.0"));
+    Assert.Equal(3, output.Split('\n').Count(line => line.Trim() == "size 8.0 True"));
   }
 
   [Fact]

@@ -700,6 +700,8 @@ namespace Grasshopper.GUI
 
     private void MnuDisplayDropDownClosed(object sender, EventArgs e)
     {
+      // The plane size text box disables the menu itself while it has the focus.
+      mnuDisplay.DropDown.Enabled = true;
       EnableAllDropDownItems(mnuDisplay);
       // The plane size text box is disposed here and on the menu's opening, so that Mono neither
       // paints one taken out of its menu nor finalizes one after the display is closed.
