@@ -328,16 +328,14 @@ public class StartTests
     // open, the editor was squeezed to a strip and a menu left to the finalizer ended the host with 255.
     string folder = Local.NewFolder("StartTests_");
     string ghx = WriteTestDocument(folder), script = Path.Combine(folder, "name.py");
-    File.WriteAllText(script, @"import clr; clr.AddReference('Grasshopper'); clr.AddReference('System.Windows.Forms')
-import Grasshopper, System
-from System.Windows.Forms import Application, Control, Keys, MouseButtons, MouseEventArgs
+    File.WriteAllText(script, EditorScript + @"from System.Windows.Forms import Keys
 F = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance
 canvas = Grasshopper.Instances.ActiveCanvas; param = [o for o in canvas.Document.Objects if o.Name == 'Number'][0]
 Application.DoEvents(); last = System.AppDomain.CurrentDomain.GetData('menu')
 print('name', param.NickName, last is None or last.IsDisposed)
 param.Attributes.Pivot = System.Drawing.PointF(200, 100); param.Attributes.ExpireLayout(); param.Attributes.PerformLayout()
 b = param.Attributes.Bounds; at = canvas.Viewport.ProjectPoint(System.Drawing.PointF(b.X + b.Width / 2, b.Y + b.Height / 2))
-clr.GetClrType(Control).GetMethod('OnMouseUp', F).Invoke(canvas, (MouseEventArgs(MouseButtons.Right, 1, int(at.X), int(at.Y), 0),))
+Raise(canvas, 'OnMouseUp', MouseEventArgs(MouseButtons.Right, 1, int(at.X), int(at.Y), 0))
 menu = clr.GetClrType(Application).GetProperty('KeyboardCapture', F).GetValue(None); System.AppDomain.CurrentDomain.SetData('menu', menu)
 xplat = clr.GetClrType(Control).Assembly.GetType('System.Windows.Forms.XplatUI'); msg = xplat.Assembly.GetType('System.Windows.Forms.Msg')
 post = xplat.GetMethod('PostMessage', F, None, System.Array[System.Type]((System.IntPtr, msg, System.IntPtr, System.IntPtr)), None)
