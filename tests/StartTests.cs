@@ -268,6 +268,25 @@ public class StartTests
   }
 
   [Fact]
+  public void DocumentsMenuOpenedAndRowClickedThenHostExitsWithZero()
+  {
+    // The documents menu opened three times with two documents, then the first one's row clicked:
+    // rows left to the finalizer ended the host with 255 after the display closed.
+    string first = WriteTestDocument(Local.NewFolder("StartTests_")), folder = Local.NewFolder("StartTests_"), second = WriteTestDocument(folder);
+    var (output, exitCode) = RunEditorScript(folder, "-Grasshopper Document Open \"" + first + "\" _Enter\n-Grasshopper Document Open \"" + second + "\" _Enter\n",
+      "documents = menu.Items['mnuDocuments']\n" +
+      "for click in (False, False, True):\n" +
+      "  documents.ShowDropDown(); Application.DoEvents()\n" +
+      "  rows = [i.Control for i in documents.DropDownItems if hasattr(i, 'Control')]\n" +
+      "  if click: Raise([r for r in rows if r.Document.FilePath == '" + first + "'][0], 'OnMouseClick', MouseEventArgs(MouseButtons.Left, 1, 20, 20, 0))\n" +
+      "  else: documents.HideDropDown()\n" +
+      "  Application.DoEvents()\n" +
+      "print('active', Grasshopper.Instances.ActiveCanvas.Document.FilePath)\n");
+    Assert.True(exitCode == 0, output);
+    Assert.Contains("active " + first, output);
+  }
+
+  [Fact]
   public void RibbonDropdownClosedByItsLabelThenLeftShownAndHostExitsWithZero()
   {
     // The Input panel's drop-down closed by a release on a label (as a drag from it ends), then

@@ -718,7 +718,9 @@ namespace Grasshopper.GUI
 
         private void MenuDocumentsDropDownClosed(object sender, EventArgs e)
         {
-            mnuDocuments.DropDownItems.Clear();
+            // The rows are disposed, here and on opening, so that Mono does not finalize their
+            // double buffers after the display is closed.
+            while (mnuDocuments.DropDownItems.Count > 0) mnuDocuments.DropDownItems[0].Dispose();
             // A single placeholder item is restored on close so the menu keeps a drop-down arrow
             // and still raises DropDownOpening.
             mnuDocuments.DropDownItems.Add("blank");
@@ -729,7 +731,7 @@ namespace Grasshopper.GUI
             var x = mnuDocuments.DropDown as ToolStripDropDownMenu;
             if (x != null) { x.ShowImageMargin = false; x.ShowCheckMargin = false; }
 
-            mnuDocuments.DropDownItems.Clear();
+            while (mnuDocuments.DropDownItems.Count > 0) mnuDocuments.DropDownItems[0].Dispose();
             // Document thumbnails are refreshed before the MDI items that display them are built.
             this.Canvas.UpdateDocumentPreview();
             for (int i = 0; i <= Instances.DocumentServer.DocumentCount - 1; i++)
