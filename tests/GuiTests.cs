@@ -164,6 +164,47 @@ public class GuiTests
   }
 
   [Fact]
+  public void SearchPopupKeepsTheTypingWithTheMouseLeftWhereItOpenedAndOverAHit()
+  {
+    InShownEditor(editor =>
+    {
+      var canvas = FindControl<GH_Canvas>(editor);
+      var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc);
+      canvas.Document = doc;
+      Cursor.Position = canvas.PointToScreen(new Point(300, 200));
+      Assert.True(canvas.ShowComponentSearchBox());
+      var popup = editor.OwnedForms.OfType<GH_PopupSearchDialog>().Last();
+      var box = popup.Controls.OfType<TextBox>().First();
+      var hits = popup.Controls["pnlHits"];
+      // Each key is posted to the focused window, as Mono's loop hands a typed key on. The list
+      // growing around the resting pointer made a move over a hit, whose tooltip took the focus and
+      // the keys after the first; the pointer moved onto the bottom hit shows that hit's tooltip.
+      var xplat = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
+      var msg = xplat.Assembly.GetType("System.Windows.Forms.Msg");
+      void Settle()
+      {
+        for (int i = 0; i < 10; i++) { Thread.Sleep(20); Application.DoEvents(); }
+      }
+      void Post(int message, int key)
+      {
+        xplat.GetMethod("PostMessage", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(System.IntPtr), msg, typeof(System.IntPtr), typeof(System.IntPtr) }, null)
+          .Invoke(null, new object[] { xplat.GetMethod("GetFocus", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null), System.Enum.ToObject(msg, message), (System.IntPtr)key, System.IntPtr.Zero });
+        Settle();
+      }
+      foreach (char c in "addit")
+        Post(0x102, c);
+      Assert.Equal("addit", box.Text);
+      Assert.False(GH_Tooltip.TooltipForm.Visible);
+      Cursor.Position = hits.PointToScreen(new Point(10, hits.Height - 13));
+      Settle();
+      Assert.True(GH_Tooltip.TooltipForm.Visible);
+      Post(0x100, (int)Keys.Return);
+      Assert.True(popup.IsDisposed);
+      Assert.Equal("Addition", doc.Objects.Single().Name);
+    });
+  }
+
+  [Fact]
   public void ReturnInSetNumberBoxSetsTheNumberAndLeavesTheMenuOpenThenEscapeClosesIt()
   {
     InShownEditor(editor =>

@@ -27,6 +27,8 @@ namespace Grasshopper.GUI
          ShowInTaskbar = false;
          StartPosition = FormStartPosition.Manual;
          TopMost = true;
+         // Mono focuses every form it shows, whatever ShowWithoutActivation says; a disabled one it cannot.
+         Enabled = false;
          Size = new Size(50, 20);
          SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint, true);
       }

@@ -109,6 +109,11 @@ namespace Grasshopper.GUI.Canvas
 
 				private void pnlHits_MouseMove(object sender, MouseEventArgs e)
 				{
+					// Mono makes a move up out of the pointer's crossing into the panel while the popup
+					// grows around a resting pointer. Only a pointer really over the panel picks a hit.
+					if (!this.pnlHits.ClientRectangle.Contains(this.pnlHits.PointToClient(Cursor.Position))) {
+						return;
+					}
 					this.SelectedIndex = this.IndexUnderPixel(e.Location);
 					this.pnlHits.Refresh();
 					if (this.SelectedIndex < 0) {
@@ -289,7 +294,10 @@ namespace Grasshopper.GUI.Canvas
 
 				private void txtSearch_LostFocus(object sender, EventArgs e)
 				{
-					this.FadeOut();
+					// A click on a hit gives the focus to the list first; its MouseDown inserts the hit.
+					if (!this.pnlHits.ContainsFocus) {
+						this.FadeOut();
+					}
 				}
 
 				private void txtSearch_KeyDown(object sender, KeyEventArgs e)
