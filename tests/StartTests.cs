@@ -356,6 +356,54 @@ if not keys:
   }
 
   [Fact]
+  public void KeysTypedInMenuControlsReachThemThenHostExitsWithZero()
+  {
+    // Each run prints the values and whether the last sub-menu is open, then opens the sub-menu
+    // the line names (object, item, control) with the pointer out of its way, focuses the
+    // control's text box, selects the host item as a jump of the mouse leaves it and posts the
+    // keys (a character as typed, a key's name as pressed, its character following); or it
+    // clicks Commit changes. A key in a box within a container ended the host; Return in Set
+    // Multiple Numbers closed the menus or was lost, and in the Domain picker it set nothing.
+    string folder = Local.NewFolder("StartTests_"), ghx = Path.Combine(folder, "keys.ghx"), script = Path.Combine(folder, "keys.py");
+    var doc = new GH_Document(RhinoDoc.ActiveDoc);
+    var objects = new IGH_DocumentObject[] { new Param_Number { NickName = "N" }, new Param_Interval2D { NickName = "D" }, new Grasshopper.Kernel.Special.GH_BarGraph { NickName = "B" } };
+    for (int i = 0; i < 3; i++) { doc.AddObject(objects[i], false); objects[i].Attributes.Pivot = new System.Drawing.PointF(100 + 200 * i, 100); }
+    doc.FilePath = ghx;
+    Assert.True(new GH_DocumentIO(doc).Save());
+    File.WriteAllText(script, EditorScript + @"from System.Windows.Forms import Keys, TextBox
+F = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance
+canvas = Grasshopper.Instances.ActiveCanvas; objs = dict((o.NickName, o) for o in canvas.Document.Objects)
+System.Windows.Forms.Cursor.Position = System.Drawing.Point(0, 0); Application.DoEvents(); item = System.AppDomain.CurrentDomain.GetData('item')
+def state(): return '%s %s %s' % (objs['B'].BarCount, [str(v) for o in (objs['N'], objs['D']) for v in o.PersistentData.AllData(True)], item is not None and item.DropDown.Visible)
+print('typed', state()); line = input().split('|')
+if line[0] == 'Commit':
+  item.DropDownItems[1].PerformClick(); Application.DoEvents(); print('committed', state())
+else:
+  if item is not None and item.DropDown.Visible: item.Owner.Close()
+  o = objs[line[0]]; o.Attributes.ExpireLayout(); o.Attributes.PerformLayout(); b = o.Attributes.Bounds
+  at = canvas.Viewport.ProjectPoint(System.Drawing.PointF(b.X + b.Width / 2, b.Y + b.Height / 2))
+  Raise(canvas, 'OnMouseUp', MouseEventArgs(MouseButtons.Right, 1, int(at.X), int(at.Y), 0))
+  menu = clr.GetClrType(Application).GetProperty('KeyboardCapture', F).GetValue(None)
+  item = [i for i in menu.Items if i.Text == line[1]][0]; item.ShowDropDown(); Application.DoEvents(); System.AppDomain.CurrentDomain.SetData('item', item)
+  host = item.DropDownItems[0]; box = host.Control.Controls.Find(line[2], True)[0] if line[2] else host.Control
+  if not isinstance(box, TextBox): box = [c for c in box.Controls if isinstance(c, TextBox)][0]
+  box.Focus(); box.SelectAll(); host.Select()
+  xplat = clr.GetClrType(Control).Assembly.GetType('System.Windows.Forms.XplatUI'); msg = xplat.Assembly.GetType('System.Windows.Forms.Msg')
+  post = xplat.GetMethod('PostMessage', F, None, System.Array[System.Type]((System.IntPtr, msg, System.IntPtr, System.IntPtr)), None)
+  for key in line[3].split():
+    post.Invoke(None, (box.Handle, System.Enum.ToObject(msg, 0x102 if len(key) == 1 else 0x100), System.IntPtr(ord(key) if len(key) == 1 else int(getattr(Keys, key))), System.IntPtr.Zero))
+");
+    string run = "-RunPythonScript \"" + script + "\"\n";
+    var (output, exitCode) = HostExample.Run("-Grasshopper Document Open \"" + ghx + "\" _Enter\n" + run + "N|Set Multiple Numbers|DataBox|D1 Return D2\n" + run + "Commit\n" +
+      run + "D|Domain|numUMin|5 Return\n" + run + "B|Bars||5 Return\n" + run + "Commit\nExit\n", folder, "RhinoDLR_Python.rhp", "GrasshopperPlugin.rhp");
+    Assert.True(exitCode == 0, output);
+    string numbers = "['1.0', '2.0'", domain = numbers + ", 'u:{5.0 To 1.0} v:{0.0 To 1.0}']";
+    Assert.Equal(new[] { "typed 10 [] False", "typed 10 [] True", "committed 10 " + numbers + "] False", "typed 10 " + numbers + "] False",
+      "typed 10 " + domain + " True", "typed 5 " + domain + " True", "committed 5 " + domain + " False" },
+      output.Split('\n').Where(line => line.StartsWith("typed") || line.StartsWith("committed")));
+  }
+
+  [Fact]
   public void FoldersAndDeveloperSettingsCommandsRun()
   {
     Assert.True(RunScript("GrasshopperFolders Settings").Ok);

@@ -113,6 +113,10 @@ namespace Grasshopper.GUI
 
     private void NumBox_KeyDown(object sender, KeyEventArgs e)
     {
+      // Mono takes a typed number into the box's value only after KeyDown, or once the value is
+      // read, so Return and End read it first and find the edit pending.
+      if (e.KeyCode == Keys.Return || e.KeyCode == Keys.End)
+        _ = ((NumericUpDown)sender).Value;
       // A key press with no pending edit is ignored, so plain navigation does not raise the event.
       if (!m_intervalexpired)
         return;

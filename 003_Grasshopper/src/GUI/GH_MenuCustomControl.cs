@@ -45,9 +45,10 @@ namespace Grasshopper.GUI
       // control takes the drop-down's font first, as it would when shown, so it is scaled to it now.
       control.Font = dropdown.Font;
       control.MinimumSize = control.Size;
-      // GotFocus does not bubble, so every nested child control needs its own subscription for
-      // first focus to be detected.
+      // GotFocus and PreviewKeyDown do not bubble, so every nested child control needs its own
+      // subscriptions for first focus to be detected and for its keys to be kept.
       this.RecursiveFocusHandler(this.m_customItem);
+      dropdown.PreviewKeyDown += new PreviewKeyDownEventHandler(this.ItemPreviewKeyDown);
       this.m_customItem.KeyDown += new KeyEventHandler(this.TextKeyDown);
       this.m_lockFocus = lockFocus;
       // The host's index is stored so the Commit and Cancel entries can be inserted directly after
@@ -58,6 +59,7 @@ namespace Grasshopper.GUI
  
     private void RecursiveFocusHandler(Control ctrl) {
       ctrl.GotFocus += new EventHandler(this.ItemGotFocus);
+      ctrl.PreviewKeyDown += new PreviewKeyDownEventHandler(this.ItemPreviewKeyDown);
       foreach (Control ctrl2 in ctrl.Controls) {
         this.RecursiveFocusHandler(ctrl2);
       }
@@ -109,6 +111,18 @@ namespace Grasshopper.GUI
  
     private void ItemGotFocus(object sender, EventArgs e) {
       this.RespondToFocus();
+    }
+ 
+    /// <summary>
+    /// Mono offers a key typed in the control first to the open dropdown, which takes Return as a
+    /// click on its selected item, then to the control's containers, which hand it on to the main
+    /// menu's shortcut items, and these cast the dropdown to a form and fail. So the control with
+    /// the focus takes each key itself, and Return before the dropdown.
+    /// </summary>
+    private void ItemPreviewKeyDown(object sender, PreviewKeyDownEventArgs e) {
+      if ((sender != this.m_dropdown) || ((e.KeyData == Keys.Return) && this.m_customItem.ContainsFocus)) {
+        e.IsInputKey = true;
+      }
     }
  
     /// <summary>

@@ -241,14 +241,6 @@ namespace Grasshopper.GUI
         {
             InvokeGotFocus(this, e);
         }
-        /// <summary>
-        /// In a menu the top-level control is a drop-down, on which the main menu's shortcut items
-        /// fail under Mono, so command keys are handed on only inside a form.
-        /// </summary>
-        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
-        {
-            return (TopLevelControl is Form) && base.ProcessCmdKey(ref msg, keyData);
-        }
 
         #endregion
 
@@ -295,6 +287,8 @@ namespace Grasshopper.GUI
             // 
             // DataBox
             // 
+            // Mono breaks a line on Return outside a form only in a box that accepts it.
+            this.DataBox.AcceptsReturn = true;
             this.DataBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
             this.DataBox.Dock = System.Windows.Forms.DockStyle.Fill;
             this.DataBox.Font = new System.Drawing.Font("Courier New", 8.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
