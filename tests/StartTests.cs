@@ -356,6 +356,25 @@ if not keys:
   }
 
   [Fact]
+  public void MenusWithHostedControlsLeftOpenThenHostExitsWithZero()
+  {
+    // A Domain² param's Domain and a Colour param's Colour, each right-clicked as a user does and
+    // left open at Exit: the drop-downs were left to the finalizer, which ended the host with 255.
+    string folder = Local.NewFolder("StartTests_"), ghx = WriteTestDocument(folder);
+    var (output, exitCode) = RunEditorScript(folder, "-Grasshopper Document Open \"" + ghx + "\" _Enter\n", "from Grasshopper.Kernel.Parameters import Param_Colour, Param_Interval2D\n" +
+      "canvas = Grasshopper.Instances.ActiveCanvas; F = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static\n" +
+      "for y, param, name in ((100, Param_Interval2D(), 'Domain'), (150, Param_Colour(), 'Colour')):\n" +
+      "  canvas.Document.AddObject(param, False); param.Attributes.Pivot = System.Drawing.PointF(200, y); param.Attributes.ExpireLayout(); param.Attributes.PerformLayout()\n" +
+      "  b = param.Attributes.Bounds; at = canvas.Viewport.ProjectPoint(System.Drawing.PointF(b.X + b.Width / 2, b.Y + b.Height / 2))\n" +
+      "  Raise(canvas, 'OnMouseUp', MouseEventArgs(MouseButtons.Right, 1, int(at.X), int(at.Y), 0))\n" +
+      "  shown = clr.GetClrType(Application).GetProperty('KeyboardCapture', F).GetValue(None)\n" +
+      "  item = [i for i in shown.Items if i.Text == name][0]; item.ShowDropDown(); Application.DoEvents(); print('open', name, item.DropDown.Visible)\n");
+    Assert.True(exitCode == 0, output);
+    Assert.True(2 == output.Split('\n').Count(line => line.StartsWith("open ") && line.EndsWith(" True")), output);
+    Assert.True(File.Exists(Path.Combine(folder, "Host", "Plug-ins", "grasshopper_gui.xml")));
+  }
+
+  [Fact]
   public void FoldersAndDeveloperSettingsCommandsRun()
   {
     Assert.True(RunScript("GrasshopperFolders Settings").Ok);

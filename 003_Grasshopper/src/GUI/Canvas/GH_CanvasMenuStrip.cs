@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 
 namespace Grasshopper.GUI.Canvas
@@ -25,7 +26,24 @@ namespace Grasshopper.GUI.Canvas
     protected override void OnClosed(ToolStripDropDownClosedEventArgs e)
     {
       base.OnClosed(e);
+      Application.ThreadExit -= LoopEnded;
       BeginInvoke(new MethodInvoker(delegate { base.ProcessDialogKey(Keys.Escape); Dispose(); }));
+    }
+
+    /// <summary>
+    /// A menu still open when the message loop ends (the host exits) is closed and disposed then,
+    /// while the display is still there.
+    /// </summary>
+    protected override void OnOpened(EventArgs e)
+    {
+      base.OnOpened(e);
+      Application.ThreadExit += LoopEnded;
+    }
+
+    private void LoopEnded(object sender, EventArgs e)
+    {
+      Close();
+      Dispose();
     }
 
     /// <summary>

@@ -45,7 +45,8 @@ namespace Grasshopper.GUI.Gradient
                 picker.Height = picker.DesiredHeight;
                 picker.ColourChanged += Picker_ColourChanged;
 
-                ToolStripDropDownMenu menu = new ToolStripDropDownMenu();
+                // A canvas menu strip disposes itself once closed, picker and all.
+                ToolStripDropDownMenu menu = new Canvas.GH_CanvasMenuStrip();
                 menu.Width = 200;
                 GH_DocumentObject.Menu_AppendCustomItem(menu, picker, Menu_ColourPickerKeyDown, true, 200, true);
                 menu.Show(Cursor.Position);
