@@ -241,9 +241,19 @@ public class StartTests
   }
 
   const string EditorScript = "import clr; clr.AddReference('Grasshopper'); clr.AddReference('System.Windows.Forms')\nimport Grasshopper, System\n" +
-    "from System.Windows.Forms import Application, Control, MenuStrip, MouseButtons, MouseEventArgs\n" +
+    "from System.Windows.Forms import Application, Control, Keys, MenuStrip, MouseButtons, MouseEventArgs\n" +
     "menu = [c for c in Grasshopper.Instances.DocumentEditor.Controls if isinstance(c, MenuStrip)][0]\n" +
-    "def Raise(control, name, e): clr.GetClrType(Control).GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, (e,))\n";
+    "def Raise(control, name, e): clr.GetClrType(Control).GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(control, (e,))\n" +
+    "F = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance\n" +
+    "def RightClick(o):\n" +
+    "  canvas = Grasshopper.Instances.ActiveCanvas; o.Attributes.ExpireLayout(); o.Attributes.PerformLayout(); b = o.Attributes.Bounds\n" +
+    "  at = canvas.Viewport.ProjectPoint(System.Drawing.PointF(b.X + b.Width / 2, b.Y + b.Height / 2))\n" +
+    "  Raise(canvas, 'OnMouseUp', MouseEventArgs(MouseButtons.Right, 1, int(at.X), int(at.Y), 0))\n" +
+    "  return clr.GetClrType(Application).GetProperty('KeyboardCapture', F).GetValue(None)\n" +
+    "def Post(box, keys):\n" +
+    "  xplat = clr.GetClrType(Control).Assembly.GetType('System.Windows.Forms.XplatUI'); msg = xplat.Assembly.GetType('System.Windows.Forms.Msg')\n" +
+    "  post = xplat.GetMethod('PostMessage', F, None, System.Array[System.Type]((System.IntPtr, msg, System.IntPtr, System.IntPtr)), None)\n" +
+    "  for key in keys: post.Invoke(None, (box.Handle, System.Enum.ToObject(msg, 0x102 if len(key) == 1 else 0x100), System.IntPtr(ord(key) if len(key) == 1 else int(getattr(Keys, key))), System.IntPtr.Zero))\n";
 
   [Fact]
   public void RecentFilesOpenedAndPickedThenHostExitsWithZero()
@@ -347,20 +357,12 @@ public class StartTests
     // open, the editor was squeezed to a strip and a menu left to the finalizer ended the host with 255.
     string folder = Local.NewFolder("StartTests_");
     string ghx = WriteTestDocument(folder), script = Path.Combine(folder, "name.py");
-    File.WriteAllText(script, EditorScript + @"from System.Windows.Forms import Keys
-F = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance
-canvas = Grasshopper.Instances.ActiveCanvas; param = [o for o in canvas.Document.Objects if o.Name == 'Number'][0]
+    File.WriteAllText(script, EditorScript + @"canvas = Grasshopper.Instances.ActiveCanvas; param = [o for o in canvas.Document.Objects if o.Name == 'Number'][0]
 Application.DoEvents(); last = System.AppDomain.CurrentDomain.GetData('menu')
 print('name', param.NickName, last is None or last.IsDisposed)
-param.Attributes.Pivot = System.Drawing.PointF(200, 100); param.Attributes.ExpireLayout(); param.Attributes.PerformLayout()
-b = param.Attributes.Bounds; at = canvas.Viewport.ProjectPoint(System.Drawing.PointF(b.X + b.Width / 2, b.Y + b.Height / 2))
-Raise(canvas, 'OnMouseUp', MouseEventArgs(MouseButtons.Right, 1, int(at.X), int(at.Y), 0))
-menu = clr.GetClrType(Application).GetProperty('KeyboardCapture', F).GetValue(None); System.AppDomain.CurrentDomain.SetData('menu', menu)
-xplat = clr.GetClrType(Control).Assembly.GetType('System.Windows.Forms.XplatUI'); msg = xplat.Assembly.GetType('System.Windows.Forms.Msg')
-post = xplat.GetMethod('PostMessage', F, None, System.Array[System.Type]((System.IntPtr, msg, System.IntPtr, System.IntPtr)), None)
+param.Attributes.Pivot = System.Drawing.PointF(200, 100); menu = RightClick(param); System.AppDomain.CurrentDomain.SetData('menu', menu)
 keys = input().split(); box = menu.Items[0].Control.Controls[0]; box.Focus()
-for key in keys:
-  post.Invoke(None, (box.Handle, System.Enum.ToObject(msg, 0x102 if len(key) == 1 else 0x100), System.IntPtr(ord(key) if len(key) == 1 else int(getattr(Keys, key))), System.IntPtr.Zero))
+Post(box, keys)
 if not keys:
   item = [i for i in menu.Items if i.Text == 'Set Multiple Numbers'][0]; item.ShowDropDown(); Application.DoEvents()
   host = item.DropDownItems[0]; print('editor', host.Control.Height >= 300 and host.Bounds.Height >= host.Control.Height); menu.Close()
@@ -389,8 +391,7 @@ if not keys:
     for (int i = 0; i < 3; i++) { doc.AddObject(objects[i], false); objects[i].Attributes.Pivot = new System.Drawing.PointF(100 + 200 * i, 100); }
     doc.FilePath = ghx;
     Assert.True(new GH_DocumentIO(doc).Save());
-    File.WriteAllText(script, EditorScript + @"from System.Windows.Forms import Keys, TextBox
-F = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance
+    File.WriteAllText(script, EditorScript + @"from System.Windows.Forms import TextBox
 canvas = Grasshopper.Instances.ActiveCanvas; objs = dict((o.NickName, o) for o in canvas.Document.Objects)
 System.Windows.Forms.Cursor.Position = System.Drawing.Point(0, 0); Application.DoEvents(); item = System.AppDomain.CurrentDomain.GetData('item')
 def state(): return '%s %s %s' % (objs['B'].BarCount, [str(v) for o in (objs['N'], objs['D']) for v in o.PersistentData.AllData(True)], item is not None and item.DropDown.Visible)
@@ -399,18 +400,12 @@ if line[0] == 'Commit':
   item.DropDownItems[1].PerformClick(); Application.DoEvents(); print('committed', state())
 else:
   if item is not None and item.DropDown.Visible: item.Owner.Close()
-  o = objs[line[0]]; o.Attributes.ExpireLayout(); o.Attributes.PerformLayout(); b = o.Attributes.Bounds
-  at = canvas.Viewport.ProjectPoint(System.Drawing.PointF(b.X + b.Width / 2, b.Y + b.Height / 2))
-  Raise(canvas, 'OnMouseUp', MouseEventArgs(MouseButtons.Right, 1, int(at.X), int(at.Y), 0))
-  menu = clr.GetClrType(Application).GetProperty('KeyboardCapture', F).GetValue(None)
+  menu = RightClick(objs[line[0]])
   item = [i for i in menu.Items if i.Text == line[1]][0]; item.ShowDropDown(); Application.DoEvents(); System.AppDomain.CurrentDomain.SetData('item', item)
   host = item.DropDownItems[0]; box = host.Control.Controls.Find(line[2], True)[0] if line[2] else host.Control
   if not isinstance(box, TextBox): box = [c for c in box.Controls if isinstance(c, TextBox)][0]
   box.Focus(); box.SelectAll(); host.Select()
-  xplat = clr.GetClrType(Control).Assembly.GetType('System.Windows.Forms.XplatUI'); msg = xplat.Assembly.GetType('System.Windows.Forms.Msg')
-  post = xplat.GetMethod('PostMessage', F, None, System.Array[System.Type]((System.IntPtr, msg, System.IntPtr, System.IntPtr)), None)
-  for key in line[3].split():
-    post.Invoke(None, (box.Handle, System.Enum.ToObject(msg, 0x102 if len(key) == 1 else 0x100), System.IntPtr(ord(key) if len(key) == 1 else int(getattr(Keys, key))), System.IntPtr.Zero))
+  Post(box, line[3].split())
 ");
     string run = "-RunPythonScript \"" + script + "\"\n";
     var (output, exitCode) = HostExample.Run("-Grasshopper Document Open \"" + ghx + "\" _Enter\n" + run + "N|Set Multiple Numbers|DataBox|D1 Return D2\n" + run + "Commit\n" +
@@ -429,12 +424,9 @@ else:
     // left open at Exit: the drop-downs were left to the finalizer, which ended the host with 255.
     string folder = Local.NewFolder("StartTests_"), ghx = WriteTestDocument(folder);
     var (output, exitCode) = RunEditorScript(folder, "-Grasshopper Document Open \"" + ghx + "\" _Enter\n", "from Grasshopper.Kernel.Parameters import Param_Colour, Param_Interval2D\n" +
-      "canvas = Grasshopper.Instances.ActiveCanvas; F = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static\n" +
+      "canvas = Grasshopper.Instances.ActiveCanvas\n" +
       "for y, param, name in ((100, Param_Interval2D(), 'Domain'), (150, Param_Colour(), 'Colour')):\n" +
-      "  canvas.Document.AddObject(param, False); param.Attributes.Pivot = System.Drawing.PointF(200, y); param.Attributes.ExpireLayout(); param.Attributes.PerformLayout()\n" +
-      "  b = param.Attributes.Bounds; at = canvas.Viewport.ProjectPoint(System.Drawing.PointF(b.X + b.Width / 2, b.Y + b.Height / 2))\n" +
-      "  Raise(canvas, 'OnMouseUp', MouseEventArgs(MouseButtons.Right, 1, int(at.X), int(at.Y), 0))\n" +
-      "  shown = clr.GetClrType(Application).GetProperty('KeyboardCapture', F).GetValue(None)\n" +
+      "  canvas.Document.AddObject(param, False); param.Attributes.Pivot = System.Drawing.PointF(200, y); shown = RightClick(param)\n" +
       "  item = [i for i in shown.Items if i.Text == name][0]; item.ShowDropDown(); Application.DoEvents(); print('open', name, item.DropDown.Visible)\n");
     Assert.True(exitCode == 0, output);
     Assert.True(2 == output.Split('\n').Count(line => line.StartsWith("open ") && line.EndsWith(" True")), output);
