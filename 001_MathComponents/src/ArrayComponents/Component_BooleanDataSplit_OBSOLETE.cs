@@ -54,17 +54,11 @@ namespace MathComponents.ArrayComponents
       // item to output 0.
       if (flag)
       {
-        foreach (object item in data)
-        {
-          DA.SetData(1, item);
-        }
+        DA.SetDataList(1, data);
       }
       else
       {
-        foreach (object item in data)
-        {
-          DA.SetData(0, item);
-        }
+        DA.SetDataList(0, data);
       }
     }
 
