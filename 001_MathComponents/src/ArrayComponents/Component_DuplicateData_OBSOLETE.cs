@@ -37,7 +37,7 @@ namespace MathComponents.ArrayComponents
         return;
 
       
-      // Negative counts only warn. A count of zero skips the loop and so sets no output.
+      // Negative counts only warn. A count of zero gives an empty list.
       if (copies < 0)
       {
         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Cannot make a negative number of copies.");
@@ -53,13 +53,15 @@ namespace MathComponents.ArrayComponents
         return;
 
       // Whole copies of the list are emitted one after another, in list order.
+      List<object> result = new List<object>();
       for (int i = 1; i <= copies; i++)
       {
         foreach (object item in data)
         {
-          DA.SetData(0, item);
+          result.Add(item);
         }
       }
+      DA.SetDataList(0, result);
 
     }
 
