@@ -138,7 +138,10 @@ namespace MathComponents.ArrayComponents
           if (Wrap)
             currentIndex = GH_MathUtil.WrapInteger(currentIndex, OriginalList.Count);
           else
+          {
             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, string.Format("Index [{0}] out of range", currentIndex));
+            return;
+          }
         }
         OriginalList[currentIndex] = ReplacementItems[i];
       }
