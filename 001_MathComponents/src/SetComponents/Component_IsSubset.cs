@@ -195,6 +195,8 @@ namespace MathComponents.SetComponents
 
             var table_A = new IGH_QuickCastTable();
             var table_B = new IGH_QuickCastTable();
+            var seen_B  = new IGH_QuickCastTable();
+            var seen_C  = new IGH_QuickCastTable();
             var result  = new List<IGH_QuickCast>();
 
             // A is deduplicated into table_A first, so an item repeated inside A alone never
@@ -209,6 +211,8 @@ namespace MathComponents.SetComponents
             for (int i = 0; i < B.Count; i++)
             {
                 if (B[i] is null) { continue; }
+                if (seen_B.IsDefined(B[i])) { continue; }
+                seen_B.AddItem(B[i]);
                 // An item of B that is already in table_A has now been seen in two sets, so it
                 // counts as a majority member. An item that is not there yet is added, so a later
                 // match in C will report it.
@@ -230,6 +234,8 @@ namespace MathComponents.SetComponents
             for (int i = 0; i < C.Count; i++)
             {
                 if (C[i] is null) { continue; }
+                if (seen_C.IsDefined(C[i])) { continue; }
+                seen_C.AddItem(C[i]);
                 if (table_A.IsDefined(C[i]))
                 {
                     if (!table_B.IsDefined(C[i]))
@@ -292,6 +298,7 @@ namespace MathComponents.SetComponents
             {
                 for (int i = 0; i < S.Count; i++)
                 {
+                    if (S[i] is null) { continue; }
                     bool keep = true;
                     for (int j = 0; j < F.Count; j++)
                     { if (S[i].QC_CompareTo(F[j]) == 0) { keep = false; break; } }
@@ -306,6 +313,7 @@ namespace MathComponents.SetComponents
 
                 for (int i = 0; i < S.Count; i++)
                 {
+                    if (S[i] is null) { continue; }
                     var replacement = S[i];
                     for (int j = 0; j < F.Count; j++)
                     {
