@@ -57,8 +57,8 @@ namespace MathComponents.StringComponents
             for (var i = 1; i <= Params.Input.Count - 1; i++)
             {
                 IGH_Goo item = null;
-                // An input with no data is skipped, so later values move down one placeholder;
-                // only a present null keeps its slot.
+                // An input with no data keeps its slot as null, so later values stay at their
+                // own placeholders.
                 if (DA.GetData(i, ref item))
                 {
                     if (item == null) data.Add(null);
@@ -71,6 +71,7 @@ namespace MathComponents.StringComponents
                         else data.Add(variable);
                     }
                 }
+                else data.Add(null);
             }
 
             // A malformed format or a placeholder with no matching value, such as {3} with two
