@@ -62,8 +62,8 @@ namespace MathComponents.StringComponents
             for (var i = 2; i <= Params.Input.Count - 1; i++)
             {
                 IGH_Goo item = null;
-                // An input with no data is skipped, so later values shift down one placeholder;
-                // only a present null keeps its slot.
+                // An input with no data keeps its slot as null, so later values stay on their own
+                // placeholders.
                 if (DA.GetData(i, ref item))
                 {
                     if (item == null) data.Add(null);
@@ -76,6 +76,7 @@ namespace MathComponents.StringComponents
                         else data.Add(variable);
                     }
                 }
+                else data.Add(null);
             }
 
             // With the invariant culture 1234.5 under {0:N1} gives "1,234.5"; a culture with comma
