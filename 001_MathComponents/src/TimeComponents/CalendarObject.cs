@@ -237,7 +237,11 @@ namespace MathComponents.TimeComponents {
 
           // Adding whole days as ticks steps across month and year ends without building a
           // DateTime from day numbers that may be out of range.
-          var date = new DateTime(start + day0 * TimeSpan.TicksPerDay);
+          long ticks = start + day0 * TimeSpan.TicksPerDay;
+          // Days before 1 January of year 1 cannot be represented; the matching December days of
+          // year 1 fill those cells, so they still fall outside the displayed month.
+          if (ticks < 0) ticks += 365 * TimeSpan.TicksPerDay;
+          var date = new DateTime(ticks);
           date = GH_Convert.CreatePureDate(date);
 
           DateBox box = default(DateBox);
