@@ -75,6 +75,7 @@ namespace MathComponents.TimeComponents
       if (ticks < 0)
       {
         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "The total number of hours, minutes and seconds must add up to a positive time");
+        return;
       }
 
       DateTime value = GH_Convert.CreatePureTime(hours, minutes, seconds);
