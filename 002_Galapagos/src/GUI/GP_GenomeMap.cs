@@ -85,8 +85,9 @@ namespace Galapagos.GUI
 				m_psystem.ResetSystem();
 			}
 
+			List<GP_Genome> incoming = new List<GP_Genome>(genomes);
 			m_genomes.Clear();
-			m_genomes.AddRange(genomes);
+			m_genomes.AddRange(incoming);
 
 			// The distance matrix grows as N squared (1000 genomes give about 500,000 pairs), so
 			// larger populations get a message instead of a map.
