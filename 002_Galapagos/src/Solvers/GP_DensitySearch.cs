@@ -240,9 +240,9 @@ namespace Galapagos.Solvers
 
 		private double[] FindIsolatedCoordinate_NN(int searchDepth)
 		{
-			// When there are no samples yet, every score is 0. Because the comparison is >=, the
+			// When there are no samples yet, every score is 0. Because the comparison is <=, the
 			// last candidate is kept.
-			double F = 0.0;
+			double F = double.PositiveInfinity;
 			double[] BEST = null;
 
 			//A-priori, we have no idea if the sample hyperspace is asymetric, so we
@@ -261,7 +261,7 @@ namespace Galapagos.Solvers
 				}
 
 				//Bias towards new candidates, in a stochastic sense ...
-				if (F1 >= F)
+				if (F1 <= F)
 				{
 					F = F1;
 					BEST = X;
@@ -272,7 +272,7 @@ namespace Galapagos.Solvers
 
 		private double[] FindIsolatedCoordinate_AL(int searchDepth)
 		{
-			double F = 0.0;
+			double F = double.PositiveInfinity;
 			double[] BEST = null;
 
 			//Sum the distance measure over all the existing coordinates ...
@@ -287,7 +287,7 @@ namespace Galapagos.Solvers
 				}
 
 				//Bias towards new candidates, in a stochastic sense ...
-				if (F1 >= F)
+				if (F1 <= F)
 				{
 					F = F1;
 					BEST = X;
