@@ -57,12 +57,15 @@ namespace Grasshopper.Documentation
       return Create(new string[] { content });
     }
     /// <summary>
-    /// The strings passed in are never added to the collection, so every paragraph made here
-    /// renders as an empty span.
+    /// Each string passed in is added to the collection as text, and the paragraph renders
+    /// them inside a span.
     /// </summary>
     public static GH_Paragraph Create(string[] content)
     {
       GH_ContentCollection collection = new GH_ContentCollection();
+      if (content != null)
+        foreach (string s in content)
+          collection.Content.Add(GH_Text.Create(s));
 
       GH_Paragraph p = new GH_Paragraph();
       p.m_content = collection;
@@ -308,8 +311,7 @@ namespace Grasshopper.Documentation
       return CreateSharedLink(linkId, target, null);
     }
     /// <summary>
-    /// Shared links have no display text. ToString calls m_text.ToString(), so rendering one throws
-    /// NullReferenceException.
+    /// Shared links have no display text, so ToString renders an anchor with no inner text.
     /// </summary>
     public static GH_Link CreateSharedLink(string linkId, string target, string tooltip)
     {
@@ -359,7 +361,8 @@ namespace Grasshopper.Documentation
     {
       StringBuilder sb = new StringBuilder();
       sb.AppendFormat("<a href=\"{0}\" title=\"{1}\">", m_destination, m_tooltip);
-      sb.Append(m_text.ToString());
+      if (m_text != null)
+        sb.Append(m_text.ToString());
       sb.Append("</a>");
       return sb.ToString();
     }
