@@ -565,7 +565,7 @@ namespace Grasshopper
     {
       get
       {
-        List<string> list = new List<string> { DefaultUserObjectFolder };
+        List<string> list = new List<string> { DefaultClusterFolder };
         return list;
       }
     }
