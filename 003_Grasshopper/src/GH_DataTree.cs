@@ -445,13 +445,17 @@ namespace Grasshopper
 
 					if (hint != null)
 					{
-						// When a hint is given, items that fail to cast are left out, not replaced
-						// with default(T), so indices can shift.
+						// When a hint is given, items that fail to cast are replaced with
+						// default(T), so indices stay in place.
 						hint.Cast(items[j], out item);
 
 						if (item != null && item is T)
 						{
 							list.Add((T)item);
+						}
+						else
+						{
+							list.Add(default(T));
 						}
 						continue;
 					}
