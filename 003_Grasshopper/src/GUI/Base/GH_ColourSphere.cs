@@ -214,9 +214,9 @@ namespace Grasshopper.GUI.Base
 
     public bool MouseDown(MouseEventArgs e)
     {
-      // The initial grip value is overwritten in every branch that returns true. A left click
-      // outside the grip box still leaves grip mode active for MouseMove.
-      m_dragmode = DragMode.grip;
+      // The initial none value is overwritten in every branch that returns true. A click that
+      // grabs nothing leaves no drag mode active for MouseMove.
+      m_dragmode = DragMode.none;
 
       if (e.Button == MouseButtons.Left && !m_gripBox.IsEmpty && m_gripBox.Contains(e.Location))
       {
