@@ -117,7 +117,7 @@ namespace Grasshopper.GUI.Base
       {
         // Round-trips through ToString, so the value always has exactly the stored digits and
         // sign.
-        return decimal.Parse(ToString());
+        return decimal.Parse(ToString(), System.Globalization.CultureInfo.InvariantCulture);
       }
       set
       {
@@ -131,7 +131,7 @@ namespace Grasshopper.GUI.Base
         m_pos1 = m_pos0;
         value = Math.Abs(value);
 
-        string text = value.ToString(static_Value_format);
+        string text = value.ToString(static_Value_format, System.Globalization.CultureInfo.InvariantCulture);
 
         int index = text.IndexOf(".");
         if (index < 0)
@@ -196,7 +196,7 @@ namespace Grasshopper.GUI.Base
           text += "0";
         }
         text += "1";
-        return decimal.Parse(text);
+        return decimal.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
       }
     }
 
@@ -300,7 +300,7 @@ namespace Grasshopper.GUI.Base
             text += ".";
           text += "9";
         }
-        decimal val1 = decimal.Parse(text);
+        decimal val1 = decimal.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
         return Math.Min(val1, m_max);
       }
     }
@@ -319,7 +319,7 @@ namespace Grasshopper.GUI.Base
             text += ".";
           text += "9";
         }
-        decimal val1 = decimal.Parse(text);
+        decimal val1 = decimal.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
         return Math.Max(val1, m_min);
       }
     }
@@ -590,11 +590,13 @@ namespace Grasshopper.GUI.Base
       {
         for (int i = 0; i <= DigitCount - 1; i++)
           m_digit0[i] = m_digit1[i];
+        m_pos0 = m_pos1;
       }
       else
       {
         for (int i = 0; i <= DigitCount - 1; i++)
           m_digit1[i] = m_digit0[i];
+        m_pos1 = m_pos0;
       }
       m_offset = 0;
       LimitValue();
