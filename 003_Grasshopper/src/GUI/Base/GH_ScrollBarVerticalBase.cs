@@ -97,14 +97,14 @@ namespace Grasshopper.GUI.Base
         return rail; // No scrollbar needed.
 
       double gripNormalised = (double)Display / (double)Content;
-      // The grip height uses the display size rather than the rail size. With a display of 100 and
-      // content of 400 the grip is 25.
-      double gripHeight = Display * gripNormalised;
+      // The grip height uses the rail size. With a display of 100 and content of 400 the grip is a
+      // quarter of the rail.
+      double gripHeight = rail.Height * gripNormalised;
       if (gripHeight < Minimum)
         gripHeight = Minimum;
 
-      // The travel is also measured on the display and not on rail.Height.
-      double gripBuffer = Display - gripHeight;
+      // The travel is also measured on rail.Height.
+      double gripBuffer = rail.Height - gripHeight;
       double gripOffset = rail.Y + OffsetNormalised * gripBuffer;
 
       double gripBottom = gripOffset + gripHeight;
