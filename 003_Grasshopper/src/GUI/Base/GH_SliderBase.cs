@@ -688,7 +688,7 @@ namespace Grasshopper.GUI.Base
               return (decimal).1;
             // Builds 10^-digits exactly in decimal. Example: 3 places parse "0.001".
             string s = new string('0', DecimalPlaces - 1);
-            return decimal.Parse("0." + s + "1");
+            return decimal.Parse("0." + s + "1", System.Globalization.CultureInfo.InvariantCulture);
 
           case GH_SliderAccuracy.Integer:
             return (decimal)1.0;
