@@ -263,6 +263,15 @@ namespace Grasshopper.GUI.Canvas
 
       return true;
     }
+
+    public override bool CanDeleteWire(IGH_Param source, IGH_Param target)
+    {
+      foreach (var v in RelevantValidators())
+        if (!v.CanDeleteWire(source, target))
+          return false;
+
+      return true;
+    }
     #endregion
 
     #region GUI Restriction support
