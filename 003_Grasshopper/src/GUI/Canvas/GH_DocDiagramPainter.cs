@@ -229,6 +229,8 @@ namespace Grasshopper.GUI.Canvas
           continue;
         if (obj is GH_Group)
           continue;
+        if (obj is GH_ClusterInputHook || obj is GH_ClusterOutputHook)
+          continue;
 
         var rec = GH_Convert.ToRectangle(obj.Attributes.Bounds);
         rec = MapRectangle(rec);
@@ -243,6 +245,8 @@ namespace Grasshopper.GUI.Canvas
         if (obj is GH_Markup)
           continue;
         if (obj is GH_Group)
+          continue;
+        if (obj is GH_ClusterInputHook || obj is GH_ClusterOutputHook)
           continue;
         if (obj is GH_Scribble)
         {
