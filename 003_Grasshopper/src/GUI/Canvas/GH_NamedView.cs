@@ -112,12 +112,12 @@ namespace Grasshopper.GUI.Canvas
             if (target.X < region.X)
                 dx = region.X - target.X;
             else if (target.X > region.Right)
-                dx = target.X - region.Right;
+                dx = region.Right - target.X;
 
             if (target.Y < region.Y)
                 dy = region.Y - target.Y;
             else if (target.Y > region.Bottom)
-                dy = target.Y - region.Bottom;
+                dy = region.Bottom - target.Y;
 
             this.m_point.X = view.Tx + dx;
             this.m_point.Y = view.Ty + dy;
