@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using Eto.Forms;
 using Grasshopper.GUI.Base;
 
@@ -56,7 +57,7 @@ namespace Grasshopper.GUI.Canvas
             m_view = view;
 
             txtName.Text = view.Name;
-            txtAnchor.Text = string.Format("{0:0.0}, {1:0.0}", view.Point.X, view.Point.Y);
+            txtAnchor.Text = string.Format(CultureInfo.InvariantCulture, "{0:0.0}, {1:0.0}", view.Point.X, view.Point.Y);
 
             // Converts the factor to a percentage at two decimals and clamps it to 5..1000 before
             // it reaches the scroller; e.g. a zoom of 0.456 rounds to 0.46 and shows 46.
@@ -154,13 +155,13 @@ namespace Grasshopper.GUI.Canvas
                 float x = 0f;
                 float y = 0f;
 
-                if (float.TryParse(pieces[0], out x) == false)
+                if (float.TryParse(pieces[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) == false)
                 {
                     txtAnchor.BackgroundColor = Eto.Drawing.Colors.Red;
                     return;
                 }
 
-                if (float.TryParse(pieces[1], out y) == false)
+                if (float.TryParse(pieces[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y) == false)
                 {
                     txtAnchor.BackgroundColor = Eto.Drawing.Colors.Red;
                     return;
@@ -170,7 +171,7 @@ namespace Grasshopper.GUI.Canvas
                 m_view.Point = point;
                 // Rewrites the text to one decimal, e.g. "12.345, 7" becomes "12.3, 7.0", though
                 // the stored point keeps full precision.
-                txtAnchor.Text = string.Format("{0:0.0}, {1:0.0}", x, y);
+                txtAnchor.Text = string.Format(CultureInfo.InvariantCulture, "{0:0.0}, {1:0.0}", x, y);
             }
             else
             {
