@@ -266,7 +266,7 @@ namespace Grasshopper.GUI.Canvas
       if (value == Zoom) { return; }
       if (adjustTarget)
       {
-        PointF mid = MidPoint;
+        PointF mid = ControlMidPoint;
         Rhino.Geometry.Vector3d vec = new Rhino.Geometry.Vector3d(Tx - mid.X, Ty - mid.Y, 0.0);
         // Uses the old m_zoom, so Zoom must be assigned only after the target has moved.
         vec *= value / m_zoom;
