@@ -2287,8 +2287,8 @@ namespace Grasshopper.GUI
     {
       // Circle of radius 30 % of the smaller side, centred left of and below the middle. The three
       // corners sit 120° apart on it.
-      double xxx = control.Left + 0.4 * control.Width;
-      double yyy = control.Top + 0.6 * control.Height;
+      double xxx = control.ClientRectangle.X + 0.4 * control.Width;
+      double yyy = control.ClientRectangle.Y + 0.6 * control.Height;
       double rrr = Math.Min(control.Height, control.Width) * 0.3;
       Circle arc = new Circle(new Point3d(xxx, yyy, 0.0), rrr);
 
