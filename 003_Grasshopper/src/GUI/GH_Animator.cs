@@ -656,7 +656,7 @@ namespace Grasshopper.GUI
 					factor = -Math.Cos(factor * 0.5 * Math.PI) + 1.0;
 					break;
 				case GH_Interpolation.EaseOut:
-					factor = -Math.Cos(factor * 0.5 * Math.PI) + 1.0;
+					factor = Math.Sin(factor * 0.5 * Math.PI);
 					break;
 				case GH_Interpolation.EaseInAndOut:
 					// The curve (1 - cos(pi f)) / 2 is slow at both ends; f = 0.25 gives about
