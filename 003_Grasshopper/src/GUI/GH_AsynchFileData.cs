@@ -219,11 +219,19 @@ namespace Grasshopper.GUI
 
     private void TriggerTimer()
     {
-      if (m_timer != null && m_period.Ticks > 0)
+      Timer tim = m_timer;
+      if (tim != null && m_period.Ticks > 0)
       {
         // A period of -10000 ticks (-1 ms) disables repeats. The timer fires once and is re-armed
         // only after each read ends, so polls never stack up.
-        m_timer.Change(m_period, new TimeSpan(-10000));
+        try
+        {
+          tim.Change(m_period, new TimeSpan(-10000));
+        }
+        catch (ObjectDisposedException)
+        {
+          // Timer may have been disposed.
+        }
       }
     }
 
@@ -294,7 +302,7 @@ namespace Grasshopper.GUI
 
     public void StartPeriodicUpdate(int period)
     {
-      StartPeriodicUpdate(new TimeSpan(10000 * period));
+      StartPeriodicUpdate(new TimeSpan(10000L * period));
     }
 
     public void StartPeriodicUpdate(TimeSpan period)
