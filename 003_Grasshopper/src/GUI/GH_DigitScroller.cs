@@ -442,7 +442,10 @@ namespace Grasshopper.GUI
       if (!GH_Convert.ToDouble(text, ref value, GH_Conversion.Secondary))
         return;
 
-      m_scroller.Value = System.Convert.ToDecimal(value);
+      decimal dec;
+      try { dec = System.Convert.ToDecimal(value); }
+      catch (OverflowException) { return; }
+      m_scroller.Value = dec;
       m_scroller.OnValueChanged(false);
     }
 
@@ -452,7 +455,11 @@ namespace Grasshopper.GUI
     protected override bool Input_Parse(string text)
     {
       double x = 0.0;
-      return GH_Convert.ToDouble(text, ref x, GH_Conversion.Secondary);
+      if (!GH_Convert.ToDouble(text, ref x, GH_Conversion.Secondary))
+        return false;
+      try { System.Convert.ToDecimal(x); }
+      catch (OverflowException) { return false; }
+      return true;
     }
 
   }
