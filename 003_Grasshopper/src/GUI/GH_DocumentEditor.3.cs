@@ -475,7 +475,7 @@ namespace Grasshopper.GUI
                 if (!File.Exists(filename)) return false;
 
                 // Hide the editor while the file is located and any recovery prompt is shown. It
-                // is shown again before the normal open below.
+                // is shown again before each return below.
                 Commands.ShowGrasshopperEditor(false);
 
                 // A negative index means the file is not open yet. Only then is an auto-save copy
@@ -533,6 +533,7 @@ namespace Grasshopper.GUI
                                         doc3.Document.Modified();
                                         doc3.Document.NewSolution(true);
                                         this.Canvas.Select();
+                                        Commands.ShowGrasshopperEditor(true);
                                         return true;
                                     }
                                     break;
@@ -548,7 +549,10 @@ namespace Grasshopper.GUI
                                         // whole open fails and returns false.
                                         autoSaveDoc.Document.FilePath = Path.Combine(Path.GetDirectoryName(filename), string.Format("{0}_autosave{1}", Path.GetFileNameWithoutExtension(filename), Path.GetExtension(filename)));
                                         if (!autoSaveDoc.SaveAs())
+                                        {
+                                            Commands.ShowGrasshopperEditor(true);
                                             return false;
+                                        }
                                     }
                                     break;
                             }
@@ -596,7 +600,7 @@ namespace Grasshopper.GUI
             gs.AddOption("Browse");
             String filename = null;
 
-            switch (gs.Get())
+            switch (gs.GetLiteralString())
             {
                 case GetResult.String:
                     filename = gs.StringResult();
