@@ -266,7 +266,7 @@ namespace Grasshopper.GUI
     /// </summary>
     private void PresetSelectedChanged(object sender, EventArgs e)
     {
-      foreach (GH_PreviewPreset thumb in flwThumbs.Children.OfType<GH_PreviewPreset>())
+      foreach (GH_PreviewPreset thumb in flwThumbs.Items.Select(r => r.ToSwf()).OfType<GH_PreviewPreset>())
       {
         if (ReferenceEquals(thumb, sender)) continue;
         thumb.Selected = false;
