@@ -371,7 +371,7 @@ namespace Grasshopper.GUI
                 if (fr.Bottom > wa.Bottom)
                     fr.Y = wa.Bottom - fr.Height;
 
-                m_forms[i].SetDesktopBounds(fr.X, fr.Y, fr.Width, fr.Height);
+                m_forms[i].SetBounds(fr.X, fr.Y, fr.Width, fr.Height);
             }
             m_ignore_dialog_events = false;
             // Updated only after every child is placed, so the next call compares against the
