@@ -935,8 +935,8 @@ namespace Grasshopper.GUI
       Rhino.Geometry.Circle circle = new Rhino.Geometry.Circle(new Rhino.Geometry.Point3d(center.X, center.Y, 0.0), radius);
 
       double angle1 = -0.5 * Math.PI;
-      double angle2 = angle1;
-      double angle3 = angle1;
+      double angle2 = angle1 + 2.0 * Math.PI / 3.0;
+      double angle3 = angle2 + 2.0 * Math.PI / 3.0;
       double delta = 0.1;
 
       Rhino.Geometry.Point3d pt1a = circle.PointAt(angle1 - delta);
