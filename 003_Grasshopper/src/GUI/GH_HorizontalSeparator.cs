@@ -51,6 +51,9 @@ namespace Grasshopper.GUI
       // Painting exceptions are swallowed so a drawing failure never crashes the host UI.
       try
       {
+        // The background is cleared explicitly only on Windows.
+        if (HostUtils.RunningOnWindows) e.Graphics.Clear(this.BackColor);
+
         // Controls narrower than 3 px or shorter than 2 px have nothing to draw on.
         if (this.Width < 3) return;
         if (this.Height < 2) return;
