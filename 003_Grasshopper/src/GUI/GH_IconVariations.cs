@@ -50,7 +50,7 @@ namespace Grasshopper.GUI
       if (icon == null)
         throw new ArgumentNullException("icon");
 
-      // The greyscale entries are called as 3,2,1,0 because _IconGreyScale3 is the full greyscale.
+      // The greyscale entries are called as 0,1,2,3 because _IconGreyScale3 is the full greyscale.
       // That puts them in the order of the 25%…100% labels. The saturation entries run 0..3, from
       // -0.25 to -1.00.
       return new List<Bitmap>()
@@ -58,7 +58,7 @@ namespace Grasshopper.GUI
         (Bitmap)icon.Clone(), _IconWhiteGridBackground(icon), _IconBlackNewTopOverlay(icon), _IconBlackNewBottomOverlay(icon),
         _IconWhiteAdditionTL(icon), _IconWhiteAdditionTR(icon), _IconWhiteAdditionLR(icon), _IconWhiteAdditionLL(icon),
         _IconBlackAdditionTL(icon), _IconBlackAdditionTR(icon), _IconBlackAdditionLR(icon), _IconBlackAdditionLL(icon),
-        _IconGreyScale3(icon), _IconGreyScale2(icon), _IconGreyScale1(icon), _IconGreyScale0(icon),
+        _IconGreyScale0(icon), _IconGreyScale1(icon), _IconGreyScale2(icon), _IconGreyScale3(icon),
         _IconSatScale0(icon), _IconSatScale1(icon), _IconSatScale2(icon), _IconSatScale3(icon),
         _IconDropShadow0(icon), _IconDropShadow1(icon), _IconDropShadow2(icon), _IconDropShadow3(icon),
         _TintCustomColour(icon, Color.FromArgb(255, 0, 20)), _TintCustomColour(icon, Color.FromArgb(255, 65, 0)),
