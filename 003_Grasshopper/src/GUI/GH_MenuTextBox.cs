@@ -48,6 +48,7 @@ namespace Grasshopper.GUI
       // The starting text is kept so Cancel can restore it.
       m_originalText = nText;
       m_dropDown = nDropDown;
+      m_dropDown.Closed += new ToolStripDropDownClosedEventHandler(this.DropDownClosed);
       m_textItem = new MenuTextItem();
       m_textItem.Text = nText;
       m_textItem.BorderStyle = BorderStyle.FixedSingle;
@@ -141,6 +142,12 @@ namespace Grasshopper.GUI
       CreateCommitCancelItems(false);
       if (m_commitItem != null) m_commitItem.Enabled = true;
       if (m_cancelItem != null) m_cancelItem.Enabled = true;
+    }
+    private void DropDownClosed(object sender, ToolStripDropDownClosedEventArgs e)
+    {
+      if (m_lockFocus == false) return;
+      foreach (ToolStripDropDown item in CascadingDropDowns())
+        item.Enabled = true;
     }
     private void TextItemTextChanged(object sender, EventArgs e)
     {
