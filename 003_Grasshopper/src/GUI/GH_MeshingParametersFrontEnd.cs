@@ -114,18 +114,21 @@ namespace Grasshopper.GUI
         {
             if (m_parameters != null)
                 m_parameters.RefineGrid = (RefineGrid.Checked == true);
+            OnMeshingParametersChanged();
         }
 
         private void SimplePlanes_CheckedChanged(object sender, EventArgs e)
         {
             if (m_parameters != null)
                 m_parameters.SimplePlanes = (SimplePlanes.Checked == true);
+            OnMeshingParametersChanged();
         }
 
         private void JaggedSeams_CheckedChanged(object sender, EventArgs e)
         {
             if (m_parameters != null)
                 m_parameters.JaggedSeams = (JaggedSeams.Checked == true);
+            OnMeshingParametersChanged();
         }
 
 
@@ -133,18 +136,21 @@ namespace Grasshopper.GUI
         {
             if (m_parameters != null)
                 m_parameters.GridMinCount = Convert.ToInt32(MinimumGridCount.Value);
+            OnMeshingParametersChanged();
         }
 
         private void MaximumGridCount_ValueChanged(object sender, GH_DigitScrollerEventArgs e)
         {
             if (m_parameters != null)
                 m_parameters.GridMaxCount = Convert.ToInt32(MaximumGridCount.Value);
+            OnMeshingParametersChanged();
         }
 
         private void GridAmplification_ValueChanged(object sender, GH_DigitScrollerEventArgs e)
         {
             if (m_parameters != null)
                 m_parameters.GridAmplification = (double)GridAmplification.Value;
+            OnMeshingParametersChanged();
         }
 
         private void GridAngle_ValueChanged(object sender, GH_DigitScrollerEventArgs e)
@@ -154,36 +160,42 @@ namespace Grasshopper.GUI
             // within 0 to π/2.
             if (m_parameters != null)
                 m_parameters.GridAngle = RhinoMath.ToRadians((double)GridAngle.Value);
+            OnMeshingParametersChanged();
         }
 
         private void GridAspectRatio_ValueChanged(object sender, GH_DigitScrollerEventArgs e)
         {
             if (m_parameters != null)
                 m_parameters.GridAspectRatio = (double)GridAspectRatio.Value;
+            OnMeshingParametersChanged();
         }
 
         private void MinimumEdgeLength_ValueChanged(object sender, GH_DigitScrollerEventArgs e)
         {
             if (m_parameters != null)
                 m_parameters.MinimumEdgeLength = (double)MinimumEdgeLength.Value;
+            OnMeshingParametersChanged();
         }
 
         private void MaximumEdgeLength_ValueChanged(object sender, GH_DigitScrollerEventArgs e)
         {
             if (m_parameters != null)
                 m_parameters.MaximumEdgeLength = (double)MaximumEdgeLength.Value;
+            OnMeshingParametersChanged();
         }
 
         private void Tolerance_ValueChanged(object sender, GH_DigitScrollerEventArgs e)
         {
             if (m_parameters != null)
                 m_parameters.Tolerance = (double)Tolerance.Value;
+            OnMeshingParametersChanged();
         }
 
         private void RelativeTolerance_ValueChanged(object sender, GH_DigitScrollerEventArgs e)
         {
             if (m_parameters != null)
                 m_parameters.RelativeTolerance = (double)RelativeTolerance.Value;
+            OnMeshingParametersChanged();
         }
 
         private void RefineAngle_ValueChanged(object sender, GH_DigitScrollerEventArgs e)
@@ -192,6 +204,7 @@ namespace Grasshopper.GUI
             // within 0 to π/2.
             if (m_parameters != null)
                 m_parameters.RefineAngle = RhinoMath.ToRadians((double)RefineAngle.Value);
+            OnMeshingParametersChanged();
         }
         #endregion
 
