@@ -177,17 +177,23 @@ namespace Grasshopper.GUI
           // Values that come before any path line go into branch {0}.
           GH_Path main = new GH_Path(0);
 
-          // each line is a child proxy
-          foreach (string textLine in this.DataBox.Lines)
+          // each line is a child proxy; the empty line after the final line break is not an item
+          string[] lines = this.DataBox.Lines;
+          int lineCount = lines.Length;
+          if (lineCount > 0 && string.IsNullOrEmpty(lines[lineCount - 1])) lineCount--;
+          foreach (string textLine in lines.Take(lineCount))
           {
             string line = textLine;
 
             try
             {
               if (line == null) line = string.Empty;
-              // Empty lines are skipped here and add nothing to the tree, even though the
-              // blank-line tooltip says otherwise.
-              if (line.Length == 0) continue;
+              // Empty lines become null items, as the blank-line tooltip says.
+              if (line.Length == 0)
+              {
+                tree.Append(default(T), main);
+                continue;
+              }
 
               // Only lines that start with the colon, with no leading whitespace, can match;
               // trimming happens only after the match.
