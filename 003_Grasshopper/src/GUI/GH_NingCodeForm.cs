@@ -76,7 +76,14 @@ namespace Grasshopper.GUI
                 m_codeText = "Copy/Paste this code into the Ning sign-up page:";
                 m_codeColor = SystemColors.ControlText;
 
-                this.Invoke(new Action(AssignMessage));
+                try
+                {
+                    this.Invoke(new Action(AssignMessage));
+                }
+                catch (ObjectDisposedException)
+                { }
+                catch (InvalidOperationException)
+                { }
             }
         }
 
