@@ -717,9 +717,8 @@ namespace Grasshopper.GUI
 
         protected void FormatTextBox()
         {
-            // The raw Value is shown, not FormatNumber's result, so Decimals does not affect this
-            // text.
-            txtContent.Text = string.Format("{0}{1}{2}", m_prefix, Value, m_suffix);
+            // The Value is shown through FormatNumber, so Decimals sets the displayed precision.
+            txtContent.Text = string.Format("{0}{1}{2}", m_prefix, FormatNumber(Value), m_suffix);
             txtContent.Refresh();
         }
 
