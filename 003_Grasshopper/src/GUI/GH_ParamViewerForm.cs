@@ -503,6 +503,7 @@ namespace Grasshopper.GUI
 
             // The data view walks the paths in the same order as the topology view, so both panes
             // list branches alike.
+            if (m_param.VolatileData != null)
             for (int i = 0; i <= m_param.VolatileData.PathCount - 1; i++)
             {
                 GH_Path path = m_param.VolatileData.Path(i);
