@@ -57,7 +57,7 @@ namespace Grasshopper.GUI
           Tracing.Assert(new Guid("{0B8FA3D9-0D2B-42cd-958B-3C7E3E918B7B}"), "GH_PointCurveParamEditor::SetPoint can only be called for points that reference curves or edges");
           break;
       }
-      LoadPointReferenceSettings();
+      LoadPointReferenceSettings(pt.ReferenceType());
     }
     /// <summary>
     /// Writes the chosen type and the slider value back into the point loaded with LoadPoint, which
@@ -92,14 +92,14 @@ namespace Grasshopper.GUI
     /// Also runs whenever the list selection changes, and setting SelectedIndex below calls it
     /// again.
     /// </summary>
-    private void LoadPointReferenceSettings()
+    private void LoadPointReferenceSettings(GH_PointRefType type)
     {
       // Widens the number box first so the Value assignments below are not rejected by the
       // previous range.
       this.numValue.Minimum = Decimal.MaxValue * -1;
       this.numValue.Maximum = Decimal.MaxValue;
 
-      switch (m_pt.ReferenceType())
+      switch (type)
       {
         case GH_PointRefType.curve_ratio:
           lstType.SelectedIndex = 0;
@@ -182,7 +182,8 @@ namespace Grasshopper.GUI
     }
     private void lstType_SelectedIndexChanged(object sender, System.EventArgs e)
     {
-      LoadPointReferenceSettings();
+      // The chosen type is shown; the point gets it only from SetDataToPoint.
+      LoadPointReferenceSettings(GH_PointRefType.curve_ratio + this.lstType.SelectedIndex);
     }
 
     [DebuggerNonUserCode]
