@@ -1415,6 +1415,7 @@ namespace Grasshopper.GUI
         // The crop is clipped to the panel so a frame dragged partly off-screen can't produce a
         // bitmap larger than the visible area.
         rec = Rectangle.Intersect(rec, ImagePanel.ClientRectangle);
+        if (rec.Width <= 0 || rec.Height <= 0) rec = new Rectangle(0, 0, CanvasImage.Width, CanvasImage.Height);
         bmp = new Bitmap(rec.Width, rec.Height, PixelFormat.Format32bppArgb);
         dx = -rec.X;
         dy = -rec.Y;
