@@ -518,7 +518,14 @@ namespace Grasshopper.GUI
       double y = 0;
       if (GH_Convert.ToDouble(text, ref y, GH_Conversion.Secondary))
       {
-        m_slider.Value = Convert.ToDecimal(y);
+        try
+        {
+          m_slider.Value = Convert.ToDecimal(y);
+        }
+        catch (OverflowException)
+        {
+          m_slider.Value = y > 0 ? m_slider.Maximum : m_slider.Minimum;
+        }
         Invalidate();
       }
     }
