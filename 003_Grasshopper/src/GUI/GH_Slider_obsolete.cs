@@ -607,7 +607,7 @@ namespace Grasshopper.GUI
     /// <param name="wParam">Specifies additional message-specific information.</param>
     /// <param name="lParam">Specifies additional message-specific information.</param>
     /// <returns>The result of the message processing; it depends on the message sent.</returns>
-    [DllImport("user32.dll", EntryPoint = "SendMessage", ExactSpelling = true, SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
+    [DllImport("user32.dll", EntryPoint = "SendMessage", ExactSpelling = false, SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
     public static extern IntPtr SendMessage(IntPtr hWnd, int msg, int wParam, IntPtr lParam);
     #endregion
 
