@@ -277,6 +277,7 @@ namespace Grasshopper.GUI
 
       // Draws a fading etched line down the centre of the region, behind the grip.
       GH_GraphicsUtil.EtchFadingVertical(e.Graphics, region.Top, region.Bottom, Convert.ToInt32(Math.Floor(region.X + region.Width * 0.5) + 1), 255, 50);
+      if (grip.IsEmpty) { return; }
 
       Color grip_start = GH_GraphicsUtil.BlendColour(SystemColors.Control, SystemColors.ControlDark, 0);
       Color grip_end = GH_GraphicsUtil.BlendColour(SystemColors.Control, SystemColors.ControlDark, 0.5);
