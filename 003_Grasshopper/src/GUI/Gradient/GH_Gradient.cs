@@ -48,6 +48,7 @@ namespace Grasshopper.GUI.Gradient
                 // A canvas menu strip disposes itself once closed, picker and all.
                 ToolStripDropDownMenu menu = new Canvas.GH_CanvasMenuStrip();
                 menu.Width = 200;
+                menu.Closed += (s, args) => m_gradient.OnGradientChanged();
                 GH_DocumentObject.Menu_AppendCustomItem(menu, picker, Menu_ColourPickerKeyDown, true, 200, true);
                 menu.Show(Cursor.Position);
             }
