@@ -231,7 +231,7 @@ namespace Grasshopper.GUI.HTML
 
       // Ordered by selector, then by property count, then by the properties pairwise; comments
       // take no part in the order.
-      int rc = m_selector.CompareTo(other.m_selector);
+      int rc = string.Compare(m_selector, other.m_selector);
       if (rc != 0)
         return rc;
 
