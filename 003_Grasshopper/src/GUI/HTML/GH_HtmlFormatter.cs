@@ -212,10 +212,10 @@ namespace Grasshopper.GUI.HTML
       }
       if (m_link_contact != null)
       {
-        // Falls back to the source name for the mail subject; this needs a source whenever a
-        // contact is set without a title.
+        // Falls back to the source name for the mail subject when a source is available and no
+        // title is set.
         string title = this.Title;
-        if (title == null)
+        if (title == null && m_source != null)
         {
           title = m_source.Name;
         }
