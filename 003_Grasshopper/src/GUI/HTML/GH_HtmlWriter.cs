@@ -212,7 +212,7 @@ namespace Grasshopper.GUI.HTML
 
     private void WriteHTMLDocumentStart()
     {
-      AddLine("<DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.0//EN\" \"http://www.w3.org/TR/REC-html40/strict.dtd\">");
+      AddLine("<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.0//EN\" \"http://www.w3.org/TR/REC-html40/strict.dtd\">");
       AddLine("<html>");
       IncrementIndentation();
     }
