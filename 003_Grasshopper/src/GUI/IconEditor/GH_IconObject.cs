@@ -65,8 +65,8 @@ namespace Grasshopper.GUI.IconEditor
     {
       get
       {
-        // Built lazily on first access; nothing shown here clears it after Size changes, so a size
-        // change is not reflected until the image is rebuilt.
+        // Built lazily on first access; Resize clears it, so the next access rebuilds it at the
+        // new size.
         if (m_image == null) CreateImage();
         return m_image;
       }
@@ -94,6 +94,7 @@ namespace Grasshopper.GUI.IconEditor
       // be scaled by the new size twice.
       m_pivot = RemapCoordinate(m_pivot, m_size, newSize);
       m_size = newSize;
+      DestroyImage();
     }
     #endregion
 
