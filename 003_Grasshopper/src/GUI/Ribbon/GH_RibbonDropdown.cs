@@ -234,10 +234,12 @@ namespace Grasshopper.GUI.Ribbon
 
       // Split into chunks of at most 15 rows, then count columns from the even chunk size, capped
       // at two. Example: 32 items give 3 chunks, chunk size 10, 4 columns, capped to 2. An empty
-      // list gives 0 chunks and a division by zero before the cap is reached.
+      // list still gets one column.
       int chunkcount = (int)Math.Ceiling(safe_proxies.Count / 15.0);
       int chuncksize = (int)Math.Floor(safe_proxies.Count / (double)chunkcount);
       int columncount = (int)Math.Ceiling(safe_proxies.Count / (double)chuncksize);
+      if (safe_proxies.Count == 0)
+        columncount = 1;
       if (columncount > 2)
         columncount = 2;
 
