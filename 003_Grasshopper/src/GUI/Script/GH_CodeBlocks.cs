@@ -121,11 +121,11 @@ namespace Grasshopper.GUI.Script
                 return;
             }
 
-            // With no newline present the original string is kept as one block; StringSplit
-            // returns exactly one chunk in that case.
+            // With a single chunk that chunk is kept as one block; StringSplit returns exactly one
+            // chunk when no newline is present or only a trailing one.
             if (lines.Count < 2)
             {
-                Add(new GH_CodeBlock(line, @readonly));
+                Add(new GH_CodeBlock(lines[0], @readonly));
                 return;
             }
 
