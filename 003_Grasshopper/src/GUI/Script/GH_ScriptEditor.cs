@@ -138,6 +138,7 @@ namespace Grasshopper.GUI.Script
       // the form is shown.
       Instances.DocumentServer.DocumentRemoved += this.ServerDocumentRemoved;
       Instances.DocumentServer.DocumentAdded += this.ServerDocumentAdded;
+      this.AddDocumentHandlers();
 
       foreach (var button in this.Buttons)
       {
@@ -159,6 +160,7 @@ namespace Grasshopper.GUI.Script
     {
       Instances.DocumentServer.DocumentRemoved -= this.ServerDocumentRemoved;
       Instances.DocumentServer.DocumentAdded -= this.ServerDocumentAdded;
+      this.RemoveDocumentHandlers();
     }
 
     private EditorState State
