@@ -253,13 +253,13 @@ namespace Grasshopper.GUI.SettingsControls
             CustomMeshRadio = new Eto.Forms.RadioButton() { Text = "Custom preview meshes" };
             CustomMeshRadio.ToolTip = "Use custom meshing settings for all preview geometry";
             Panel4 = new Eto.Forms.ImageView() { Image = Grasshopper.EtoResources.Res_CanvasToolbar.Preview_PreviewMeshCustom_24x24 };
-            RhinoMeshRadio = new Eto.Forms.RadioButton() { Text = "Rhino preview meshes" };
+            RhinoMeshRadio = new Eto.Forms.RadioButton(CustomMeshRadio) { Text = "Rhino preview meshes" };
             RhinoMeshRadio.ToolTip = "Use Rhino meshing settings for all preview geometry";
             Panel3 = new Eto.Forms.ImageView() { Image = Grasshopper.EtoResources.Res_CanvasToolbar.Preview_PreviewMeshDocument_24x24 };
-            SmoothMeshRadio = new Eto.Forms.RadioButton() { Text = "Smooth preview meshes" };
+            SmoothMeshRadio = new Eto.Forms.RadioButton(CustomMeshRadio) { Text = "Smooth preview meshes" };
             SmoothMeshRadio.ToolTip = "Use high quality meshing for all preview geometry";
             Panel2 = new Eto.Forms.ImageView() { Image = Grasshopper.EtoResources.Res_CanvasToolbar.Preview_PreviewMeshSmooth_24x24 };
-            CoarseMeshRadio = new Eto.Forms.RadioButton() { Text = "Coarse preview meshes" };
+            CoarseMeshRadio = new Eto.Forms.RadioButton(CustomMeshRadio) { Text = "Coarse preview meshes" };
             CoarseMeshRadio.ToolTip = "Use low quality meshing for all preview geometry";
             Panel1 = new Eto.Forms.ImageView() { Image = Grasshopper.EtoResources.Res_CanvasToolbar.Preview_PreviewMeshCoarse_24x24 };
             PanelNoMeshIcon = new Eto.Forms.ImageView() { Image = Grasshopper.EtoResources.Res_CanvasToolbar.Preview_PreviewMeshNone_24x24 };
@@ -274,7 +274,7 @@ namespace Grasshopper.GUI.SettingsControls
             Separator1.TabIndex = 1;
             GumballCheck = new Eto.Forms.CheckBox() { Text = "Display Gumballs" };
             GumballCheck.ToolTip = "Draw Gumballs for local data in selected Point and Rectangle parameters";
-            NoMeshRadio = new Eto.Forms.RadioButton() { Text = "No preview meshes" };
+            NoMeshRadio = new Eto.Forms.RadioButton(CustomMeshRadio) { Text = "No preview meshes" };
             NoMeshRadio.ToolTip = "Disable meshing for all preview geometry";
 
             Items.Add(
