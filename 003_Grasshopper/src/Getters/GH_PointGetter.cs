@@ -236,7 +236,9 @@ namespace Grasshopper.Getters
               result = GetPointOnCurveDistance(@base, ref pt, false);
               break;
 
-            default: break;
+            default:
+              result = GH_PointGetterResult.cancel;
+              break;
           }
           switch (result)
           {
