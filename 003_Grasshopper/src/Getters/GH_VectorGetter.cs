@@ -86,10 +86,10 @@ namespace Grasshopper.Getters
             switch (res)
             {
               case GetResult.Point:
-                // Uses the line tracked by mouse movement, not the picked point, so the vector
-                // reflects the last mouse position.
-                rc.Add(new GH_Vector(getter.m_line.Direction));
-                preview.AddVector(getter.m_line);
+                // The vector runs from the base point to the picked point.
+                Line line = new Line(getter.m_base, getter.Point());
+                rc.Add(new GH_Vector(line.Direction));
+                preview.AddVector(line);
                 preview.Redraw();
                 break;
 
