@@ -187,8 +187,8 @@ namespace Grasshopper.Kernel.Components
       List<GH_TreeRules> masks = null;
       List<GH_Path> paths = null;
       if (!GetMasksAndPaths(DA, ref masks, ref paths)) { return; }
-      // The mismatch is reported, but the solution still continues after it.
-      if (masks.Count != paths.Count) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Path search/replace requires equal numbers of search masks and paths."); }
+      // The mismatch is reported and the solution stops there.
+      if (masks.Count != paths.Count) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Path search/replace requires equal numbers of search masks and paths."); return; }
 
       // Gap logic is disabled because the whole output tree is written directly below instead of
       // through iteration.
