@@ -80,21 +80,31 @@ namespace Grasshopper.Kernel.Components {
 
       while (true) {
         Int32 match = -1;
+        bool done = false;
         // Compares the first index of every path; a path of length one stops the scan, since
         // removing its only index would leave an empty path.
         foreach (var lbr in paths) {
-          if (lbr.Count == 1)
+          if (lbr.Count == 1) {
+            done = true;
             break;
+          }
           if (match < 0)
             match = lbr[0];
-          else if (match != lbr[0])
+          else if (match != lbr[0]) {
+            done = true;
             break;
+          }
         }
+        if (done)
+          break;
 
         foreach (var lbr in paths) {
           lbr.RemoveAt(0);
         }
       }
+
+      for (Int32 i = 0; i <= (input.PathCount - 1); i++)
+        output.AppendRange(input.Branches[i], new GH_Path(paths[i].ToArray()));
     }
 
     /// <summary>
