@@ -273,7 +273,7 @@ namespace Grasshopper.Kernel.Components
             // Taken from a fresh instance so the parameter keeps its named values 1 to 9 and
             // default of 7.
             IGH_Param tag_param = newComponent.Params.Input[4];
-            newComponent.Params.UnregisterOutputParameter(tag_param, true);
+            newComponent.Params.UnregisterInputParameter(tag_param, true);
 
             // Create new component
             IGH_Component new_component = GH_UpgradeUtil.SwapComponents(target_component, UpgradeTo);
