@@ -220,8 +220,8 @@ namespace Grasshopper.Kernel.Data
     public static void PerformLexicalReplace<T>(GH_Lexer source, GH_Lexer target, IGH_Structure structure_in, GH_Structure<T> structure_out) where T : IGH_Goo
     {
       //assertions
-      if (source.Path.Count == 0) return;
-      if (target.Path.Count == 0) return;
+      if (source.Path == null || source.Path.Count == 0) return;
+      if (target.Path == null || target.Path.Count == 0) return;
       
       // Most simple procedure.
       // Simple path, simple target that does not require consolidation and so do not require expression parsing.
