@@ -68,6 +68,7 @@ namespace Grasshopper.Kernel.Data
       // member below 100 that is not above the limit.
       var idx = 0;
       var sum = m_sequence[0];
+      m_cacheSum = sum;
       while (true)
       {
         if (sum >= CacheSize) break;
