@@ -1477,9 +1477,9 @@ namespace Grasshopper.Kernel.Data
                     }
                     catch (Exception)
                     {
-                        // A failure to list exported types stops the scan of all later assemblies,
-                        // not just this one.
-                        break;
+                        // A failure to list exported types skips only this assembly; the scan
+                        // goes on with the later ones.
+                        continue;
                     }
 
                     foreach (Type t in types)
