@@ -16,13 +16,12 @@ namespace Grasshopper.Kernel.Data
       m_set.Add(p, true);
     }
     /// <summary>
-    /// Adds the path and all its ancestors, stopping early at the first one already present, since
-    /// its ancestors were added with it.
+    /// Adds the path and all its ancestors, skipping any that are already present.
     /// </summary>
     public void AddPathRecursive(GH_Path p)
     {
-      if (m_set.ContainsKey(p)) return;
-      m_set.Add(p, true);
+      if (!m_set.ContainsKey(p))
+        m_set.Add(p, true);
 
       if (p.Length > 0)
       {
