@@ -713,13 +713,14 @@ namespace Grasshopper.Kernel.Data
       }
 
       var number = -1;
-      // If the parse fails, number stays -1 and no exception is raised; that value flows into the
-      // rule below.
+      // If the parse fails, the text is not an integer and an exception is raised.
       if (int.TryParse(text, out number))
       {
         if (number < 0)
           throw new RuleException("Rule notation demands positive integers: {0}", text);
       }
+      else
+        throw new RuleException("Rule notation demands the use of integers: {0}", text);
 
       switch (rtno)
       {
