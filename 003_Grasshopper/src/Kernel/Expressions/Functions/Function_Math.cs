@@ -176,7 +176,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
       Test_NumericParam(args[0]);
 
       if (args[0].Type == GH_VariantType.@double)
-        return new GH_Variant(Convert.ToInt32(args[0]._Double));
+        return new GH_Variant(Convert.ToInt32(Math.Floor(args[0]._Double)));
 
       if (args[0].Type == GH_VariantType.@int)
         return new GH_Variant(args[0]._Int);
