@@ -67,7 +67,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
       if (_len < 0)
         return new GH_Variant(_str.Substring(_idx));
       else
-        return new GH_Variant(_str.Substring(_idx, _len));
+        return new GH_Variant(_str.Substring(_idx, Math.Min(_len, _str.Length - _idx)));
     }
   }
   class Function_StringLeft : GH_ParserFunction
