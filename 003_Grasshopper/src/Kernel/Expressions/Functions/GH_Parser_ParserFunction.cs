@@ -251,9 +251,9 @@ namespace Grasshopper.Kernel.Expressions.Functions
       this.Test_NumericParam(args[0]);
       this.Test_NumericParam(args[1]);
       
-      // Atan2(x, y) here passes x as the first argument of Math.Atan2, which .NET treats as the y
-      // coordinate; Atan2(1, 0) gives pi/2.
-      return new GH_Variant(Math.Atan2(args[0]._Double, args[1]._Double));
+      // Atan2(x, y) passes y as the first argument of Math.Atan2, which .NET treats as the y
+      // coordinate; Atan2(1, 0) gives 0.
+      return new GH_Variant(Math.Atan2(args[1]._Double, args[0]._Double));
     }
   }
 
