@@ -48,8 +48,9 @@ namespace Grasshopper.Kernel.Expressions
                 if (m_IsCode) { throw new Exception("Code segment cannot be cast to a String segment"); }
                 string sContent = m_String;
                 if (sContent == null) { return String.Empty; }
-                // Strings shorter than three characters are returned untouched, so a lone quote or
-                // an empty pair "" survives as written instead of being stripped to nothing.
+                // An empty pair "" is the empty literal. Other strings shorter than three characters
+                // are returned untouched, so a lone quote survives as written.
+                if (sContent == "\"\"") { return String.Empty; }
                 if (sContent.Length < 3) { return sContent; }
                 // Each end quote is removed on its own, so text with only a leading or only a
                 // trailing quote still loses that one character.
