@@ -1188,15 +1188,15 @@ namespace Grasshopper.Kernel.Expressions
                     // whole: "2.0" gives a double and "2" gives an int.
                     if (t.m_token.Contains("."))
                     {
-                        return new GH_Variant(Convert.ToDouble(t.m_token));
+                        return new GH_Variant(Convert.ToDouble(t.m_token, System.Globalization.CultureInfo.InvariantCulture));
                     }
                     if (t.m_token.Contains("e"))
                     {
-                        return new GH_Variant(Convert.ToDouble(t.m_token));
+                        return new GH_Variant(Convert.ToDouble(t.m_token, System.Globalization.CultureInfo.InvariantCulture));
                     }
                     if (t.m_token.Contains("E"))
                     {
-                        return new GH_Variant(Convert.ToDouble(t.m_token));
+                        return new GH_Variant(Convert.ToDouble(t.m_token, System.Globalization.CultureInfo.InvariantCulture));
                     }
                     int iInt = 0;
                     // Integers too large for int fall through to double: "3000000000" gives a
@@ -1485,7 +1485,7 @@ namespace Grasshopper.Kernel.Expressions
             switch (V.Type)
             {
                 case GH_VariantType.@double: return new GH_Variant(((double)V._Double) * ((double)V._Double));
-                case GH_VariantType.@int: return new GH_Variant(((int)V._Int) * ((int)V._Int));
+                case GH_VariantType.@int: return IntOrDouble(((double)(int)V._Int) * ((int)V._Int));
                 case GH_VariantType.complex: return new GH_Variant(V._Complex.Square());
                 case GH_VariantType.point:
                     Point3d p = V._Point;
@@ -1501,13 +1501,19 @@ namespace Grasshopper.Kernel.Expressions
             switch (V.Type)
             {
                 case GH_VariantType.@double: return new GH_Variant(((double)V._Double) * ((double)V._Double) * ((double)V._Double));
-                case GH_VariantType.@int: return new GH_Variant(((int)V._Int) * ((int)V._Int) * ((int)V._Int));
+                case GH_VariantType.@int: return IntOrDouble(((double)(int)V._Int) * ((int)V._Int) * ((int)V._Int));
                 case GH_VariantType.complex: return new GH_Variant(V._Complex.Square() * V._Complex);
                 case GH_VariantType.point:
                     Point3d p = V._Point;
                     return new GH_Variant(new Point3d(Math.Pow(p.X, 3), Math.Pow(p.Y, 3), Math.Pow(p.Z, 3)));
                 default: throw (new GH_SyntaxException(String.Format("Operator ³ not defined for {0}", V.Type)));
             }
+        }
+
+        private static GH_Variant IntOrDouble(double d)
+        {
+            if (d > int.MaxValue || d < int.MinValue) return new GH_Variant(d);
+            return new GH_Variant(Convert.ToInt32(d));
         }
 
         protected GH_Variant Op_UnaryDeg2Rad(GH_Variant V)
@@ -1811,10 +1817,10 @@ namespace Grasshopper.Kernel.Expressions
             A.Evaluate(); B.Evaluate();
             if (!(A.Type == GH_VariantType.point && B.Type == GH_VariantType.plane)) { throw (new GH_SyntaxException(String.Format("Operator ↓ not defined for {0} and {1}", A.Type, B.Type))); }
             Point3d p = A._Point;
-            // The point is projected onto the plane. The result is the closest point in world
-            // coordinates.
-            p = B._Plane.ClosestPoint(p);
-            return new GH_Variant(p);
+            // The point is expressed in the plane's coordinate system, the inverse of push.
+            Point3d q;
+            B._Plane.RemapToPlaneSpace(p, out q);
+            return new GH_Variant(q);
         }
 
         protected GH_Variant Op_BinaryPush(GH_Variant A, GH_Variant B)
