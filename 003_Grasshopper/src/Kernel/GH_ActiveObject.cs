@@ -558,14 +558,14 @@ namespace Grasshopper.Kernel
       {
         bool hidden = false;
         // "Hidden" takes precedence. Only when it is absent is the inverted "Preview" key used;
-        // with neither key, Hidden is left unchanged.
+        // with neither key, Hidden is reset to false.
         if (reader.TryGetBoolean("Hidden", ref hidden))
           ((IGH_PreviewObject)this).Hidden = hidden;
         else
         {
           bool show = true;
-          if (reader.TryGetBoolean("Preview", ref show))
-            ((IGH_PreviewObject)this).Hidden = !show;
+          reader.TryGetBoolean("Preview", ref show);
+          ((IGH_PreviewObject)this).Hidden = !show;
         }
       }
 
