@@ -612,6 +612,7 @@ namespace Grasshopper.Kernel
       {
         foreach (var source in sources)
         {
+          if (source == null) continue;
           var attr = source.Attributes;
           // Each source is checked through its top level, so a source inside a group counts as
           // selected when its group is.
@@ -627,6 +628,7 @@ namespace Grasshopper.Kernel
         {
           foreach (var source in sources)
           {
+            if (source == null) continue;
             var type = GH_Painter.DetermineWireType(source.VolatileData);
             painter.DrawConnection(InputGrip, source.Attributes.OutputGrip, GH_WireDirection.left, GH_WireDirection.right, Selected, source.Attributes.Selected, type);
           }
@@ -634,7 +636,8 @@ namespace Grasshopper.Kernel
         else
         {
           foreach (var source in sources)
-            painter.DrawConnection(InputGrip, source.Attributes.OutputGrip, GH_WireDirection.left, GH_WireDirection.right, Selected, source.Attributes.Selected, GH_WireType.generic);
+            if (source != null)
+              painter.DrawConnection(InputGrip, source.Attributes.OutputGrip, GH_WireDirection.left, GH_WireDirection.right, Selected, source.Attributes.Selected, GH_WireType.generic);
         }
       }
       else
@@ -642,7 +645,8 @@ namespace Grasshopper.Kernel
         if (style == GH_ParamWireDisplay.faint)
         {
           foreach (var source in sources)
-            painter.DrawConnection(InputGrip, source.Attributes.OutputGrip, GH_WireDirection.left, GH_WireDirection.right, Selected, source.Attributes.Selected, GH_WireType.faint);
+            if (source != null)
+              painter.DrawConnection(InputGrip, source.Attributes.OutputGrip, GH_WireDirection.left, GH_WireDirection.right, Selected, source.Attributes.Selected, GH_WireType.faint);
         }
         else if (style == GH_ParamWireDisplay.hidden)
         {
