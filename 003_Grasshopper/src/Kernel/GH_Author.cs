@@ -4,12 +4,12 @@ using GH_IO.Serialization;
 namespace Grasshopper.Kernel
 {
   /// <summary>
-  /// Author details. Write calls .Length on every field, so the fields must not be null; Clear or
-  /// the copy constructor gives empty strings.
+  /// Author details. Write calls .Length on every field, so the fields must not be null; the
+  /// parameterless constructor, Clear and a null copy source give empty strings.
   /// </summary>
   public class GH_Author : GH_IO.GH_ISerializable, IGH_Author
   {
-    public GH_Author() { }
+    public GH_Author() { Clear(); }
     /// <summary>
     /// A null source gives an author whose fields are all empty strings. The fields of a non-null
     /// source are copied as they are.
