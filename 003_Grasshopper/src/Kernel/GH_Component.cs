@@ -1171,13 +1171,13 @@ namespace Grasshopper.Kernel
     }
 
     /// <summary>
-    /// Only inputs are checked here, while BakeGeometry bakes only outputs.
+    /// Only outputs are checked here, matching BakeGeometry, which bakes only outputs.
     /// </summary>
     public virtual bool IsBakeCapable
     {
       get
       {
-        foreach (IGH_Param param in Params.Input)
+        foreach (IGH_Param param in Params.Output)
         {
           if (param is IGH_BakeAwareObject)
           {
@@ -3363,9 +3363,9 @@ namespace Grasshopper.Kernel
         if (index < 0) { throw new IndexOutOfRangeException(string.Format("Output parameter Index [{0}] too low for Component {1}.", index, m_component.Name)); }
         if (index >= m_outputCount) { throw new IndexOutOfRangeException(string.Format("Output parameter Index [{0}] too high for Component {1}.", index, m_component.Name)); }
 
-        // The argument is checked against the output count but used to index input item indices.
-        // The value returned is the current item index of the input at that position.
-        return m_itemIndex[index];
+        // The argument is checked against the output count. The value returned is the current
+        // target item index, shared by all outputs.
+        return m_target.Index;
       }
 
       /// <summary>
