@@ -534,7 +534,7 @@ namespace Grasshopper.Kernel
       int rc = 0;
       foreach (IGH_Param param in m_in)
       {
-        if ((param.Access & access) == param.Access) rc++;
+        if (param.Access == access) rc++;
       }
       return rc;
     }
