@@ -4110,7 +4110,7 @@ namespace Grasshopper.Kernel
           // Integer arithmetic runs before the conversion. With index 50 and count 101, 100 × 50 /
           // 100 = 50. The result is then clamped to 1–99, so 100 is reported only after the
           // solution leaves Process.
-          int percentage = Convert.ToInt32(100 * index / (count - 1));
+          int percentage = Convert.ToInt32(100 * index / Math.Max(count - 1, 1));
           percentage = Math.Min(percentage, 99);
           percentage = Math.Max(percentage, 1);
           objectIndex = index;
@@ -4217,7 +4217,9 @@ namespace Grasshopper.Kernel
       IsEscapeKeyDown();
 
       m_solutionDepth++;
-      m_abortRequested = false;
+      // A call made while a solution is running leaves that solution's state and abort flag alone.
+      bool ownsSolution = SolutionState != GH_ProcessStep.Process;
+      if (ownsSolution) { m_abortRequested = false; }
 
       // Cancel the event stream
       m_scheduleDelay = -1;
@@ -4302,7 +4304,7 @@ namespace Grasshopper.Kernel
 
         // A solution that ended in Aborted keeps that state. Only a still-running Process state is
         // closed here.
-        if (SolutionState == GH_ProcessStep.Process)
+        if (ownsSolution && SolutionState == GH_ProcessStep.Process)
         { m_state = GH_ProcessStep.PostProcess; }
 
         if (RaiseEvents && SolutionEnd != null)
