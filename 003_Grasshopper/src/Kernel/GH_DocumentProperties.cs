@@ -146,6 +146,7 @@ namespace Grasshopper.Kernel
       GH_IWriter chunk = writer.CreateChunk("DefinitionProperties");
       chunk.SetString("Name", this.ProjectFileName);
       chunk.SetString("Description", this.Description);
+      chunk.SetString("CopyRight", this.CopyRight);
       chunk.SetDate("Date", this.Date);
 
       GH_IWriter revisions = chunk.CreateChunk("Revisions");
