@@ -647,6 +647,7 @@ namespace Grasshopper.Kernel
         {
           m_consumer.PartialExpiration(this);
           m_table.Clear();
+          m_update = false;
         }
       }
     }
