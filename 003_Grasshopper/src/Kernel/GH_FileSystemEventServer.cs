@@ -57,6 +57,8 @@ namespace Grasshopper.Kernel
       }
 
       m_queue.Clear();
+      foreach (var wd in m_watchers)
+        wd.m_watcher.Dispose();
       m_watchers.Clear();
     }
     public static void AddWatcher(object owner, string path, FileEvent callback)
@@ -107,7 +109,10 @@ namespace Grasshopper.Kernel
       for (var i = m_watchers.Count - 1; i >= 0; i--)
       {
         if (object.ReferenceEquals(m_watchers[i].m_owner, owner))
+        {
+          m_watchers[i].m_watcher.Dispose();
           m_watchers.RemoveAt(i);
+        }
       }
     }
     public static void RemoveWatcher(object owner, string path)
@@ -115,7 +120,10 @@ namespace Grasshopper.Kernel
       for (var i = m_watchers.Count - 1; i >= 0; i--)
       {
         if (object.ReferenceEquals(m_watchers[i].m_owner, owner) && m_watchers[i].m_path.Equals(path, StringComparison.OrdinalIgnoreCase))
+        {
+          m_watchers[i].m_watcher.Dispose();
           m_watchers.RemoveAt(i);
+        }
       }
     }
     #endregion
@@ -143,8 +151,11 @@ namespace Grasshopper.Kernel
       m_timer.Stop();
 
       fullpath = fullpath.ToUpperInvariant();
-      if (!m_queue.Contains(fullpath))
-        m_queue.Add(fullpath);
+      lock (m_queue)
+      {
+        if (!m_queue.Contains(fullpath))
+          m_queue.Add(fullpath);
+      }
 
       m_timer.Start();
     }
@@ -158,8 +169,12 @@ namespace Grasshopper.Kernel
     }
     private static void TimerElapsed_ThreadSafe(object state)
     {
-      var queue_file_list = new List<string>(m_queue);
-      m_queue.Clear();
+      List<string> queue_file_list;
+      lock (m_queue)
+      {
+        queue_file_list = new List<string>(m_queue);
+        m_queue.Clear();
+      }
 
       var watcher_list = new List<WatcherData>(m_watchers);
       foreach (var path in queue_file_list)
