@@ -34,6 +34,7 @@ namespace Grasshopper.Kernel
 
     private FileSystemEventArgs m_lastEventArgs;
     private System.Threading.Timer m_lastEventTimer;
+    private readonly object m_lock = new object();
     #endregion
 
     #region construction
@@ -181,6 +182,8 @@ namespace Grasshopper.Kernel
     #region event handlers
     private void WatcherEvent(object sender, FileSystemEventArgs e)
     {
+      lock (m_lock)
+      {
       // Every incoming event cancels the pending timer first. A steady stream of events for one
       // path keeps pushing the callback back, so it fires only after Buffer has passed with no new
       // event.
@@ -221,6 +224,7 @@ namespace Grasshopper.Kernel
         m_lastEventArgs = e;
         CreateBufferTimer();
       }
+      }
     }
 
     private void DestroyBufferTimer()
@@ -244,15 +248,21 @@ namespace Grasshopper.Kernel
     }
     private void BufferTimerCallback(object state)
     {
-      // The timer is single-shot, so it is released before the stored event is reported.
-      DestroyBufferTimer();
+      lock (m_lock)
+      {
+        // The state is the timer that fired; a timer that was already replaced does nothing.
+        if (!ReferenceEquals(state, m_lastEventTimer)) return;
 
-      // This method runs when the buffer window is exceeded and it thus assumed that no new
-      // file events will trigger any further processing.
-      if (m_lastEventArgs == null) return;
-      if (m_delegate0 != null) InvokeMethod(m_delegate0, new object[] { m_lastEventArgs.FullPath });
-      else if (m_delegate1 != null) InvokeMethod(m_delegate1, new object[] { this, m_lastEventArgs.FullPath, m_lastEventArgs.ChangeType });
-      m_lastEventArgs = null;
+        // The timer is single-shot, so it is released before the stored event is reported.
+        DestroyBufferTimer();
+
+        // This method runs when the buffer window is exceeded and it thus assumed that no new
+        // file events will trigger any further processing.
+        if (m_lastEventArgs == null) return;
+        if (m_delegate0 != null) InvokeMethod(m_delegate0, new object[] { m_lastEventArgs.FullPath });
+        else if (m_delegate1 != null) InvokeMethod(m_delegate1, new object[] { this, m_lastEventArgs.FullPath, m_lastEventArgs.ChangeType });
+        m_lastEventArgs = null;
+      }
     }
     #endregion
 
