@@ -10,7 +10,7 @@ namespace Grasshopper.Kernel
   {
     /// <summary>
     /// The process object is captured once for the lifetime of the type. System.Diagnostics.Process
-    /// caches its property values until Refresh is called, and Refresh is never called here.
+    /// caches its property values until Refresh is called, so memory readings call Refresh first.
     /// </summary>
     static Process _proc = Process.GetCurrentProcess();
 
@@ -47,21 +47,21 @@ namespace Grasshopper.Kernel
     /// </summary>
     public static long PrivateBytes
     {
-      get { return _proc.PrivateMemorySize64; }
+      get { _proc.Refresh(); return _proc.PrivateMemorySize64; }
     }
     /// <summary>
     /// Gets the maximum private memory consumption of the current process.
     /// </summary>
     public static long PeakPrivateBytes
     {
-      get { return _proc.PeakWorkingSet64; }
+      get { _proc.Refresh(); return _proc.PeakWorkingSet64; }
     }
     /// <summary>
     /// Gets the working set memory consumption of the current process.
     /// </summary>
     public static long WorkingSet
     {
-      get { return _proc.WorkingSet64; }
+      get { _proc.Refresh(); return _proc.WorkingSet64; }
     }
     /// <summary>
     /// Gets the maximum working set memory consumption of the current process.
