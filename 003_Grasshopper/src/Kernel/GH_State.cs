@@ -256,10 +256,10 @@ namespace Grasshopper.Kernel
         /// <returns>True on success, false if the state could not be found.</returns>
         public bool RestoreState(string name, ref int restored_objects, ref int missing_objects)
         {
-            // Both counters start at -1 and are then incremented, so after a restore each is one
-            // less than the real count: 3 restored objects give 2.
-            restored_objects = -1;
-            missing_objects = -1;
+            // Both counters start at 0 and are then incremented, so after a restore each holds
+            // the real count: 3 restored objects give 3.
+            restored_objects = 0;
+            missing_objects = 0;
 
             for (int i = 0; i < Count; i++)
             {
