@@ -154,7 +154,7 @@ namespace Grasshopper.Kernel.Geometry
 
       var N = L.Count;
       // Pieces shorter than 1e-10 in parameter are skipped, and the span after the last kink is
-      // not added here.
+      // added after the loop.
       while (spl.GetNextDiscontinuity(Continuity.C1_locus_continuous, t0, t1, out t2))
       {
         var inner = new Interval(t0, t2);
@@ -170,6 +170,12 @@ namespace Grasshopper.Kernel.Geometry
 
         if (segm.IsValid) L.Add(segm);
         t0 = t2;
+      }
+
+      if (L.Count > N && t1 - t0 >= 1e-10)
+      {
+        var tail = spl.DuplicateCurve().Trim(new Interval(t0, t1));
+        if (tail != null && tail.IsValid) L.Add(tail);
       }
 
       // No kink found means the whole spline is added as one piece.
