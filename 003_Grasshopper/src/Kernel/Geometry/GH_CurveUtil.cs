@@ -153,6 +153,7 @@ namespace Grasshopper.Kernel.Geometry
             if (!IsCurveParallel(segments[i], m_spline)) segments.RemoveAt(i);
 
           var joined = Curve.JoinCurves(segments);
+          if (joined == null || joined.Length == 0) return rc;
           return joined[0];
       }
 
