@@ -197,7 +197,7 @@ namespace Grasshopper.Kernel.Geometry
                 read++;
             }
 
-            if (write > 0)
+            if (write < m_nodes.Count)
                 m_nodes.RemoveRange(write, m_nodes.Count - write);
 
             return dupes;
@@ -257,7 +257,7 @@ namespace Grasshopper.Kernel.Geometry
                 }
                 read++;
             }
-            if (write > 0)
+            if (write < m_nodes.Count)
                 m_nodes.RemoveRange(write, m_nodes.Count - write);
             return dupes;
         }
@@ -569,7 +569,8 @@ namespace Grasshopper.Kernel.Geometry
         public bool BoundingBox(double GrowthFactor, bool ForceSquareLeaves, 
             ref double x0, ref double x1, ref double y0, ref double y1, ref double z0, ref double z1)
         {
-            // Returns false only for an empty list. The out values are not touched in that case.
+            // Returns false for an empty list, in which case the out values are not touched, and
+            // for a list that holds only nulls.
             if (m_nodes.Count == 0)
                 return false;
 
@@ -589,6 +590,9 @@ namespace Grasshopper.Kernel.Geometry
                 z0 = Math.Min(z0, m_nodes[a].z);
                 z1 = Math.Max(z1, m_nodes[a].z);
             }
+
+            if (x0 > x1)
+                return false;
 
             // Spans are taken before growth. Growth adds GrowthFactor times the span on each side:
             // x from 0 to 100 with factor 0.01 becomes -1 to 101.
