@@ -40,7 +40,7 @@ namespace Grasshopper.Kernel.Geometry
         if (curve.SpanDomain(i).Length == 0) continue;
         for (int j = 0; j <= 100; j++)
         {
-          var t = dom.ParameterAt(j / 100);
+          var t = curve.SpanDomain(i).ParameterAt(j / 100.0);
           var pt = curve.PointAt(t);
           // A point equal to the previous one is dropped, so consecutive samples never repeat.
           if (pt == last) continue;
