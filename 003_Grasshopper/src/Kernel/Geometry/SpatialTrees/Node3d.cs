@@ -393,8 +393,6 @@ namespace Grasshopper.Kernel.Geometry.SpatialTrees
     {
       get
       {
-        Node3d<T> fl = this.GetFirstLeaf();
-        if (!ReferenceEquals(fl, this)) { return fl; }
         // Root node
         if (this.m_parent == null) { return null; }
 
@@ -682,10 +680,12 @@ namespace Grasshopper.Kernel.Geometry.SpatialTrees
       if (items.Count == 0) { return; }
 
       // The centre must be recomputed while the items are still reachable. ContentAverage reads
-      // m_indices, though, which has already been cleared above, so here it sees no indices.
+      // m_indices, so the working set is put back while it runs.
       if (m_data.WeightedSubdivision)
       {
+        m_indices = workingSet;
         m_center = ContentAverage;
+        m_indices = null;
       }
 
       foreach (int index in workingSet)
@@ -1654,12 +1654,11 @@ namespace Grasshopper.Kernel.Geometry.SpatialTrees
         // to the start node alone, which is then also the end, as the check below shows.
         if (m_node1 == null)
         {
-          m_node1 = m_node0.NextNode;
+          m_node1 = m_node0.GetFirstLeaf();
           if (m_node1 == null) { m_node1 = m_node0; }
-          // With omitStructural set, an empty first node ends the walk at once instead of moving
-          // on to the next node.
-          if (m_omitStructural && (m_node1.m_indices == null)) { return false; }
-          return true;
+          // With omitStructural set, an empty first node is passed over and the walk moves on to
+          // the next node.
+          if (!m_omitStructural || (m_node1.m_indices != null)) { return true; }
         }
         // Reaching the start node means the walk has come back up to where it began, so the
         // enumeration ends.
@@ -1671,7 +1670,8 @@ namespace Grasshopper.Kernel.Geometry.SpatialTrees
           m_node1 = p;
           if (m_omitStructural && (m_node1.m_indices == null))
           {
-            // keep reading
+            // keep reading, unless the walk is back at the start node
+            if (ReferenceEquals(m_node1, m_node0)) { return false; }
           }
           else
           {
