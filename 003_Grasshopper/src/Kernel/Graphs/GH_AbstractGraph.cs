@@ -38,6 +38,7 @@ namespace Grasshopper.Kernel.Graphs
 
       // Grips are rebuilt on the copy after the derived state exists, then name and description
       // are copied over.
+      G.ClearGrips();
       G.CreateGrips();
       G.m_name = m_name;
       G.m_desc = m_desc;
