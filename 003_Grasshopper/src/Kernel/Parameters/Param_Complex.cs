@@ -46,10 +46,14 @@ namespace Grasshopper.Kernel.Parameters
             if (var == null) { return null; }
             switch (var.Type)
             {
-                // Only a complex-typed variant is converted back; any other result type gives
-                // null, including a real number produced by an expression.
+                // Complex, real and integer variants are converted back; any other result type
+                // gives null.
                 case GH_VariantType.complex:
                     return new GH_ComplexNumber(var._Complex);
+                case GH_VariantType.@double:
+                    return new GH_ComplexNumber(new Complex(var._Double, 0.0));
+                case GH_VariantType.@int:
+                    return new GH_ComplexNumber(new Complex(var._Int, 0.0));
                 default:
                     return null;
             }
