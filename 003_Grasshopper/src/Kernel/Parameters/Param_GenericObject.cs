@@ -137,10 +137,9 @@ namespace Grasshopper.Kernel.Parameters
                             continue;
                         }
 
-                        // This converts the item itself, which is still the wrapper, not
-                        // wrapper.Value. The slot is only overwritten when the conversion yields
-                        // something.
-                        IGH_Goo wrapped = GH_Convert.ToGoo(data.Branches[p][i]);
+                        // This converts the wrapped value. The slot is only overwritten when the
+                        // conversion yields something.
+                        IGH_Goo wrapped = GH_Convert.ToGoo(wrapper.Value);
                         if (null != wrapped)
                             data.Branches[p][i] = wrapped;
                     }
