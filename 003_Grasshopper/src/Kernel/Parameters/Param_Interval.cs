@@ -122,15 +122,17 @@ namespace Grasshopper.Kernel.Parameters
         {
           List<GH_Interval> rc = new List<GH_Interval>();
 
-          // Intervals are collected until a result other than success arrives. Only cancel leaves
-          // the loop. An accept result prompts again with no start default, so the next prompt
-          // cannot accept empty input.
+          // Intervals are collected until a result other than success arrives, which ends the loop
+          // and keeps any collected intervals. With none collected, only cancel leaves the loop.
+          // An accept result prompts again with no start default, so the next prompt cannot accept
+          // empty input.
           for (; ; )
           {
             GH_Interval p = null;
             GH_GetterResult res = Prompt_Singular(ref p);
 
             if (res == GH_GetterResult.success) { rc.Add(p); continue; }
+            if (rc.Count > 0) { value = rc; return GH_GetterResult.success; }
             if (res == GH_GetterResult.cancel) { return GH_GetterResult.cancel; }
           }
         }
