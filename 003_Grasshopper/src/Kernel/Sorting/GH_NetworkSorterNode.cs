@@ -53,6 +53,8 @@ namespace Grasshopper.Kernel.Sorting
                         float x = ptInput.X - ptSource.X;
                         float y = ptInput.Y - ptSource.Y;
                         float lengthSquared = (x * x) + (y * y);
+                        if (lengthSquared <= 0f)
+                            continue;
                         float length = Convert.ToSingle(Math.Sqrt(lengthSquared));
                         // Each wire adds a vector along source-to-input whose size is 1000/d². A
                         // 10-unit wire gives 10, and a 100-unit wire gives 0.1.
