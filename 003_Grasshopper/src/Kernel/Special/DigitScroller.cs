@@ -678,6 +678,7 @@ namespace Grasshopper.Kernel.Special
       Scroller.Radix = iRadix;
       Scroller.Value = Convert.ToDecimal(dValue);
       Scroller.RaiseEvents = true;
+      m_currentValue = m_scroller.Value;
       ExpireSolution(false);
 
     }
