@@ -234,9 +234,9 @@ namespace Grasshopper.Kernel.Special
       //Construct main body
       for (int i = 0; i <= Owner.Bars.Count - 1; i++)
       {
-        // The bar width comes from integer division, so with 7 bars in 100 pixels each step is 14
-        // pixels and the last bar ends 2 pixels short of the right edge.
-        int next_x = rec.Left + Convert.ToInt32((i + 1) * (rec.Width / (this.Owner.Bars.Count)));
+        // Each bar edge is scaled from the whole width, so with 7 bars in 100 pixels each step is 14
+        // or 15 pixels and the last bar ends at the right edge.
+        int next_x = rec.Left + Convert.ToInt32((i + 1) * ((double)rec.Width / (this.Owner.Bars.Count)));
         int next_y = rec.Bottom - Convert.ToInt32(this.Owner.Bars[i].m_percent * rec.Height * factor);
 
         // Skips vertical segments of zero length when neighbouring bars have the same height.
