@@ -73,7 +73,7 @@ namespace Grasshopper.Kernel.Special
             return GH_ObjectResponse.Capture;
           }
         else if (!m_iconHover)
-          return GH_ObjectResponse.Handled;
+          return base.RespondToMouseMove(sender, e);
         else
         {
           m_iconHover = false;
