@@ -258,8 +258,7 @@ namespace Grasshopper.Kernel.Special
             {
                 // A missing chunk is reported as an error, but reading continues with base data.
                 reader.AddMessage("Gradient chunk is missing, archive is corrupt", GH_Message_Type.error);
-                m_gradient = null;
-                m_gradient = Gradient;
+                Gradient = DefaultGradient;
             }
             else
                 Gradient.Read(gradient_chunk);
