@@ -822,6 +822,7 @@ namespace Grasshopper.Kernel.Special
         {
             get
             {
+                if (Names.Count == 0 || Colours.Count == 0) { return this.m_3dClippingBox; }
                 this.EnsureLayout();
                 return this.m_3dClippingBox;
             }
