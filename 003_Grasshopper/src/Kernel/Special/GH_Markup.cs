@@ -1099,6 +1099,7 @@ namespace Grasshopper.Kernel.Special
         if ( mark.Count() < 2 ) { continue; }
         PointF[] points = new PointF[mark.Count()];
         int pcounter = 0;
+        int lastKept = 0;
         float x = Convert.ToSingle(mark[0].X);
         float y = Convert.ToSingle(mark[0].Y);
         points[pcounter] = new PointF( x, y );
@@ -1106,10 +1107,11 @@ namespace Grasshopper.Kernel.Special
         for ( int i = 1; i <= mark.Count() - 1; i++ )
         {
 
-          if (mark[i].DistanceTo(mark[pcounter]) < 0.5) { continue; } // Weed out really small segments.
+          if (mark[i].DistanceTo(mark[lastKept]) < 0.5) { continue; } // Weed out really small segments.
 
           x = Convert.ToSingle(mark[i].X);
           y = Convert.ToSingle(mark[i].Y);
+          lastKept = i;
           pcounter += 1;
           points[pcounter] = new PointF( x, y );
         }
