@@ -114,7 +114,7 @@ namespace Grasshopper.Kernel.Special
 
         // These tests are not exclusive; if boxes overlap, the last matching test wins and undo
         // and autosave are recorded more than once.
-        if (m_2d.XY_Grip_Box.Contains(e.CanvasLocation))
+        if (m_2d.XY_Grip_Box.Contains(m_drag_point))
         {
           m_drag = DragMode.Grip;
 
@@ -122,7 +122,7 @@ namespace Grasshopper.Kernel.Special
           Owner.RecordUndoEvent("2D Grip drag");
         }
         
-        if (m_2d.X_Grip_Box.Contains(e.CanvasLocation))
+        if (m_2d.X_Grip_Box.Contains(m_drag_point))
         {
           m_drag = DragMode.GripX;
 
@@ -130,7 +130,7 @@ namespace Grasshopper.Kernel.Special
           Owner.RecordUndoEvent("2D Grip drag");
         }
 
-        if (m_2d.Y_Grip_Box.Contains(e.CanvasLocation))
+        if (m_2d.Y_Grip_Box.Contains(m_drag_point))
         {
           m_drag = DragMode.GripY;
 
