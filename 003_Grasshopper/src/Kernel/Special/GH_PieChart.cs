@@ -235,6 +235,7 @@ namespace Grasshopper.Kernel.Special
         }
         public override GH_ObjectResponse RespondToMouseUp(GH_Canvas sender, GH_CanvasMouseEvent e)
         {
+            m_dragging = false;
             return GH_ObjectResponse.Release;
         }
 
