@@ -228,6 +228,7 @@ namespace Grasshopper.Kernel.Special
                 }
 
                 m_currentValue += dStep;
+                if (dStep == 0) break;
             }
 
             RhinoApp.WriteLine(string.Format("Animation saved to disk: {0}{1}", m_folder, Path.DirectorySeparatorChar));
