@@ -56,7 +56,7 @@ namespace Grasshopper.Kernel.Special
       IGH_DocumentObject anchor = doc.FindObject(Owner.BalloonAnchor, true);
       // Without a live anchor the pivot stays where it was last placed.
       if (anchor != null)
-        Pivot = anchor.Attributes.Pivot + m_offset;
+        base.Pivot = anchor.Attributes.Pivot + m_offset;
 
       if (string.IsNullOrEmpty(Owner.BalloonText))
       {
