@@ -625,7 +625,7 @@ namespace Grasshopper.Kernel.Special
             // macOS no slack is added. When the callback is still early, only the timer itself is
             // expired. Its ComputeData then runs SafeSchedule again, which books the remaining
             // time rather than firing the targets.
-            DateTime buf = (HostUtils.RunningOnOSX ? m_schedule : m_schedule + TimeSpan.FromMilliseconds(2));
+            DateTime buf = (HostUtils.RunningOnOSX ? m_schedule : m_schedule - TimeSpan.FromMilliseconds(2));
             if (now < buf)
             {
                 ExpireSolution(false);
