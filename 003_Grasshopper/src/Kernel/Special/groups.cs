@@ -473,13 +473,14 @@ namespace Grasshopper.Kernel.Special
                     y1 = float.MinValue;
                 }
 
-                // Bezier points that lie between two other Bezier points are interior control
-                // points off the curve, so they are skipped. Only the ends of a curve run take
-                // part in the extremes.
-                if (types[i] == (byte)PathPointType.Bezier)
+                // Bezier points come in groups of three: two control points off the curve and
+                // then an end point on it. Control points are skipped, so only on-curve points
+                // take part in the extremes.
+                if ((types[i] & (byte)PathPointType.PathTypeMask) == (byte)PathPointType.Bezier)
                 {
-                    if (i > 0 && types[i - 1] == (byte)PathPointType.Bezier) continue;
-                    if (i < points.Length - 1 && types[i + 1] == (byte)PathPointType.Bezier) continue;
+                    int run = 0;
+                    while (i - run > 0 && (types[i - run - 1] & (byte)PathPointType.PathTypeMask) == (byte)PathPointType.Bezier) run++;
+                    if (run % 3 != 2) continue;
                 }
 
                 if (points[i].Y < y0)
