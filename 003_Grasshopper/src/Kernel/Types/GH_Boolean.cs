@@ -144,8 +144,8 @@ namespace Grasshopper.Kernel.Types
     [EditorBrowsable(EditorBrowsableState.Never)]
     public Complex QC_Complex()
     {
-      // True maps to 1 + 1i rather than 1 + 0i.
-      if (m_value) return new Complex(1.0, 1.0);
+      // True maps to 1 + 0i.
+      if (m_value) return new Complex(1.0, 0.0);
       return new Complex(0.0, 0.0);
     }
 
