@@ -249,10 +249,10 @@ namespace Grasshopper.Kernel.Types
             Rhino.Geometry.Brep brep = (Brep)obj.Geometry;
             if (m_ref_edge >= brep.Edges.Count) return (false);
 
-            // Goes through the Value setter, which resets m_ref_guid and m_ref_edge, so after this
-            // the curve is no longer referenced.
-            this.Value = brep.Edges[m_ref_edge].DuplicateCurve();
-            return (this.Value != null);
+            // Assigns the field directly so m_ref_guid and m_ref_edge stay intact and the curve
+            // remains referenced.
+            this.m_value = brep.Edges[m_ref_edge].DuplicateCurve();
+            return (this.m_value != null);
           }
           break;
       }
