@@ -302,7 +302,7 @@ namespace Grasshopper.Kernel.Types
           }
           // Leading zeros are stripped and the result is padded back to at least 8 digits, for
           // example 5 gives "00000101" and -5 gives "-00000101".
-          text = text.TrimStart("0".ToCharArray());
+          text = text.TrimStart("0".ToCharArray()).TrimEnd('-');
           if (text.Length < 8)
             text = new string('0', 8 - text.Length) + text;
 
