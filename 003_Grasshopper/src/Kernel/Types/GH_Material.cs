@@ -158,7 +158,7 @@ namespace Grasshopper.Kernel.Types
         /// </summary>
         /// <param name="lpModuleName">Full path to the plug-in .rhp file to find when in plug-in mode.</param>
         /// <returns></returns>
-        [DllImport("kernel32.dll", EntryPoint = "GetModuleHandle", ExactSpelling = true, CharSet = CharSet.Auto, SetLastError = true)]
+        [DllImport("kernel32.dll", EntryPoint = "GetModuleHandle", ExactSpelling = false, CharSet = CharSet.Auto, SetLastError = true)]
         public static extern IntPtr GetModuleHandle(String lpModuleName);
 
         /// <summary>
