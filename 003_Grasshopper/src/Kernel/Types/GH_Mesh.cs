@@ -200,7 +200,7 @@ namespace Grasshopper.Kernel.Types
       // An orientation-reversing transform such as a mirror would turn faces inside out, so they
       // are flipped back.
       if (xform.SimilarityType == TransformSimilarityType.OrientationReversing)
-        m_value.Flip(true, true, false);
+        m_value.Flip(true, true, true);
       // After a transform the geometry no longer equals the document object, so the reference is
       // dropped.
       ReferenceID = Guid.Empty;
