@@ -128,7 +128,7 @@ namespace Grasshopper.Kernel.Types
     	{
 		    if (this.m_value == null)
 		      return BoundingBox.Empty;
-		    if (!(this.m_value is IGH_BakeAwareData))
+		    if (!(this.m_value is IGH_PreviewData))
 		      return BoundingBox.Empty;
 		    IGH_PreviewData ghPreviewData = (IGH_PreviewData) this.m_value;
 		    return ghPreviewData.ClippingBox;
@@ -138,7 +138,7 @@ namespace Grasshopper.Kernel.Types
     {
       if (this.m_value == null)
         return;
-      if (!(this.m_value is IGH_BakeAwareData))
+      if (!(this.m_value is IGH_PreviewData))
         return;
       IGH_PreviewData ghPreviewData = (IGH_PreviewData) this.m_value;
       ghPreviewData.DrawViewportMeshes(args);
@@ -147,7 +147,7 @@ namespace Grasshopper.Kernel.Types
     {
       if (this.m_value == null)
         return;
-      if (!(this.m_value is IGH_BakeAwareData))
+      if (!(this.m_value is IGH_PreviewData))
         return;
       IGH_PreviewData ghPreviewData = (IGH_PreviewData) this.m_value;
       ghPreviewData.DrawViewportWires(args);
