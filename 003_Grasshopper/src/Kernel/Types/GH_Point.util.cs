@@ -23,7 +23,7 @@ namespace Grasshopper.Kernel.Types
       Point3dList pts3d = new Point3dList();
       foreach (GH_Point pt in pts)
       {
-        if (!pt.IsValid) { continue; }
+        if (pt == null || !pt.IsValid) { continue; }
         pts3d.Add(pt.Value);
       }
       if (pts3d.Count() == 0) { return Plane.Unset; }
