@@ -118,7 +118,7 @@ namespace Grasshopper.Kernel.Types
       // unitised, so it gets no force.
       Plane.ClosestParameter(location, out y, out z);
 
-      Vector3d vec = new Vector3d(y, z, 0);
+      Vector3d vec = Plane.XAxis * y + Plane.YAxis * z;
       vec.Rotate(Math.PI / 2, Plane.ZAxis);
       if (!vec.Unitize()) return Vector3d.Zero;
 
