@@ -63,7 +63,7 @@ namespace Grasshopper.Kernel.Types
     /// If the supplied surface is undefined, this instance will be undefined aswell.
     /// </summary>
     /// <param name="srf">NURBS surface to use as content.</param>
-    public GH_Surface(Surface srf) : base(srf.ToBrep()) { }
+    public GH_Surface(Surface srf) : base(srf == null ? null : srf.ToBrep()) { }
 
     /// <summary>
     /// Initializes a new instance based on a BRep.
@@ -227,6 +227,7 @@ namespace Grasshopper.Kernel.Types
         m_value = value;
         m_mesh = null;
         m_wires = null;
+        m_UV_LUT.Clear();
 
         if (m_value != null && m_value.Faces.Count() > 1)
           throw new InvalidOperationException("GH_Surface cannot handle Breps with more than 1 face");
