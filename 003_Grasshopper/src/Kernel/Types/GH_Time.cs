@@ -179,13 +179,13 @@ namespace Grasshopper.Kernel.Types
                   get { return Owner.Value.Year; }
                   set
                   {
-                      // Clamped to the DateTime range 1..9999. If the current date is 29 February
-                      // and the new year is not a leap year, the constructor still throws.
+                      // Clamped to the DateTime range 1..9999. The day is clamped to the length of
+                      // the month in the new year, so 29 February lands on the 28th.
                       value = Math.Min(value, 9999);
                       value = Math.Max(value, 1);
 
                       DateTime d = Owner.Value;
-                      Owner.Value = new DateTime(value, d.Month, d.Day, d.Hour, d.Minute, d.Second, d.Millisecond, d.Kind);
+                      Owner.Value = new DateTime(value, d.Month, Math.Min(d.Day, DateTime.DaysInMonth(value, d.Month)), d.Hour, d.Minute, d.Second, d.Millisecond, d.Kind);
                   }
               }
 
@@ -200,13 +200,13 @@ namespace Grasshopper.Kernel.Types
                   get { return Owner.Value.Month; }
                   set
                   {
-                      // Clamped to 1..12. The day is not adjusted, so moving from the 31st to a
-                      // shorter month makes the constructor throw.
+                      // Clamped to 1..12. The day is clamped to the length of the new month, so
+                      // moving from the 31st to a shorter month lands on its last day.
                       value = Math.Min(value, 12);
                       value = Math.Max(value, 1);
 
                       DateTime d = Owner.Value;
-                      Owner.Value = new DateTime(d.Year, value, d.Day, d.Hour, d.Minute, d.Second, d.Millisecond, d.Kind);
+                      Owner.Value = new DateTime(d.Year, value, Math.Min(d.Day, DateTime.DaysInMonth(d.Year, value)), d.Hour, d.Minute, d.Second, d.Millisecond, d.Kind);
                   }
               }
 
