@@ -114,7 +114,7 @@ namespace Grasshopper.Kernel.Types
           return other.QC_Distance(this);
         case GH_QuickCastType.vec:
           // Two vectors are compared as the points at their tips.
-          return new GH_Point(new Point3d(m_value)).QC_Distance(this);
+          return new GH_Point(new Point3d(m_value)).QC_Distance(other);
         case GH_QuickCastType.text:
           return other.QC_Distance(new GH_String(GH_Format.FormatVector(m_value)));
         default:
