@@ -503,7 +503,7 @@ namespace Grasshopper.Plugin
     }
     static void WebClientDownloadCompleted(object sender, DownloadDataCompletedEventArgs e)
     {
-      if (e.Cancelled)
+      if (e.Cancelled || e.Error != null)
       {
         m_sdkdocs_state = GH_SDKDocDownloadState.Cancelled;
         m_sdkdocs_data = null;
