@@ -192,8 +192,10 @@ namespace InstallLicense
       {
         try
         {
-          if (int.TryParse(options["locale"], out locale_id))
+          int parsed_locale;
+          if (int.TryParse(options["locale"], out parsed_locale))
           {
+            locale_id = parsed_locale;
             Util.DebugLine("locale: {0}", locale_id);
             Localization.SetLanguageId(locale_id);
           }
