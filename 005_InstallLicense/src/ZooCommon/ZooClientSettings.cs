@@ -636,9 +636,8 @@ namespace ZooCommon
       // remove all previous registry entries
       RemoveZooServerKey();
 
-      // The check is on the cached field, not on the argument. When the cache is empty, the result
-      // is true after only clearing the values.
-      if (string.IsNullOrEmpty(g_zoo_server_name))
+      // When the argument is empty, the result is true after only clearing the values.
+      if (string.IsNullOrEmpty(zooServerName))
         return true;
 
       bool bSuccess = false;
@@ -665,9 +664,8 @@ namespace ZooCommon
               RegistryKey subKey = base_key.CreateSubKey(key_name);
               if (null != subKey)
               {
-                // The stored value is the cached g_zoo_server_name. The zooServerName argument
-                // serves only as the emptiness check above.
-                subKey.SetValue(value_name, g_zoo_server_name);
+                // The stored value is the zooServerName argument.
+                subKey.SetValue(value_name, zooServerName);
                 subKey.Close();
                 bSuccess = true;
               }
@@ -1053,12 +1051,11 @@ namespace ZooCommon
             attr_value = file.Doc.CreateNode(XmlNodeType.Attribute, attribute, null);
             key_node.Attributes.Append(attr_value as XmlAttribute);
           }
-          // Save failures are reported inside Save, but the method still returns true.
+          // Save failures are reported inside Save, and the method then returns false.
           attr_value.Value = value;
         }
 
-        file.Save();
-        return true;
+        return file.Save();
       }
       catch (Exception e)
       {
