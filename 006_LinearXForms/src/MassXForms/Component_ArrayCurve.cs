@@ -84,6 +84,7 @@ namespace MassXForms
             // Passing true includes the curve ends, so an open curve's first copy sits at its
             // start and its last at its end.
             double[] t = crv.DivideByCount(count, true);
+            if (t == null) return;
 
             Plane[] frames = crv.GetPerpendicularFrames(t);
 
