@@ -128,7 +128,7 @@ public class XformTests
     Geo(rect.Params.Input[0], P(0, 0, 0));
     var box = d.Add("{9F6F954C-BA7B-4428-BF1E-1768CDFF666C}");
     Geo(box.Params.Input[0], P(0, 0, 0));
-    // A negative count is refused and the component reports the failure.
+    // A negative count makes no copies.
     var negative = d.Add("{E87DB220-A0A0-4D67-A405-F97FD14B2D7A}");
     Geo(negative.Params.Input[0], P(1, 1, 0));
     Set(negative.Params.Input[2], new GH_Integer(-1));
@@ -148,7 +148,8 @@ public class XformTests
     Assert.Equal(24, cube.Length);
     Assert.Equal(2, cube.Select(p => Math.Round(p.Z, 6)).Distinct().Count());
 
-    Assert.Equal(GH_RuntimeMessageLevel.Error, negative.RuntimeMessageLevel);
+    Assert.Equal(GH_RuntimeMessageLevel.Blank, negative.RuntimeMessageLevel);
+    Assert.Empty(Points(negative));
   }
 
   [Fact]

@@ -47,10 +47,10 @@ namespace MassXForms
             int count = 0;
             if (!DA.GetData(2, ref count)) { return; }
 
-            // A negative count throws here because it is used as the list capacity; zero outputs
+            // A negative count is clamped to zero for the list capacity; zero or negative outputs
             // empty lists.
-            var xforms = new List<GH_Transform>(count);
-            var geoms = new List<IGH_GeometricGoo>(count);
+            var xforms = new List<GH_Transform>(Math.Max(count, 0));
+            var geoms = new List<IGH_GeometricGoo>(Math.Max(count, 0));
 
             for (int i = 0; i < count; i++)
             {
