@@ -68,6 +68,7 @@ namespace SquishyXMorphs
           DeformMesh(m, points, motion);
         }
         DA.SetData(0, m);
+        return;
       }
       else if (geom is GH_Brep)
       {
