@@ -141,7 +141,8 @@ namespace SquishyXMorphs
       }
       foreach (Point3d pt in m_original_pts)
         e.Display.DrawPoint(pt, System.Drawing.Color.DarkBlue);
-      // m_pts stays null until the first mouse move, and these Count checks would then throw.
+      // m_pts stays null until the first mouse move, so no edges are drawn before then.
+      if (m_pts == null) return;
       if (m_pts.Count >= 2) e.Display.DrawLine(m_pts[0], m_pts[1], System.Drawing.Color.DarkBlue);
       if (m_pts.Count >= 3) e.Display.DrawLine(m_pts[1], m_pts[2], System.Drawing.Color.DarkBlue);
       if (m_pts.Count >= 4) e.Display.DrawLine(m_pts[2], m_pts[3], System.Drawing.Color.DarkBlue);
