@@ -490,8 +490,8 @@ namespace XformComponents
                 rQ.Offset(-sz / 2, -sz / 2);
                 rR.Offset(-sz / 2, -sz / 2);
 
-                var a = new Point(p0.X + 28, p0.Y - 8);
-                var b = new Point(p2.X - 10, p2.Y + 23);
+                var a = new Point(p2.X - 10, p2.Y + 23);
+                var b = new Point(p0.X + 28, p0.Y - 8);
 
                 var rA = new Rectangle(p0.X - 1, p0.Y - 1, 2, 2);
                 var rB = new Rectangle(p2.X - 1, p2.Y - 1, 2, 2);
