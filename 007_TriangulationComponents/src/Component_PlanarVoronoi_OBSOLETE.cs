@@ -122,12 +122,12 @@ namespace TriangulationComponents
       Node2List boundaries_para = null;
       if (gh_box != null)
       {
-        // Can return fewer than three nodes when the plane misses or only grazes the box; it is
-        // not null in that case, so the fallback below does not run.
+        // Can return fewer than three nodes when the plane misses or only grazes the box; the
+        // fallback below handles that case as well.
         boundaries_para = BoxPlaneBoundary(gh_box.Value, plane);
       }
       //If not valid boundaries, use bounding box
-      if (boundaries_para == null)
+      if (boundaries_para == null || boundaries_para.Count < 3)
       {
         double xmin = 0, ymin = 0, xmax = 0, ymax = 0;
         // Fallback boundary is the 2D bounding rectangle of the sites in plane coordinates, so the
