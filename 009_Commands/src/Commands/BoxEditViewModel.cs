@@ -1192,7 +1192,10 @@ namespace Commands.Commands
         if (1 == objects.Count && Rhino.DocObjects.ObjectType.InstanceReference == objects[0].ObjectType)
         {
           var blockRef = (InstanceObject)objects[0];
-          blockInsertion = new Point(blockRef.InsertionPoint);
+          var insertion = blockRef.InsertionPoint;
+          if (CPlaneMode)
+            insertion.Transform(Transform.ChangeBasis(Plane.WorldXY, m_plane));
+          blockInsertion = new Point(insertion);
         }
 
         Points.Add(CalculatePivotPoint(Points, blockInsertion));
@@ -1241,7 +1244,10 @@ namespace Commands.Commands
           if (Rhino.DocObjects.ObjectType.InstanceReference == rh_obj.ObjectType)
           {
             var blockRef = (InstanceObject)rh_obj;
-            blockInsertion = new Point(blockRef.InsertionPoint);
+            var insertion = blockRef.InsertionPoint;
+            if (CPlaneMode)
+              insertion.Transform(Transform.ChangeBasis(Plane.WorldXY, m_plane));
+            blockInsertion = new Point(insertion);
           }
 
           box_edit_obj.Points.Add(CalculatePivotPoint(box_edit_obj.Points, blockInsertion));
