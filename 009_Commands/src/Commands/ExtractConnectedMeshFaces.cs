@@ -243,7 +243,7 @@ namespace Commands.Commands
               // The dot product is divided by both lengths, so normals that are not unit length
               // still give the true angle. Two faces that point the same way give 0 degrees and
               // two opposite faces give 180.
-              double dTheta = Math.Acos((n1 * n2) / (n1.Length * n2.Length));
+              double dTheta = Math.Acos(Math.Max(-1.0, Math.Min(1.0, (double)(n1 * n2) / ((double)n1.Length * n2.Length))));
               AngleBetweenDegrees = (180.0 / Math.PI) * dTheta;
               rc = Result.Success;
             }
