@@ -484,17 +484,23 @@ namespace Commands.Commands
     int[] GetLayerIndices(RhinoDoc doc)
     {
       var layer_ids = new int[5];
-      layer_ids[0] = doc.Layers.Add(Localization.LocalizeString("Point Test (on surface)", 71), ConvertEtoColor(OnSurfaceColor));
-      layer_ids[1] = doc.Layers.Add(Localization.LocalizeString("Point Test (good)", 74), ConvertEtoColor(GoodColor));
-      layer_ids[2] = doc.Layers.Add(Localization.LocalizeString("Point Test (mid)", 83), ConvertEtoColor(MiddleColor));
-      layer_ids[3] = doc.Layers.Add(Localization.LocalizeString("Point Test (bad)", 84), ConvertEtoColor(BadColor));
-      layer_ids[4] = doc.Layers.Add(Localization.LocalizeString("Point Test (ignore)", 85), ConvertEtoColor(IgnoreColor));
+      layer_ids[0] = AddOrFindLayer(doc, Localization.LocalizeString("Point Test (on surface)", 71), ConvertEtoColor(OnSurfaceColor));
+      layer_ids[1] = AddOrFindLayer(doc, Localization.LocalizeString("Point Test (good)", 74), ConvertEtoColor(GoodColor));
+      layer_ids[2] = AddOrFindLayer(doc, Localization.LocalizeString("Point Test (mid)", 83), ConvertEtoColor(MiddleColor));
+      layer_ids[3] = AddOrFindLayer(doc, Localization.LocalizeString("Point Test (bad)", 84), ConvertEtoColor(BadColor));
+      layer_ids[4] = AddOrFindLayer(doc, Localization.LocalizeString("Point Test (ignore)", 85), ConvertEtoColor(IgnoreColor));
       return layer_ids;
+    }
+
+    int AddOrFindLayer(RhinoDoc doc, string name, System.Drawing.Color color)
+    {
+      var index = doc.Layers.Find(name, true);
+      return index >= 0 ? index : doc.Layers.Add(name, color);
     }
 
     public void AddResultsToDoc(RhinoDoc doc)
     {
-      // Layers are added on every call, once for each of the five tolerance bands.
+      // Each of the five bands' layers is added on the first call and found by name after that.
       var layer_ids = GetLayerIndices(doc);
       var attributes = new ObjectAttributes();
 
