@@ -523,7 +523,7 @@ namespace Commands.Commands
             DataContext = pelbevio_data;
 
             // draw hair if necessary
-            if (0 < pelbevio_data.PointCount && 0 < pelbevio_data.Objects.Count)
+            if (pelbevio_data != null && 0 < pelbevio_data.PointCount && 0 < pelbevio_data.Objects.Count)
             {
                 pelbevio_data.Display.ClearHairs();
                 pelbevio_data.Apply();
