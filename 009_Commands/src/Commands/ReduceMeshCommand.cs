@@ -210,6 +210,7 @@ namespace Commands.Commands
             {
               // The face count option is turned into a percentage, e.g. 250 faces out of 1000
               // gives a reduction of 75.
+              numberFaces = number.CurrentValue;
               faceReducePercentage = 100.0 - FractionToPercent(numberFaces, originalTotalFaceCount);
               stayInLoop = false;
               continue;
@@ -219,6 +220,7 @@ namespace Commands.Commands
             {
               // The percentage is turned into a face count, e.g. 30 percent of 1000 removes 300
               // and leaves 700.
+              faceReducePercentage = percent.CurrentValue;
               numberFaces = originalTotalFaceCount - PercentMultiply(faceReducePercentage, originalTotalFaceCount);
               stayInLoop = false;
               continue;
@@ -239,8 +241,8 @@ namespace Commands.Commands
 
         }
       }
-      // Accuracy is not copied back from accuracyOption here, so the caller keeps the value it
-      // passed in.
+      // The chosen accuracy is copied back from accuracyOption for the caller.
+      accuracy = accuracyOption.CurrentValue;
       return true;
     }
 
@@ -320,7 +322,8 @@ namespace Commands.Commands
         });
         RhinoApp.EscapeKeyPressed += eh;
         // The second argument allows distortion unless planar-only mode is set.
-        bool success = reducedMesh.Reduce(targetFaceCount, !planarOnly, accuracy, false);
+        string problemDescription;
+        bool success = reducedMesh.Reduce(targetFaceCount, !planarOnly, accuracy, false, cancelToken, null, out problemDescription);
         RhinoApp.EscapeKeyPressed -= eh;
 
         if (success && reducedMesh.IsValid)
@@ -391,6 +394,8 @@ namespace Commands.Commands
       private RadioButton m_radio_button_1;
       private RadioButton m_radio_button_2;
       private double m_previewed_reduce_percent;
+      private int m_previewed_accuracy;
+      private bool m_previewed_planar_only;
       private CancellationTokenSource m_cancellation_token_source;
       private DrawMeshPreviewDisplayConduit m_preview_display_conduit;
 
@@ -649,6 +654,8 @@ namespace Commands.Commands
         if (rc) 
         {
           m_previewed_reduce_percent = ReducePercent;
+          m_previewed_accuracy = Accuracy;
+          m_previewed_planar_only = PlanarOnly;
           m_have_previewed = true;
         }
 
@@ -668,9 +675,9 @@ namespace Commands.Commands
       {
         // After a matching preview, m_mesh_array already holds the result, so the reduction is not
         // run again.
+        PullValuesFromDialog();
         if (!m_have_previewed)
         {
-          PullValuesFromDialog();
           // The dialog is hidden while the final reduction runs.
           Visible = false;
           m_cancellation_token_source = new CancellationTokenSource();
@@ -686,20 +693,21 @@ namespace Commands.Commands
         if (m_radio_button_0.Checked)
         {
           int targetCount = (int)m_reduce_to_numeric_up_down.Value;
-          // In Reduce-to mode, m_have_previewed is not changed, so a preview remains valid even if
-          // the target count was edited afterwards.
+          // The target count is turned into a reduction percentage.
           ReducePercent = 100.0 - FractionToPercent(targetCount, m_face_count);
         }
         else if (m_radio_button_1.Checked)
         {
           ReducePercent = m_reduce_by_numeric_up_down.Value;
-          // The preview is reused only when the percentage is exactly the one that was previewed.
-          m_have_previewed = Math.Abs(m_previewed_reduce_percent - ReducePercent) < double.Epsilon;
         }
 
         Accuracy = m_accuracy_slider.Value;
         // Planar-only mode keeps the percentage from the last active mode.
         PlanarOnly = m_radio_button_2.Checked;
+        // The preview is reused only when the percentage, accuracy and mode are exactly the ones
+        // that were previewed.
+        m_have_previewed = m_have_previewed && Math.Abs(m_previewed_reduce_percent - ReducePercent) < double.Epsilon
+          && Accuracy == m_previewed_accuracy && PlanarOnly == m_previewed_planar_only;
 
         if (m_radio_button_0.Checked)
           RadioButtonChecked = 0;

@@ -390,7 +390,7 @@ public class Mesh : GeometryBase
   }
 
   // Mesh reduction, collapsing and outlines need the host's kernel: they fail here.
-  public bool Reduce(int desiredPolygonCount, bool allowDistortion, int accuracy, bool normalizeSize) { return false; }
+  public bool Reduce(int desiredPolygonCount, bool allowDistortion, int accuracy, bool normalizeSize, System.Threading.CancellationToken cancelToken, IProgress<double> progress, out string problemDescription) { problemDescription = null; return false; }
   public int CollapseFacesByArea(double lessThanArea, double greaterThanArea) { return 0; }
   public int CollapseFacesByEdgeLength(bool bGreaterThan, double edgeLength) { return 0; }
   public int CollapseFacesByByAspectRatio(double aspectRatio) { return 0; }
