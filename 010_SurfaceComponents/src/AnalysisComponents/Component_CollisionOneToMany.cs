@@ -350,7 +350,10 @@ namespace SurfaceComponents.AnalysisComponents
 			double t2 = 0.0;
 			// LineLine with finite segments returns the closest parameters even for skew lines.
 			// The endpoint distance check below is what decides contact.
-			if (!Intersection.LineLine(A, B, out t1, out t2, tol, true)) { return false; }
+			if (!Intersection.LineLine(A, B, out t1, out t2, tol, true))
+			{
+				return Collide(A.From, B, tol) || Collide(A.To, B, tol) || Collide(B.From, A, tol) || Collide(B.To, A, tol);
+			}
 			return Collide(A.PointAt(t1), B.PointAt(t2), tol);
 		}
 
