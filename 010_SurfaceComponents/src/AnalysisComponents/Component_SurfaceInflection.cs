@@ -147,21 +147,21 @@ namespace SurfaceComponents.AnalysisComponents
 				SurfaceCurvature curvature = null;
 
 				curvature = surface.CurvatureAt( U.T0, V.T0 );
-				C0 = curvature.Mean;
+				C0 = curvature == null ? 0.0 : curvature.Mean;
 				// D flags record the sign of mean curvature; zero counts as non-negative, so a
 				// flat corner sides with positive ones.
 				D0 = C0 < 0.0;
 
 				curvature = surface.CurvatureAt( U.T1, V.T0 );
-				C1 = curvature.Mean;
+				C1 = curvature == null ? 0.0 : curvature.Mean;
 				D1 = C1 < 0.0;
 
 				curvature = surface.CurvatureAt( U.T1, V.T1 );
-				C2 = curvature.Mean;
+				C2 = curvature == null ? 0.0 : curvature.Mean;
 				D2 = C2 < 0.0;
 
 				curvature = surface.CurvatureAt( U.T0, V.T1 );
-				C3 = curvature.Mean;
+				C3 = curvature == null ? 0.0 : curvature.Mean;
 				D3 = C3 < 0.0;
 			}
 
