@@ -119,7 +119,7 @@ namespace SurfaceComponents.MeshComponents
         double rayParam = Intersection.MeshRay(M, ray);
         // When nothing is hit, the depth counts as unbounded and takes the colour of the last
         // grip.
-        if (!RhinoMath.IsValidDouble(rayParam))
+        if (!RhinoMath.IsValidDouble(rayParam) || rayParam < 0.0)
         {
           M.VertexColors.SetColor(i, gradiant.ColourAt(double.MaxValue));
         }
