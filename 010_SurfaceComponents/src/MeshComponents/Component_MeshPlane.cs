@@ -104,8 +104,8 @@ namespace SurfaceComponents.MeshComponents
     /// </summary>
     public void SetInitCode(string code)
     {
-      AssignInitCodeToInputParameter(3, code);
-      AssignInitCodeToInputParameter(4, code);
+      AssignInitCodeToInputParameter(1, code);
+      AssignInitCodeToInputParameter(2, code);
     }
 
     protected override void RegisterInputParams(GH_InputParamManager pManager)
