@@ -73,8 +73,12 @@ namespace SurfaceComponents.MeshComponents {
 
           // Both grid builders fill the three lists in parallel, one entry per grid point, with V
           // varying fastest.
-          if (pa_Equalize) UVGridEqualized(pa_Surface, pa_U, pa_V, pts, nor, inc);
-          else UVGrid(pa_Surface, pa_U, pa_V, pts, nor, inc);
+          if (pa_Equalize) {
+            if (!UVGridEqualized(pa_Surface, pa_U, pa_V, pts, nor, inc)) {
+              AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Equalized grid could not be built");
+              return;
+            }
+          } else UVGrid(pa_Surface, pa_U, pa_V, pts, nor, inc);
 
 
           Mesh mesh = new Mesh();
