@@ -369,8 +369,8 @@ namespace SurfaceComponents.PrimitiveComponents
     /// </returns>
     public override bool Write(GH_IO.Serialization.GH_IWriter writer)
     {
-      // The key must match the one used in Read. Files written before this key existed would fail
-      // to supply it.
+      // The key must match the one used in Read. Files written before this key existed lack it, and
+      // Read then keeps the current setting.
       writer.SetBoolean("SectionLogic", SectionLogic);
       return base.Write(writer);
     }
@@ -384,7 +384,9 @@ namespace SurfaceComponents.PrimitiveComponents
     /// </returns>
     public override bool Read(GH_IO.Serialization.GH_IReader reader)
     {
-      SectionLogic = reader.GetBoolean("SectionLogic");
+      bool section = SectionLogic;
+      reader.TryGetBoolean("SectionLogic", ref section);
+      SectionLogic = section;
       return base.Read(reader);
     }
     #endregion
