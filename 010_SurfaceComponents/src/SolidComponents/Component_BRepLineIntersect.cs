@@ -18,8 +18,8 @@ namespace SurfaceComponents.SolidComponents
     public Component_BRepLineIntersect()
       : base("Brep | Line", "BLX", "Solve intersection events for a Brep and a line.", "Intersect", "Mathematical")
     {
-      // Sets the initial message to match m_first, which always starts false here. Read changes
-      // the flag without refreshing this label.
+      // Sets the initial message to match m_first, which always starts false here. Read refreshes
+      // this label after restoring the flag.
       UpdateMessage();
     }
 
@@ -152,6 +152,7 @@ namespace SurfaceComponents.SolidComponents
       // value unchanged when the key is missing.
       m_first = false;
       reader.TryGetBoolean("LimitToFirst", ref m_first);
+      UpdateMessage();
       return base.Read(reader);
     }
     #endregion
