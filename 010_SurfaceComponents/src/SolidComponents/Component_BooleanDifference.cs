@@ -118,11 +118,12 @@ namespace SurfaceComponents.SolidComponents
         foreach (var IntBrep in m_breps)
         {
           var results = Brep.CreateBooleanDifference(new[] { IntBrep }, new[] { cutter }, GH_Component.DocumentTolerance());
-          // An empty boolean result keeps the piece as it was, so a piece is never dropped at this
-          // step.
+          // An empty boolean result can mean the two are disjoint or the piece lies wholly inside
+          // the cutter. A piece inside the cutter is removed; any other is kept as it was.
           if (results == null || results.Length == 0)
           {
-            newBreps.Add(IntBrep);
+            if (IntBrep.Vertices.Count == 0 || !IntBrep.Vertices.All(v => cutter.IsPointInside(v.Location, 0.001, false)))
+              newBreps.Add(IntBrep);
           }
           else
           {

@@ -273,7 +273,7 @@ public class Brep : GeometryBase
       planes.Add(pl);
     }
     for (int i = 0; i < m_faces.Count; i++)
-      if (OnFace(m_faces[i], point, tolerance)) return !strictlyIn;
+      if (Math.Abs(planes[i].DistanceTo(point)) <= tolerance && OnFace(m_faces[i], point, tolerance)) return !strictlyIn;
     Vector3d dir = GeoMath.Unit(new Vector3d(0.5773, 0.5774, 0.5775));
     int hits = 0;
     for (int i = 0; i < m_faces.Count; i++)
