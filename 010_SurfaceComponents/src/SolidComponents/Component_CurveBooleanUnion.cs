@@ -92,7 +92,7 @@ namespace SurfaceComponents.SolidComponents
                     {
                         // Only the curve plane's origin is checked against P, within document
                         // tolerance.
-                        if (P.DistanceTo(pln.Origin) < Grasshopper.Kernel.GH_Component.DocumentTolerance())
+                        if (Math.Abs(P.DistanceTo(pln.Origin)) < Grasshopper.Kernel.GH_Component.DocumentTolerance())
                         {
                             // Normals count as parallel within 0.1 degree. A nonzero result covers
                             // both same and opposite directions, so a flipped curve plane is still
