@@ -68,8 +68,8 @@ namespace SurfaceComponents.SurfaceComponents
                 var patch = Component_FragmentPatch.FragmentPatch(plwire);
                 // A patch counts only if it joins into a single Brep; otherwise the join is
                 // discarded and the previous Brep is kept.
-                var result = Brep.JoinBreps(new Brep[] { iBrep, patch }, 1e-06);
-                if (result.Length == 1)
+                var result = patch is null ? null : Brep.JoinBreps(new Brep[] { iBrep, patch }, 1e-06);
+                if (result != null && result.Length == 1)
                 {
                   numPlanarCaps++;
                   iBrep = result[0];
