@@ -153,7 +153,7 @@ namespace SurfaceComponents.SurfaceComponents
 
             // Maps the profile from its own plane into the axis frame, so profile plane
             // coordinates become axis frame coordinates.
-            Transform profileTransform = Transform.ChangeBasis(axBase, prBase);
+            Transform profileTransform = Transform.PlaneToPlane(prBase, axBase);
             prLocal.Transform(profileTransform);
 
             Surface body = Surface.CreateExtrusion(prLocal, axLine.Direction);
@@ -174,7 +174,7 @@ namespace SurfaceComponents.SurfaceComponents
 
             if (!axBase.IsValid) axBase = AxisFrame(axLine);
 
-            Transform profileTransform = Transform.ChangeBasis(axBase, prBase);
+            Transform profileTransform = Transform.PlaneToPlane(prBase, axBase);
             prLocal.Transform(profileTransform);
 
             // Brep extrusion is delegated to another component's helper.
