@@ -273,9 +273,10 @@ namespace GH_Util.MetaBall
       List<GH_IsoSurface> surfaces = new List<GH_IsoSurface>(this.m_particle.Count);
       for (int i = 0; i < m_particle.Count; i++)
       {
-        // Truncates to a cell index. Example: x 2.7 with accuracy 0.5 gives cell 5.
-        int ox = (int)(m_particle[i].x * m_accuracy_inverse);
-        int oy = (int)(m_particle[i].y * m_accuracy_inverse);
+        // Rounds down to a cell index. Example: x 2.7 with accuracy 0.5 gives cell 5.
+        int ox = (int)Math.Floor(m_particle[i].x * m_accuracy_inverse);
+        int oy = (int)Math.Floor(m_particle[i].y * m_accuracy_inverse);
+        if (history.ContainsIndex(ox, oy)) continue;
         GH_CellInfo cell = new GH_CellInfo(ox, oy);
         LocalConditions(threshold, cell);
 
