@@ -123,7 +123,7 @@ namespace GH_Util.MetaBall
       for (int i = 0; i < this.Count; i++)
         temp.Add(new GH_Vertex(this[i]));
 
-      for (int i = 0; i < this.Count - 2; i++)
+      for (int i = 0; i < this.Count - 1; i++)
       {
         int backward = (i - 1);
         int forward = (i + 1);
