@@ -76,4 +76,15 @@ public class FieldTests
     Assert.Equal(GH_RuntimeMessageLevel.Error, displays[1].RuntimeMessageLevel);
     Assert.Empty(Private<List<Mesh>>(displays[1], "m_meshes"));
   }
+
+  [Fact]
+  public void SpinForceTurnsAboutTheNormalOfItsPlane()
+  {
+    // A spin in the world YZ plane turns about the X axis, at a quarter of its strength two radii out.
+    var field = new GH_Field();
+    field.Elements.Add(new GH_SpinForce { Plane = Plane.WorldYZ, Strength = 1, Radius = 1, Decay = 1 });
+    Vector3d side = field.TensorAt(new Point3d(0, 2, 0)), top = field.TensorAt(new Point3d(0, 0, 2));
+    Assert.True((side - new Vector3d(0, 0, 0.25)).Length < 1e-9, side.ToString());
+    Assert.True((top - new Vector3d(0, -0.25, 0)).Length < 1e-9, top.ToString());
+  }
 }

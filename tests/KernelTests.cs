@@ -219,6 +219,45 @@ public class KernelTests
       Assert.True(filled > 500, filled + " pixels of the bar colour");
     }
   }
+
+  [Fact]
+  public void GradientReadWithoutItsGradientChunkStillGivesColours()
+  {
+    var archive = new GH_LooseChunk("Gradient");
+    new GH_GradientControl().Write(archive);
+    Assert.True(archive.RemoveChunk(archive.FindChunk("Gradient")));
+    var gradient = new GH_GradientControl();
+    gradient.Read(archive);
+    var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
+    doc.AddObject(gradient, false);
+    ((Param_Number)gradient.Params.Input[2]).PersistentData.Append(new GH_Number(0.5));
+    doc.NewSolution(false);
+
+    // It takes the default gradient: it gives a colour and is written again.
+    Assert.Single(gradient.Params.Output[0].VolatileData.AllData(true));
+    Assert.True(gradient.Write(new GH_LooseChunk("Gradient")));
+  }
+
+  [Fact]
+  public void CurveOnABrepEdgeStaysReferencedWhenLoaded()
+  {
+    var rhino = Rhino.RhinoDoc.ActiveDoc;
+    var brep = Brep.CreateFromBox(new Box(Plane.WorldXY, new Interval(0, 2), new Interval(0, 3), new Interval(0, 4)));
+    Guid id = rhino.Objects.AddBrep(brep, null);
+    try
+    {
+      var edge = new GH_Curve(id, 0);
+      Assert.True(edge.LoadGeometry(rhino));
+      Assert.Equal(brep.Edges[0].GetLength(), edge.Value.GetLength(), 9);
+      // So a document saved after it still stores the reference, not a copy of the edge.
+      Assert.True(edge.IsReferencedGeometry);
+      Assert.Equal(id, edge.ReferenceID);
+    }
+    finally
+    {
+      rhino.Objects.Delete(id, true);
+    }
+  }
 }
 
 /// <summary>

@@ -101,6 +101,10 @@ public class MathTests
     // Channel sums above 255 stay at 255.
     var add = Solve("Maths/Operators/Addition", Color.FromArgb(255, 200, 100, 0), Color.FromArgb(255, 100, 100, 0));
     Assert.Equal(Color.FromArgb(255, 255, 200, 0).ToArgb(), ((Color)Out(add, 0).Single()).ToArgb());
+
+    // True counts as 1 with a complex number too.
+    var product = (Complex)Out(Solve("Maths/Operators/Multiplication", true, new Complex(1, 2)), 0).Single();
+    Assert.Equal((1.0, 2.0), (product.Real, product.Imaginary));
   }
 
   [Fact]
@@ -264,6 +268,14 @@ public class MathTests
   {
     Assert.Equal(new object[] { 1 }, Out(Solve("Sets/List/Item Index", new[] { 10.0, 20.0, 30.0 }, 20.0), 0));
     Assert.Equal(new object[] { 2 }, Out(Solve("Sets/List/Item Index", new[] { "a", "b", "c" }, "c"), 0));
+  }
+
+  [Fact]
+  public void FindSimilarMemberMeasuresVectorsAgainstEachMember()
+  {
+    var similar = Solve("Sets/Sets/Find similar member", new Vector3d(0, 0, 9), new[] { new Vector3d(1, 0, 0), new Vector3d(0, 0, 10), new Vector3d(0, 5, 0) });
+    Assert.Equal(new object[] { new Vector3d(0, 0, 10) }, Out(similar, 0));
+    Assert.Equal(new object[] { 1 }, Out(similar, 1));
   }
 
   [Fact]

@@ -73,6 +73,22 @@ public class XformTests
     var p = new Point3d(1, 0, 0);
     p.Transform(xform);
     Near(new Point3d(5, 6, 0), p);
+
+    // A mirrored mesh face still faces up, by its vertex order as by its normal.
+    var mesh = new Mesh();
+    mesh.Vertices.Add(1, 0, 0);
+    mesh.Vertices.Add(2, 0, 0);
+    mesh.Vertices.Add(1, 1, 0);
+    mesh.Faces.AddFace(0, 1, 2);
+    mesh.FaceNormals.ComputeFaceNormals();
+    var mirrorMesh = d.Add("{F12DAA2F-4FD5-48c1-8AC3-5DEA476912CA}");
+    Geo(mirrorMesh.Params.Input[0], new GH_Mesh(mesh));
+    d.Solve();
+    var m = ((GH_Mesh)mirrorMesh.Params.Output[0].VolatileData.AllData(true).Single()).Value;
+    Point3d a = m.Vertices[m.Faces[0].A], b = m.Vertices[m.Faces[0].B], c = m.Vertices[m.Faces[0].C];
+    Near(new Point3d(-1, 1, 0), m.Vertices[2]);
+    Assert.True(Vector3d.CrossProduct(b - a, c - a).Z > 0);
+    Assert.True(m.FaceNormals[0].Z > 0);
   }
 
   [Fact]
