@@ -75,6 +75,17 @@ public class KernelTests
   }
 
   [Fact]
+  public void DataTreeMergesAStructureThroughAHintItemForItem()
+  {
+    var structure = new GH_Structure<IGH_Goo>();
+    structure.AppendRange(new IGH_Goo[] { new GH_Number(1), new GH_String("a"), new GH_Number(3) }, new GH_Path(0));
+    var tree = new DataTree<GH_Number>();
+    tree.MergeStructure(structure, new Grasshopper.Kernel.Parameters.Hints.GH_NullHint());
+    // An item that does not cast keeps its place as null, so the items after it keep their indices.
+    Assert.Equal(new double?[] { 1, null, 3 }, tree.Branch(new GH_Path(0)).Select(n => n?.Value).ToArray());
+  }
+
+  [Fact]
   public void DocumentGraftsAndFlattensThroughTreeComponents()
   {
     BuildGraftFlatten(out var numbers, out var graft, out var flatten);

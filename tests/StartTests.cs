@@ -502,6 +502,12 @@ else:
     var run = RunScript("GrasshopperGetSDKDocumentation");
     Assert.True(run.Ok, run.Output);
     Assert.Equal(zip, File.ReadAllBytes(target));
+
+    // An address that nothing answers ends the download with an error: the command fails.
+    Instances.Settings.SetValue("SDK:DocumentationUrl", "http://127.0.0.1:" + Local.FreePort() + "/GrasshopperSDK.zip");
+    run = RunScript("GrasshopperGetSDKDocumentation");
+    Assert.False(run.Ok, run.Output);
+    Assert.Contains("SDK documentation download failed.", run.Output);
   }
 
   /// <summary>Compiles a tiny library with mono's C# compiler; references are paths.</summary>
