@@ -8,7 +8,9 @@ using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI.Canvas.Interaction;
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Parameters;
+using Grasshopper.Kernel.Types;
 using Xunit;
 
 namespace Tests;
@@ -402,5 +404,38 @@ public class GuiTests
       Assert.True(recent.DropDown.Height >= 450);
       file.HideDropDown();
     });
+  }
+
+  [Fact]
+  public void SetMultipleEditorGivesBackEveryItemItShowsNullsIncluded()
+  {
+    // One line per item, an empty one for a null item: a flat list, and branches under path lines.
+    var flat = new GH_Structure<GH_Number>();
+    flat.AppendRange(new[] { new GH_Number(1), null, new GH_Number(3) }, new GH_Path(0));
+    var tree = new GH_Structure<GH_Number>();
+    tree.Append(null, new GH_Path(0, 0));
+    tree.AppendRange(new[] { new GH_Number(2), null }, new GH_Path(0, 1));
+    foreach (var data in new[] { flat, tree })
+    {
+      var editor = new GH_MultilineGooEditor();
+      editor.SetDataTree(data);
+      var back = editor.GetDataTree<GH_Number>();
+      Assert.Equal(data.Paths.Select(p => p.ToString()), back.Paths.Select(p => p.ToString()));
+      Assert.Equal(data.FlattenData().Select(n => n?.Value), back.FlattenData().Select(n => n?.Value));
+    }
+  }
+
+  [Fact]
+  public void RibbonDropdownWithNothingToShowAndScrollBarTooNarrowForAGripAreMade()
+  {
+    // A panel's dropdown when all its items are hidden, and a bar two pixels wide painted: both threw.
+    using (var dropdown = new Grasshopper.GUI.Ribbon.GH_RibbonDropdown())
+    {
+      dropdown.SetOwner(new Grasshopper.GUI.Ribbon.GH_RibbonPanel("Hidden"));
+      dropdown.PopulateContent(new System.Collections.Generic.List<IGH_ObjectProxy>());
+    }
+    using (var bar = new GH_VerticalScrollBar { Size = new Size(2, 100) })
+    using (var shown = new Bitmap(2, 100))
+      bar.DrawToBitmap(shown, bar.ClientRectangle);
   }
 }
