@@ -110,7 +110,7 @@ namespace Commands
           var dot = normal * viewVec;
           // Normalizes the dot product, so the normal lengths do not matter. A zero-length normal
           // or view vector gives NaN, and NaN fails both range tests, so the face is kept.
-          double d = dot / (normal.Length * viewVec.Length);
+          double d = Math.Max(-1.0, Math.Min(1.0, dot / (normal.Length * viewVec.Length)));
           // Range 0 to pi. For example, a normal equal to the camera direction gives 0 and the
           // opposite direction gives pi, which are 0 and 180 degrees.
           var angle = Math.Acos(d);
