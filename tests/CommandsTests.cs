@@ -132,6 +132,23 @@ public class CommandsTests
     Assert.Contains("Minimum distance: 1", output);
   }
 
+  // Permanent hairs go to one layer per band; a second run in the same document finds those layers again.
+  [Fact]
+  public void PointDeviationPutsItsLinesOnItsBandLayersOnEveryRun()
+  {
+    var p1 = Doc.Objects.Add(new Point(new Point3d(2, 0, 1)), null);
+    var line = Doc.Objects.Add(new LineCurve(new Point3d(0, 0, 0), new Point3d(10, 0, 0)), null);
+    Doc.Objects.UnselectAll();
+    var before = new HashSet<Guid>(Doc.Objects.Select(o => o.Id));
+
+    for (int run = 0; run < 2; run++)
+      Assert.True(RunScript($"-_PointDeviation {p1} {line} Deviations GoodPoint=0.5 BadPoint=2 Ignore=10 _Enter DisplayHair=Yes MakeHairPermanent=Yes _Enter").Ok);
+
+    var lines = NewObjects(before);
+    Assert.Equal(2, lines.Count);
+    Assert.All(lines, id => Assert.StartsWith("Point Test (", Doc.Layers[Doc.Objects.Find(id).Attributes.LayerIndex].Name));
+  }
+
   [Fact]
   public void ValidateLicenseIsRefusedWithoutAValidLicence()
   {
