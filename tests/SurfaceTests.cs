@@ -307,6 +307,16 @@ public class SurfaceTests
     var srf = ComponentDoc.Out<GeometryBase>(plane, 0).Single();
     Near(new Point3d(3, 2, 0), srf.GetBoundingBox(true).Max);
     Assert.Equal(new[] { "Plane surface cannot be constructed with zero dimensions" }, Errors(flat, GH_RuntimeMessageLevel.Warning));
+
+    // A file saved before Plane Through Shape stored its Section Only setting still loads, the setting left as it was.
+    var shape = d.Add("{D8698126-0E91-4AE7-BA05-2490258573EA}");
+    var saved = new GH_IO.Serialization.GH_LooseChunk("Component");
+    Assert.True(shape.Write(saved));
+    Assert.Contains("SectionLogic", saved.Serialize_Xml());
+    var older = new GH_IO.Serialization.GH_LooseChunk("Component");
+    older.Deserialize_Xml(System.Text.RegularExpressions.Regex.Replace(saved.Serialize_Xml(), "<item name=\"SectionLogic\"[^>]*>[^<]*</item>", ""));
+    Assert.True(shape.Read(older));
+    Assert.False(((dynamic)shape).SectionLogic);
   }
 
   [Fact]
@@ -325,12 +335,20 @@ public class SurfaceTests
     var badPipe = d.Add("{C277F778-6FDF-4890-8F78-347EFB23C406}");
     Set(badPipe.Params.Input[0], L(0, 0, 0, 4, 0, 0));
     Set(badPipe.Params.Input[2], I(5));
+    // The profile keeps its place in its own plane: here at that plane's origin, so it starts at the axis start.
+    var linear = d.Add("{8EFD5EB9-A896-486e-9F98-D8D1A07A49F3}");
+    Set(linear.Params.Input[0], L(0, 0, 5, 1, 0, 5));
+    Set(linear.Params.Input[1], new GH_Plane(new Plane(new Point3d(0, 0, 5), Vector3d.ZAxis)));
+    Set(linear.Params.Input[2], new GH_Line(new Line(0, 0, 0, 4, 0, 0)));
     d.Solve();
 
     var rs = ComponentDoc.Out<GeometryBase>(ruled, 0).Single().GetBoundingBox(true);
     Near(new Point3d(0, 0, 0), rs.Min);
     Near(new Point3d(4, 3, 1), rs.Max);
     Near(new Point3d(4, 0, 5), ComponentDoc.Out<Brep>(extrude, 0).Single().GetBoundingBox(true).Max);
+    var ls = ComponentDoc.Out<Brep>(linear, 0).Single().GetBoundingBox(true);
+    Near(new Point3d(0, 0, 0), ls.Min);
+    Near(new Point3d(4, 1, 0), ls.Max);
     // Piping is the CAD kernel's work: the host stand-in answers with no breps, and so does the pipe.
     Assert.Empty(ComponentDoc.Out<Brep>(pipe, 0));
     Assert.Empty(Errors(pipe));
@@ -443,6 +461,10 @@ public class SurfaceTests
     var breps = d.Add("{904E4B56-484A-4814-B35F-AA4BAF362117}");
     Set(breps.Params.Input[0], new GH_Brep(Brep.CreateFromBox(Box(2).Value)));
     Set(breps.Params.Input[1], new GH_Brep(Brep.CreateFromBox(Box(3).Value)));
+    // Collinear segments that overlap collide, though they have no single crossing point.
+    var lines = d.Add("{BB6C6501-0500-4678-859B-B838348981D1}");
+    Set(lines.Params.Input[0], new GH_Line(new Line(0, 0, 0, 2, 0, 0)));
+    Set(lines.Params.Input[1], new GH_Line(new Line(5, 5, 0, 6, 5, 0)), new GH_Line(new Line(1, 0, 0, 3, 0, 0)));
     d.Solve();
 
     var points = ComponentDoc.Out<Point3d>(crossing, 0).OrderBy(p => p.Z).ToArray();
@@ -453,6 +475,8 @@ public class SurfaceTests
     Assert.Equal(new[] { true }, ComponentDoc.Out<bool>(collision, 0));
     Assert.Equal(new[] { 0 }, ComponentDoc.Out<int>(collision, 1));
     Assert.Equal(new[] { "Intersection failed" }, Errors(breps));
+    Assert.Equal(new[] { true }, ComponentDoc.Out<bool>(lines, 0));
+    Assert.Equal(new[] { 1 }, ComponentDoc.Out<int>(lines, 1));
   }
 
   [Fact]
@@ -465,6 +489,12 @@ public class SurfaceTests
     Set(slits.Params.Input[0], new GH_Box(a), new GH_Box(b), Box(3));
     var union = d.Add("{10434A15-DA85-4281-BB64-A2B3A995B9C6}");
     Set(union.Params.Input[0], new GH_Brep(a.ToBrep()), new GH_Brep(b.ToBrep()));
+    // The kernel stand-in subtracts nothing; still, a piece wholly inside a cutter is gone and one clear of it stays.
+    var difference = d.Add("{FAB11C30-2D9C-4d15-AB3C-2289F1AE5C21}");
+    var inside = new Box(Plane.WorldXY, new Interval(1, 2), new Interval(1, 2), new Interval(1, 2));
+    var clear = new Box(Plane.WorldXY, new Interval(20, 21), new Interval(20, 21), new Interval(20, 21));
+    Set(difference.Params.Input[0], new GH_Brep(inside.ToBrep()), new GH_Brep(clear.ToBrep()));
+    Set(difference.Params.Input[1], new GH_Brep(Box(10).Value.ToBrep()));
     d.Solve();
 
     // One branch per box; the cube is no slab, and its branch stays empty.
@@ -473,6 +503,7 @@ public class SurfaceTests
     Assert.Equal(new[] { 1, 1, 0 }, boards.Paths.Select(p => boards.get_Branch(p).Count).ToArray());
     Assert.Equal(new[] { "Box must be a clear slab, in that one dimension is clearly shorter than the other two" }, Errors(slits, GH_RuntimeMessageLevel.Warning));
     Assert.Empty(ComponentDoc.Out<Brep>(union, 0));
+    Near(new Point3d(20, 20, 20), ComponentDoc.Out<Brep>(difference, 0).Single().GetBoundingBox(true).Min);
   }
 
   [Fact]
