@@ -56,16 +56,15 @@ namespace MassXForms
             if (!plane.IsValid) { return; }
 
             int count = 0;
-            // A count of zero yields two empty lists; a negative count throws when the lists are
-            // created.
+            // A count of zero or below yields two empty lists.
             if (!DA.GetData(2, ref count)) { return; }
 
             double angle = 0.0;
             if (!DA.GetData(3, ref angle)) { return; }
             if (m_degrees) { angle = RhinoMath.ToRadians(angle); }
 
-            var xforms = new List<GH_Transform>(count);
-            var geoms = new List<IGH_GeometricGoo>(count);
+            var xforms = new List<GH_Transform>(Math.Max(count, 0));
+            var geoms = new List<IGH_GeometricGoo>(Math.Max(count, 0));
 
             for (int i = 0; i < count; i++)
             {
