@@ -230,6 +230,9 @@ public class MathTests
     var dates = Solve("Maths/Time/Construct Date", 2023, new[] { 1, 2 }, new[] { 31, 29 }, 8, 0, 0);
     Assert.Equal(new object[] { new DateTime(2023, 1, 31, 8, 0, 0) }, Out(dates, 0));
     Assert.Contains("2023 is not a leap year.", dates.RuntimeMessages(GH_RuntimeMessageLevel.Error));
+
+    // A negative time is refused and gives no time.
+    Assert.Empty(Out(Solve("Maths/Time/Construct Time", -1, 0, 0), 0));
   }
 
   [Fact]
@@ -284,6 +287,31 @@ public class MathTests
     var set = Solve("Sets/Sets/Create Set", (object)new object[] { 3, 1, 3, null, 2, 1 });
     Assert.Equal(new object[] { 3, 1, 2 }, Out(set, 0));
     Assert.Equal(new object[] { 0, 1, 0, -1, 2, 1 }, Out(set, 1));
+  }
+
+  [Fact]
+  public void SetMajorityCountsRepeatsWithinOneSetOnceAndReplaceMembersSkipsNulls()
+  {
+    // 5 only in B and 4 only in C, each twice; 3 is in B and C.
+    var majority = Solve("Sets/Sets/Set Majority", new[] { 1, 2 }, new[] { 5, 5, 3 }, new[] { 3, 4, 4 });
+    Assert.Equal(new object[] { 3 }, Out(majority, 0));
+    var replace = Solve("Sets/Sets/Replace Members", new object[] { 1, null, 2 }, 2, 7);
+    Assert.Equal(new object[] { 1, 7 }, Out(replace, 0));
+  }
+
+  [Fact]
+  public void ObsoleteSplitAndDuplicateDataPassWholeLists()
+  {
+    Assert.Equal(new object[] { 1, 2, 3 }, Out(Solve("Sets/Sequence/Split [OBSOLETE]", new[] { 1, 2, 3 }, true), 1));
+    Assert.Equal(new object[] { 1, 2, 1, 2 }, Out(Solve("Sets/Sequence/Duplicate data [OBSOLETE]", new[] { 1, 2 }, 2), 0));
+  }
+
+  [Fact]
+  public void FormatKeepsEachInputOnItsOwnPlaceholder()
+  {
+    // Data 0 left empty: Data 1 still fills {1}.
+    var format = Solve("Sets/Text/Format", "[{0}|{1}]", null, null, "b");
+    Assert.Equal(new object[] { "[|b]" }, Out(format, 0));
   }
 
   [Fact]
