@@ -148,6 +148,9 @@ public class XformTests
     var negative = d.Add("{E87DB220-A0A0-4D67-A405-F97FD14B2D7A}");
     Geo(negative.Params.Input[0], P(1, 1, 0));
     Set(negative.Params.Input[2], new GH_Integer(-1));
+    var negativePolar = d.Add("{FCA5AD7E-ECAC-401D-A357-EDDA0A251CBC}");
+    Geo(negativePolar.Params.Input[0], P(1, 0, 0));
+    Set(negativePolar.Params.Input[2], new GH_Integer(-1));
     d.Solve();
 
     Assert.Equal(new[] { 1.0, 11, 21, 31 }, Points(linear).Select(p => p.X));
@@ -166,6 +169,7 @@ public class XformTests
 
     Assert.Equal(GH_RuntimeMessageLevel.Blank, negative.RuntimeMessageLevel);
     Assert.Empty(Points(negative));
+    Assert.Equal(GH_RuntimeMessageLevel.Blank, negativePolar.RuntimeMessageLevel);
   }
 
   [Fact]
@@ -187,6 +191,16 @@ public class XformTests
     var bend = d.Add("{539F5564-4FC0-4FC1-A7D3-B802FA2EF072}");
     Geo(bend.Params.Input[0], P(1, 0, 0));
     Set(bend.Params.Input[1], new GH_Arc(new Arc(Plane.WorldXY, 1e-9, Math.PI / 2)));
+    // A mesh vertex moved by Point Deform.
+    var mesh = new Mesh();
+    mesh.Vertices.Add(0, 0, 0);
+    mesh.Vertices.Add(1, 0, 0);
+    mesh.Vertices.Add(0, 1, 0);
+    mesh.Faces.AddFace(0, 1, 2);
+    var deform = d.Add("{4DBD15C7-EBCB-4AF6-B3BD-32E80502520C}");
+    Geo(deform.Params.Input[0], new GH_Mesh(mesh));
+    Set(deform.Params.Input[1], P(1, 0, 0));
+    Set(deform.Params.Input[2], new GH_Vector(new Vector3d(0, 0, 2)));
     d.Solve();
 
     // A quarter turn at the end of the axis, none at its start.
@@ -200,6 +214,8 @@ public class XformTests
     Assert.Equal(8, corners.Length);
     Near(new Point3d(10, 5, 0), corners[2]);
     Near(new Point3d(10, 5, 2), corners[6]);
+    Assert.Equal(GH_RuntimeMessageLevel.Blank, deform.RuntimeMessageLevel);
+    Near(new Point3d(1, 0, 2), ((GH_Mesh)deform.Params.Output[0].VolatileData.AllData(true).Single()).Value.Vertices[1]);
 
     Assert.Equal(GH_RuntimeMessageLevel.Error, bend.RuntimeMessageLevel);
   }
