@@ -37,6 +37,17 @@ public class GalapagosTests
   }
 
   [Fact]
+  public void DensitySearchPicksTheCandidateFarthestFromTheSamples()
+  {
+    // Samples at both ends of 0..100: the most isolated of 50 candidates lies near the middle.
+    var search = new GP_DensitySearch(1) { Minimum = new[] { 0.0 }, Maximum = new[] { 100.0 } };
+    search.AddCoordinate(new[] { 0.0 });
+    search.AddCoordinate(new[] { 100.0 });
+    foreach (var method in new[] { GP_DensitySearchMethod.NearestNeighbour, GP_DensitySearchMethod.AllCoordinates })
+      Assert.InRange(search.FindIsolatedCoordinate(method, 50)[0], 25.0, 75.0);
+  }
+
+  [Fact]
   public void EvolutionarySolverGetsCloseToTheKnownMaximum()
   {
     var settings = GP_SolverSettings.Default;
