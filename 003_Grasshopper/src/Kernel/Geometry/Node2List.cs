@@ -171,7 +171,7 @@ namespace Grasshopper.Kernel.Geometry
         /// <summary>
         /// The box around all non-null nodes, grown on each side by GrowthFactor times its span.
         /// With ForceSquareLeaves the shorter span is padded (centred) to the longer one.
-        /// Returns false only for an empty list.
+        /// Returns false for an empty list and for a list that holds only nulls.
         /// </summary>
         public bool BoundingBox(double GrowthFactor, bool ForceSquareLeaves,
             ref double x0, ref double x1, ref double y0, ref double y1)
@@ -192,6 +192,9 @@ namespace Grasshopper.Kernel.Geometry
                 y0 = Math.Min(y0, m_nodes[a].y);
                 y1 = Math.Max(y1, m_nodes[a].y);
             }
+
+            if (x0 > x1)
+                return false;
 
             double xd = x1 - x0;
             double yd = y1 - y0;
