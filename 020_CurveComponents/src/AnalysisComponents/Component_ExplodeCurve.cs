@@ -183,6 +183,14 @@ namespace AnalysisComponents
                     t0 = nd;
                 }
 
+                // The span after the last kink is added as well.
+                if (L.Count > origCount && t1 - t0 >= 1e-10)
+                {
+                    var seg = nbCrv.DuplicateCurve().Trim(new Interval(t0, t1));
+                    if (seg != null && seg.IsValid)
+                    { L.Add(seg); }
+                }
+
                 // if no splits available, return curve as-is
                 if (L.Count == origCount)
                 { L.Add(nbCrv); }
