@@ -143,6 +143,20 @@ public class MathTests
   }
 
   [Fact]
+  public void EvaluateFunctionsAndOperatorsGiveTheirDocumentedResults()
+  {
+    // Int keeps the integer portion, Atan2(x, y) is the angle of the point (x, y), SubString stops
+    // at the end of the text, and an int squared past int.MaxValue is exact.
+    var evaluate = Solve("Maths/Script/Evaluate", new[] { "Int(x)", "Atan2(y, 0)", "SubString(\"abc\", y, 5)", "50000²" }, 2.7, 1);
+    Assert.Equal(new object[] { 2, 0.0, "bc", 2500000000.0 }, Out(evaluate, 0));
+
+    // Pull gives the point's coordinates in the plane, the inverse of push.
+    var plane = new Plane(new Point3d(10, 0, 0), Vector3d.YAxis, -Vector3d.XAxis);
+    evaluate = Solve("Maths/Script/Evaluate", new[] { "x↓y", "(x↓y)↑y" }, new Point3d(11, 2, 3), plane);
+    Assert.Equal(new[] { new Point3d(2, -1, 3), new Point3d(11, 2, 3) }, Out(evaluate, 0).Select(p => ((Point3d)p)));
+  }
+
+  [Fact]
   public void RenamingAnEvaluateVariableSolvesItAgain()
   {
     var evaluate = Solve("Maths/Script/Evaluate", "a+1", 5);
