@@ -8,6 +8,7 @@ using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Components;
 using Grasshopper.Kernel.Data;
+using Grasshopper.Kernel.Geometry.SpatialTrees;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Types;
@@ -130,6 +131,7 @@ public class KernelTests
     try
     {
       doc.FilePath = path;
+      doc.Properties.CopyRight = "Tests copyright";
       Assert.True(new GH_DocumentIO(doc).Save());
       Assert.False(doc.IsModified);
       // The .ghx form is XML text, the .gh form is the binary archive.
@@ -140,6 +142,7 @@ public class KernelTests
       var copy = io.Document;
       Assert.Equal(path, copy.FilePath);
       Assert.Equal(3, copy.ObjectCount);
+      Assert.Equal("Tests copyright", copy.Properties.CopyRight);
       copy.Enabled = true;
       copy.NewSolution(false);
 
@@ -268,6 +271,23 @@ public class KernelTests
     {
       rhino.Objects.Delete(id, true);
     }
+  }
+
+  [Fact]
+  public void SpatialTreeSplitsAroundItsItemsAndWalksEachLeafOnce()
+  {
+    var tree = new Node3d<Point3d>(TreeDelegates.Point3dCoordinates, new BoundingBox(new Point3d(0, 0, 0), new Point3d(10, 10, 10)), 4);
+    for (int x = 0; x < 5; x++)
+      for (int y = 0; y < 5; y++)
+        tree.Add(new Point3d(x, y, 1));
+
+    // A full leaf splits at the centre of its items, so the 25 points need only a shallow tree.
+    var leaves = new List<Node3d<Point3d>>();
+    var walk = tree.SubTree(true);
+    while (walk.MoveNext() && leaves.Count < 100)
+      leaves.Add(walk.Current);
+    Assert.Equal(25, leaves.Sum(l => l.ItemCount));
+    Assert.True(leaves.Max(l => l.NodeDepth) < 8, "depth " + leaves.Max(l => l.NodeDepth));
   }
 }
 
