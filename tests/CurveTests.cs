@@ -297,6 +297,20 @@ public class CurveTests
     var flipped = CurveDoc.Out<Curve>(flip, 0);
     Near(Ell[2], flipped[0].PointAtStart);
     Near(Ell[0], flipped[0].PointAtEnd);
+
+    // A degree 2 spline with a kink at (2,0) explodes into both of its spans.
+    var spline = new NurbsCurve(2, 5);
+    var cvs = new[] { new Point3d(0, 0, 0), new Point3d(1, 1, 0), new Point3d(2, 0, 0), new Point3d(3, 1, 0), new Point3d(4, 0, 0) };
+    for (int i = 0; i < cvs.Length; i++) spline.Points.SetPoint(i, cvs[i], 1.0);
+    var knots = new[] { 0.0, 0.0, 1.0, 1.0, 2.0, 2.0 };
+    for (int i = 0; i < knots.Length; i++) spline.Knots[i] = knots[i];
+    var kinked = d.Add(Explode, Items(spline), Items(true));
+    d.Solve();
+    Assert.Equal(2, CurveDoc.Out<Curve>(kinked, 0).Count);
+    var vertices = CurveDoc.Out<Point3d>(kinked, 1);
+    Assert.Equal(3, vertices.Count);
+    Near(cvs[2], vertices[1]);
+    Near(cvs[4], vertices[2]);
   }
 
   [Fact]
