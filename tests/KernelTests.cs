@@ -100,6 +100,52 @@ public class KernelTests
     Assert.Equal(new[] { 1, 2, 3 }, Values(flatten.Params.Output[0]));
   }
 
+  static string[] Paths(IGH_Param param)
+  {
+    return param.VolatileData.Paths.Select(p => p.ToString()).ToArray();
+  }
+
+  [Fact]
+  public void TreeComponentsMapPathsThroughMasksAndRules()
+  {
+    var d = new ComponentDoc();
+    // Replace Paths: a sequence 101, 103, ... is searched from its start, past the first hundred indices.
+    var replace = d.Add("{BFAAF799-77DC-4f31-9AD8-2F7D1A80AEB0}");
+    var data = (Param_GenericObject)replace.Params.Input[0];
+    data.PersistentData.Append(new GH_Integer(1), new GH_Path(150));
+    data.PersistentData.Append(new GH_Integer(2), new GH_Path(151));
+    ComponentDoc.Set(replace.Params.Input[1], new GH_String("{101,103,...}"));
+    ComponentDoc.Set(replace.Params.Input[2], new GH_StructurePath(new GH_Path(7)));
+    d.Solve();
+    Assert.Equal(new[] { "{7}", "{150}" }, Paths(replace.Params.Output[0]));
+    // A stray dash is no index: the mask is refused, not read as index 0.
+    ComponentDoc.Set(replace.Params.Input[1], new GH_String("{-}"));
+    d.Solve();
+    Assert.Equal(GH_RuntimeMessageLevel.Error, replace.RuntimeMessageLevel);
+    Assert.Empty(Paths(replace.Params.Output[0]));
+
+    // The hidden Simplify Tree of older files strips the leading index all branches share.
+    var simplify = d.Add("{06B3086C-1E9D-41c2-BCFC-BB843156196E}");
+    var tree = (Param_GenericObject)simplify.Params.Input[0];
+    tree.PersistentData.Append(new GH_Integer(1), new GH_Path(0, 1));
+    tree.PersistentData.Append(new GH_Integer(2), new GH_Path(0, 2));
+    d.Solve();
+    Assert.Equal(new[] { "{1}", "{2}" }, Paths(simplify.Params.Output[0]));
+
+    // Path Mapper: a mapping whose mask parses to no path is passed over, the next one maps.
+    var numbers = new Param_Integer();
+    numbers.PersistentData.Append(new GH_Integer(3), new GH_Path(4));
+    var mapper = new GH_PathMapper();
+    d.Document.AddObject(numbers, false);
+    d.Document.AddObject(mapper, false);
+    mapper.AddSource(numbers);
+    mapper.Lexers.Add(new GH_LexerCombo("{}", "{A}"));
+    mapper.Lexers.Add(new GH_LexerCombo("{A}", "{A;9}"));
+    // Collected as the solution collects a parameter.
+    mapper.CollectData();
+    Assert.Equal(new[] { "{4;9}" }, Paths(mapper));
+  }
+
   [Fact]
   public void UndoAndRedoOfAnEditResolveTheDocument()
   {
