@@ -8,6 +8,7 @@ using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Components;
 using Grasshopper.Kernel.Data;
+using Grasshopper.Kernel.Geometry.SpatialTrees;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Types;
@@ -75,6 +76,17 @@ public class KernelTests
   }
 
   [Fact]
+  public void DataTreeMergesAStructureThroughAHintItemForItem()
+  {
+    var structure = new GH_Structure<IGH_Goo>();
+    structure.AppendRange(new IGH_Goo[] { new GH_Number(1), new GH_String("a"), new GH_Number(3) }, new GH_Path(0));
+    var tree = new DataTree<GH_Number>();
+    tree.MergeStructure(structure, new Grasshopper.Kernel.Parameters.Hints.GH_NullHint());
+    // An item that does not cast keeps its place as null, so the items after it keep their indices.
+    Assert.Equal(new double?[] { 1, null, 3 }, tree.Branch(new GH_Path(0)).Select(n => n?.Value).ToArray());
+  }
+
+  [Fact]
   public void DocumentGraftsAndFlattensThroughTreeComponents()
   {
     BuildGraftFlatten(out var numbers, out var graft, out var flatten);
@@ -86,6 +98,52 @@ public class KernelTests
     var flat = flatten.Params.Output[0].VolatileData;
     Assert.Equal(new[] { "{0}" }, flat.Paths.Select(p => p.ToString()).ToArray());
     Assert.Equal(new[] { 1, 2, 3 }, Values(flatten.Params.Output[0]));
+  }
+
+  static string[] Paths(IGH_Param param)
+  {
+    return param.VolatileData.Paths.Select(p => p.ToString()).ToArray();
+  }
+
+  [Fact]
+  public void TreeComponentsMapPathsThroughMasksAndRules()
+  {
+    var d = new ComponentDoc();
+    // Replace Paths: a sequence 101, 103, ... is searched from its start, past the first hundred indices.
+    var replace = d.Add("{BFAAF799-77DC-4f31-9AD8-2F7D1A80AEB0}");
+    var data = (Param_GenericObject)replace.Params.Input[0];
+    data.PersistentData.Append(new GH_Integer(1), new GH_Path(150));
+    data.PersistentData.Append(new GH_Integer(2), new GH_Path(151));
+    ComponentDoc.Set(replace.Params.Input[1], new GH_String("{101,103,...}"));
+    ComponentDoc.Set(replace.Params.Input[2], new GH_StructurePath(new GH_Path(7)));
+    d.Solve();
+    Assert.Equal(new[] { "{7}", "{150}" }, Paths(replace.Params.Output[0]));
+    // A stray dash is no index: the mask is refused, not read as index 0.
+    ComponentDoc.Set(replace.Params.Input[1], new GH_String("{-}"));
+    d.Solve();
+    Assert.Equal(GH_RuntimeMessageLevel.Error, replace.RuntimeMessageLevel);
+    Assert.Empty(Paths(replace.Params.Output[0]));
+
+    // The hidden Simplify Tree of older files strips the leading index all branches share.
+    var simplify = d.Add("{06B3086C-1E9D-41c2-BCFC-BB843156196E}");
+    var tree = (Param_GenericObject)simplify.Params.Input[0];
+    tree.PersistentData.Append(new GH_Integer(1), new GH_Path(0, 1));
+    tree.PersistentData.Append(new GH_Integer(2), new GH_Path(0, 2));
+    d.Solve();
+    Assert.Equal(new[] { "{1}", "{2}" }, Paths(simplify.Params.Output[0]));
+
+    // Path Mapper: a mapping whose mask parses to no path is passed over, the next one maps.
+    var numbers = new Param_Integer();
+    numbers.PersistentData.Append(new GH_Integer(3), new GH_Path(4));
+    var mapper = new GH_PathMapper();
+    d.Document.AddObject(numbers, false);
+    d.Document.AddObject(mapper, false);
+    mapper.AddSource(numbers);
+    mapper.Lexers.Add(new GH_LexerCombo("{}", "{A}"));
+    mapper.Lexers.Add(new GH_LexerCombo("{A}", "{A;9}"));
+    // Collected as the solution collects a parameter.
+    mapper.CollectData();
+    Assert.Equal(new[] { "{4;9}" }, Paths(mapper));
   }
 
   [Fact]
@@ -119,6 +177,7 @@ public class KernelTests
     try
     {
       doc.FilePath = path;
+      doc.Properties.CopyRight = "Tests copyright";
       Assert.True(new GH_DocumentIO(doc).Save());
       Assert.False(doc.IsModified);
       // The .ghx form is XML text, the .gh form is the binary archive.
@@ -129,6 +188,7 @@ public class KernelTests
       var copy = io.Document;
       Assert.Equal(path, copy.FilePath);
       Assert.Equal(3, copy.ObjectCount);
+      Assert.Equal("Tests copyright", copy.Properties.CopyRight);
       copy.Enabled = true;
       copy.NewSolution(false);
 
@@ -218,6 +278,62 @@ public class KernelTests
       // The bars of 1, 2 and 3 values fill well over 500 pixels of the 150 x 150 graph.
       Assert.True(filled > 500, filled + " pixels of the bar colour");
     }
+  }
+
+  [Fact]
+  public void GradientReadWithoutItsGradientChunkStillGivesColours()
+  {
+    var archive = new GH_LooseChunk("Gradient");
+    new GH_GradientControl().Write(archive);
+    Assert.True(archive.RemoveChunk(archive.FindChunk("Gradient")));
+    var gradient = new GH_GradientControl();
+    gradient.Read(archive);
+    var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc) { Enabled = true };
+    doc.AddObject(gradient, false);
+    ((Param_Number)gradient.Params.Input[2]).PersistentData.Append(new GH_Number(0.5));
+    doc.NewSolution(false);
+
+    // It takes the default gradient: it gives a colour and is written again.
+    Assert.Single(gradient.Params.Output[0].VolatileData.AllData(true));
+    Assert.True(gradient.Write(new GH_LooseChunk("Gradient")));
+  }
+
+  [Fact]
+  public void CurveOnABrepEdgeStaysReferencedWhenLoaded()
+  {
+    var rhino = Rhino.RhinoDoc.ActiveDoc;
+    var brep = Brep.CreateFromBox(new Box(Plane.WorldXY, new Interval(0, 2), new Interval(0, 3), new Interval(0, 4)));
+    Guid id = rhino.Objects.AddBrep(brep, null);
+    try
+    {
+      var edge = new GH_Curve(id, 0);
+      Assert.True(edge.LoadGeometry(rhino));
+      Assert.Equal(brep.Edges[0].GetLength(), edge.Value.GetLength(), 9);
+      // So a document saved after it still stores the reference, not a copy of the edge.
+      Assert.True(edge.IsReferencedGeometry);
+      Assert.Equal(id, edge.ReferenceID);
+    }
+    finally
+    {
+      rhino.Objects.Delete(id, true);
+    }
+  }
+
+  [Fact]
+  public void SpatialTreeSplitsAroundItsItemsAndWalksEachLeafOnce()
+  {
+    var tree = new Node3d<Point3d>(TreeDelegates.Point3dCoordinates, new BoundingBox(new Point3d(0, 0, 0), new Point3d(10, 10, 10)), 4);
+    for (int x = 0; x < 5; x++)
+      for (int y = 0; y < 5; y++)
+        tree.Add(new Point3d(x, y, 1));
+
+    // A full leaf splits at the centre of its items, so the 25 points need only a shallow tree.
+    var leaves = new List<Node3d<Point3d>>();
+    var walk = tree.SubTree(true);
+    while (walk.MoveNext() && leaves.Count < 100)
+      leaves.Add(walk.Current);
+    Assert.Equal(25, leaves.Sum(l => l.ItemCount));
+    Assert.True(leaves.Max(l => l.NodeDepth) < 8, "depth " + leaves.Max(l => l.NodeDepth));
   }
 }
 

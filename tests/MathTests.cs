@@ -101,6 +101,10 @@ public class MathTests
     // Channel sums above 255 stay at 255.
     var add = Solve("Maths/Operators/Addition", Color.FromArgb(255, 200, 100, 0), Color.FromArgb(255, 100, 100, 0));
     Assert.Equal(Color.FromArgb(255, 255, 200, 0).ToArgb(), ((Color)Out(add, 0).Single()).ToArgb());
+
+    // True counts as 1 with a complex number too.
+    var product = (Complex)Out(Solve("Maths/Operators/Multiplication", true, new Complex(1, 2)), 0).Single();
+    Assert.Equal((1.0, 2.0), (product.Real, product.Imaginary));
   }
 
   [Fact]
@@ -136,6 +140,20 @@ public class MathTests
     evaluate.OnPingDocument().NewSolution(false);
     Assert.Empty(Out(evaluate, 0));
     Assert.Contains(evaluate.RuntimeMessages(GH_RuntimeMessageLevel.Error), m => m.Contains("invalid name"));
+  }
+
+  [Fact]
+  public void EvaluateFunctionsAndOperatorsGiveTheirDocumentedResults()
+  {
+    // Int keeps the integer portion, Atan2(x, y) is the angle of the point (x, y), SubString stops
+    // at the end of the text, and an int squared past int.MaxValue is exact.
+    var evaluate = Solve("Maths/Script/Evaluate", new[] { "Int(x)", "Atan2(y, 0)", "SubString(\"abc\", y, 5)", "50000²" }, 2.7, 1);
+    Assert.Equal(new object[] { 2, 0.0, "bc", 2500000000.0 }, Out(evaluate, 0));
+
+    // Pull gives the point's coordinates in the plane, the inverse of push.
+    var plane = new Plane(new Point3d(10, 0, 0), Vector3d.YAxis, -Vector3d.XAxis);
+    evaluate = Solve("Maths/Script/Evaluate", new[] { "x↓y", "(x↓y)↑y" }, new Point3d(11, 2, 3), plane);
+    Assert.Equal(new[] { new Point3d(2, -1, 3), new Point3d(11, 2, 3) }, Out(evaluate, 0).Select(p => ((Point3d)p)));
   }
 
   [Fact]
@@ -226,6 +244,9 @@ public class MathTests
     var dates = Solve("Maths/Time/Construct Date", 2023, new[] { 1, 2 }, new[] { 31, 29 }, 8, 0, 0);
     Assert.Equal(new object[] { new DateTime(2023, 1, 31, 8, 0, 0) }, Out(dates, 0));
     Assert.Contains("2023 is not a leap year.", dates.RuntimeMessages(GH_RuntimeMessageLevel.Error));
+
+    // A negative time is refused and gives no time.
+    Assert.Empty(Out(Solve("Maths/Time/Construct Time", -1, 0, 0), 0));
   }
 
   [Fact]
@@ -267,11 +288,44 @@ public class MathTests
   }
 
   [Fact]
+  public void FindSimilarMemberMeasuresVectorsAgainstEachMember()
+  {
+    var similar = Solve("Sets/Sets/Find similar member", new Vector3d(0, 0, 9), new[] { new Vector3d(1, 0, 0), new Vector3d(0, 0, 10), new Vector3d(0, 5, 0) });
+    Assert.Equal(new object[] { new Vector3d(0, 0, 10) }, Out(similar, 0));
+    Assert.Equal(new object[] { 1 }, Out(similar, 1));
+  }
+
+  [Fact]
   public void CreateSetKeepsFirstOccurrencesAndMapsNullsToMinusOne()
   {
     var set = Solve("Sets/Sets/Create Set", (object)new object[] { 3, 1, 3, null, 2, 1 });
     Assert.Equal(new object[] { 3, 1, 2 }, Out(set, 0));
     Assert.Equal(new object[] { 0, 1, 0, -1, 2, 1 }, Out(set, 1));
+  }
+
+  [Fact]
+  public void SetMajorityCountsRepeatsWithinOneSetOnceAndReplaceMembersSkipsNulls()
+  {
+    // 5 only in B and 4 only in C, each twice; 3 is in B and C.
+    var majority = Solve("Sets/Sets/Set Majority", new[] { 1, 2 }, new[] { 5, 5, 3 }, new[] { 3, 4, 4 });
+    Assert.Equal(new object[] { 3 }, Out(majority, 0));
+    var replace = Solve("Sets/Sets/Replace Members", new object[] { 1, null, 2 }, 2, 7);
+    Assert.Equal(new object[] { 1, 7 }, Out(replace, 0));
+  }
+
+  [Fact]
+  public void ObsoleteSplitAndDuplicateDataPassWholeLists()
+  {
+    Assert.Equal(new object[] { 1, 2, 3 }, Out(Solve("Sets/Sequence/Split [OBSOLETE]", new[] { 1, 2, 3 }, true), 1));
+    Assert.Equal(new object[] { 1, 2, 1, 2 }, Out(Solve("Sets/Sequence/Duplicate data [OBSOLETE]", new[] { 1, 2 }, 2), 0));
+  }
+
+  [Fact]
+  public void FormatKeepsEachInputOnItsOwnPlaceholder()
+  {
+    // Data 0 left empty: Data 1 still fills {1}.
+    var format = Solve("Sets/Text/Format", "[{0}|{1}]", null, null, "b");
+    Assert.Equal(new object[] { "[|b]" }, Out(format, 0));
   }
 
   [Fact]
