@@ -433,9 +433,13 @@ public class GuiTests
     {
       dropdown.SetOwner(new Grasshopper.GUI.Ribbon.GH_RibbonPanel("Hidden"));
       dropdown.PopulateContent(new System.Collections.Generic.List<IGH_ObjectProxy>());
+      Assert.Empty(dropdown.Controls.OfType<Panel>().SelectMany(panel => panel.Controls.Cast<Control>()));
     }
     using (var bar = new GH_VerticalScrollBar { Size = new Size(2, 100) })
     using (var shown = new Bitmap(2, 100))
+    {
+      Assert.True(bar.Grip.IsEmpty);
       bar.DrawToBitmap(shown, bar.ClientRectangle);
+    }
   }
 }
