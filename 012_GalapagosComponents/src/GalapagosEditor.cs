@@ -888,13 +888,13 @@ namespace GalapagosComponents
         }
 
         /// <summary>
-        /// Polled by the solver to decide whether to stop. When the runtime limit is on, m_abort is
-        /// overwritten on each poll, so the limit applies only while UseRuntimeLimit stays true.
+        /// Polled by the solver to decide whether to stop. When the runtime limit is on and has
+        /// been exceeded, m_abort is set; a stop request already in m_abort is never cleared here.
         /// m_nextTrack ends the current call only for the annealing solver and is not reset here.
         /// </summary>
         private bool AbortDelegate()
         {
-            if (m_settings.UseRuntimeLimit) { m_abort = (m_settings.RuntimeLimit) < (DateTime.Now - m_start); }
+            if (m_settings.UseRuntimeLimit && TimeLimitAbort) { m_abort = true; }
             if (m_nextTrack) { if (SA_SolverButton.Checked) return true; }
             return m_abort;
         }
