@@ -441,6 +441,7 @@ namespace GalapagosComponents
     {
       m_highlight = Guid.Empty;
       (sender as ToolStripDropDownMenu).Closing -= Menu_GeneMenuClosing;
+      Grasshopper.Instances.ActiveCanvas.CanvasPostPaintObjects -= Menu_CanvasPaintSliderHighlight;
       Grasshopper.Instances.InvalidateCanvas();
     }
 
