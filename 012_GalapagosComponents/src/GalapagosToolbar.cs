@@ -170,10 +170,10 @@ namespace GalapagosComponents
             r.Width = 60;
             if (r.Right < m_ButtonReinstate.Left - 2)
                 m_LabelDisplay = r;
-            r.Width = ButtonSize;
             // Uses the previous Right before the width change. The label ends at 64, so the first
             // button starts at 66.
             r.X = r.Right + 2;
+            r.Width = ButtonSize;
             if (r.Right < m_ButtonReinstate.Left - 2)
                 m_ButtonDisplay100 = r;
             r.X = r.Right + 2;
@@ -227,6 +227,16 @@ namespace GalapagosComponents
                 if (m_ButtonDisplay10.Contains(e.Location))
                 {
                     if (GA_Display10Clicked != null) { GA_Display10Clicked(this, new EventArgs()); }
+                    return;
+                }
+                if (m_ButtonMutate.Contains(e.Location))
+                {
+                    if (GA_MutateClicked != null) { GA_MutateClicked(this, new EventArgs()); }
+                    return;
+                }
+                if (m_ButtonNextTrack.Contains(e.Location))
+                {
+                    if (SA_NextTrackClicked != null) { SA_NextTrackClicked(this, new EventArgs()); }
                     return;
                 }
 
