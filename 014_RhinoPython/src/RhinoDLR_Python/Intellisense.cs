@@ -82,8 +82,9 @@ namespace RhinoDLR_Python
         /// <param name="moduleName"></param>
         public void AddToModuleAutocomplete(string moduleName)
         {
-            // m_autocomplete_modules is null until GetModuleList has run once, so calling this
-            // first throws a NullReferenceException.
+            // m_autocomplete_modules is null until GetModuleList has run once, so it is built
+            // here first when needed.
+            if (m_autocomplete_modules == null) GetModuleList();
             m_autocomplete_modules.Add(moduleName);
         }
 
