@@ -20,6 +20,7 @@ namespace RhinoPythonHost
   {
 
     readonly HttpListener m_listener;
+    readonly List<IDisposable> m_subscriptions = new List<IDisposable>();
     Func<List<string>> m_get_search_paths;
     Func<List<string>> m_get_default_search_paths;
     Action<List<string>> m_set_search_paths;
@@ -58,30 +59,30 @@ namespace RhinoPythonHost
          .Publish()
          .RefCount();
 
-        listener.Where(ctx => ctx.Request.Url.AbsolutePath.EndsWith("getcompletiondata")).Subscribe(ctx =>
+        m_subscriptions.Add(listener.Where(ctx => ctx.Request.Url.AbsolutePath.EndsWith("getcompletiondata")).Subscribe(ctx =>
         {
           CompletionDataResponse(ctx);
-        });
-        listener.Where(ctx => ctx.Request.Url.AbsolutePath.EndsWith("runpythonscriptfile")).ObserveOn(SynchronizationContext.Current).Subscribe(ctx =>
+        }));
+        m_subscriptions.Add(listener.Where(ctx => ctx.Request.Url.AbsolutePath.EndsWith("runpythonscriptfile")).ObserveOn(SynchronizationContext.Current).Subscribe(ctx =>
         {
           RunPythonScriptResponse(ctx);
-        });
-        listener.Where(ctx => ctx.Request.Url.AbsolutePath.EndsWith("ping")).Subscribe(ctx =>
+        }));
+        m_subscriptions.Add(listener.Where(ctx => ctx.Request.Url.AbsolutePath.EndsWith("ping")).Subscribe(ctx =>
         {
           IsListeningResponse(ctx);
-        });
-        listener.Where(ctx => ctx.Request.Url.AbsolutePath.EndsWith("getdocstring")).Subscribe(ctx =>
+        }));
+        m_subscriptions.Add(listener.Where(ctx => ctx.Request.Url.AbsolutePath.EndsWith("getdocstring")).Subscribe(ctx =>
         {
           DocStringResponse(ctx);
-        });
-        listener.Where(ctx => ctx.Request.Url.AbsolutePath.EndsWith("getpythonsearchpaths")).Subscribe(ctx =>
+        }));
+        m_subscriptions.Add(listener.Where(ctx => ctx.Request.Url.AbsolutePath.EndsWith("getpythonsearchpaths")).Subscribe(ctx =>
         {
           GetPythonSearchPathsResponse(ctx);
-        });
-        listener.Where(ctx => ctx.Request.Url.AbsolutePath.EndsWith("setpythonsearchpaths")).Subscribe(ctx =>
+        }));
+        m_subscriptions.Add(listener.Where(ctx => ctx.Request.Url.AbsolutePath.EndsWith("setpythonsearchpaths")).Subscribe(ctx =>
         {
           SetPythonSearchPathsResponse(ctx);
-        });
+        }));
 
         RhinoApp.WriteLine("Listening for Atom editor requests on port {0} ...", m_get_port_number());
       }
@@ -230,6 +231,8 @@ namespace RhinoPythonHost
     {
       if (m_listener.IsListening)
       {
+        foreach (var subscription in m_subscriptions) subscription.Dispose();
+        m_subscriptions.Clear();
         m_listener.Stop();
         // clear prefixes so that we're running on the current port, regardless if the user changed the port number
         m_listener.Prefixes.Clear();
