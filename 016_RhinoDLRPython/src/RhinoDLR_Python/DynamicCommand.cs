@@ -95,8 +95,13 @@ namespace RhinoDLR_Python
           if (rcint == 1) rc = Result.Cancel;
         }
       }
-      catch(Exception)
-      { }
+      catch(Exception ex)
+      {
+        RhinoApp.WriteLine(string.Format("Message: {0}\n\n{1}", ex.Message, PythonScriptScope.GetStackTrace(ex)));
+        if (importModule || reloadModule)
+          m_scriptscope = null;
+        rc = Result.Failure;
+      }
 
       return rc;
     }
