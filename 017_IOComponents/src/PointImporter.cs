@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
@@ -167,10 +168,10 @@ namespace IOComponents
           fragZ = fragments[zIndex];
         double x, y, z;
         // Ignoring TryParse's result makes unparseable text read as 0, and parsing uses the
-        // current culture's number format.
-        double.TryParse(fragX, out x);
-        double.TryParse(fragY, out y);
-        double.TryParse(fragZ, out z);
+        // invariant culture's number format.
+        double.TryParse(fragX, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x);
+        double.TryParse(fragY, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y);
+        double.TryParse(fragZ, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out z);
         points.Add(new GH_Point(new Point3d(x, y, z)));
       }
       #endregion
