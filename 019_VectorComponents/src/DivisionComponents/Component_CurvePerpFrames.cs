@@ -90,6 +90,8 @@ namespace VectorComponents.DivisionComponents
                     // The asin result is never negative, so only the size of the rotation is found
                     // here, not its direction.
                     var angle = 2 * Math.Asin(0.5 * distx);
+                    // The direction comes from the turn from vec to the first X axis about the tangent.
+                    if (Vector3d.CrossProduct(vec, temp.XAxis) * temp.ZAxis < 0) angle = -angle;
 
                     for(int i = 1;i<=frames.Length-1;i++)
                     {
