@@ -82,9 +82,10 @@ namespace VectorComponents.DivisionComponents {
 				Curve segment = new LineCurve( p0, p1 );
 				double maximumDistance, maximumParameterA, maximumParameterB;
 				double minimumDistance, minimumParameterA, minimumParameterB;
-				// The call searches the whole base curve, not only the span t0..t1, so d is the
-				// greatest distance between the whole curve and this chord.
-				Curve.GetDistancesBetweenCurves( @base, segment, 1e-4,
+				// The call searches only the span t0..t1 of the base curve, so d is the
+				// greatest distance between that span and this chord.
+				Curve span = @base.Trim( t0, t1 );
+				Curve.GetDistancesBetweenCurves( span, segment, 1e-4,
 				                                 out maximumDistance, out maximumParameterA, out maximumParameterB,
 				                                 out minimumDistance, out minimumParameterA, out minimumParameterB );
 
