@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Collections.Generic;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 
@@ -91,12 +92,18 @@ namespace VectorComponents.DivisionComponents {
 			// DivideByCount with endpoints included yields divisions+1 parameters, e.g. 10
 			// segments give 11 values.
 			if (parameters != null && parameters.Length > 0) {
+				List<Point3d> points = new List<Point3d>();
+				List<Vector3d> tangents = new List<Vector3d>();
+				List<double> values = new List<double>();
 				foreach (double param in parameters) {
 					// evaluate point and tangent based on parameter
-					iData.SetData(0, rCurve.PointAt( param )); // point
-					iData.SetData(1, rCurve.TangentAt( param )); // tangent
-					iData.SetData(2, param); // parameter
+					points.Add(rCurve.PointAt( param )); // point
+					tangents.Add(rCurve.TangentAt( param )); // tangent
+					values.Add(param); // parameter
 				} // foreach
+				iData.SetDataList(0, points);
+				iData.SetDataList(1, tangents);
+				iData.SetDataList(2, values);
 			} // if
 		}
 
