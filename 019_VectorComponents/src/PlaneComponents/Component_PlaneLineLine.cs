@@ -38,7 +38,13 @@ namespace VectorComponents.PlaneComponents
             else if (lineA.DistanceTo(lineB.From, false) < 1e-32 && lineA.DistanceTo(lineB.To, false) < 1e-32)
               AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Lines are co-linear, plane orientation is undefined");
             else
-              DA.SetData(0, new Plane(lineA.From, lineA.Direction, lineB.Direction));
+            {
+              var plane = new Plane(lineA.From, lineA.Direction, lineB.Direction);
+              if (plane.IsValid)
+                DA.SetData(0, plane);
+              else
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Lines are parallel, plane orientation is undefined");
+            }
         }
 
         public override GH_Exposure Exposure => GH_Exposure.secondary | GH_Exposure.obscure;
