@@ -94,8 +94,8 @@ namespace VectorComponents.PointComponents
       // Some quick validation
       if (pts.Count != cols.Count)
       {
-        // A single colour is repeated to match the point count; any other mismatch only warns and
-        // continues.
+        // A single colour is repeated to match the point count; any other mismatch warns and
+        // skips this iteration.
         if (cols.Count == 1)
         {
           while (cols.Count != pts.Count)
@@ -104,6 +104,7 @@ namespace VectorComponents.PointComponents
         else
         {
           AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "You must supply equal amounts of colours and points");
+          return;
         }
       }
 
