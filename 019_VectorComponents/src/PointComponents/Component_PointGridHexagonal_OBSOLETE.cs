@@ -93,7 +93,7 @@ namespace VectorComponents.PointComponents
 
                     GH_Hexagon circHex = new GH_Hexagon();
 
-                    circHex.VerticalHexagon(plane, new Point3d(0, 0, 0), circR * Math.Tan(0));
+                    circHex.VerticalHexagon(plane, new Point3d(0, 0, 0), circR * Math.Tan(Math.PI / 6));
 
                     // Ring i is split into i - 1 steps per side. A hexagon is placed at each
                     // returned point, using that point's coordinates on the base plane.
