@@ -154,12 +154,16 @@ namespace VectorComponents.PointComponents
 
                     // Untrimmed faces accept any (s, t) at once; trimmed faces reject samples that
                     // fall outside the trim and try again.
-                    if (m_srf[index] == false && m_faces[index].IsPointOnFace(s, t) == PointFaceRelation.Exterior) continue;
+                    if (m_srf[index] == false && m_faces[index].IsPointOnFace(s, t) == PointFaceRelation.Exterior)
+                    {
+                        if (i == iterations) { i = -1; index = RandomInteger(m_brep.Faces.Count()); }
+                        continue;
+                    }
                     else return m_faces[index].PointAt(s, t);
                 }
 
-                // After 201 misses on one face it restarts with a freshly chosen face; a brep
-                // whose trimmed faces never yield an interior sample would recurse without end.
+                // After 201 misses on one face the loop restarts with a freshly chosen face, so
+                // this line is not reached in practice.
                 return NextPoint();
             }
         }
@@ -223,9 +227,9 @@ namespace VectorComponents.PointComponents
                 double t1 = RandomNumber();
                 double t2 = RandomNumber();
 
-                // Two nested linear blends give a point inside the triangle but not a uniform one.
-                // For example t1 = 0.5 and t2 = 0.5 give 0.25*pt0 + 0.25*pt1 + 0.5*pt2, so points
-                // crowd toward pt2.
+                // Two nested linear blends give a point inside the triangle; taking the square root
+                // of t2 makes the distribution uniform over the face.
+                t2 = Math.Sqrt(t2);
                 Point3d ptP = t1 * pt0 + (1.0 - t1) * pt1;
                 ptP = t2 * ptP + (1.0 - t2) * pt2;
 
