@@ -51,8 +51,8 @@ namespace VectorComponents.PointComponents
       List<PointIndexCombo> combos = new List<PointIndexCombo>(ghpts.Count);
       for(int i = 0; i < ghpts.Count; i++)
       {
-        // Assumes no null items in the list; Value is read unguarded.
-        combos.Add(new PointIndexCombo(ghpts[i].Value, i));
+        // Null items are treated as invalid points.
+        combos.Add(new PointIndexCombo(ghpts[i] == null ? Point3d.Unset : ghpts[i].Value, i));
       }
       // Invalid points sort before all valid ones; valid points compare by Point3d order (x, then
       // y, then z).
