@@ -68,6 +68,8 @@ namespace VectorComponents.VectorComponents
             var vectors = new List<Vector3d>(list.Count);
             for (var i = 0; i < list.Count; i++)
             {
+                if (list[i] == null)
+                    continue;
                 Vector3d v = list[i].Value;
                 // Invalid vectors in the list are skipped, so they add nothing to the sum instead
                 // of spoiling it.
