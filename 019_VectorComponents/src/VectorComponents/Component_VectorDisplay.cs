@@ -368,13 +368,13 @@ namespace VectorComponents.VectorComponents
       // computed, so every arrow gets the colour at the middle of the gradient.
       if (GradDomain.IsSingleton)
       {
-        var MidClr = m_gradient.ColourAt(0.5);
+        var MidClr = Gradient.ColourAt(0.5);
         for (var i = 0; i < LL.Count; i++) m_colours.Add(MidClr);
       }
       else
       {
         for (var i = 0; i < LL.Count; i++)
-          m_colours.Add(m_gradient.ColourAt(GradDomain.NormalizedParameterAt(LL[i])));
+          m_colours.Add(Gradient.ColourAt(GradDomain.NormalizedParameterAt(LL[i])));
       }
     }
 
