@@ -50,10 +50,10 @@ namespace AnalysisComponents
         // the intersection and the current point.
         CurveIntersections isxs = Intersection.CurveCurve(curve, new LineCurve(search), 0.01, 0.02);
 
-        // Only the first intersection event is used, which need not be the nearest one when the
+        // Every intersection event is checked, so the nearest crossing sets the depth when the
         // line crosses the curve several times.
-        if (isxs.Count != 0)
-          _depth = Math.Min(_depth, isxs[0].PointA.DistanceTo(pt));
+        foreach (IntersectionEvent isx in isxs)
+          _depth = Math.Min(_depth, isx.PointA.DistanceTo(pt));
 
         // Repeat the process we just did, but pointing the opposite way.
         tn.Rotate(Math.PI, plane.ZAxis);
@@ -61,8 +61,8 @@ namespace AnalysisComponents
         search = new Line(pt + 0.02 * tn, pt + span * tn);
         isxs = Intersection.CurveCurve(curve, new LineCurve(search), 0.01, 0.02);
 
-        if (isxs.Count != 0)
-          _depth = Math.Min(_depth, isxs[0].PointA.DistanceTo(pt));
+        foreach (IntersectionEvent isx in isxs)
+          _depth = Math.Min(_depth, isx.PointA.DistanceTo(pt));
       }
 
       public double Depth { get { return _depth; } }
