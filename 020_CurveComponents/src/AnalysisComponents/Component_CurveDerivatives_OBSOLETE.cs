@@ -77,6 +77,13 @@ namespace AnalysisComponents
         {
           AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Curve could not be evaluated at: " + t);
         }
+        else
+        {
+          // Drop the point at index 0 so only the derivative vectors are output.
+          Vector3d[] derivs = new Vector3d[d.Length - 1];
+          Array.Copy(d, 1, derivs, 0, derivs.Length);
+          d = derivs;
+        }
       }
 
       // The point is still written when the derivatives failed, so output 0 is filled even on
