@@ -117,6 +117,23 @@ namespace AnalysisComponents
           longest_interval = dd;
         }       
       }
+      // On a closed curve that is smooth at its seam, the last and first kinks bound one segment
+      // that runs across the seam.
+      if (C.IsClosed && param_list.Count > 0 && param_list[0] != C.Domain.Min)
+      {
+        Interval wrap = new Interval(param_list[param_list.Count - 1], param_list[0]);
+        double seg_length = C.GetLength(new Interval(wrap.T0, C.Domain.Max)) + C.GetLength(new Interval(C.Domain.Min, wrap.T1));
+        if (seg_length < shortest_length)
+        {
+          shortest_length = seg_length;
+          shortest_interval = wrap;
+        }
+        if (seg_length > longest_length)
+        {
+          longest_length = seg_length;
+          longest_interval = wrap;
+        }
+      }
       // A closed smooth curve with no kinks gets no parameters, so no output is set.
       if (shortest_length != double.MaxValue)
       {
