@@ -107,7 +107,7 @@ namespace AnalysisComponents
       // The vector runs from the test point to the curve, so its cross product with the tangent
       // points along the plane normal on one side and against it on the other.
       Vector3d ipt = cpt - pt;
-      Vector3d cross = Vector3d.CrossProduct(ipt, tn);
+      Vector3d cross = Vector3d.CrossProduct(tn, ipt);
       if (!cross.IsValid)
       {
         DA.SetData(0, 0);
