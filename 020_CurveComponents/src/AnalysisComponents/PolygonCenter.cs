@@ -276,9 +276,8 @@ namespace AnalysisComponents
       // outline with A = 0 divides by zero.
       x_ = 1f / (6f * A) * x_;
       y_ = 1f / (6f * A) * y_;
-      Point3d result = new Point3d(x_, y_, 0.0);
-      // The flat case was never transformed, so the point keeps Z = 0 and is not lifted to the
-      // polygon's own Z.
+      Point3d result = new Point3d(x_, y_, flatz ? polygon[0].Z : 0.0);
+      // The flat case was never transformed, so the point takes the polygon's own Z directly.
       if (!flatz) result.Transform(Pinv);
       return result;
     }
