@@ -83,10 +83,9 @@ namespace CurveComponents
 
             DA.GetData( 3, ref min );
 
-            // An empty MaxEdge falls back to MinEdge, so max < min can only fail when both inputs
-            // are given. For example, MinEdge 2 with no MaxEdge gives max 2.
-            max = min;
-            DA.GetData( 4, ref max );
+            // An empty MaxEdge leaves max at 0, which ToPolyline treats as unlimited, so max < min
+            // is only checked when MaxEdge is given.
+            bool hasMax = DA.GetData( 4, ref max );
 
             if( m_degrees )
             {
@@ -105,7 +104,7 @@ namespace CurveComponents
 
             // This check runs after the clamping, so a negative max becomes 0 and fails here
             // against any positive min.
-            if( max < min )
+            if( hasMax && max < min )
             {
                 AddRuntimeMessage( GH_RuntimeMessageLevel.Error, "Maximum edge length must be larger than minimum edge length" );
                 return;
