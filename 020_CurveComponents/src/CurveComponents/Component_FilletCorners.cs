@@ -125,9 +125,10 @@ namespace CurveComponents
 			}
 			else
 			{
-				if (polyline.PointAtEnd.DistanceTo(p.Last) > tolerance )
+				Point3d point = 0 == polyline.SegmentCount ? p[0] : polyline.PointAtEnd;
+				if (point.DistanceTo(p.Last) > tolerance )
 				{
-					polyline.Append(new Line(polyline.PointAtEnd, p.Last));
+					polyline.Append(new Line(point, p.Last));
 				}
 			}
 			return polyline;
