@@ -273,17 +273,23 @@ namespace CurveComponents
           trim_end = false;
         }
 
-        TrimSegment(segments[i], distance, trim_start, trim_end);
+        Curve segment = segments[i];
+        TrimSegment(ref segment, distance, trim_start, trim_end);
+        segments[i] = segment;
       }
       return segments;
     }
 
     private static void AppendCurveSegments(Curve c, ref List<Curve> segments)
     {
-      // PolyCurve input adds no segments, so this path returns the curve unchanged.
+      // PolyCurve input is split into its segments, each handled on its own.
       PolyCurve submerge_poly = c as PolyCurve;
       if (submerge_poly != null)
       {
+        for (int i = 0; i < submerge_poly.SegmentCount; i++)
+        {
+          AppendCurveSegments(submerge_poly.SegmentCurve(i), ref segments);
+        }
         return;
       }
 
@@ -366,7 +372,7 @@ namespace CurveComponents
       }
     }
 
-    private static bool TrimSegment(Curve c, double distance, bool start, bool end)
+    private static bool TrimSegment(ref Curve c, double distance, bool start, bool end)
     {
       // Check if segment can't be trimmed
       double t0 = c.Domain.Min;
@@ -386,8 +392,8 @@ namespace CurveComponents
       // Calculate trim domain
       double div0 = distance / segment_length;
       double div1 = (segment_length - distance) / segment_length;
-      c.NormalizedLengthParameter(div0, out t0);
-      c.NormalizedLengthParameter(div1, out t1);
+      if (start) c.NormalizedLengthParameter(div0, out t0);
+      if (end) c.NormalizedLengthParameter(div1, out t1);
 
       // If the two trim params are the same, something must have happened related to the choosen fillet trim distance
       if (t0 >= t1)
@@ -400,8 +406,13 @@ namespace CurveComponents
         return false;
       }
 
-      // Do the actual trim
-      c = c.Trim(new Interval(t0, t1));
+      // Do the actual trim; a failed trim leaves the segment whole
+      Curve trimmed = c.Trim(new Interval(t0, t1));
+      if (trimmed == null)
+      {
+        return false;
+      }
+      c = trimmed;
       return true;
     }
 

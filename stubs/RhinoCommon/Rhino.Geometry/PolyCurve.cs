@@ -20,6 +20,11 @@ public class PolyCurve : Curve
 
   public int SegmentCount { get { return m_segments.Count; } }
 
+  public Curve SegmentCurve(int index)
+  {
+    return index < 0 || index >= m_segments.Count ? null : m_segments[index];
+  }
+
   internal int SegmentIndex(double polycurveParameter)
   {
     int i = 0;
