@@ -75,9 +75,9 @@ namespace CurveComponents
       {
         Point3d a = pts[0];
         // Closes the loop by repeating the first point unless the last one already coincides with
-        // it; the threshold is a near-zero distance, so only an exactly equal point counts as
-        // closed.
-        if (a.DistanceTo(pts[pts.Count - 1]) > 4.94e-322)
+        // it; the threshold is a small tolerance, so a point equal up to floating-point noise
+        // counts as closed.
+        if (a.DistanceTo(pts[pts.Count - 1]) > RhinoMath.SqrtEpsilon)
           pts.Add(pts[0]);
       }
 
