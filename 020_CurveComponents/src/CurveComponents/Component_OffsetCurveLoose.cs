@@ -72,6 +72,11 @@ namespace CurveComponents
       if (null == pline) return false;
 
       bool periodic = crv.IsPeriodic;
+      if (periodic)
+      {
+        pline.RemoveRange(pline.Count - crv.Degree, crv.Degree);
+        pline.Add(pline[0]);
+      }
       for (int i = 0; i < crv.Points.Count; i++)
       {
         int idx = i;
