@@ -326,7 +326,7 @@ namespace CurveComponents
       // Stay on first point
       if (!curve.IsClosed) return 0;
 
-      if (!curve.IsPeriodic) return curve.Points.Count - 1;
+      if (!curve.IsPeriodic) return curve.Points.Count - 2;
 
       return curve.Points.Count - (curve.Degree + 1);
     }
