@@ -160,7 +160,7 @@ namespace CurveComponents
           curveParam = (double)t;
           // A closed curve already cut at its domain start has no piece spanning the seam, so it
           // is treated as open and its tail is not rejoined.
-          if (Math.Abs(curveParam - dmin) < 1e-16) { closed = false; break; }
+          if (Math.Abs(curveParam - dmin) <= 1e-12) { closed = false; break; }
         }
       }
 
