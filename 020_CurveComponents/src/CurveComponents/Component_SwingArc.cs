@@ -10,7 +10,7 @@ namespace CurveComponents
 {
   /// <summary>
   /// Component that is meant to chain arcs around a list of centre points. At present it only
-  /// outputs the supporting circles (as spheres).
+  /// outputs the supporting circles.
   /// </summary>
   public class Component_SwingArc : GH_Component
   {
@@ -91,7 +91,7 @@ namespace CurveComponents
         }
       }
       // circles stays null on either error path, so output 2 is set to nothing in that case.
-      DA.SetDataList(2, circles);
+      DA.SetDataList(2, circles == null ? null : circles.ConvertAll(s => new Circle(s.EquitorialPlane, s.Radius)));
     }
 
     /// <summary>
