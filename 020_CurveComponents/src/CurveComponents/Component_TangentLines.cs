@@ -50,7 +50,7 @@ namespace CurveComponents
       if (!pt.IsValid) return;
       if (!c.IsValid) return;
 
-      if (c.Plane.DistanceTo(pt) > 0.0001)
+      if (Math.Abs(c.Plane.DistanceTo(pt)) > 0.0001)
       {
         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Point must be co-planar with circle");
         return;
