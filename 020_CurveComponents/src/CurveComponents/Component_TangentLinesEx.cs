@@ -38,7 +38,7 @@ namespace CurveComponents
 
       // A tolerance of 0.0001 checks that B's centre lies in A's plane; the normal check below
       // also rejects circles whose planes only cross at B's centre.
-      if (circleA.Plane.DistanceTo(circleB.Center) > 0.0001)
+      if (Math.Abs(circleA.Plane.DistanceTo(circleB.Center)) > 0.0001)
       {
         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Input circles must be co-planar");
         return;
