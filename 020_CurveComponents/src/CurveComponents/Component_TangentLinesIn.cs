@@ -33,7 +33,7 @@ namespace CurveComponents
       if (!circleA.IsValid) return;
       if (!circleB.IsValid) return;
 
-      if (circleA.Plane.DistanceTo(circleB.Center) > 0.0001)
+      if (Math.Abs(circleA.Plane.DistanceTo(circleB.Center)) > 0.0001)
       {
         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Input circles must be co-planar");
         return;
