@@ -31,6 +31,7 @@ namespace CurveComponents
 
       if (!DA.GetData(0, ref crv)) { return; }
       if (!DA.GetDataList(1, breps)) { return; }
+      breps.RemoveAll(b => b == null);
 
       // One warning covers every open Brep, and the open Breps are still used. Their pieces always
       // test as outside for that Brep.
