@@ -124,9 +124,9 @@ namespace CurveComponents.Offset
     {
       // Collinear overlapping case or intersection
       double a, b;
-      // A zero tolerance with finite lines limits a hit to the segment interiors; contact only at
-      // an end point is still found by the point-to-segment checks below.
-      if (Intersection.LineLine(A, B, out a, out b, 0.0, true))
+      // A positive tolerance with finite lines reports a hit only where the segments meet; parallel
+      // segments are not reported and are measured by the point-to-segment checks below.
+      if (Intersection.LineLine(A, B, out a, out b, RhinoMath.ZeroTolerance, true))
       {
         if (a >= 0.0 && a <= 1.0 && b >= 0.0 && b <= 1.0)
           return 0.0;
