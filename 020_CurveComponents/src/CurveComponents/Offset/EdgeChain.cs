@@ -311,6 +311,8 @@ namespace CurveComponents.Offset
         start += 1;
         if (start >= Count)
           start = 0;
+        if (map[start] != -1)
+          return -1;
         RhinoApp.WriteLine("Connect edge {0} to {1}.", index, start);
         return start;
       }
