@@ -42,6 +42,12 @@ namespace DimensionComponents
       B = M + b;
 
       var plane = new Plane(M, a, b);
+      if (a.IsParallelTo(b, RhinoMath.ToRadians(0.01)) == -1)
+      {
+        var perp = a;
+        perp.PerpendicularTo(a);
+        plane = new Plane(M, a, perp);
+      }
       var angle = Vector3d.VectorAngle(a, b, plane);
       if (reflex)
         angle = Rhino.RhinoMath.TwoPI - angle;
