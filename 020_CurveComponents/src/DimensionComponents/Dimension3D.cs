@@ -16,7 +16,7 @@ namespace DimensionComponents
   public class FlatArrow : IDimension, IGH_BakeAwareData
   {
     private readonly bool _drawTicks;
-    private readonly Line _tick;
+    private Line _tick;
     private readonly Point3d[] _points;
 
     public FlatArrow(Plane plane, double size, bool drawTicks)
@@ -40,10 +40,11 @@ namespace DimensionComponents
         point.Transform(xform);
         _points[i] = point;
       }
+      _tick.Transform(xform);
     }
 
     /// <summary>
-    /// The tick is not included in the box and is not remapped, only the triangle points are.
+    /// The tick is not included in the box, only the triangle points are.
     /// </summary>
     public BoundingBox BoundingBox => new BoundingBox(_points);
 
