@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Grasshopper.Kernel;
 using Rhino;
 using Rhino.DocObjects;
@@ -39,8 +40,9 @@ namespace DimensionComponents
       if (null == att)
         att = doc.CreateDefaultAttributes();
 
-      // Assumes _parts[1] is the text; with blank text there is no second part and this throws.
-      string text = (_parts[1] as RotatingText3D).Text;
+      // _parts[1] is the text when present; with blank text there is no second part.
+      var textPart = _parts.Skip(1).FirstOrDefault() as RotatingText3D;
+      string text = textPart != null ? textPart.Text : string.Empty;
 
       Plane p = Plane.WorldXY;
       Vector3d q1 = p.XAxis;
