@@ -490,7 +490,8 @@ namespace OtherComponents
           WebClient client = new WebClient();
           byte[] data = client.DownloadData(url);
           Stream str = new MemoryStream(data);
-          img = new Bitmap(str);
+          using (Bitmap tmp = new Bitmap(str))
+            img = new Bitmap(tmp);
           str.Close();
         }
         catch (Exception ex)
@@ -511,6 +512,15 @@ namespace OtherComponents
       }
       catch
       {
+        try
+        {
+          Form f = Instances.DocumentEditor;
+          if (f != null)
+            f.Invoke(new ImageUpdate(AssignImage), (Bitmap)null);
+        }
+        catch
+        {
+        }
       }
     }
 
