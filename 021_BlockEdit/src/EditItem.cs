@@ -30,7 +30,7 @@ namespace BlockEdit
         private const uint TCODE_SCH_ITEM_COMMON_CHUNK_ITEM = 536870912;
         private const uint TCODE_SCH_ITEM_COMMON_CHUNK_ITEM_END = uint.MaxValue;
         private const uint TCODE_END_OF_FILE = 32767;
-        private const int ArchiveVersion = 1;
+        private const int ArchiveVersion = 2;
 
         public enum ImageId
         {
