@@ -256,9 +256,9 @@ namespace export_IGES
       }
       
       // Header details are read back from settings after either UI path. This way the dialogs and
-      // the command line feed the native header the same way. If "Units" was never stored, 1 is
-      // passed.
-      int unit = Instance.Settings.GetInteger("Units", 1);
+      // the command line feed the native header the same way. If "Units" was never stored, the
+      // document unit is passed.
+      int unit = Instance.Settings.GetInteger("Units", (int)m_units);
       UnsafeNativeMethods.IgesHeaderSetDetails(
         Instance.Settings.GetString("Author", string.Empty),
         Instance.Settings.GetString("Organization", string.Empty),
@@ -820,10 +820,9 @@ namespace export_IGES
           m_options.EolType = eol;
 
         double sc;
-        // Text that does not parse as a number leaves the previous scale. The scale is shown in
-        // invariant culture, but TryParse uses the current culture, so a decimal comma or point
-        // may not read back the same way.
-        if (double.TryParse(m_scale_edit.Text, out sc))
+        // Text that does not parse as a number leaves the previous scale. The scale is shown and
+        // read back in invariant culture.
+        if (double.TryParse(m_scale_edit.Text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out sc))
           m_options.Scale = sc;
 
         IgesOptions.PointObjects po;
@@ -902,13 +901,18 @@ namespace export_IGES
       dialog.RestorePosition();
       var options = OptionsTable;
 
+      int currentTypeIndex = -1;
       for (var i = 0; i < options.Count; i++)
       {
         if (!options[i].Deleted)
+        {
           dialog.OptionsList.Items.Add(options[i].Name);
+          if (options.OptionIndex == i)
+            currentTypeIndex = dialog.OptionsList.Items.Count - 1;
+        }
       }
-      dialog.OptionsList.SelectedIndex = Instance.OptionsTable.OptionIndex;
-      dialog.OptionsList.SelectedIndex = options.OptionIndex;
+      if (currentTypeIndex >= 0)
+        dialog.OptionsList.SelectedIndex = currentTypeIndex;
 
       dialog.CheckDontShowDialog.Checked = Instance.Settings.GetBool("DontShowDialog", false);
 
@@ -973,7 +977,7 @@ namespace export_IGES
         dialog.OrganizationEdit.Text = Instance.Settings.GetString("Organization", string.Empty);
         dialog.SendersEdit.Text = Instance.Settings.GetString("Sender", string.Empty);
         dialog.ReceiversEdit.Text = Instance.Settings.GetString("Receiver", string.Empty);
-        // Shown in invariant culture; SaveSettings parses it back with the current culture.
+        // Shown in invariant culture; SaveSettings parses it back with the invariant culture.
         dialog.TolEdit.Text = Instance.Settings.GetDouble("Tolerance", 0.001).ToString(System.Globalization.CultureInfo.InvariantCulture);
 
         bool old = Instance.Settings.GetBool("DontShowDialog", false);
@@ -1222,7 +1226,7 @@ namespace export_IGES
 
         double tol;
         // Text that does not parse as a number leaves the stored tolerance unchanged.
-        if (double.TryParse(TolEdit.Text, out tol))
+        if (double.TryParse(TolEdit.Text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out tol))
           ExportIgesPlugIn.Instance.Settings.SetDouble("Tolerance", tol);
 
         // Same list-position-plus-1 mapping as in the command line. The value is stored both in
@@ -1454,9 +1458,19 @@ namespace export_IGES
         if (i != -1)
         {
           ExportIgesPlugIn.Instance.OptionsTable.DeleteOption(i, false);
-          // Moves the current type to the entry before the deleted one, never below 0. Deleting
-          // index 3 makes index 2 current; deleting index 1 or 0 makes index 0 current.
-          ExportIgesPlugIn.Instance.OptionsTable.OptionIndex = ((i - 1) <= 0) ? 0 : (i - 1);
+          // Moves the current type to the nearest non-deleted entry before the deleted one, or
+          // else to the first non-deleted entry in the table.
+          var table = ExportIgesPlugIn.Instance.OptionsTable;
+          int j = i - 1;
+          while (j >= 0 && table[j].Deleted)
+            j--;
+          if (j < 0)
+          {
+            j = 0;
+            while (j < table.Count - 1 && table[j].Deleted)
+              j++;
+          }
+          table.OptionIndex = j;
         }
         Close(IgesDialogResult.ShowEditTypesDialog);
       }
