@@ -119,9 +119,8 @@ namespace Commands.Commands
     void TextChangeIncrement()
     {
       double increment;
-      // The parse uses the current culture, while the starting text was written with the invariant
-      // culture.
-      if (double.TryParse(m_increment_edit.Text, out increment))
+      // The parse uses the invariant culture, as the starting text was written with it.
+      if (double.TryParse(m_increment_edit.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out increment))
         m_edge_length_edit.Increment = increment;
     }
 
