@@ -410,7 +410,7 @@ namespace Commands.Commands
     {
       double increment;
       // Unparsable text is ignored and the last valid increment stays in use.
-      if (double.TryParse(m_increment_edit.Text, out increment))
+      if (double.TryParse(m_increment_edit.Text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out increment))
         m_offset_edit.Increment = increment;
     }
   }
