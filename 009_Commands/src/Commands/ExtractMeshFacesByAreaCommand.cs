@@ -127,7 +127,7 @@ namespace Commands.Commands
     void TextChangeIncrement()
     {
       double increment;
-      if (Double.TryParse(m_increment_edit.Text, out increment))
+      if (Double.TryParse(m_increment_edit.Text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out increment))
       {
         m_less_than_face_area_edit.Increment = increment;
         m_greater_than_face_area_edit.Increment = increment;
