@@ -562,9 +562,8 @@ namespace Commands.Commands
     void TextChangeIncrement()
     {
       double value;
-      // Parses with the current culture, while the starting text is written with the invariant
-      // culture.
-      if (double.TryParse(m_increment_edit.Text, out value))
+      // Parses with the invariant culture, as the starting text is written with it.
+      if (double.TryParse(m_increment_edit.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
         m_angle_edit.Increment = value;
     }
   }
