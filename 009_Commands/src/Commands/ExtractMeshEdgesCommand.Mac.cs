@@ -574,7 +574,7 @@ namespace Commands.Commands
     void TextChangeIncrement()
     {
       double num;
-      if (double.TryParse(m_increment_edit.Text, out num))
+      if (double.TryParse(m_increment_edit.Text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out num))
       {
         m_greater_then_angle_edit.Increment = num;
         m_less_then_angle_edit.Increment = num;
