@@ -129,9 +129,8 @@ namespace Commands.Commands
     void TextChangeIncrement()
     {
       double increment;
-      // TryParse here uses the current culture, unlike the invariant text written at construction,
-      // so a comma-decimal culture may reject the starting value.
-      if (double.TryParse(m_increment_edit.Text, out increment))
+      // TryParse here uses the invariant culture, like the text written at construction.
+      if (double.TryParse(m_increment_edit.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out increment))
         m_aspect_ratio_edit.Increment = increment;
     }
 
