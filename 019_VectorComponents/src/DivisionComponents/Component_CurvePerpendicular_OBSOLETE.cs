@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 using Rhino.Geometry;
 using Grasshopper.Kernel;
@@ -50,16 +51,17 @@ namespace VectorComponents.DivisionComponents
             // curve.
             double[] pars = crv.DivideByCount(N, true);
             if (pars == null) return;
-            // Both outputs use item access, so each SetData call in this loop overwrites the
-            // previous one.
+            // All frames and parameters are gathered and set as lists, one per curve.
+            List<Plane> planes = new List<Plane>();
             foreach (double t in pars)
             {
                 // The plane is built from a point and the tangent as its normal, so its in-plane
                 // axes are picked by the Plane constructor rather than carried along the curve.
                 Plane plane = new Plane(crv.PointAt(t), crv.TangentAt(t));
-                iData.SetData(0, plane);
-                iData.SetData(1, t);
+                planes.Add(plane);
             }
+            iData.SetDataList(0, planes);
+            iData.SetDataList(1, pars);
         }
 
         public override GH_Exposure Exposure
