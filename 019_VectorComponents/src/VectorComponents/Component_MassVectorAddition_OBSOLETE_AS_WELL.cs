@@ -43,6 +43,7 @@ namespace VectorComponents.VectorComponents
       var cleaned = new List<Vector3d>(vectors.Count);
       for (var i = 0; i <= vectors.Count-1; i++)
       {
+        if (vectors[i] == null) { continue; }
         var vector = vectors[i].Value;
         // Invalid vectors are dropped rather than failing the whole solution.
         if (!vector.IsValid) { continue; }
