@@ -689,7 +689,6 @@ namespace Grasshopper.Kernel.Special
             {
                 MemoryStream stream = new MemoryStream(buffer);
                 Bitmap b = new Bitmap(stream);
-                stream.Close(); stream.Dispose(); //Dispose of the stream...
                 buffer = null;
 
                 //Be certain it's all clean.
@@ -697,7 +696,7 @@ namespace Grasshopper.Kernel.Special
                 if (m_thumb != null) { m_thumb.Dispose(); m_thumb = null; }
 
                 // The decoded image is redrawn into a fresh 32bpp ARGB bitmap. Sampling then
-                // always sees one pixel format, and the bitmap no longer depends on the closed
+                // always sees one pixel format, and the bitmap no longer depends on the
                 // stream. Nearest-neighbour at 1:1 scale keeps the pixel values.
                 m_image = new Bitmap(b.Width, b.Height, PixelFormat.Format32bppArgb);
                 Graphics gfx = Graphics.FromImage(m_image);
@@ -708,6 +707,7 @@ namespace Grasshopper.Kernel.Special
 
                 b.Dispose();
                 b = null;
+                stream.Close(); stream.Dispose(); //Dispose of the stream...
             }
             catch (Exception e)
             {
