@@ -143,9 +143,10 @@ namespace CurveComponents
       }
       else // This is an open curve.
       {
-        if (pc.PointAtEnd.DistanceTo(p.Last) > epsilon)
+        Point3d end = pc.SegmentCount == 0 ? p[0] : pc.PointAtEnd;
+        if (end.DistanceTo(p.Last) > epsilon)
         {
-          pc.Append(new Line(pc.PointAtEnd, p.Last));
+          pc.Append(new Line(end, p.Last));
         }
       }
 
