@@ -538,7 +538,7 @@ namespace Grasshopper.Kernel.Geometry
         foreach (var t in ts)
         {
           // A cut at the seam already ends a piece there, so the seam is no longer rejoined below.
-          if (Math.Abs(t - t0) < 1e-16)
+          if (Math.Abs(t - t0) <= 1.0e-12)
           {
             closed = false;
             break;
