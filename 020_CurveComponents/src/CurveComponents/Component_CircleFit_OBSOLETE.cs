@@ -57,7 +57,7 @@ namespace CurveComponents
       if (!RhinoMath.IsValidDouble(radius)) return;
 
       // First co-planarity test: B's centre must lie within 1e-6 of A's plane.
-      if (cA.Plane.DistanceTo(cB.Center) > 1e-6)
+      if (Math.Abs(cA.Plane.DistanceTo(cB.Center)) > 1e-6)
       {
         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Input circles must be co-planar");
         return;
