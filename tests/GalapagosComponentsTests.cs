@@ -181,6 +181,30 @@ public class GalapagosComponentsTests
     Assert.DoesNotContain(settings, PruderyLevelListeners());
   }
 
+  [Fact]
+  public void StopEndsARunWhoseRuntimeLimitIsTicked()
+  {
+    dynamic solver = SolverOnTwoSliders(out _, out _);
+    // No generation is ever fruitless enough: only Stop, or the runtime limit long after it, ends this run.
+    solver.Settings.GA_FruitlessLimit = int.MaxValue;
+    solver.Settings.RuntimeLimit = TimeSpan.FromSeconds(20);
+
+    Type editorType = ((object)solver).GetType().Assembly.GetType("GalapagosComponents.GalapagosEditor");
+    var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+    dynamic editor = Activator.CreateInstance(editorType);
+    editor.SetOwner(solver);
+    foreach (string name in new[] { "GA_SolverButton", "SA_SolverButton" })
+      ((System.Windows.Forms.ToolStripButton)editorType.GetField(name, flags).GetValue(editor)).Checked = name == "GA_SolverButton";
+    object settings = editorType.GetField("SolverSettings", flags).GetValue(editor);
+    ((Eto.Forms.CheckBox)settings.GetType().GetProperty("RuntimeLimit", flags).GetValue(settings)).Checked = true;
+
+    var watch = System.Diagnostics.Stopwatch.StartNew();
+    var run = ThisThread.Start(editorType, editor);
+    editorType.GetMethod("btnStop_Click", flags).Invoke(editor, new object[] { null, EventArgs.Empty });
+    ThisThread.RunUntil(run);
+    Assert.InRange(watch.Elapsed.TotalSeconds, 0, 10);
+  }
+
   // The objects whose handlers listen to the static CentralSettings.PruderyLevelChanged event.
   static object[] PruderyLevelListeners()
   {

@@ -163,6 +163,28 @@ public class IOTests
   }
 
   [Fact]
+  public void ImportCoordinatesReadsDecimalPointsInACommaDecimalCulture()
+  {
+    var d = new ComponentDoc();
+    string file = TempFile("decimals.txt", "1.5;2.25;-3.75");
+    var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+    try
+    {
+      System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+      var c = d.Add(ImportCoordsId);
+      Set(c.Params.Input[0], new GH_String(file));
+      Set(c.Params.Input[1], new GH_String(";"));
+      d.Solve();
+      Assert.Equal(new object[] { new Point3d(1.5, 2.25, -3.75) }, Out(c, 0));
+    }
+    finally
+    {
+      System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+      File.Delete(file);
+    }
+  }
+
+  [Fact]
   public void Import3dmReachesTheHostReaderAndReportsAMissingFile()
   {
     var d = new ComponentDoc();

@@ -96,6 +96,20 @@ public class IgesTests
     back.Dispose();
   }
 
+  [Fact]
+  public void DetailedDialogKeepsTheToleranceInACommaDecimalCulture()
+  {
+    PlugIn.Settings.SetDouble("Tolerance", 0.001);
+    var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+    try
+    {
+      System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+      RhinoApp.RunScript("-_TestExportIGESPlugInDetailedDialog", false);
+    }
+    finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+    Assert.Equal(0.001, (double)PlugIn.Settings.GetDouble("Tolerance", 0.0));
+  }
+
   // Each test command opens its dialog (answered with its default button) and returns what it closed with.
   [Theory]
   [InlineData("TestExportIGESPlugInSimpleDialog", Result.Success)]

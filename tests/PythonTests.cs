@@ -189,6 +189,22 @@ public class PythonTests
   }
 
   [Fact]
+  public void ScriptDefinedCommandReportsAFailedImportAndRunsOnceTheScriptIsFixed()
+  {
+    const string code = "__rhinocommand__ = \"BrokenPython\"\n" +
+      "def RunCommand(is_interactive):\n    print('fixed and ran')\n    return 0\nx = 1 / 0\n";
+    using var host = new PythonHost(("brokencmd.py", code));
+    host.Type("BrokenPython");
+    host.WaitFor("Attempted to divide by zero.");
+    string file = Path.Combine(host.Scripts, "brokencmd.py");
+    File.WriteAllText(file, code.Replace("x = 1 / 0", "x = 1"));
+    File.SetLastWriteTime(file, DateTime.Now.AddMinutes(1));
+    host.Type("BrokenPython");
+    host.WaitFor("fixed and ran");
+    host.Exit();
+  }
+
+  [Fact]
   public void ScriptDefinedCommandRunsAndReloadsItsChangedScript()
   {
     const string code = "__rhinocommand__ = \"HelloPython\"\nimport scriptcontext\n" +
