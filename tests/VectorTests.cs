@@ -353,4 +353,67 @@ public class VectorTests
     }
     finally { d.Document.Dispose(); }
   }
+
+  [Fact]
+  public void ObsoleteDivideAndPerpFramesOutputEveryDivision()
+  {
+    var d = new ComponentDoc();
+    var line = new GH_Curve(new LineCurve(new Point3d(0, 0, 0), new Point3d(10, 0, 0)));
+    var div = d.Add("{93B1066F-060E-440d-A638-AAE8CBE7ACB7}");
+    Set(div.Params.Input[0], line);
+    Set(div.Params.Input[1], new GH_Integer(4));
+    var perp = d.Add("{6DA4B70C-CE98-4d52-A2BB-2FADCCF39DA0}");
+    Set(perp.Params.Input[0], line);
+    Set(perp.Params.Input[1], new GH_Integer(4));
+    d.Solve();
+
+    Assert.Equal(new[] { 0.0, 2.5, 5, 7.5, 10 }, Out<Point3d>(div, 0).Select(p => p.X).ToArray());
+    Assert.Equal(5, Out<Vector3d>(div, 1).Length);
+    Assert.Equal(new[] { 0.0, 2.5, 5, 7.5, 10 }, Out<Plane>(perp, 0).Select(p => p.Origin.X).ToArray());
+    Assert.Equal(5, Out<double>(perp, 1).Length);
+  }
+
+  [Fact]
+  public void LineLinePlaneRefusesParallelLines()
+  {
+    var d = new ComponentDoc();
+    var lnln = d.Add("{D788AD7F-6D68-4106-8B2F-9E55E6E107C0}");
+    Set(lnln.Params.Input[0], new GH_Line(new Line(0, 0, 0, 1, 0, 0)));
+    Set(lnln.Params.Input[1], new GH_Line(new Line(0, 1, 0, 2, 1, 0)));
+    d.Solve();
+
+    Assert.Empty(Out<Plane>(lnln, 0));
+    Assert.Equal(new[] { "Lines are parallel, plane orientation is undefined" }, lnln.RuntimeMessages(GH_RuntimeMessageLevel.Error));
+  }
+
+  [Fact]
+  public void NullPointsAndVectorsAreSortedOrSkipped()
+  {
+    var d = new ComponentDoc();
+    var sort = d.Add("{4E86BA36-05E2-4cc0-A0F5-3AD57C91F04E}");
+    Set(sort.Params.Input[0], P(2, 0, 0), null, P(1, 0, 0));
+    var add = d.Add("{B7F1178F-4222-47fd-9766-5D06E869362B}");
+    Set(add.Params.Input[0], V(1, 0, 0), null, V(0, 2, 0));
+    var add2 = d.Add("{63F79E72-36C0-4489-A0C2-9DED0B9CA41F}");
+    Set(add2.Params.Input[0], V(1, 0, 0), null, V(0, 2, 0));
+    d.Solve();
+
+    // The null sorts first, like an invalid point.
+    Assert.Equal(new[] { 1, 2, 0 }, Out<int>(sort, 1));
+    Near(new Vector3d(1, 2, 0), Out<Vector3d>(add, 0)[0]);
+    Near(new Vector3d(1, 2, 0), Out<Vector3d>(add2, 0)[0]);
+  }
+
+  [Fact]
+  public void CloudDisplayWarnsOnUnequalColoursAndPoints()
+  {
+    var d = new ComponentDoc();
+    var cloud = d.Add("{059B72B0-9BB3-4542-A805-2DCD27493164}");
+    Set(cloud.Params.Input[0], P(0, 0, 0), P(1, 0, 0), new GH_Point(Point3d.Unset));
+    Set(cloud.Params.Input[1], new GH_Colour(System.Drawing.Color.Red), new GH_Colour(System.Drawing.Color.Blue));
+    d.Solve();
+
+    Assert.Equal(new[] { "You must supply equal amounts of colours and points" }, cloud.RuntimeMessages(GH_RuntimeMessageLevel.Warning));
+    Assert.Empty(cloud.RuntimeMessages(GH_RuntimeMessageLevel.Error));
+  }
 }
