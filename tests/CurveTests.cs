@@ -599,4 +599,55 @@ public class CurveTests
       if (editor != programEditor) editor.Dispose();
     }
   }
+
+  const string CurveSide = "{BB2E13DA-09CA-43FD-BEF8-8D71F3653AF9}";
+  const string SegmentLengths = "{F88A6CD9-1035-4361-B896-4F2DFE79272D}";
+  const string PolygonCenter = "{59E94548-CEFD-4774-B3DE-48142FC783FB}";
+
+  [Fact]
+  public void CurveSideFindsAPointOnTheLeftAsLeft()
+  {
+    var d = new CurveDoc();
+    // Along +X with Z up, +Y lies to the left.
+    var side = d.Add(CurveSide, Items(new LineCurve(new Point3d(0, 0, 0), new Point3d(4, 0, 0))),
+                     Items(new Point3d(2, 1, 0), new Point3d(2, -1, 0)), Items(Plane.WorldXY));
+    d.Solve();
+    Assert.Equal(new[] { -1, 1 }, CurveDoc.Out<int>(side, 0));
+    Assert.Equal(new[] { true, false }, CurveDoc.Out<bool>(side, 1));
+  }
+
+  [Fact]
+  public void SegmentLengthsMeasureTheSegmentAcrossTheSeam()
+  {
+    var d = new CurveDoc();
+    // A closed triangle whose seam lies part way along its base: the base (10) is one segment.
+    var triangle = new PolylineCurve(new[] { new Point3d(2, 0, 0), new Point3d(10, 0, 0), new Point3d(5, 3, 0), new Point3d(0, 0, 0), new Point3d(2, 0, 0) });
+    var lengths = d.Add(SegmentLengths, Items(triangle));
+    d.Solve();
+    Near(Math.Sqrt(34.0), CurveDoc.Out<double>(lengths, 0).Single());
+    Near(10.0, CurveDoc.Out<double>(lengths, 2).Single());
+  }
+
+  [Fact]
+  public void PolygonAreaCentreKeepsThePolygonsHeight()
+  {
+    var d = new CurveDoc();
+    var square = new PolylineCurve(new[] { new Point3d(0, 0, 5), new Point3d(2, 0, 5), new Point3d(2, 2, 5), new Point3d(0, 2, 5), new Point3d(0, 0, 5) });
+    var centre = d.Add(PolygonCenter, Items(square));
+    d.Solve();
+    Near(new Point3d(1, 1, 5), CurveDoc.Out<Point3d>(centre, 2).Single());
+  }
+
+  [Fact]
+  public void MarkerWithBlankTextBakesALeader()
+  {
+    var d = new CurveDoc();
+    var marker = d.Add(MarkerDimension, Items(new Line(new Point3d(1, 1, 0), new Point3d(3, 1, 0))), Items(" "));
+    d.Solve();
+    var ids = new List<Guid>();
+    ((IGH_BakeAwareObject)marker).BakeGeometry(Rhino.RhinoDoc.ActiveDoc, null, ids);
+    var leader = (Leader)Rhino.RhinoDoc.ActiveDoc.Objects.Find(ids.Single()).Geometry;
+    Assert.Equal("", leader.Text);
+    Near(new Point3d(1, 1, 0), leader.Plane.Origin);
+  }
 }
