@@ -99,6 +99,10 @@ public class CurveTests
   const string EndPoints = "{11BBD48B-BB0A-4F1B-8167-FA297590390D}";
   const string Evaluate = "{FC6979E4-7E91-4508-8E05-37C680779751}";
   const string Shatter = "{2AD2A4D4-3DE1-42F6-A4B8-F71835F35710}";
+  const string FilletDistance = "{6FB21315-A032-400e-A80F-248687F5507F}";
+  const string OffsetLoose = "{80E55FC2-933B-4bfb-A353-12358786DBA8}";
+  const string OffsetLoose3D = "{C6FE61E7-25E2-4333-9172-F4E2A123FCFE}";
+  const string SwingArc = "{3EDC4FBD-24C6-43de-AAA8-5BDF0704373D}";
 
   const string LineLine = "{6D4B82A7-8C1D-4bec-AF7B-CA321BA4BEB1}";
   const string LinePlane = "{75D0442C-1AA3-47cf-BD94-457B42C16E9F}";
@@ -649,5 +653,98 @@ public class CurveTests
     var leader = (Leader)Rhino.RhinoDoc.ActiveDoc.Objects.Find(ids.Single()).Geometry;
     Assert.Equal("", leader.Text);
     Near(new Point3d(1, 1, 0), leader.Plane.Origin);
+  }
+
+  [Fact]
+  public void FilletAndFilletDistancePassAStraightLineThroughWhole()
+  {
+    var d = new CurveDoc();
+    var line = new LineCurve(new Point3d(0, 0, 0), new Point3d(4, 0, 0));
+    var fillet = d.Add(Fillet, Items(line), Items(1.0));
+    var distance = d.Add(FilletDistance, Items(line), Items(1.0));
+    d.Solve();
+
+    foreach (var c in new[] { fillet, distance })
+    {
+      var r = CurveDoc.Out<Curve>(c, 0).Single();
+      Near(new Point3d(0, 0, 0), r.PointAtStart);
+      Near(new Point3d(4, 0, 0), r.PointAtEnd);
+      Near(4.0, r.GetLength());
+    }
+  }
+
+  [Fact]
+  public void FilletDistanceRoundsTheCornerOfALineAndArcAndKeepsTheFreeEnds()
+  {
+    var d = new CurveDoc();
+    var pc = new PolyCurve();
+    pc.Append(new Line(new Point3d(0, 0, 0), new Point3d(4, 0, 0)));
+    // A quarter circle around (2,0) leaving (4,0) square to the line.
+    pc.Append(new Arc(new Point3d(4, 0, 0), new Vector3d(0, 1, 0), new Point3d(2, 2, 0)));
+    var fillet = d.Add(FilletDistance, Items(pc), Items(1.0));
+    d.Solve();
+
+    var r = CurveDoc.Out<Curve>(fillet, 0).Single();
+    Near(new Point3d(0, 0, 0), r.PointAtStart);
+    Near(new Point3d(2, 2, 0), r.PointAtEnd);
+    // The corner is cut off, so the curve no longer passes through (4,0) and is shorter.
+    Assert.True(r.GetLength() < 4.0 + Math.PI - 0.1);
+    Assert.True(r.ClosestPoint(new Point3d(4, 0, 0), out double t));
+    Assert.True(r.PointAt(t).DistanceTo(new Point3d(4, 0, 0)) > 0.1);
+  }
+
+  [Fact]
+  public void OffsetLooseMovesTheSeamPointOfAPeriodicCurveOffBothEdges()
+  {
+    var d = new CurveDoc();
+    var square = new[] { new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 4, 0), new Point3d(0, 4, 0) };
+    var off = d.Add(OffsetLoose, Items(NurbsCurve.Create(true, 3, square)), Items(1.0), Items(Plane.WorldXY));
+    d.Solve();
+
+    var r = CurveDoc.Out<Curve>(off, 0).Single().ToNurbsCurve();
+    // Every control point of the counter-clockwise square moves one unit out along both of its edges.
+    Near(new Point3d(-1, -1, 0), r.Points[0].Location);
+    Near(new Point3d(5, -1, 0), r.Points[1].Location);
+    Near(r.Points[0].Location, r.Points[4].Location);
+  }
+
+  [Fact]
+  public void OffsetLoose3DKeepsAClosedPolylineClosed()
+  {
+    var d = new CurveDoc();
+    var square = new[] { new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 4, 0), new Point3d(0, 4, 0), new Point3d(0, 0, 0) };
+    var off = d.Add(OffsetLoose3D, Items(NurbsCurve.Create(false, 1, square)), Items(1.0));
+    d.Solve();
+
+    var r = CurveDoc.Out<Curve>(off, 0).Single().ToNurbsCurve();
+    // The start point moves out along its corner's bisector, as its duplicate at the end does.
+    Near(new Point3d(-Math.Sqrt(0.5), -Math.Sqrt(0.5), 0), r.Points[0].Location);
+    Near(r.Points[0].Location, r.Points[4].Location);
+  }
+
+  [Fact]
+  public void ShatterAClosedCurveCutJustOffItsSeamGivesTheWholeLoop()
+  {
+    var d = new CurveDoc();
+    var square = new[] { new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 4, 0), new Point3d(0, 4, 0), new Point3d(0, 0, 0) };
+    var shatter = d.Add(Shatter, Items(new PolylineCurve(square)), Items(1e-14));
+    d.Solve();
+
+    Assert.Empty(shatter.RuntimeMessages(GH_RuntimeMessageLevel.Error));
+    Near(16.0, CurveDoc.Out<Curve>(shatter, 0).Single().GetLength());
+  }
+
+  [Fact]
+  public void SwingArcGivesCirclesThatTouchInTurn()
+  {
+    var d = new CurveDoc();
+    var swing = d.Add(SwingArc, Items(new Point3d(0, 0, 0), new Point3d(5, 0, 0)), null, Items(2.0));
+    d.Solve();
+
+    var circles = CurveDoc.Out<Circle>(swing, 2);
+    Assert.Equal(2, circles.Count);
+    Near(2.0, circles[0].Radius);
+    Near(new Point3d(5, 0, 0), circles[1].Center);
+    Near(3.0, circles[1].Radius);
   }
 }
