@@ -747,4 +747,60 @@ public class CurveTests
     Near(new Point3d(5, 0, 0), circles[1].Center);
     Near(3.0, circles[1].Radius);
   }
+
+  [Fact]
+  public void TangentsRefuseACircleOrPointBelowThePlane()
+  {
+    var d = new CurveDoc();
+    var a = Items(new Circle(Point3d.Origin, 1.0));
+    // B's centre (and the point) lie 1 below A's plane: a mistake, so each only errors.
+    var b = Items(new Circle(new Point3d(6, 0, -1), 1.0));
+    var lines = d.Add("{EA0F0996-AF7A-481d-8099-09C041E6C2D5}", Items(new Point3d(6, 0, -1)), a);
+    var inner = d.Add("{E0168047-C46A-48c6-8595-2FB3D8574F23}", a, b);
+    var outer = d.Add(TangentLinesEx, a, b);
+    var arcs = d.Add(TangentArcs, a, b, Items(3.0));
+    var fits = d.Add(CircleFitObsolete, a, b, Items(3.0));
+    d.Solve();
+
+    foreach (var c in new[] { lines, inner, outer, arcs, fits })
+    {
+      Assert.Contains(c.RuntimeMessages(GH_RuntimeMessageLevel.Error), m => m.Contains("co-planar"));
+      Assert.Empty(c.Params.Output[0].VolatileData.AllData(true));
+    }
+  }
+
+  [Fact]
+  public void TrimWithBrepsSkipsANullBrep()
+  {
+    var d = new CurveDoc();
+    var box = Brep.CreateFromBox(new Box(Plane.WorldXY, new Interval(0, 4), new Interval(0, 4), new Interval(0, 4)));
+    // The open sheet cannot be capped, so Cap Holes hands on a null in its place.
+    var sheet = new PlaneSurface(Plane.WorldXY, new Interval(0, 1), new Interval(0, 1)).ToBrep();
+    var cap = d.Add("{B648D933-DDEA-4e75-834C-8F6F3793E311}", Items(box, sheet));
+    var trim = d.Add("{916E7EBC-524C-47ce-8936-E50A09A7B43C}", Items(new LineCurve(new Point3d(1, 1, 1), new Point3d(3, 3, 3))), null);
+    CurveDoc.Wire(cap, 0, trim, 1);
+    d.Solve();
+
+    Assert.Empty(trim.RuntimeMessages(GH_RuntimeMessageLevel.Error));
+    Near(new Point3d(3, 3, 3), CurveDoc.Out<Curve>(trim, 0).Single().PointAtEnd);
+  }
+
+  [Fact]
+  public void OffsetPolylineMarksClearEdgesValidAndUsesEachEdgeOnce()
+  {
+    var d = new CurveDoc();
+    var square = new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 4, 0), new Point3d(0, 4, 0), new Point3d(0, 0, 0) });
+    // Half the width of the 4 x 2 rectangle collapses its offset onto one line.
+    var slot = new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0), new Point3d(0, 0, 0) });
+    var offset = d.Add("{E2C6CAB3-91EA-4C01-900C-646642D3E436}", Items(square, slot), Items(1.0));
+    d.Solve();
+
+    var tree = offset.Params.Output[0].VolatileData;
+    var valid = offset.Params.Output[1].VolatileData;
+    // The square's offset is the square 1 in from it, clear of the base, so it is valid.
+    Assert.Equal(4, ((GH_Curve)tree.get_Branch(0)[0]).Value.SpanCount);
+    Assert.True(((GH_Boolean)valid.get_Branch(0)[0]).Value);
+    // The rectangle's four offset edges end up in its loops once each.
+    Assert.Equal(4, tree.get_Branch(1).Cast<GH_Curve>().Sum(c => c.Value.SpanCount));
+  }
 }
