@@ -99,6 +99,10 @@ public class CurveTests
   const string EndPoints = "{11BBD48B-BB0A-4F1B-8167-FA297590390D}";
   const string Evaluate = "{FC6979E4-7E91-4508-8E05-37C680779751}";
   const string Shatter = "{2AD2A4D4-3DE1-42F6-A4B8-F71835F35710}";
+  const string FilletDistance = "{6FB21315-A032-400e-A80F-248687F5507F}";
+  const string OffsetLoose = "{80E55FC2-933B-4bfb-A353-12358786DBA8}";
+  const string OffsetLoose3D = "{C6FE61E7-25E2-4333-9172-F4E2A123FCFE}";
+  const string SwingArc = "{3EDC4FBD-24C6-43de-AAA8-5BDF0704373D}";
 
   const string LineLine = "{6D4B82A7-8C1D-4bec-AF7B-CA321BA4BEB1}";
   const string LinePlane = "{75D0442C-1AA3-47cf-BD94-457B42C16E9F}";
@@ -598,5 +602,205 @@ public class CurveTests
       editorField.SetValue(null, programEditor);
       if (editor != programEditor) editor.Dispose();
     }
+  }
+
+  const string CurveSide = "{BB2E13DA-09CA-43FD-BEF8-8D71F3653AF9}";
+  const string SegmentLengths = "{F88A6CD9-1035-4361-B896-4F2DFE79272D}";
+  const string PolygonCenter = "{59E94548-CEFD-4774-B3DE-48142FC783FB}";
+
+  [Fact]
+  public void CurveSideFindsAPointOnTheLeftAsLeft()
+  {
+    var d = new CurveDoc();
+    // Along +X with Z up, +Y lies to the left.
+    var side = d.Add(CurveSide, Items(new LineCurve(new Point3d(0, 0, 0), new Point3d(4, 0, 0))),
+                     Items(new Point3d(2, 1, 0), new Point3d(2, -1, 0)), Items(Plane.WorldXY));
+    d.Solve();
+    Assert.Equal(new[] { -1, 1 }, CurveDoc.Out<int>(side, 0));
+    Assert.Equal(new[] { true, false }, CurveDoc.Out<bool>(side, 1));
+  }
+
+  [Fact]
+  public void SegmentLengthsMeasureTheSegmentAcrossTheSeam()
+  {
+    var d = new CurveDoc();
+    // A closed triangle whose seam lies part way along its base: the base (10) is one segment.
+    var triangle = new PolylineCurve(new[] { new Point3d(2, 0, 0), new Point3d(10, 0, 0), new Point3d(5, 3, 0), new Point3d(0, 0, 0), new Point3d(2, 0, 0) });
+    var lengths = d.Add(SegmentLengths, Items(triangle));
+    d.Solve();
+    Near(Math.Sqrt(34.0), CurveDoc.Out<double>(lengths, 0).Single());
+    Near(10.0, CurveDoc.Out<double>(lengths, 2).Single());
+  }
+
+  [Fact]
+  public void PolygonAreaCentreKeepsThePolygonsHeight()
+  {
+    var d = new CurveDoc();
+    var square = new PolylineCurve(new[] { new Point3d(0, 0, 5), new Point3d(2, 0, 5), new Point3d(2, 2, 5), new Point3d(0, 2, 5), new Point3d(0, 0, 5) });
+    var centre = d.Add(PolygonCenter, Items(square));
+    d.Solve();
+    Near(new Point3d(1, 1, 5), CurveDoc.Out<Point3d>(centre, 2).Single());
+  }
+
+  [Fact]
+  public void MarkerWithBlankTextBakesALeader()
+  {
+    var d = new CurveDoc();
+    var marker = d.Add(MarkerDimension, Items(new Line(new Point3d(1, 1, 0), new Point3d(3, 1, 0))), Items(" "));
+    d.Solve();
+    var ids = new List<Guid>();
+    ((IGH_BakeAwareObject)marker).BakeGeometry(Rhino.RhinoDoc.ActiveDoc, null, ids);
+    var leader = (Leader)Rhino.RhinoDoc.ActiveDoc.Objects.Find(ids.Single()).Geometry;
+    Assert.Equal("", leader.Text);
+    Near(new Point3d(1, 1, 0), leader.Plane.Origin);
+  }
+
+  [Fact]
+  public void FilletAndFilletDistancePassAStraightLineThroughWhole()
+  {
+    var d = new CurveDoc();
+    var line = new LineCurve(new Point3d(0, 0, 0), new Point3d(4, 0, 0));
+    var fillet = d.Add(Fillet, Items(line), Items(1.0));
+    var distance = d.Add(FilletDistance, Items(line), Items(1.0));
+    d.Solve();
+
+    foreach (var c in new[] { fillet, distance })
+    {
+      var r = CurveDoc.Out<Curve>(c, 0).Single();
+      Near(new Point3d(0, 0, 0), r.PointAtStart);
+      Near(new Point3d(4, 0, 0), r.PointAtEnd);
+      Near(4.0, r.GetLength());
+    }
+  }
+
+  [Fact]
+  public void FilletDistanceRoundsTheCornerOfALineAndArcAndKeepsTheFreeEnds()
+  {
+    var d = new CurveDoc();
+    var pc = new PolyCurve();
+    pc.Append(new Line(new Point3d(0, 0, 0), new Point3d(4, 0, 0)));
+    // A quarter circle around (2,0) leaving (4,0) square to the line.
+    pc.Append(new Arc(new Point3d(4, 0, 0), new Vector3d(0, 1, 0), new Point3d(2, 2, 0)));
+    var fillet = d.Add(FilletDistance, Items(pc), Items(1.0));
+    d.Solve();
+
+    var r = CurveDoc.Out<Curve>(fillet, 0).Single();
+    Near(new Point3d(0, 0, 0), r.PointAtStart);
+    Near(new Point3d(2, 2, 0), r.PointAtEnd);
+    // The corner is cut off, so the curve no longer passes through (4,0) and is shorter.
+    Assert.True(r.GetLength() < 4.0 + Math.PI - 0.1);
+    Assert.True(r.ClosestPoint(new Point3d(4, 0, 0), out double t));
+    Assert.True(r.PointAt(t).DistanceTo(new Point3d(4, 0, 0)) > 0.1);
+  }
+
+  [Fact]
+  public void OffsetLooseMovesTheSeamPointOfAPeriodicCurveOffBothEdges()
+  {
+    var d = new CurveDoc();
+    var square = new[] { new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 4, 0), new Point3d(0, 4, 0) };
+    var off = d.Add(OffsetLoose, Items(NurbsCurve.Create(true, 3, square)), Items(1.0), Items(Plane.WorldXY));
+    d.Solve();
+
+    var r = CurveDoc.Out<Curve>(off, 0).Single().ToNurbsCurve();
+    // Every control point of the counter-clockwise square moves one unit out along both of its edges.
+    Near(new Point3d(-1, -1, 0), r.Points[0].Location);
+    Near(new Point3d(5, -1, 0), r.Points[1].Location);
+    Near(r.Points[0].Location, r.Points[4].Location);
+  }
+
+  [Fact]
+  public void OffsetLoose3DKeepsAClosedPolylineClosed()
+  {
+    var d = new CurveDoc();
+    var square = new[] { new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 4, 0), new Point3d(0, 4, 0), new Point3d(0, 0, 0) };
+    var off = d.Add(OffsetLoose3D, Items(NurbsCurve.Create(false, 1, square)), Items(1.0));
+    d.Solve();
+
+    var r = CurveDoc.Out<Curve>(off, 0).Single().ToNurbsCurve();
+    // The start point moves out along its corner's bisector, as its duplicate at the end does.
+    Near(new Point3d(-Math.Sqrt(0.5), -Math.Sqrt(0.5), 0), r.Points[0].Location);
+    Near(r.Points[0].Location, r.Points[4].Location);
+  }
+
+  [Fact]
+  public void ShatterAClosedCurveCutJustOffItsSeamGivesTheWholeLoop()
+  {
+    var d = new CurveDoc();
+    var square = new[] { new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 4, 0), new Point3d(0, 4, 0), new Point3d(0, 0, 0) };
+    var shatter = d.Add(Shatter, Items(new PolylineCurve(square)), Items(1e-14));
+    d.Solve();
+
+    Assert.Empty(shatter.RuntimeMessages(GH_RuntimeMessageLevel.Error));
+    Near(16.0, CurveDoc.Out<Curve>(shatter, 0).Single().GetLength());
+  }
+
+  [Fact]
+  public void SwingArcGivesCirclesThatTouchInTurn()
+  {
+    var d = new CurveDoc();
+    var swing = d.Add(SwingArc, Items(new Point3d(0, 0, 0), new Point3d(5, 0, 0)), null, Items(2.0));
+    d.Solve();
+
+    var circles = CurveDoc.Out<Circle>(swing, 2);
+    Assert.Equal(2, circles.Count);
+    Near(2.0, circles[0].Radius);
+    Near(new Point3d(5, 0, 0), circles[1].Center);
+    Near(3.0, circles[1].Radius);
+  }
+
+  [Fact]
+  public void TangentsRefuseACircleOrPointBelowThePlane()
+  {
+    var d = new CurveDoc();
+    var a = Items(new Circle(Point3d.Origin, 1.0));
+    // B's centre (and the point) lie 1 below A's plane: a mistake, so each only errors.
+    var b = Items(new Circle(new Point3d(6, 0, -1), 1.0));
+    var lines = d.Add("{EA0F0996-AF7A-481d-8099-09C041E6C2D5}", Items(new Point3d(6, 0, -1)), a);
+    var inner = d.Add("{E0168047-C46A-48c6-8595-2FB3D8574F23}", a, b);
+    var outer = d.Add(TangentLinesEx, a, b);
+    var arcs = d.Add(TangentArcs, a, b, Items(3.0));
+    var fits = d.Add(CircleFitObsolete, a, b, Items(3.0));
+    d.Solve();
+
+    foreach (var c in new[] { lines, inner, outer, arcs, fits })
+    {
+      Assert.Contains(c.RuntimeMessages(GH_RuntimeMessageLevel.Error), m => m.Contains("co-planar"));
+      Assert.Empty(c.Params.Output[0].VolatileData.AllData(true));
+    }
+  }
+
+  [Fact]
+  public void TrimWithBrepsSkipsANullBrep()
+  {
+    var d = new CurveDoc();
+    var box = Brep.CreateFromBox(new Box(Plane.WorldXY, new Interval(0, 4), new Interval(0, 4), new Interval(0, 4)));
+    // The open sheet cannot be capped, so Cap Holes hands on a null in its place.
+    var sheet = new PlaneSurface(Plane.WorldXY, new Interval(0, 1), new Interval(0, 1)).ToBrep();
+    var cap = d.Add("{B648D933-DDEA-4e75-834C-8F6F3793E311}", Items(box, sheet));
+    var trim = d.Add("{916E7EBC-524C-47ce-8936-E50A09A7B43C}", Items(new LineCurve(new Point3d(1, 1, 1), new Point3d(3, 3, 3))), null);
+    CurveDoc.Wire(cap, 0, trim, 1);
+    d.Solve();
+
+    Assert.Empty(trim.RuntimeMessages(GH_RuntimeMessageLevel.Error));
+    Near(new Point3d(3, 3, 3), CurveDoc.Out<Curve>(trim, 0).Single().PointAtEnd);
+  }
+
+  [Fact]
+  public void OffsetPolylineMarksClearEdgesValidAndUsesEachEdgeOnce()
+  {
+    var d = new CurveDoc();
+    var square = new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 4, 0), new Point3d(0, 4, 0), new Point3d(0, 0, 0) });
+    // Half the width of the 4 x 2 rectangle collapses its offset onto one line.
+    var slot = new PolylineCurve(new[] { new Point3d(0, 0, 0), new Point3d(4, 0, 0), new Point3d(4, 2, 0), new Point3d(0, 2, 0), new Point3d(0, 0, 0) });
+    var offset = d.Add("{E2C6CAB3-91EA-4C01-900C-646642D3E436}", Items(square, slot), Items(1.0));
+    d.Solve();
+
+    var tree = offset.Params.Output[0].VolatileData;
+    var valid = offset.Params.Output[1].VolatileData;
+    // The square's offset is the square 1 in from it, clear of the base, so it is valid.
+    Assert.Equal(4, ((GH_Curve)tree.get_Branch(0)[0]).Value.SpanCount);
+    Assert.True(((GH_Boolean)valid.get_Branch(0)[0]).Value);
+    // The rectangle's four offset edges end up in its loops once each.
+    Assert.Equal(4, tree.get_Branch(1).Cast<GH_Curve>().Sum(c => c.Value.SpanCount));
   }
 }
