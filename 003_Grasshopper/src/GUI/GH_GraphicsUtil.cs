@@ -184,19 +184,19 @@ namespace Grasshopper.GUI
     /// </summary>
     public static Color OffsetColour(Color col, int shift)
     {
-      int num = Convert.ToInt32(col.R) + shift;
-      int num2 = Convert.ToInt32(col.G) + shift;
-      int num3 = Convert.ToInt32(col.B) + shift;
-      LimitIntegers(ref num, ref num2, ref num3);
-      return Color.FromArgb((int)col.A, num, num2, num3);
+      int red = Convert.ToInt32(col.R) + shift;
+      int green = Convert.ToInt32(col.G) + shift;
+      int blue = Convert.ToInt32(col.B) + shift;
+      LimitIntegers(ref red, ref green, ref blue);
+      return Color.FromArgb((int)col.A, red, green, blue);
     }
     public static Color OffsetColour(Color col, int red_shift, int green_shift, int blue_shift)
     {
-      int num = Convert.ToInt32(col.R) + red_shift;
-      int num2 = Convert.ToInt32(col.G) + green_shift;
-      int num3 = Convert.ToInt32(col.B) + blue_shift;
-      LimitIntegers(ref num, ref num2, ref num3);
-      return Color.FromArgb((int)col.A, num, num2, num3);
+      int red = Convert.ToInt32(col.R) + red_shift;
+      int green = Convert.ToInt32(col.G) + green_shift;
+      int blue = Convert.ToInt32(col.B) + blue_shift;
+      LimitIntegers(ref red, ref green, ref blue);
+      return Color.FromArgb((int)col.A, red, green, blue);
     }
     /// <summary>
     /// Multiplies each channel and clamps. A factor of 1.4 on 200 gives 280, which is clamped to
@@ -219,12 +219,12 @@ namespace Grasshopper.GUI
       // The ranges are swapped together, so a reversed parameter range gives the same mapping.
       if (t0 > t1)
       {
-        double num = t0;
+        double swapT = t0;
         t0 = t1;
-        t1 = num;
-        int num2 = a0;
+        t1 = swapT;
+        int swapA = a0;
         a0 = a1;
-        a1 = num2;
+        a1 = swapA;
       }
       if (t <= t0)
       {
@@ -241,18 +241,18 @@ namespace Grasshopper.GUI
         return Convert.ToInt32(0.5 * (double)(a0 + a1));
       }
       t = (t - t0) / (t1 - t0);
-      int num3 = Convert.ToInt32((double)a0 + t * (double)(a1 - a0));
+      int value = Convert.ToInt32((double)a0 + t * (double)(a1 - a0));
       // The result is clamped to a colour channel, so values of a0 or a1 outside 0–255 still give
       // a valid byte.
-      if (num3 < 0)
+      if (value < 0)
       {
-        num3 = 0;
+        value = 0;
       }
-      if (num3 > 255)
+      if (value > 255)
       {
-        num3 = 255;
+        value = 255;
       }
-      return num3;
+      return value;
     }
     /// <summary>
     /// Scales the alpha of col from 0 at t0 up to its full value at t1. At or before t0 the result
@@ -292,11 +292,11 @@ namespace Grasshopper.GUI
     /// </summary>
     public static Color BlendColour(Color bottom, Color top)
     {
-      double num = (double)top.A / 255.0;
+      double mix = (double)top.A / 255.0;
       int A = Convert.ToInt32(Math.Min(Convert.ToInt32(bottom.A) + top.A, 255));
-      int R = Convert.ToInt32((double)bottom.R + num * (double)(Convert.ToInt32(top.R) - bottom.R));
-      int G = Convert.ToInt32((double)bottom.G + num * (double)(Convert.ToInt32(top.G) - bottom.G));
-      int B = Convert.ToInt32((double)bottom.B + num * (double)(Convert.ToInt32(top.B) - bottom.B));
+      int R = Convert.ToInt32((double)bottom.R + mix * (double)(Convert.ToInt32(top.R) - bottom.R));
+      int G = Convert.ToInt32((double)bottom.G + mix * (double)(Convert.ToInt32(top.G) - bottom.G));
+      int B = Convert.ToInt32((double)bottom.B + mix * (double)(Convert.ToInt32(top.B) - bottom.B));
       return GH_GraphicsUtil.ColourARGB(A, R, G, B);
     }
     /// <summary>
@@ -334,12 +334,11 @@ namespace Grasshopper.GUI
       {
         return false;
       }
-      double num = 0.5 * (ellipse.Left + ellipse.Right);
-      double num2 = 0.5 * (ellipse.Top + ellipse.Bottom);
-      double num3 = (point.X - num) / ((double)ellipse.Width * 0.5);
-      double num4 = (point.Y - num2) / ((double)ellipse.Height * 0.5);
-      double num5 = num3 * num3 + num4 * num4;
-      return num5 <= 1.0;
+      double centreX = 0.5 * (ellipse.Left + ellipse.Right);
+      double centreY = 0.5 * (ellipse.Top + ellipse.Bottom);
+      double dx = (point.X - centreX) / ((double)ellipse.Width * 0.5);
+      double dy = (point.Y - centreY) / ((double)ellipse.Height * 0.5);
+      return dx * dx + dy * dy <= 1.0;
     }
     public static void EtchHorizontal(Graphics G, float x0, float x1, float y, int alpha = 50)
     {
@@ -430,23 +429,23 @@ namespace Grasshopper.GUI
         // 1/n steps inside the rectangle, never on its edges.
         if (density_x > 2)
         {
-          double num = 1.0 / (double)density_x;
+          double stepX = 1.0 / (double)density_x;
           // The upper limit stops half a step short of 1.0, so floating-point drift in the
           // accumulated step cannot add an extra line on the far edge. For example, with n=4,
           // lines fall at 0.25, 0.5 and 0.75.
-          for (double num2 = num; num2 <= 1.0 - 0.5 * num; num2 += num)
+          for (double tX = stepX; tX <= 1.0 - 0.5 * stepX; tX += stepX)
           {
-            int num3 = Convert.ToInt32((double)rec.X + num2 * (double)rec.Width);
-            G.DrawLine(pen, num3, rectangle.Y, num3, rectangle.Bottom);
+            int x = Convert.ToInt32((double)rec.X + tX * (double)rec.Width);
+            G.DrawLine(pen, x, rectangle.Y, x, rectangle.Bottom);
           }
         }
         if (density_y > 2)
         {
-          double num4 = 1.0 / (double)density_y;
-          for (double num5 = num4; num5 <= 1.0 - 0.5 * num4; num5 += num4)
+          double stepY = 1.0 / (double)density_y;
+          for (double tY = stepY; tY <= 1.0 - 0.5 * stepY; tY += stepY)
           {
-            int num6 = Convert.ToInt32((double)rec.Y + num5 * (double)rec.Height);
-            G.DrawLine(pen, rectangle.X, num6, rectangle.Right, num6);
+            int y = Convert.ToInt32((double)rec.Y + tY * (double)rec.Height);
+            G.DrawLine(pen, rectangle.X, y, rectangle.Right, y);
           }
         }
       }
@@ -454,20 +453,20 @@ namespace Grasshopper.GUI
       {
         if (density_x > 2)
         {
-          double num7 = 1.0 / (double)density_x;
-          for (double num8 = num7; num8 <= 1.0 - 0.5 * num7; num8 += num7)
+          double stepX = 1.0 / (double)density_x;
+          for (double tX = stepX; tX <= 1.0 - 0.5 * stepX; tX += stepX)
           {
-            float num9 = Convert.ToSingle((double)rec.X + num8 * (double)rec.Width);
-            G.DrawLine(pen, num9, (float)rectangle.Y, num9, (float)rectangle.Bottom);
+            float x = Convert.ToSingle((double)rec.X + tX * (double)rec.Width);
+            G.DrawLine(pen, x, (float)rectangle.Y, x, (float)rectangle.Bottom);
           }
         }
         if (density_y > 2)
         {
-          double num10 = 1.0 / (double)density_y;
-          for (double num11 = num10; num11 <= 1.0 - 0.5 * num10; num11 += num10)
+          double stepY = 1.0 / (double)density_y;
+          for (double tY = stepY; tY <= 1.0 - 0.5 * stepY; tY += stepY)
           {
-            float num12 = Convert.ToSingle((double)rec.Y + num11 * (double)rec.Height);
-            G.DrawLine(pen, (float)rectangle.X, num12, (float)rectangle.Right, num12);
+            float y = Convert.ToSingle((double)rec.Y + tY * (double)rec.Height);
+            G.DrawLine(pen, (float)rectangle.X, y, (float)rectangle.Right, y);
           }
         }
       }
@@ -662,14 +661,14 @@ namespace Grasshopper.GUI
       // Nearest-neighbour sampling keeps the icon's pixels sharp. The caller's interpolation mode
       // is restored afterwards.
       G.InterpolationMode = InterpolationMode.NearestNeighbor;
-      float num = (float)icon.Width;
-      float num2 = (float)icon.Height;
-      float num3 = 1f / G.Transform.Elements[0];
-      num *= num3;
-      num2 *= num3;
-      float x = (float)cx - 0.5f * num;
-      float y = (float)cy - 0.5f * num2;
-      G.DrawImage(icon, x, y, num, num2);
+      float width = (float)icon.Width;
+      float height = (float)icon.Height;
+      float inverseZoom = 1f / G.Transform.Elements[0];
+      width *= inverseZoom;
+      height *= inverseZoom;
+      float x = (float)cx - 0.5f * width;
+      float y = (float)cy - 0.5f * height;
+      G.DrawImage(icon, x, y, width, height);
       G.InterpolationMode = interpolationMode;
     }
     public static void RenderUnscaledIcon(Graphics G, Image icon, int cx, int cy, double fade)
@@ -680,25 +679,25 @@ namespace Grasshopper.GUI
       }
       InterpolationMode interpolationMode = G.InterpolationMode;
       G.InterpolationMode = InterpolationMode.NearestNeighbor;
-      float num = (float)icon.Width;
-      float num2 = (float)icon.Height;
-      float num3 = 1f / G.Transform.Elements[0];
-      num *= num3;
-      num2 *= num3;
-      float x = (float)cx - 0.5f * num;
-      float y = (float)cy - 0.5f * num2;
+      float width = (float)icon.Width;
+      float height = (float)icon.Height;
+      float inverseZoom = 1f / G.Transform.Elements[0];
+      width *= inverseZoom;
+      height *= inverseZoom;
+      float x = (float)cx - 0.5f * width;
+      float y = (float)cy - 0.5f * height;
       // Fades of 0.99 or more are drawn as fully opaque, which skips building a colour matrix.
       if (fade < 0.99)
       {
         ColorMatrix newColorMatrix = GH_GraphicsUtil.TransparencyMatrix(fade);
         ImageAttributes imageAttributes = new ImageAttributes();
         imageAttributes.SetColorMatrix(newColorMatrix);
-        G.DrawImage(icon, GH_Convert.ToRectangle(new RectangleF(x, y, num, num2)), 0, 0, icon.Width, icon.Height, GraphicsUnit.Pixel, imageAttributes);
+        G.DrawImage(icon, GH_Convert.ToRectangle(new RectangleF(x, y, width, height)), 0, 0, icon.Width, icon.Height, GraphicsUnit.Pixel, imageAttributes);
         imageAttributes.Dispose();
       }
       else
       {
-        G.DrawImage(icon, x, y, num, num2);
+        G.DrawImage(icon, x, y, width, height);
       }
       G.InterpolationMode = interpolationMode;
     }
@@ -1173,13 +1172,13 @@ namespace Grasshopper.GUI
     }
     /// <summary>
     /// Builds a closed speech-balloon outline around box, with a pointed spike to tip. The spike
-    /// half-width is num (5 px), clamped so it never leaves the box edge. A tip above the box puts
+    /// half-width is 5 px, clamped so it never leaves the box edge. A tip above the box puts
     /// the spike on the top edge. A tip below the box puts it on the bottom edge, walked in reverse
     /// so the winding is the same.
     /// </summary>
     private static GraphicsPath BalloonPath(RectangleF box, PointF tip)
     {
-      int num = 5;
+      int spikeHalfWidth = 5;
       PointF pointF = default(PointF);
       PointF pointF2 = default(PointF);
       PointF pointF3 = default(PointF);
@@ -1192,9 +1191,9 @@ namespace Grasshopper.GUI
       if (tip.Y < box.Y)
       {
         pointF = new PointF(box.X, box.Y);
-        pointF2 = new PointF(Math.Max(tip.X - (float)num, box.X), box.Y);
+        pointF2 = new PointF(Math.Max(tip.X - (float)spikeHalfWidth, box.X), box.Y);
         pointF3 = tip;
-        pointF4 = new PointF(Math.Min(tip.X + (float)num, box.Right), box.Y);
+        pointF4 = new PointF(Math.Min(tip.X + (float)spikeHalfWidth, box.Right), box.Y);
         pointF5 = new PointF(box.Right, box.Y);
         pointF6 = new PointF(box.Right, box.Bottom);
         pointF7 = new PointF(box.X, box.Bottom);
@@ -1202,9 +1201,9 @@ namespace Grasshopper.GUI
       if (tip.Y > box.Bottom)
       {
         pointF = new PointF(box.Right, box.Bottom);
-        pointF2 = new PointF(Math.Min(tip.X + (float)num, box.Right), box.Bottom);
+        pointF2 = new PointF(Math.Min(tip.X + (float)spikeHalfWidth, box.Right), box.Bottom);
         pointF3 = tip;
-        pointF4 = new PointF(Math.Max(tip.X - (float)num, box.X), box.Bottom);
+        pointF4 = new PointF(Math.Max(tip.X - (float)spikeHalfWidth, box.X), box.Bottom);
         pointF5 = new PointF(box.X, box.Bottom);
         pointF6 = new PointF(box.X, box.Y);
         pointF7 = new PointF(box.Right, box.Y);
@@ -1256,9 +1255,9 @@ namespace Grasshopper.GUI
     /// </summary>
     public static PointF BoxClosestArcPoint(PointF pt, RectangleF box)
     {
-      float num = Math.Max(box.Y - pt.Y, pt.Y - box.Bottom);
-      num = Math.Max(num, 0f);
-      return GH_GraphicsUtil.BoxClosestPoint(new PointF(pt.X + num, pt.Y), box);
+      float offset = Math.Max(box.Y - pt.Y, pt.Y - box.Bottom);
+      offset = Math.Max(offset, 0f);
+      return GH_GraphicsUtil.BoxClosestPoint(new PointF(pt.X + offset, pt.Y), box);
     }
     /// <summary>
     /// Clamps each coordinate separately to the box edges. Points inside the box are returned
@@ -1351,48 +1350,48 @@ namespace Grasshopper.GUI
     /// </summary>
     public static PointF BoxFurthestPoint(PointF pt, RectangleF box)
     {
-      float num = box.X + box.Width / 2f;
-      float num2 = box.Y + box.Height / 2f;
-      if (pt.X > num)
+      float x = box.X + box.Width / 2f;
+      float y = box.Y + box.Height / 2f;
+      if (pt.X > x)
       {
-        num = box.Left;
+        x = box.Left;
       }
       else
       {
-        num = box.Right;
+        x = box.Right;
       }
-      if (pt.Y > num2)
+      if (pt.Y > y)
       {
-        num2 = box.Top;
+        y = box.Top;
       }
       else
       {
-        num2 = box.Bottom;
+        y = box.Bottom;
       }
-      return new PointF(num, num2);
+      return new PointF(x, y);
     }
     public static Point BoxFurthestPoint(Point pt, Rectangle box)
     {
       // Integer division rounds the centre down. With a width of 5, the centre is X + 2.
-      int num = box.X + box.Width / 2;
-      int num2 = box.Y + box.Height / 2;
-      if (pt.X > num)
+      int x = box.X + box.Width / 2;
+      int y = box.Y + box.Height / 2;
+      if (pt.X > x)
       {
-        num = box.Left;
+        x = box.Left;
       }
       else
       {
-        num = box.Right;
+        x = box.Right;
       }
-      if (pt.Y > num2)
+      if (pt.Y > y)
       {
-        num2 = box.Top;
+        y = box.Top;
       }
       else
       {
-        num2 = box.Bottom;
+        y = box.Bottom;
       }
-      return new Point(num, num2);
+      return new Point(x, y);
     }
     /// <summary>
     /// Builds the polygon made by the point and the box corners it can see past, for drawing a cone
@@ -1517,8 +1516,8 @@ namespace Grasshopper.GUI
       // The start angle is measured from the arc centre to p0 with Atan2, so it lies in (-180,
       // 180] degrees. In GDI+ space, where y points down, this gives a clockwise angle, which is
       // what AddArc expects.
-      double num = Math.Atan2(p0y - center.Y, p0x - center.X);
-      angle = Convert.ToSingle(180.0 * num / 3.1415926535897931);
+      double startRadians = Math.Atan2(p0y - center.Y, p0x - center.X);
+      angle = Convert.ToSingle(180.0 * startRadians / 3.1415926535897931);
       sweep = Convert.ToSingle(arc.AngleDegrees);
       // Arcs that sweep less than a quarter of a degree count as degenerate, so the caller draws a
       // line instead. For example, nearly collinear p0, p1 and tangent give a huge radius and a
@@ -1542,27 +1541,27 @@ namespace Grasshopper.GUI
     /// </summary>
     public static void AppendArc(PointF p0, PointF p1, SizeF dir, GraphicsPath path)
     {
-      RectangleF empty = RectangleF.Empty;
-      float num = 0f;
-      float num2 = 0f;
-      if (!GH_GraphicsUtil.SolveArc(p0, p1, dir, ref empty, ref num, ref num2))
+      RectangleF box = RectangleF.Empty;
+      float angle = 0f;
+      float sweep = 0f;
+      if (!GH_GraphicsUtil.SolveArc(p0, p1, dir, ref box, ref angle, ref sweep))
       {
         path.AddLine(p0, p1);
         return;
       }
-      path.AddArc(empty, num, num2);
+      path.AddArc(box, angle, sweep);
     }
     public static void AppendArc(Rhino.Geometry.Point3d p0, Rhino.Geometry.Point3d p1, Rhino.Geometry.Vector3d dir, GraphicsPath path)
     {
-      RectangleF empty = RectangleF.Empty;
-      float num = 0f;
-      float num2 = 0f;
-      if (!GH_GraphicsUtil.SolveArc(p0, p1, dir, ref empty, ref num, ref num2))
+      RectangleF box = RectangleF.Empty;
+      float angle = 0f;
+      float sweep = 0f;
+      if (!GH_GraphicsUtil.SolveArc(p0, p1, dir, ref box, ref angle, ref sweep))
       {
         path.AddLine(new PointF(Convert.ToSingle(p0.X), Convert.ToSingle(p0.Y)), new PointF(Convert.ToSingle(p1.X), Convert.ToSingle(p1.Y)));
         return;
       }
-      path.AddArc(empty, num, num2);
+      path.AddArc(box, angle, sweep);
     }
   }
 }
