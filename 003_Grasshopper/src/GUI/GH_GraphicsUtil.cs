@@ -1517,7 +1517,7 @@ namespace Grasshopper.GUI
       // 180] degrees. In GDI+ space, where y points down, this gives a clockwise angle, which is
       // what AddArc expects.
       double startRadians = Math.Atan2(p0y - center.Y, p0x - center.X);
-      angle = Convert.ToSingle(180.0 * startRadians / 3.1415926535897931);
+      angle = Convert.ToSingle(180.0 * startRadians / Math.PI);
       sweep = Convert.ToSingle(arc.AngleDegrees);
       // Arcs that sweep less than a quarter of a degree count as degenerate, so the caller draws a
       // line instead. For example, nearly collinear p0, p1 and tangent give a huge radius and a

@@ -729,7 +729,7 @@ namespace Grasshopper.GUI.Canvas
     private float ToDegrees(double @in)
     {
       // Radians to degrees: pi gives 180.
-      return (Convert.ToSingle(180.0 * (@in / 3.1415926535897931)));
+      return (Convert.ToSingle(180.0 * (@in / Math.PI)));
     }
     public bool ConnectionVisible(PointF a, PointF b)
     {
