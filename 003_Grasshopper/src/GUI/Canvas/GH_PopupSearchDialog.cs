@@ -586,18 +586,18 @@ namespace Grasshopper.GUI.Canvas
 						}
 						if (!resolved && Operators.LikeString(text, "*#:*", Microsoft.VisualBasic.CompareMethod.Binary))
 						{
-							bool flag = true;
+							bool allTimeChars = true;
 							foreach (char c in text)
 							{
 								// Text counts as a time only when every character is a digit, one
 								// of the separators ":;. " or an a/p/m letter, e.g. "10:30 pm".
 								if (!"0123456789:;. apmAPM".Contains(c))
 								{
-									flag = false;
+									allTimeChars = false;
 									break;
 								}
 							}
-							if (flag)
+							if (allTimeChars)
 							{
 								iGH_DocumentObject = Instances.ComponentServer.EmitObject(new Guid("{F8A94819-1E2B-4D67-9100-9E983AC493CC}"));
 								resolved = true;
@@ -616,18 +616,18 @@ namespace Grasshopper.GUI.Canvas
 						}
 						if (!resolved && Operators.LikeString(text, "*#/#*/*", Microsoft.VisualBasic.CompareMethod.Binary))
 						{
-							bool flag2 = true;
+							bool allDateChars = true;
 							foreach (char c2 in text)
 							{
 								// Date-like text such as "12/05/2020" must consist only of digits,
 								// '/', '.', apostrophe and space.
 								if (!"0123456789/.' ".Contains(c2))
 								{
-									flag2 = false;
+									allDateChars = false;
 									break;
 								}
 							}
-							if (flag2)
+							if (allDateChars)
 							{
 								iGH_DocumentObject = Instances.ComponentServer.EmitObject(new Guid("{AB898D46-B8B3-4ED5-B28F-4F8047920262}"));
 								resolved = true;
