@@ -69,10 +69,10 @@ namespace Grasshopper.GUI
         /// </summary>
         private void GH_RibbonLayoutEditorDialog_Load(object sender, EventArgs e)
         {
-            this.TrashImages.Images.Add((Image)Grasshopper.Resources.Res_GUI.RibbonLayoutTab_24x24);
-            this.TrashImages.Images.Add((Image)Grasshopper.Resources.Res_GUI.RibbonLayoutPanel_24x24);
-            this.TrashImages.Images.Add((Image)Grasshopper.Resources.Res_GUI.RibbonLayoutItem_24x24);
-            this.TrashImages.Images.Add((Image)Grasshopper.Resources.Res_GUI.RibbonLayoutItems_24x24);
+            this.TrashImages.Images.Add(Grasshopper.Resources.Res_GUI.RibbonLayoutTab_24x24);
+            this.TrashImages.Images.Add(Grasshopper.Resources.Res_GUI.RibbonLayoutPanel_24x24);
+            this.TrashImages.Images.Add(Grasshopper.Resources.Res_GUI.RibbonLayoutItem_24x24);
+            this.TrashImages.Images.Add(Grasshopper.Resources.Res_GUI.RibbonLayoutItems_24x24);
             this.SearchBox.TextBox.TextAlign = HorizontalAlignment.Center;
             GH_WindowsControlUtil.FixTextRenderingDefault(this.Controls);
             this.LayoutControl.Select();
@@ -127,8 +127,8 @@ namespace Grasshopper.GUI
                         // clashing with an earlier recycled copy of the same name. The folder must
                         // be empty again before Directory.Delete, so RecycleFile has to move the
                         // file out first.
-                        string tempdir = string.Format("{0}{{{1}}}\\", (object)Path.GetTempPath(), (object)Guid.NewGuid().ToString());
-                        string path = string.Format("{0}{1}.ghlayout", (object)tempdir, (object)this.LayoutControl.RibbonLayout.Name);
+                        string tempdir = string.Format("{0}{{{1}}}\\", Path.GetTempPath(), Guid.NewGuid().ToString());
+                        string path = string.Format("{0}{1}.ghlayout", tempdir, this.LayoutControl.RibbonLayout.Name);
                         Directory.CreateDirectory(tempdir);
                         this.LayoutControl.RibbonLayout.Serialize(path);
                         PlatformHelpers.RecycleFile(path);
@@ -159,7 +159,7 @@ namespace Grasshopper.GUI
                 e.Handled = true;
             }
             else
-                GH_MenuShortCutWrapper.GenerateShortcutCommand(e.KeyData, (ToolStrip)this.MainMenu);
+                GH_MenuShortCutWrapper.GenerateShortcutCommand(e.KeyData, this.MainMenu);
         }
 
         /// <summary>
@@ -339,9 +339,9 @@ namespace Grasshopper.GUI
         {
             e.Graphics.Clear(this.TrashPanel.BackColor);
             if (this.m_drawOpen)
-                e.Graphics.DrawImage((Image)this.m_trashOpen, GH_RibbonLayoutEditorDialog.TrashPanel_Paint_openx, GH_RibbonLayoutEditorDialog.TrashPanel_Paint_openy, this.m_trashOpen.Width, this.m_trashOpen.Height);
+                e.Graphics.DrawImage(this.m_trashOpen, GH_RibbonLayoutEditorDialog.TrashPanel_Paint_openx, GH_RibbonLayoutEditorDialog.TrashPanel_Paint_openy, this.m_trashOpen.Width, this.m_trashOpen.Height);
             else
-                e.Graphics.DrawImage((Image)this.m_trashClosed, GH_RibbonLayoutEditorDialog.TrashPanel_Paint_closedx, GH_RibbonLayoutEditorDialog.TrashPanel_Paint_closedy, this.m_trashClosed.Width, this.m_trashClosed.Height);
+                e.Graphics.DrawImage(this.m_trashClosed, GH_RibbonLayoutEditorDialog.TrashPanel_Paint_closedx, GH_RibbonLayoutEditorDialog.TrashPanel_Paint_closedy, this.m_trashClosed.Width, this.m_trashClosed.Height);
             Rectangle clientRectangle = this.TrashPanel.ClientRectangle;
             // The text position is always based on the closed image, so the text does not move
             // when the lid opens.
@@ -382,22 +382,22 @@ namespace Grasshopper.GUI
                     return;
                 case GH_RibbonLayoutEditor.RibbonElement.Tab:
                     ListViewItem listViewItem1 = new ListViewItem(dragDropData.TabData.Name, 0, this.StorageList.Groups[0]);
-                    listViewItem1.Tag = (object)dragDropData.RawData;
-                    listViewItem1.ToolTipText = string.Format("Tab: {0}", (object)dragDropData.TabData.Name);
+                    listViewItem1.Tag = dragDropData.RawData;
+                    listViewItem1.ToolTipText = string.Format("Tab: {0}", dragDropData.TabData.Name);
                     this.StorageList.Items.Add(listViewItem1);
                     break;
                 case GH_RibbonLayoutEditor.RibbonElement.Panel:
                     ListViewItem listViewItem2 = new ListViewItem(dragDropData.PanelData.Name, 1, this.StorageList.Groups[1]);
-                    listViewItem2.Tag = (object)dragDropData.RawData;
-                    listViewItem2.ToolTipText = string.Format("Panel: {0}", (object)dragDropData.PanelData.Name);
+                    listViewItem2.Tag = dragDropData.RawData;
+                    listViewItem2.ToolTipText = string.Format("Panel: {0}", dragDropData.PanelData.Name);
                     this.StorageList.Items.Add(listViewItem2);
                     break;
                 case GH_RibbonLayoutEditor.RibbonElement.Items:
                     if (dragDropData.ItemData.Count == 1)
                     {
-                        string key1 = (string)null;
-                        string description = (string)null;
-                        Bitmap bitmap = (Bitmap)null;
+                        string key1 = null;
+                        string description = null;
+                        Bitmap bitmap = null;
                         IGH_ObjectProxy objectProxy = Instances.ComponentServer.EmitObjectProxy(dragDropData.ItemData[0].Id);
                         if (objectProxy == null)
                         {
@@ -416,19 +416,19 @@ namespace Grasshopper.GUI
                         int num = 2;
                         if (bitmap != null)
                         {
-                            this.StorageList.LargeImageList.Images.Add((Image)bitmap);
+                            this.StorageList.LargeImageList.Images.Add(bitmap);
                             num = this.StorageList.LargeImageList.Images.Count - 1;
                         }
                         ListViewItem listViewItem4 = new ListViewItem(key1, num, this.StorageList.Groups[2]);
                         // A single item stores only its component Id as a string, not the raw drag
                         // payload, so dragging it back out carries just that Id.
-                        listViewItem4.Tag = (object)dragDropData.ItemData[0].Id.ToString();
+                        listViewItem4.Tag = dragDropData.ItemData[0].Id.ToString();
                         listViewItem4.ToolTipText = description;
                         this.StorageList.Items.Add(listViewItem4);
                         break;
                     }
                     ListViewItem listViewItem3 = new ListViewItem(dragDropData.ItemData.Count.ToString() + " items", 3, this.StorageList.Groups[2]);
-                    listViewItem3.Tag = (object)dragDropData.RawData;
+                    listViewItem3.Tag = dragDropData.RawData;
                     List<string> stringList = new List<string>();
                     for (int x = 0; x <= dragDropData.ItemData.Count - 1; ++x)
                     {
@@ -460,7 +460,7 @@ namespace Grasshopper.GUI
             string data = (string)listViewItem.Tag;
             this.StorageList.SelectedItems.Clear();
             this.StorageList.Items.Remove(listViewItem);
-            this.DoDragDrop((object)data, DragDropEffects.All);
+            this.DoDragDrop(data, DragDropEffects.All);
             if (this.StorageList.Items.Count != 0)
                 return;
             this.StorageList.ShowItemToolTips = false;
@@ -488,12 +488,12 @@ namespace Grasshopper.GUI
             foreach (IGH_ObjectProxy obj in source)
             {
                 if (obj.Icon == null)
-                    this.SearchImages.Images.Add((Image)Grasshopper.Resources.Res_ObjectIcons.Obj_Unknown_24x24);
+                    this.SearchImages.Images.Add(Grasshopper.Resources.Res_ObjectIcons.Obj_Unknown_24x24);
                 else
-                    this.SearchImages.Images.Add((Image)obj.Icon);
+                    this.SearchImages.Images.Add(obj.Icon);
                 ListViewItem listViewItem = new ListViewItem(obj.Desc.Name, this.SearchImages.Images.Count - 1);
                 listViewItem.ToolTipText = obj.Desc.Description;
-                listViewItem.Tag = (object)obj.Guid;
+                listViewItem.Tag = obj.Guid;
                 this.SearchList.Items.Add(listViewItem);
             }
         }
@@ -508,7 +508,7 @@ namespace Grasshopper.GUI
             try
             {
                 Guid guid = (Guid)((ListViewItem)e.Item).Tag;
-                this.DoDragDrop((object)guid.ToString(), DragDropEffects.Copy);
+                this.DoDragDrop(guid.ToString(), DragDropEffects.Copy);
             }
             catch (Exception ex)
             {
@@ -536,8 +536,8 @@ namespace Grasshopper.GUI
         [DebuggerStepThrough]
         private void InitializeComponent()
         {
-            this.components = (IContainer)new Container();
-            Panel panel = (Panel)null;
+            this.components = new Container();
+            Panel panel = null;
             this.StorageList = new ListView();
             this.TrashImages = new ImageList(this.components);
             this.TrashPanel = new GH_DoubleBufferedPanel();
@@ -573,8 +573,8 @@ namespace Grasshopper.GUI
             this.SuspendLayout();
             panel.BackColor = SystemColors.Window;
             panel.BorderStyle = BorderStyle.FixedSingle;
-            panel.Controls.Add((Control)this.StorageList);
-            panel.Controls.Add((Control)this.TrashPanel);
+            panel.Controls.Add(this.StorageList);
+            panel.Controls.Add(this.TrashPanel);
             panel.Dock = DockStyle.Fill;
             panel.Location = new Point(227, 0);
             panel.Margin = new Padding(0);
@@ -601,7 +601,7 @@ namespace Grasshopper.GUI
             this.StorageList.Name = "StorageList";
             this.StorageList.Size = new Size(461, 275);
             this.StorageList.TabIndex = 1;
-            this.ToolTip.SetToolTip((Control)this.StorageList, "Temporarily store Ribbon elements here");
+            this.ToolTip.SetToolTip(this.StorageList, "Temporarily store Ribbon elements here");
             this.StorageList.UseCompatibleStateImageBehavior = false;
             this.TrashImages.ColorDepth = ColorDepth.Depth32Bit;
             this.TrashImages.ImageSize = new Size(24, 24);
@@ -618,12 +618,12 @@ namespace Grasshopper.GUI
             this.LayoutControl.Dock = DockStyle.Left;
             this.LayoutControl.Location = new Point(3, 3);
             this.LayoutControl.Name = "LayoutControl";
-            this.LayoutControl.RibbonLayout = (GH_Layout)null;
+            this.LayoutControl.RibbonLayout = null;
             this.LayoutControl.Size = new Size(478, 136);
             this.LayoutControl.TabIndex = 0;
             this.LayoutPanel.AutoScroll = true;
             this.LayoutPanel.BorderStyle = BorderStyle.FixedSingle;
-            this.LayoutPanel.Controls.Add((Control)this.LayoutControl);
+            this.LayoutPanel.Controls.Add(this.LayoutControl);
             this.LayoutPanel.Dock = DockStyle.Top;
             this.LayoutPanel.Location = new Point(1, 25);
             this.LayoutPanel.Margin = new Padding(0);
@@ -640,8 +640,8 @@ namespace Grasshopper.GUI
             this.TableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 222f));
             this.TableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 5f));
             this.TableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f));
-            this.TableLayoutPanel1.Controls.Add((Control)this.Panel2, 0, 0);
-            this.TableLayoutPanel1.Controls.Add((Control)panel, 2, 0);
+            this.TableLayoutPanel1.Controls.Add(this.Panel2, 0, 0);
+            this.TableLayoutPanel1.Controls.Add(panel, 2, 0);
             this.TableLayoutPanel1.Dock = DockStyle.Fill;
             this.TableLayoutPanel1.Location = new Point(1, 174);
             this.TableLayoutPanel1.Name = "TableLayoutPanel1";
@@ -649,9 +649,9 @@ namespace Grasshopper.GUI
             this.TableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 100f));
             this.TableLayoutPanel1.Size = new Size(790, 277);
             this.TableLayoutPanel1.TabIndex = 5;
-            this.Panel2.Controls.Add((Control)this.SearchList);
-            this.Panel2.Controls.Add((Control)this.Panel3);
-            this.Panel2.Controls.Add((Control)this.SearchBox);
+            this.Panel2.Controls.Add(this.SearchList);
+            this.Panel2.Controls.Add(this.Panel3);
+            this.Panel2.Controls.Add(this.SearchBox);
             this.Panel2.Dock = DockStyle.Fill;
             this.Panel2.Location = new Point(0, 0);
             this.Panel2.Margin = new Padding(0);
@@ -690,8 +690,8 @@ namespace Grasshopper.GUI
             this.ToolTip.ReshowDelay = 100;
             this.MainMenu.Items.AddRange(new ToolStripItem[2]
       {
-        (ToolStripItem) this.LayoutToolStripMenuItem,
-        (ToolStripItem) this.EditToolStripMenuItem
+        this.LayoutToolStripMenuItem,
+        this.EditToolStripMenuItem
       });
             this.MainMenu.Location = new Point(1, 1);
             this.MainMenu.Name = "MainMenu";
@@ -700,14 +700,14 @@ namespace Grasshopper.GUI
             this.MainMenu.Text = "MenuStrip1";
             this.LayoutToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[8]
       {
-        (ToolStripItem) this.mnuNew,
-        (ToolStripItem) this.mnuNewDefault,
-        (ToolStripItem) this.ToolStripSeparator4,
-        (ToolStripItem) this.mnuOpen,
-        (ToolStripItem) this.mnuRecent,
-        (ToolStripItem) this.ToolStripSeparator5,
-        (ToolStripItem) this.mnuSave,
-        (ToolStripItem) this.mnuSaveAs
+        this.mnuNew,
+        this.mnuNewDefault,
+        this.ToolStripSeparator4,
+        this.mnuOpen,
+        this.mnuRecent,
+        this.ToolStripSeparator5,
+        this.mnuSave,
+        this.mnuSaveAs
       });
             this.LayoutToolStripMenuItem.Name = "LayoutToolStripMenuItem";
             this.LayoutToolStripMenuItem.Size = new Size(37, 20);
@@ -742,8 +742,8 @@ namespace Grasshopper.GUI
             this.mnuSaveAs.Text = "Save Layout As...";
             this.EditToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[2]
       {
-        (ToolStripItem) this.mnuUndo,
-        (ToolStripItem) this.mnuRedo
+        this.mnuUndo,
+        this.mnuRedo
       });
             this.EditToolStripMenuItem.Name = "EditToolStripMenuItem";
             this.EditToolStripMenuItem.Size = new Size(39, 20);
@@ -759,10 +759,10 @@ namespace Grasshopper.GUI
             this.AutoScaleDimensions = new SizeF(6f, 13f);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new Size(792, 452);
-            this.Controls.Add((Control)this.TableLayoutPanel1);
-            this.Controls.Add((Control)this.Panel1);
-            this.Controls.Add((Control)this.LayoutPanel);
-            this.Controls.Add((Control)this.MainMenu);
+            this.Controls.Add(this.TableLayoutPanel1);
+            this.Controls.Add(this.Panel1);
+            this.Controls.Add(this.LayoutPanel);
+            this.Controls.Add(this.MainMenu);
             this.FormBorderStyle = FormBorderStyle.SizableToolWindow;
             this.KeyPreview = true;
             this.MainMenuStrip = this.MainMenu;

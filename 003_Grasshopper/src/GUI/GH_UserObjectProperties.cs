@@ -85,7 +85,7 @@ namespace Grasshopper.GUI
           {
             // Category and sub-category are taken as typed text, so they need not match any entry
             // offered in the lists.
-            return new GH_InstanceDescription((string) this.txtName.Text, (string) this.txtNickName.Text, (string) this.txtDescription.Text, this.cmbCategory.Text, this.cmbSubCategory.Text);
+            return new GH_InstanceDescription(this.txtName.Text, this.txtNickName.Text, this.txtDescription.Text, this.cmbCategory.Text, this.cmbSubCategory.Text);
           }
         }
 
@@ -114,7 +114,7 @@ namespace Grasshopper.GUI
         /// empty category yields an empty list.
         /// </summary>
         private void cmbSubCategory_DropDown(object sender, System.EventArgs e) {
-          string category = (string) this.cmbCategory.Text;
+          string category = this.cmbCategory.Text;
           var list = new List<string>();
           foreach ( IGH_ObjectProxy objectProxy in Instances.ComponentServer.ObjectProxies ) {
             // The category match is ordinal, so it is case-sensitive.
