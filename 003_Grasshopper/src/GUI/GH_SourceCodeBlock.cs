@@ -13,10 +13,10 @@ namespace Grasshopper.GUI
 
     protected bool m_readonly;
 
-    public GH_SourceCodeBlock(int i0, int i1, bool b_readonly)
+    public GH_SourceCodeBlock(int start, int end, bool b_readonly)
     {
-      this.m_0 = i0;
-      this.m_1 = i1;
+      this.m_0 = start;
+      this.m_1 = end;
       this.m_readonly = b_readonly;
     }
 
