@@ -421,25 +421,25 @@ namespace Grasshopper.GUI.Ribbon
 
       foreach (var layout in layouts)
       {
-        foreach (var item in layout.Tabs)
+        foreach (var layoutTab in layout.Tabs)
         {
           // Tabs from different layouts merge by name, compared case-insensitively, so two layouts
           // that name the same tab add to one tab.
-          var tab = this.EnsureTab(item.Name);
+          var tab = this.EnsureTab(layoutTab.Name);
 
-          foreach (var item2 in item.Panels)
+          foreach (var layoutPanel in layoutTab.Panels)
           {
-            var panel = tab.EnsurePanel(item2.Name);
+            var panel = tab.EnsurePanel(layoutPanel.Name);
 
-            foreach (var item3 in item2.Items)
+            foreach (var layoutItem in layoutPanel.Items)
             {
               // An item already present in this panel with the same id and exposure is not added a
               // second time when several layouts list it.
-              if (panel.Contains(item3.Id, item3.Exposure))
+              if (panel.Contains(layoutItem.Id, layoutItem.Exposure))
                 continue;
 
               // Ids the component server cannot resolve yield null and are skipped.
-              var proxy = Grasshopper.Instances.ComponentServer.EmitObjectProxy(item3.Id);
+              var proxy = Grasshopper.Instances.ComponentServer.EmitObjectProxy(layoutItem.Id);
 
               if (proxy == null)
                 continue;
@@ -447,10 +447,10 @@ namespace Grasshopper.GUI.Ribbon
               // The proxy is duplicated before its exposure and category are changed, so the
               // shared proxy held by the component server is left as it was.
               proxy = proxy.DuplicateProxy();
-              proxy.Exposure = item3.Exposure;
+              proxy.Exposure = layoutItem.Exposure;
 
-              proxy.Desc.Category = item.Name;
-              proxy.Desc.SubCategory = item2.Name;
+              proxy.Desc.Category = layoutTab.Name;
+              proxy.Desc.SubCategory = layoutPanel.Name;
 
               panel.AddItem(new GH_RibbonItem(proxy));
             }
