@@ -381,54 +381,54 @@ namespace Grasshopper.GUI
                 case GH_RibbonLayoutEditor.RibbonElement.None:
                     return;
                 case GH_RibbonLayoutEditor.RibbonElement.Tab:
-                    ListViewItem listViewItem1 = new ListViewItem(dragDropData.TabData.Name, 0, this.StorageList.Groups[0]);
-                    listViewItem1.Tag = dragDropData.RawData;
-                    listViewItem1.ToolTipText = string.Format("Tab: {0}", dragDropData.TabData.Name);
-                    this.StorageList.Items.Add(listViewItem1);
+                    ListViewItem tabItem = new ListViewItem(dragDropData.TabData.Name, 0, this.StorageList.Groups[0]);
+                    tabItem.Tag = dragDropData.RawData;
+                    tabItem.ToolTipText = string.Format("Tab: {0}", dragDropData.TabData.Name);
+                    this.StorageList.Items.Add(tabItem);
                     break;
                 case GH_RibbonLayoutEditor.RibbonElement.Panel:
-                    ListViewItem listViewItem2 = new ListViewItem(dragDropData.PanelData.Name, 1, this.StorageList.Groups[1]);
-                    listViewItem2.Tag = dragDropData.RawData;
-                    listViewItem2.ToolTipText = string.Format("Panel: {0}", dragDropData.PanelData.Name);
-                    this.StorageList.Items.Add(listViewItem2);
+                    ListViewItem panelItem = new ListViewItem(dragDropData.PanelData.Name, 1, this.StorageList.Groups[1]);
+                    panelItem.Tag = dragDropData.RawData;
+                    panelItem.ToolTipText = string.Format("Panel: {0}", dragDropData.PanelData.Name);
+                    this.StorageList.Items.Add(panelItem);
                     break;
                 case GH_RibbonLayoutEditor.RibbonElement.Items:
                     if (dragDropData.ItemData.Count == 1)
                     {
-                        string key1 = null;
+                        string name = null;
                         string description = null;
                         Bitmap bitmap = null;
                         IGH_ObjectProxy objectProxy = Instances.ComponentServer.EmitObjectProxy(dragDropData.ItemData[0].Id);
                         if (objectProxy == null)
                         {
-                            key1 = "unknown";
+                            name = "unknown";
                             description = "Unknown component";
                         }
                         else
                         {
-                            key1 = objectProxy.Desc.Name;
+                            name = objectProxy.Desc.Name;
                             description = objectProxy.Desc.Name;
                             bitmap = objectProxy.Icon;
                         }
                         // With no icon, index 2 falls back to the generic item image. A proxy icon
                         // is appended to TrashImages and used at its new last index. Those added
                         // icons stay in the list after the item is dragged out again.
-                        int num = 2;
+                        int imageIndex = 2;
                         if (bitmap != null)
                         {
                             this.StorageList.LargeImageList.Images.Add(bitmap);
-                            num = this.StorageList.LargeImageList.Images.Count - 1;
+                            imageIndex = this.StorageList.LargeImageList.Images.Count - 1;
                         }
-                        ListViewItem listViewItem4 = new ListViewItem(key1, num, this.StorageList.Groups[2]);
+                        ListViewItem singleItem = new ListViewItem(name, imageIndex, this.StorageList.Groups[2]);
                         // A single item stores only its component Id as a string, not the raw drag
                         // payload, so dragging it back out carries just that Id.
-                        listViewItem4.Tag = dragDropData.ItemData[0].Id.ToString();
-                        listViewItem4.ToolTipText = description;
-                        this.StorageList.Items.Add(listViewItem4);
+                        singleItem.Tag = dragDropData.ItemData[0].Id.ToString();
+                        singleItem.ToolTipText = description;
+                        this.StorageList.Items.Add(singleItem);
                         break;
                     }
-                    ListViewItem listViewItem3 = new ListViewItem(dragDropData.ItemData.Count.ToString() + " items", 3, this.StorageList.Groups[2]);
-                    listViewItem3.Tag = dragDropData.RawData;
+                    ListViewItem multiItem = new ListViewItem(dragDropData.ItemData.Count.ToString() + " items", 3, this.StorageList.Groups[2]);
+                    multiItem.Tag = dragDropData.RawData;
                     List<string> stringList = new List<string>();
                     for (int x = 0; x <= dragDropData.ItemData.Count - 1; ++x)
                     {
@@ -438,8 +438,8 @@ namespace Grasshopper.GUI
                         else
                             stringList.Add(objectProxy.Desc.Name);
                     }
-                    listViewItem3.ToolTipText = string.Join(", ", stringList.ToArray());
-                    this.StorageList.Items.Add(listViewItem3);
+                    multiItem.ToolTipText = string.Join(", ", stringList.ToArray());
+                    this.StorageList.Items.Add(multiItem);
                     break;
             }
             // Tooltips are switched on once the list holds something, and StorageList_ItemDrag
