@@ -92,9 +92,9 @@ namespace Grasshopper.GUI
     private void EnableSolver_CheckedChanged(object sender, EventArgs e)
     {
       if (EnableSolver.Checked == true)
-        EnableSolverImage.Image = (Image)EtoResources.Res_GuiIcons.Unlocked_20x20;
+        EnableSolverImage.Image = EtoResources.Res_GuiIcons.Unlocked_20x20;
       else
-        EnableSolverImage.Image = (Image)EtoResources.Res_GuiIcons.Locked_20x20;
+        EnableSolverImage.Image = EtoResources.Res_GuiIcons.Locked_20x20;
 
       // A null (indeterminate) Checked state counts as disabled.
       GH_Document.EnableSolutions = EnableSolver.Checked == true ? true : false;
@@ -106,11 +106,11 @@ namespace Grasshopper.GUI
     {
       this.Seperator = new Grasshopper.GUI.GH_VerticalSeparator();
       this.MessageLabel = new Label { Size = new Size(196, 97), Text = "The file you're opening is associated with an autosaved recovery file. This is your last chance to rescue that data." + '\r' + '\n' + '\r' + '\n' + "What do you want to do?", VerticalAlignment = VerticalAlignment.Center };
-      this.ButtonIgnoreRecovery = new Button { Image = (Image)EtoResources.Res_SignalIcons.Warning_16x16, Text = "Ignore Recovery File", ToolTip = "Open the file you saved yourself and discard the recovery file. " + Environment.NewLine + "The recovery  file is now lost to Grasshopper, however it will be " + '\r' + '\n' + "placed in the Windows Recycle Bin so you can retrieve it later." };
+      this.ButtonIgnoreRecovery = new Button { Image = EtoResources.Res_SignalIcons.Warning_16x16, Text = "Ignore Recovery File", ToolTip = "Open the file you saved yourself and discard the recovery file. " + Environment.NewLine + "The recovery  file is now lost to Grasshopper, however it will be " + '\r' + '\n' + "placed in the Windows Recycle Bin so you can retrieve it later." };
       this.ButtonSaveRecovery = new Button { Text = "Save Recovery File", ToolTip = "Save the recovery file under a different name, then open the file you saved last. " + Environment.NewLine + "This way all data is retained and you can peruse both files at leisure." };
       this.ButtonOpenRecovery = new Button { Text = "Open Recovery File", ToolTip = "Open the recovery file instead of the one you saved yourself. " + Environment.NewLine + "When you save this file the original file will be overwritten." };
       this.EnableSolver = new CheckBox { Text = "Enable Solver" };
-      this.EnableSolverImage = new ImageView { Image = (Image)EtoResources.Res_GuiIcons.Unlocked_20x20 };
+      this.EnableSolverImage = new ImageView { Image = EtoResources.Res_GuiIcons.Unlocked_20x20 };
 
       this.Seperator.Dock = System.Windows.Forms.DockStyle.Fill;
       this.Seperator.Location = new System.Drawing.Point(206, 0);
@@ -124,7 +124,7 @@ namespace Grasshopper.GUI
       this.ShowInTaskbar = false;
       this.Title = "Last Chance Recovery";
 
-      ImageView image = new ImageView() { Image = (Image)EtoResources.Res_GuiIcons.AutosaveWarning };
+      ImageView image = new ImageView() { Image = EtoResources.Res_GuiIcons.AutosaveWarning };
 
       this.Content = new Eto.Forms.StackLayout
       {

@@ -75,7 +75,7 @@ namespace Grasshopper.GUI
             this.tblLayout.TabIndex = 3;
             this.lblFold.Cursor = Cursors.Hand;
             this.lblFold.Dock = DockStyle.Fill;
-            this.lblFold.Image = (Image)Res_GUI.Collapsed_11x11;
+            this.lblFold.Image = Res_GUI.Collapsed_11x11;
             this.lblFold.Location = new Point(2, 2);
             this.lblFold.Margin = new Padding(2, 2, 0, 1);
             this.lblFold.Name = "lblFold";
@@ -180,12 +180,12 @@ namespace Grasshopper.GUI
                 }
                 if (value)
                 {
-                    this.lblFold.Image = (Image) Res_GUI.Collapsed_11x11;
+                    this.lblFold.Image = Res_GUI.Collapsed_11x11;
                     this.lblMessage.Visible = false;
                 }
                 else
                 {
-                    this.lblFold.Image = (Image) Res_GUI.Expanded_11x11;
+                    this.lblFold.Image = Res_GUI.Expanded_11x11;
                     this.lblMessage.Visible = true;
                 }
             }
@@ -291,7 +291,7 @@ namespace Grasshopper.GUI
             this.pnlButtons.Size = new Size(340, 0x20);
             this.pnlButtons.TabIndex = 0;
             this.CopyAsText.Dock = DockStyle.Left;
-            this.CopyAsText.Image = (Image) Res_MainMenu.SaveAs_20x20;
+            this.CopyAsText.Image = Res_MainMenu.SaveAs_20x20;
             this.CopyAsText.ImageAlign = ContentAlignment.MiddleLeft;
             this.CopyAsText.Location = new Point(0x4f, 4);
             this.CopyAsText.Name = "CopyAsText";
@@ -306,7 +306,7 @@ namespace Grasshopper.GUI
             this.Panel1.Size = new Size(5, 0x1c);
             this.Panel1.TabIndex = 2;
             this.ExportText.Dock = DockStyle.Left;
-            this.ExportText.Image = (Image) Res_MainMenu.Save_20x20;
+            this.ExportText.Image = Res_MainMenu.Save_20x20;
             this.ExportText.ImageAlign = ContentAlignment.MiddleLeft;
             this.ExportText.Location = new Point(0, 4);
             this.ExportText.Name = "ExportText";
