@@ -37,10 +37,9 @@ namespace MathComponents.ExpressionComponentsObsolete
           ++num;
           VariantParameter variantParameter1 = new VariantParameter();
           variantParameter1.Optional = true;
-          VariantParameter variantParameter2 = variantParameter1;
           // The name doubles as nickname, and the nickname is what the expression refers to, so
           // renaming the input renames the variable.
-          pManager.AddParameter(variantParameter2, str, str, "Variable #" + (object) num, GH_ParamAccess.item);
+          pManager.AddParameter(variantParameter1, str, str, "Variable #" + num, GH_ParamAccess.item);
         }
       }
     }
@@ -50,7 +49,7 @@ namespace MathComponents.ExpressionComponentsObsolete
     }
     public override void CreateAttributes()
     {
-      this.m_attributes = (IGH_Attributes) new AbstractFunctionComponentAttributes(this);
+      this.m_attributes = new AbstractFunctionComponentAttributes(this);
     }
     protected abstract override Bitmap Icon { get; }
 
@@ -58,16 +57,16 @@ namespace MathComponents.ExpressionComponentsObsolete
 
     protected override void SolveInstance(IGH_DataAccess DA)
     {
-      GH_String goo = (GH_String) null;
+      GH_String goo = null;
       // A missing, null or empty expression leaves the output empty with no message.
-      if (!DA.GetData<GH_String>(0, ref goo) || goo == null || !(((GH_Goo<string>) goo).Value.Length > 0))
+      if (!DA.GetData<GH_String>(0, ref goo) || goo == null || !(goo.Value.Length > 0))
         return;
       foreach (IGH_Param igh_Param in this.Params.Input)
       {
         VariantParameter variantParameter1 = igh_Param as VariantParameter;
         // An invalid nickname is reported, but evaluation still goes ahead.
-        if (variantParameter1 != null && !GH_ExpressionParser.IsValidVariableName(((IGH_InstanceDescription) variantParameter1).NickName))
-          this.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, string.Format("Parameter name {0} is not a valid expression syntax variable name", (object) ((IGH_InstanceDescription) variantParameter1).NickName));
+        if (variantParameter1 != null && !GH_ExpressionParser.IsValidVariableName(variantParameter1.NickName))
+          this.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, string.Format("Parameter name {0} is not a valid expression syntax variable name", variantParameter1.NickName));
       }
       List<string> stringList = new List<string>();
       List<GH_Variant> ghVariantList = new List<GH_Variant>();
@@ -77,8 +76,8 @@ namespace MathComponents.ExpressionComponentsObsolete
       {
         if (this.Params.Input[index] is VariantParameter)
         {
-          GH_Variant ghVariant = (GH_Variant) null;
-          stringList.Add(((IGH_InstanceDescription) this.Params.Input[index]).NickName);
+          GH_Variant ghVariant = null;
+          stringList.Add(this.Params.Input[index].NickName);
           DA.GetData(index, ref ghVariant);
           // An unconnected optional input is bound as an empty variant rather than left out, so
           // the name still exists in the expression.
@@ -90,11 +89,11 @@ namespace MathComponents.ExpressionComponentsObsolete
       GH_ExpressionParser ghExpressionParser = new GH_ExpressionParser();
       // The comparison uses the raw text, before rewriting, so the parse is only repeated when the
       // typed expression changes. The cached queue is shared by every iteration of a solution.
-      if (!((GH_Goo<string>) goo).Value.Equals(this.m_CachedExpression))
+      if (!goo.Value.Equals(this.m_CachedExpression))
       {
-        this.m_CachedExpression = ((GH_Goo<string>) goo).Value;
-        goo = new GH_String(GH_ExpressionSyntaxWriter.RewriteAll(((GH_Goo<string>) goo).Value));
-        ghExpressionParser.CacheSymbols(((GH_Goo<string>) goo).Value);
+        this.m_CachedExpression = goo.Value;
+        goo = new GH_String(GH_ExpressionSyntaxWriter.RewriteAll(goo.Value));
+        ghExpressionParser.CacheSymbols(goo.Value);
         this.m_CachedQueue = ghExpressionParser.CachedSymbols();
       }
       try

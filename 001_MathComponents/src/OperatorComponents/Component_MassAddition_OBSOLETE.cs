@@ -104,12 +104,12 @@ namespace MathComponents.OperatorComponents
           if (ghNumberList.Count == 0)
             ghNumberList.Add(item[index].DuplicateNumber());
           else
-            ghNumberList.Add(new GH_Number(((GH_Number)ghNumberList[ghNumberList.Count - 1]).Value + item[index].Value));
+            ghNumberList.Add(new GH_Number(ghNumberList[ghNumberList.Count - 1].Value + item[index].Value));
         }
       }
       // The result is set from a double here, not a GH_Number, so the output parameter converts
       // it.
-      DA.SetData(0, (object)num1);
+      DA.SetData(0, num1);
       DA.SetDataList(1, ghNumberList);
     }
 
