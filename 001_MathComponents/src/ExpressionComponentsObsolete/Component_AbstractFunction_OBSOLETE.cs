@@ -26,20 +26,20 @@ namespace MathComponents.ExpressionComponentsObsolete
     protected abstract string[] InputVariableNames { get; }
     protected override void RegisterInputParams(GH_InputParamManager pManager)
     {
-      ExpressionParameter expressionParameter1 = new ExpressionParameter();
-      pManager.AddParameter(expressionParameter1, "Function", "F", "Expression to solve", GH_ParamAccess.item);
+      ExpressionParameter expressionParameter = new ExpressionParameter();
+      pManager.AddParameter(expressionParameter, "Function", "F", "Expression to solve", GH_ParamAccess.item);
       string[] inputVariableNames = this.InputVariableNames;
       if (inputVariableNames != null)
       {
-        int num = 0;
-        foreach (string str in inputVariableNames)
+        int variableNumber = 0;
+        foreach (string variableName in inputVariableNames)
         {
-          ++num;
-          VariantParameter variantParameter1 = new VariantParameter();
-          variantParameter1.Optional = true;
+          ++variableNumber;
+          VariantParameter variantParameter = new VariantParameter();
+          variantParameter.Optional = true;
           // The name doubles as nickname, and the nickname is what the expression refers to, so
           // renaming the input renames the variable.
-          pManager.AddParameter(variantParameter1, str, str, "Variable #" + num, GH_ParamAccess.item);
+          pManager.AddParameter(variantParameter, variableName, variableName, "Variable #" + variableNumber, GH_ParamAccess.item);
         }
       }
     }
@@ -61,15 +61,15 @@ namespace MathComponents.ExpressionComponentsObsolete
       // A missing, null or empty expression leaves the output empty with no message.
       if (!DA.GetData<GH_String>(0, ref goo) || goo == null || !(goo.Value.Length > 0))
         return;
-      foreach (IGH_Param igh_Param in this.Params.Input)
+      foreach (IGH_Param param in this.Params.Input)
       {
-        VariantParameter variantParameter1 = igh_Param as VariantParameter;
+        VariantParameter variantParameter = param as VariantParameter;
         // An invalid nickname is reported, but evaluation still goes ahead.
-        if (variantParameter1 != null && !GH_ExpressionParser.IsValidVariableName(variantParameter1.NickName))
-          this.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, string.Format("Parameter name {0} is not a valid expression syntax variable name", variantParameter1.NickName));
+        if (variantParameter != null && !GH_ExpressionParser.IsValidVariableName(variantParameter.NickName))
+          this.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, string.Format("Parameter name {0} is not a valid expression syntax variable name", variantParameter.NickName));
       }
-      List<string> stringList = new List<string>();
-      List<GH_Variant> ghVariantList = new List<GH_Variant>();
+      List<string> variableNames = new List<string>();
+      List<GH_Variant> variableValues = new List<GH_Variant>();
       // Names and values are collected side by side so index i of each list belongs to the same
       // variable; the expression input is skipped because it is not a VariantParameter.
       for (int index = 0; index <= this.Params.Input.Count - 1; ++index)
@@ -77,13 +77,13 @@ namespace MathComponents.ExpressionComponentsObsolete
         if (this.Params.Input[index] is VariantParameter)
         {
           GH_Variant ghVariant = null;
-          stringList.Add(this.Params.Input[index].NickName);
+          variableNames.Add(this.Params.Input[index].NickName);
           DA.GetData(index, ref ghVariant);
           // An unconnected optional input is bound as an empty variant rather than left out, so
           // the name still exists in the expression.
           if (ghVariant == null)
             ghVariant = new GH_Variant();
-          ghVariantList.Add(ghVariant);
+          variableValues.Add(ghVariant);
         }
       }
       GH_ExpressionParser ghExpressionParser = new GH_ExpressionParser();
@@ -98,16 +98,16 @@ namespace MathComponents.ExpressionComponentsObsolete
       }
       try
       {
-        for (int index = 0; index <= stringList.Count - 1; ++index)
+        for (int index = 0; index <= variableNames.Count - 1; ++index)
         {
-          ghExpressionParser.AddVariableEx(stringList[index], ghVariantList[index]);
+          ghExpressionParser.AddVariableEx(variableNames[index], variableValues[index]);
         }
         GH_Variant ghVariant = ghExpressionParser.Evaluate(this.m_CachedQueue);
         if (ghVariant.Type == GH_VariantType.@null)
         {
           string text = string.Empty;
-          foreach (GH_Variant ghVariant1 in ghVariantList)
-            text = text + string.Format(" {0},", ghVariant1.ToString());
+          foreach (GH_Variant variableValue in variableValues)
+            text = text + string.Format(" {0},", variableValue.ToString());
           text = text.TrimEnd(",".ToCharArray());
           // A null result is a warning, not an error, and nothing is written to the output.
           this.AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, string.Format("Equation failed to return a value for: {0}", text));
@@ -118,8 +118,8 @@ namespace MathComponents.ExpressionComponentsObsolete
       catch (Exception ex)
       {
         string text = string.Empty;
-        foreach (GH_Variant ghVariant1 in ghVariantList)
-          text = text + string.Format(" {0},", ghVariant1.ToString());
+        foreach (GH_Variant variableValue in variableValues)
+          text = text + string.Format(" {0},", variableValue.ToString());
         text = text.TrimEnd(",".ToCharArray());
         // Any exception from binding or evaluation becomes an error message carrying the input
         // values, so one bad iteration does not stop the rest.
