@@ -36,18 +36,18 @@ namespace MathComponents.OperatorComponents
 
     protected override void SolveInstance(IGH_DataAccess DA)
     {
-      List<GH_Number> item = new List<GH_Number>();
+      List<GH_Number> numbers = new List<GH_Number>();
       // When GetDataList fails, the output is left empty rather than set to 0.
-      if (!DA.GetDataList<GH_Number>(0, item))
+      if (!DA.GetDataList<GH_Number>(0, numbers))
         return;
-      double num1 = 0.0;
-      foreach (GH_Number ghNumber in item)
+      double sum = 0.0;
+      foreach (GH_Number ghNumber in numbers)
       {
         // Null items are skipped, so they add nothing; an empty list gives 0.
         if (ghNumber != null)
-          num1 += ghNumber.Value;
+          sum += ghNumber.Value;
       }
-      DA.SetData(0, new GH_Number(num1));
+      DA.SetData(0, new GH_Number(sum));
     }
 
     public override Guid ComponentGuid
@@ -88,29 +88,29 @@ namespace MathComponents.OperatorComponents
 
     protected override void SolveInstance(IGH_DataAccess DA)
     {
-      List<GH_Number> item = new List<GH_Number>();
-      if (!DA.GetDataList<GH_Number>(0, item))
+      List<GH_Number> numbers = new List<GH_Number>();
+      if (!DA.GetDataList<GH_Number>(0, numbers))
         return;
-      List<GH_Number> ghNumberList = new List<GH_Number>();
-      double num1 = 0.0;
-      for (int index = 0; index <= item.Count - 1; ++index)
+      List<GH_Number> partialResults = new List<GH_Number>();
+      double sum = 0.0;
+      for (int index = 0; index <= numbers.Count - 1; ++index)
       {
-        if (item[index] != null)
+        if (numbers[index] != null)
         {
-          num1 += item[index].Value;
+          sum += numbers[index].Value;
           // Each running total is the previous total plus the item, so [1, null, 2, 3] gives
           // totals [1, 3, 6] and a result of 6. Null items add no entry, so the totals list can be
           // shorter than the input.
-          if (ghNumberList.Count == 0)
-            ghNumberList.Add(item[index].DuplicateNumber());
+          if (partialResults.Count == 0)
+            partialResults.Add(numbers[index].DuplicateNumber());
           else
-            ghNumberList.Add(new GH_Number(ghNumberList[ghNumberList.Count - 1].Value + item[index].Value));
+            partialResults.Add(new GH_Number(partialResults[partialResults.Count - 1].Value + numbers[index].Value));
         }
       }
       // The result is set from a double here, not a GH_Number, so the output parameter converts
       // it.
-      DA.SetData(0, num1);
-      DA.SetDataList(1, ghNumberList);
+      DA.SetData(0, sum);
+      DA.SetDataList(1, partialResults);
     }
 
     public override GH_Exposure Exposure
