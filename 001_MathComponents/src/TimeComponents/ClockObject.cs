@@ -68,14 +68,14 @@ namespace MathComponents.TimeComponents
         const long minSpan = TimeSpan.TicksPerDay * 10;
         const long secSpan = TimeSpan.TicksPerDay;
 
-        while (dt > (long)daySpan)
-          dt -= (long)daySpan;
-        while (dt > (long)hourSpan)
-          dt -= (long)hourSpan;
-        while (dt > (long)minSpan)
-          dt -= (long)minSpan;
-        while (dt > (long)secSpan)
-          dt -= (long)secSpan;
+        while (dt > daySpan)
+          dt -= daySpan;
+        while (dt > hourSpan)
+          dt -= hourSpan;
+        while (dt > minSpan)
+          dt -= minSpan;
+        while (dt > secSpan)
+          dt -= secSpan;
 
         value = new DateTime(dt);
         // Only the hour, minute and second are kept. A value of exactly one day becomes 00:00:00.
