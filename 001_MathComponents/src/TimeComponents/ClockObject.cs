@@ -63,19 +63,19 @@ namespace MathComponents.TimeComponents
 
         // Ticks are cut down by strides of 1000, 100, 10 and then 1 days until the value is at
         // most one day. For example, 2.5 days reduces to 0.5 days.
-        const long daySpan = TimeSpan.TicksPerDay * 1000;
-        const long hourSpan = TimeSpan.TicksPerDay * 100;
-        const long minSpan = TimeSpan.TicksPerDay * 10;
-        const long secSpan = TimeSpan.TicksPerDay;
+        const long thousandDays = TimeSpan.TicksPerDay * 1000;
+        const long hundredDays = TimeSpan.TicksPerDay * 100;
+        const long tenDays = TimeSpan.TicksPerDay * 10;
+        const long oneDay = TimeSpan.TicksPerDay;
 
-        while (dt > daySpan)
-          dt -= daySpan;
-        while (dt > hourSpan)
-          dt -= hourSpan;
-        while (dt > minSpan)
-          dt -= minSpan;
-        while (dt > secSpan)
-          dt -= secSpan;
+        while (dt > thousandDays)
+          dt -= thousandDays;
+        while (dt > hundredDays)
+          dt -= hundredDays;
+        while (dt > tenDays)
+          dt -= tenDays;
+        while (dt > oneDay)
+          dt -= oneDay;
 
         value = new DateTime(dt);
         // Only the hour, minute and second are kept. A value of exactly one day becomes 00:00:00.
