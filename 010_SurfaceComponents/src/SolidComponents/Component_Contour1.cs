@@ -93,7 +93,7 @@ namespace SurfaceComponents.SolidComponents
       Plane section_plane = new Plane(point, direction);
       // Moves the plane back one distance step at a time until every box corner is on the positive
       // side. The sweep then starts from a plane that cuts nothing.
-      for (int i = 0; i <= 2147483647; i++)
+      for (int i = 0; i <= int.MaxValue; i++)
         if (IsSectionPlane(section_plane, boundingbox) == PlaneSection.TooLow)
           break;
         else
@@ -104,7 +104,7 @@ namespace SurfaceComponents.SolidComponents
       int j = -1;
       // Sweeps forward until every corner is on the negative side. With distance 2 starting at -6,
       // the planes are at -6, -4, -2 and so on.
-      for (int i = 0; i <= 2147483647; i++)
+      for (int i = 0; i <= int.MaxValue; i++)
       {
         Plane plane_cur = new Plane(point + i * distance * direction, direction);
         if (IsSectionPlane(plane_cur, boundingbox) == PlaneSection.TooHigh)
