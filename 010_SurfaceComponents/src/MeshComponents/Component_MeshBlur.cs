@@ -108,7 +108,7 @@ namespace SurfaceComponents.MeshComponents
           double r = colours[i].R;
           double g = colours[i].G;
           double b = colours[i].B;
-          for (int j = 0; j <= (int)topology[i].Length - 1; j++)
+          for (int j = 0; j <= topology[i].Length - 1; j++)
           {
             r += colours[topology[i][j]].R;
             g += colours[topology[i][j]].G;

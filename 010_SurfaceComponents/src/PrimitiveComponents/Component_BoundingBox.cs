@@ -61,7 +61,7 @@ namespace SurfaceComponents.PrimitiveComponents
         for (int i = 0; i <= geo.Count - 1; i++)
         {
           // Null items are left out of the union instead of adding empty boxes.
-          if ((object)(geo[i]) == null) { continue; }
+          if (geo[i] == null) { continue; }
           var box = geo[i].GetBoundingBox(xform);
           combinedBox.Union(box);
         }
@@ -79,7 +79,7 @@ namespace SurfaceComponents.PrimitiveComponents
         for (int i = 0; i <= geo.Count - 1; i++)
         {
           // Unset placeholders keep both output lists index-aligned with the input.
-          if ((object)(geo[i]) == null)
+          if (geo[i] == null)
           {
             worldBoxes.Add(Box.Unset);
             localBoxes.Add(Box.Unset);

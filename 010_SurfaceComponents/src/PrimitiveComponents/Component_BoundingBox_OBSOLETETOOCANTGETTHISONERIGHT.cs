@@ -52,7 +52,7 @@ namespace SurfaceComponents.PrimitiveComponents
       {
         // A null item still adds an empty box, so both outputs stay index-aligned with the input
         // list.
-        if ((object)(geo[i]) == null)
+        if (geo[i] == null)
         {
           bboxes.Add(BoundingBox.Empty);
         } else

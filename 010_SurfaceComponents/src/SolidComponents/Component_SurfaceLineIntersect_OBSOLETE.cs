@@ -73,7 +73,7 @@ namespace SurfaceComponents.SolidComponents
       Curve[] events;
       Point3d[] points;
 
-      if (!Intersection.CurveBrep((Curve)new LineCurve(projection), brep.Value, DocumentTolerance(), out events, out points))
+      if (!Intersection.CurveBrep(new LineCurve(projection), brep.Value, DocumentTolerance(), out events, out points))
       {
         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Intersection failed");
         return;
@@ -190,7 +190,7 @@ namespace SurfaceComponents.SolidComponents
       Curve[] events;
       Point3d[] points;
 
-      if (!Intersection.CurveBrep((Curve)new LineCurve(projection), brep.Value, DocumentTolerance(), out events, out points))
+      if (!Intersection.CurveBrep(new LineCurve(projection), brep.Value, DocumentTolerance(), out events, out points))
       {
         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Intersection failed");
         return;

@@ -33,7 +33,7 @@ namespace VectorComponents.PointComponents
     }
     public Point3dList Populate(int count, Point3dList existing)
     {
-      if ((object)existing == null) existing = new Point3dList();
+      if (existing == null) existing = new Point3dList();
 
       BoundingBox bbox = BoundingBox();
       // The tree bounds must cover the existing points too, because they can lie outside the
