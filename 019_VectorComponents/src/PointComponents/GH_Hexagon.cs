@@ -160,12 +160,12 @@ namespace VectorComponents.PointComponents
     //Internals
     //------------------------------------------------------------
 
-    protected Point3d Interpolate (int i0, int i1, double f)
+    protected Point3d Interpolate (int startCorner, int endCorner, double f)
     {
       return new Point3d (
-        m_C [i0].X + f * (m_C [i1].X - m_C [i0].X),
-        m_C [i0].Y + f * (m_C [i1].Y - m_C [i0].Y),
-        m_C [i0].Z + f * (m_C [i1].Z - m_C [i0].Z));
+        m_C [startCorner].X + f * (m_C [endCorner].X - m_C [startCorner].X),
+        m_C [startCorner].Y + f * (m_C [endCorner].Y - m_C [startCorner].Y),
+        m_C [startCorner].Z + f * (m_C [endCorner].Z - m_C [startCorner].Z));
     }
   }
 }
