@@ -51,7 +51,7 @@ namespace SurfaceComponents.AnalysisComponents
       if (!DA.GetData(0, ref brep)) { return; }
 
       // Divide all curves into lists by edge-type
-      List<GH_Curve> manifold = new List<GH_Curve>();
+      List<GH_Curve> naked = new List<GH_Curve>();
       List<GH_Curve> interior = new List<GH_Curve>();
       List<GH_Curve> nonManifold = new List<GH_Curve>();
 
@@ -65,7 +65,7 @@ namespace SurfaceComponents.AnalysisComponents
           case EdgeAdjacency.Naked:
             // The edge is cast to Curve and duplicated, so each output holds its own copy that
             // does not reference the brep.
-            manifold.Add(new GH_Curve(((Curve)edge).DuplicateCurve()));
+            naked.Add(new GH_Curve(((Curve)edge).DuplicateCurve()));
             break;
           case EdgeAdjacency.Interior:
             interior.Add(new GH_Curve(((Curve)edge).DuplicateCurve()));
@@ -77,7 +77,7 @@ namespace SurfaceComponents.AnalysisComponents
       }
 
       // Write all the lists to GH
-      DA.SetDataList(0, manifold);
+      DA.SetDataList(0, naked);
       DA.SetDataList(1, interior);
       DA.SetDataList(2, nonManifold);
     }
