@@ -14,7 +14,7 @@ internal static class RhinoBuildConstants
   public const bool USE_COMMERCIAL_LICENSE = true;
 
   /// <summary>
-  /// Registry path is built from the literal major version 5 and a ".0" suffix, so the key does not
+  /// Registry path is built from MAJOR_VERSION and a ".0" suffix, so the key does not
   /// follow MINOR_VERSION.
   /// </summary>
   public static string RegistryRoot
@@ -23,7 +23,7 @@ internal static class RhinoBuildConstants
     {
       // Example: yields "Software\TelteRa\Rhinoceros\5.0"; the backslashes are escaped in the C#
       // literal.
-      return string.Format("Software\\TelteRa\\Rhinoceros\\{0}.0", (object) 5);
+      return string.Format("Software\\TelteRa\\Rhinoceros\\{0}.0", MAJOR_VERSION);
     }
   }
 }
