@@ -256,9 +256,9 @@ namespace Galapagos.GUI
         private static Color Blend(double t)
         {
             // simple linear interpolation
-            int red = (int)(color0.R + ((double)(t) * (color1.R - color0.R)));
-            int green = (int)(color0.G + ((double)(t) * (color1.G - color0.G)));
-            int blue = (int)(color0.B + ((double)(t) * (color1.B - color0.B)));
+            int red = (int)(color0.R + (t * (color1.R - color0.R)));
+            int green = (int)(color0.G + (t * (color1.G - color0.G)));
+            int blue = (int)(color0.B + (t * (color1.B - color0.B)));
 
             if (red < 0)
             {
