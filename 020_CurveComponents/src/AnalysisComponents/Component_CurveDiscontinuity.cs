@@ -127,9 +127,8 @@ namespace AnalysisComponents
       List<GH_Point> points = new List<GH_Point>();
       // Parameters and points are index-aligned, one point per recorded parameter.
       foreach (double d1 in discontinuities){
-        double val = (double)d1;
-        parameters.Add(new GH_Number(val));
-        points.Add(new GH_Point(C.PointAt(val)));
+        parameters.Add(new GH_Number(d1));
+        points.Add(new GH_Point(C.PointAt(d1)));
       }
 
       DA.SetDataList(0, points);

@@ -157,7 +157,7 @@ namespace CurveComponents
 
         foreach (double t in ts)
         {
-          curveParam = (double)t;
+          curveParam = t;
           // A closed curve already cut at its domain start has no piece spanning the seam, so it
           // is treated as open and its tail is not rejoined.
           if (Math.Abs(curveParam - dmin) <= 1e-12) { closed = false; break; }
