@@ -44,7 +44,7 @@ namespace GalapagosComponents
 		{
 			this.EnabledChanged += Galapagos_NumericSettingsUI_EnabledChanged;
 			this.UnLoad += Galapagos_NumericSettingsUI_HandleDestroyed;
-			this.Load += Galapagos_AbortSettingsUI_Load;
+			this.Load += Galapagos_NumericSettingsUI_Load;
 			this.InitializeComponent();
 		}
 
@@ -52,7 +52,7 @@ namespace GalapagosComponents
 		/// Gradients and presets are attached on load. PruderyLevelChanged is called once directly,
 		/// so the label matches the current level before the first change notification arrives.
 		/// </summary>
-		private void Galapagos_AbortSettingsUI_Load(object sender, EventArgs e)
+		private void Galapagos_NumericSettingsUI_Load(object sender, EventArgs e)
 		{
 			this.AssignGradients();
 			this.AssignPresets();
