@@ -168,8 +168,7 @@ namespace CurveComponents
 			}
 			// The start direction B−A is the incoming segment direction, which is the arc's
 			// tangent at its start.
-			Arc arc = Component_PolyArc.ARC_SED(B + VectorBA * tangent_distance, B + VectorBC * tangent_distance, (B - A));
-			return arc;
+			return Component_PolyArc.ARC_SED(B + VectorBA * tangent_distance, B + VectorBC * tangent_distance, (B - A));
 		}
 
 		/// <summary>

@@ -179,8 +179,7 @@ namespace CurveComponents
       Point3d sA = B + (unit_BC * distance);
       // Each fillet endpoint sits on its own leg, so sC lies on B→A and sA on B→C; B - A is the
       // incoming direction used as the arc's start tangent.
-      Arc a = Component_PolyArc.ARC_SED(sC, sA, B - A);
-      return a;
+      return Component_PolyArc.ARC_SED(sC, sA, B - A);
     }
 
     public static Curve FilletCurveCorners(Curve c, double distance)
