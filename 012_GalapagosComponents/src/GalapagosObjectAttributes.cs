@@ -653,104 +653,104 @@ namespace GalapagosComponents
     /// <summary>
     /// Drawing resources are created lazily on first use and then shared by all instances.
     /// </summary>
-    private static Brush static_SourceBoxFill_ref_brs;
+    private static Brush m_sourceBoxFill;
     public static Brush SourceBoxFill
     {
       get
       {
-        if (static_SourceBoxFill_ref_brs != null) { return static_SourceBoxFill_ref_brs; }
-        static_SourceBoxFill_ref_brs = new SolidBrush(Color.FromArgb(100, 255, 0, 150));
-        return static_SourceBoxFill_ref_brs;
+        if (m_sourceBoxFill != null) { return m_sourceBoxFill; }
+        m_sourceBoxFill = new SolidBrush(Color.FromArgb(100, 255, 0, 150));
+        return m_sourceBoxFill;
       }
     }
 
-    private static Pen static_SourceBoxEdge_ref_pen;
+    private static Pen m_sourceBoxEdge;
     public static Pen SourceBoxEdge
     {
       get
       {
-        if (static_SourceBoxEdge_ref_pen != null) { return static_SourceBoxEdge_ref_pen; }
-        static_SourceBoxEdge_ref_pen = new Pen(Color.FromArgb(150, 0, 50));
-        return static_SourceBoxEdge_ref_pen;
+        if (m_sourceBoxEdge != null) { return m_sourceBoxEdge; }
+        m_sourceBoxEdge = new Pen(Color.FromArgb(150, 0, 50));
+        return m_sourceBoxEdge;
       }
     }
 
-    private static Pen static_SourceWire_Thin_ref_pen;
+    private static Pen m_sourceWireThin;
     public static Pen SourceWire_Thin
     {
       get
       {
-        if (static_SourceWire_Thin_ref_pen != null) { return static_SourceWire_Thin_ref_pen; }
+        if (m_sourceWireThin != null) { return m_sourceWireThin; }
         
-        static_SourceWire_Thin_ref_pen = new Pen(Color.FromArgb(40, 150, 0, 50), 1);
-        static_SourceWire_Thin_ref_pen.StartCap = LineCap.Round;
-        static_SourceWire_Thin_ref_pen.EndCap = LineCap.RoundAnchor;
-        return static_SourceWire_Thin_ref_pen;
+        m_sourceWireThin = new Pen(Color.FromArgb(40, 150, 0, 50), 1);
+        m_sourceWireThin.StartCap = LineCap.Round;
+        m_sourceWireThin.EndCap = LineCap.RoundAnchor;
+        return m_sourceWireThin;
       }
     }
 
-    private static Pen static_SourceWire_Thick_ref_pen;
+    private static Pen m_sourceWireThick;
     public static Pen SourceWire_Thick
     {
       get
       {
-        if (static_SourceWire_Thick_ref_pen != null) { return static_SourceWire_Thick_ref_pen; }
+        if (m_sourceWireThick != null) { return m_sourceWireThick; }
 
-        static_SourceWire_Thick_ref_pen = new Pen(Color.FromArgb(150, 0, 50), 3);
-        static_SourceWire_Thick_ref_pen.StartCap = LineCap.Round;
-        static_SourceWire_Thick_ref_pen.CustomEndCap = WireArrow();
-        return static_SourceWire_Thick_ref_pen;
+        m_sourceWireThick = new Pen(Color.FromArgb(150, 0, 50), 3);
+        m_sourceWireThick.StartCap = LineCap.Round;
+        m_sourceWireThick.CustomEndCap = WireArrow();
+        return m_sourceWireThick;
       }
     }
 
 
-    private static Brush static_TargetBoxFill_ref_brs;
+    private static Brush m_targetBoxFill;
     public static Brush TargetBoxFill
     {
       get
       {
-        if (static_TargetBoxFill_ref_brs != null) { return static_TargetBoxFill_ref_brs; }
-        static_TargetBoxFill_ref_brs = new SolidBrush(Color.FromArgb(100, 0, 255, 150));
-        return static_TargetBoxFill_ref_brs;
+        if (m_targetBoxFill != null) { return m_targetBoxFill; }
+        m_targetBoxFill = new SolidBrush(Color.FromArgb(100, 0, 255, 150));
+        return m_targetBoxFill;
       }
     }
 
-    private static Pen static_TargetBoxEdge_ref_pen;
+    private static Pen m_targetBoxEdge;
     public static Pen TargetBoxEdge
     {
       get
       {
-        if (static_TargetBoxEdge_ref_pen != null) { return static_TargetBoxEdge_ref_pen; }
-        static_TargetBoxEdge_ref_pen = new Pen(Color.FromArgb(0, 150, 50));
-        return static_TargetBoxEdge_ref_pen;
+        if (m_targetBoxEdge != null) { return m_targetBoxEdge; }
+        m_targetBoxEdge = new Pen(Color.FromArgb(0, 150, 50));
+        return m_targetBoxEdge;
       }
     }
 
-    private static Pen static_TargetWire_Thin_ref_pen;
+    private static Pen m_targetWireThin;
     public static Pen TargetWire_Thin
     {
       get
       {
-        if (static_TargetWire_Thin_ref_pen != null) { return static_TargetWire_Thin_ref_pen; }
+        if (m_targetWireThin != null) { return m_targetWireThin; }
         
-        static_TargetWire_Thin_ref_pen = new Pen(Color.FromArgb(40, 0, 150, 50), 2);
-        static_TargetWire_Thin_ref_pen.StartCap = LineCap.Round;
-        static_TargetWire_Thin_ref_pen.EndCap = LineCap.RoundAnchor;
-        return static_TargetWire_Thin_ref_pen;
+        m_targetWireThin = new Pen(Color.FromArgb(40, 0, 150, 50), 2);
+        m_targetWireThin.StartCap = LineCap.Round;
+        m_targetWireThin.EndCap = LineCap.RoundAnchor;
+        return m_targetWireThin;
       }
     }
 
-    private static Pen static_TargetWire_Thick_ref_pen;
+    private static Pen m_targetWireThick;
     public static Pen TargetWire_Thick
     {
       get
       {
-        if (static_TargetWire_Thick_ref_pen != null) { return static_TargetWire_Thick_ref_pen; }
+        if (m_targetWireThick != null) { return m_targetWireThick; }
 
-        static_TargetWire_Thick_ref_pen = new Pen(Color.FromArgb(0, 150, 50), 3);
-        static_TargetWire_Thick_ref_pen.StartCap = LineCap.Round;
-        static_TargetWire_Thick_ref_pen.CustomEndCap = WireArrow();
-        return static_TargetWire_Thick_ref_pen;
+        m_targetWireThick = new Pen(Color.FromArgb(0, 150, 50), 3);
+        m_targetWireThick.StartCap = LineCap.Round;
+        m_targetWireThick.CustomEndCap = WireArrow();
+        return m_targetWireThick;
       }
     }
 
