@@ -184,9 +184,9 @@ namespace CurveComponents
       // V-shaped chain is used instead.
       if (Math.Abs(A.X - B.X) < 0.01 * GH_Component.DocumentTolerance())
       {
-        Polyline pl3 = SimpleChain(A, B, G, length);
-        pl3.Transform(back);
-        return pl3;
+        Polyline simpleChain = SimpleChain(A, B, G, length);
+        simpleChain.Transform(back);
+        return simpleChain;
       }
 
       int sampleCount = 50;
@@ -198,9 +198,9 @@ namespace CurveComponents
         CatenaryDelegate catenaryDelegate = Catenary(A.X, A.Z, B.X, B.Z, length, 0.1 * GH_Component.DocumentTolerance());
         if (catenaryDelegate == null)
         {
-          Polyline pl4 = SimpleChain(A, B, G, length);
-          pl4.Transform(back);
-          return pl4;
+          Polyline simpleChain = SimpleChain(A, B, G, length);
+          simpleChain.Transform(back);
+          return simpleChain;
         }
 
         Point3d[] chainSamples = new Point3d[sampleCount];
