@@ -141,9 +141,7 @@ namespace CurveComponents
                     if (!crv.LengthParameter(-length, out t))
                         return crv;
 
-                    Curve rc = crv;
-                    rc = crv.Trim(t, crv.Domain.T1);
-                    return rc;
+                    return crv.Trim(t, crv.Domain.T1);
                 }
                 else
                 {
@@ -157,9 +155,7 @@ namespace CurveComponents
                     if (!crv.LengthParameter(crv_length + length, out t))
                         return crv;
 
-                    Curve rc = crv;
-                    rc = crv.Trim(crv.Domain.T0, t);
-                    return rc;
+                    return crv.Trim(crv.Domain.T0, t);
                 }
             }
 
