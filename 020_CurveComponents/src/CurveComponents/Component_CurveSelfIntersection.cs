@@ -67,15 +67,15 @@ namespace CurveComponents
                 }
             }
 
-            Point3d[] array1 = points.ToArray();
-            double[] array2 = parameters.ToArray();
+            Point3d[] pointArray = points.ToArray();
+            double[] parameterArray = parameters.ToArray();
             // Sorting by parameter reorders the points with them, so both outputs stay paired
             // index for index and run along the curve. Point events add two entries and overlap
             // events four.
-            Array.Sort(array2, array1);
+            Array.Sort(parameterArray, pointArray);
 
-            DA.SetDataList(0, array1);
-            DA.SetDataList(1, array2);
+            DA.SetDataList(0, pointArray);
+            DA.SetDataList(1, parameterArray);
         }
 
         public override Guid ComponentGuid
