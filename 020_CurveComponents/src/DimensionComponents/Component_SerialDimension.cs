@@ -63,7 +63,7 @@ namespace DimensionComponents
       foreach (GH_Point gpt in pt)
       {
         // Null or invalid points are skipped, so the first valid point becomes the zero point.
-        if(((object) gpt == null) || (!gpt.IsValid)) continue;
+        if((gpt == null) || (!gpt.IsValid)) continue;
         list.Add(gpt.Value);
       }
 
