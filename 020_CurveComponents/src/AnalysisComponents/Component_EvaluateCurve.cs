@@ -55,16 +55,16 @@ namespace AnalysisComponents
             AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Parameter is outside the curve domain, results may be unpredictable.");
 
         Vector3d T0, T1;
-        bool boosh = false;
+        bool atSeam = false;
 
         // On a closed curve, a t at either end of the domain marks the seam. The incoming tangent
         // there comes from the end of the domain and the outgoing one from the start.
         if (C.IsClosed)
         {
-            boosh = Math.Abs(t - C_dom.T0) < 1e-12 || Math.Abs(t - C_dom.T1) < 1e-12;
+            atSeam = Math.Abs(t - C_dom.T0) < 1e-12 || Math.Abs(t - C_dom.T1) < 1e-12;
         }
 
-        if (boosh)
+        if (atSeam)
         {
             // Element [1] of the derivative array is the first derivative. The Below side takes
             // the limit approaching from smaller parameters.
