@@ -49,13 +49,13 @@ namespace AnalysisComponents
             Curve crv = null;
             if (!DA.GetData(0, ref crv)) { return; }
 
-            var rd = false;
-            if (!DA.GetData(1, ref rd)) { return; }
+            var recursive = false;
+            if (!DA.GetData(1, ref recursive)) { return; }
 
             var L = new List<Curve>();
             var P = new List<Point3d>();
 
-            CurveSegments(L, crv, rd);
+            CurveSegments(L, crv, recursive);
             // n segments give n+1 vertices: the start of the first, then the end of each; a closed
             // curve repeats its start point.
             if (L.Count > 0)
