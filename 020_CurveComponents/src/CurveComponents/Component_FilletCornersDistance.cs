@@ -331,8 +331,8 @@ namespace CurveComponents
       }
 
       // Arc Curve
-      ArcCurve arcLurve = c as ArcCurve;
-      if (arcLurve != null)
+      ArcCurve arcCurve = c as ArcCurve;
+      if (arcCurve != null)
       {
         segments.Add(c.DuplicateCurve());
         return;
