@@ -479,9 +479,6 @@ namespace GalapagosComponents
         m_capsule.Font = GH_FontServer.Large;
         m_capsule.TextOrientation = GH_Orientation.horizontal_center;
 
-        RectangleF rec_r = GeneBox;
-        RectangleF rec_g = FitnessBox;
-
         // The first grip marks the left edge at the genome height. The second sits at the fitness
         // anchor under the box.
         m_capsule.AddInputGrip(GeneGrip.Y);
