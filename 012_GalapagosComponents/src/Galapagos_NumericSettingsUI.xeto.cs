@@ -142,17 +142,17 @@ namespace GalapagosComponents
 				// TimeSpan.Hours stops at 23, so whole days are folded back into hours. For
 				// example, 1 day 3 hours 20 minutes gives 27 hours and 20 minutes. Seconds are
 				// dropped.
-				this.RuntimeHours.Value = (Decimal)(value.RuntimeLimit.Hours + (value.RuntimeLimit.Days * 24));
-				this.RuntimeMinutes.Value = (Decimal)(value.RuntimeLimit.Minutes);
+				this.RuntimeHours.Value = value.RuntimeLimit.Hours + (value.RuntimeLimit.Days * 24);
+				this.RuntimeMinutes.Value = value.RuntimeLimit.Minutes;
 
-				this.GA_StagnantIterations.Value = (Decimal)(value.GA_FruitlessLimit);
-				this.GA_PopulationBoost.Value = (Decimal)(value.GA_InitialBoost);
-				this.GA_PopulationSize.Value = (Decimal)(value.GA_InitialSize);
-				this.GA_Maintain.Value = (Decimal)(value.GA_MaintainPercentage);
-				this.GA_Inbreeding.Value = (Decimal)(value.GA_InbreedingFactor);
+				this.GA_StagnantIterations.Value = value.GA_FruitlessLimit;
+				this.GA_PopulationBoost.Value = value.GA_InitialBoost;
+				this.GA_PopulationSize.Value = value.GA_InitialSize;
+				this.GA_Maintain.Value = value.GA_MaintainPercentage;
+				this.GA_Inbreeding.Value = value.GA_InbreedingFactor;
 
-				this.SA_DriftRate.Value = (Decimal)(value.SA_DriftRate);
-				this.SA_Energy.Value = (Decimal)(value.SA_InitialEnergy);
+				this.SA_DriftRate.Value = value.SA_DriftRate;
+				this.SA_Energy.Value = value.SA_InitialEnergy;
 				this.SA_Decay.Value = Convert.ToDecimal(value.SA_EnergyDecay);
 
 				// The new settings object is stored only after every control shows its values, so
@@ -825,7 +825,7 @@ namespace GalapagosComponents
 			lblGeneric_Threshold.Text = "Threshold";
 			lblGeneric_Threshold.TextAlignment = Eto.Forms.TextAlignment.Right;
 			lblGeneric_Threshold.VerticalAlignment = Eto.Forms.VerticalAlignment.Center;
-			((Eto.Forms.Control)this.ThresholdValue).ToolTip = "Acceptable fitness (leave blank to disable)";
+			this.ThresholdValue.ToolTip = "Acceptable fitness (leave blank to disable)";
 			this.GH_HorizontalSeparator1.DisplayMode = Grasshopper.GUI.GH_SeparatorDisplay.Etched;
 			this.GH_HorizontalSeparator1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.GH_HorizontalSeparator1.Location = new System.Drawing.Point(0, 40);
@@ -834,19 +834,19 @@ namespace GalapagosComponents
 			this.GH_HorizontalSeparator1.Size = new System.Drawing.Size(253, 10);
 			this.GH_HorizontalSeparator1.TabIndex = 12;
 			this.RuntimeLimit.Checked = true;
-			((Eto.Forms.TextControl)this.RuntimeLimit).Text = "Enable";
-			((Eto.Forms.Control)this.RuntimeLimit).ToolTip = "Abort solutions after the specified time has passed";
+			this.RuntimeLimit.Text = "Enable";
+			this.RuntimeLimit.ToolTip = "Abort solutions after the specified time has passed";
 			this.TargetFitness.ShowBorder = false;
-			((Eto.Forms.Control)this.TargetFitness).Width = 85;
-			((Eto.Forms.Control)this.TargetFitness).ToolTip = "Fitness goal value";
-			((Eto.Forms.Control)this.MaximizeFitness).Cursor = Eto.Forms.Cursors.Pointer;
+			this.TargetFitness.Width = 85;
+			this.TargetFitness.ToolTip = "Fitness goal value";
+			this.MaximizeFitness.Cursor = Eto.Forms.Cursors.Pointer;
 			this.MaximizeFitness.Image = EtoResources.Target_Maximize;
-			((Eto.Forms.Control)this.MaximizeFitness).Size = new Eto.Drawing.Size(18, 16);
-			((Eto.Forms.Control)this.MaximizeFitness).ToolTip = "Maximize fitness";
-			((Eto.Forms.Control)this.MinimizeFitness).Cursor = Eto.Forms.Cursors.Pointer;
+			this.MaximizeFitness.Size = new Eto.Drawing.Size(18, 16);
+			this.MaximizeFitness.ToolTip = "Maximize fitness";
+			this.MinimizeFitness.Cursor = Eto.Forms.Cursors.Pointer;
 			this.MinimizeFitness.Image = EtoResources.Target_Minimize;
-			((Eto.Forms.Control)this.MinimizeFitness).Size = new Eto.Drawing.Size(18, 16);
-			((Eto.Forms.Control)this.MinimizeFitness).ToolTip = "Minimize fitness";
+			this.MinimizeFitness.Size = new Eto.Drawing.Size(18, 16);
+			this.MinimizeFitness.ToolTip = "Minimize fitness";
 			this.ToolTip.AutoPopDelay = 32000;
 			this.ToolTip.InitialDelay = 500;
 			this.ToolTip.ReshowDelay = 100;
