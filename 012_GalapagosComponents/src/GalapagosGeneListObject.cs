@@ -268,7 +268,7 @@ namespace GalapagosComponents
       base.Menu_AppendGraftParameter(menu);
       GH_DocumentObject.Menu_AppendSeparator(menu);
 
-      var tsmi = GH_DocumentObject.Menu_AppendItem(menu, "Edit...", Menu_ShowEditorClicked) as ToolStripMenuItem;
+      var tsmi = GH_DocumentObject.Menu_AppendItem(menu, "Edit...", Menu_ShowEditorClicked);
       tsmi.Font = GH_FontServer.NewFont(tsmi.Font, FontStyle.Bold);
 
       GH_DocumentObject.Menu_AppendItem(menu, "Randomize 1%", Menu_RandomizeOnePercent);

@@ -206,9 +206,9 @@ namespace GalapagosComponents {
                 // Get everything ready
                 m_slider = new GH_SliderBase();
                 m_slider.DecimalPlaces = Owner.Decimals;
-                m_slider.Minimum = (decimal)Owner.Minimum;
-                m_slider.Maximum = (decimal)Owner.Maximum;
-                m_slider.Value = (decimal)Owner[i];
+                m_slider.Minimum = Owner.Minimum;
+                m_slider.Maximum = Owner.Maximum;
+                m_slider.Value = Owner[i];
                 m_slider.GripDisplay = GH_SliderGripDisplay.Numeric;
                 m_slider.Bounds = GH_Convert.ToRectangle(bounds);
                 // TickCount carries the gene index to the move handler, which writes the new value
@@ -356,8 +356,8 @@ namespace GalapagosComponents {
 
       // Create the slider we'll be using to draw
       GH_SliderBase slider = new GH_SliderBase();
-      slider.Minimum = (decimal)Owner.Minimum;
-      slider.Maximum = (decimal)Owner.Maximum;
+      slider.Minimum = Owner.Minimum;
+      slider.Maximum = Owner.Maximum;
       slider.DecimalPlaces = Owner.Decimals;
       slider.Padding = new Padding(0);
       slider.DrawControlBorder = false;
@@ -404,7 +404,7 @@ namespace GalapagosComponents {
           textFormat);
 
         // Update the slider to the current values
-        slider.Value = (decimal)Owner[i];
+        slider.Value = Owner[i];
         slider.Bounds = GH_Convert.ToRectangle(sliderBounds[i]);
 
         // Render the slider
