@@ -996,7 +996,7 @@ namespace GalapagosComponents
                         genomes.Clear();
                     }
                     if (m_SA_Temperature != null) { m_SA_Temperature.Temperature = annealingSolver.CurrentTemperature; }
-                    if (m_SA_TrackDisplay != null) { ((System.Windows.Forms.Control)m_SA_TrackDisplay).Invalidate(); }
+                    if (m_SA_TrackDisplay != null) { m_SA_TrackDisplay.Invalidate(); }
                 }
 
                 switch (DisplayUpdate)

@@ -53,7 +53,7 @@ namespace Galapagos.GUI
 
             // paint to bitmap
             Bitmap B = new Bitmap(target.Width, target.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-            Graphics g = Graphics.FromImage((Image)(B));
+            Graphics g = Graphics.FromImage(B);
             Paint(genome, new Rectangle(new Point(0, 0), target), g);
 
             // clean up
