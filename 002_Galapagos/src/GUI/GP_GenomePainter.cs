@@ -197,9 +197,9 @@ namespace Galapagos.GUI
                 // Each bar gives up 10% to 40% of the segment width on both sides, so larger
                 // normalised values make thinner bars. With a 20 pixel segment, value 0 gives a 16
                 // pixel bar and value 1 gives 4 pixels.
-                double noob_width = (0.1 + (genome[i].NormalisedValue * 0.3)) * segmentWidth;
-                int startX = (int)(x0 + noob_width);
-                int endX = (int)(x1 - noob_width);
+                double inset = (0.1 + (genome[i].NormalisedValue * 0.3)) * segmentWidth;
+                int startX = (int)(x0 + inset);
+                int endX = (int)(x1 - inset);
                 R[i] = Rectangle.FromLTRB(startX, target.Y, endX, target.Bottom);
             }
 
