@@ -18,7 +18,7 @@ using static Tests.HostExample;
 namespace Tests;
 
 /// <summary>
-/// The start (issue 7): GrasshopperPlugin.rhp loaded by the host example's own loader, its commands
+/// The start: GrasshopperPlugin.rhp loaded by the host example's own loader, its commands
 /// run as the host runs them, through RhinoApp.RunScript; the editor is a WinForms window, so these
 /// share the GUI collection.
 /// </summary>
