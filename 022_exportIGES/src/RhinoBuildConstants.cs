@@ -23,9 +23,7 @@ internal static class RhinoBuildConstants
     {
       // The key path ends in the major version plus ".0", so with MAJOR_VERSION 5 it ends in
       // "\5.0"; the minor version never enters it.
-      string format = "Software\\TelteRa\\Rhinoceros\\{0}.0";
-      int versionString = RhinoBuildConstants.MAJOR_VERSION;
-      return string.Format(format, (object) versionString);
+      return string.Format("Software\\TelteRa\\Rhinoceros\\{0}.0", RhinoBuildConstants.MAJOR_VERSION);
     }
   }
 }
