@@ -50,7 +50,7 @@ namespace Commands.Commands
             // default empty color unless set before.
             if (which != HairColor.Unknown)
             {
-                m_colors[(int)which] = PelbevioData.ConvertEtoColor(color);
+                m_colors[(int)which] = PointDeviationData.ConvertEtoColor(color);
             }
         }
 

@@ -13,10 +13,10 @@ namespace Commands.Commands
   public class PointDeviationCommand : Command
   {
     /// <summary>
-    /// Holds one PelbevioData per open document, keyed by the runtime serial number, so picks and
+    /// Holds one PointDeviationData per open document, keyed by the runtime serial number, so picks and
     /// settings in one document never leak into another.
     /// </summary>
-    readonly Dictionary<uint, PelbevioData> m_data_dictionary = new Dictionary<uint, PelbevioData>();
+    readonly Dictionary<uint, PointDeviationData> m_data_dictionary = new Dictionary<uint, PointDeviationData>();
     public PointDeviationDialog Panel { get; set; }
 
     public readonly DrawPtDeviationHair DrawConduit = new DrawPtDeviationHair();
@@ -33,7 +33,7 @@ namespace Commands.Commands
       Panels.RegisterPanel(PlugIn, typeof(PointDeviationDialog), "PointDeviation", icon);
     }
 
-    void ConvertSelectedGeometry(PelbevioData data, ObjRef obj)
+    void ConvertSelectedGeometry(PointDeviationData data, ObjRef obj)
     {
       ObjectType type = obj.Object().ObjectType;
       switch (type)
@@ -72,7 +72,7 @@ namespace Commands.Commands
 
     public bool GetCurvesAndSurfaces(uint runtimedocSerialNumber)
     {
-      PelbevioData data = DataForDocument(runtimedocSerialNumber, true);
+      PointDeviationData data = DataForDocument(runtimedocSerialNumber, true);
       if (data == null)
         return false;
 
@@ -111,7 +111,7 @@ namespace Commands.Commands
 
     public bool GetPoints(uint runtimedocSerialNumber)
     {
-      PelbevioData data = DataForDocument(runtimedocSerialNumber, true);
+      PointDeviationData data = DataForDocument(runtimedocSerialNumber, true);
       if (data == null)
         return false;
       const ObjectType filter = ObjectType.Point | ObjectType.PointSet | ObjectType.Mesh | ObjectType.Grip;
@@ -142,23 +142,23 @@ namespace Commands.Commands
       return data.Points.Count > 0;
     }
 
-    public PelbevioData PelbevioData(RhinoDoc doc)
+    public PointDeviationData PointDeviationData(RhinoDoc doc)
     {
       // Creates the document's data on first use, so a non-null document always gets a non-null
       // result.
       return doc == null ? null : DataForDocument(doc.RuntimeSerialNumber, true);
     }
 
-    PelbevioData DataForDocument(uint runtimeSerialNumber, bool createIfNotFound)
+    PointDeviationData DataForDocument(uint runtimeSerialNumber, bool createIfNotFound)
     {
-      PelbevioData data;
+      PointDeviationData data;
       if (m_data_dictionary.TryGetValue(runtimeSerialNumber, out data))
         return data;
       // With createIfNotFound false, an unknown serial number returns null.
       if (createIfNotFound)
       {
         // Every document's data shares the single DrawConduit owned by this command.
-        data = new PelbevioData(runtimeSerialNumber, DrawConduit);
+        data = new PointDeviationData(runtimeSerialNumber, DrawConduit);
         m_data_dictionary.Add(runtimeSerialNumber, data);
       }
       return data;
@@ -178,19 +178,19 @@ namespace Commands.Commands
       get { return LOC.COMMANDNAME("PointDeviation"); }
     }
 
-    private static GetResult PointDeviationCommandLine2(PelbevioData pelbevio)
+    private static GetResult DeviationsCommandLine(PointDeviationData data)
     {
       var go = new GetOption();
       go.SetCommandPrompt(Localization.LocalizeString("Deviations", 220));
       go.AcceptNothing(true);
 
-      var good = new OptionDouble(pelbevio.GoodDistance);
+      var good = new OptionDouble(data.GoodDistance);
       go.AddOptionDouble(Localization.LocalizeCommandOptionName("GoodPoint", 228), ref good, Localization.LocalizeString("Good point", 221));
 
-      var bad = new OptionDouble(pelbevio.BadDistance);
+      var bad = new OptionDouble(data.BadDistance);
       go.AddOptionDouble(Localization.LocalizeCommandOptionName("BadPoint", 229), ref bad, Localization.LocalizeString("Bad point", 222));
 
-      var ignore = new OptionDouble(pelbevio.IgnoreDistance);
+      var ignore = new OptionDouble(data.IgnoreDistance);
       go.AddOptionDouble(Localization.LocalizeCommandOptionName("Ignore", 230), ref ignore, Localization.LocalizeString("Ignore", 223));
 
       var have_result = GetResult.Option;
@@ -202,18 +202,18 @@ namespace Commands.Commands
         have_result = go.Get();
         if (have_result != GetResult.Cancel)
         {
-          pelbevio.GoodDistance = good.CurrentValue;
-          pelbevio.BadDistance = bad.CurrentValue;
-          pelbevio.IgnoreDistance = ignore.CurrentValue;
-          pelbevio.TestPoints();
-          pelbevio.Apply();
+          data.GoodDistance = good.CurrentValue;
+          data.BadDistance = bad.CurrentValue;
+          data.IgnoreDistance = ignore.CurrentValue;
+          data.TestPoints();
+          data.Apply();
         }
       }
 
       return have_result;
     }
 
-    private static GetResult PointDeviationCommandLine(ref bool bShowDeviationOptions, PelbevioData pelbevio)
+    private static GetResult PointDeviationCommandLine(ref bool bShowDeviationOptions, PointDeviationData data)
     {
       var have_result = GetResult.Option;
       while (have_result == GetResult.Option)
@@ -224,17 +224,17 @@ namespace Commands.Commands
         go.SetCommandPrompt(Localization.LocalizeString("PointDeviation Options", 224));
         go.AcceptNothing(true);
 
-        var angle = new OptionDouble(pelbevio.ProximityAngle);
+        var angle = new OptionDouble(data.ProximityAngle);
         go.AddOptionDouble(Localization.LocalizeCommandOptionName("ProximityAngle", 231), ref angle, Localization.LocalizeString("Proximity angle", 225));
 
-        var hair = new OptionToggle(pelbevio.ShowHair, Localization.LocalizeCommandOptionValue("No", 235), Localization.LocalizeCommandOptionValue("Yes", 236));
+        var hair = new OptionToggle(data.ShowHair, Localization.LocalizeCommandOptionValue("No", 235), Localization.LocalizeCommandOptionValue("Yes", 236));
         go.AddOptionToggle(Localization.LocalizeCommandOptionName("DisplayHair", 232), ref hair);
 
         // These start from the stored values, so when hair is off and the options are hidden,
         // writing them back below leaves them unchanged.
-        var hair_scale = new OptionDouble(pelbevio.HairScale);
-        var permanent = new OptionToggle(pelbevio.CreateLines, Localization.LocalizeCommandOptionValue("No", 237), Localization.LocalizeCommandOptionValue("Yes", 238));
-        if (pelbevio.ShowHair)
+        var hair_scale = new OptionDouble(data.HairScale);
+        var permanent = new OptionToggle(data.CreateLines, Localization.LocalizeCommandOptionValue("No", 237), Localization.LocalizeCommandOptionValue("Yes", 238));
+        if (data.ShowHair)
         {
           go.AddOptionDouble(Localization.LocalizeCommandOptionName("HairScale", 233), ref hair_scale, Localization.LocalizeString("Hair scale", 226));
           go.AddOptionToggle(Localization.LocalizeCommandOptionName("MakeHairPermanent", 234), ref permanent);
@@ -247,17 +247,17 @@ namespace Commands.Commands
         {
           bShowDeviationOptions = true;
           // Escape in the nested Deviations prompt also ends this outer prompt.
-          if (PointDeviationCommandLine2(pelbevio) == GetResult.Cancel)
+          if (DeviationsCommandLine(data) == GetResult.Cancel)
             have_result = GetResult.Cancel;
         }
         if (have_result != GetResult.Cancel)
         {
-          pelbevio.ProximityAngle = angle.CurrentValue;
-          pelbevio.ShowHair = hair.CurrentValue;
-          pelbevio.HairScale = hair_scale.CurrentValue;
-          pelbevio.CreateLines = permanent.CurrentValue;
-          pelbevio.TestPoints();
-          pelbevio.Apply();
+          data.ProximityAngle = angle.CurrentValue;
+          data.ShowHair = hair.CurrentValue;
+          data.HairScale = hair_scale.CurrentValue;
+          data.CreateLines = permanent.CurrentValue;
+          data.TestPoints();
+          data.Apply();
         }
       }
 
@@ -269,13 +269,13 @@ namespace Commands.Commands
       if (Panel != null && Panels.IsPanelVisible(PointDeviationDialog.PanelId))
         Panel.SetMode(false, true);
 
-      PelbevioData pelbevio = PelbevioData(doc);
-      if (pelbevio == null)
+      PointDeviationData data = PointDeviationData(doc);
+      if (data == null)
         return Result.Failure;
 
       // Clears the previous run's points and objects first, because GetPoints and
       // GetCurvesAndSurfaces only ever add to the lists.
-      pelbevio.Reset();
+      data.Reset();
 
       if (!GetPoints(doc.RuntimeSerialNumber))
         return Result.Cancel;
@@ -283,8 +283,8 @@ namespace Commands.Commands
       if (!GetCurvesAndSurfaces(doc.RuntimeSerialNumber))
         return Result.Cancel;
 
-      pelbevio.TestPoints();
-      pelbevio.Apply();
+      data.TestPoints();
+      data.Apply();
 
       Result res = Result.Cancel;
       // Scripted runs take settings from the command line. Interactive runs hand control to the
@@ -292,12 +292,12 @@ namespace Commands.Commands
       if (mode == RunMode.Scripted)
       {
         bool show_options = false;
-        GetResult r = PointDeviationCommandLine(ref show_options, pelbevio);
+        GetResult r = PointDeviationCommandLine(ref show_options, data);
         if (r != GetResult.Cancel)
         {
-          pelbevio.TestPoints();
-          pelbevio.Apply();
-          pelbevio.Finish(false);
+          data.TestPoints();
+          data.Apply();
+          data.Finish(false);
         }
         // Only ending the prompt with Enter counts as success. Escape leaves Result.Cancel and
         // skips Finish.

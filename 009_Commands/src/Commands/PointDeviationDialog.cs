@@ -34,8 +34,8 @@ namespace Commands.Commands
 
         public PointDeviationDialog()
         {
-            var pelbevio_data = PointDeviationCommand.Instance.PelbevioData(RhinoDoc.ActiveDoc);
-            DataContext = pelbevio_data;
+            var data = PointDeviationCommand.Instance.PointDeviationData(RhinoDoc.ActiveDoc);
+            DataContext = data;
 
             PointDeviationCommand.Instance.Panel = this;
 
@@ -88,7 +88,7 @@ namespace Commands.Commands
             // A document that already holds measured points opens in the running state, so the
             // button offers End and the limit rows stay enabled; otherwise the panel starts idle
             // with the limits disabled.
-            if (pelbevio_data != null && 0 < pelbevio_data.PointCount)
+            if (data != null && 0 < data.PointCount)
             {
                 m_button = new Button { Text = m_end_text };
             }
@@ -142,12 +142,12 @@ namespace Commands.Commands
         /// </summary>
         public void OnHostHidden()
         {
-            var pelbevio_data = DataContext as PelbevioData;
-            if (pelbevio_data == null)
+            var data = DataContext as PointDeviationData;
+            if (data == null)
                 return;
             
             // the "OnDialogClosing"
-            pelbevio_data.Finish(false);
+            data.Finish(false);
             SetMode(true, true);
         }
 
@@ -163,9 +163,9 @@ namespace Commands.Commands
         /// </summary>
         TableLayout OnSurfaceRow() {
             // Clicking any colour bar opens a picker for the property named in its MouseUp
-            // handler; the name string must match a PelbevioData property exactly.
+            // handler; the name string must match a PointDeviationData property exactly.
             var control = new Drawable { Size = new Size(m_colorbarwidth, m_colorbarheight) };
-            control.BindDataContext(c => c.BackgroundColor, (PelbevioData m) => m.OnSurfaceColor);
+            control.BindDataContext(c => c.BackgroundColor, (PointDeviationData m) => m.OnSurfaceColor);
             control.MouseUp += (sender, e) => CallColorPicker("OnSurfaceColor");
 
             var control2 = new Drawable { Size = new Size(m_colorbarwidth, m_colorbarheight) };
@@ -205,14 +205,14 @@ namespace Commands.Commands
         TableLayout GoodRow()
         {
             var control = new Drawable { Size = new Size(m_colorbarwidth, m_colorbarheight) };
-            control.BindDataContext(c => c.BackgroundColor, (PelbevioData m) => m.GoodColor);
+            control.BindDataContext(c => c.BackgroundColor, (PointDeviationData m) => m.GoodColor);
             control.MouseUp += (sender, e) => CallColorPicker("GoodColor");
 
             var control2 = new Drawable { Size = new Size(m_colorbarwidth, m_colorbarheight) };
             control2.Paint += (sender, pe) => DrawBottomLine(pe.Graphics);
             
             var control3 = new NumericMaskedTextBox<double> { Width = m_editwidth, Height = m_editheight };
-            control3.ValueBinding.BindDataContext((PelbevioData m) => m.GoodDistance);
+            control3.ValueBinding.BindDataContext((PointDeviationData m) => m.GoodDistance);
 
             var layout = new TableLayout
             {
@@ -245,7 +245,7 @@ namespace Commands.Commands
         TableLayout MiddleRow()
         {
             var control = new Drawable { Size = new Size(m_colorbarwidth, m_colorbarheight) };
-            control.BindDataContext(c => c.BackgroundColor, (PelbevioData m) => m.MiddleColor);
+            control.BindDataContext(c => c.BackgroundColor, (PointDeviationData m) => m.MiddleColor);
             control.MouseUp += (sender, e) => CallColorPicker("MiddleColor");
 
             var layout = new TableLayout
@@ -263,14 +263,14 @@ namespace Commands.Commands
         TableLayout BadRow()
         {
             var control = new Drawable { Size = new Size(m_colorbarwidth, m_colorbarheight) };
-            control.BindDataContext(c => c.BackgroundColor, (PelbevioData m) => m.BadColor);
+            control.BindDataContext(c => c.BackgroundColor, (PointDeviationData m) => m.BadColor);
             control.MouseUp += (sender, e) => CallColorPicker("BadColor");
 
             var control2 = new Drawable { Size = new Size(m_colorbarwidth, m_colorbarheight) };
             control2.Paint += (sender, pe) => DrawTopLine(pe.Graphics);
             
             var control3 = new NumericMaskedTextBox<double> { Width = m_editwidth, Height = m_editheight };
-            control3.ValueBinding.BindDataContext((PelbevioData m) => m.BadDistance);
+            control3.ValueBinding.BindDataContext((PointDeviationData m) => m.BadDistance);
 
             var layout = new TableLayout
             {
@@ -298,14 +298,14 @@ namespace Commands.Commands
         TableLayout IgnoreRow()
         {
             var control = new Drawable { Size = new Size(m_colorbarwidth, m_colorbarheight) };
-            control.BindDataContext(c => c.BackgroundColor, (PelbevioData m) => m.IgnoreColor);
+            control.BindDataContext(c => c.BackgroundColor, (PointDeviationData m) => m.IgnoreColor);
             control.MouseUp += (sender, e) => CallColorPicker("IgnoreColor");
 
             var control2 = new Drawable { Size = new Size(m_colorbarwidth, m_colorbarheight) };
             control2.Paint += (sender, pe) => DrawTopLine(pe.Graphics);
             
             var control3 = new NumericMaskedTextBox<double> { Width = m_editwidth, Height = m_editheight };
-            control3.ValueBinding.BindDataContext((PelbevioData m) => m.IgnoreDistance);
+            control3.ValueBinding.BindDataContext((PointDeviationData m) => m.IgnoreDistance);
 
             var layout = new TableLayout
             {
@@ -333,16 +333,16 @@ namespace Commands.Commands
         GroupBox Statistics()
         {
             var control = new Label();
-            control.TextBinding.BindDataContext((PelbevioData m) => m.PointCountString);
+            control.TextBinding.BindDataContext((PointDeviationData m) => m.PointCountString);
 
             var control2 = new Label();
-            control2.TextBinding.BindDataContext((PelbevioData m) => m.MeanDistanceString);
+            control2.TextBinding.BindDataContext((PointDeviationData m) => m.MeanDistanceString);
 
             var control3 = new Label();
-            control3.TextBinding.BindDataContext((PelbevioData m) => m.MedianDistanceString);
+            control3.TextBinding.BindDataContext((PointDeviationData m) => m.MedianDistanceString);
 
             var control4 = new Label();
-            control4.TextBinding.BindDataContext((PelbevioData m) => m.StandardDeviationString);
+            control4.TextBinding.BindDataContext((PointDeviationData m) => m.StandardDeviationString);
 
             var grp1 = new GroupBox
             {
@@ -369,14 +369,14 @@ namespace Commands.Commands
         GroupBox Options()
         {
             var control = new NumericUpDown();
-            control.ValueBinding.BindDataContext((PelbevioData m) => m.ProximityAngle);
+            control.ValueBinding.BindDataContext((PointDeviationData m) => m.ProximityAngle);
             control.Increment = 1;
             control.Width = m_editwidth;
             control.Height = m_editheight;
             control.MaximumDecimalPlaces = 10;
             
             var control2 = new NumericUpDown();
-            control2.ValueBinding.BindDataContext((PelbevioData m) => m.HairScale);
+            control2.ValueBinding.BindDataContext((PointDeviationData m) => m.HairScale);
             control2.Increment = 1;
             control2.Width = m_editwidth;
             control2.Height = m_editheight;
@@ -385,13 +385,13 @@ namespace Commands.Commands
             var checkBox = new CheckBox {
                 Text = Localization.LocalizeString("Display hair", 255)
             };
-            checkBox.CheckedBinding.BindDataContext((PelbevioData m) => m.ShowHair);
+            checkBox.CheckedBinding.BindDataContext((PointDeviationData m) => m.ShowHair);
 
             var checkBox2 = new CheckBox
             {
                 Text = Localization.LocalizeString("Make hair permanent", 256)
             };
-            checkBox2.CheckedBinding.BindDataContext((PelbevioData m) => m.CreateLines);
+            checkBox2.CheckedBinding.BindDataContext((PointDeviationData m) => m.CreateLines);
 
             var grp1 = new GroupBox
             {
@@ -425,10 +425,10 @@ namespace Commands.Commands
             {
                 m_button.Text = m_start_text;
                 m_contents.Enabled = false;
-                var pelbevio_data = DataContext as PelbevioData;
+                var data = DataContext as PointDeviationData;
                 // Resetting happens only on the way to idle, so counts and statistics shown during
                 // a run are kept until the check ends.
-                if (pelbevio_data != null) pelbevio_data.Reset();
+                if (data != null) data.Reset();
             }
             else
             {
@@ -446,14 +446,14 @@ namespace Commands.Commands
             // handler, the same value OnHostHidden passes.
             m_button_pushed = true;
 
-            var pelbevio_data = DataContext as PelbevioData;
-            if (pelbevio_data == null)
+            var data = DataContext as PointDeviationData;
+            if (data == null)
                 return;
 
             // event handler for when the EndBtn is pushed
             if (m_button.Text == m_end_text)
             {
-                pelbevio_data.Finish(!m_button_pushed);
+                data.Finish(!m_button_pushed);
                 SetMode(true, true);
             }
             else
@@ -468,7 +468,7 @@ namespace Commands.Commands
         }
 
         /// <summary>
-        /// propertyName must name a public Color property of PelbevioData that has both a getter
+        /// propertyName must name a public Color property of PointDeviationData that has both a getter
         /// and a setter; an empty or unknown name returns without opening a picker.
         /// </summary>
         void CallColorPicker(string propertyName)
@@ -476,7 +476,7 @@ namespace Commands.Commands
             if (string.IsNullOrEmpty(propertyName))
                 return;
 
-            var info = typeof(PelbevioData).GetProperty(propertyName);
+            var info = typeof(PointDeviationData).GetProperty(propertyName);
             if (info == null) return;
 
             var method_get = info.GetGetMethod();
@@ -519,14 +519,14 @@ namespace Commands.Commands
         /// </summary>
         public void RhinoDocClosed(RhinoDocObserverArgs e)
         {
-            var pelbevio_data = PointDeviationCommand.Instance.PelbevioData(RhinoDoc.FromRuntimeSerialNumber(e.RuntimeSerialNumber));
-            DataContext = pelbevio_data;
+            var data = PointDeviationCommand.Instance.PointDeviationData(RhinoDoc.FromRuntimeSerialNumber(e.RuntimeSerialNumber));
+            DataContext = data;
 
             // draw hair if necessary
-            if (pelbevio_data != null && 0 < pelbevio_data.PointCount && 0 < pelbevio_data.Objects.Count)
+            if (data != null && 0 < data.PointCount && 0 < data.Objects.Count)
             {
-                pelbevio_data.Display.ClearHairs();
-                pelbevio_data.Apply();
+                data.Display.ClearHairs();
+                data.Apply();
             }
             else
                 SetMode(true, true);

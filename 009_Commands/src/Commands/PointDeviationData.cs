@@ -23,7 +23,7 @@ namespace Commands.Commands
   /// closest-point results and the statistics, and it keeps the display conduit and the saved
   /// settings in step with its properties.
   /// </summary>
-  public class PelbevioData : Rhino.UI.ViewModel
+  public class PointDeviationData : Rhino.UI.ViewModel
   {
 
     readonly uint m_document_run_time_serial_number;
@@ -32,7 +32,7 @@ namespace Commands.Commands
     /// The conduit's hairs are cleared at the start, so a new view model never shows markers left
     /// over from an earlier run.
     /// </summary>
-    public PelbevioData(uint documentRunTimeSerialNumber, DrawPtDeviationHair displayConduit )
+    public PointDeviationData(uint documentRunTimeSerialNumber, DrawPtDeviationHair displayConduit )
     {
       m_document_run_time_serial_number = documentRunTimeSerialNumber;
       Display = displayConduit;
@@ -87,7 +87,7 @@ namespace Commands.Commands
         return;
 
       var found = false;
-      var data = Command.PelbevioData(args.Document);
+      var data = Command.PointDeviationData(args.Document);
       if (data != null)
       {
         for (var i = 0; i < data.Objects.Count && !found; i++)
