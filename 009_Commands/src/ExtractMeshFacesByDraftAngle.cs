@@ -247,7 +247,7 @@ namespace Commands
         Title = title;
 
         Label label = new Eto.Forms.Label { Text = Localization.LocalizeString("Start angle from camera direction", 353), TextAlignment = TextAlignment.Left, VerticalAlignment = VerticalAlignment.Center };
-        var label_index = label;
+        var start_draft_angle_label = label;
         var start_draft_angle_numeric_control = new Eto.Forms.NumericUpDown
         {
           DecimalPlaces = 1,
@@ -258,7 +258,7 @@ namespace Commands
         start_draft_angle_numeric_control.ValueBinding.BindDataContext<ExtractMeshFacesByDraftAngleViewModel>(m => m.StartDraftAngleInDegrees, DualBindingMode.TwoWay);
 
         label = new Eto.Forms.Label { Text = Localization.LocalizeString("End angle from camera direction", 354), TextAlignment = TextAlignment.Left, VerticalAlignment = VerticalAlignment.Center };
-        var label_index1 = label;
+        var end_draft_angle_label = label;
         var end_draft_angle_numeric_control = new Eto.Forms.NumericUpDown
         {
           DecimalPlaces = 1,
@@ -271,16 +271,15 @@ namespace Commands
         CheckBox checkBox = new Eto.Forms.CheckBox { Text = Localization.LocalizeString("Border only", 355) };
         checkBox.CheckedBinding.BindDataContext<ExtractMeshFacesByDraftAngleViewModel>(m => m.GetBorder
           , DualBindingMode.TwoWay);
-        var checkBox1 = checkBox;
 
         TableLayout group = new TableLayout
         {
           Spacing = new Eto.Drawing.Size(7, 5),
           Padding = new Eto.Drawing.Padding(0, 0, 0, 5),
           Rows = {
-            new TableRow(new TableCell(start_draft_angle_numeric_control), new TableCell(label_index)),
-            new TableRow(new TableCell(end_draft_angle_numeric_control), new TableCell(label_index1)),
-            new TableRow(new TableCell(checkBox1), null),
+            new TableRow(new TableCell(start_draft_angle_numeric_control), new TableCell(start_draft_angle_label)),
+            new TableRow(new TableCell(end_draft_angle_numeric_control), new TableCell(end_draft_angle_label)),
+            new TableRow(new TableCell(checkBox), null),
           }
         };
 
