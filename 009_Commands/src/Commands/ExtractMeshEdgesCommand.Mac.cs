@@ -117,23 +117,23 @@ namespace Commands.Commands
         if (Math.Abs(v0.Length) < 1e-12 || Math.Abs(v1.Length) < 1e-12)
           continue;
 
-        double vResult = (v0 * v1) / (v0.Length * v1.Length);
+        double cosine = (v0 * v1) / (v0.Length * v1.Length);
 
         // Rounding can push the cosine slightly past ±1, where Math.Acos returns NaN; clamping
         // keeps parallel faces at 0° and opposite faces at 180°.
-        if (vResult > 1.0)
+        if (cosine > 1.0)
         {
-          vResult = 1.0;
+          cosine = 1.0;
         }
-        else if (vResult < -1.0)
+        else if (cosine < -1.0)
         {
-          vResult = -1.0;
+          cosine = -1.0;
         }
 
-        double vResult2 = Math.Acos(vResult);
+        double angleRadians = Math.Acos(cosine);
 
         // Example: a cosine of 0 gives Acos = π/2 ≈ 1.5708, times 57.2958 = 90°.
-        double angleResultDegrees = (vResult2 * 57.29577951308232);  // 180/PI = 57.29577951308232
+        double angleResultDegrees = (angleRadians * 57.29577951308232);  // 180/PI = 57.29577951308232
 
         if (GreaterThanAngleDegrees <= angleResultDegrees && angleResultDegrees <= LessThanAngleDegrees)
           m_index_array.Add(ei);
@@ -340,15 +340,15 @@ namespace Commands.Commands
                   // Same clamp and conversion as in MakeBreakAngleEdgeList, so a picked edge
                   // reproduces the angle that the filter tests.
                   double cosine = Math.Max(-1.0, Math.Min(1.0, (v0 * v1) / (v0.Length * v1.Length)));
-                  double vResult = Math.Acos(cosine);
+                  double angleRadians = Math.Acos(cosine);
 
                   if (bGreaterThan)
                   {
-                    GreaterThanAngleDegrees = (vResult * 57.29577951308232);  // 180/PI = 57.29577951308232
+                    GreaterThanAngleDegrees = (angleRadians * 57.29577951308232);  // 180/PI = 57.29577951308232
                   }
                   else
                   {
-                    LessThanAngleDegrees = (vResult * 57.29577951308232);  // 180/PI = 57.29577951308232
+                    LessThanAngleDegrees = (angleRadians * 57.29577951308232);  // 180/PI = 57.29577951308232
                   }
                 }
 
