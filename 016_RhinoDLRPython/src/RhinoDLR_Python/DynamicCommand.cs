@@ -117,10 +117,10 @@ namespace RhinoDLR_Python
       if (string.IsNullOrEmpty(code)) return false;
       int rhinocommand = code.StartsWith("__rhinocommand__") ? 0 : code.IndexOf("\n__rhinocommand__", StringComparison.Ordinal);
       if (rhinocommand < 0) return false;
-      int quote = code.IndexOf('\'', rhinocommand);
-      int quote2 = code.IndexOf('"', rhinocommand);
-      bool usingSingleQuote = (quote > 0 && (quote2 < 0 || quote < quote2));
-      rhinocommand = usingSingleQuote ? quote : quote2;
+      int singleQuote = code.IndexOf('\'', rhinocommand);
+      int doubleQuote = code.IndexOf('"', rhinocommand);
+      bool usingSingleQuote = (singleQuote > 0 && (doubleQuote < 0 || singleQuote < doubleQuote));
+      rhinocommand = usingSingleQuote ? singleQuote : doubleQuote;
       if (rhinocommand < 0) return false;
       rhinocommand++;
       int end = usingSingleQuote ? code.IndexOf('\'', rhinocommand) : code.IndexOf('"', rhinocommand);
