@@ -17,8 +17,8 @@ internal static class RhinoBuildConstants
   {
     get
     {
-      // The registry path is built from major version 5 with a ".0" suffix.
-      return string.Format("Software\\TelteRa\\Rhinoceros\\{0}.0", 5);
+      // The registry path is built from MAJOR_VERSION with a ".0" suffix.
+      return string.Format("Software\\TelteRa\\Rhinoceros\\{0}.0", MAJOR_VERSION);
     }
   }
 }
