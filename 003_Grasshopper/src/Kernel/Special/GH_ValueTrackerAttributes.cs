@@ -238,35 +238,35 @@ namespace Grasshopper.Kernel.Special
             {
                 return;
             }
-            double num = 0.0;
-            double num2 = 0.0;
+            double min = 0.0;
+            double max = 0.0;
             if (Owner.m_autodomain || !Owner.m_domain.IsValid)
             {
-                num = Owner.Recording.MinimumValue;
-                num2 = Owner.Recording.MaximumValue;
+                min = Owner.Recording.MinimumValue;
+                max = Owner.Recording.MaximumValue;
             }
             else
             {
-                num = Owner.m_domain.Min;
-                num2 = Owner.m_domain.Max;
+                min = Owner.m_domain.Min;
+                max = Owner.m_domain.Max;
             }
             // An empty or reversed range is widened to its midpoint plus or minus 1, avoiding
             // division by zero. A range of 5 to 5 becomes 4 to 6.
-            if (num >= num2)
+            if (min >= max)
             {
-                double num3 = 0.5 * (num + num2);
-                num = num3 - 1.0;
-                num2 = num3 + 1.0;
+                double mid = 0.5 * (min + max);
+                min = mid - 1.0;
+                max = mid + 1.0;
             }
-            double num4 = 1.0 / (num2 - num);
+            double scale = 1.0 / (max - min);
             long ticks = DateTime.Now.Ticks;
             // Period is in seconds and a tick is 100 ns, so a second is 10,000,000 ticks. A period
             // of 10 starts the window 100,000,000 ticks ago.
-            long num5 = ticks - Owner.Period * 10000000L;
+            long start = ticks - Owner.Period * 10000000L;
             int count = Owner.Recording.Count;
-            int num6 = Owner.Recording[0].m_data.Length;
-            GraphPath[] array = new GraphPath[num6];
-            for (int i = 0; i <= num6 - 1; i++)
+            int graphCount = Owner.Recording[0].m_data.Length;
+            GraphPath[] array = new GraphPath[graphCount];
+            for (int i = 0; i <= graphCount - 1; i++)
             {
                 // One extra point per graph holds the stretch to the right edge.
                 array[i] = new GraphPath(count + 1);
@@ -274,17 +274,17 @@ namespace Grasshopper.Kernel.Special
             for (int j = 0; j <= count - 1; j++)
             {
                 GH_ValueTracker.VT_DataPoint vT_DataPoint = Owner.Recording[j];
-                double num7 = ((double)(vT_DataPoint.m_time - num5) / (double)(ticks - num5));
-                float x = Convert.ToSingle(rec.Left + num7 * rec.Width);
-                for (int k = 0; k <= num6 - 1; k++)
+                double fraction = ((double)(vT_DataPoint.m_time - start) / (double)(ticks - start));
+                float x = Convert.ToSingle(rec.Left + fraction * rec.Width);
+                for (int k = 0; k <= graphCount - 1; k++)
                 {
-                    double val = (vT_DataPoint.m_data[k] - num) * num4;
+                    double val = (vT_DataPoint.m_data[k] - min) * scale;
                     float y = Convert.ToSingle(rec.Bottom - val * rec.Height);
                     array[k].m_data[j].X = x;
                     array[k].m_data[j].Y = y;
                 }
             }
-            for (int l = 0; l <= num6 - 1; l++)
+            for (int l = 0; l <= graphCount - 1; l++)
             {
                 // The last point goes 5 px past the right edge at the newest Y, so the line
                 // reaches the edge and goes past the clip.
@@ -301,7 +301,7 @@ namespace Grasshopper.Kernel.Special
             float width = 1f;
             Pen pen = new Pen(color, width);
             pen.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
-            for (int m = 0; m <= num6 - 1; m++)
+            for (int m = 0; m <= graphCount - 1; m++)
             {
                 G.DrawLines(pen, array[m].m_data);
             }
@@ -315,12 +315,12 @@ namespace Grasshopper.Kernel.Special
             long t = ticks - Owner.Period * 10000000L;
             // Markers are aligned to the start of the current hour, so they stay at fixed clock
             // times.
-            long num = new DateTime(now.Year, now.Month, now.Day, now.Hour, 0, 0).Ticks;
-            long num2 = Owner.Period * 10000000L;
-            long num3 = ((ticks - num) / num2);
+            long hourStart = new DateTime(now.Year, now.Month, now.Day, now.Hour, 0, 0).Ticks;
+            long period = Owner.Period * 10000000L;
+            long periods = ((ticks - hourStart) / period);
             // Rounds now down to the latest whole period since the hour. With a 60 s period at
             // 10:07:45, t2 is 10:07:00.
-            long t2 = num + num3 * num2;
+            long t2 = hourStart + periods * period;
             int x = MapOntoTimeLine(t, ticks, t2, rec);
             G.DrawLine(Pens.DarkRed, x, rec.Top, x, rec.Bottom);
             Pen pen = new Pen(Color.FromArgb(30, Color.Black), 1f);
@@ -328,23 +328,23 @@ namespace Grasshopper.Kernel.Special
             {
                 // Minor grid lines fall at tenths of a period either side of the marker, stopping
                 // at the plot edges.
-                long t3 = t2 + Convert.ToInt64(0.1 * (double)i * (double)num2);
-                float num4 = MapOntoTimeLineSmooth(t, ticks, t3, rec);
-                if (num4 >= rec.Right)
+                long t3 = t2 + Convert.ToInt64(0.1 * (double)i * (double)period);
+                float lineX = MapOntoTimeLineSmooth(t, ticks, t3, rec);
+                if (lineX >= rec.Right)
                 {
                     break;
                 }
-                G.DrawLine(pen, num4, rec.Top, num4, rec.Bottom);
+                G.DrawLine(pen, lineX, rec.Top, lineX, rec.Bottom);
             }
             for (int j = -1; j >= -9; j += -1)
             {
-                long t3 = t2 + Convert.ToInt64(0.1 * (double)j * (double)num2);
-                float num5 = MapOntoTimeLineSmooth(t, ticks, t3, rec);
-                if (num5 <= rec.Left)
+                long t3 = t2 + Convert.ToInt64(0.1 * (double)j * (double)period);
+                float lineX = MapOntoTimeLineSmooth(t, ticks, t3, rec);
+                if (lineX <= rec.Left)
                 {
                     break;
                 }
-                G.DrawLine(pen, num5, rec.Top, num5, rec.Bottom);
+                G.DrawLine(pen, lineX, rec.Top, lineX, rec.Bottom);
             }
             pen.Dispose();
             GH_GraphicsUtil.RenderBalloonTag(G, new DateTime(t2).ToLongTimeString(), new PointF(x, rec.Bottom), rec);
