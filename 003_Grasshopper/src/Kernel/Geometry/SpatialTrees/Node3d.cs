@@ -1616,27 +1616,27 @@ namespace Grasshopper.Kernel.Geometry.SpatialTrees
     /// </summary>
     private class NodeIterator : IEnumerator<Node3d<T>>
     {
-      Node3d<T> m_node0;
-      Node3d<T> m_node1;
+      Node3d<T> m_start;
+      Node3d<T> m_current;
       bool m_omitStructural;
       internal NodeIterator(Node3d<T> node, bool omitStructural)
       {
-        this.m_node0 = node;
-        this.m_node1 = null;
+        this.m_start = node;
+        this.m_current = null;
         this.m_omitStructural = omitStructural;
       }
       public Node3d<T> Current
       {
         get
         {
-          return this.m_node1;
+          return this.m_current;
         }
       }
       public object Current1
       {
         get
         {
-          return this.m_node1;
+          return this.m_current;
         }
       }
 
@@ -1652,26 +1652,26 @@ namespace Grasshopper.Kernel.Geometry.SpatialTrees
       {
         // On the first call the walk starts at the first leaf. If none exists the walk falls back
         // to the start node alone, which is then also the end, as the check below shows.
-        if (m_node1 == null)
+        if (m_current == null)
         {
-          m_node1 = m_node0.GetFirstLeaf();
-          if (m_node1 == null) { m_node1 = m_node0; }
+          m_current = m_start.GetFirstLeaf();
+          if (m_current == null) { m_current = m_start; }
           // With omitStructural set, an empty first node is passed over and the walk moves on to
           // the next node.
-          if (!m_omitStructural || (m_node1.m_indices != null)) { return true; }
+          if (!m_omitStructural || (m_current.m_indices != null)) { return true; }
         }
         // Reaching the start node means the walk has come back up to where it began, so the
         // enumeration ends.
-        if (ReferenceEquals(this.m_node1, this.m_node0)) { return false; }
+        if (ReferenceEquals(this.m_current, this.m_start)) { return false; }
         while (true)
         {
-          Node3d<T> p = m_node1.NextNode;
+          Node3d<T> p = m_current.NextNode;
           if (p == null) { return false; }
-          m_node1 = p;
-          if (m_omitStructural && (m_node1.m_indices == null))
+          m_current = p;
+          if (m_omitStructural && (m_current.m_indices == null))
           {
             // keep reading, unless the walk is back at the start node
-            if (ReferenceEquals(m_node1, m_node0)) { return false; }
+            if (ReferenceEquals(m_current, m_start)) { return false; }
           }
           else
           {
@@ -1683,7 +1683,7 @@ namespace Grasshopper.Kernel.Geometry.SpatialTrees
 
       public void Reset()
       {
-        m_node1 = null;
+        m_current = null;
       }
 
 
