@@ -36,7 +36,7 @@ namespace Grasshopper.Kernel.Types
 
     public override IGH_Goo Duplicate()
     {
-      return (IGH_Goo) this.DuplicateObject();
+      return this.DuplicateObject();
     }
     /// <summary>
     /// Goo values are deep-duplicated through their own Duplicate. Any other value is shared by
@@ -47,12 +47,12 @@ namespace Grasshopper.Kernel.Types
       if (this.m_value == null)
         return new GH_ObjectWrapper();
       if (this.m_value is IGH_Goo)
-        return new GH_ObjectWrapper((object) ((IGH_Goo) this.m_value).Duplicate());
+        return new GH_ObjectWrapper(((IGH_Goo) this.m_value).Duplicate());
       return new GH_ObjectWrapper(this.m_value);
     }
     public override IGH_GooProxy EmitProxy()
     {
-      return (IGH_GooProxy) new GH_ObjectWrapper.GH_GenericProxy(this);
+      return new GH_ObjectWrapper.GH_GenericProxy(this);
     }
     /// <summary>
     /// Never fails. Anything GH_Convert.ToGoo cannot turn into goo is stored as it is.
@@ -61,7 +61,7 @@ namespace Grasshopper.Kernel.Types
     {
       IGH_Goo goo = GH_Convert.ToGoo(source);
       if (goo != null)
-        this.m_value = (object) goo;
+        this.m_value = goo;
       else
         this.m_value = source;
       return true;
@@ -195,7 +195,7 @@ namespace Grasshopper.Kernel.Types
     /// </summary>
     public override bool Read(GH_IReader reader)
     {
-      this.m_value = (object) null;
+      this.m_value = null;
       // An unsupported item type stops the read with false, and m_value keeps whatever an earlier
       // item set.
       if (reader.ItemCount == 0)
@@ -207,53 +207,53 @@ namespace Grasshopper.Kernel.Types
           // Only byte and int32 become GH_Integer; int64, single, double and decimal all become
           // GH_Number.
           if (ghItem.Type == GH_Types.gh_bool)
-            this.m_value = (object) new GH_Boolean(ghItem._bool);
+            this.m_value = new GH_Boolean(ghItem._bool);
           else if (ghItem.Type == GH_Types.gh_byte)
-            this.m_value = (object) new GH_Integer((int) ghItem._byte);
+            this.m_value = new GH_Integer((int) ghItem._byte);
           else if (ghItem.Type == GH_Types.gh_int32)
-            this.m_value = (object) new GH_Integer(ghItem._int32);
+            this.m_value = new GH_Integer(ghItem._int32);
           else if (ghItem.Type == GH_Types.gh_int64)
-            this.m_value = (object) new GH_Number((double) ghItem._int64);
+            this.m_value = new GH_Number((double) ghItem._int64);
           else if (ghItem.Type == GH_Types.gh_single)
-            this.m_value = (object) new GH_Number((double) ghItem._single);
+            this.m_value = new GH_Number((double) ghItem._single);
           else if (ghItem.Type == GH_Types.gh_double)
-            this.m_value = (object) new GH_Number(ghItem._double);
+            this.m_value = new GH_Number(ghItem._double);
           else if (ghItem.Type == GH_Types.gh_decimal)
-            this.m_value = (object) new GH_Number((double) ghItem._decimal);
+            this.m_value = new GH_Number((double) ghItem._decimal);
           else if (ghItem.Type == GH_Types.gh_date)
-            this.m_value = (object) new GH_Time(ghItem._date);
+            this.m_value = new GH_Time(ghItem._date);
           else if (ghItem.Type == GH_Types.gh_guid)
-            this.m_value = (object) new GH_Guid(ghItem._guid);
+            this.m_value = new GH_Guid(ghItem._guid);
           else if (ghItem.Type == GH_Types.gh_string)
-            this.m_value = (object) new GH_String(ghItem._string);
+            this.m_value = new GH_String(ghItem._string);
           else if (ghItem.Type == GH_Types.gh_version)
-            this.m_value = (object) new GH_String(ghItem._version.ToString());
+            this.m_value = new GH_String(ghItem._version.ToString());
           else if (ghItem.Type == GH_Types.gh_drawing_color)
-            this.m_value = (object) new GH_Colour(ghItem._drawing_color);
+            this.m_value = new GH_Colour(ghItem._drawing_color);
           else if (ghItem.Type == GH_Types.gh_drawing_point)
-            this.m_value = (object) new GH_Point(new Point3d((double) ghItem._drawing_point.X, (double) ghItem._drawing_point.Y, 0.0));
+            this.m_value = new GH_Point(new Point3d((double) ghItem._drawing_point.X, (double) ghItem._drawing_point.Y, 0.0));
           else if (ghItem.Type == GH_Types.gh_drawing_pointf)
-            this.m_value = (object) new GH_Point(new Point3d((double) ghItem._drawing_pointf.X, (double) ghItem._drawing_pointf.Y, 0.0f));
+            this.m_value = new GH_Point(new Point3d((double) ghItem._drawing_pointf.X, (double) ghItem._drawing_pointf.Y, 0.0f));
           else if (ghItem.Type == GH_Types.gh_drawing_rectangle)
             return false;
           else if (ghItem.Type == GH_Types.gh_drawing_rectanglef)
             return false;
           else if (ghItem.Type == GH_Types.gh_drawing_size)
-            this.m_value = (object) new GH_Vector(new Vector3d((double) ghItem._drawing_size.Width, (double) ghItem._drawing_size.Height, 0.0));
+            this.m_value = new GH_Vector(new Vector3d((double) ghItem._drawing_size.Width, (double) ghItem._drawing_size.Height, 0.0));
           else if (ghItem.Type == GH_Types.gh_drawing_sizef)
-            this.m_value = (object) new GH_Vector(new Vector3d((double) ghItem._drawing_sizef.Width, (double) ghItem._drawing_sizef.Height, 0.0f));
+            this.m_value = new GH_Vector(new Vector3d((double) ghItem._drawing_sizef.Width, (double) ghItem._drawing_sizef.Height, 0.0f));
           else if (ghItem.Type == GH_Types.gh_interval1d)
-            this.m_value = (object) new GH_Interval(new Interval(ghItem._interval1d.a, ghItem._interval1d.b));
+            this.m_value = new GH_Interval(new Interval(ghItem._interval1d.a, ghItem._interval1d.b));
           else if (ghItem.Type == GH_Types.gh_interval2d)
-            this.m_value = (object) new GH_Interval2D(new UVInterval(new Interval(ghItem._interval2d.u.a, ghItem._interval2d.u.b), new Interval(ghItem._interval2d.v.a, ghItem._interval2d.v.b)));
+            this.m_value = new GH_Interval2D(new UVInterval(new Interval(ghItem._interval2d.u.a, ghItem._interval2d.u.b), new Interval(ghItem._interval2d.v.a, ghItem._interval2d.v.b)));
           else if (ghItem.Type == GH_Types.gh_point2d)
-            this.m_value = (object) new GH_Point(new Point3d((double) ghItem._point2d.x, (double) ghItem._point2d.y, 0.0f));
+            this.m_value = new GH_Point(new Point3d(ghItem._point2d.x, ghItem._point2d.y, 0.0f));
           else if (ghItem.Type == GH_Types.gh_point3d)
-            this.m_value = (object) new GH_Point(new Point3d((double) ghItem._point3d.x, (double) ghItem._point3d.y, (double) ghItem._point3d.z));
+            this.m_value = new GH_Point(new Point3d(ghItem._point3d.x, ghItem._point3d.y, ghItem._point3d.z));
           else if (ghItem.Type == GH_Types.gh_point4d)
-            this.m_value = (object) new GH_Point(new Point3d((double) ghItem._point4d.x, (double) ghItem._point4d.y, (double) ghItem._point4d.z));
+            this.m_value = new GH_Point(new Point3d(ghItem._point4d.x, ghItem._point4d.y, ghItem._point4d.z));
           else if (ghItem.Type == GH_Types.gh_line)
-            this.m_value = (object) new GH_Line(new Line(new Point3d((double) ghItem._line.A.x, (double) ghItem._line.A.y, (double) ghItem._line.A.z), new Point3d((double) ghItem._line.B.x, (double) ghItem._line.B.y, (double) ghItem._line.B.z)));
+            this.m_value = new GH_Line(new Line(new Point3d(ghItem._line.A.x, ghItem._line.A.y, ghItem._line.A.z), new Point3d(ghItem._line.B.x, ghItem._line.B.y, ghItem._line.B.z)));
           else if (ghItem.Type == GH_Types.gh_boundingbox)
             return false;
           else if (ghItem.Type == GH_Types.unset)
@@ -281,7 +281,7 @@ namespace Grasshopper.Kernel.Types
       {
         get
         {
-          return (IGH_Goo) this.m_data;
+          return this.m_data;
         }
       }
       public bool Valid
@@ -320,7 +320,7 @@ namespace Grasshopper.Kernel.Types
       {
         get
         {
-          return (string) null;
+          return null;
         }
         set
         {
