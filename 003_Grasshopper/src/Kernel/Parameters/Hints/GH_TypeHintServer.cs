@@ -254,7 +254,7 @@ namespace Grasshopper.Kernel.Parameters.Hints
   } // end GH_BooleanHint_VB
 
   /// <summary>
-  /// Integer hint for VB.NET style (Integer) integers (and S.D.K_Int32 counterparts).
+  /// Integer hint for VB.NET style (Integer) integers (and System.Int32 counterparts).
   /// </summary>
   public class GH_IntegerHint_VB : IGH_TypeHint
   {
@@ -297,7 +297,7 @@ namespace Grasshopper.Kernel.Parameters.Hints
   } // end GH_IntegerHint_VB
 
   /// <summary>
-  /// Double hint for VB style (Double) doubles (and S.D.K_Double counterparts).
+  /// Double hint for VB style (Double) doubles (and System.Double counterparts).
   /// </summary>
   public class GH_DoubleHint_VB : IGH_TypeHint
   {
@@ -340,7 +340,7 @@ namespace Grasshopper.Kernel.Parameters.Hints
   } // end GH_DoubleHint_VB
 
   /// <summary>
-  /// String hint for VB style (String) strings (and S.D.K_String counterparts).
+  /// String hint for VB style (String) strings (and System.String counterparts).
   /// </summary>
   public class GH_StringHint_VB : IGH_TypeHint
   {
@@ -425,7 +425,7 @@ namespace Grasshopper.Kernel.Parameters.Hints
   } // end GH_BooleanHint_CS
 
   /// <summary>
-  /// Integer hint for C# style (int) integers (and S.D.K_Int32 counterparts).
+  /// Integer hint for C# style (int) integers (and System.Int32 counterparts).
   /// </summary>
   public class GH_IntegerHint_CS : IGH_TypeHint
   {
@@ -468,7 +468,7 @@ namespace Grasshopper.Kernel.Parameters.Hints
   } // end GH_IntegerHint_CS
 
   /// <summary>
-  /// Double hint for C# style (double) doubles (and S.D.K_Double counterparts).
+  /// Double hint for C# style (double) doubles (and System.Double counterparts).
   /// </summary>
   public class GH_DoubleHint_CS : IGH_TypeHint
   {
@@ -509,7 +509,7 @@ namespace Grasshopper.Kernel.Parameters.Hints
   } // end GH_DoubleHint_CS
 
   /// <summary>
-  /// String hint for C# style (string) strings (and S.D.K_String counterparts).
+  /// String hint for C# style (string) strings (and System.String counterparts).
   /// </summary>
   public class GH_StringHint_CS : IGH_TypeHint
   {
