@@ -233,7 +233,7 @@ namespace Grasshopper.Kernel.Special
 		{
 			if (m_recording == null) return;
 			// Cutoff in ticks: a 10 s period subtracts 100,000,000 ticks from now.
-			long tr = DateTime.Now.Ticks - (m_period * 10000000L);
+			long tr = DateTime.Now.Ticks - (m_period * TimeSpan.TicksPerSecond);
 
 			for (int i = 0; i < m_recording.Count; i++)
 			{

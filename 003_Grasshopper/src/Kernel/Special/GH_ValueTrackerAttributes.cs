@@ -262,7 +262,7 @@ namespace Grasshopper.Kernel.Special
             long ticks = DateTime.Now.Ticks;
             // Period is in seconds and a tick is 100 ns, so a second is 10,000,000 ticks. A period
             // of 10 starts the window 100,000,000 ticks ago.
-            long start = ticks - Owner.Period * 10000000L;
+            long start = ticks - Owner.Period * TimeSpan.TicksPerSecond;
             int count = Owner.Recording.Count;
             int graphCount = Owner.Recording[0].m_data.Length;
             GraphPath[] array = new GraphPath[graphCount];
@@ -312,11 +312,11 @@ namespace Grasshopper.Kernel.Special
         {
             DateTime now = DateTime.Now;
             long ticks = now.Ticks;
-            long t = ticks - Owner.Period * 10000000L;
+            long t = ticks - Owner.Period * TimeSpan.TicksPerSecond;
             // Markers are aligned to the start of the current hour, so they stay at fixed clock
             // times.
             long hourStart = new DateTime(now.Year, now.Month, now.Day, now.Hour, 0, 0).Ticks;
-            long period = Owner.Period * 10000000L;
+            long period = Owner.Period * TimeSpan.TicksPerSecond;
             long periods = ((ticks - hourStart) / period);
             // Rounds now down to the latest whole period since the hour. With a 60 s period at
             // 10:07:45, t2 is 10:07:00.
