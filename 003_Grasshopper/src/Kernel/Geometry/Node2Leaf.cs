@@ -124,7 +124,7 @@ namespace Grasshopper.Kernel.Geometry
             }
             else
             {
-                int i0 = 0;
+                int remaining = 0;
                 for (int i = 0; i < index_subset.Count; i++)
                 {
                     int k = index_subset[i];
@@ -136,10 +136,10 @@ namespace Grasshopper.Kernel.Geometry
                     if (Contains(node.x, node.y))
                         m_nodes.Add(k);
                     else
-                        index_subset[i0++] = k;
+                        index_subset[remaining++] = k;
                 }
-                if (i0 < index_subset.Count)
-                    index_subset.RemoveRange(i0, index_subset.Count - i0);
+                if (remaining < index_subset.Count)
+                    index_subset.RemoveRange(remaining, index_subset.Count - remaining);
             }
 
             // Splitting stops once the squared diagonal falls below 1e-8, so coincident points share

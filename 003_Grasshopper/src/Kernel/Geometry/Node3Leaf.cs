@@ -100,7 +100,7 @@ namespace Grasshopper.Kernel.Geometry
             else
             {
                 int end = index_subset.Count - 1;
-                int i0 = 0;
+                int remaining = 0;
                 int k = 0;
                 for (int i = 0; i <= end; i++)
                 {
@@ -119,14 +119,14 @@ namespace Grasshopper.Kernel.Geometry
                     {
                         // Compacts the unclaimed indices to the front in place, keeping their
                         // order.
-                        index_subset[i0] = k;
-                        i0++;
+                        index_subset[remaining] = k;
+                        remaining++;
                     }
                 }
-                if (i0 < index_subset.Count)
+                if (remaining < index_subset.Count)
                 {
-                    if (i0 == 0) { index_subset.Clear(); }
-                    else { index_subset.RemoveRange(i0, index_subset.Count-i0); }
+                    if (remaining == 0) { index_subset.Clear(); }
+                    else { index_subset.RemoveRange(remaining, index_subset.Count-remaining); }
                 }
             }
 
