@@ -278,25 +278,25 @@ namespace Grasshopper.Kernel.Parameters
     }
 
     /// <summary>
-    /// Replaces whole-token occurrences of var0 with var1 outside double quotes, ignoring case.
-    /// Null or empty input, an empty name, identical names, or a var0 with spaces returns the
-    /// expression unchanged; spaces are stripped from var1.
+    /// Replaces whole-token occurrences of oldName with newName outside double quotes, ignoring case.
+    /// Null or empty input, an empty name, identical names, or an oldName with spaces returns the
+    /// expression unchanged; spaces are stripped from newName.
     /// </summary>
-    public static string ReplaceExpressionVariable(string expression, string var0, string var1)
+    public static string ReplaceExpressionVariable(string expression, string oldName, string newName)
     {
       if (expression == null) return null;
       if (expression.Length == 0) return string.Empty;
-      if (string.IsNullOrEmpty(var0)) return expression;
-      if (string.IsNullOrEmpty(var1)) return expression;
-      if (var0.Equals(var1, StringComparison.Ordinal)) return expression;
-      if (var0.Contains(" ")) return expression;
+      if (string.IsNullOrEmpty(oldName)) return expression;
+      if (string.IsNullOrEmpty(newName)) return expression;
+      if (oldName.Equals(newName, StringComparison.Ordinal)) return expression;
+      if (oldName.Contains(" ")) return expression;
 
-      var1 = var1.Replace(" ", string.Empty);
+      newName = newName.Replace(" ", string.Empty);
 
       //Find all single-length variables in the expression.
       expression = " " + expression + " ";
       List<bool> mask = SmartReplaceMask(expression);
-      SmartReplace(ref expression, mask, var0, var1);
+      SmartReplace(ref expression, mask, oldName, newName);
       expression = expression.Substring(1, expression.Length - 2);  //Remove padding
       return expression;
     }
@@ -403,19 +403,19 @@ namespace Grasshopper.Kernel.Parameters
       return results;
     }
     /// <summary>
-    /// Replaces the first occurrence of var0 that is fully masked and has unmasked neighbours, then
-    /// recurses on the edited string. The mask entries for var1 are set to false so the replacement
-    /// is never matched again. For example, "a+ab" with var0 "a" and var1 "x" becomes "x+ab".
+    /// Replaces the first occurrence of oldName that is fully masked and has unmasked neighbours, then
+    /// recurses on the edited string. The mask entries for newName are set to false so the replacement
+    /// is never matched again. For example, "a+ab" with oldName "a" and newName "x" becomes "x+ab".
     /// </summary>
-    private static bool SmartReplace(ref string expression, List<bool> mask, string var0, string var1)
+    private static bool SmartReplace(ref string expression, List<bool> mask, string oldName, string newName)
     {
       int idx = -1;
       while (true)
       {
-        idx = expression.IndexOf(var0, idx + 1, StringComparison.OrdinalIgnoreCase);
+        idx = expression.IndexOf(oldName, idx + 1, StringComparison.OrdinalIgnoreCase);
         if (idx < 0) return false;  //Nothing found, bail.
         var isToken = true;
-        for (int i = idx; i <= idx + (var0.Length - 1); i++)
+        for (int i = idx; i <= idx + (oldName.Length - 1); i++)
         {
           if (!mask[i])
           {
@@ -431,7 +431,7 @@ namespace Grasshopper.Kernel.Parameters
         if (!mask[idx - 1])
         {
           //Previous character may NOT be a math symbol...
-          if (!mask[idx + var0.Length])
+          if (!mask[idx + oldName.Length])
           {
             // Found a match
             break;
@@ -441,14 +441,14 @@ namespace Grasshopper.Kernel.Parameters
 
       //We found a match!  WOOHOO!  Let's clean up the string.
       var prev = expression.Substring(0, idx);
-      var next = expression.Substring(idx + var0.Length);
-      expression = prev + var1 + next;
+      var next = expression.Substring(idx + oldName.Length);
+      expression = prev + newName + next;
 
-      mask.RemoveRange(idx, var0.Length);
-      for (int k = 1; k <= var1.Length; k++)
+      mask.RemoveRange(idx, oldName.Length);
+      for (int k = 1; k <= newName.Length; k++)
         mask.Insert(idx, false); //Fill empty spaces with false.
 
-      SmartReplace(ref expression, mask, var0, var1);  //Remove more matches, recursively.
+      SmartReplace(ref expression, mask, oldName, newName);  //Remove more matches, recursively.
       return true; //Done.
     }
   }
