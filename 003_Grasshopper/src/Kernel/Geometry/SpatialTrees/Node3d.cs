@@ -1550,7 +1550,7 @@ namespace Grasshopper.Kernel.Geometry.SpatialTrees
       attrib.ColorSource = Rhino.DocObjects.ObjectColorSource.ColorFromObject;
       // The colour follows depth as a fraction of MaximumDepth, so the root takes the gradient's
       // start colour and depth 32 its end.
-      attrib.ObjectColor = static_AddToRhinoDocument_Gradient.ColourAt((double)NodeDepth / (double)MaximumDepth);
+      attrib.ObjectColor = m_depthGradient.ColourAt((double)NodeDepth / (double)MaximumDepth);
 
       // Marks each of the eight box corners with three ticks, each 10% of the edge length along
       // the three edges that meet there, instead of drawing full edges.
@@ -1603,9 +1603,9 @@ namespace Grasshopper.Kernel.Geometry.SpatialTrees
     }
 
     /// <summary>
-    /// Despite the name this is an instance field, so every node allocates its own gradient.
+    /// An instance field, so every node allocates its own gradient.
     /// </summary>
-    Grasshopper.GUI.Gradient.GH_Gradient static_AddToRhinoDocument_Gradient = Grasshopper.GUI.Gradient.GH_Gradient.Heat();
+    Grasshopper.GUI.Gradient.GH_Gradient m_depthGradient = Grasshopper.GUI.Gradient.GH_Gradient.Heat();
     #endregion
 
 
