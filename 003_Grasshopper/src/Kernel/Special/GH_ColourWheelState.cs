@@ -514,9 +514,9 @@ namespace Grasshopper.Kernel.Special
           return satrail.PointAt(dd_s0);
 
         case GH_ColourWheelGrip.SatMax:
-          Arc samaail = this.SaturationRail;
-          double dd_s1 = samaail.AngleDomain.ParameterAt(this.m_saturation.T1);
-          return samaail.PointAt(dd_s1);
+          Arc satMaxRail = this.SaturationRail;
+          double dd_s1 = satMaxRail.AngleDomain.ParameterAt(this.m_saturation.T1);
+          return satMaxRail.PointAt(dd_s1);
 
         case GH_ColourWheelGrip.LumMin:
           Arc lumrail = this.LuminanceRail;
@@ -524,9 +524,9 @@ namespace Grasshopper.Kernel.Special
           return lumrail.PointAt(dd_l0);
 
         case GH_ColourWheelGrip.LumMax:
-          Arc lumail = this.LuminanceRail;
-          double dd_l1 = lumail.AngleDomain.ParameterAt(this.m_luminance.T1);
-          return lumail.PointAt(dd_l1);
+          Arc lumMaxRail = this.LuminanceRail;
+          double dd_l1 = lumMaxRail.AngleDomain.ParameterAt(this.m_luminance.T1);
+          return lumMaxRail.PointAt(dd_l1);
 
         default:
           return Point3d.Unset;
