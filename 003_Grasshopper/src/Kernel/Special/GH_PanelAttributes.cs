@@ -151,10 +151,10 @@ namespace Grasshopper.Kernel.Special
                 var segmentBounds = contentBounds;
                 segmentBounds.Width -= 8;
 
-                var entryAlingment = Alignment;
+                var entryAlignment = Alignment;
 
                 StringFormat textFormat = new StringFormat();
-                textFormat.Alignment = entryAlingment;
+                textFormat.Alignment = entryAlignment;
                 textFormat.LineAlignment = StringAlignment.Center;
                 textFormat.Trimming = StringTrimming.EllipsisCharacter;
 
