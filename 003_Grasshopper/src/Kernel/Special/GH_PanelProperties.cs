@@ -237,11 +237,11 @@ namespace Grasshopper.Kernel.Special
       // Italic are written only when true.
       if (m_font != null)
       {
-        GH_IWriter fonthunk = chunk.CreateChunk("Font");
-        fonthunk.SetString("Family", m_font.FontFamily.Name);
-        fonthunk.SetSingle("Size", m_font.SizeInPoints);
-        if (m_font.Bold) fonthunk.SetBoolean("Bold", m_font.Bold);
-        if (m_font.Italic) fonthunk.SetBoolean("Italic", m_font.Italic);
+        GH_IWriter fontChunk = chunk.CreateChunk("Font");
+        fontChunk.SetString("Family", m_font.FontFamily.Name);
+        fontChunk.SetSingle("Size", m_font.SizeInPoints);
+        if (m_font.Bold) fontChunk.SetBoolean("Bold", m_font.Bold);
+        if (m_font.Italic) fontChunk.SetBoolean("Italic", m_font.Italic);
       }
 
       return true;
@@ -271,16 +271,16 @@ namespace Grasshopper.Kernel.Special
       if (chunk.ItemExists("StreamPath"))
         this.StreamPath = chunk.GetString("StreamPath");
 
-      GH_IReader fonthunk = chunk.FindChunk("Font");
+      GH_IReader fontChunk = chunk.FindChunk("Font");
       // Also accepts a Font chunk placed at the parent level.
-      if (fonthunk == null) fonthunk = reader.FindChunk("Font");
-      if (fonthunk != null)
+      if (fontChunk == null) fontChunk = reader.FindChunk("Font");
+      if (fontChunk != null)
       {
-        string family = fonthunk.GetString("Family");
-        float size = fonthunk.GetSingle("Size");
+        string family = fontChunk.GetString("Family");
+        float size = fontChunk.GetSingle("Size");
         bool bold = false, italic = false;
-        fonthunk.TryGetBoolean("Bold", ref bold);
-        fonthunk.TryGetBoolean("Italic", ref italic);
+        fontChunk.TryGetBoolean("Bold", ref bold);
+        fontChunk.TryGetBoolean("Italic", ref italic);
 
         FontStyle style = FontStyle.Regular;
         if (bold) style |= FontStyle.Bold;
@@ -321,15 +321,15 @@ namespace Grasshopper.Kernel.Special
       else if (reader.ItemExists("ContentAlign"))
         this.Alignment = (GH_Panel.Alignment)reader.GetInt32("ContentAlign");
 
-      GH_IReader fonthunk = reader.FindChunk("Font");
-      if (fonthunk != null)
+      GH_IReader fontChunk = reader.FindChunk("Font");
+      if (fontChunk != null)
       {
-        string family = fonthunk.GetString("Family");
-        float size = fonthunk.GetSingle("Size");
+        string family = fontChunk.GetString("Family");
+        float size = fontChunk.GetSingle("Size");
         // Here Bold and Italic are read as required items, unlike Read, which accepts them being
         // absent.
-        bool bold = fonthunk.GetBoolean("Bold");
-        bool italic = fonthunk.GetBoolean("Italic");
+        bool bold = fontChunk.GetBoolean("Bold");
+        bool italic = fontChunk.GetBoolean("Italic");
 
         FontStyle style = FontStyle.Regular;
         if (bold) style |= FontStyle.Bold;
