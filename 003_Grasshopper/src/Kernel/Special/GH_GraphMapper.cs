@@ -226,27 +226,27 @@ namespace Grasshopper.Kernel.Special
                 // Each coordinate goes through the same one-dimensional graph independently. For
                 // example, with an identity graph (1,2,3) stays (1,2,3). These components are
                 // neither sampled nor counted as invalid.
-                var ted = new Point3d(m_container.ValueAt(pt.X), m_container.ValueAt(pt.Y), m_container.ValueAt(pt.Z));
-                list[ii] = new GH_Point(ted);
+                var mappedPt = new Point3d(m_container.ValueAt(pt.X), m_container.ValueAt(pt.Y), m_container.ValueAt(pt.Z));
+                list[ii] = new GH_Point(mappedPt);
                 break;
               case GH_QuickCastType.vec:
                 Vector3d vec = source.QC_Vec();
-                var tedVec = new Vector3d(m_container.ValueAt(vec.X), m_container.ValueAt(vec.Y), m_container.ValueAt(vec.Z));
-                list[ii] = new GH_Vector(tedVec);
+                var mappedVec = new Vector3d(m_container.ValueAt(vec.X), m_container.ValueAt(vec.Y), m_container.ValueAt(vec.Z));
+                list[ii] = new GH_Vector(mappedVec);
                 break;
               case GH_QuickCastType.interval:
                 Interval interval = source.QC_Interval();
-                var tedInt = new Interval(m_container.ValueAt(interval.T0), m_container.ValueAt(interval.T1));
-                list[ii] = new GH_Interval(tedInt);
+                var mappedInt = new Interval(m_container.ValueAt(interval.T0), m_container.ValueAt(interval.T1));
+                list[ii] = new GH_Interval(mappedInt);
 
                 // Each end of an interval that maps to NaN counts separately, so one interval can
                 // add two to the count.
-                if (double.IsNaN(tedInt.T0))
+                if (double.IsNaN(mappedInt.T0))
                 {
                   invalidCount++;
                 }
 
-                if (double.IsNaN(tedInt.T1))
+                if (double.IsNaN(mappedInt.T1))
                 {
                   invalidCount++;
                 }
