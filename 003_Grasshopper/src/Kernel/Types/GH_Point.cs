@@ -446,7 +446,7 @@ namespace Grasshopper.Kernel.Types
             Curve[] crvs=brp.DuplicateEdgeCurves();
             // An edge index beyond the brep's edge count leaves crv null before it reaches
             // EvCurve. The result's validity then decides the return value.
-            if ((crvs!=null) && (this.m_refdata.m_RefIndex<(int)crvs.Length))
+            if ((crvs!=null) && (this.m_refdata.m_RefIndex<crvs.Length))
               crv=crvs[this.m_refdata.m_RefIndex];
           }
           this.m_value=this.m_refdata.EvCurve(crv);
