@@ -447,8 +447,7 @@ namespace Grasshopper.Kernel.Expressions
             if (m_symbols == null) return null;
             if (m_symbols.Count == 0) return null;
 
-            var Q = new Queue<GH_ParserSymbol>(m_symbols);
-            return Q;
+            return new Queue<GH_ParserSymbol>(m_symbols);
         }
         /// <summary>
         /// Evaluates any previously cached symbols
@@ -476,8 +475,7 @@ namespace Grasshopper.Kernel.Expressions
             // If exceptions are not thrown, catch anything that comes up and return null.
             try
             {
-                GH_Variant vResult = Evaluate_Internal(qHint);
-                return vResult;
+                return Evaluate_Internal(qHint);
             }
             catch (Exception)
             {

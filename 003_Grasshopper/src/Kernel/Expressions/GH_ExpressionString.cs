@@ -52,8 +52,7 @@ namespace Grasshopper.Kernel.Expressions
       }
 
       var chArray = ToArray();
-      var result = new string(chArray);
-      return result;
+      return new string(chArray);
     }
     /// <summary>
     /// Classifies every character in one pass; m_t ends with exactly one entry per character.

@@ -651,8 +651,7 @@ namespace Grasshopper.Kernel.Graphs
 
     public static Pen Render_GuidePen()
     {
-      var pen = new Pen(Color.DarkRed);
-      return pen;
+      return new Pen(Color.DarkRed);
     }
 
     public static Pen Render_GraphPen()

@@ -103,13 +103,11 @@ namespace Grasshopper.Kernel.Parameters
     }
     protected override ToolStripMenuItem Menu_CustomSingleValueItem()
     {
-      ToolStripMenuItem item = new ToolStripMenuItem("Set One File Path", null, Menu_SingleItemClicked);
-      return item;
+      return new ToolStripMenuItem("Set One File Path", null, Menu_SingleItemClicked);
     }
     protected override ToolStripMenuItem Menu_CustomMultiValueItem()
     {
-      ToolStripMenuItem item = new ToolStripMenuItem("Set Multiple File Paths", null, Menu_MultipleItemClicked);
-      return item;
+      return new ToolStripMenuItem("Set Multiple File Paths", null, Menu_MultipleItemClicked);
     }
 
     private void Menu_SingleItemClicked(object sender, EventArgs e)

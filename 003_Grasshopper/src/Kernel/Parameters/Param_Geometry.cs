@@ -161,8 +161,7 @@ namespace Grasshopper.Kernel.Parameters
             if (data == null)
                 return null;
 
-			IGH_GeometricGoo goo = GH_Convert.ToGeometricGoo(data);
-			return goo;
+			return GH_Convert.ToGeometricGoo(data);
 		}
 
 		protected override void OnVolatileDataCollected()

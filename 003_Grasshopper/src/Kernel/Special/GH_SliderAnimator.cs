@@ -116,8 +116,7 @@ namespace Grasshopper.Kernel.Special
             var form = new Grasshopper.GUI.GH_SliderAnimationSetup();
             form.RegisterAnimator(this);
             Grasshopper.GUI.GH_EtoUtil.CenterFormOnCursor(form, true);
-            var result = form.ShowModal(Instances.EtoDocumentEditor);
-            return result;
+            return form.ShowModal(Instances.EtoDocumentEditor);
         }
 
 

@@ -901,8 +901,7 @@ namespace Grasshopper.Kernel.Special
                 }
             }
 
-            bool result = base.Read(reader);
-            return result;
+            return base.Read(reader);
         }
         /// <summary>
         /// Each target guid found in the map is swapped for its new value, and guids not in the map

@@ -267,8 +267,7 @@ namespace Grasshopper.Kernel.Types
           Point3d center = this.Owner.m_value.Center;
           // The wrapper holds a copy of the centre; edits reach the arc only through the
           // CenterChanged callback.
-          GH_Point3d_Wrapper res = new GH_Point3d_Wrapper(ref center, CenterChanged);
-          return res;
+          return new GH_Point3d_Wrapper(ref center, CenterChanged);
         }
       }
       private void CenterChanged(GH_Point3d_Wrapper sender, Point3d point)
@@ -284,8 +283,7 @@ namespace Grasshopper.Kernel.Types
         get
         {
           Vector3d normal = this.Owner.m_value.Plane.ZAxis;
-          GH_Vector3d_Wrapper res = new GH_Vector3d_Wrapper(ref normal, NormalChanged);
-          return res;
+          return new GH_Vector3d_Wrapper(ref normal, NormalChanged);
         }
       }
       private void NormalChanged(GH_Vector3d_Wrapper sender, Vector3d vector)

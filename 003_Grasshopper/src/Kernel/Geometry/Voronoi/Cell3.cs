@@ -133,8 +133,7 @@ namespace Grasshopper.Kernel.Geometry.Voronoi
       Vector3d v = B - A;
       // The normal points from A toward B, so with B as the cell center, the center lies on the
       // positive side.
-      var result = new Rhino.Geometry.Plane(C, v);
-      return result;
+      return new Rhino.Geometry.Plane(C, v);
     }
 
 
