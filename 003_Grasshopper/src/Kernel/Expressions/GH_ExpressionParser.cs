@@ -1879,12 +1879,12 @@ namespace Grasshopper.Kernel.Expressions
             A.Evaluate(); B.Evaluate();
             if (A.Type == GH_VariantType.@bool && B.Type == GH_VariantType.@bool)
             {
-                return new GH_Variant((bool)A._Bool && (bool)B._Bool);
+                return new GH_Variant(A._Bool && B._Bool);
             }
             if (A.Type == GH_VariantType.@int && B.Type == GH_VariantType.@int)
             {
                 // Two ints combine bitwise: 6Λ3 = 2, 6|3 = 7, 6¿3 = 5.
-                return new GH_Variant((int)A._Int & (int)B._Int);
+                return new GH_Variant(A._Int & B._Int);
             }
             throw (new GH_SyntaxException(string.Format("Operator And not defined for {0} and {1}", A.Type, B.Type)));
         }
@@ -1894,11 +1894,11 @@ namespace Grasshopper.Kernel.Expressions
             A.Evaluate(); B.Evaluate();
             if (A.Type == GH_VariantType.@bool && B.Type == GH_VariantType.@bool)
             {
-                return new GH_Variant((bool)A._Bool | (bool)B._Bool);
+                return new GH_Variant(A._Bool | B._Bool);
             }
             if (A.Type == GH_VariantType.@int && B.Type == GH_VariantType.@int)
             {
-                return new GH_Variant((int)A._Int | (int)B._Int);
+                return new GH_Variant(A._Int | B._Int);
             }
             throw (new GH_SyntaxException(string.Format("Operator Or not defined for {0} and {1}", A.Type, B.Type)));
         }
@@ -1908,11 +1908,11 @@ namespace Grasshopper.Kernel.Expressions
             A.Evaluate(); B.Evaluate();
             if (A.Type == GH_VariantType.@bool && B.Type == GH_VariantType.@bool)
             {
-                return new GH_Variant((bool)A._Bool ^ (bool)B._Bool);
+                return new GH_Variant(A._Bool ^ B._Bool);
             }
             if (A.Type == GH_VariantType.@int && B.Type == GH_VariantType.@int)
             {
-                return new GH_Variant((int)A._Int ^ (int)B._Int);
+                return new GH_Variant(A._Int ^ B._Int);
             }
             throw (new GH_SyntaxException(string.Format("Operator Xor not defined for {0} and {1}", A.Type, B.Type)));
         }
@@ -1925,10 +1925,10 @@ namespace Grasshopper.Kernel.Expressions
                 switch (A.Type)
                 {
                     case GH_VariantType.@null: return new GH_Variant(true);
-                    case GH_VariantType.@bool: return new GH_Variant(((bool)A._Bool == (bool)B._Bool));
-                    case GH_VariantType.@double: return new GH_Variant(((double)A._Double == (double)B._Double));
-                    case GH_VariantType.@int: return new GH_Variant(((int)A._Int == (int)B._Int));
-                    case GH_VariantType.@string: return new GH_Variant(((string)A._String == (string)B._String));
+                    case GH_VariantType.@bool: return new GH_Variant((A._Bool == B._Bool));
+                    case GH_VariantType.@double: return new GH_Variant((A._Double == B._Double));
+                    case GH_VariantType.@int: return new GH_Variant((A._Int == B._Int));
+                    case GH_VariantType.@string: return new GH_Variant((A._String == B._String));
                     case GH_VariantType.point:
                         Point3d pA = A._Point, pB = B._Point; return (new GH_Variant((pA.X == pB.X) && (pA.Y == pB.Y) && (pA.Z == pB.Z)));
                     case GH_VariantType.plane:
@@ -1964,9 +1964,9 @@ namespace Grasshopper.Kernel.Expressions
                 switch (A.Type)
                 {
                     case GH_VariantType.@double: return new GH_Variant((Math.Abs(A._Double - B._Double) < tolDist));
-                    case GH_VariantType.@int: return new GH_Variant((int)A._Int == (int)B._Int);
+                    case GH_VariantType.@int: return new GH_Variant(A._Int == B._Int);
                     // Near equality of strings ignores case: "Abc" ≈ "abc" is true.
-                    case GH_VariantType.@string: return new GH_Variant((((string)A._String).Equals((string)B._String, StringComparison.OrdinalIgnoreCase)));
+                    case GH_VariantType.@string: return new GH_Variant((A._String.Equals(B._String, StringComparison.OrdinalIgnoreCase)));
                     case GH_VariantType.point:
                         Point3d pA = A._Point, pB = B._Point;
                         double dX = Math.Abs(pA.X - pB.X), dY = Math.Abs(pA.Y - pB.Y), dZ = Math.Abs(pA.Z - pB.Z);
@@ -2006,12 +2006,12 @@ namespace Grasshopper.Kernel.Expressions
                     case GH_VariantType.@null: return new GH_Variant(false);
                     // Booleans order false before true: false < true is true, while true < true is
                     // false.
-                    case GH_VariantType.@bool: return new GH_Variant(((bool)A._Bool != (bool)B._Bool) && ((bool)A._Bool == false));
-                    case GH_VariantType.@double: return new GH_Variant(((double)A._Double < (double)B._Double));
-                    case GH_VariantType.@int: return new GH_Variant(((int)A._Int < (int)B._Int));
+                    case GH_VariantType.@bool: return new GH_Variant((A._Bool != B._Bool) && (A._Bool == false));
+                    case GH_VariantType.@double: return new GH_Variant((A._Double < B._Double));
+                    case GH_VariantType.@int: return new GH_Variant((A._Int < B._Int));
                     // String ordering uses String.CompareTo, which is culture-sensitive rather
                     // than ordinal.
-                    case GH_VariantType.@string: return new GH_Variant((((string)A._String).CompareTo((string)B._String)) < 0);
+                    case GH_VariantType.@string: return new GH_Variant((A._String.CompareTo(B._String)) < 0);
                 }
             }
 
@@ -2019,7 +2019,7 @@ namespace Grasshopper.Kernel.Expressions
             if ((A.Type == GH_VariantType.@double | A.Type == GH_VariantType.@int) && (B.Type == GH_VariantType.@double | B.Type == GH_VariantType.@int))
             {
                 // Mixed int and double compare as doubles.
-                return new GH_Variant(((double)A._Double < (double)B._Double));
+                return new GH_Variant((A._Double < B._Double));
             }
             throw (new GH_SyntaxException(string.Format("Operator < not defined for {0} and {1}", A.Type, B.Type)));
         }
@@ -2033,17 +2033,17 @@ namespace Grasshopper.Kernel.Expressions
                 switch (A.Type)
                 {
                     case GH_VariantType.@null: return new GH_Variant(false);
-                    case GH_VariantType.@bool: return new GH_Variant(((bool)A._Bool != (bool)B._Bool) && ((bool)A._Bool == _bool));
-                    case GH_VariantType.@double: return new GH_Variant(((double)A._Double > (double)B._Double));
-                    case GH_VariantType.@int: return new GH_Variant(((int)A._Int > (int)B._Int));
-                    case GH_VariantType.@string: return new GH_Variant((((string)A._String).CompareTo((string)B._String)) > 0);
+                    case GH_VariantType.@bool: return new GH_Variant((A._Bool != B._Bool) && (A._Bool == _bool));
+                    case GH_VariantType.@double: return new GH_Variant((A._Double > B._Double));
+                    case GH_VariantType.@int: return new GH_Variant((A._Int > B._Int));
+                    case GH_VariantType.@string: return new GH_Variant((A._String.CompareTo(B._String)) > 0);
                 }
             }
 
             // Hmm, types are not equal... need to do some converting first.
             if ((A.Type == GH_VariantType.@double | A.Type == GH_VariantType.@int) && (B.Type == GH_VariantType.@double | B.Type == GH_VariantType.@int))
             {
-                return new GH_Variant(((double)A._Double > (double)B._Double));
+                return new GH_Variant((A._Double > B._Double));
             }
             throw (new GH_SyntaxException(string.Format("Operator > not defined for {0} and {1}", A.Type, B.Type)));
         }
@@ -2056,17 +2056,17 @@ namespace Grasshopper.Kernel.Expressions
                 switch (A.Type)
                 {
                     case GH_VariantType.@null: return new GH_Variant(false);
-                    case GH_VariantType.@bool: return new GH_Variant(((bool)A._Bool).CompareTo(B._Bool) <= 0);
-                    case GH_VariantType.@double: return new GH_Variant(((double)A._Double <= (double)B._Double));
-                    case GH_VariantType.@int: return new GH_Variant(((int)A._Int <= (int)B._Int));
-                    case GH_VariantType.@string: return new GH_Variant((((string)A._String).CompareTo((string)B._String)) <= 0);
+                    case GH_VariantType.@bool: return new GH_Variant(A._Bool.CompareTo(B._Bool) <= 0);
+                    case GH_VariantType.@double: return new GH_Variant((A._Double <= B._Double));
+                    case GH_VariantType.@int: return new GH_Variant((A._Int <= B._Int));
+                    case GH_VariantType.@string: return new GH_Variant((A._String.CompareTo(B._String)) <= 0);
                 }
             }
 
             // Hmm, types are not equal... need to do some converting first.
             if ((A.Type == GH_VariantType.@double | A.Type == GH_VariantType.@int) && (B.Type == GH_VariantType.@double | B.Type == GH_VariantType.@int))
             {
-                return new GH_Variant(((double)A._Double <= (double)B._Double));
+                return new GH_Variant((A._Double <= B._Double));
             }
             throw (new GH_SyntaxException(string.Format("Operator ≤ not defined for {0} and {1}", A.Type, B.Type)));
         }
@@ -2079,17 +2079,17 @@ namespace Grasshopper.Kernel.Expressions
                 switch (A.Type)
                 {
                     case GH_VariantType.@null: return new GH_Variant(false);
-                    case GH_VariantType.@bool: return new GH_Variant(((bool)A._Bool).CompareTo(B._Bool) >= 0);
-                    case GH_VariantType.@double: return new GH_Variant(((double)A._Double >= (double)B._Double));
-                    case GH_VariantType.@int: return new GH_Variant(((int)A._Int >= (int)B._Int));
-                    case GH_VariantType.@string: return new GH_Variant((((string)A._String).CompareTo((string)B._String)) >= 0);
+                    case GH_VariantType.@bool: return new GH_Variant(A._Bool.CompareTo(B._Bool) >= 0);
+                    case GH_VariantType.@double: return new GH_Variant((A._Double >= B._Double));
+                    case GH_VariantType.@int: return new GH_Variant((A._Int >= B._Int));
+                    case GH_VariantType.@string: return new GH_Variant((A._String.CompareTo(B._String)) >= 0);
                 }
             }
 
             // Hmm, types are not equal... need to do some converting first.
             if ((A.Type == GH_VariantType.@double | A.Type == GH_VariantType.@int) && (B.Type == GH_VariantType.@double | B.Type == GH_VariantType.@int))
             {
-                return new GH_Variant(((double)A._Double >= (double)B._Double));
+                return new GH_Variant((A._Double >= B._Double));
             }
             throw (new GH_SyntaxException(string.Format("Operator ≥ not defined for {0} and {1}", A.Type, B.Type)));
         }
