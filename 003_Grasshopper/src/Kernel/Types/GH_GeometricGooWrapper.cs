@@ -135,8 +135,8 @@ namespace Grasshopper.Kernel.Types
       {
         // Case-insensitive lookup that returns null instead of throwing on an unknown name; any
         // other exception moves on to the scan below.
-        Type current3 = Type.GetType(d, false, true);
-        if (current3 != null && (base_type == null || base_type.IsAssignableFrom(current3))) return current3;
+        Type namedType = Type.GetType(d, false, true);
+        if (namedType != null && (base_type == null || base_type.IsAssignableFrom(namedType))) return namedType;
       }
       catch (Exception)
       {
@@ -148,12 +148,12 @@ namespace Grasshopper.Kernel.Types
 
       List<Type> names = new List<Type>();
 
-      foreach (Type type3 in exportedTypes)
+      foreach (Type type in exportedTypes)
       {
-        if ((base_type != null) && !base_type.IsAssignableFrom(type3)) continue;
+        if ((base_type != null) && !base_type.IsAssignableFrom(type)) continue;
 
-        if (d.Contains(type3.FullName)) return type3; 
-        if (d.Contains(type3.Name)) names.Add(type3);
+        if (d.Contains(type.FullName)) return type; 
+        if (d.Contains(type.Name)) names.Add(type);
       }
 
       // Several short-name matches are possible; the first one in export order is used.
