@@ -715,13 +715,13 @@ namespace Grasshopper.Kernel.Special
       reader.TryGetBoolean("GroupByLayer", ref this.m_groupLayer);
       reader.TryGetBoolean("GroupByType", ref this.m_groupType);
 
-      Int32 val1 = Convert.ToInt32(GH_GeometryPipeline.TotalFilter);
-      if (reader.TryGetInt32("TypeFilter", ref val1))
+      Int32 typeFilter = Convert.ToInt32(GH_GeometryPipeline.TotalFilter);
+      if (reader.TryGetInt32("TypeFilter", ref typeFilter))
       {
         // The value goes through the TypeFilter setter, so stored bits are masked to TotalFilter
         // and the Brep/Surface/Extrusion coupling is applied again.
-        UInt32 val2 = Convert.ToUInt32(val1);
-        this.TypeFilter = (ObjectType)val2;
+        UInt32 typeBits = Convert.ToUInt32(typeFilter);
+        this.TypeFilter = (ObjectType)typeBits;
       }
 
       return base.Read(reader);
