@@ -18,9 +18,9 @@ namespace Grasshopper.Kernel.Types
           // Negative indices are clamped to 0. MeshFace is a struct, so it is copied, modified and
           // assigned back; assigning to Owner.Value.A directly would only change a temporary copy.
           value = Math.Max(value, 0);
-          MeshFace value2 = this.Owner.Value;
-          value2.A = value;
-          this.Owner.Value = value2;
+          MeshFace face = this.Owner.Value;
+          face.A = value;
+          this.Owner.Value = face;
         }
       }
  
@@ -31,9 +31,9 @@ namespace Grasshopper.Kernel.Types
         }
         set {
           value = Math.Max(value, 0);
-          MeshFace value2 = this.Owner.Value;
-          value2.B = value;
-          this.Owner.Value = value2;
+          MeshFace face = this.Owner.Value;
+          face.B = value;
+          this.Owner.Value = face;
         }
       }
  
@@ -44,9 +44,9 @@ namespace Grasshopper.Kernel.Types
         }
         set {
           value = Math.Max(value, 0);
-          MeshFace value2 = this.Owner.Value;
-          value2.C = value;
-          this.Owner.Value = value2;
+          MeshFace face = this.Owner.Value;
+          face.C = value;
+          this.Owner.Value = face;
         }
       }
  
@@ -57,9 +57,9 @@ namespace Grasshopper.Kernel.Types
         }
         set {
           value = Math.Max(value, 0);
-          MeshFace value2 = this.Owner.Value;
-          value2.D = value;
-          this.Owner.Value = value2;
+          MeshFace face = this.Owner.Value;
+          face.D = value;
+          this.Owner.Value = face;
         }
       }
  
