@@ -18,10 +18,10 @@ namespace Grasshopper.Kernel.Geometry
   public class GH_SanityXForm
   {
     // PRIVATE MEMBERS
-    private Vector3d m_trans_0 = Vector3d.Unset;
-    private Vector3d m_trans_1 = Vector3d.Unset;
-    private Transform m_scale_0 = Transform.Unset;
-    private Transform m_scale_1 = Transform.Unset;
+    private Vector3d m_translateToSane = Vector3d.Unset;
+    private Vector3d m_translateBack = Vector3d.Unset;
+    private Transform m_scaleToSane = Transform.Unset;
+    private Transform m_scaleBack = Transform.Unset;
 
     // CONSTRUCTION
 
@@ -32,97 +32,97 @@ namespace Grasshopper.Kernel.Geometry
 
     public bool CreateSanityXForms(BoundingBox box)
     {
-      m_trans_0 = Vector3d.Unset;
-      m_trans_1 = Vector3d.Unset;
-      // Only a box center more than 10000 units from the origin is moved. m_trans_0 shifts that
-      // center onto the origin, and m_trans_1 shifts it back.
+      m_translateToSane = Vector3d.Unset;
+      m_translateBack = Vector3d.Unset;
+      // Only a box center more than 10000 units from the origin is moved. m_translateToSane shifts
+      // that center onto the origin, and m_translateBack shifts it back.
       if (new Point3d().DistanceTo(box.Center) > 10000.0)
       {
-        m_trans_0 = new Vector3d(box.Center);
-        m_trans_1 = new Vector3d(box.Center);
-        m_trans_0.Reverse();
+        m_translateToSane = new Vector3d(box.Center);
+        m_translateBack = new Vector3d(box.Center);
+        m_translateToSane.Reverse();
       }
-      m_scale_0 = Transform.Unset;
-      m_scale_1 = Transform.Unset;
+      m_scaleToSane = Transform.Unset;
+      m_scaleBack = Transform.Unset;
       double num = new Point3d(box.Max).DistanceTo(box.Min);
       // A box diagonal outside 0.01 to 10000 is scaled about the origin to a diagonal of 100. For
       // example, a diagonal of 50000 gives 0.002 going in and 500 coming back.
       if (num < 0.01 || num > 10000.0 )
       {
         double scale = (100.0 / num);
-        double scale1 = (num / 100.0);
-        m_scale_0 = Transform.Scale(Point3d.Origin, scale);
-        m_scale_1 = Transform.Scale(Point3d.Origin, scale1);
+        double scaleBack = (num / 100.0);
+        m_scaleToSane = Transform.Scale(Point3d.Origin, scale);
+        m_scaleBack = Transform.Scale(Point3d.Origin, scaleBack);
       }
       // True when at least one transform is needed; false means MakeSane and MakeInsane leave
       // geometry unchanged.
-      return (m_trans_0.IsValid || m_scale_0.IsValid);
+      return (m_translateToSane.IsValid || m_scaleToSane.IsValid);
     }
 
     public void MakeSane(GeometryBase geometry)
     {
-      if (m_trans_0.IsValid)
-        geometry.Translate(m_trans_0);
-      if (m_scale_0.IsValid)
-        geometry.Transform(m_scale_0);
+      if (m_translateToSane.IsValid)
+        geometry.Translate(m_translateToSane);
+      if (m_scaleToSane.IsValid)
+        geometry.Transform(m_scaleToSane);
     }
 
     public void MakeInsane(GeometryBase geometry)
     {
       // The scale was applied about the origin after translating, so it has to be undone before
       // translating back.
-      if (m_scale_1.IsValid)
-        geometry.Transform(m_scale_1);
-      if (m_trans_1.IsValid)
-        geometry.Translate(m_trans_1);
+      if (m_scaleBack.IsValid)
+        geometry.Transform(m_scaleBack);
+      if (m_translateBack.IsValid)
+        geometry.Translate(m_translateBack);
     }
 
     public void MakeSane(ref Types.IGH_GeometricGoo geometry)
     {
-      if (m_trans_0.IsValid)
-        geometry = geometry.Transform(Transform.Translation(m_trans_0));
-      if (m_scale_0.IsValid)
-        geometry = geometry.Transform(m_scale_0);
+      if (m_translateToSane.IsValid)
+        geometry = geometry.Transform(Transform.Translation(m_translateToSane));
+      if (m_scaleToSane.IsValid)
+        geometry = geometry.Transform(m_scaleToSane);
     }
 
     public void MakeInsane(ref Types.IGH_GeometricGoo geometry)
     {
-      if (m_scale_1.IsValid)
-        geometry = geometry.Transform(m_scale_1);
-      if (m_trans_1.IsValid)
-        geometry = geometry.Transform(Transform.Translation(m_trans_1));
+      if (m_scaleBack.IsValid)
+        geometry = geometry.Transform(m_scaleBack);
+      if (m_translateBack.IsValid)
+        geometry = geometry.Transform(Transform.Translation(m_translateBack));
     }
 
     public void MakeSane(ref Point3d geometry)
     {
-      if (m_trans_0.IsValid)
-        geometry.Transform(Transform.Translation(m_trans_0));
-      if (m_scale_0.IsValid)
-        geometry.Transform(m_scale_0);
+      if (m_translateToSane.IsValid)
+        geometry.Transform(Transform.Translation(m_translateToSane));
+      if (m_scaleToSane.IsValid)
+        geometry.Transform(m_scaleToSane);
     }
 
     public void MakeInsane(ref Point3d geometry)
     {
-      if (m_scale_1.IsValid)
-        geometry.Transform(m_scale_1);
-      if (m_trans_1.IsValid)
-        geometry.Transform(Transform.Translation(m_trans_1));
+      if (m_scaleBack.IsValid)
+        geometry.Transform(m_scaleBack);
+      if (m_translateBack.IsValid)
+        geometry.Transform(Transform.Translation(m_translateBack));
     }
 
     public void MakeSane(ref Rhino.Geometry.Plane geometry)
     {
-      if (m_trans_0.IsValid)
-        geometry.Translate(m_trans_0);
-      if (m_scale_0.IsValid)
-        geometry.Transform(m_scale_0);
+      if (m_translateToSane.IsValid)
+        geometry.Translate(m_translateToSane);
+      if (m_scaleToSane.IsValid)
+        geometry.Transform(m_scaleToSane);
     }
 
     public void MakeInsane(ref Rhino.Geometry.Plane geometry)
     {
-      if (m_scale_1.IsValid)
-        geometry.Transform(m_scale_1);
-      if (m_trans_1.IsValid)
-        geometry.Translate(m_trans_1);
+      if (m_scaleBack.IsValid)
+        geometry.Transform(m_scaleBack);
+      if (m_translateBack.IsValid)
+        geometry.Translate(m_translateBack);
     }
   }
 
