@@ -138,23 +138,23 @@ namespace Grasshopper.Kernel.Special
                 brush.Dispose();
             }
 
-            GH_Capsule capsule2 = GH_Capsule.CreateCapsule(m_button, GH_Palette.Black, 1, 9);
-            capsule2.RenderEngine.RenderGrips(graphics);
+            GH_Capsule buttonCapsule = GH_Capsule.CreateCapsule(m_button, GH_Palette.Black, 1, 9);
+            buttonCapsule.RenderEngine.RenderGrips(graphics);
             style = GH_Skin.palette_black_standard;
 
             if (Owner.ButtonDown)
             {
-                LinearGradientBrush fill = new LinearGradientBrush(capsule2.Box, GH_GraphicsUtil.OffsetColour(style.Fill, 0), GH_GraphicsUtil.OffsetColour(style.Fill, 100), LinearGradientMode.Vertical);
-                graphics.FillPath(fill, capsule2.OutlineShape);
+                LinearGradientBrush fill = new LinearGradientBrush(buttonCapsule.Box, GH_GraphicsUtil.OffsetColour(style.Fill, 0), GH_GraphicsUtil.OffsetColour(style.Fill, 100), LinearGradientMode.Vertical);
+                graphics.FillPath(fill, buttonCapsule.OutlineShape);
                 fill.Dispose();
             }
             else
             {
-                capsule2.RenderEngine.RenderBackground(graphics, canvas.Viewport.Zoom, style);
-                capsule2.RenderEngine.RenderHighlight(graphics);
+                buttonCapsule.RenderEngine.RenderBackground(graphics, canvas.Viewport.Zoom, style);
+                buttonCapsule.RenderEngine.RenderHighlight(graphics);
             }
-            capsule2.RenderEngine.RenderOutlines(graphics, canvas.Viewport.Zoom, style);
-            capsule2.Dispose();
+            buttonCapsule.RenderEngine.RenderOutlines(graphics, canvas.Viewport.Zoom, style);
+            buttonCapsule.Dispose();
         }
     }
 

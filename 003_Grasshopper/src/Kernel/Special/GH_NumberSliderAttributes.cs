@@ -303,10 +303,10 @@ namespace Grasshopper.Kernel.Special
       // Capsules hold GDI resources and are disposed right after each render.
       capsule.Dispose();
 
-      GH_Capsule capsule2 = GH_Capsule.CreateCapsule(m_boundsSlider, GH_Palette.Normal, rndsld, 5);
-      capsule2.AddOutputGrip(this.OutputGrip.Y);
-      capsule2.Render(graphics, Selected, Owner.Locked, false);
-      capsule2.Dispose();
+      GH_Capsule sliderCapsule = GH_Capsule.CreateCapsule(m_boundsSlider, GH_Palette.Normal, rndsld, 5);
+      sliderCapsule.AddOutputGrip(this.OutputGrip.Y);
+      sliderCapsule.Render(graphics, Selected, Owner.Locked, false);
+      sliderCapsule.Dispose();
 
       if (!Owner.IsExpression || Owner.VolatileDataCount == 0)
       {
