@@ -462,107 +462,107 @@ namespace Grasshopper.Kernel
 				{
 					// Each identical pair is resolved by the user: code 1 keeps the first, 2 keeps
 					// the second, anything else drops both.
-					int num4 = list2.Count - 1;
-					int num5 = 0;
-					while (num5 <= num4 - 1)
+					int lastIndex = list2.Count - 1;
+					int fileIndex = 0;
+					while (fileIndex <= lastIndex - 1)
 					{
-						if (num5 >= num4)
+						if (fileIndex >= lastIndex)
 						{
 							break;
 						}
-						int j2 = num5 + 1;
-						while (j2 <= num4)
+						int otherIndex = fileIndex + 1;
+						while (otherIndex <= lastIndex)
 						{
-							if (j2 > num4)
+							if (otherIndex > lastIndex)
 							{
 								break;
 							}
-							if (list2[num5].IsIdenticalTo(list2[j2]))
+							if (list2[fileIndex].IsIdenticalTo(list2[otherIndex]))
 							{
 								var gH_ExternalFileConflictDialog = new GH_ExternalFileConflictDialog();
 								((Eto.Forms.TextControl)gH_ExternalFileConflictDialog.InfoLabel).Text = "Grasshopper has found two identical files. Only one of these can be loaded. You can either choose to load one of these files this time and be confronted with this message again the next time Grasshopper starts, or you can choose to delete one of them now.";
-								gH_ExternalFileConflictDialog.FilePathA = list2[num5].FilePath;
-								gH_ExternalFileConflictDialog.FilePathB = list2[j2].FilePath;
+								gH_ExternalFileConflictDialog.FilePathA = list2[fileIndex].FilePath;
+								gH_ExternalFileConflictDialog.FilePathB = list2[otherIndex].FilePath;
 								GH_EtoUtil.CenterFormOnScreen(gH_ExternalFileConflictDialog, limitToScreen: true);
 								gH_ExternalFileConflictDialog.ShowModal(RhinoEtoApp.MainWindow);
 								switch (gH_ExternalFileConflictDialog.LoadFileCode)
 								{
 								case 1:
-									list2.RemoveAt(j2);
-									num4--;
+									list2.RemoveAt(otherIndex);
+									lastIndex--;
 									break;
 								case 2:
-									list2.RemoveAt(num5);
-									num4--;
+									list2.RemoveAt(fileIndex);
+									lastIndex--;
 									break;
 								default:
 									// Removing the later index first keeps the earlier index
 									// valid.
-									list2.RemoveAt(j2);
-									list2.RemoveAt(num5);
-									num4 -= 2;
+									list2.RemoveAt(otherIndex);
+									list2.RemoveAt(fileIndex);
+									lastIndex -= 2;
 									break;
 								}
 							}
-							// After a removal j2 still advances, so the entry that slid into j2 is
-							// not compared against num5 in this pass.
-							j2++;
+							// After a removal otherIndex still advances, so the entry that slid into
+							// otherIndex is not compared against fileIndex in this pass.
+							otherIndex++;
 						}
-						num5++;
+						fileIndex++;
 					}
-					num4 = list2.Count - 1;
-					int num6 = 0;
-					while (num6 <= num4 - 1)
+					lastIndex = list2.Count - 1;
+					int assemblyIndex = 0;
+					while (assemblyIndex <= lastIndex - 1)
 					{
-						if (num6 >= num4)
+						if (assemblyIndex >= lastIndex)
 						{
 							break;
 						}
-						if (list2[num6].FileType == GH_ExternalFileType.Assembly)
+						if (list2[assemblyIndex].FileType == GH_ExternalFileType.Assembly)
 						{
-							int j3 = num6 + 1;
-							while (j3 <= num4)
+							int otherIndex = assemblyIndex + 1;
+							while (otherIndex <= lastIndex)
 							{
-								if (j3 > num4)
+								if (otherIndex > lastIndex)
 								{
 									break;
 								}
-								if (list2[j3].FileType == GH_ExternalFileType.Assembly)
+								if (list2[otherIndex].FileType == GH_ExternalFileType.Assembly)
 								{
-									string fileName = list2[num6].FileName;
-									string fileName2 = list2[j3].FileName;
+									string fileName = list2[assemblyIndex].FileName;
+									string fileName2 = list2[otherIndex].FileName;
 									// Same-name check applies to assemblies only and is
 									// case-sensitive, unlike the path de-duplication above.
 									if (fileName.Equals(fileName2, StringComparison.Ordinal))
 									{
 										var gH_ExternalFileConflictDialog2 = new GH_ExternalFileConflictDialog();
 										((Eto.Forms.TextControl)gH_ExternalFileConflictDialog2.InfoLabel).Text = "Grasshopper has found two different files with the same name. It is technically possible that they represent two different files entirely but it is more likely they are two different versions of the same file.";
-										gH_ExternalFileConflictDialog2.FilePathA = list2[num6].FilePath;
-										gH_ExternalFileConflictDialog2.FilePathB = list2[j3].FilePath;
+										gH_ExternalFileConflictDialog2.FilePathA = list2[assemblyIndex].FilePath;
+										gH_ExternalFileConflictDialog2.FilePathB = list2[otherIndex].FilePath;
 										GH_EtoUtil.CenterFormOnScreen(gH_ExternalFileConflictDialog2, limitToScreen: true);
 										gH_ExternalFileConflictDialog2.ShowModal(RhinoEtoApp.MainWindow);
 										switch (gH_ExternalFileConflictDialog2.LoadFileCode)
 										{
 										case 1:
-											list2.RemoveAt(j3);
-											num4--;
+											list2.RemoveAt(otherIndex);
+											lastIndex--;
 											break;
 										case 2:
-											list2.RemoveAt(num6);
-											num4--;
+											list2.RemoveAt(assemblyIndex);
+											lastIndex--;
 											break;
 										default:
-											list2.RemoveAt(j3);
-											list2.RemoveAt(num6);
-											num4 -= 2;
+											list2.RemoveAt(otherIndex);
+											list2.RemoveAt(assemblyIndex);
+											lastIndex -= 2;
 											break;
 										}
 									}
 								}
-								j3++;
+								otherIndex++;
 							}
 						}
-						num6++;
+						assemblyIndex++;
 					}
 				}
 				return list2;
