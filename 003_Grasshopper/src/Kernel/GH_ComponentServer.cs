@@ -985,17 +985,17 @@ namespace Grasshopper.Kernel
 				}
 				// The target path is formed by direct concatenation, so the default folder string
 				// must end with a separator.
-				string text = Folders.DefaultUserObjectFolder + fileNameWithoutExtension + extension;
-				if (text.Equals(filepath, StringComparison.OrdinalIgnoreCase))
+				string targetPath = Folders.DefaultUserObjectFolder + fileNameWithoutExtension + extension;
+				if (targetPath.Equals(filepath, StringComparison.OrdinalIgnoreCase))
 				{
 					return filepath;
 				}
 				// The original is recycled only after a successful copy.
-				if (CopySafe(filepath, text) && moveOriginalToBin)
+				if (CopySafe(filepath, targetPath) && moveOriginalToBin)
 				{
 					PlatformHelpers.RecycleFile(filepath);
 				}
-				return text;
+				return targetPath;
 			}
 			if (extension.Equals(".GHA", StringComparison.OrdinalIgnoreCase))
 			{
@@ -1025,16 +1025,16 @@ namespace Grasshopper.Kernel
 						return filepath;
 					}
 				}
-				string text2 = Folders.DefaultAssemblyFolder + fileNameWithoutExtension + extension;
-				if (text2.Equals(filepath, StringComparison.OrdinalIgnoreCase))
+				string targetPath = Folders.DefaultAssemblyFolder + fileNameWithoutExtension + extension;
+				if (targetPath.Equals(filepath, StringComparison.OrdinalIgnoreCase))
 				{
 					return filepath;
 				}
-				if (CopySafe(filepath, text2) && moveOriginalToBin)
+				if (CopySafe(filepath, targetPath) && moveOriginalToBin)
 				{
 					PlatformHelpers.RecycleFile(filepath);
 				}
-				return text2;
+				return targetPath;
 			}
 			if (extension.Equals(".GHPY", StringComparison.OrdinalIgnoreCase))
 			{
@@ -1042,16 +1042,16 @@ namespace Grasshopper.Kernel
 				{
 					return filepath;
 				}
-				string text3 = Folders.DefaultAssemblyFolder + fileNameWithoutExtension + extension;
-				if (text3.Equals(filepath, StringComparison.OrdinalIgnoreCase))
+				string targetPath = Folders.DefaultAssemblyFolder + fileNameWithoutExtension + extension;
+				if (targetPath.Equals(filepath, StringComparison.OrdinalIgnoreCase))
 				{
 					return filepath;
 				}
-				if (CopySafe(filepath, text3) && moveOriginalToBin)
+				if (CopySafe(filepath, targetPath) && moveOriginalToBin)
 				{
 					PlatformHelpers.RecycleFile(filepath);
 				}
-				return text3;
+				return targetPath;
 			}
 			return null;
 		}
