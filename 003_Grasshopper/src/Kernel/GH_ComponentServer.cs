@@ -1088,7 +1088,7 @@ namespace Grasshopper.Kernel
 				return false;
 			}
 			var assemblyName = new AssemblyName(Assembly.GetCallingAssembly().FullName);
-			Version version = assemblyName.Version;
+			Version localVersion = assemblyName.Version;
 			// Only the first reference named "Grasshopper" decides the result; an assembly that
 			// never references it falls through and is rejected.
 			for (int i = 0; i <= referencedAssemblies.Length - 1; i++)
@@ -1097,63 +1097,63 @@ namespace Grasshopper.Kernel
 				{
 					continue;
 				}
-				Version version2 = referencedAssemblies[i].Version;
-				if (version2 == version)
+				Version referencedVersion = referencedAssemblies[i].Version;
+				if (referencedVersion == localVersion)
 				{
 					return true;
 				}
 				// An older SDK reference is accepted with a console note; only newer or
 				// different-major references are refused.
-				if (version2 < version)
+				if (referencedVersion < localVersion)
 				{
 					RhinoApp.WriteLine("The {0} component library was build against an older version of the Grasshopper SDK:", new AssemblyName(A.FullName).Name);
-					RhinoApp.WriteLine($"  The current SDK: {version}");
-					RhinoApp.WriteLine($"  The referenced SDK: {version2}");
+					RhinoApp.WriteLine($"  The current SDK: {localVersion}");
+					RhinoApp.WriteLine($"  The referenced SDK: {referencedVersion}");
 					return true;
 				}
-				string text = string.Empty;
-				string text2 = string.Empty;
+				string relation = string.Empty;
+				string versionPart = string.Empty;
 				// A plug-in built against major version 1 is accepted when the host is major
 				// version 6, before the general major-version mismatch check runs.
-				if (version.Major == 6 && version2.Major == 1)
+				if (localVersion.Major == 6 && referencedVersion.Major == 1)
 				{
 					return true;
 				}
-				if (version2.Major != version.Major)
+				if (referencedVersion.Major != localVersion.Major)
 				{
-					text = "different";
-					text2 = "major version";
+					relation = "different";
+					versionPart = "major version";
 				}
-				else if (version2.Minor > version.Minor)
+				else if (referencedVersion.Minor > localVersion.Minor)
 				{
-					text = "newer";
-					text2 = "minor version";
+					relation = "newer";
+					versionPart = "minor version";
 				}
-				else if (version2.Minor < version.Minor)
+				else if (referencedVersion.Minor < localVersion.Minor)
 				{
 					return true;
 				}
-				else if (version2.Build > version.Build)
+				else if (referencedVersion.Build > localVersion.Build)
 				{
-					text = "newer";
-					text2 = "build";
+					relation = "newer";
+					versionPart = "build";
 				}
-				else if (version2.Build < version.Build)
+				else if (referencedVersion.Build < localVersion.Build)
 				{
 					return true;
 				}
-				else if (version2.Revision > version.Revision)
+				else if (referencedVersion.Revision > localVersion.Revision)
 				{
-					text = "newer";
-					text2 = "revision";
+					relation = "newer";
+					versionPart = "revision";
 				}
 				else
 				{
 					return true;
 				}
 				var assemblyName2 = new AssemblyName(A.FullName);
-				string text3 = string.Format("The {0} Component Library was build against a {1} {2} of the Grasshopper SDK: {3} Local SDK = {4} {3} Referenced SDK = {5}", assemblyName2.Name, text, text2, Environment.NewLine, version.ToString(), version2.ToString());
-				Tracing.Assert(Guid.Empty, text3);
+				string message = string.Format("The {0} Component Library was build against a {1} {2} of the Grasshopper SDK: {3} Local SDK = {4} {3} Referenced SDK = {5}", assemblyName2.Name, relation, versionPart, Environment.NewLine, localVersion.ToString(), referencedVersion.ToString());
+				Tracing.Assert(Guid.Empty, message);
 				return false;
 			}
 			return false;
