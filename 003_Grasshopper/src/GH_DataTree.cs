@@ -273,18 +273,18 @@ namespace Grasshopper
 			for (int b = 0; b < m_data.Count; b++)
 				min_len = Math.Min(min_len, m_data.Keys[b].Length);
 
-			// flag1[i] is true where index i differs among paths; only those, plus indices past
+			// varies[i] is true where index i differs among paths; only those, plus indices past
 			// the shortest length, are kept.
-			bool[] flag1 = new bool[min_len];
+			bool[] varies = new bool[min_len];
 
 			for (int i = 0; i < min_len; i++)
 			{
-				int num4 = m_data.Keys[0][i];
+				int firstIndex = m_data.Keys[0][i];
 				for (int j = 1; j < m_data.Count; j++)
 				{
-					if (m_data.Keys[j][i] != num4)
+					if (m_data.Keys[j][i] != firstIndex)
 					{
-						flag1[i] = true;
+						varies[i] = true;
 						break;
 					}
 				}
@@ -298,7 +298,7 @@ namespace Grasshopper
 				{
 					// With {0;1;0} and {0;2;0}, only index 1 differs, so the paths become {1} and
 					// {2}.
-					if (j >= flag1.Length || flag1[j])
+					if (j >= varies.Length || varies[j])
 						path = path.AppendElement(m_data.Keys[a][j]);
 				}
 
