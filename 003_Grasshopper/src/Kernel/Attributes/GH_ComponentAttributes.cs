@@ -117,8 +117,8 @@ namespace Grasshopper.Kernel.Attributes
     {
       // Each parameter on the busier side gets 20 units of height, with 24 as the floor. For
       // example, 3 inputs and 2 outputs give 60, and a component with no parameters gets 24.
-      var min_height = (int)Math.Max(owner.Params.Input.Count, owner.Params.Output.Count) * 20;
-      min_height = (int)Math.Max(min_height, 24);
+      var min_height = Math.Max(owner.Params.Input.Count, owner.Params.Output.Count) * 20;
+      min_height = Math.Max(min_height, 24);
 
       var min_width = 24;
 
@@ -127,13 +127,13 @@ namespace Grasshopper.Kernel.Attributes
         var nameplate = GH_Convert.ToSize(GH_FontServer.MeasureString(owner.NickName, GH_FontServer.Large));
         // The nickname is drawn vertically, so its text width, plus 6, sets a lower limit on the
         // box height. A name 50 wide makes the box at least 56 tall.
-        min_height = (int)Math.Max(min_height, nameplate.Width + 6);
+        min_height = Math.Max(min_height, nameplate.Width + 6);
       }
 
-      // The box is always 24 wide and centred on the pivot. Its size values are cast to int so the
+      // The box is always 24 wide and centred on the pivot. Its size values are ints, so the
       // box stays on whole units.
       RectangleF box = new RectangleF(owner.Attributes.Pivot.X - 0.5f * min_width,
-        owner.Attributes.Pivot.Y - 0.5f * (int)min_height, (int)min_width, (int)min_height);
+        owner.Attributes.Pivot.Y - 0.5f * min_height, min_width, min_height);
 
       return GH_Convert.ToRectangle(box);
     }
@@ -146,7 +146,7 @@ namespace Grasshopper.Kernel.Attributes
       var label_area_width = 0;
       foreach (var param in owner.Params.Input)
       {
-        label_area_width = (int)Math.Max(label_area_width, GH_FontServer.StringWidth(param.NickName, GH_FontServer.Standard));
+        label_area_width = Math.Max(label_area_width, GH_FontServer.StringWidth(param.NickName, GH_FontServer.Standard));
       }
 
       // Adds 6 units of padding to the widest label and never goes below 12. A widest label of 20
@@ -230,12 +230,12 @@ namespace Grasshopper.Kernel.Attributes
 
       int label_area_width = 0;
       foreach (IGH_Param param in owner.Params.Output)
-        label_area_width = (int)Math.Max(label_area_width, GH_FontServer.StringWidth(param.NickName, GH_FontServer.Standard));
+        label_area_width = Math.Max(label_area_width, GH_FontServer.StringWidth(param.NickName, GH_FontServer.Standard));
 
       label_area_width = Math.Max(label_area_width + 6, 12);
 
       // Outputs share the box height evenly, the same way inputs do.
-      float height_param = componentBox.Height / (int)num_outputs;
+      float height_param = componentBox.Height / num_outputs;
       for (int i = 0; i <= num_outputs - 1; i++)
       {
         IGH_Param param = owner.Params.Output[i];
