@@ -1353,8 +1353,7 @@ namespace Grasshopper.Kernel
           if (m_valueTable == null) return @default;
           if (m_valueTable.ConstainsEntry(name))
           {
-            int n1 = m_valueTable.GetValue(name, @default);
-            return n1;
+            return m_valueTable.GetValue(name, @default);
           }
 
           return @default;
