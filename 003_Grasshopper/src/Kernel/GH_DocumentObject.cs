@@ -27,7 +27,7 @@ namespace Grasshopper.Kernel
         protected IGH_Attributes m_attributes;
         internal int m_icon_index = -1;
         internal int m_icon_index_locked = -1;
-        private int static_Obsolete_obsoleteFlag;
+        private int m_obsolete_flag;
         internal Bitmap m_icon_override;
         internal GH_IconDisplayMode m_icon_mode;
         private GH_SettingsServer m_valueTable;
@@ -543,7 +543,7 @@ namespace Grasshopper.Kernel
             // without the attribute.
             if (T.Name.ToUpperInvariant().Contains("OBSOLETE"))
             {
-              static_Obsolete_obsoleteFlag = 1;
+              m_obsolete_flag = 1;
               return true;
             }
 
@@ -556,7 +556,7 @@ namespace Grasshopper.Kernel
             {
               if (Tag is ObsoleteAttribute)
               {
-                static_Obsolete_obsoleteFlag = 1;
+                m_obsolete_flag = 1;
                 return true;
               }
             }
