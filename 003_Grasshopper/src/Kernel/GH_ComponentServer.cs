@@ -1205,32 +1205,32 @@ namespace Grasshopper.Kernel
 				list.TrimExcess();
 				// The lists are walked backwards so RemoveAt does not shift entries still to be
 				// visited.
-				for (int num2 = list.Count - 1; num2 >= 0; num2 += -1)
+				for (int i = list.Count - 1; i >= 0; i += -1)
 				{
-					Type type2 = list[num2];
-					if (IsPriorityObject(type2))
+					Type type = list[i];
+					if (IsPriorityObject(type))
 					{
 						// An Abort from any priority object drops the whole assembly before it is
 						// added to the library list; remaining priority objects are not run.
-						if (LoadPriorityObject(type2) == GH_LoadingInstruction.Abort)
+						if (LoadPriorityObject(type) == GH_LoadingInstruction.Abort)
 						{
 							return null;
 						}
-						list.RemoveAt(num2);
+						list.RemoveAt(i);
 					}
 				}
 				GH_AssemblyInfo gH_AssemblyInfo = null;
 				// The first usable assembly info found while walking backwards wins; any others
 				// are left in the list and then match none of the later categories.
-				for (int num3 = list.Count - 1; num3 >= 0; num3 += -1)
+				for (int i = list.Count - 1; i >= 0; i += -1)
 				{
-					Type type3 = list[num3];
-					if (!IsAssemblyInfoObject(type3))
+					Type type = list[i];
+					if (!IsAssemblyInfoObject(type))
 					{
 						continue;
 					}
-					list.RemoveAt(num3);
-					gH_AssemblyInfo = LoadAssemblyInfoObject(type3);
+					list.RemoveAt(i);
+					gH_AssemblyInfo = LoadAssemblyInfoObject(type);
 					if (gH_AssemblyInfo != null)
 					{
 						break;
@@ -1248,40 +1248,40 @@ namespace Grasshopper.Kernel
 				m_assemblies.Add(gH_AssemblyInfo);
 				// The checks are exclusive and in this order, so a type implementing several
 				// interfaces is loaded only as the first one that matches.
-				for (int num4 = list.Count - 1; num4 >= 0; num4 += -1)
+				for (int i = list.Count - 1; i >= 0; i += -1)
 				{
-					Type type4 = list[num4];
-					if (IsPotentialDocObject(type4))
+					Type type = list[i];
+					if (IsPotentialDocObject(type))
 					{
 						// Only document object creation is guarded against exceptions here; graph,
 						// upgrader and setting constructors can throw out of ParseGHA.
-						LoadDocObject(type4, gH_AssemblyInfo, ref solution);
-						list.RemoveAt(num4);
+						LoadDocObject(type, gH_AssemblyInfo, ref solution);
+						list.RemoveAt(i);
 					}
-					else if (IsPotentialGraphObject(type4))
+					else if (IsPotentialGraphObject(type))
 					{
-						LoadGraphObject(type4);
-						list.RemoveAt(num4);
+						LoadGraphObject(type);
+						list.RemoveAt(i);
 					}
-					else if (IsUpgradeObject(type4))
+					else if (IsUpgradeObject(type))
 					{
-						LoadUpgradeObject(type4);
-						list.RemoveAt(num4);
+						LoadUpgradeObject(type);
+						list.RemoveAt(i);
 					}
-					else if (IsPotentialHintObject(type4))
+					else if (IsPotentialHintObject(type))
 					{
-						LoadHintObject(type4);
-						list.RemoveAt(num4);
+						LoadHintObject(type);
+						list.RemoveAt(i);
 					}
-					else if (IsPotentialSettingCategory(type4))
+					else if (IsPotentialSettingCategory(type))
 					{
-						LoadSettingCategory(type4);
-						list.RemoveAt(num4);
+						LoadSettingCategory(type);
+						list.RemoveAt(i);
 					}
-					else if (IsPotentialSettingFrontEnd(type4))
+					else if (IsPotentialSettingFrontEnd(type))
 					{
-						LoadSettingFrontend(type4);
-						list.RemoveAt(num4);
+						LoadSettingFrontend(type);
+						list.RemoveAt(i);
 					}
 				}
 				if (this.GHAFileLoaded != null)
