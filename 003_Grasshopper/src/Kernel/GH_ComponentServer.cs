@@ -303,8 +303,8 @@ namespace Grasshopper.Kernel
 		{
 			// Paths are collected case-insensitively so one file reached through two folders is
 			// kept once, in folder order.
-			var list = new List<string>();
-			var other = new IgnoreCaseComparer();
+			var paths = new List<string>();
+			var comparer = new IgnoreCaseComparer();
 			List<GH_AssemblyFolderInfo> assemblyFolders = Folders.AssemblyFolders;
 			foreach (GH_AssemblyFolderInfo current in assemblyFolders)
 			{
@@ -331,9 +331,9 @@ namespace Grasshopper.Kernel
 									continue;
 								}
 							}
-							if (!list.Contains(item, other))
+							if (!paths.Contains(item, comparer))
 							{
-								list.Add(item);
+								paths.Add(item);
 							}
 						}
 					}
@@ -361,9 +361,9 @@ namespace Grasshopper.Kernel
 									continue;
 								}
 							}
-							if (!list.Contains(text, other))
+							if (!paths.Contains(text, comparer))
 							{
-								list.Add(text);
+								paths.Add(text);
 							}
 						}
 					}
@@ -409,9 +409,9 @@ namespace Grasshopper.Kernel
 					string[] array2 = array;
 					foreach (string path3 in array2)
 					{
-						if (File.Exists(path3) && !list.Contains(path3, other))
+						if (File.Exists(path3) && !paths.Contains(path3, comparer))
 						{
-							list.Add(path3);
+							paths.Add(path3);
 						}
 					}
 				}
@@ -427,9 +427,9 @@ namespace Grasshopper.Kernel
 					{
 						foreach (string path4 in files3)
 						{
-							if (!list.Contains(path4, other))
+							if (!paths.Contains(path4, comparer))
 							{
-								list.Add(path4);
+								paths.Add(path4);
 							}
 						}
 					}
@@ -446,23 +446,23 @@ namespace Grasshopper.Kernel
 					{
 						foreach (string path5 in files4)
 						{
-							if (!list.Contains(path5, other))
+							if (!paths.Contains(path5, comparer))
 							{
-								list.Add(path5);
+								paths.Add(path5);
 							}
 						}
 					}
 				}
-				var list2 = new List<GH_ExternalFile>();
-				foreach (string item2 in list)
+				var externalFiles = new List<GH_ExternalFile>();
+				foreach (string item2 in paths)
 				{
-					list2.Add(new GH_ExternalFile(item2));
+					externalFiles.Add(new GH_ExternalFile(item2));
 				}
 				if (testExternalCollisions)
 				{
 					// Each identical pair is resolved by the user: code 1 keeps the first, 2 keeps
 					// the second, anything else drops both.
-					int lastIndex = list2.Count - 1;
+					int lastIndex = externalFiles.Count - 1;
 					int fileIndex = 0;
 					while (fileIndex <= lastIndex - 1)
 					{
@@ -477,29 +477,29 @@ namespace Grasshopper.Kernel
 							{
 								break;
 							}
-							if (list2[fileIndex].IsIdenticalTo(list2[otherIndex]))
+							if (externalFiles[fileIndex].IsIdenticalTo(externalFiles[otherIndex]))
 							{
 								var gH_ExternalFileConflictDialog = new GH_ExternalFileConflictDialog();
 								((Eto.Forms.TextControl)gH_ExternalFileConflictDialog.InfoLabel).Text = "Grasshopper has found two identical files. Only one of these can be loaded. You can either choose to load one of these files this time and be confronted with this message again the next time Grasshopper starts, or you can choose to delete one of them now.";
-								gH_ExternalFileConflictDialog.FilePathA = list2[fileIndex].FilePath;
-								gH_ExternalFileConflictDialog.FilePathB = list2[otherIndex].FilePath;
+								gH_ExternalFileConflictDialog.FilePathA = externalFiles[fileIndex].FilePath;
+								gH_ExternalFileConflictDialog.FilePathB = externalFiles[otherIndex].FilePath;
 								GH_EtoUtil.CenterFormOnScreen(gH_ExternalFileConflictDialog, limitToScreen: true);
 								gH_ExternalFileConflictDialog.ShowModal(RhinoEtoApp.MainWindow);
 								switch (gH_ExternalFileConflictDialog.LoadFileCode)
 								{
 								case 1:
-									list2.RemoveAt(otherIndex);
+									externalFiles.RemoveAt(otherIndex);
 									lastIndex--;
 									break;
 								case 2:
-									list2.RemoveAt(fileIndex);
+									externalFiles.RemoveAt(fileIndex);
 									lastIndex--;
 									break;
 								default:
 									// Removing the later index first keeps the earlier index
 									// valid.
-									list2.RemoveAt(otherIndex);
-									list2.RemoveAt(fileIndex);
+									externalFiles.RemoveAt(otherIndex);
+									externalFiles.RemoveAt(fileIndex);
 									lastIndex -= 2;
 									break;
 								}
@@ -510,7 +510,7 @@ namespace Grasshopper.Kernel
 						}
 						fileIndex++;
 					}
-					lastIndex = list2.Count - 1;
+					lastIndex = externalFiles.Count - 1;
 					int assemblyIndex = 0;
 					while (assemblyIndex <= lastIndex - 1)
 					{
@@ -518,7 +518,7 @@ namespace Grasshopper.Kernel
 						{
 							break;
 						}
-						if (list2[assemblyIndex].FileType == GH_ExternalFileType.Assembly)
+						if (externalFiles[assemblyIndex].FileType == GH_ExternalFileType.Assembly)
 						{
 							int otherIndex = assemblyIndex + 1;
 							while (otherIndex <= lastIndex)
@@ -527,33 +527,33 @@ namespace Grasshopper.Kernel
 								{
 									break;
 								}
-								if (list2[otherIndex].FileType == GH_ExternalFileType.Assembly)
+								if (externalFiles[otherIndex].FileType == GH_ExternalFileType.Assembly)
 								{
-									string fileName = list2[assemblyIndex].FileName;
-									string fileName2 = list2[otherIndex].FileName;
+									string fileName = externalFiles[assemblyIndex].FileName;
+									string fileName2 = externalFiles[otherIndex].FileName;
 									// Same-name check applies to assemblies only and is
 									// case-sensitive, unlike the path de-duplication above.
 									if (fileName.Equals(fileName2, StringComparison.Ordinal))
 									{
 										var gH_ExternalFileConflictDialog2 = new GH_ExternalFileConflictDialog();
 										((Eto.Forms.TextControl)gH_ExternalFileConflictDialog2.InfoLabel).Text = "Grasshopper has found two different files with the same name. It is technically possible that they represent two different files entirely but it is more likely they are two different versions of the same file.";
-										gH_ExternalFileConflictDialog2.FilePathA = list2[assemblyIndex].FilePath;
-										gH_ExternalFileConflictDialog2.FilePathB = list2[otherIndex].FilePath;
+										gH_ExternalFileConflictDialog2.FilePathA = externalFiles[assemblyIndex].FilePath;
+										gH_ExternalFileConflictDialog2.FilePathB = externalFiles[otherIndex].FilePath;
 										GH_EtoUtil.CenterFormOnScreen(gH_ExternalFileConflictDialog2, limitToScreen: true);
 										gH_ExternalFileConflictDialog2.ShowModal(RhinoEtoApp.MainWindow);
 										switch (gH_ExternalFileConflictDialog2.LoadFileCode)
 										{
 										case 1:
-											list2.RemoveAt(otherIndex);
+											externalFiles.RemoveAt(otherIndex);
 											lastIndex--;
 											break;
 										case 2:
-											list2.RemoveAt(assemblyIndex);
+											externalFiles.RemoveAt(assemblyIndex);
 											lastIndex--;
 											break;
 										default:
-											list2.RemoveAt(otherIndex);
-											list2.RemoveAt(assemblyIndex);
+											externalFiles.RemoveAt(otherIndex);
+											externalFiles.RemoveAt(assemblyIndex);
 											lastIndex -= 2;
 											break;
 										}
@@ -565,7 +565,7 @@ namespace Grasshopper.Kernel
 						assemblyIndex++;
 					}
 				}
-				return list2;
+				return externalFiles;
 			}
 		}
 
