@@ -406,8 +406,7 @@ namespace Grasshopper.Kernel
 					{
 						';'
 					}, StringSplitOptions.RemoveEmptyEntries);
-					string[] array2 = array;
-					foreach (string path3 in array2)
+					foreach (string path3 in array)
 					{
 						if (File.Exists(path3) && !paths.Contains(path3, comparer))
 						{
