@@ -2601,14 +2601,10 @@ namespace Grasshopper.Kernel
 			{
 				gH_SettingsServer.SetValue("DefaultCategory", gH_UserObjectProperties.cmbCategory.Text);
 				gH_SettingsServer.SetValue("DefaultSubCategory", gH_UserObjectProperties.cmbSubCategory.Text);
-				GH_SettingsServer gH_SettingsServer2 = gH_SettingsServer;
-				string key = "DefaultHidden";
 				bool? @checked = gH_UserObjectProperties.chkHidden.Checked;
-				gH_SettingsServer2.SetValue(key, @checked.GetValueOrDefault() == value && @checked.HasValue);
-				GH_SettingsServer gH_SettingsServer3 = gH_SettingsServer;
-				string key2 = "DefaultDropDown";
+				gH_SettingsServer.SetValue("DefaultHidden", @checked.GetValueOrDefault() == value && @checked.HasValue);
 				@checked = gH_UserObjectProperties.chkDropDown.Checked;
-				gH_SettingsServer3.SetValue(key2, @checked.GetValueOrDefault() == value && @checked.HasValue);
+				gH_SettingsServer.SetValue("DefaultDropDown", @checked.GetValueOrDefault() == value && @checked.HasValue);
 				gH_SettingsServer.SetValue("DefaultSection", Convert.ToInt32(gH_UserObjectProperties.SliderSection.Value));
 				gH_SettingsServer.WritePersistentSettings();
 			}
