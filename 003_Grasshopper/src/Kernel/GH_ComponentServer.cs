@@ -2663,33 +2663,33 @@ namespace Grasshopper.Kernel
 			}
 			// Clearing bit 0x10000 strips the dropdown flag so only the section value is compared;
 			// a zero section is treated as 128 and sorts last.
-			int num = (int)A.Exposure & -65537;
-			int num2 = (int)B.Exposure & -65537;
-			bool flag = (A.Exposure & GH_Exposure.dropdown) == GH_Exposure.dropdown;
-			bool flag2 = (B.Exposure & GH_Exposure.dropdown) == GH_Exposure.dropdown;
-			if (num == 0)
+			int sectionA = (int)A.Exposure & -65537;
+			int sectionB = (int)B.Exposure & -65537;
+			bool dropdownA = (A.Exposure & GH_Exposure.dropdown) == GH_Exposure.dropdown;
+			bool dropdownB = (B.Exposure & GH_Exposure.dropdown) == GH_Exposure.dropdown;
+			if (sectionA == 0)
 			{
-				num = 128;
+				sectionA = 128;
 			}
-			if (num2 == 0)
+			if (sectionB == 0)
 			{
-				num2 = 128;
+				sectionB = 128;
 			}
-			int num3 = num.CompareTo(num2);
-			if (num3 == 0)
+			int order = sectionA.CompareTo(sectionB);
+			if (order == 0)
 			{
 				// Within one section non-dropdown items come before dropdown items, then by name.
-				if (!flag && flag2)
+				if (!dropdownA && dropdownB)
 				{
 					return -1;
 				}
-				if (flag && !flag2)
+				if (dropdownA && !dropdownB)
 				{
 					return 1;
 				}
 				return A.Desc.Name.CompareTo(B.Desc.Name);
 			}
-			return num3;
+			return order;
 		}
 
 		private void CreateUserDirectoryWatcher()
