@@ -2088,7 +2088,7 @@ namespace Grasshopper.Kernel
 				{
 					return new List<IGH_ObjectProxy>();
 				}
-				bool flag = false;
+				bool includeHiddenAndObsolete = false;
 				var list = new List<string>();
 				foreach (string item in terms)
 				{
@@ -2103,7 +2103,7 @@ namespace Grasshopper.Kernel
 							// switch.
 							if (text.StartsWith("#", StringComparison.OrdinalIgnoreCase))
 							{
-								flag = true;
+								includeHiddenAndObsolete = true;
 								if (text.Length == 1)
 								{
 									continue;
@@ -2121,32 +2121,32 @@ namespace Grasshopper.Kernel
 				}
 				// HitIndex slots line up with m_objects.Values by position, so m_objects must not
 				// change while this search runs.
-				HitIndex[] array = new HitIndex[m_objects.Count - 1 + 1];
+				HitIndex[] hits = new HitIndex[m_objects.Count - 1 + 1];
 				int num = m_objects.Count - 1;
 				for (int i = 0; i <= num; i++)
 				{
-					array[i] = new HitIndex(i, m_objects.Values[i].Desc.Name);
+					hits[i] = new HitIndex(i, m_objects.Values[i].Desc.Name);
 				}
 				StringComparison comparisonType = StringComparison.OrdinalIgnoreCase;
-				foreach (string item2 in terms)
+				foreach (string term in terms)
 				{
-					List<Guid> list2 = AliasTargets(item2);
-					foreach (Guid item3 in list2)
+					List<Guid> targets = AliasTargets(term);
+					foreach (Guid targetId in targets)
 					{
 						int num2 = m_objects.Count - 1;
 						for (int i = 0; i <= num2; i++)
 						{
-							if (!(m_objects.Values[i].Guid == item3))
+							if (!(m_objects.Values[i].Guid == targetId))
 							{
 								continue;
 							}
-							if (!flag && m_objects.Values[i].Obsolete)
+							if (!includeHiddenAndObsolete && m_objects.Values[i].Obsolete)
 							{
 								continue;
 							}
 							// An alias hit adds 10000, enough to rank above any name match
 							// computed below.
-							array[i].m_weight += 10000.0;
+							hits[i].m_weight += 10000.0;
 						}
 					}
 				}
@@ -2156,40 +2156,40 @@ namespace Grasshopper.Kernel
 					IGH_ObjectProxy iGH_ObjectProxy = m_objects.Values[i];
 					// Hidden objects are skipped only for text matching; an alias hit above still
 					// scores them.
-					if (!flag && iGH_ObjectProxy.Exposure == GH_Exposure.hidden)
+					if (!includeHiddenAndObsolete && iGH_ObjectProxy.Exposure == GH_Exposure.hidden)
 					{
 						continue;
 					}
 					string[] array2 = terms;
-					foreach (string text2 in array2)
+					foreach (string term in array2)
 					{
 						// Weights per term: name counts 10 times, nickname and keywords once,
 						// description one tenth.
-						array[i].m_weight += 10 * GH_StringMatcher.ComputeWeight(iGH_ObjectProxy.Desc.Name, text2, comparisonType);
-						array[i].m_weight += GH_StringMatcher.ComputeWeight(iGH_ObjectProxy.Desc.NickName, text2, comparisonType);
+						hits[i].m_weight += 10 * GH_StringMatcher.ComputeWeight(iGH_ObjectProxy.Desc.Name, term, comparisonType);
+						hits[i].m_weight += GH_StringMatcher.ComputeWeight(iGH_ObjectProxy.Desc.NickName, term, comparisonType);
 						IEnumerable<string> keywords = iGH_ObjectProxy.Desc.Keywords;
 						if (keywords != null)
 						{
 							foreach (string item4 in keywords)
 							{
-								array[i].m_weight += GH_StringMatcher.ComputeWeight(item4, text2, GH_MatchLevel.All, comparisonType);
+								hits[i].m_weight += GH_StringMatcher.ComputeWeight(item4, term, GH_MatchLevel.All, comparisonType);
 							}
 						}
-						array[i].m_weight += 0.1 * GH_StringMatcher.ComputeWeight(iGH_ObjectProxy.Desc.Description, text2, GH_MatchLevel.All, comparisonType);
+						hits[i].m_weight += 0.1 * GH_StringMatcher.ComputeWeight(iGH_ObjectProxy.Desc.Description, term, GH_MatchLevel.All, comparisonType);
 					}
 				}
 				// Sorted ascending then reversed, so highest weight comes first; equal weights put
 				// shorter names first.
-				Array.Sort(array);
-				Array.Reverse(array);
-				var list3 = new List<IGH_ObjectProxy>();
-				int num4 = array.Length - 1;
+				Array.Sort(hits);
+				Array.Reverse(hits);
+				var results = new List<IGH_ObjectProxy>();
+				int num4 = hits.Length - 1;
 				for (int i = 0; i <= num4; i++)
 				{
-					int num5 = array[i].m_index;
+					int objectIndex = hits[i].m_index;
 					// Results stop at the first zero weight, so only objects that scored at all
 					// are returned, at most max_hits of them.
-					if (array[i].m_weight <= 0.0)
+					if (hits[i].m_weight <= 0.0)
 					{
 						break;
 					}
@@ -2197,9 +2197,9 @@ namespace Grasshopper.Kernel
 					{
 						break;
 					}
-					list3.Add(m_objects.Values[num5]);
+					results.Add(m_objects.Values[objectIndex]);
 				}
-				return list3;
+				return results;
 			}
 		}
 
