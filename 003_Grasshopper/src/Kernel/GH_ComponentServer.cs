@@ -2160,8 +2160,7 @@ namespace Grasshopper.Kernel
 					{
 						continue;
 					}
-					string[] array2 = terms;
-					foreach (string term in array2)
+					foreach (string term in terms)
 					{
 						// Weights per term: name counts 10 times, nickname and keywords once,
 						// description one tenth.
