@@ -136,8 +136,8 @@ namespace Grasshopper.Kernel
 
       // These lists record the indices already used, so a repeated index in either array is
       // rejected instead of moving or disposing a parameter twice.
-      var i0 = new List<int>(index0.Length);
-      var i1 = new List<int>(index1.Length);
+      var usedSources = new List<int>(index0.Length);
+      var usedTargets = new List<int>(index1.Length);
 
       // Copies are taken before any unregistering, so the indices keep referring to the original
       // slot order even as both components' Input lists shrink and grow.
@@ -156,11 +156,11 @@ namespace Grasshopper.Kernel
 
         // Checks run one pair at a time, so the pairs before a duplicate or out-of-range index are
         // already migrated when the exception is thrown.
-        if (i0.Contains(j)) throw new ArgumentException("You can only use any source index once");
-        if (i1.Contains(k)) throw new ArgumentException("You can only use any target index once");
+        if (usedSources.Contains(j)) throw new ArgumentException("You can only use any source index once");
+        if (usedTargets.Contains(k)) throw new ArgumentException("You can only use any target index once");
 
-        i0.Add(j);
-        i1.Add(k);
+        usedSources.Add(j);
+        usedTargets.Add(k);
 
         var src = src_params[j];
         var dst = dst_params[k];
@@ -238,8 +238,8 @@ namespace Grasshopper.Kernel
         throw new ArgumentException("index0 and index1 must have the same size");
 
       // Used indices are tracked so no output is moved or disposed twice.
-      var i0 = new List<int>(index0.Length);
-      var i1 = new List<int>(index1.Length);
+      var usedSources = new List<int>(index0.Length);
+      var usedTargets = new List<int>(index1.Length);
 
       // Snapshots keep the indices tied to the original slot order while parameters are moved.
       var src_params = new List<IGH_Param>(source.Params.Output);
@@ -256,11 +256,11 @@ namespace Grasshopper.Kernel
         if (k >= dst_params.Count) throw new IndexOutOfRangeException("index1 contains indices that are too large");
 
         // Pairs processed before a failing index stay migrated; earlier moves are not rolled back.
-        if (i0.Contains(j)) throw new ArgumentException("You can only use any source index once");
-        if (i1.Contains(k)) throw new ArgumentException("You can only use any target index once");
+        if (usedSources.Contains(j)) throw new ArgumentException("You can only use any source index once");
+        if (usedTargets.Contains(k)) throw new ArgumentException("You can only use any target index once");
 
-        i0.Add(j);
-        i1.Add(k);
+        usedSources.Add(j);
+        usedTargets.Add(k);
 
         var src = src_params[j];
         var dst = dst_params[k];
