@@ -479,7 +479,7 @@ namespace Grasshopper.Kernel
 							if (externalFiles[fileIndex].IsIdenticalTo(externalFiles[otherIndex]))
 							{
 								var gH_ExternalFileConflictDialog = new GH_ExternalFileConflictDialog();
-								((Eto.Forms.TextControl)gH_ExternalFileConflictDialog.InfoLabel).Text = "Grasshopper has found two identical files. Only one of these can be loaded. You can either choose to load one of these files this time and be confronted with this message again the next time Grasshopper starts, or you can choose to delete one of them now.";
+								gH_ExternalFileConflictDialog.InfoLabel.Text = "Grasshopper has found two identical files. Only one of these can be loaded. You can either choose to load one of these files this time and be confronted with this message again the next time Grasshopper starts, or you can choose to delete one of them now.";
 								gH_ExternalFileConflictDialog.FilePathA = externalFiles[fileIndex].FilePath;
 								gH_ExternalFileConflictDialog.FilePathB = externalFiles[otherIndex].FilePath;
 								GH_EtoUtil.CenterFormOnScreen(gH_ExternalFileConflictDialog, limitToScreen: true);
@@ -535,7 +535,7 @@ namespace Grasshopper.Kernel
 									if (fileName.Equals(fileName2, StringComparison.Ordinal))
 									{
 										var gH_ExternalFileConflictDialog2 = new GH_ExternalFileConflictDialog();
-										((Eto.Forms.TextControl)gH_ExternalFileConflictDialog2.InfoLabel).Text = "Grasshopper has found two different files with the same name. It is technically possible that they represent two different files entirely but it is more likely they are two different versions of the same file.";
+										gH_ExternalFileConflictDialog2.InfoLabel.Text = "Grasshopper has found two different files with the same name. It is technically possible that they represent two different files entirely but it is more likely they are two different versions of the same file.";
 										gH_ExternalFileConflictDialog2.FilePathA = externalFiles[assemblyIndex].FilePath;
 										gH_ExternalFileConflictDialog2.FilePathB = externalFiles[otherIndex].FilePath;
 										GH_EtoUtil.CenterFormOnScreen(gH_ExternalFileConflictDialog2, limitToScreen: true);
@@ -2583,9 +2583,9 @@ namespace Grasshopper.Kernel
 			var gH_UserObjectProperties = new GH_UserObjectProperties();
 			GH_EtoUtil.CenterFormOnCursor(gH_UserObjectProperties, limitToScreen: true);
 			gH_UserObjectProperties.ObjectIcon = obj.Icon_24x24;
-			((Eto.Forms.TextControl)gH_UserObjectProperties.txtName).Text = obj.Name;
-			((Eto.Forms.TextControl)gH_UserObjectProperties.txtNickName).Text = obj.NickName;
-			((Eto.Forms.TextControl)gH_UserObjectProperties.txtDescription).Text = obj.Description;
+			gH_UserObjectProperties.txtName.Text = obj.Name;
+			gH_UserObjectProperties.txtNickName.Text = obj.NickName;
+			gH_UserObjectProperties.txtDescription.Text = obj.Description;
 			gH_UserObjectProperties.cmbCategory.Text = gH_SettingsServer.GetValue("DefaultCategory", "User");
 			gH_UserObjectProperties.cmbSubCategory.Text = gH_SettingsServer.GetValue("DefaultSubCategory", "Default");
 			gH_UserObjectProperties.chkHidden.Checked = gH_SettingsServer.GetValue("DefaultHidden", @default: false);
