@@ -747,7 +747,7 @@ namespace Grasshopper.Kernel
 						return false;
 					}
 				}
-				bool flag = false;
+				bool loadFromMemory = false;
 				// The central setting for this file name overrides any attribute on the assembly;
 				// without either, Default applies.
 				GH_LoadingDemand gH_LoadingDemand = CentralSettings.GetLoadMechanism(file.FileName);
@@ -764,22 +764,22 @@ namespace Grasshopper.Kernel
 				case GH_LoadingDemand.Default:
 					// Default means reading the COFF setting, which here defaults to false, unlike
 					// the startup read that defaults to true.
-					flag = Instances.Settings.GetValue("Assemblies:COFF", @default: false);
+					loadFromMemory = Instances.Settings.GetValue("Assemblies:COFF", @default: false);
 					break;
 				case GH_LoadingDemand.ForceCOFF:
-					flag = true;
+					loadFromMemory = true;
 					break;
 				case GH_LoadingDemand.ForceDirect:
-					flag = false;
+					loadFromMemory = false;
 					break;
 				}
 				// Any non-empty RHINO_SOFT_DEBUG forces loading from the file path.
 				if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("RHINO_SOFT_DEBUG")))
 				{
-					flag = false;
+					loadFromMemory = false;
 				}
 				Assembly assembly;
-				if (flag)
+				if (loadFromMemory)
 				{
 					// COFF loading reads the bytes into memory so the file is not locked; an empty
 					// file falls back to loading from path.
@@ -790,7 +790,7 @@ namespace Grasshopper.Kernel
 					}
 					else
 					{
-						flag = false;
+						loadFromMemory = false;
 						assembly = Assembly.LoadFrom(file.FilePath);
 					}
 				}
@@ -802,7 +802,7 @@ namespace Grasshopper.Kernel
 				// registered, and true is returned.
 				if (assembly != null && IsAssemblyCompatible(assembly))
 				{
-					ParseGHA(assembly, file.FilePath, flag ? GH_LoadingMechanism.COFF : GH_LoadingMechanism.Direct);
+					ParseGHA(assembly, file.FilePath, loadFromMemory ? GH_LoadingMechanism.COFF : GH_LoadingMechanism.Direct);
 				}
 				return true;
 			}
