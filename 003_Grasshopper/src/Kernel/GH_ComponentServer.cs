@@ -2272,27 +2272,27 @@ namespace Grasshopper.Kernel
 			checked
 			{
 				// A missing Count leaves zero and nothing is read.
-				int num = default(int);
-				gH_LooseChunk.TryGetInt32("Count", ref num);
-				int num2 = num - 1;
+				int count = default(int);
+				gH_LooseChunk.TryGetInt32("Count", ref count);
+				int num2 = count - 1;
 				for (int i = 0; i <= num2; i++)
 				{
-					string text2 = string.Empty;
+					string aliasText = string.Empty;
 					Guid guid = Guid.Empty;
-					gH_LooseChunk.TryGetString("Alias", i, ref text2);
+					gH_LooseChunk.TryGetString("Alias", i, ref aliasText);
 					gH_LooseChunk.TryGetGuid("Target", i, ref guid);
 					// Entries with no alias text or no target are skipped, so one bad record does
 					// not stop the rest.
-					if (string.IsNullOrEmpty(text2) || guid == Guid.Empty)
+					if (string.IsNullOrEmpty(aliasText) || guid == Guid.Empty)
 					{
 						continue;
 					}
-					string[] array = GH_Alias.StringToAlias(text2);
-					if (array == null || array.Length == 0)
+					string[] names = GH_Alias.StringToAlias(aliasText);
+					if (names == null || names.Length == 0)
 					{
 						continue;
 					}
-					string[] array2 = array;
+					string[] array2 = names;
 					foreach (string name in array2)
 					{
 						m_aliases.Add(new GH_Alias(name, guid));
@@ -2326,34 +2326,34 @@ namespace Grasshopper.Kernel
 					else
 					{
 						var gH_LooseChunk = new GH_LooseChunk("Aliases");
-						int num = 0;
-						var list = new List<GH_Alias>(m_aliases);
+						int recordIndex = 0;
+						var remaining = new List<GH_Alias>(m_aliases);
 						// Aliases are grouped by target so each saved record holds all aliases of
 						// one component; records are numbered from 0 without gaps.
 						while (true)
 						{
-							if (list.Count <= 0)
+							if (remaining.Count <= 0)
 							{
 								break;
 							}
-							Guid target = list[0].Target;
-							var list2 = new List<string>();
-							for (int num2 = list.Count - 1; num2 >= 0; num2 += -1)
+							Guid target = remaining[0].Target;
+							var aliases = new List<string>();
+							for (int i = remaining.Count - 1; i >= 0; i += -1)
 							{
-								if (list[num2].Target == target)
+								if (remaining[i].Target == target)
 								{
-									list2.Add(list[num2].Alias);
-									list.RemoveAt(num2);
+									aliases.Add(remaining[i].Alias);
+									remaining.RemoveAt(i);
 								}
 							}
-							if (list2.Count != 0)
+							if (aliases.Count != 0)
 							{
-								gH_LooseChunk.SetGuid("Target", num, target);
-								gH_LooseChunk.SetString("Alias", num, GH_Alias.AliasToString(list2));
-								num++;
+								gH_LooseChunk.SetGuid("Target", recordIndex, target);
+								gH_LooseChunk.SetString("Alias", recordIndex, GH_Alias.AliasToString(aliases));
+								recordIndex++;
 							}
 						}
-						gH_LooseChunk.SetInt32("Count", num);
+						gH_LooseChunk.SetInt32("Count", recordIndex);
 						try
 						{
 							string path2 = $"{Folders.SettingsFolder}grasshopper_aliases.xml";
