@@ -847,13 +847,12 @@ namespace Grasshopper.Kernel
 			Exception ex2 = ex;
 			while (true)
 			{
-				Exception ex3 = ex2;
-				if (ex3 != null)
+				if (ex2 != null)
 				{
-					RhinoApp.WriteLine("  Exception {0}: ", ex3.GetType());
-					RhinoApp.WriteLine("  Message: {0}", ex3.Message);
+					RhinoApp.WriteLine("  Exception {0}: ", ex2.GetType());
+					RhinoApp.WriteLine("  Message: {0}", ex2.Message);
 					RhinoApp.WriteLine();
-					ex2 = ex3.InnerException;
+					ex2 = ex2.InnerException;
 					continue;
 				}
 				break;
@@ -883,13 +882,12 @@ namespace Grasshopper.Kernel
 				Exception ex3 = ex2;
 				while (true)
 				{
-					Exception ex4 = ex3;
-					if (ex4 != null)
+					if (ex3 != null)
 					{
-						RhinoApp.WriteLine("  Exception {0}: ", ex4.GetType());
-						RhinoApp.WriteLine("  Message: {0}", ex4.Message);
+						RhinoApp.WriteLine("  Exception {0}: ", ex3.GetType());
+						RhinoApp.WriteLine("  Message: {0}", ex3.Message);
 						RhinoApp.WriteLine();
-						ex3 = ex4.InnerException;
+						ex3 = ex3.InnerException;
 						continue;
 					}
 					break;
@@ -2751,11 +2749,10 @@ namespace Grasshopper.Kernel
 				Exception ex3 = ex2;
 				while (true)
 				{
-					Exception ex4 = ex3;
-					if (ex4 != null)
+					if (ex3 != null)
 					{
-						RhinoApp.WriteLine("  GH_UserObject exception: {0}", ex4.Message);
-						ex3 = ex4.InnerException;
+						RhinoApp.WriteLine("  GH_UserObject exception: {0}", ex3.Message);
+						ex3 = ex3.InnerException;
 						continue;
 					}
 					break;
