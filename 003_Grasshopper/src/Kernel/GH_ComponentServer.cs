@@ -2290,8 +2290,7 @@ namespace Grasshopper.Kernel
 					{
 						continue;
 					}
-					string[] array2 = names;
-					foreach (string name in array2)
+					foreach (string name in names)
 					{
 						m_aliases.Add(new GH_Alias(name, guid));
 					}
@@ -2376,8 +2375,7 @@ namespace Grasshopper.Kernel
 			string[] array = GH_Alias.StringToAlias(alias);
 			if (array != null)
 			{
-				string[] array2 = array;
-				foreach (string name in array2)
+				foreach (string name in array)
 				{
 					if (name != null && name.Length > 0)
 					{
