@@ -856,29 +856,29 @@ namespace Grasshopper.Plugin
           }
 
           GH_HelpImage img_title = new GH_HelpImage(Grasshopper.Resources.Res_ContextMenu.Help_16x16, root_folder, "help");
-          GH_HtmlFormatter tbl2 = new GH_HtmlFormatter();
-          tbl2.Title = "<a name=\"help_summary_top\">" + string.Format("<img src=\"{0}\">", img_title.IconPath) + " Grasshopper Help Topics</a>";
-          tbl2.Description = "Welcome to the collected help topics for Grasshopper (" + Versioning.VersionString + "). Grasshopper is a plug-in for Rhinoceros 4+ which exposes " +
+          GH_HtmlFormatter formatter = new GH_HtmlFormatter();
+          formatter.Title = "<a name=\"help_summary_top\">" + string.Format("<img src=\"{0}\">", img_title.IconPath) + " Grasshopper Help Topics</a>";
+          formatter.Description = "Welcome to the collected help topics for Grasshopper (" + Versioning.VersionString + "). Grasshopper is a plug-in for Rhinoceros 4+ which exposes " +
                              "parametric and algorithmic modeling functionality. " + Environment.NewLine +
                              "We prefer to think of Grasshopper as a Logical Modeler because adjectives such as Parameteric, " +
                               "Generative, Algorithmic and Programmatic carry widespread connotations which have a tendency to confuse. <BR><BR><BR>";
-          tbl2.Description += "Because Grasshopper is a highly modular program, we decided against a centralised help system since that would impose " +
+          formatter.Description += "Because Grasshopper is a highly modular program, we decided against a centralised help system since that would impose " +
                               "limitations on newly developed components. Instead, each component part of Grasshopper carries around its own help topic. " +
                               "These topics are accessible via the individual context menus and by double clicking component icons on the toolbars. <BR>" + Environment.NewLine +
                               "The upshot of such a decentralized system is that it is no longer possible to navigate or search the entire Help database. <BR><BR> " + Environment.NewLine +
                               "To overcome this limitation, Grasshopper has the ability to collect all Help topics and store them in a centralised fashion. " +
                               "This page is the root of that collection. It represents an evanescent instance of correctness in the turmoil that is Grasshopper development. " +
                               "You can generate a help collection yourself by running the _GrasshopperExportHelp command. <BR><BR> " + Environment.NewLine;
-          tbl2.Description += "Below you will find all the components and parameters available in Grasshopper (" + Versioning.VersionString + "). They are assembled in " +
+          formatter.Description += "Below you will find all the components and parameters available in Grasshopper (" + Versioning.VersionString + "). They are assembled in " +
                               "categories and groups similar to the Tab and Panel layout in the Grasshopper interface (though not in the same order). <BR><BR><HR>";
-          tbl2.Description += "<h3>Table Of Contents</h3>" + Environment.NewLine + GH_HtmlFormatter.ReplaceBoxDrawingCodes(sb_topics.ToString()) + "<BR><BR><HR>" + Environment.NewLine + sb_body.ToString();
+          formatter.Description += "<h3>Table Of Contents</h3>" + Environment.NewLine + GH_HtmlFormatter.ReplaceBoxDrawingCodes(sb_topics.ToString()) + "<BR><BR><HR>" + Environment.NewLine + sb_body.ToString();
 
           // The summary file name embeds the version string, so exports of different versions can
           // sit side by side in one folder.
           m_path = string.Format("{0}" + Path.DirectorySeparatorChar + "Grasshopper({1}) Help Summary.htm", root_folder, Versioning.VersionString);
           if (File.Exists(m_path))
             File.Delete(m_path);
-          File.WriteAllText(m_path, tbl2.HtmlFormat());
+          File.WriteAllText(m_path, formatter.HtmlFormat());
           return true;
         }
         catch (Exception)
