@@ -648,37 +648,37 @@ namespace Grasshopper.Kernel
 					}
 					LoadExternalFile(file);
 				}
-				foreach (GH_ExternalFile file2 in files)
+				foreach (GH_ExternalFile file in files)
 				{
-					if (file2.FileType != GH_ExternalFileType.UserObject)
+					if (file.FileType != GH_ExternalFileType.UserObject)
 					{
 						continue;
 					}
 					if (m_progress == null)
 					{
-						RhinoApp.WriteLine(" * Loading {0} user object…", file2.FileName);
+						RhinoApp.WriteLine(" * Loading {0} user object…", file.FileName);
 					}
 					else
 					{
-						m_progress.SetStep(string.Format("Loading User Object {0}…", file2.FileName));
+						m_progress.SetStep(string.Format("Loading User Object {0}…", file.FileName));
 					}
-					LoadExternalFile(file2);
+					LoadExternalFile(file);
 				}
-				foreach (GH_ExternalFile file3 in files)
+				foreach (GH_ExternalFile file in files)
 				{
-					if (file3.FileType != GH_ExternalFileType.Cluster)
+					if (file.FileType != GH_ExternalFileType.Cluster)
 					{
 						continue;
 					}
 					if (m_progress == null)
 					{
-						RhinoApp.WriteLine(" * Loading {0} cluster…", file3.FileName);
+						RhinoApp.WriteLine(" * Loading {0} cluster…", file.FileName);
 					}
 					else
 					{
-						m_progress.SetStep(string.Format("Loading Cluster {0}…", file3.FileName));
+						m_progress.SetStep(string.Format("Loading Cluster {0}…", file.FileName));
 					}
-					LoadExternalFile(file3);
+					LoadExternalFile(file);
 				}
 				if (Instances.AutoHideBanner)
 				{
@@ -818,26 +818,26 @@ namespace Grasshopper.Kernel
 				RhinoApp.WriteLine("―――――――――――――――――――――――――――――――――――――――――――――――――――――――――――");
 				return false;
 			}
-			catch (ReflectionTypeLoadException ex4)
+			catch (ReflectionTypeLoadException ex)
 			{
 				RhinoApp.WriteLine("An error occured during GHA assembly loading:");
 				RhinoApp.WriteLine("  Path: {0}", file.FilePath);
 				RhinoApp.WriteLine("Loader Exceptions:");
-				Exception[] loaderExceptions = ex4.LoaderExceptions;
-				foreach (Exception ex5 in loaderExceptions)
+				Exception[] loaderExceptions = ex.LoaderExceptions;
+				foreach (Exception loaderException in loaderExceptions)
 				{
-					WriteException(ex5);
+					WriteException(loaderException);
 					RhinoApp.WriteLine("----");
 				}
 				RhinoApp.WriteLine("Main Exception:");
-				WriteException(ex4);
+				WriteException(ex);
 				return false;
 			}
-			catch (Exception ex7)
+			catch (Exception ex)
 			{
 				RhinoApp.WriteLine("An error occured during GHA assembly loading:");
 				RhinoApp.WriteLine("  Path: {0}", file.FilePath);
-				WriteException(ex7);
+				WriteException(ex);
 				return false;
 			}
 		}
@@ -2586,12 +2586,12 @@ namespace Grasshopper.Kernel
 			gH_UserObjectProperties.cmbSubCategory.Text = gH_SettingsServer.GetValue("DefaultSubCategory", "Default");
 			gH_UserObjectProperties.chkHidden.Checked = gH_SettingsServer.GetValue("DefaultHidden", @default: false);
 			gH_UserObjectProperties.chkDropDown.Checked = gH_SettingsServer.GetValue("DefaultDropDown", @default: false);
-			int value2 = gH_SettingsServer.GetValue("DefaultSection", 1);
+			int section = gH_SettingsServer.GetValue("DefaultSection", 1);
 			// The stored section is clamped to 1..7, the slider's range, so a corrupted setting
 			// cannot push it out of bounds.
-			value2 = Math.Max(value2, 1);
-			value2 = Math.Min(value2, 7);
-			gH_UserObjectProperties.SliderSection.Value = value2;
+			section = Math.Max(section, 1);
+			section = Math.Min(section, 7);
+			gH_UserObjectProperties.SliderSection.Value = section;
 			if (gH_UserObjectProperties.ShowModal(Instances.EtoDocumentEditor))
 			{
 				gH_SettingsServer.SetValue("DefaultCategory", gH_UserObjectProperties.cmbCategory.Text);
