@@ -442,8 +442,8 @@ namespace Grasshopper.Kernel.Data
     protected void RenderTextDot(Graphics G, Point pt, string text, Font font, SizeF size, Color color_bg, Color color_fg)
     {
       
-      Pen pen_bg = new Pen(color_bg, (float)Convert.ToInt32(size.Height)-3f);
-      Pen pen_fg = new Pen(color_fg, (float)Convert.ToInt32(size.Height)-1f);
+      Pen pen_bg = new Pen(color_bg, Convert.ToInt32(size.Height)-3f);
+      Pen pen_fg = new Pen(color_fg, Convert.ToInt32(size.Height)-1f);
 
       pen_bg.StartCap = System.Drawing.Drawing2D.LineCap.Triangle;
       pen_bg.EndCap = System.Drawing.Drawing2D.LineCap.Triangle;
