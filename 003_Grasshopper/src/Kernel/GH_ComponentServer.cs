@@ -945,8 +945,8 @@ namespace Grasshopper.Kernel
 							// including a missing or non-int argument, means Default.
 							return (int)item2.Value switch
 							{
-								1 => GH_LoadingDemand.ForceCOFF,
-								2 => GH_LoadingDemand.ForceDirect,
+								(int)GH_LoadingDemand.ForceCOFF => GH_LoadingDemand.ForceCOFF,
+								(int)GH_LoadingDemand.ForceDirect => GH_LoadingDemand.ForceDirect,
 								_ => GH_LoadingDemand.Default,
 							};
 						}
