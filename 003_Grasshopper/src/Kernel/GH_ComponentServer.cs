@@ -2664,11 +2664,11 @@ namespace Grasshopper.Kernel
 			bool dropdownB = (B.Exposure & GH_Exposure.dropdown) == GH_Exposure.dropdown;
 			if (sectionA == 0)
 			{
-				sectionA = 128;
+				sectionA = (int)GH_Exposure.septenary;
 			}
 			if (sectionB == 0)
 			{
-				sectionB = 128;
+				sectionB = (int)GH_Exposure.septenary;
 			}
 			int order = sectionA.CompareTo(sectionB);
 			if (order == 0)
