@@ -303,8 +303,8 @@ namespace Grasshopper.Kernel
 		{
 			// Paths are collected case-insensitively so one file reached through two folders is
 			// kept once, in folder order.
-			var list = new List<string>();
-			var other = new IgnoreCaseComparer();
+			var paths = new List<string>();
+			var comparer = new IgnoreCaseComparer();
 			List<GH_AssemblyFolderInfo> assemblyFolders = Folders.AssemblyFolders;
 			foreach (GH_AssemblyFolderInfo current in assemblyFolders)
 			{
@@ -331,9 +331,9 @@ namespace Grasshopper.Kernel
 									continue;
 								}
 							}
-							if (!list.Contains(item, other))
+							if (!paths.Contains(item, comparer))
 							{
-								list.Add(item);
+								paths.Add(item);
 							}
 						}
 					}
@@ -361,9 +361,9 @@ namespace Grasshopper.Kernel
 									continue;
 								}
 							}
-							if (!list.Contains(text, other))
+							if (!paths.Contains(text, comparer))
 							{
-								list.Add(text);
+								paths.Add(text);
 							}
 						}
 					}
@@ -406,12 +406,11 @@ namespace Grasshopper.Kernel
 					{
 						';'
 					}, StringSplitOptions.RemoveEmptyEntries);
-					string[] array2 = array;
-					foreach (string path3 in array2)
+					foreach (string path3 in array)
 					{
-						if (File.Exists(path3) && !list.Contains(path3, other))
+						if (File.Exists(path3) && !paths.Contains(path3, comparer))
 						{
-							list.Add(path3);
+							paths.Add(path3);
 						}
 					}
 				}
@@ -427,9 +426,9 @@ namespace Grasshopper.Kernel
 					{
 						foreach (string path4 in files3)
 						{
-							if (!list.Contains(path4, other))
+							if (!paths.Contains(path4, comparer))
 							{
-								list.Add(path4);
+								paths.Add(path4);
 							}
 						}
 					}
@@ -446,126 +445,126 @@ namespace Grasshopper.Kernel
 					{
 						foreach (string path5 in files4)
 						{
-							if (!list.Contains(path5, other))
+							if (!paths.Contains(path5, comparer))
 							{
-								list.Add(path5);
+								paths.Add(path5);
 							}
 						}
 					}
 				}
-				var list2 = new List<GH_ExternalFile>();
-				foreach (string item2 in list)
+				var externalFiles = new List<GH_ExternalFile>();
+				foreach (string item2 in paths)
 				{
-					list2.Add(new GH_ExternalFile(item2));
+					externalFiles.Add(new GH_ExternalFile(item2));
 				}
 				if (testExternalCollisions)
 				{
 					// Each identical pair is resolved by the user: code 1 keeps the first, 2 keeps
 					// the second, anything else drops both.
-					int num4 = list2.Count - 1;
-					int num5 = 0;
-					while (num5 <= num4 - 1)
+					int lastIndex = externalFiles.Count - 1;
+					int fileIndex = 0;
+					while (fileIndex <= lastIndex - 1)
 					{
-						if (num5 >= num4)
+						if (fileIndex >= lastIndex)
 						{
 							break;
 						}
-						int j2 = num5 + 1;
-						while (j2 <= num4)
+						int otherIndex = fileIndex + 1;
+						while (otherIndex <= lastIndex)
 						{
-							if (j2 > num4)
+							if (otherIndex > lastIndex)
 							{
 								break;
 							}
-							if (list2[num5].IsIdenticalTo(list2[j2]))
+							if (externalFiles[fileIndex].IsIdenticalTo(externalFiles[otherIndex]))
 							{
 								var gH_ExternalFileConflictDialog = new GH_ExternalFileConflictDialog();
-								((Eto.Forms.TextControl)gH_ExternalFileConflictDialog.InfoLabel).Text = "Grasshopper has found two identical files. Only one of these can be loaded. You can either choose to load one of these files this time and be confronted with this message again the next time Grasshopper starts, or you can choose to delete one of them now.";
-								gH_ExternalFileConflictDialog.FilePathA = list2[num5].FilePath;
-								gH_ExternalFileConflictDialog.FilePathB = list2[j2].FilePath;
+								gH_ExternalFileConflictDialog.InfoLabel.Text = "Grasshopper has found two identical files. Only one of these can be loaded. You can either choose to load one of these files this time and be confronted with this message again the next time Grasshopper starts, or you can choose to delete one of them now.";
+								gH_ExternalFileConflictDialog.FilePathA = externalFiles[fileIndex].FilePath;
+								gH_ExternalFileConflictDialog.FilePathB = externalFiles[otherIndex].FilePath;
 								GH_EtoUtil.CenterFormOnScreen(gH_ExternalFileConflictDialog, limitToScreen: true);
 								gH_ExternalFileConflictDialog.ShowModal(RhinoEtoApp.MainWindow);
 								switch (gH_ExternalFileConflictDialog.LoadFileCode)
 								{
 								case 1:
-									list2.RemoveAt(j2);
-									num4--;
+									externalFiles.RemoveAt(otherIndex);
+									lastIndex--;
 									break;
 								case 2:
-									list2.RemoveAt(num5);
-									num4--;
+									externalFiles.RemoveAt(fileIndex);
+									lastIndex--;
 									break;
 								default:
 									// Removing the later index first keeps the earlier index
 									// valid.
-									list2.RemoveAt(j2);
-									list2.RemoveAt(num5);
-									num4 -= 2;
+									externalFiles.RemoveAt(otherIndex);
+									externalFiles.RemoveAt(fileIndex);
+									lastIndex -= 2;
 									break;
 								}
 							}
-							// After a removal j2 still advances, so the entry that slid into j2 is
-							// not compared against num5 in this pass.
-							j2++;
+							// After a removal otherIndex still advances, so the entry that slid into
+							// otherIndex is not compared against fileIndex in this pass.
+							otherIndex++;
 						}
-						num5++;
+						fileIndex++;
 					}
-					num4 = list2.Count - 1;
-					int num6 = 0;
-					while (num6 <= num4 - 1)
+					lastIndex = externalFiles.Count - 1;
+					int assemblyIndex = 0;
+					while (assemblyIndex <= lastIndex - 1)
 					{
-						if (num6 >= num4)
+						if (assemblyIndex >= lastIndex)
 						{
 							break;
 						}
-						if (list2[num6].FileType == GH_ExternalFileType.Assembly)
+						if (externalFiles[assemblyIndex].FileType == GH_ExternalFileType.Assembly)
 						{
-							int j3 = num6 + 1;
-							while (j3 <= num4)
+							int otherIndex = assemblyIndex + 1;
+							while (otherIndex <= lastIndex)
 							{
-								if (j3 > num4)
+								if (otherIndex > lastIndex)
 								{
 									break;
 								}
-								if (list2[j3].FileType == GH_ExternalFileType.Assembly)
+								if (externalFiles[otherIndex].FileType == GH_ExternalFileType.Assembly)
 								{
-									string fileName = list2[num6].FileName;
-									string fileName2 = list2[j3].FileName;
+									string fileName = externalFiles[assemblyIndex].FileName;
+									string fileName2 = externalFiles[otherIndex].FileName;
 									// Same-name check applies to assemblies only and is
 									// case-sensitive, unlike the path de-duplication above.
 									if (fileName.Equals(fileName2, StringComparison.Ordinal))
 									{
 										var gH_ExternalFileConflictDialog2 = new GH_ExternalFileConflictDialog();
-										((Eto.Forms.TextControl)gH_ExternalFileConflictDialog2.InfoLabel).Text = "Grasshopper has found two different files with the same name. It is technically possible that they represent two different files entirely but it is more likely they are two different versions of the same file.";
-										gH_ExternalFileConflictDialog2.FilePathA = list2[num6].FilePath;
-										gH_ExternalFileConflictDialog2.FilePathB = list2[j3].FilePath;
+										gH_ExternalFileConflictDialog2.InfoLabel.Text = "Grasshopper has found two different files with the same name. It is technically possible that they represent two different files entirely but it is more likely they are two different versions of the same file.";
+										gH_ExternalFileConflictDialog2.FilePathA = externalFiles[assemblyIndex].FilePath;
+										gH_ExternalFileConflictDialog2.FilePathB = externalFiles[otherIndex].FilePath;
 										GH_EtoUtil.CenterFormOnScreen(gH_ExternalFileConflictDialog2, limitToScreen: true);
 										gH_ExternalFileConflictDialog2.ShowModal(RhinoEtoApp.MainWindow);
 										switch (gH_ExternalFileConflictDialog2.LoadFileCode)
 										{
 										case 1:
-											list2.RemoveAt(j3);
-											num4--;
+											externalFiles.RemoveAt(otherIndex);
+											lastIndex--;
 											break;
 										case 2:
-											list2.RemoveAt(num6);
-											num4--;
+											externalFiles.RemoveAt(assemblyIndex);
+											lastIndex--;
 											break;
 										default:
-											list2.RemoveAt(j3);
-											list2.RemoveAt(num6);
-											num4 -= 2;
+											externalFiles.RemoveAt(otherIndex);
+											externalFiles.RemoveAt(assemblyIndex);
+											lastIndex -= 2;
 											break;
 										}
 									}
 								}
-								j3++;
+								otherIndex++;
 							}
 						}
-						num6++;
+						assemblyIndex++;
 					}
 				}
-				return list2;
+				return externalFiles;
 			}
 		}
 
@@ -649,37 +648,37 @@ namespace Grasshopper.Kernel
 					}
 					LoadExternalFile(file);
 				}
-				foreach (GH_ExternalFile file2 in files)
+				foreach (GH_ExternalFile file in files)
 				{
-					if (file2.FileType != GH_ExternalFileType.UserObject)
+					if (file.FileType != GH_ExternalFileType.UserObject)
 					{
 						continue;
 					}
 					if (m_progress == null)
 					{
-						RhinoApp.WriteLine(" * Loading {0} user object…", file2.FileName);
+						RhinoApp.WriteLine(" * Loading {0} user object…", file.FileName);
 					}
 					else
 					{
-						m_progress.SetStep(string.Format("Loading User Object {0}…", file2.FileName));
+						m_progress.SetStep(string.Format("Loading User Object {0}…", file.FileName));
 					}
-					LoadExternalFile(file2);
+					LoadExternalFile(file);
 				}
-				foreach (GH_ExternalFile file3 in files)
+				foreach (GH_ExternalFile file in files)
 				{
-					if (file3.FileType != GH_ExternalFileType.Cluster)
+					if (file.FileType != GH_ExternalFileType.Cluster)
 					{
 						continue;
 					}
 					if (m_progress == null)
 					{
-						RhinoApp.WriteLine(" * Loading {0} cluster…", file3.FileName);
+						RhinoApp.WriteLine(" * Loading {0} cluster…", file.FileName);
 					}
 					else
 					{
-						m_progress.SetStep(string.Format("Loading Cluster {0}…", file3.FileName));
+						m_progress.SetStep(string.Format("Loading Cluster {0}…", file.FileName));
 					}
-					LoadExternalFile(file3);
+					LoadExternalFile(file);
 				}
 				if (Instances.AutoHideBanner)
 				{
@@ -748,7 +747,7 @@ namespace Grasshopper.Kernel
 						return false;
 					}
 				}
-				bool flag = false;
+				bool loadFromMemory = false;
 				// The central setting for this file name overrides any attribute on the assembly;
 				// without either, Default applies.
 				GH_LoadingDemand gH_LoadingDemand = CentralSettings.GetLoadMechanism(file.FileName);
@@ -765,22 +764,22 @@ namespace Grasshopper.Kernel
 				case GH_LoadingDemand.Default:
 					// Default means reading the COFF setting, which here defaults to false, unlike
 					// the startup read that defaults to true.
-					flag = Instances.Settings.GetValue("Assemblies:COFF", @default: false);
+					loadFromMemory = Instances.Settings.GetValue("Assemblies:COFF", @default: false);
 					break;
 				case GH_LoadingDemand.ForceCOFF:
-					flag = true;
+					loadFromMemory = true;
 					break;
 				case GH_LoadingDemand.ForceDirect:
-					flag = false;
+					loadFromMemory = false;
 					break;
 				}
 				// Any non-empty RHINO_SOFT_DEBUG forces loading from the file path.
 				if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("RHINO_SOFT_DEBUG")))
 				{
-					flag = false;
+					loadFromMemory = false;
 				}
 				Assembly assembly;
-				if (flag)
+				if (loadFromMemory)
 				{
 					// COFF loading reads the bytes into memory so the file is not locked; an empty
 					// file falls back to loading from path.
@@ -791,7 +790,7 @@ namespace Grasshopper.Kernel
 					}
 					else
 					{
-						flag = false;
+						loadFromMemory = false;
 						assembly = Assembly.LoadFrom(file.FilePath);
 					}
 				}
@@ -803,7 +802,7 @@ namespace Grasshopper.Kernel
 				// registered, and true is returned.
 				if (assembly != null && IsAssemblyCompatible(assembly))
 				{
-					ParseGHA(assembly, file.FilePath, flag ? GH_LoadingMechanism.COFF : GH_LoadingMechanism.Direct);
+					ParseGHA(assembly, file.FilePath, loadFromMemory ? GH_LoadingMechanism.COFF : GH_LoadingMechanism.Direct);
 				}
 				return true;
 			}
@@ -819,26 +818,26 @@ namespace Grasshopper.Kernel
 				RhinoApp.WriteLine("―――――――――――――――――――――――――――――――――――――――――――――――――――――――――――");
 				return false;
 			}
-			catch (ReflectionTypeLoadException ex4)
+			catch (ReflectionTypeLoadException ex)
 			{
 				RhinoApp.WriteLine("An error occured during GHA assembly loading:");
 				RhinoApp.WriteLine("  Path: {0}", file.FilePath);
 				RhinoApp.WriteLine("Loader Exceptions:");
-				Exception[] loaderExceptions = ex4.LoaderExceptions;
-				foreach (Exception ex5 in loaderExceptions)
+				Exception[] loaderExceptions = ex.LoaderExceptions;
+				foreach (Exception loaderException in loaderExceptions)
 				{
-					WriteException(ex5);
+					WriteException(loaderException);
 					RhinoApp.WriteLine("----");
 				}
 				RhinoApp.WriteLine("Main Exception:");
-				WriteException(ex4);
+				WriteException(ex);
 				return false;
 			}
-			catch (Exception ex7)
+			catch (Exception ex)
 			{
 				RhinoApp.WriteLine("An error occured during GHA assembly loading:");
 				RhinoApp.WriteLine("  Path: {0}", file.FilePath);
-				WriteException(ex7);
+				WriteException(ex);
 				return false;
 			}
 		}
@@ -848,13 +847,12 @@ namespace Grasshopper.Kernel
 			Exception ex2 = ex;
 			while (true)
 			{
-				Exception ex3 = ex2;
-				if (ex3 != null)
+				if (ex2 != null)
 				{
-					RhinoApp.WriteLine("  Exception {0}: ", ex3.GetType());
-					RhinoApp.WriteLine("  Message: {0}", ex3.Message);
+					RhinoApp.WriteLine("  Exception {0}: ", ex2.GetType());
+					RhinoApp.WriteLine("  Message: {0}", ex2.Message);
 					RhinoApp.WriteLine();
-					ex2 = ex3.InnerException;
+					ex2 = ex2.InnerException;
 					continue;
 				}
 				break;
@@ -884,13 +882,12 @@ namespace Grasshopper.Kernel
 				Exception ex3 = ex2;
 				while (true)
 				{
-					Exception ex4 = ex3;
-					if (ex4 != null)
+					if (ex3 != null)
 					{
-						RhinoApp.WriteLine("  Exception {0}: ", ex4.GetType());
-						RhinoApp.WriteLine("  Message: {0}", ex4.Message);
+						RhinoApp.WriteLine("  Exception {0}: ", ex3.GetType());
+						RhinoApp.WriteLine("  Message: {0}", ex3.Message);
 						RhinoApp.WriteLine();
-						ex3 = ex4.InnerException;
+						ex3 = ex3.InnerException;
 						continue;
 					}
 					break;
@@ -948,8 +945,8 @@ namespace Grasshopper.Kernel
 							// including a missing or non-int argument, means Default.
 							return (int)item2.Value switch
 							{
-								1 => GH_LoadingDemand.ForceCOFF,
-								2 => GH_LoadingDemand.ForceDirect,
+								(int)GH_LoadingDemand.ForceCOFF => GH_LoadingDemand.ForceCOFF,
+								(int)GH_LoadingDemand.ForceDirect => GH_LoadingDemand.ForceDirect,
 								_ => GH_LoadingDemand.Default,
 							};
 						}
@@ -985,17 +982,17 @@ namespace Grasshopper.Kernel
 				}
 				// The target path is formed by direct concatenation, so the default folder string
 				// must end with a separator.
-				string text = Folders.DefaultUserObjectFolder + fileNameWithoutExtension + extension;
-				if (text.Equals(filepath, StringComparison.OrdinalIgnoreCase))
+				string targetPath = Folders.DefaultUserObjectFolder + fileNameWithoutExtension + extension;
+				if (targetPath.Equals(filepath, StringComparison.OrdinalIgnoreCase))
 				{
 					return filepath;
 				}
 				// The original is recycled only after a successful copy.
-				if (CopySafe(filepath, text) && moveOriginalToBin)
+				if (CopySafe(filepath, targetPath) && moveOriginalToBin)
 				{
 					PlatformHelpers.RecycleFile(filepath);
 				}
-				return text;
+				return targetPath;
 			}
 			if (extension.Equals(".GHA", StringComparison.OrdinalIgnoreCase))
 			{
@@ -1025,16 +1022,16 @@ namespace Grasshopper.Kernel
 						return filepath;
 					}
 				}
-				string text2 = Folders.DefaultAssemblyFolder + fileNameWithoutExtension + extension;
-				if (text2.Equals(filepath, StringComparison.OrdinalIgnoreCase))
+				string targetPath = Folders.DefaultAssemblyFolder + fileNameWithoutExtension + extension;
+				if (targetPath.Equals(filepath, StringComparison.OrdinalIgnoreCase))
 				{
 					return filepath;
 				}
-				if (CopySafe(filepath, text2) && moveOriginalToBin)
+				if (CopySafe(filepath, targetPath) && moveOriginalToBin)
 				{
 					PlatformHelpers.RecycleFile(filepath);
 				}
-				return text2;
+				return targetPath;
 			}
 			if (extension.Equals(".GHPY", StringComparison.OrdinalIgnoreCase))
 			{
@@ -1042,16 +1039,16 @@ namespace Grasshopper.Kernel
 				{
 					return filepath;
 				}
-				string text3 = Folders.DefaultAssemblyFolder + fileNameWithoutExtension + extension;
-				if (text3.Equals(filepath, StringComparison.OrdinalIgnoreCase))
+				string targetPath = Folders.DefaultAssemblyFolder + fileNameWithoutExtension + extension;
+				if (targetPath.Equals(filepath, StringComparison.OrdinalIgnoreCase))
 				{
 					return filepath;
 				}
-				if (CopySafe(filepath, text3) && moveOriginalToBin)
+				if (CopySafe(filepath, targetPath) && moveOriginalToBin)
 				{
 					PlatformHelpers.RecycleFile(filepath);
 				}
-				return text3;
+				return targetPath;
 			}
 			return null;
 		}
@@ -1088,7 +1085,7 @@ namespace Grasshopper.Kernel
 				return false;
 			}
 			var assemblyName = new AssemblyName(Assembly.GetCallingAssembly().FullName);
-			Version version = assemblyName.Version;
+			Version localVersion = assemblyName.Version;
 			// Only the first reference named "Grasshopper" decides the result; an assembly that
 			// never references it falls through and is rejected.
 			for (int i = 0; i <= referencedAssemblies.Length - 1; i++)
@@ -1097,63 +1094,63 @@ namespace Grasshopper.Kernel
 				{
 					continue;
 				}
-				Version version2 = referencedAssemblies[i].Version;
-				if (version2 == version)
+				Version referencedVersion = referencedAssemblies[i].Version;
+				if (referencedVersion == localVersion)
 				{
 					return true;
 				}
 				// An older SDK reference is accepted with a console note; only newer or
 				// different-major references are refused.
-				if (version2 < version)
+				if (referencedVersion < localVersion)
 				{
 					RhinoApp.WriteLine("The {0} component library was build against an older version of the Grasshopper SDK:", new AssemblyName(A.FullName).Name);
-					RhinoApp.WriteLine($"  The current SDK: {version}");
-					RhinoApp.WriteLine($"  The referenced SDK: {version2}");
+					RhinoApp.WriteLine($"  The current SDK: {localVersion}");
+					RhinoApp.WriteLine($"  The referenced SDK: {referencedVersion}");
 					return true;
 				}
-				string text = string.Empty;
-				string text2 = string.Empty;
+				string relation = string.Empty;
+				string versionPart = string.Empty;
 				// A plug-in built against major version 1 is accepted when the host is major
 				// version 6, before the general major-version mismatch check runs.
-				if (version.Major == 6 && version2.Major == 1)
+				if (localVersion.Major == 6 && referencedVersion.Major == 1)
 				{
 					return true;
 				}
-				if (version2.Major != version.Major)
+				if (referencedVersion.Major != localVersion.Major)
 				{
-					text = "different";
-					text2 = "major version";
+					relation = "different";
+					versionPart = "major version";
 				}
-				else if (version2.Minor > version.Minor)
+				else if (referencedVersion.Minor > localVersion.Minor)
 				{
-					text = "newer";
-					text2 = "minor version";
+					relation = "newer";
+					versionPart = "minor version";
 				}
-				else if (version2.Minor < version.Minor)
+				else if (referencedVersion.Minor < localVersion.Minor)
 				{
 					return true;
 				}
-				else if (version2.Build > version.Build)
+				else if (referencedVersion.Build > localVersion.Build)
 				{
-					text = "newer";
-					text2 = "build";
+					relation = "newer";
+					versionPart = "build";
 				}
-				else if (version2.Build < version.Build)
+				else if (referencedVersion.Build < localVersion.Build)
 				{
 					return true;
 				}
-				else if (version2.Revision > version.Revision)
+				else if (referencedVersion.Revision > localVersion.Revision)
 				{
-					text = "newer";
-					text2 = "revision";
+					relation = "newer";
+					versionPart = "revision";
 				}
 				else
 				{
 					return true;
 				}
 				var assemblyName2 = new AssemblyName(A.FullName);
-				string text3 = string.Format("The {0} Component Library was build against a {1} {2} of the Grasshopper SDK: {3} Local SDK = {4} {3} Referenced SDK = {5}", assemblyName2.Name, text, text2, Environment.NewLine, version.ToString(), version2.ToString());
-				Tracing.Assert(Guid.Empty, text3);
+				string message = string.Format("The {0} Component Library was build against a {1} {2} of the Grasshopper SDK: {3} Local SDK = {4} {3} Referenced SDK = {5}", assemblyName2.Name, relation, versionPart, Environment.NewLine, localVersion.ToString(), referencedVersion.ToString());
+				Tracing.Assert(Guid.Empty, message);
 				return false;
 			}
 			return false;
@@ -1205,32 +1202,32 @@ namespace Grasshopper.Kernel
 				list.TrimExcess();
 				// The lists are walked backwards so RemoveAt does not shift entries still to be
 				// visited.
-				for (int num2 = list.Count - 1; num2 >= 0; num2 += -1)
+				for (int i = list.Count - 1; i >= 0; i += -1)
 				{
-					Type type2 = list[num2];
-					if (IsPriorityObject(type2))
+					Type type = list[i];
+					if (IsPriorityObject(type))
 					{
 						// An Abort from any priority object drops the whole assembly before it is
 						// added to the library list; remaining priority objects are not run.
-						if (LoadPriorityObject(type2) == GH_LoadingInstruction.Abort)
+						if (LoadPriorityObject(type) == GH_LoadingInstruction.Abort)
 						{
 							return null;
 						}
-						list.RemoveAt(num2);
+						list.RemoveAt(i);
 					}
 				}
 				GH_AssemblyInfo gH_AssemblyInfo = null;
 				// The first usable assembly info found while walking backwards wins; any others
 				// are left in the list and then match none of the later categories.
-				for (int num3 = list.Count - 1; num3 >= 0; num3 += -1)
+				for (int i = list.Count - 1; i >= 0; i += -1)
 				{
-					Type type3 = list[num3];
-					if (!IsAssemblyInfoObject(type3))
+					Type type = list[i];
+					if (!IsAssemblyInfoObject(type))
 					{
 						continue;
 					}
-					list.RemoveAt(num3);
-					gH_AssemblyInfo = LoadAssemblyInfoObject(type3);
+					list.RemoveAt(i);
+					gH_AssemblyInfo = LoadAssemblyInfoObject(type);
 					if (gH_AssemblyInfo != null)
 					{
 						break;
@@ -1248,40 +1245,40 @@ namespace Grasshopper.Kernel
 				m_assemblies.Add(gH_AssemblyInfo);
 				// The checks are exclusive and in this order, so a type implementing several
 				// interfaces is loaded only as the first one that matches.
-				for (int num4 = list.Count - 1; num4 >= 0; num4 += -1)
+				for (int i = list.Count - 1; i >= 0; i += -1)
 				{
-					Type type4 = list[num4];
-					if (IsPotentialDocObject(type4))
+					Type type = list[i];
+					if (IsPotentialDocObject(type))
 					{
 						// Only document object creation is guarded against exceptions here; graph,
 						// upgrader and setting constructors can throw out of ParseGHA.
-						LoadDocObject(type4, gH_AssemblyInfo, ref solution);
-						list.RemoveAt(num4);
+						LoadDocObject(type, gH_AssemblyInfo, ref solution);
+						list.RemoveAt(i);
 					}
-					else if (IsPotentialGraphObject(type4))
+					else if (IsPotentialGraphObject(type))
 					{
-						LoadGraphObject(type4);
-						list.RemoveAt(num4);
+						LoadGraphObject(type);
+						list.RemoveAt(i);
 					}
-					else if (IsUpgradeObject(type4))
+					else if (IsUpgradeObject(type))
 					{
-						LoadUpgradeObject(type4);
-						list.RemoveAt(num4);
+						LoadUpgradeObject(type);
+						list.RemoveAt(i);
 					}
-					else if (IsPotentialHintObject(type4))
+					else if (IsPotentialHintObject(type))
 					{
-						LoadHintObject(type4);
-						list.RemoveAt(num4);
+						LoadHintObject(type);
+						list.RemoveAt(i);
 					}
-					else if (IsPotentialSettingCategory(type4))
+					else if (IsPotentialSettingCategory(type))
 					{
-						LoadSettingCategory(type4);
-						list.RemoveAt(num4);
+						LoadSettingCategory(type);
+						list.RemoveAt(i);
 					}
-					else if (IsPotentialSettingFrontEnd(type4))
+					else if (IsPotentialSettingFrontEnd(type))
 					{
-						LoadSettingFrontend(type4);
-						list.RemoveAt(num4);
+						LoadSettingFrontend(type);
+						list.RemoveAt(i);
 					}
 				}
 				if (this.GHAFileLoaded != null)
@@ -2089,7 +2086,7 @@ namespace Grasshopper.Kernel
 				{
 					return new List<IGH_ObjectProxy>();
 				}
-				bool flag = false;
+				bool includeHiddenAndObsolete = false;
 				var list = new List<string>();
 				foreach (string item in terms)
 				{
@@ -2104,7 +2101,7 @@ namespace Grasshopper.Kernel
 							// switch.
 							if (text.StartsWith("#", StringComparison.OrdinalIgnoreCase))
 							{
-								flag = true;
+								includeHiddenAndObsolete = true;
 								if (text.Length == 1)
 								{
 									continue;
@@ -2122,32 +2119,32 @@ namespace Grasshopper.Kernel
 				}
 				// HitIndex slots line up with m_objects.Values by position, so m_objects must not
 				// change while this search runs.
-				HitIndex[] array = new HitIndex[m_objects.Count - 1 + 1];
+				HitIndex[] hits = new HitIndex[m_objects.Count - 1 + 1];
 				int num = m_objects.Count - 1;
 				for (int i = 0; i <= num; i++)
 				{
-					array[i] = new HitIndex(i, m_objects.Values[i].Desc.Name);
+					hits[i] = new HitIndex(i, m_objects.Values[i].Desc.Name);
 				}
 				StringComparison comparisonType = StringComparison.OrdinalIgnoreCase;
-				foreach (string item2 in terms)
+				foreach (string term in terms)
 				{
-					List<Guid> list2 = AliasTargets(item2);
-					foreach (Guid item3 in list2)
+					List<Guid> targets = AliasTargets(term);
+					foreach (Guid targetId in targets)
 					{
 						int num2 = m_objects.Count - 1;
 						for (int i = 0; i <= num2; i++)
 						{
-							if (!(m_objects.Values[i].Guid == item3))
+							if (!(m_objects.Values[i].Guid == targetId))
 							{
 								continue;
 							}
-							if (!flag && m_objects.Values[i].Obsolete)
+							if (!includeHiddenAndObsolete && m_objects.Values[i].Obsolete)
 							{
 								continue;
 							}
 							// An alias hit adds 10000, enough to rank above any name match
 							// computed below.
-							array[i].m_weight += 10000.0;
+							hits[i].m_weight += 10000.0;
 						}
 					}
 				}
@@ -2157,40 +2154,39 @@ namespace Grasshopper.Kernel
 					IGH_ObjectProxy iGH_ObjectProxy = m_objects.Values[i];
 					// Hidden objects are skipped only for text matching; an alias hit above still
 					// scores them.
-					if (!flag && iGH_ObjectProxy.Exposure == GH_Exposure.hidden)
+					if (!includeHiddenAndObsolete && iGH_ObjectProxy.Exposure == GH_Exposure.hidden)
 					{
 						continue;
 					}
-					string[] array2 = terms;
-					foreach (string text2 in array2)
+					foreach (string term in terms)
 					{
 						// Weights per term: name counts 10 times, nickname and keywords once,
 						// description one tenth.
-						array[i].m_weight += 10 * GH_StringMatcher.ComputeWeight(iGH_ObjectProxy.Desc.Name, text2, comparisonType);
-						array[i].m_weight += GH_StringMatcher.ComputeWeight(iGH_ObjectProxy.Desc.NickName, text2, comparisonType);
+						hits[i].m_weight += 10 * GH_StringMatcher.ComputeWeight(iGH_ObjectProxy.Desc.Name, term, comparisonType);
+						hits[i].m_weight += GH_StringMatcher.ComputeWeight(iGH_ObjectProxy.Desc.NickName, term, comparisonType);
 						IEnumerable<string> keywords = iGH_ObjectProxy.Desc.Keywords;
 						if (keywords != null)
 						{
 							foreach (string item4 in keywords)
 							{
-								array[i].m_weight += GH_StringMatcher.ComputeWeight(item4, text2, GH_MatchLevel.All, comparisonType);
+								hits[i].m_weight += GH_StringMatcher.ComputeWeight(item4, term, GH_MatchLevel.All, comparisonType);
 							}
 						}
-						array[i].m_weight += 0.1 * GH_StringMatcher.ComputeWeight(iGH_ObjectProxy.Desc.Description, text2, GH_MatchLevel.All, comparisonType);
+						hits[i].m_weight += 0.1 * GH_StringMatcher.ComputeWeight(iGH_ObjectProxy.Desc.Description, term, GH_MatchLevel.All, comparisonType);
 					}
 				}
 				// Sorted ascending then reversed, so highest weight comes first; equal weights put
 				// shorter names first.
-				Array.Sort(array);
-				Array.Reverse(array);
-				var list3 = new List<IGH_ObjectProxy>();
-				int num4 = array.Length - 1;
+				Array.Sort(hits);
+				Array.Reverse(hits);
+				var results = new List<IGH_ObjectProxy>();
+				int num4 = hits.Length - 1;
 				for (int i = 0; i <= num4; i++)
 				{
-					int num5 = array[i].m_index;
+					int objectIndex = hits[i].m_index;
 					// Results stop at the first zero weight, so only objects that scored at all
 					// are returned, at most max_hits of them.
-					if (array[i].m_weight <= 0.0)
+					if (hits[i].m_weight <= 0.0)
 					{
 						break;
 					}
@@ -2198,9 +2194,9 @@ namespace Grasshopper.Kernel
 					{
 						break;
 					}
-					list3.Add(m_objects.Values[num5]);
+					results.Add(m_objects.Values[objectIndex]);
 				}
-				return list3;
+				return results;
 			}
 		}
 
@@ -2274,28 +2270,27 @@ namespace Grasshopper.Kernel
 			checked
 			{
 				// A missing Count leaves zero and nothing is read.
-				int num = default(int);
-				gH_LooseChunk.TryGetInt32("Count", ref num);
-				int num2 = num - 1;
+				int count = default(int);
+				gH_LooseChunk.TryGetInt32("Count", ref count);
+				int num2 = count - 1;
 				for (int i = 0; i <= num2; i++)
 				{
-					string text2 = string.Empty;
+					string aliasText = string.Empty;
 					Guid guid = Guid.Empty;
-					gH_LooseChunk.TryGetString("Alias", i, ref text2);
+					gH_LooseChunk.TryGetString("Alias", i, ref aliasText);
 					gH_LooseChunk.TryGetGuid("Target", i, ref guid);
 					// Entries with no alias text or no target are skipped, so one bad record does
 					// not stop the rest.
-					if (string.IsNullOrEmpty(text2) || guid == Guid.Empty)
+					if (string.IsNullOrEmpty(aliasText) || guid == Guid.Empty)
 					{
 						continue;
 					}
-					string[] array = GH_Alias.StringToAlias(text2);
-					if (array == null || array.Length == 0)
+					string[] names = GH_Alias.StringToAlias(aliasText);
+					if (names == null || names.Length == 0)
 					{
 						continue;
 					}
-					string[] array2 = array;
-					foreach (string name in array2)
+					foreach (string name in names)
 					{
 						m_aliases.Add(new GH_Alias(name, guid));
 					}
@@ -2328,34 +2323,34 @@ namespace Grasshopper.Kernel
 					else
 					{
 						var gH_LooseChunk = new GH_LooseChunk("Aliases");
-						int num = 0;
-						var list = new List<GH_Alias>(m_aliases);
+						int recordIndex = 0;
+						var remaining = new List<GH_Alias>(m_aliases);
 						// Aliases are grouped by target so each saved record holds all aliases of
 						// one component; records are numbered from 0 without gaps.
 						while (true)
 						{
-							if (list.Count <= 0)
+							if (remaining.Count <= 0)
 							{
 								break;
 							}
-							Guid target = list[0].Target;
-							var list2 = new List<string>();
-							for (int num2 = list.Count - 1; num2 >= 0; num2 += -1)
+							Guid target = remaining[0].Target;
+							var aliases = new List<string>();
+							for (int i = remaining.Count - 1; i >= 0; i += -1)
 							{
-								if (list[num2].Target == target)
+								if (remaining[i].Target == target)
 								{
-									list2.Add(list[num2].Alias);
-									list.RemoveAt(num2);
+									aliases.Add(remaining[i].Alias);
+									remaining.RemoveAt(i);
 								}
 							}
-							if (list2.Count != 0)
+							if (aliases.Count != 0)
 							{
-								gH_LooseChunk.SetGuid("Target", num, target);
-								gH_LooseChunk.SetString("Alias", num, GH_Alias.AliasToString(list2));
-								num++;
+								gH_LooseChunk.SetGuid("Target", recordIndex, target);
+								gH_LooseChunk.SetString("Alias", recordIndex, GH_Alias.AliasToString(aliases));
+								recordIndex++;
 							}
 						}
-						gH_LooseChunk.SetInt32("Count", num);
+						gH_LooseChunk.SetInt32("Count", recordIndex);
 						try
 						{
 							string path2 = $"{Folders.SettingsFolder}grasshopper_aliases.xml";
@@ -2380,8 +2375,7 @@ namespace Grasshopper.Kernel
 			string[] array = GH_Alias.StringToAlias(alias);
 			if (array != null)
 			{
-				string[] array2 = array;
-				foreach (string name in array2)
+				foreach (string name in array)
 				{
 					if (name != null && name.Length > 0)
 					{
@@ -2585,31 +2579,27 @@ namespace Grasshopper.Kernel
 			var gH_UserObjectProperties = new GH_UserObjectProperties();
 			GH_EtoUtil.CenterFormOnCursor(gH_UserObjectProperties, limitToScreen: true);
 			gH_UserObjectProperties.ObjectIcon = obj.Icon_24x24;
-			((Eto.Forms.TextControl)gH_UserObjectProperties.txtName).Text = obj.Name;
-			((Eto.Forms.TextControl)gH_UserObjectProperties.txtNickName).Text = obj.NickName;
-			((Eto.Forms.TextControl)gH_UserObjectProperties.txtDescription).Text = obj.Description;
+			gH_UserObjectProperties.txtName.Text = obj.Name;
+			gH_UserObjectProperties.txtNickName.Text = obj.NickName;
+			gH_UserObjectProperties.txtDescription.Text = obj.Description;
 			gH_UserObjectProperties.cmbCategory.Text = gH_SettingsServer.GetValue("DefaultCategory", "User");
 			gH_UserObjectProperties.cmbSubCategory.Text = gH_SettingsServer.GetValue("DefaultSubCategory", "Default");
 			gH_UserObjectProperties.chkHidden.Checked = gH_SettingsServer.GetValue("DefaultHidden", @default: false);
 			gH_UserObjectProperties.chkDropDown.Checked = gH_SettingsServer.GetValue("DefaultDropDown", @default: false);
-			int value2 = gH_SettingsServer.GetValue("DefaultSection", 1);
+			int section = gH_SettingsServer.GetValue("DefaultSection", 1);
 			// The stored section is clamped to 1..7, the slider's range, so a corrupted setting
 			// cannot push it out of bounds.
-			value2 = Math.Max(value2, 1);
-			value2 = Math.Min(value2, 7);
-			gH_UserObjectProperties.SliderSection.Value = value2;
+			section = Math.Max(section, 1);
+			section = Math.Min(section, 7);
+			gH_UserObjectProperties.SliderSection.Value = section;
 			if (gH_UserObjectProperties.ShowModal(Instances.EtoDocumentEditor))
 			{
 				gH_SettingsServer.SetValue("DefaultCategory", gH_UserObjectProperties.cmbCategory.Text);
 				gH_SettingsServer.SetValue("DefaultSubCategory", gH_UserObjectProperties.cmbSubCategory.Text);
-				GH_SettingsServer gH_SettingsServer2 = gH_SettingsServer;
-				string key = "DefaultHidden";
 				bool? @checked = gH_UserObjectProperties.chkHidden.Checked;
-				gH_SettingsServer2.SetValue(key, @checked.GetValueOrDefault() == value && @checked.HasValue);
-				GH_SettingsServer gH_SettingsServer3 = gH_SettingsServer;
-				string key2 = "DefaultDropDown";
+				gH_SettingsServer.SetValue("DefaultHidden", @checked.GetValueOrDefault() == value && @checked.HasValue);
 				@checked = gH_UserObjectProperties.chkDropDown.Checked;
-				gH_SettingsServer3.SetValue(key2, @checked.GetValueOrDefault() == value && @checked.HasValue);
+				gH_SettingsServer.SetValue("DefaultDropDown", @checked.GetValueOrDefault() == value && @checked.HasValue);
 				gH_SettingsServer.SetValue("DefaultSection", Convert.ToInt32(gH_UserObjectProperties.SliderSection.Value));
 				gH_SettingsServer.WritePersistentSettings();
 			}
@@ -2668,33 +2658,33 @@ namespace Grasshopper.Kernel
 			}
 			// Clearing bit 0x10000 strips the dropdown flag so only the section value is compared;
 			// a zero section is treated as 128 and sorts last.
-			int num = (int)A.Exposure & -65537;
-			int num2 = (int)B.Exposure & -65537;
-			bool flag = (A.Exposure & GH_Exposure.dropdown) == GH_Exposure.dropdown;
-			bool flag2 = (B.Exposure & GH_Exposure.dropdown) == GH_Exposure.dropdown;
-			if (num == 0)
+			int sectionA = (int)A.Exposure & -65537;
+			int sectionB = (int)B.Exposure & -65537;
+			bool dropdownA = (A.Exposure & GH_Exposure.dropdown) == GH_Exposure.dropdown;
+			bool dropdownB = (B.Exposure & GH_Exposure.dropdown) == GH_Exposure.dropdown;
+			if (sectionA == 0)
 			{
-				num = 128;
+				sectionA = (int)GH_Exposure.septenary;
 			}
-			if (num2 == 0)
+			if (sectionB == 0)
 			{
-				num2 = 128;
+				sectionB = (int)GH_Exposure.septenary;
 			}
-			int num3 = num.CompareTo(num2);
-			if (num3 == 0)
+			int order = sectionA.CompareTo(sectionB);
+			if (order == 0)
 			{
 				// Within one section non-dropdown items come before dropdown items, then by name.
-				if (!flag && flag2)
+				if (!dropdownA && dropdownB)
 				{
 					return -1;
 				}
-				if (flag && !flag2)
+				if (dropdownA && !dropdownB)
 				{
 					return 1;
 				}
 				return A.Desc.Name.CompareTo(B.Desc.Name);
 			}
-			return num3;
+			return order;
 		}
 
 		private void CreateUserDirectoryWatcher()
@@ -2757,11 +2747,10 @@ namespace Grasshopper.Kernel
 				Exception ex3 = ex2;
 				while (true)
 				{
-					Exception ex4 = ex3;
-					if (ex4 != null)
+					if (ex3 != null)
 					{
-						RhinoApp.WriteLine("  GH_UserObject exception: {0}", ex4.Message);
-						ex3 = ex4.InnerException;
+						RhinoApp.WriteLine("  GH_UserObject exception: {0}", ex3.Message);
+						ex3 = ex3.InnerException;
 						continue;
 					}
 					break;
