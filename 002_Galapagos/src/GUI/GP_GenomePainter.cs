@@ -53,7 +53,7 @@ namespace Galapagos.GUI
 
             // paint to bitmap
             Bitmap B = new Bitmap(target.Width, target.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-            Graphics g = Graphics.FromImage((Image)(B));
+            Graphics g = Graphics.FromImage(B);
             Paint(genome, new Rectangle(new Point(0, 0), target), g);
 
             // clean up
@@ -197,9 +197,9 @@ namespace Galapagos.GUI
                 // Each bar gives up 10% to 40% of the segment width on both sides, so larger
                 // normalised values make thinner bars. With a 20 pixel segment, value 0 gives a 16
                 // pixel bar and value 1 gives 4 pixels.
-                double noob_width = (0.1 + (genome[i].NormalisedValue * 0.3)) * segmentWidth;
-                int startX = (int)(x0 + noob_width);
-                int endX = (int)(x1 - noob_width);
+                double inset = (0.1 + (genome[i].NormalisedValue * 0.3)) * segmentWidth;
+                int startX = (int)(x0 + inset);
+                int endX = (int)(x1 - inset);
                 R[i] = Rectangle.FromLTRB(startX, target.Y, endX, target.Bottom);
             }
 
@@ -256,9 +256,9 @@ namespace Galapagos.GUI
         private static Color Blend(double t)
         {
             // simple linear interpolation
-            int red = (int)(color0.R + ((double)(t) * (color1.R - color0.R)));
-            int green = (int)(color0.G + ((double)(t) * (color1.G - color0.G)));
-            int blue = (int)(color0.B + ((double)(t) * (color1.B - color0.B)));
+            int red = (int)(color0.R + (t * (color1.R - color0.R)));
+            int green = (int)(color0.G + (t * (color1.G - color0.G)));
+            int blue = (int)(color0.B + (t * (color1.B - color0.B)));
 
             if (red < 0)
             {
