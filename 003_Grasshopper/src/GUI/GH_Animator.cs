@@ -169,7 +169,7 @@ namespace Grasshopper.GUI
 						long t = DateTime.Now.Ticks;
 						// Fraction of elapsed fade time; with Duration 350 and 175 ms elapsed, n =
 						// 0.5.
-						double n = (double)(t - m_t0) / (double)(m_t1 - m_t0); // normalized
+						double n = (t - m_t0) / (double)(m_t1 - m_t0); // normalized
 						if (m_phase == GH_FadePhase.Hiding)
 						{
 							if (n <= 0.0) { return m_blend.T0; }
@@ -309,7 +309,7 @@ namespace Grasshopper.GUI
 			DateTime t0 = DateTime.UtcNow;
 			// duration is in milliseconds at 10,000 ticks each; the long casts keep large
 			// durations from overflowing int.
-			DateTime t1 = t0 + new TimeSpan(((long)10000) * ((long)duration));
+			DateTime t1 = t0 + new TimeSpan(10000 * ((long)duration));
 			return IntegerAnimator(A, B, t0, t1);
 		}
 		public static GH_Animator<int> IntegerAnimator(int A, int B, DateTime time0, DateTime time1)
@@ -324,7 +324,7 @@ namespace Grasshopper.GUI
 		public static GH_Animator<float> SingleAnimator(float A, float B, int duration)
 		{
 			DateTime t0 = DateTime.UtcNow;
-			DateTime t1 = t0 + new TimeSpan(((long)10000) * ((long)duration));
+			DateTime t1 = t0 + new TimeSpan(10000 * ((long)duration));
 			return SingleAnimator(A, B, t0, t1);
 		}
 		public static GH_Animator<float> SingleAnimator(float A, float B, DateTime time0, DateTime time1)
@@ -339,7 +339,7 @@ namespace Grasshopper.GUI
 		public static GH_Animator<double> DoubleAnimator(double A, double B, int duration)
 		{
 			DateTime t0 = DateTime.UtcNow;
-			DateTime t1 = t0 + new TimeSpan(((long)10000) * ((long)duration));
+			DateTime t1 = t0 + new TimeSpan(10000 * ((long)duration));
 			return DoubleAnimator(A, B, t0, t1);
 		}
 		public static GH_Animator<double> DoubleAnimator(double A, double B, DateTime time0, DateTime time1)
@@ -354,7 +354,7 @@ namespace Grasshopper.GUI
 		public static GH_Animator<decimal> DecimalAnimator(decimal A, decimal B, int duration)
 		{
 			DateTime t0 = DateTime.UtcNow;
-			DateTime t1 = t0 + new TimeSpan(((long)10000) * ((long)duration));
+			DateTime t1 = t0 + new TimeSpan(10000 * ((long)duration));
 			return DecimalAnimator(A, B, t0, t1);
 		}
 		public static GH_Animator<decimal> DecimalAnimator(decimal A, decimal B, DateTime time0, DateTime time1)
@@ -369,7 +369,7 @@ namespace Grasshopper.GUI
 		public static GH_Animator<Point> PointAnimator(Point A, Point B, int duration)
 		{
 			DateTime t0 = DateTime.UtcNow;
-			DateTime t1 = t0 + new TimeSpan(((long)10000) * ((long)duration));
+			DateTime t1 = t0 + new TimeSpan(10000 * ((long)duration));
 			return PointAnimator(A, B, t0, t1);
 		}
 		public static GH_Animator<Point> PointAnimator(Point A, Point B, DateTime time0, DateTime time1)
@@ -384,7 +384,7 @@ namespace Grasshopper.GUI
 		public static GH_Animator<PointF> PointFAnimator(PointF A, PointF B, int duration)
 		{
 			DateTime t0 = DateTime.UtcNow;
-			DateTime t1 = t0 + new TimeSpan(((long)10000) * ((long)duration));
+			DateTime t1 = t0 + new TimeSpan(10000 * ((long)duration));
 			return PointFAnimator(A, B, t0, t1);
 		}
 		public static GH_Animator<PointF> PointFAnimator(PointF A, PointF B, DateTime time0, DateTime time1)
@@ -399,7 +399,7 @@ namespace Grasshopper.GUI
 		public static GH_Animator<Rectangle> RectangleAnimator(Rectangle A, Rectangle B, int duration)
 		{
 			DateTime t0 = DateTime.UtcNow;
-			DateTime t1 = t0 + new TimeSpan(((long)10000) * ((long)duration));
+			DateTime t1 = t0 + new TimeSpan(10000 * ((long)duration));
 			return RectangleAnimator(A, B, t0, t1);
 		}
 		public static GH_Animator<Rectangle> RectangleAnimator(Rectangle A, Rectangle B, DateTime time0, DateTime time1)
@@ -414,7 +414,7 @@ namespace Grasshopper.GUI
 		public static GH_Animator<RectangleF> RectangleFAnimator(RectangleF A, RectangleF B, int duration)
 		{
 			DateTime t0 = DateTime.UtcNow;
-			DateTime t1 = t0 + new TimeSpan(((long)10000) * ((long)duration));
+			DateTime t1 = t0 + new TimeSpan(10000 * ((long)duration));
 			return RectangleFAnimator(A, B, t0, t1);
 		}
 		public static GH_Animator<RectangleF> RectangleFAnimator(RectangleF A, RectangleF B, DateTime time0, DateTime time1)
@@ -590,7 +590,7 @@ namespace Grasshopper.GUI
 		{
 			if (duration < 0) { duration = 0; }
 			DateTime t0 = DateTime.UtcNow;
-			DateTime t1 = t0 + new TimeSpan(((long)10000) * ((long)duration));
+			DateTime t1 = t0 + new TimeSpan(10000 * ((long)duration));
 			AdjustAnimation(newTarget, t0, t1);
 		}
 
@@ -640,7 +640,7 @@ namespace Grasshopper.GUI
 			if (nt <= m_time0) { return ValueA; }
 
 			// Here factor lies strictly between 0 and 1; halfway through the span it is 0.5.
-			double factor = (double)(nt.Ticks - m_time0.Ticks) / (double)(m_time1.Ticks - m_time0.Ticks);
+			double factor = (nt.Ticks - m_time0.Ticks) / (double)(m_time1.Ticks - m_time0.Ticks);
 			switch (Interpolation)
 			{
 				case GH_Interpolation.None:

@@ -315,7 +315,7 @@ namespace Grasshopper.GUI
       // 
       // tlbBrowser
       // 
-      this.tlbBrowser.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+      this.tlbBrowser.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
       this.tlbBrowser.GripStyle = ToolStripGripStyle.Hidden;
       this.tlbBrowser.Items.AddRange(new ToolStripItem[] {
         this.btnLoadUsers,

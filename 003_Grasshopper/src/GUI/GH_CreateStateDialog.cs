@@ -303,7 +303,7 @@ namespace Grasshopper.GUI
       //
       //tlbOptions
       //
-      this.tlbOptions.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+      this.tlbOptions.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
       this.tlbOptions.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
       this.tlbOptions.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
 			this.btnAll,

@@ -122,7 +122,7 @@ namespace Grasshopper.GUI
       // consumed, so none of the canvas shortcuts below can fire.
       if (m_collapsed || !this.Visible || this.WindowState==FormWindowState.Minimized)
       {
-        GH_PluginUtil.SendKeyCodeToRhino((int)e.KeyValue);
+        GH_PluginUtil.SendKeyCodeToRhino(e.KeyValue);
         e.Handled = true;
         return;
       }
@@ -263,7 +263,7 @@ namespace Grasshopper.GUI
       // Send alphabet keys to Rhino
       if (e.KeyCode >= WinFormsKeys.A && e.KeyCode <= WinFormsKeys.Z)
       {
-        GH_PluginUtil.SendKeyCodeToRhino((int)e.KeyValue);
+        GH_PluginUtil.SendKeyCodeToRhino(e.KeyValue);
         e.Handled = true;
         return;
       }
@@ -271,7 +271,7 @@ namespace Grasshopper.GUI
       // Send number keys to Rhino
       if (e.KeyCode >= WinFormsKeys.D0 && e.KeyCode <= WinFormsKeys.D9)
       {
-        GH_PluginUtil.SendKeyCodeToRhino((int)e.KeyValue);
+        GH_PluginUtil.SendKeyCodeToRhino(e.KeyValue);
         e.Handled = true;
         return;
       }

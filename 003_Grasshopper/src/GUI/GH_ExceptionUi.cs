@@ -175,7 +175,7 @@ namespace Grasshopper.GUI
                 {
                     // The message is measured wrapped to the width less 10 pixels, and 2 pixels of
                     // spacing are added to the height.
-                    Size size = GH_FontServer.MeasureString(this.lblMessage.Text, this.lblMessage.Font, (float) (base.Width - 10));
+                    Size size = GH_FontServer.MeasureString(this.lblMessage.Text, this.lblMessage.Font, base.Width - 10);
                     this.Height += size.Height + 2;
                 }
                 if (value)

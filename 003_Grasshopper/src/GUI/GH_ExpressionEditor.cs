@@ -417,7 +417,7 @@ namespace Grasshopper.GUI
 
       var start = ButtonStart();
 
-      this.rec_constE = new Rectangle(0, 0, (int)this.panelConstants.Height, this.panelConstants.Height);
+      this.rec_constE = new Rectangle(0, 0, this.panelConstants.Height, this.panelConstants.Height);
       this.rec_constE.X = start;
       this.rec_constPi = AppendRec(this.rec_constE, padding: 0);
       this.rec_constPhi = AppendRec(this.rec_constPi, padding: 0);

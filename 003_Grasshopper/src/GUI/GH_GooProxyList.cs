@@ -71,7 +71,7 @@ namespace Grasshopper.GUI
             m_items.Clear();
 
             int i;
-            for (i = 0; i <= (int)(data.PathCount - 1); i++)
+            for (i = 0; i <= data.PathCount - 1; i++)
             {
                 GH_Path path = data.Path(i);
                 IList branch = data.Branch(i);
@@ -601,7 +601,7 @@ namespace Grasshopper.GUI
                 {
                     if (dataItem.Bounds.Contains(e.Point))
                     {
-                        DataItem item = (DataItem)dataItem;
+                        DataItem item = dataItem;
                         if (item.Path != null)
                         {
                             if (item.Path.Valid == true)

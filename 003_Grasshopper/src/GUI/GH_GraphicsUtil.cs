@@ -163,7 +163,7 @@ namespace Grasshopper.GUI
     }
     public static Color InvertColour(Color col)
     {
-      return Color.FromArgb((int)col.A, 255 - col.R, 255 - col.G, 255 - col.B);
+      return Color.FromArgb(col.A, 255 - col.R, 255 - col.G, 255 - col.B);
     }
     /// <summary>
     /// Pushes the colour away from its own brightness so that text or lines drawn on it stay
@@ -188,7 +188,7 @@ namespace Grasshopper.GUI
       int green = Convert.ToInt32(col.G) + shift;
       int blue = Convert.ToInt32(col.B) + shift;
       LimitIntegers(ref red, ref green, ref blue);
-      return Color.FromArgb((int)col.A, red, green, blue);
+      return Color.FromArgb(col.A, red, green, blue);
     }
     public static Color OffsetColour(Color col, int red_shift, int green_shift, int blue_shift)
     {
@@ -196,7 +196,7 @@ namespace Grasshopper.GUI
       int green = Convert.ToInt32(col.G) + green_shift;
       int blue = Convert.ToInt32(col.B) + blue_shift;
       LimitIntegers(ref red, ref green, ref blue);
-      return Color.FromArgb((int)col.A, red, green, blue);
+      return Color.FromArgb(col.A, red, green, blue);
     }
     /// <summary>
     /// Multiplies each channel and clamps. A factor of 1.4 on 200 gives 280, which is clamped to
@@ -204,11 +204,11 @@ namespace Grasshopper.GUI
     /// </summary>
     public static Color ScaleColour(Color col, double factor)
     {
-      int R = Convert.ToInt32((double)col.R * factor);
-      int G = Convert.ToInt32((double)col.G * factor);
-      int B = Convert.ToInt32((double)col.B * factor);
+      int R = Convert.ToInt32(col.R * factor);
+      int G = Convert.ToInt32(col.G * factor);
+      int B = Convert.ToInt32(col.B * factor);
       LimitIntegers(ref R, ref G, ref B);
-      return Color.FromArgb((int)col.A, R, G, B);
+      return Color.FromArgb(col.A, R, G, B);
     }
     /// <summary>
     /// Linearly maps t from the range [t0, t1] onto [a0, a1]. Values outside the range clamp to the
@@ -238,10 +238,10 @@ namespace Grasshopper.GUI
       // happen. It keeps the division below from seeing a zero span.
       if (t0 == t1)
       {
-        return Convert.ToInt32(0.5 * (double)(a0 + a1));
+        return Convert.ToInt32(0.5 * (a0 + a1));
       }
       t = (t - t0) / (t1 - t0);
-      int value = Convert.ToInt32((double)a0 + t * (double)(a1 - a0));
+      int value = Convert.ToInt32(a0 + t * (a1 - a0));
       // The result is clamped to a colour channel, so values of a0 or a1 outside 0–255 still give
       // a valid byte.
       if (value < 0)
@@ -283,7 +283,7 @@ namespace Grasshopper.GUI
         return col;
       }
       t = (t - t0) / (t1 - t0);
-      return Color.FromArgb(Convert.ToInt32((double)col.A * t), (int)col.R, (int)col.G, (int)col.B);
+      return Color.FromArgb(Convert.ToInt32(col.A * t), col.R, col.G, col.B);
     }
     /// <summary>
     /// Composites top over bottom using top's alpha as the mix factor. The resulting alpha is the
@@ -292,11 +292,11 @@ namespace Grasshopper.GUI
     /// </summary>
     public static Color BlendColour(Color bottom, Color top)
     {
-      double mix = (double)top.A / 255.0;
+      double mix = top.A / 255.0;
       int A = Convert.ToInt32(Math.Min(Convert.ToInt32(bottom.A) + top.A, 255));
-      int R = Convert.ToInt32((double)bottom.R + mix * (double)(Convert.ToInt32(top.R) - bottom.R));
-      int G = Convert.ToInt32((double)bottom.G + mix * (double)(Convert.ToInt32(top.G) - bottom.G));
-      int B = Convert.ToInt32((double)bottom.B + mix * (double)(Convert.ToInt32(top.B) - bottom.B));
+      int R = Convert.ToInt32(bottom.R + mix * (Convert.ToInt32(top.R) - bottom.R));
+      int G = Convert.ToInt32(bottom.G + mix * (Convert.ToInt32(top.G) - bottom.G));
+      int B = Convert.ToInt32(bottom.B + mix * (Convert.ToInt32(top.B) - bottom.B));
       return GH_GraphicsUtil.ColourARGB(A, R, G, B);
     }
     /// <summary>
@@ -305,10 +305,10 @@ namespace Grasshopper.GUI
     /// </summary>
     public static Color BlendColour(Color bottom, Color top, double factor)
     {
-      int A = Convert.ToInt32((double)bottom.A + factor * (double)(Convert.ToInt32(top.A) - bottom.A));
-      int R = Convert.ToInt32((double)bottom.R + factor * (double)(Convert.ToInt32(top.R) - bottom.R));
-      int G = Convert.ToInt32((double)bottom.G + factor * (double)(Convert.ToInt32(top.G) - bottom.G));
-      int B = Convert.ToInt32((double)bottom.B + factor * (double)(Convert.ToInt32(top.B) - bottom.B));
+      int A = Convert.ToInt32(bottom.A + factor * (Convert.ToInt32(top.A) - bottom.A));
+      int R = Convert.ToInt32(bottom.R + factor * (Convert.ToInt32(top.R) - bottom.R));
+      int G = Convert.ToInt32(bottom.G + factor * (Convert.ToInt32(top.G) - bottom.G));
+      int B = Convert.ToInt32(bottom.B + factor * (Convert.ToInt32(top.B) - bottom.B));
       return GH_GraphicsUtil.ColourARGB(A, R, G, B);
     }
     public static float Distance(PointF A, PointF B)
@@ -383,7 +383,7 @@ namespace Grasshopper.GUI
     {
       // The dark line's alpha is 65% of the light line's. For example, alpha 50 gives a dark alpha
       // of 33.
-      Pen pen = new Pen(Color.FromArgb(Convert.ToInt32(0.65f * (float)alpha), Color.Black));
+      Pen pen = new Pen(Color.FromArgb(Convert.ToInt32(0.65f * alpha), Color.Black));
       Pen pen2 = new Pen(Color.FromArgb(alpha, Color.White));
       G.DrawLine(pen, x - 1, y0, x - 1, y1);
       G.DrawLine(pen2, x, y0, x, y1);
@@ -429,7 +429,7 @@ namespace Grasshopper.GUI
         // 1/n steps inside the rectangle, never on its edges.
         if (density_x > 2)
         {
-          double stepX = 1.0 / (double)density_x;
+          double stepX = 1.0 / density_x;
           // The upper limit stops half a step short of 1.0, so floating-point drift in the
           // accumulated step cannot add an extra line on the far edge. For example, with n=4,
           // lines fall at 0.25, 0.5 and 0.75.
@@ -441,7 +441,7 @@ namespace Grasshopper.GUI
         }
         if (density_y > 2)
         {
-          double stepY = 1.0 / (double)density_y;
+          double stepY = 1.0 / density_y;
           for (double tY = stepY; tY <= 1.0 - 0.5 * stepY; tY += stepY)
           {
             int y = Convert.ToInt32((double)rec.Y + tY * (double)rec.Height);
@@ -453,20 +453,20 @@ namespace Grasshopper.GUI
       {
         if (density_x > 2)
         {
-          double stepX = 1.0 / (double)density_x;
+          double stepX = 1.0 / density_x;
           for (double tX = stepX; tX <= 1.0 - 0.5 * stepX; tX += stepX)
           {
             float x = Convert.ToSingle((double)rec.X + tX * (double)rec.Width);
-            G.DrawLine(pen, x, (float)rectangle.Y, x, (float)rectangle.Bottom);
+            G.DrawLine(pen, x, rectangle.Y, x, rectangle.Bottom);
           }
         }
         if (density_y > 2)
         {
-          double stepY = 1.0 / (double)density_y;
+          double stepY = 1.0 / density_y;
           for (double tY = stepY; tY <= 1.0 - 0.5 * stepY; tY += stepY)
           {
             float y = Convert.ToSingle((double)rec.Y + tY * (double)rec.Height);
-            G.DrawLine(pen, (float)rectangle.X, y, (float)rectangle.Right, y);
+            G.DrawLine(pen, rectangle.X, y, rectangle.Right, y);
           }
         }
       }
@@ -639,7 +639,7 @@ namespace Grasshopper.GUI
       matrix.Dispose();
       // A very faint 1.5 px outline, at 2% of the colour's alpha, softens the glyph edges before
       // the solid fill is drawn over them.
-      Pen pen = new Pen(Color.FromArgb(Convert.ToInt32(0.02 * (double)colour.A), colour), 1.5f);
+      Pen pen = new Pen(Color.FromArgb(Convert.ToInt32(0.02 * colour.A), colour), 1.5f);
       SolidBrush brush = new SolidBrush(colour);
       G.DrawPath(pen, graphicsPath);
       G.FillPath(brush, graphicsPath);
@@ -661,13 +661,13 @@ namespace Grasshopper.GUI
       // Nearest-neighbour sampling keeps the icon's pixels sharp. The caller's interpolation mode
       // is restored afterwards.
       G.InterpolationMode = InterpolationMode.NearestNeighbor;
-      float width = (float)icon.Width;
-      float height = (float)icon.Height;
+      float width = icon.Width;
+      float height = icon.Height;
       float inverseZoom = 1f / G.Transform.Elements[0];
       width *= inverseZoom;
       height *= inverseZoom;
-      float x = (float)cx - 0.5f * width;
-      float y = (float)cy - 0.5f * height;
+      float x = cx - 0.5f * width;
+      float y = cy - 0.5f * height;
       G.DrawImage(icon, x, y, width, height);
       G.InterpolationMode = interpolationMode;
     }
@@ -679,13 +679,13 @@ namespace Grasshopper.GUI
       }
       InterpolationMode interpolationMode = G.InterpolationMode;
       G.InterpolationMode = InterpolationMode.NearestNeighbor;
-      float width = (float)icon.Width;
-      float height = (float)icon.Height;
+      float width = icon.Width;
+      float height = icon.Height;
       float inverseZoom = 1f / G.Transform.Elements[0];
       width *= inverseZoom;
       height *= inverseZoom;
-      float x = (float)cx - 0.5f * width;
-      float y = (float)cy - 0.5f * height;
+      float x = cx - 0.5f * width;
+      float y = cy - 0.5f * height;
       // Fades of 0.99 or more are drawn as fully opaque, which skips building a colour matrix.
       if (fade < 0.99)
       {
@@ -711,8 +711,8 @@ namespace Grasshopper.GUI
       int height = icon.Height;
       // Flooring after centring puts the icon on whole pixels. For odd frame and icon size
       // differences, the half-pixel goes toward the top-left.
-      int x = Convert.ToInt32(Math.Floor((double)(frame.X + 0.5f * frame.Width - 0.5f * (float)width)));
-      int y = Convert.ToInt32(Math.Floor((double)(frame.Y + 0.5f * frame.Height - 0.5f * (float)height)));
+      int x = Convert.ToInt32(Math.Floor((double)(frame.X + 0.5f * frame.Width - 0.5f * width)));
+      int y = Convert.ToInt32(Math.Floor((double)(frame.Y + 0.5f * frame.Height - 0.5f * height)));
       G.DrawImage(icon, x, y, width, height);
     }
     public static void RenderCenteredIcon(Graphics G, RectangleF frame, Image icon, double alpha)
@@ -723,8 +723,8 @@ namespace Grasshopper.GUI
       }
       int width = icon.Width;
       int height = icon.Height;
-      int x = Convert.ToInt32(Math.Floor((double)(frame.X + 0.5f * frame.Width - 0.5f * (float)width)));
-      int y = Convert.ToInt32(Math.Floor((double)(frame.Y + 0.5f * frame.Height - 0.5f * (float)height)));
+      int x = Convert.ToInt32(Math.Floor((double)(frame.X + 0.5f * frame.Width - 0.5f * width)));
+      int y = Convert.ToInt32(Math.Floor((double)(frame.Y + 0.5f * frame.Height - 0.5f * height)));
       if (alpha < 0.99)
       {
         ColorMatrix newColorMatrix = GH_GraphicsUtil.TransparencyMatrix(alpha);
@@ -772,16 +772,16 @@ namespace Grasshopper.GUI
       // top, inside a white inner frame and a black outer frame.
       G.FillPolygon(brush2, new PointF[]
       {
-        new PointF((float)rec.Right, (float)(rec.Bottom - 7)),
-        new PointF((float)rec.Right, (float)rec.Bottom),
-        new PointF((float)(rec.Right - 7), (float)rec.Bottom)
+        new PointF(rec.Right, rec.Bottom - 7),
+        new PointF(rec.Right, rec.Bottom),
+        new PointF(rec.Right - 7, rec.Bottom)
       });
       G.DrawRectangle(pen, rec.Left + 1, rec.Top + 1, rec.Width - 3, rec.Height - 3);
       G.FillPolygon(brush3, new PointF[]
       {
-        new PointF((float)rec.Right, (float)(rec.Bottom - 5)),
-        new PointF((float)rec.Right, (float)rec.Bottom),
-        new PointF((float)(rec.Right - 5), (float)rec.Bottom)
+        new PointF(rec.Right, rec.Bottom - 5),
+        new PointF(rec.Right, rec.Bottom),
+        new PointF(rec.Right - 5, rec.Bottom)
       });
       G.DrawRectangle(pen2, rec.Left, rec.Top, rec.Width - 1, rec.Height - 1);
     }
@@ -818,7 +818,7 @@ namespace Grasshopper.GUI
     public static ColorMatrix TransparencyMatrix(int alpha)
     {
       // An integer alpha of 0–255 is mapped to 0–1. For example, 128 gives about 0.5.
-      return GH_GraphicsUtil.TransparencyMatrix((double)alpha / 255.0);
+      return GH_GraphicsUtil.TransparencyMatrix(alpha / 255.0);
     }
     /// <summary>
     /// Builds a matrix that keeps RGB and multiplies alpha by fade. The fade is clamped to 0–1, so
@@ -848,7 +848,7 @@ namespace Grasshopper.GUI
     }
     public static void RenderFadedImage(Graphics graphics, Image image, Rectangle destination, int alpha)
     {
-      GH_GraphicsUtil.RenderFadedImage(graphics, image, destination, (double)alpha / 255.0);
+      GH_GraphicsUtil.RenderFadedImage(graphics, image, destination, alpha / 255.0);
     }
     public static void RenderFadedImage(Graphics graphics, Image image, Rectangle destination, double fade)
     {
@@ -893,7 +893,7 @@ namespace Grasshopper.GUI
 
       Color back1 = Color.FromArgb(alpha, 255, 220, 0);
       Color back2 = Color.FromArgb(alpha, 255, 155, 0);
-      Color top1 = Color.FromArgb(Convert.ToInt32((double)alpha / 255.0 * 200.0), Color.White);
+      Color top1 = Color.FromArgb(Convert.ToInt32(alpha / 255.0 * 200.0), Color.White);
       Color top2 = Color.FromArgb(0, Color.White);
       LinearGradientBrush backBrush = new LinearGradientBrush(box, back2, back2, LinearGradientMode.Vertical);
       backBrush.WrapMode = WrapMode.TileFlipXY;
@@ -1191,9 +1191,9 @@ namespace Grasshopper.GUI
       if (tip.Y < box.Y)
       {
         pointF = new PointF(box.X, box.Y);
-        pointF2 = new PointF(Math.Max(tip.X - (float)spikeHalfWidth, box.X), box.Y);
+        pointF2 = new PointF(Math.Max(tip.X - spikeHalfWidth, box.X), box.Y);
         pointF3 = tip;
-        pointF4 = new PointF(Math.Min(tip.X + (float)spikeHalfWidth, box.Right), box.Y);
+        pointF4 = new PointF(Math.Min(tip.X + spikeHalfWidth, box.Right), box.Y);
         pointF5 = new PointF(box.Right, box.Y);
         pointF6 = new PointF(box.Right, box.Bottom);
         pointF7 = new PointF(box.X, box.Bottom);
@@ -1201,9 +1201,9 @@ namespace Grasshopper.GUI
       if (tip.Y > box.Bottom)
       {
         pointF = new PointF(box.Right, box.Bottom);
-        pointF2 = new PointF(Math.Min(tip.X + (float)spikeHalfWidth, box.Right), box.Bottom);
+        pointF2 = new PointF(Math.Min(tip.X + spikeHalfWidth, box.Right), box.Bottom);
         pointF3 = tip;
-        pointF4 = new PointF(Math.Max(tip.X - (float)spikeHalfWidth, box.X), box.Bottom);
+        pointF4 = new PointF(Math.Max(tip.X - spikeHalfWidth, box.X), box.Bottom);
         pointF5 = new PointF(box.X, box.Bottom);
         pointF6 = new PointF(box.X, box.Y);
         pointF7 = new PointF(box.Right, box.Y);

@@ -226,7 +226,7 @@ namespace Grasshopper.GUI
       lblVDomain.BackColor = Color.Green;
       this.tblControls.SetColumnSpan(lblVDomain, 2);
       lblVDomain.Dock = DockStyle.Fill;
-      lblVDomain.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+      lblVDomain.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Bold, GraphicsUnit.Point, 0);
       lblVDomain.ForeColor = Color.White;
       lblVDomain.ImageAlign = ContentAlignment.MiddleRight;
       lblVDomain.Location = new Point(1, 76);
@@ -242,7 +242,7 @@ namespace Grasshopper.GUI
       lblUDomain.BackColor = Color.Maroon;
       this.tblControls.SetColumnSpan(lblUDomain, 2);
       lblUDomain.Dock = DockStyle.Fill;
-      lblUDomain.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+      lblUDomain.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Bold, GraphicsUnit.Point, 0);
       lblUDomain.ForeColor = Color.White;
       lblUDomain.ImageAlign = ContentAlignment.MiddleRight;
       lblUDomain.Location = new Point(1, 1);

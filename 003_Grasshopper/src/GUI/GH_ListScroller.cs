@@ -177,7 +177,7 @@ namespace Grasshopper.GUI
             {
                 // Text is placed at the item's unscrolled top plus the drag offset, 10 pixels in
                 // from the left edge.
-                e.Graphics.DrawString(this.m_Items[i].m_name, this.Font, Brushes.Black, 10f, (float) (this.m_Items[i].m_region.Y + this.Offset()));
+                e.Graphics.DrawString(this.m_Items[i].m_name, this.Font, Brushes.Black, 10f, this.m_Items[i].m_region.Y + this.Offset());
             }
         }
 

@@ -175,7 +175,7 @@ namespace Grasshopper.GUI
       // TitleLabel
       //
       this.TitleLabel.Dock = DockStyle.Fill;
-      this.TitleLabel.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Italic, GraphicsUnit.Point, (byte)0);
+      this.TitleLabel.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Italic, GraphicsUnit.Point, 0);
       this.TitleLabel.Location = new Point(33, 0);
       this.TitleLabel.Margin = new Padding(5, 0, 5, 0);
       this.TitleLabel.Name = "TitleLabel";

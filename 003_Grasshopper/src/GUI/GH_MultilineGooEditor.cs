@@ -297,7 +297,7 @@ namespace Grasshopper.GUI
             this.DataBox.AcceptsReturn = true;
             this.DataBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
             this.DataBox.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.DataBox.Font = new System.Drawing.Font("Courier New", 8.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.DataBox.Font = new System.Drawing.Font("Courier New", 8.25f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             this.DataBox.HideSelection = false;
             this.DataBox.Location = new System.Drawing.Point(0, 0);
             this.DataBox.Multiline = true;

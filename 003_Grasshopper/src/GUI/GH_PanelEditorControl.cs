@@ -469,7 +469,7 @@ namespace Grasshopper.GUI
     /// </summary>
     private Color StripAlpha(Color color)
     {
-      return Color.FromArgb((int)color.R, (int)color.G, (int)color.B);
+      return Color.FromArgb(color.R, color.G, color.B);
     }
     public void PickNewFont()
     {

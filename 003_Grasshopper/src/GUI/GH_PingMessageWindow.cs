@@ -117,7 +117,7 @@ namespace Grasshopper.GUI {
             this.pnlIcon.MouseClick += pnlIcon_MouseClick;
 
             this.lblMessage.Dock = DockStyle.Fill;
-            this.lblMessage.Font = new Font("Microsoft Sans Serif", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.lblMessage.Font = new Font("Microsoft Sans Serif", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.lblMessage.ForeColor = Color.Black;
             this.lblMessage.Location = new Point(55, 1);
             this.lblMessage.Name = "lblMessage";

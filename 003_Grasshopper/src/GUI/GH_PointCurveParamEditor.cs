@@ -269,7 +269,7 @@ namespace Grasshopper.GUI
       this.numValue.BorderStyle = BorderStyle.None;
       this.numValue.DecimalPlaces = 4;
       this.numValue.Dock = DockStyle.Fill;
-      this.numValue.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+      this.numValue.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, 0);
       this.numValue.Location = new Point(5, 0);
       this.numValue.Margin = new Padding(5, 0, 0, 0);
       this.numValue.Name = "numValue";

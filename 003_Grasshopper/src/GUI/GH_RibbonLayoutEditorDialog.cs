@@ -214,7 +214,7 @@ namespace Grasshopper.GUI
                 return;
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Filter = "Grasshopper Layouts (*.ghlayout)|*.ghlayout";
-            DialogResult dialogResult = openFileDialog.ShowDialog((IWin32Window)this);
+            DialogResult dialogResult = openFileDialog.ShowDialog(this);
             if (dialogResult != DialogResult.OK)
                 return;
             GH_Layout newLayout = new GH_Layout();
@@ -262,7 +262,7 @@ namespace Grasshopper.GUI
                 return;
             SaveFileDialog saveFileDialog = new SaveFileDialog();
             saveFileDialog.Filter = "Grasshopper Layouts (*.ghlayout)|*.ghlayout";
-            DialogResult dialogResult = saveFileDialog.ShowDialog((IWin32Window)this);
+            DialogResult dialogResult = saveFileDialog.ShowDialog(this);
             if (dialogResult != DialogResult.OK)
                 return;
             try
@@ -273,11 +273,11 @@ namespace Grasshopper.GUI
                     this.m_lastsavedxml = this.LayoutControl.RibbonLayout.Serialize();
                 }
                 else
-                    MessageBox.Show((IWin32Window)this, "Error during Save", "Grasshopper Layout Editor", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(this, "Error during Save", "Grasshopper Layout Editor", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             catch (Exception ex)
             {
-                MessageBox.Show((IWin32Window)this, "Error during Save:" + Environment.NewLine + Environment.NewLine + ex.Message, "Grasshopper Layout Editor", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(this, "Error during Save:" + Environment.NewLine + Environment.NewLine + ex.Message, "Grasshopper Layout Editor", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
 

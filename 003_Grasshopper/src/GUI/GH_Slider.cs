@@ -500,7 +500,7 @@ namespace Grasshopper.GUI
     {
       decimal step = Math.Max(m_slider.Epsilon, (new decimal(1, 0, 0, false, 2)) * (m_slider.Maximum - m_slider.Minimum));
 
-      var d = (decimal)e.Delta / new decimal(120) * step;
+      var d = e.Delta / new decimal(120) * step;
       m_slider.Value += d;
     }
     #endregion

@@ -272,7 +272,7 @@ namespace Grasshopper.GUI
 
       for (int i = 0; i <= m_tf; i++)
       {
-        double T = ((double)i) / ((double)m_tf);
+        double T = i / ((double)m_tf);
         // Scaling by Width + 1 puts the last tick one pixel past domain.Right, e.g. X 20, Width
         // 200, m_tf 10 gives ticks 20, 40, ..., 221.
         int X = Convert.ToInt32(domain.X + (T * (domain.Width + 1)));
@@ -288,7 +288,7 @@ namespace Grasshopper.GUI
 
       // Maps the mouse X onto the same rail the grip centre follows, so clicking a point puts the
       // grip centre under it.
-      double T = ((double)(loc.X - rail.X)) / ((double)rail.Width);
+      double T = (loc.X - rail.X) / ((double)rail.Width);
 
       T = Min + (T * (Max - Min));
 
@@ -626,7 +626,7 @@ namespace Grasshopper.GUI
       // txtInput
       // 
       this.txtInput.BorderStyle = System.Windows.Forms.BorderStyle.None;
-      this.txtInput.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+      this.txtInput.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
       this.txtInput.Location = new System.Drawing.Point(3, 6);
       this.txtInput.Name = "txtInput";
       this.txtInput.Size = new System.Drawing.Size(100, 15);

@@ -117,7 +117,7 @@ namespace Grasshopper.GUI
             // lblType
             // 
             this.lblType.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.lblType.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Italic, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblType.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Italic, System.Drawing.GraphicsUnit.Point, 0);
             this.lblType.ForeColor = System.Drawing.SystemColors.ControlDarkDark;
             this.lblType.Location = new System.Drawing.Point(199, 2);
             this.lblType.Margin = new System.Windows.Forms.Padding(2);

@@ -321,7 +321,7 @@ namespace Grasshopper.GUI
 
          // Frames are pruned against the wiggle radius around the current position. With none
          // left, the tick keeps waiting.
-         m_tracker.DropFrames((double)CentralSettings.TooltipWiggleRadius, pos);
+         m_tracker.DropFrames(CentralSettings.TooltipWiggleRadius, pos);
          if (m_tracker.FrameCount == 0) { return; }
 
          // The delay is measured from the oldest remaining frame. For example, with the oldest

@@ -219,7 +219,7 @@ namespace Grasshopper.GUI
 
         // @SliderSection
         this.SliderSection.ControlEdgeColour = System.Drawing.SystemColors.ControlText;
-        this.SliderSection.ControlShadowColour = System.Drawing.Color.FromArgb(((int)(System.Convert.ToByte(30))), ((int)(System.Convert.ToByte(0))), ((int)(System.Convert.ToByte(0))), ((int)(System.Convert.ToByte(0))));
+        this.SliderSection.ControlShadowColour = System.Drawing.Color.FromArgb(System.Convert.ToByte(30), System.Convert.ToByte(0), System.Convert.ToByte(0), System.Convert.ToByte(0));
         this.SliderSection.DecimalPlaces = 2;
         this.SliderSection.Dock = System.Windows.Forms.DockStyle.Fill;
         this.SliderSection.DrawControlBorder = false;

@@ -44,7 +44,7 @@ namespace Grasshopper.GUI
       // Sizes the new-name row from the text box height instead of the fixed 30 set in
       // InitializeComponent, so the row fits the box at its actual font size.
       tblManager.RowStyles[1].SizeType = SizeType.Absolute;
-      tblManager.RowStyles[1].Height = (float)(txtNewName.Height + 8);
+      tblManager.RowStyles[1].Height = txtNewName.Height + 8;
       SetNextParameterName();
     }
 

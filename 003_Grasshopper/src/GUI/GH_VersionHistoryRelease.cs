@@ -311,7 +311,7 @@ namespace Grasshopper.GUI
       //
       this.VersionText.BackColor = SystemColors.ControlDarkDark;
       this.VersionText.Cursor = Cursors.Hand;
-      this.VersionText.Font = new Font("Microsoft Sans Serif", 9.75f, FontStyle.Italic, GraphicsUnit.Point, (byte)0);
+      this.VersionText.Font = new Font("Microsoft Sans Serif", 9.75f, FontStyle.Italic, GraphicsUnit.Point, 0);
       this.VersionText.ForeColor = SystemColors.Window;
       this.VersionText.Location = new Point(23, 16);
       this.VersionText.Name = "VersionText";

@@ -164,7 +164,7 @@ namespace Grasshopper.GUI
 
         // With a screen of 110, a target of 400 and a region 200 high, the ratio is 100/400. The
         // grip is then 50 + 10 = 60 pixels.
-        double target_ratio = (double)(m_screen_height - 10) / (double)m_target_height;
+        double target_ratio = (m_screen_height - 10) / (double)m_target_height;
         int grip_height = Convert.ToInt32(target_ratio * region.Height) + 10;
         // The grip is never shorter than the bar is wide, so it stays at least square.
         grip_height = Math.Max(grip_height, region.Width);
@@ -232,7 +232,7 @@ namespace Grasshopper.GUI
         if (region_height == grip_height) { this.TargetRatio = 0.0; }
         else
         {
-          this.TargetRatio = (double)base_line / (double)(region_height - grip_height);
+          this.TargetRatio = base_line / (double)(region_height - grip_height);
         }
 
         // Repaints at once rather than waiting for the invalidation, so the grip follows the

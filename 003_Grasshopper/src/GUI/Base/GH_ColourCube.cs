@@ -52,7 +52,7 @@ namespace Grasshopper.GUI.Base
 
       // The depth offset is a quarter of the box width. For a 200 px box the offset is 50, so the
       // front face is 150 px wide.
-      int offset = Convert.ToInt32((double)box.Width * 0.25);
+      int offset = Convert.ToInt32(box.Width * 0.25);
 
       m_c0 = new Point(box.Left, box.Bottom);
       m_c1 = new Point(box.Right - offset, box.Bottom);
@@ -402,10 +402,10 @@ namespace Grasshopper.GUI.Base
     public Point4d ColorAtSlice(PointF pt)
     {
       // Colour slice bias.
-      double u = (double)(pt.X - this.Slice.X) / (double)this.Slice.Width;
+      double u = (double)(pt.X - this.Slice.X) / this.Slice.Width;
       // The Slice.Height divisor is zero when the box has no height, which gives infinite or NaN
       // values. The clamps below do not catch NaN.
-      double v = (double)(pt.Y - this.Slice.Y) / (double)this.Slice.Height;
+      double v = (double)(pt.Y - this.Slice.Y) / this.Slice.Height;
       if (u < 0.0) { u = 0; }
       if (u > 1.0) { u = 1; }
       if (v < 0.0) { v = 0; }
@@ -609,7 +609,7 @@ namespace Grasshopper.GUI.Base
       LinearGradientBrush shdFader = new LinearGradientBrush(new PointF(x0, y0),
         new PointF(x1, y1),
         System.Drawing.Color.FromArgb(0, 0, 0, 0),
-        System.Drawing.Color.FromArgb((int)Clip(alpha * 25.0), 0, 0, 0));
+        System.Drawing.Color.FromArgb(Clip(alpha * 25.0), 0, 0, 0));
 
       shdFader.WrapMode = WrapMode.TileFlipXY;
 
@@ -811,8 +811,8 @@ namespace Grasshopper.GUI.Base
 
       Brush shadowfade = new LinearGradientBrush(
         brox,
-        Color.FromArgb((int)Clip(10.0 + m_color.W * 30.0), 0, 0, 0),
-        Color.FromArgb((int)Clip(10.0 + m_color.W * 10.0), 0, 0, 0),
+        Color.FromArgb(Clip(10.0 + m_color.W * 30.0), 0, 0, 0),
+        Color.FromArgb(Clip(10.0 + m_color.W * 10.0), 0, 0, 0),
         LinearGradientMode.Horizontal);
 
       ((LinearGradientBrush)shadowfade).WrapMode = WrapMode.TileFlipXY;
@@ -842,11 +842,11 @@ namespace Grasshopper.GUI.Base
           case GH_ColourSpace.RGB:
             // The slice corners share the current blue. The other channels go from black to green
             // to yellow to red around the corners.
-            return Color.FromArgb((int)Clip(255.0 * m_color.W), 0, 0, (int)Clip(255.0 * m_color.Z));
+            return Color.FromArgb(Clip(255.0 * m_color.W), 0, 0, Clip(255.0 * m_color.Z));
           case GH_ColourSpace.HSV:
             // For HSV, only Color0 (black), Color2 (white) and Color3 (the pure hue) are used when
             // painting.
-            return Color.FromArgb((int)Clip(255.0 * m_color.W), 0, 0, 0);
+            return Color.FromArgb(Clip(255.0 * m_color.W), 0, 0, 0);
         }
 
         return Color.Black;
@@ -859,9 +859,9 @@ namespace Grasshopper.GUI.Base
         switch (m_space)
         {
           case GH_ColourSpace.RGB:
-            return Color.FromArgb((int)Clip(255.0 * m_color.W), 0, 255, (int)Clip(255.0 * m_color.Z));
+            return Color.FromArgb(Clip(255.0 * m_color.W), 0, 255, Clip(255.0 * m_color.Z));
           case GH_ColourSpace.HSV:
-            return Color.FromArgb((int)Clip(255.0 * m_color.W), 0, 0, 0);
+            return Color.FromArgb(Clip(255.0 * m_color.W), 0, 0, 0);
         }
 
         return Color.Black;
@@ -874,9 +874,9 @@ namespace Grasshopper.GUI.Base
         switch (m_space)
         {
           case GH_ColourSpace.RGB:
-            return Color.FromArgb((int)Clip(255.0 * m_color.W), 255, 255, (int)Clip(255.0 * m_color.Z));
+            return Color.FromArgb(Clip(255.0 * m_color.W), 255, 255, Clip(255.0 * m_color.Z));
           case GH_ColourSpace.HSV:
-            return Color.FromArgb((int)Clip(255.0 * m_color.W), 255, 255, 255);
+            return Color.FromArgb(Clip(255.0 * m_color.W), 255, 255, 255);
         }
 
         return Color.Black;
@@ -889,11 +889,11 @@ namespace Grasshopper.GUI.Base
         switch (m_space)
         {
           case GH_ColourSpace.RGB:
-            return Color.FromArgb((int)Clip(255.0 * m_color.W), 255, 0, (int)Clip(255.0 * m_color.Z));
+            return Color.FromArgb(Clip(255.0 * m_color.W), 255, 0, Clip(255.0 * m_color.Z));
           case GH_ColourSpace.HSV:
             // This is the pure hue at full saturation, with lightness 0.5.
             ColorHSL temp = new ColorHSL(m_color.X, 1.0, 0.5);
-            return Color.FromArgb((int)Clip(255.0 * m_color.W), temp.ToArgbColor());
+            return Color.FromArgb(Clip(255.0 * m_color.W), temp.ToArgbColor());
         }
 
         return Color.Black;
@@ -913,7 +913,7 @@ namespace Grasshopper.GUI.Base
 
     internal static Color Clip(double r, double g, double b)
     {
-      return Color.FromArgb((int)Clip(r * 255.0), (int)Clip(g * 255.0), (int)Clip(b * 255.0));
+      return Color.FromArgb(Clip(r * 255.0), Clip(g * 255.0), Clip(b * 255.0));
     }
 
     public Color Blend(Color A, Color B, double t)
@@ -925,7 +925,7 @@ namespace Grasshopper.GUI.Base
       double bb = A.B + t * (Convert.ToInt32(B.B) - A.B);
       double aa = A.A + t * (Convert.ToInt32(B.A) - A.A);
 
-      return Color.FromArgb((int)Clip(aa), (int)Clip(rr), (int)Clip(gg), (int)Clip(bb));
+      return Color.FromArgb(Clip(aa), Clip(rr), Clip(gg), Clip(bb));
     }
 
     public Color Average(Color A, Color B)
@@ -942,7 +942,7 @@ namespace Grasshopper.GUI.Base
       double b = 0.25 * (Convert.ToInt32(A.B) + B.B + C.B + D.B);
       double a = 0.25 * (Convert.ToInt32(A.A) + B.A + C.A + D.A);
 
-      return Color.FromArgb((int)Clip(a), (int)Clip(r), (int)Clip(g), (int)Clip(b));
+      return Color.FromArgb(Clip(a), Clip(r), Clip(g), Clip(b));
     } 
 
     #endregion

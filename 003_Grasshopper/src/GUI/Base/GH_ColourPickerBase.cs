@@ -320,22 +320,22 @@ namespace Grasshopper.GUI.Base
       switch (space)
       {
         case GH_ColourSpace.RGB:
-          col1coords.X = (double)col1.R / 255.0;
-          col1coords.Y = (double)col1.G / 255.0;
-          col1coords.Z = (double)col1.B / 255.0;
-          col1coords.W = (double)col1.A / 255.0;
+          col1coords.X = col1.R / 255.0;
+          col1coords.Y = col1.G / 255.0;
+          col1coords.Z = col1.B / 255.0;
+          col1coords.W = col1.A / 255.0;
           break;
         case GH_ColourSpace.HSV:
           double hue = 0.0;
           double sat = 0.0;
           double val = 0.0;
 
-          RGB2HSV((double)col1.R / 255.0, (double)col1.G / 255.0, (double)col1.B / 255.0, ref hue, ref sat, ref val);
+          RGB2HSV(col1.R / 255.0, col1.G / 255.0, col1.B / 255.0, ref hue, ref sat, ref val);
 
           col1coords.X = hue;
           col1coords.Y = sat;
           col1coords.Z = val;
-          col1coords.W = (double)col1.A / 255.0;
+          col1coords.W = col1.A / 255.0;
           break;
       }
 
@@ -1176,9 +1176,9 @@ namespace Grasshopper.GUI.Base
           for (int i = 0; i <= 10; i++)
           {
             double cr = 0.0; double cg = 0.0; double cb = 0.0;
-            HSV2RGB((double)i / 10.0, m_sliders[1].NormalizedValue, m_sliders[2].NormalizedValue, ref cr, ref cg, ref cb);
+            HSV2RGB(i / 10.0, m_sliders[1].NormalizedValue, m_sliders[2].NormalizedValue, ref cr, ref cg, ref cb);
 
-            gradient.AddGrip((double)i / 10.0, GH_ColourCube.Clip(cr, cg, cb));
+            gradient.AddGrip(i / 10.0, GH_ColourCube.Clip(cr, cg, cb));
           }
           gradient.Render_Gradient(graphics, slider.Bounds);
 

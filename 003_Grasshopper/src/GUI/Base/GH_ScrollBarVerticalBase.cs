@@ -96,7 +96,7 @@ namespace Grasshopper.GUI.Base
       if (Content <= 1)
         return rail; // No scrollbar needed.
 
-      double gripNormalised = (double)Display / (double)Content;
+      double gripNormalised = Display / (double)Content;
       // The grip height uses the rail size. With a display of 100 and content of 400 the grip is a
       // quarter of the rail.
       double gripHeight = rail.Height * gripNormalised;

@@ -499,7 +499,7 @@ namespace Grasshopper.GUI.Base
         {
           // Ticks are spaced evenly and include both rail ends. Example: 11 ticks on a 100 px rail
           // sit every 10 px.
-          double mid = (double)i / (double)(m_tickCount - 1);
+          double mid = i / (double)(m_tickCount - 1);
           int x = Convert.ToInt32(rail.Left + mid * rail.Width);
           ticks.Add(x);
         }

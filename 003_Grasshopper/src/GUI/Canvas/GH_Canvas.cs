@@ -1288,15 +1288,15 @@ namespace Grasshopper.GUI.Canvas
                 if (screen == null) return null;
 
                 // Fit scaled image into target
-                double ar0 = ((double)size.Width / (double)size.Height);
-                double ar1 = ((double)screen.Width / (double)screen.Height);
+                double ar0 = (size.Width / (double)size.Height);
+                double ar1 = (screen.Width / (double)screen.Height);
                 int x0, y0, w, h;
                 x0 = y0 = w = h = 0;
                 // The target is narrower than the screen, so the grab is scaled by height and the
                 // left and right sides are cropped.
                 if (ar0 < ar1)
                 {
-                    double scale0 = (double)size.Height / (double)screen.Height;
+                    double scale0 = size.Height / (double)screen.Height;
                     w = Convert.ToInt32(scale0 * screen.Width);
                     h = size.Height;
                     x0 = Convert.ToInt32(-0.5 * ((scale0 * screen.Width) - size.Width));
@@ -1304,7 +1304,7 @@ namespace Grasshopper.GUI.Canvas
                 }
                 else
                 {
-                    double scale0 = (double)size.Width / (double)screen.Width;
+                    double scale0 = size.Width / (double)screen.Width;
                     w = size.Width;
                     h = Convert.ToInt32(scale0 * screen.Height);
                     x0 = 0;
@@ -3877,7 +3877,7 @@ namespace Grasshopper.GUI.Canvas
                                 }
 
                                 //Clicked on a GH_Grip! Create new wire.
-                                ActiveInteraction = new GH_WireInteraction(this, e, (IGH_Param)relevantObject.Parameter);
+                                ActiveInteraction = new GH_WireInteraction(this, e, relevantObject.Parameter);
                                 return true;
 
                             case GH_ObjectSpecies.balloon:

@@ -302,7 +302,7 @@ namespace Grasshopper.GUI.Canvas
     internal void PaintDragDropOverlay()
     {
       // Linear progress in time from 0 to 1; past the end it snaps straight to the target tip.
-      var frac = (double)(System.DateTime.Now.Ticks - m_tick0) / (double)(m_tick1 - m_tick0);
+      var frac = (System.DateTime.Now.Ticks - m_tick0) / (double)(m_tick1 - m_tick0);
 
       if (frac >= 1.0)
       {

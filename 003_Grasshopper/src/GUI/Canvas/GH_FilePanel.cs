@@ -236,8 +236,8 @@ namespace Grasshopper.GUI.Canvas
     {
       DateTime utcNow = DateTime.UtcNow;
       // 10000 ticks are one millisecond, so start and duration are taken in milliseconds.
-      DateTime utcStart = utcNow + new TimeSpan(10000L * (long)start);
-      DateTime utcStop = utcNow + new TimeSpan(10000L * (long)start + 10000L * (long)duration);
+      DateTime utcStart = utcNow + new TimeSpan(10000L * start);
+      DateTime utcStop = utcNow + new TimeSpan(10000L * start + 10000L * duration);
 
       m_locationTween.AdjustAnimation(point, utcStart, utcStop);
     }

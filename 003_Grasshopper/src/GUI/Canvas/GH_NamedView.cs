@@ -75,7 +75,7 @@ namespace Grasshopper.GUI.Canvas
         {
             // The zoom is capped at 1, so small targets are never magnified. For example, a
             // 400x300 view on an 800x200 target gives min(0.5, 1.5, 1) = 0.5.
-            float zoom_fit = Math.Min(Math.Min((float)view_box.Width / target_box.Width, (float)view_box.Height / target_box.Height), 1.0f);
+            float zoom_fit = Math.Min(Math.Min(view_box.Width / target_box.Width, view_box.Height / target_box.Height), 1.0f);
             // This centers the scaled target in the view. In the example above the scaled target
             // is 400x100, which leaves adjust_x = 0 and adjust_y = 100.
             float adjust_x = 0.5f * (view_box.Width - zoom_fit * target_box.Width);

@@ -258,7 +258,7 @@ namespace Grasshopper.GUI.Canvas
 			// 
 			this.Padding = new Eto.Drawing.Padding(5);
 			this.Title = "Named View Editor";
-			this.Content = new Eto.Forms.StackLayout{HorizontalContentAlignment = Eto.Forms.HorizontalAlignment.Right, Spacing = 5, Items = {new Eto.Forms.TableLayout{Spacing = new Eto.Drawing.Size(5, 5), Rows = {new Eto.Forms.TableRow(lblName, (Eto.Forms.Control)txtName), new Eto.Forms.TableRow(lblViewAnchor, (Eto.Forms.Control)txtAnchor), new Eto.Forms.TableRow(lblViewZoom, numZoom.ToEto())}}, new Eto.Forms.StackLayout{Orientation = Eto.Forms.Orientation.Horizontal, Spacing = 2, Items = {new Eto.Forms.StackLayoutItem(null, true), btnOK, btnCancel}}}};
+			this.Content = new Eto.Forms.StackLayout{HorizontalContentAlignment = Eto.Forms.HorizontalAlignment.Right, Spacing = 5, Items = {new Eto.Forms.TableLayout{Spacing = new Eto.Drawing.Size(5, 5), Rows = {new Eto.Forms.TableRow(lblName, txtName), new Eto.Forms.TableRow(lblViewAnchor, txtAnchor), new Eto.Forms.TableRow(lblViewZoom, numZoom.ToEto())}}, new Eto.Forms.StackLayout{Orientation = Eto.Forms.Orientation.Horizontal, Spacing = 2, Items = {new Eto.Forms.StackLayoutItem(null, true), btnOK, btnCancel}}}};
 			this.DefaultButton = this.btnOK;
 			this.AbortButton = this.btnCancel;
 		}

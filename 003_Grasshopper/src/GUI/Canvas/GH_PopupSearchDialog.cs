@@ -710,7 +710,7 @@ namespace Grasshopper.GUI.Canvas
 						this.pnlHits.Height = this.m_hits.Count * 26;
 					} else {
 						this.m_message = msg;
-						SizeF size = GH_FontServer.MeasureString(msg, this.Font, (float)(this.Width - 5));
+						SizeF size = GH_FontServer.MeasureString(msg, this.Font, this.Width - 5);
 						// The message height plus 25 pixels of padding.
 						this.pnlHits.Height = Convert.ToInt32(size.Height + 25f);
 					}
@@ -810,7 +810,7 @@ namespace Grasshopper.GUI.Canvas
 					this.txtSearch.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
 					this.txtSearch.BorderStyle = BorderStyle.FixedSingle;
 					this.txtSearch.Dock = DockStyle.Bottom;
-					this.txtSearch.Font = new Font("Microsoft Sans Serif", 9.75f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+					this.txtSearch.Font = new Font("Microsoft Sans Serif", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
 					this.txtSearch.Location = new Point(0, 165);
 					this.txtSearch.Name = "txtSearch";
 					this.txtSearch.Size = new Size(200, 22);

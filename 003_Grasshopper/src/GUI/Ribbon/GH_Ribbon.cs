@@ -1217,7 +1217,7 @@ namespace Grasshopper.GUI.Ribbon
       int cols = 8;
       // The preview holds at most 8 columns by 4 rows, so up to 32 icons. For example, 20 icons
       // give 3 rows of 30 px, a 240x90 image.
-      int rows = Math.Min(4, Convert.ToInt32(Math.Ceiling((double)icons.Count / (double)cols)));
+      int rows = Math.Min(4, Convert.ToInt32(Math.Ceiling(icons.Count / (double)cols)));
       int max = (cols * rows);
 
       Bitmap canvas = new Bitmap(cols * wid_per_icon, rows * wid_per_icon, PixelFormat.Format24bppRgb);
@@ -1237,8 +1237,8 @@ namespace Grasshopper.GUI.Ribbon
       {
         // When there are more icons than slots, icons are sampled evenly from the first to the
         // last. For example, with 64 icons and 32 slots, slot i shows icon round(i*63/31).
-        double n = (double)i / (double)Math.Max(1, total - 1);
-        int q = Convert.ToInt32(n * (double)(icons.Count - 1));
+        double n = i / (double)Math.Max(1, total - 1);
+        int q = Convert.ToInt32(n * (icons.Count - 1));
 
         if (q >= icons.Count)
           break;

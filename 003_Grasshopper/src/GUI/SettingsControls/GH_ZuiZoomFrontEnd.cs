@@ -130,9 +130,9 @@ namespace Grasshopper.GUI.SettingsControls
             // A stored level of 2.5 becomes slider value 250. The comparison avoids setting an
             // equal value, which would fire ValueChanged and write the setting back in a loop.
             int level = Convert.ToInt32(CentralSettings.CanvasZuiZoomLevel * 100.0);
-            if (ZuiSlider.Value != (decimal)level)
+            if (ZuiSlider.Value != level)
             {
-                ZuiSlider.Value = (decimal)level;
+                ZuiSlider.Value = level;
             }
         }
 

@@ -33,8 +33,8 @@ namespace Grasshopper.GUI.Widgets
     {
       // Ratio is a fraction of the viewport size. With Ratio (1,1), viewport 800x600, Size 40x40
       // and Padding 10, the limits are 30, so the point clamps to (770,570).
-      Point p = new Point(Convert.ToInt32(Ratio.Width * (float)vp.Width),
-        Convert.ToInt32(Ratio.Height * (float)vp.Height));
+      Point p = new Point(Convert.ToInt32(Ratio.Width * vp.Width),
+        Convert.ToInt32(Ratio.Height * vp.Height));
 
       int min_width = Padding + Size.Width / 2;
       int min_height = Padding + Size.Height / 2;

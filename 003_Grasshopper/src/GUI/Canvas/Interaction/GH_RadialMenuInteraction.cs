@@ -441,7 +441,7 @@ namespace Grasshopper.GUI.Canvas.Interaction
           break;
       }
       
-      return (double)(20 + (level * 35));
+      return 20 + (level * 35);
     }
     /// <summary>
     /// Y is negated because screen Y grows downward, so 90 degrees points up. Group at 90 degrees,
@@ -453,8 +453,8 @@ namespace Grasshopper.GUI.Canvas.Interaction
       double angle = ButtonAngle(button);
       double offset = ButtonOffset(button);
 
-      double center_x = (double)m_center.X + offset * Math.Cos(angle);
-      double center_y = (double)m_center.Y + offset * (0.0 - Math.Sin(angle));
+      double center_x = m_center.X + offset * Math.Cos(angle);
+      double center_y = m_center.Y + offset * (0.0 - Math.Sin(angle));
 
       int x = Convert.ToInt32(center_x);
       int y = Convert.ToInt32(center_y);
@@ -749,13 +749,13 @@ namespace Grasshopper.GUI.Canvas.Interaction
       // line up with the button angles.
       for (int i = 0; i <= 7; i++)
       {
-        double f = Math.PI * 2 * ((double)i / (double)8);
+        double f = Math.PI * 2 * (i / (double)8);
         
-        double x1 = (double)m_center.X + m_innerRadius * Math.Cos(f);
-        double y1 = (double)m_center.Y - m_innerRadius * Math.Sin(f);
+        double x1 = m_center.X + m_innerRadius * Math.Cos(f);
+        double y1 = m_center.Y - m_innerRadius * Math.Sin(f);
 
-        double x2 = (double)m_center.X + m_shadeRadius * Math.Cos(f);
-        double y2 = (double)m_center.Y - m_shadeRadius * Math.Sin(f);
+        double x2 = m_center.X + m_shadeRadius * Math.Cos(f);
+        double y2 = m_center.Y - m_shadeRadius * Math.Sin(f);
         
         graphics.DrawLine(line_pen,
           Convert.ToSingle(x1), Convert.ToSingle(y1), 
