@@ -1262,7 +1262,7 @@ namespace Grasshopper.Kernel
         // An unknown mode is stored as longest_list with an error on the chunk, so the file still
         // loads.
         default:
-          ((GH_IChunk)writer).AddMessage("Component data comparison is an unknown format. Component will not serialize correctly", GH_Message_Type.error);
+                    writer.AddMessage("Component data comparison is an unknown format. Component will not serialize correctly", GH_Message_Type.error);
           writer.SetString("DataComparison", "longest_list");
           break;
       }
@@ -1300,7 +1300,7 @@ namespace Grasshopper.Kernel
             m_dataComparison = GH_DataComparison.CrossReference;
             break;
           default:
-            ((GH_IChunk)reader).AddMessage("Component data comparison is an unknown format. Component will not deserialize correctly", GH_Message_Type.error);
+                        reader.AddMessage("Component data comparison is an unknown format. Component will not deserialize correctly", GH_Message_Type.error);
             m_dataComparison = GH_DataComparison.LongestList;
             break;
         }
@@ -1419,7 +1419,7 @@ namespace Grasshopper.Kernel
       [EditorBrowsable(EditorBrowsableState.Never)]
       public void Register_PointParam(string name, string nickname, string description, GH_ParamAccess access)
       {
-        AddPointParameter(name, nickname, description, access, (IEnumerable<Point3d>)null);
+        AddPointParameter(name, nickname, description, access, null);
       }
       [Obsolete("This method has been replaced with AddPointParameter()")]
       [EditorBrowsable(EditorBrowsableState.Never)]
@@ -2135,7 +2135,7 @@ namespace Grasshopper.Kernel
 
       public int AddPointParameter(string name, string nickname, string description, GH_ParamAccess access)
       {
-        return AddPointParameter(name, nickname, description, access, (IEnumerable<Point3d>)null);
+        return AddPointParameter(name, nickname, description, access, null);
       }
       public int AddPointParameter(string name, string nickname, string description, GH_ParamAccess access, Point3d @default)
       {

@@ -486,11 +486,11 @@ namespace Grasshopper.Kernel
       {
         for (int i = 0; i < obj_sync.m_in.Count; i++)
         {
-          IGH_Param param = (IGH_Param)obj_sync.m_in[i];
+          IGH_Param param = obj_sync.m_in[i];
           if (param == null)
             continue;
 
-          if (!m_in.Contains((IGH_Param)param))
+          if (!m_in.Contains(param))
           {
             cleanup_count++;
             param.IsolateObject();
@@ -506,11 +506,11 @@ namespace Grasshopper.Kernel
       {
         for (int i = 0; i < obj_sync.m_out.Count; i++)
         {
-          IGH_Param param = (IGH_Param)obj_sync.m_out[i];
+          IGH_Param param = obj_sync.m_out[i];
           if (param == null)
             continue;
 
-          if (!m_out.Contains((IGH_Param)param))
+          if (!m_out.Contains(param))
           {
             cleanup_count++;
             param.IsolateObject();

@@ -5461,7 +5461,7 @@ namespace Grasshopper.Kernel
       if (data is byte)
       {
         rc = new Matrix(1, 1);
-        rc[0, 0] = (int)((byte)data);
+        rc[0, 0] = (byte)data;
         return true;
       }
 
@@ -6661,7 +6661,7 @@ namespace Grasshopper.Kernel
         double[] tc = new double[steps1 + 1];
 
         for (int q = 0; q <= steps1; q++)
-          tc[q] = I.ParameterAt(((double)q) / ((double)steps1));
+          tc[q] = I.ParameterAt(q / ((double)steps1));
 
         int min_index = 0;
         double min_dist = double.MaxValue;
@@ -7421,7 +7421,7 @@ namespace Grasshopper.Kernel
         // XOR-folds the 32-byte digest into 16 bytes. Byte i goes to slot i mod 16.
         for (int i = 0; i <= bytes.Length - 1; i++)
         {
-          sum[p] = ((byte)(((int)sum[p]) ^ ((int)bytes[i])));
+          sum[p] = ((byte)(sum[p] ^ bytes[i]));
           if (p >= 15)
             p = 0;
           else

@@ -4825,7 +4825,7 @@ namespace Grasshopper.Kernel
       GH_Author author = new GH_Author();
       author.Clear();
 
-      GH_IReader authorChunk = reader.FindChunk("Author") as GH_IReader;
+      GH_IReader authorChunk = reader.FindChunk("Author");
       if (authorChunk != null)
         author.Read(authorChunk);
 
@@ -4875,9 +4875,9 @@ namespace Grasshopper.Kernel
 
     private void ReadDocumentHeader(GH_IReader reader)
     {
-      GH_IReader chunk = reader.FindChunk("DocumentHeader") as GH_IReader;
+      GH_IReader chunk = reader.FindChunk("DocumentHeader");
       // Older archives name the header chunk DefinitionHeader.
-      if (chunk == null) { chunk = reader.FindChunk("DefinitionHeader") as GH_IReader; }
+      if (chunk == null) { chunk = reader.FindChunk("DefinitionHeader"); }
       if (chunk == null)
       {
         reader.AddMessage("Document Header chunk could not be found. File might be corrupt.", GH_Message_Type.error);
@@ -4930,7 +4930,7 @@ namespace Grasshopper.Kernel
       PreviewMeshType = (GH_PreviewMesh)mtype;
 
       PreviewCustomMeshParameters = null;
-      GH_IReader mpchunk = chunk.FindChunk("MeshParams") as GH_IReader;
+      GH_IReader mpchunk = chunk.FindChunk("MeshParams");
       if (mpchunk != null)
       {
         try
@@ -4964,7 +4964,7 @@ namespace Grasshopper.Kernel
     private IEnumerable<IGH_DocumentObject> ReadObjectList(GH_IReader reader, string collection, List<LibraryInfo> libraries)
     {
       List<IGH_DocumentObject> objList = new List<IGH_DocumentObject>();
-      GH_IReader chunk = reader.FindChunk(collection) as GH_IReader;
+      GH_IReader chunk = reader.FindChunk(collection);
       if (chunk == null)
       {
         reader.AddMessage("Cannot find Object chunk: " + collection, GH_Message_Type.error);
@@ -4978,7 +4978,7 @@ namespace Grasshopper.Kernel
       int N = chunk.GetInt32("ObjectCount");
       for (int i = 0; i <= N - 1; i++) // Loop through all object entries
       {
-        GH_IReader subChunk = chunk.FindChunk("Object", i) as GH_IReader;
+        GH_IReader subChunk = chunk.FindChunk("Object", i);
         if (subChunk == null)
         {
           reader.AddMessage("Missing object chunk in archive. An object could not be found in the document," +
@@ -4991,7 +4991,7 @@ namespace Grasshopper.Kernel
         Guid assemblyId = Guid.Empty;
         subChunk.TryGetGuid("Lib", ref assemblyId);
 
-        GH_IReader objectChunk = subChunk.FindChunk("Container") as GH_IReader;
+        GH_IReader objectChunk = subChunk.FindChunk("Container");
         if (objectChunk == null)
         {
           reader.AddMessage("Object container chunk could not be found.", GH_Message_Type.error);
@@ -5081,7 +5081,7 @@ namespace Grasshopper.Kernel
     {
       List<LibraryInfo> rh = new List<LibraryInfo>();
 
-      GH_IReader chunk = reader.FindChunk("GHALibraries") as GH_IReader;
+      GH_IReader chunk = reader.FindChunk("GHALibraries");
       if (chunk == null) { return rh; }
 
       int count = 0;
@@ -5090,7 +5090,7 @@ namespace Grasshopper.Kernel
 
       for (int i = 0; i <= count - 1; i++)
       {
-        GH_IReader subChunk = chunk.FindChunk("Library", i) as GH_IReader;
+        GH_IReader subChunk = chunk.FindChunk("Library", i);
         if (subChunk == null) { continue; }
 
         LibraryInfo info = new LibraryInfo(subChunk);

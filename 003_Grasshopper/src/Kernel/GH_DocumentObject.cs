@@ -619,7 +619,7 @@ namespace Grasshopper.Kernel
         /// <param name="text">Menu tooltip text.</param>
         public static ToolStripMenuItem Menu_AppendItem(ToolStrip menu, string text)
         {
-          return Menu_AppendItem(menu, text, null, (Image) null, true, false);
+          return Menu_AppendItem(menu, text, null, null, true, false);
         }
         /// <summary>
         /// Provides an easy way to append a new custom item to the context menu.
@@ -630,7 +630,7 @@ namespace Grasshopper.Kernel
         /// <param name="click">Routine to call when the item is clicked.</param>
         public static ToolStripMenuItem Menu_AppendItem(ToolStrip menu, string text, EventHandler click)
         {
-          return Menu_AppendItem(menu, text, click, (Image) null, true, false);
+          return Menu_AppendItem(menu, text, click, null, true, false);
         }
         /// <summary>
         /// Provides an easy way to append a new custom item to the context menu.
@@ -642,7 +642,7 @@ namespace Grasshopper.Kernel
         /// <param name="enabled">Enable the menu item clicking.</param>
         public static ToolStripMenuItem Menu_AppendItem(ToolStrip menu, string text, EventHandler click, bool enabled)
         {
-          return Menu_AppendItem(menu, text, click, (Image) null, enabled, false);
+          return Menu_AppendItem(menu, text, click, null, enabled, false);
         }
         /// <summary>
         /// Provides an easy way to append a new custom item to the context menu.
@@ -655,7 +655,7 @@ namespace Grasshopper.Kernel
         /// <param name="checked">Check the menu item.</param>
         public static ToolStripMenuItem Menu_AppendItem(ToolStrip menu, string text, EventHandler click, bool enabled, bool @checked)
         {
-          return Menu_AppendItem(menu, text, click, (Image) null, enabled, @checked);
+          return Menu_AppendItem(menu, text, click, null, enabled, @checked);
         }
         /// <summary>
         /// Provides an easy way to append a new custom item to the context menu.

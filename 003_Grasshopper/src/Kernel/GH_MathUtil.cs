@@ -42,7 +42,7 @@ namespace Grasshopper.Kernel
       // The wrap uses the fractional part of the offset divided by the range. With 7 in 0..5,
       // d=1.4 and e=0.4, giving 0+5*0.4=2. With -1, d=-0.2 and e=0.2, giving 5-1=4. With -5, d=-1
       // and e=0, giving 0.
-      double d = (double)(number - lower) / (double)c;
+      double d = (number - lower) / (double)c;
       double e = Math.Abs(d - (int)d);
       if (d < 0.0)
       {

@@ -52,7 +52,7 @@ namespace Grasshopper.Kernel
         foreach (T value in PersistentData)
         {
           // Stored values may contain nulls, which have no reference to register.
-          if ((object)value == null) continue;
+          if (value == null) continue;
 
           if (value.IsReferencedGeometry)
             table.Add(value.ReferenceID, this);
@@ -77,7 +77,7 @@ namespace Grasshopper.Kernel
           for (int i = 0; i < branch.Count; i++)
           {
             T goo = branch[i];
-            if ((object)goo == null) continue;
+            if (goo == null) continue;
 
             if (goo.IsReferencedGeometry)
             { 
@@ -105,7 +105,7 @@ namespace Grasshopper.Kernel
 
       foreach(var value in PersistentData)
       {
-        if ((object)value == null) continue;
+        if (value == null) continue;
           value.ClearCaches();
       }//End foreach (var value)
     }

@@ -127,20 +127,20 @@ namespace Grasshopper.Kernel
       }//End foreach (object obj)
 
       //Assign the Persistent Data.
-      SetPersistentData((IEnumerable<T>)mixed);
+      SetPersistentData(mixed);
     }
     public void SetPersistentData(T item)
     {
       // A null item returns before undo is recorded or events fire, so the later null checks
       // always pass.
-      if ((object)item == null) return;
+      if (item == null) return;
 
       string dummyName = "Data";
-      if ((object)item != null) dummyName = item.TypeName;
+      if (item != null) dummyName = item.TypeName;
       // The undo state is recorded before the append, so undo goes back to the earlier values.
       RecordPersistentDataEvent("Set " + dummyName);
 
-      if ((object)item != null)
+      if (item != null)
         PersistentData.Append(item);
       OnObjectChanged(GH_ObjectEventType.PersistentData);
       ExpireSolution(false);
@@ -156,7 +156,7 @@ namespace Grasshopper.Kernel
         foreach (T item in items)
         {
           // Nulls are skipped, so for example three inputs with one null add two items.
-          if ((object)item == null) continue;
+          if (item == null) continue;
           true_items.Add(item);
         }
       }
@@ -195,7 +195,7 @@ namespace Grasshopper.Kernel
       // The undo label uses the first non-null item in the structure and falls back to "Data".
       foreach (var item in items)
       {
-        if ((object)item == null) continue; //Not a name-able item.
+        if (item == null) continue; //Not a name-able item.
 
         typeName = item.TypeName;
         typeName = GH_Convert.ToPlural(typeName);
@@ -295,7 +295,7 @@ namespace Grasshopper.Kernel
 
       // An empty T is needed only to make the proxy and for the editor. Without one the editor is
       // not opened.
-      IGH_Goo instance = (IGH_Goo)InstantiateT();
+      IGH_Goo instance = InstantiateT();
       if(instance == null) return false;
 
       IGH_GooProxy proxy = instance.EmitProxy();
@@ -303,7 +303,7 @@ namespace Grasshopper.Kernel
 
       //Load all referenced geometry, so we can show it.
       foreach(var goo in values)
-        if((object)goo != null)
+        if(goo != null)
           if(!goo.IsValid)
           {
             IGH_GeometricGoo geometry = goo as IGH_GeometricGoo;
@@ -422,7 +422,7 @@ namespace Grasshopper.Kernel
           RecordPersistentDataEvent("Change data");
 
           PersistentData.Clear();
-          if ((object)temp != null) SetPersistentData(temp);
+          if (temp != null) SetPersistentData(temp);
         }
       }
       catch (Exception ex)
@@ -526,7 +526,7 @@ namespace Grasshopper.Kernel
       }
 
       IGH_DocumentObject obj = null;
-      obj = (IGH_DocumentObject)Instances.ComponentServer.EmitObject(ComponentGuid);
+      obj = Instances.ComponentServer.EmitObject(ComponentGuid);
       if (obj == null) return;
 
       IGH_Param param = (IGH_Param)obj; //Safe assumption, if this fails something is VERY wrong.
@@ -640,8 +640,8 @@ namespace Grasshopper.Kernel
     {
       foreach (T data in PersistentData)
       {
-        if ((object)data == null) continue;
-        if ((object)data is IGH_GeometricGoo)
+        if (data == null) continue;
+        if (data is IGH_GeometricGoo)
         {
           IGH_GeometricGoo geom = (IGH_GeometricGoo)(object)data;
           if (geom.IsReferencedGeometry)

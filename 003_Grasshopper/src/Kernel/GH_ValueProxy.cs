@@ -125,7 +125,7 @@ namespace Grasshopper.Kernel
         [Browsable(false)]
         public object ProxyValue
         {
-            get { return (object)m_Value; }
+            get { return m_Value; }
         }
 
         [Browsable(false)]

@@ -210,7 +210,7 @@ namespace Grasshopper.Kernel.Components
 
             if (!DA.GetDataList(0, pts))
             {
-                ((IGH_ActiveObject)Params.Input[0]).AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Input parameter P failed to collect data");
+                Params.Input[0].AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Input parameter P failed to collect data");
                 return;
             }
             // If a tag or line flag can't be read, no list is added for this iteration.
@@ -222,7 +222,7 @@ namespace Grasshopper.Kernel.Components
 
             if (pts.Count == 0)
             {
-                ((IGH_ActiveObject)Params.Input[0]).AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Input parameter P failed to collect data");
+                Params.Input[0].AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Input parameter P failed to collect data");
                 return;
             }
 

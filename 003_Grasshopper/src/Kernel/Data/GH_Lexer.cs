@@ -385,7 +385,7 @@ namespace Grasshopper.Kernel.Data
         //OK, we're getting desperate here.
         new_instance = (T)System.Activator.CreateInstance(typeof(T));
         
-        if (new_instance.CastFrom(element as Object))
+        if (new_instance.CastFrom(element))
         {
           output.Add(new_instance);
           continue;

@@ -1055,7 +1055,7 @@ namespace Grasshopper.Kernel.Expressions
                         // Op_BinaryEquality treats as unequal, including mismatched types, makes ≠
                         // true.
                         GH_Variant vResult = Op_BinaryEquality(opLeft, opRight);
-                        vResult._data = !(bool)vResult._Bool;
+                        vResult._data = !vResult._Bool;
                         return vResult;
                     }
                 case '<': return Op_BinarySmallerThan(opLeft, opRight);
@@ -1429,9 +1429,9 @@ namespace Grasshopper.Kernel.Expressions
             switch (V.Type)
             {
                 // Negating a boolean inverts it, so -true is false.
-                case GH_VariantType.@bool: return new GH_Variant(!(bool)V._Bool);
+                case GH_VariantType.@bool: return new GH_Variant(!V._Bool);
                 case GH_VariantType.@double: return new GH_Variant(-(double)V._Double);
-                case GH_VariantType.@int: return new GH_Variant(-(int)V._Int);
+                case GH_VariantType.@int: return new GH_Variant(-V._Int);
                 case GH_VariantType.complex: return new GH_Variant(-V._Complex);
                 case GH_VariantType.point: return new GH_Variant(new Point3d(-V._Point.X, -V._Point.Y, -V._Point.Z));
                 // Negating a plane flips it rather than moving its origin.
@@ -1447,7 +1447,7 @@ namespace Grasshopper.Kernel.Expressions
             switch (V.Type)
             {
                 case GH_VariantType.@double: Base = Convert.ToInt64((double)V._Double); break;
-                case GH_VariantType.@int: Base = Convert.ToInt64((int)V._Int); break;
+                case GH_VariantType.@int: Base = Convert.ToInt64(V._Int); break;
                 default: throw (new GH_SyntaxException(String.Format("Operator ! not defined for {0}", V.Type)));
             }
             // Zero and negative numbers are rejected. Doubles are first rounded to Int64 by
@@ -1483,7 +1483,7 @@ namespace Grasshopper.Kernel.Expressions
             switch (V.Type)
             {
                 case GH_VariantType.@double: return new GH_Variant(((double)V._Double) * ((double)V._Double));
-                case GH_VariantType.@int: return IntOrDouble(((double)(int)V._Int) * ((int)V._Int));
+                case GH_VariantType.@int: return IntOrDouble(((double)V._Int) * V._Int);
                 case GH_VariantType.complex: return new GH_Variant(V._Complex.Square());
                 case GH_VariantType.point:
                     Point3d p = V._Point;
@@ -1499,7 +1499,7 @@ namespace Grasshopper.Kernel.Expressions
             switch (V.Type)
             {
                 case GH_VariantType.@double: return new GH_Variant(((double)V._Double) * ((double)V._Double) * ((double)V._Double));
-                case GH_VariantType.@int: return IntOrDouble(((double)(int)V._Int) * ((int)V._Int) * ((int)V._Int));
+                case GH_VariantType.@int: return IntOrDouble(((double)V._Int) * V._Int * V._Int);
                 case GH_VariantType.complex: return new GH_Variant(V._Complex.Square() * V._Complex);
                 case GH_VariantType.point:
                     Point3d p = V._Point;
@@ -1581,7 +1581,7 @@ namespace Grasshopper.Kernel.Expressions
             V.Evaluate();
             switch (V.Type)
             {
-                case GH_VariantType.@bool: return (new GH_Variant(!((bool)V._Bool)));
+                case GH_VariantType.@bool: return (new GH_Variant(!V._Bool));
                 default: throw (new GH_SyntaxException(String.Format("Operator Not not defined for {0}", V.Type)));
             }
         }

@@ -54,7 +54,7 @@ namespace Grasshopper.Kernel.Geometry
       {
         // Each input is copied before the change of basis so the caller's curve is not
         // transformed.
-        var dup = (Curve)crv.DuplicateCurve();
+        var dup = crv.DuplicateCurve();
         dup.Transform(Transform.ChangeBasis(Rhino.Geometry.Plane.WorldXY, offsetPlane));
 
         var exp = new List<Curve>();

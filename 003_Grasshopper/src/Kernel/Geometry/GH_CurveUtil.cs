@@ -84,7 +84,7 @@ namespace Grasshopper.Kernel.Geometry
             var N = m_spline.Degree * 8;
             for (int i = 0; i <= N - 1; i++)
             {
-              var t = (double)i / (double)N;
+              var t = i / (double)N;
               t = k0 + t * (k1 - k0);
               rc.Add(OffsetSample(distance, t));
             }

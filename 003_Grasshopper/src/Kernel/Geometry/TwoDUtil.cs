@@ -60,7 +60,7 @@ namespace Grasshopper.Kernel.Geometry
       List<Point3d?> pts = new List<Point3d?>();
       if (points != null)
         foreach (GH_Point pt in points)
-          pts.Add(pt == null || !pt.IsValid ? (Point3d?)null : pt.Value);
+          pts.Add(pt == null || !pt.IsValid ? null : pt.Value);
       return pts;
     }
     private static List<Point3d?> ToPoints(IEnumerable<Point3d> points)
@@ -68,7 +68,7 @@ namespace Grasshopper.Kernel.Geometry
       List<Point3d?> pts = new List<Point3d?>();
       if (points != null)
         foreach (Point3d pt in points)
-          pts.Add(pt.IsValid ? pt : (Point3d?)null);
+          pts.Add(pt.IsValid ? pt : null);
       return pts;
     }
     private static Node2 MapNode2(Point3d? pt, Transform toPlane, int index)

@@ -72,7 +72,7 @@ namespace Grasshopper.Kernel.Graphs
     {
       // The graph is duplicated rather than shared so edits to the copy do not reach the source;
       // the cached path is not copied and is rebuilt on first draw.
-      return new GH_GraphContainer(m_graph != null ? (IGH_Graph)m_graph.Duplicate() : null)
+      return new GH_GraphContainer(m_graph != null ? m_graph.Duplicate() : null)
       {
         m_x0 = m_x0,
         m_x1 = m_x1,
@@ -398,7 +398,7 @@ namespace Grasshopper.Kernel.Graphs
           // quarter of the way across the region.
           double sample = (rawsample - m_x0) / (m_x1 - m_x0);
           int x = Convert.ToInt32(m_region.Left + sample * m_region.Width);
-          G.DrawLine(pg, (float)x, m_region.Y, (float)x, m_region.Bottom);
+          G.DrawLine(pg, x, m_region.Y, x, m_region.Bottom);
         }
         pg.Dispose();
       }

@@ -56,7 +56,7 @@ namespace Grasshopper.Kernel.Parameters
               foreach (IGH_Param Source in Owner.Sources)
               {
                 ConnectionCount++;
-                DrawReceiverWire((canvas as GH_Canvas).Painter, Source);
+                DrawReceiverWire(canvas.Painter, Source);
               }
               break;
             // When the receiver itself is selected, every source wire is drawn. Otherwise a wire
@@ -67,7 +67,7 @@ namespace Grasshopper.Kernel.Parameters
                 foreach (IGH_Param Source in Owner.Sources)
                 {
                   ConnectionCount++;
-                  DrawReceiverWire((canvas as GH_Canvas).Painter, Source);
+                  DrawReceiverWire(canvas.Painter, Source);
                 }
               }
               else
@@ -77,7 +77,7 @@ namespace Grasshopper.Kernel.Parameters
                   if (Source.Attributes.GetTopLevel.Selected)
                   {
                     ConnectionCount++;
-                    DrawReceiverWire((canvas as GH_Canvas).Painter, Source);
+                    DrawReceiverWire(canvas.Painter, Source);
                   }
                 }
               }

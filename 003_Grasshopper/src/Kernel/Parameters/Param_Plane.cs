@@ -99,7 +99,7 @@ namespace Grasshopper.Kernel.Parameters
 
     protected internal override string HtmlHelp_Source()
       {
-        var S = new GH_HtmlFormatter((IGH_InstanceDescription)this);
+        var S = new GH_HtmlFormatter(this);
         S.Title = "Plane parameter";
         S.Description = "Represents a collection of Plane primitives. Planes are defined by an origin point and three axis vectors. They represent local coordinate-systems which are often used in transformation operations. <BR> " +
                         Environment.NewLine +

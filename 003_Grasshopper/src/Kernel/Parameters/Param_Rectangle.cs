@@ -185,7 +185,7 @@ namespace Grasshopper.Kernel.Parameters
         PickContext context = new PickContext();
         context.View = view.ParentView;
         context.PickStyle = PickStyle.PointPick;
-        Transform xform = view.GetPickTransform((System.Drawing.Point)windowPoint);
+        Transform xform = view.GetPickTransform(windowPoint);
         context.SetPickTransform(xform);
         Line pickLine;
         view.GetFrustumLine(windowPoint.X, windowPoint.Y, out pickLine);

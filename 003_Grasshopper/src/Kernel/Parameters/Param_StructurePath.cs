@@ -168,7 +168,7 @@ namespace Grasshopper.Kernel.Parameters
     /// </summary>
     protected internal override string HtmlHelp_Source()
     {
-      GH_HtmlFormatter html = new GH_HtmlFormatter(this) as GH_HtmlFormatter;
+      GH_HtmlFormatter html = new GH_HtmlFormatter(this);
 
       html.Title = "Path parameter";
       html.Description = "Represents a collection of Data Tree branch paths. Grasshopper stores data in hierarchical lists not dissimilar to a branching tree structure. Every branch in the data tree is defined by a series of index integers. <BR><BR>" + Environment.NewLine

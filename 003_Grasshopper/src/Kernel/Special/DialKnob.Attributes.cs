@@ -245,7 +245,7 @@ namespace Grasshopper.Kernel.Special
                 // units long instead of 4.
                 for (int d = 0; d <= (360 - 1); d += 5)
                 {
-                    double angle = (2 * Math.PI * ((double)(d)) / 360.0);
+                    double angle = (2 * Math.PI * d / 360.0);
                     float x1 = Convert.ToSingle(cx + (r * Math.Sin(angle)));
                     float y1 = Convert.ToSingle(cy - (r * Math.Cos(angle)));
                     if ((d % 30) == 0)

@@ -114,7 +114,7 @@ namespace Grasshopper.Kernel.Special
       if (nvalid <= 0) { factor = 1.0; return null; }
 
       // Gives the tallest bar's share of all values; with 30 of 120 values that is 0.25.
-      double max = (double)this.Owner.Bars[maxindex].m_count / (double)nvalid;
+      double max = this.Owner.Bars[maxindex].m_count / (double)nvalid;
       double[] series = ScaleSeries(max);
       
       // With max 0.25 the series ends at 0.25, so the factor is 1.0. With max 0.22 it ends at 0.25

@@ -137,9 +137,9 @@ namespace Grasshopper.Kernel.Special
       if (canvas.Viewport.Zoom > 0.5)
       {
         if (Owner.SwitchValue)
-          graphics.DrawString("True", GH_FontServer.Standard, Brushes.Black, (float)(m_switchCapsule.Box.X+4), (float)(m_switchCapsule.Box.Y+3));
+          graphics.DrawString("True", GH_FontServer.Standard, Brushes.Black, m_switchCapsule.Box.X + 4, m_switchCapsule.Box.Y + 3);
         else
-          graphics.DrawString("False", GH_FontServer.Standard, Brushes.Black, (float)(m_switchCapsule.Box.X+4), (float)(m_switchCapsule.Box.Y+3));
+          graphics.DrawString("False", GH_FontServer.Standard, Brushes.Black, m_switchCapsule.Box.X + 4, m_switchCapsule.Box.Y + 3);
       }
     }
     #endregion

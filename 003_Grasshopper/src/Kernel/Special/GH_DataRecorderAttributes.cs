@@ -235,14 +235,14 @@ namespace Grasshopper.Kernel.Special
 					if (m_mouseover == 1)
 						GH_GraphicsUtil.RenderHighlightBox(graphics, m_recordArea, 1);
 					if (Owner.RecordData == true)
-						GH_GraphicsUtil.RenderCenteredIcon(graphics, m_recordArea, m_iconRecordActive, (double)alpha / 255.0);
+						GH_GraphicsUtil.RenderCenteredIcon(graphics, m_recordArea, m_iconRecordActive, alpha / 255.0);
 					else
-						GH_GraphicsUtil.RenderCenteredIcon(graphics, m_recordArea, m_iconRecordInactive, (double)alpha / 255.0);
+						GH_GraphicsUtil.RenderCenteredIcon(graphics, m_recordArea, m_iconRecordInactive, alpha / 255.0);
 
 					if (m_mouseover == 2)
-						GH_GraphicsUtil.RenderCenteredIcon(graphics, m_eraseArea, m_iconClearActive, (double)alpha / 255.0);
+						GH_GraphicsUtil.RenderCenteredIcon(graphics, m_eraseArea, m_iconClearActive, alpha / 255.0);
 					else
-						GH_GraphicsUtil.RenderCenteredIcon(graphics, m_eraseArea, m_iconClearInactive, (double)alpha / 255.0);
+						GH_GraphicsUtil.RenderCenteredIcon(graphics, m_eraseArea, m_iconClearInactive, alpha / 255.0);
 
 					canvas.SetSmartTextRenderingHint();
 

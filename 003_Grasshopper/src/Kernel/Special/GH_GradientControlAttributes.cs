@@ -175,7 +175,7 @@ namespace Grasshopper.Kernel.Special
             GH_ComponentAttributes.LayoutInputParams(Owner, rec0);
 
             // Override the grip locations.
-            rec0.X += (Owner.Params.Input[0] as IGH_DocumentObject).Attributes.Bounds.Width + 4.0f;
+            rec0.X += Owner.Params.Input[0].Attributes.Bounds.Width + 4.0f;
             GH_ComponentAttributes.LayoutInputParams(Owner, rec0);
 
             // Collapse the output parameter onto the right edge.
@@ -184,11 +184,11 @@ namespace Grasshopper.Kernel.Special
             // without taking room from the rail.
             outputFrame.X = outputFrame.Right;
             outputFrame.Width = 0.0f;
-            (Owner.Params.Output[0] as IGH_DocumentObject).Attributes.Bounds = outputFrame;
-            (Owner.Params.Output[0] as IGH_DocumentObject).Attributes.Pivot = outputFrame.Location;
+            Owner.Params.Output[0].Attributes.Bounds = outputFrame;
+            Owner.Params.Output[0].Attributes.Pivot = outputFrame.Location;
 
             // Calculate gradient rectangle.
-            float gxa = (Owner.Params.Input[0] as IGH_DocumentObject).Attributes.Bounds.Right + 2.0f;
+            float gxa = Owner.Params.Input[0].Attributes.Bounds.Right + 2.0f;
             // The rail runs from 2 past the inputs to 8 short of the right edge, inset 3 top and
             // bottom. Example: a 250-wide control with 40-wide inputs at X=0 gives a rail from
             // about 42 to 242, and 58 tall.

@@ -731,7 +731,7 @@ namespace Grasshopper.Kernel.Special
                 if (bmp == null) return;
 
                 int src_width = bmp.Width, src_height = bmp.Height;
-                long src_area = (long)src_width * (long)src_height;
+                long src_area = src_width * (long)src_height;
                 double scale = 1.0;
                 // Thumbnails are capped at about 40,000 pixels. For example, 1000×800 has an area
                 // of 800,000, giving scale=200/894.4≈0.2236 and a 224×179 thumbnail. Each side is

@@ -56,9 +56,9 @@ namespace Grasshopper.Kernel.Special
     protected override void Layout()
     {
       RectangleF r = new RectangleF(Pivot, Bounds.Size);
-      if (r.Width < (float)MinimumSize.Width)
+      if (r.Width < MinimumSize.Width)
         r.Width = MinimumSize.Width;
-      if (r.Height < (float)MinimumSize.Height)
+      if (r.Height < MinimumSize.Height)
         r.Height = MinimumSize.Height;
 
       Bounds = GH_Convert.ToRectangle(r);

@@ -125,7 +125,7 @@ namespace Grasshopper.Kernel.Special
             {
                 layoutWidth -= Margins + 8;
 
-                return GH_FontServer.MeasureString(Text, Font, (float)layoutWidth);
+                return GH_FontServer.MeasureString(Text, Font, layoutWidth);
             }
             public override void RenderItem(Graphics G, Rectangle destination) 
             {
@@ -189,7 +189,7 @@ namespace Grasshopper.Kernel.Special
                 layoutWidth -= m_indexWidth + Margins + 8;
 
                 if (Wrap)
-                    return GH_FontServer.MeasureString(Text, Font, (float)layoutWidth);
+                    return GH_FontServer.MeasureString(Text, Font, layoutWidth);
                 else
                     return new Size(layoutWidth, GH_FontServer.MeasureString(Text, Font).Height);
             }

@@ -197,7 +197,7 @@ namespace Grasshopper.Kernel.Special
                 m_graphic_tree.SolveLeafAngles(tree_angle, tree_spread, leaf_angle, m_graphic_args);
                 // The arc step is the inverse of the longest path length. For example, a
                 // maxPathLength of 4 gives a step of 0.25.
-                m_graphic_tree.Distribute_Phylogenetic(1.0 / (double)m_graphic_args.maxPathLength);
+                m_graphic_tree.Distribute_Phylogenetic(1.0 / m_graphic_args.maxPathLength);
             }
 
             this.Attributes.ExpireLayout();

@@ -310,7 +310,7 @@ namespace Grasshopper.Kernel.Special
                 // One step per set plus one, leaving a central hole. With radius 60 and two sets
                 // the step is 20: ring 0 spans 40 to 58, ring 1 spans 20 to 38, and each outer
                 // edge is pulled in by 2 to leave a gap.
-                double rad_step = ((double)m_radius) / ((double)(sets.Count + 1));
+                double rad_step = m_radius / ((double)(sets.Count + 1));
                 double outer_r = (m_radius - (y * rad_step)) - 2.0;
                 double inner_r = (m_radius - ((y + 1) * rad_step));
 
@@ -325,8 +325,8 @@ namespace Grasshopper.Kernel.Special
                     // Angles are cumulative counts over the total, scaled to 2π. With total 4, a
                     // pair of 1 after 2 earlier counts spans π to 1.5π. A set with total 0 has no
                     // pairs, so this never divides by zero.
-                    double a_from = Rhino.RhinoMath.TwoPI * ((double)(num_so_far) / (double)(sets[y].TotalValence));
-                    double a_to = Rhino.RhinoMath.TwoPI * ((double)(num_so_far + pair.val) / (double)(sets[y].TotalValence));
+                    double a_from = Rhino.RhinoMath.TwoPI * (num_so_far / (double)(sets[y].TotalValence));
+                    double a_to = Rhino.RhinoMath.TwoPI * ((num_so_far + pair.val) / (double)(sets[y].TotalValence));
 
                     // Integer division: radius 60 gives corner radii 6 and 12, radius 25 gives 2
                     // and 5.

@@ -234,11 +234,11 @@ namespace Grasshopper.Kernel.Special
 
                             // The global block icon takes precedence over the disabled icon.
                             if (GH_Timer.GlobalTimerBlock)
-                                GH_GraphicsUtil.RenderCenteredIcon(graphics, IconBox, m_block_icon, (double)zoomScale / 255.0);
+                                GH_GraphicsUtil.RenderCenteredIcon(graphics, IconBox, m_block_icon, zoomScale / 255.0);
                             else if (Owner.Locked)
-                                GH_GraphicsUtil.RenderCenteredIcon(graphics, IconBox, m_arrow_icon_locked, (double)zoomScale / 255.0);
+                                GH_GraphicsUtil.RenderCenteredIcon(graphics, IconBox, m_arrow_icon_locked, zoomScale / 255.0);
                             else
-                                GH_GraphicsUtil.RenderCenteredIcon(graphics, IconBox, m_arrow_icon, (double)zoomScale / 255.0);
+                                GH_GraphicsUtil.RenderCenteredIcon(graphics, IconBox, m_arrow_icon, zoomScale / 255.0);
                         }
 
                         break;

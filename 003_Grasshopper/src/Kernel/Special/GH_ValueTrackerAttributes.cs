@@ -274,7 +274,7 @@ namespace Grasshopper.Kernel.Special
             for (int j = 0; j <= count - 1; j++)
             {
                 GH_ValueTracker.VT_DataPoint vT_DataPoint = Owner.Recording[j];
-                double fraction = ((double)(vT_DataPoint.m_time - start) / (double)(ticks - start));
+                double fraction = ((vT_DataPoint.m_time - start) / (double)(ticks - start));
                 float x = Convert.ToSingle(rec.Left + fraction * rec.Width);
                 for (int k = 0; k <= graphCount - 1; k++)
                 {
@@ -328,7 +328,7 @@ namespace Grasshopper.Kernel.Special
             {
                 // Minor grid lines fall at tenths of a period either side of the marker, stopping
                 // at the plot edges.
-                long t3 = t2 + Convert.ToInt64(0.1 * (double)i * (double)period);
+                long t3 = t2 + Convert.ToInt64(0.1 * i * period);
                 float lineX = MapOntoTimeLineSmooth(t, ticks, t3, rec);
                 if (lineX >= rec.Right)
                 {
@@ -338,7 +338,7 @@ namespace Grasshopper.Kernel.Special
             }
             for (int j = -1; j >= -9; j += -1)
             {
-                long t3 = t2 + Convert.ToInt64(0.1 * (double)j * (double)period);
+                long t3 = t2 + Convert.ToInt64(0.1 * j * period);
                 float lineX = MapOntoTimeLineSmooth(t, ticks, t3, rec);
                 if (lineX <= rec.Left)
                 {
@@ -351,13 +351,13 @@ namespace Grasshopper.Kernel.Special
         }
         private int MapOntoTimeLine(long t0, long t1, long t, Rectangle timeline)
         {
-            double num = ((double)(t - t0) / (double)(t1 - t0));
-            return timeline.X + Convert.ToInt32(Math.Floor(num * (double)timeline.Width));
+            double num = ((t - t0) / (double)(t1 - t0));
+            return timeline.X + Convert.ToInt32(Math.Floor(num * timeline.Width));
         }
         private float MapOntoTimeLineSmooth(long t0, long t1, long t, Rectangle timeline)
         {
-            double num = ((double)(t - t0) / (double)(t1 - t0));
-            return (float)(timeline.X + Convert.ToSingle(num * (double)timeline.Width));
+            double num = ((t - t0) / (double)(t1 - t0));
+            return (float)(timeline.X + Convert.ToSingle(num * timeline.Width));
         }
     }
 }

@@ -119,7 +119,7 @@ namespace Grasshopper.Kernel.Types
             return 0.0;
           return 1.0;
         case GH_QuickCastType.@int:
-          return Math.Abs((double)other.QC_Int() - (double)this.QC_Int());
+          return Math.Abs(other.QC_Int() - (double)this.QC_Int());
         case GH_QuickCastType.num:
           return Math.Abs(other.QC_Num() - this.QC_Num());
         case GH_QuickCastType.text:

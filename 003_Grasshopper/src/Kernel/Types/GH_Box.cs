@@ -540,7 +540,7 @@ namespace Grasshopper.Kernel.Types
       // type returns false with a default target.
       if (typeof(T).IsAssignableFrom(GH_TypeLib.t_rc_box))
       {
-        object o = (object)m_value;
+        object o = m_value;
         target = (T)o; return true;
       }
       target = default(T); return false;

@@ -70,7 +70,7 @@ namespace Grasshopper.Kernel.Types
       {
         // Boxing through object is required because C# cannot cast a Color straight to an
         // unconstrained T.
-        object objKeeper = (object)(Color)m_value;
+        object objKeeper = m_value;
         target = (T)objKeeper;
         return true;
       }

@@ -177,7 +177,7 @@ namespace Grasshopper.Kernel.Types
     {
       // A null owner only raises a trace assertion; construction continues, and later member
       // access through Owner will then throw.
-      if ((object)owner == null)
+      if (owner == null)
         Tracing.Assert(
           new Guid("{F69AB664-14C5-4f61-A85E-B2E30792269B}"),
           "Proxy cannot be instantiated with a null reference.");
@@ -195,7 +195,7 @@ namespace Grasshopper.Kernel.Types
     {
       // The as-cast yields null only when the owner itself is null, since T is constrained to
       // IGH_Goo.
-      get { return m_owner as IGH_Goo; }
+      get { return m_owner; }
     }
 
     [System.ComponentModel.Browsable(false)]

@@ -152,7 +152,7 @@ namespace Grasshopper.Kernel.Types
     [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
     public int QC_Int() { return m_value; }
     [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
-    public double QC_Num() { return (double)m_value; }
+    public double QC_Num() { return m_value; }
     [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
     public string QC_Text() { return m_value.ToString(); }
     [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]

@@ -211,7 +211,7 @@ namespace Grasshopper.Kernel.Types
       }
       public override bool FromString(string @in)
       {
-        GH_Interval tmp = Owner as GH_Interval;
+        GH_Interval tmp = Owner;
         return GH_Convert.ToGHInterval(@in, GH_Conversion.Both, ref tmp);
       }
 

@@ -133,7 +133,7 @@ namespace Grasshopper.Kernel.Types
       // also succeed, with the value boxed as is.
       if (typeof(T).IsAssignableFrom(typeof(UVInterval)))
       {
-        object value = (object)m_value;
+        object value = m_value;
         target = (T)value;
         return true;
       }

@@ -98,9 +98,9 @@ namespace Grasshopper.Kernel.Types
       if (val != null)
       {
         MethodInfo method = val.GetType().GetMethod("ShallowDuplicate", BindingFlags.Instance | BindingFlags.Public);
-        if (method != (MethodInfo) null && method.GetParameters().Length == 0)
+        if (method != null && method.GetParameters().Length == 0)
         {
-          object result = method.Invoke(val, (object[]) null);
+          object result = method.Invoke(val, null);
           if (result != null)
             return result;
         }
@@ -209,11 +209,11 @@ namespace Grasshopper.Kernel.Types
           if (ghItem.Type == GH_Types.gh_bool)
             this.m_value = new GH_Boolean(ghItem._bool);
           else if (ghItem.Type == GH_Types.gh_byte)
-            this.m_value = new GH_Integer((int) ghItem._byte);
+            this.m_value = new GH_Integer(ghItem._byte);
           else if (ghItem.Type == GH_Types.gh_int32)
             this.m_value = new GH_Integer(ghItem._int32);
           else if (ghItem.Type == GH_Types.gh_int64)
-            this.m_value = new GH_Number((double) ghItem._int64);
+            this.m_value = new GH_Number(ghItem._int64);
           else if (ghItem.Type == GH_Types.gh_single)
             this.m_value = new GH_Number((double) ghItem._single);
           else if (ghItem.Type == GH_Types.gh_double)
@@ -231,7 +231,7 @@ namespace Grasshopper.Kernel.Types
           else if (ghItem.Type == GH_Types.gh_drawing_color)
             this.m_value = new GH_Colour(ghItem._drawing_color);
           else if (ghItem.Type == GH_Types.gh_drawing_point)
-            this.m_value = new GH_Point(new Point3d((double) ghItem._drawing_point.X, (double) ghItem._drawing_point.Y, 0.0));
+            this.m_value = new GH_Point(new Point3d(ghItem._drawing_point.X, ghItem._drawing_point.Y, 0.0));
           else if (ghItem.Type == GH_Types.gh_drawing_pointf)
             this.m_value = new GH_Point(new Point3d((double) ghItem._drawing_pointf.X, (double) ghItem._drawing_pointf.Y, 0.0f));
           else if (ghItem.Type == GH_Types.gh_drawing_rectangle)
@@ -239,7 +239,7 @@ namespace Grasshopper.Kernel.Types
           else if (ghItem.Type == GH_Types.gh_drawing_rectanglef)
             return false;
           else if (ghItem.Type == GH_Types.gh_drawing_size)
-            this.m_value = new GH_Vector(new Vector3d((double) ghItem._drawing_size.Width, (double) ghItem._drawing_size.Height, 0.0));
+            this.m_value = new GH_Vector(new Vector3d(ghItem._drawing_size.Width, ghItem._drawing_size.Height, 0.0));
           else if (ghItem.Type == GH_Types.gh_drawing_sizef)
             this.m_value = new GH_Vector(new Vector3d((double) ghItem._drawing_sizef.Width, (double) ghItem._drawing_sizef.Height, 0.0f));
           else if (ghItem.Type == GH_Types.gh_interval1d)

@@ -207,7 +207,7 @@ namespace Grasshopper.Kernel.Types
       // Runs from 0 to numSamples inclusive, so the last marker lands on the first one at 2*PI.
       for (int i = 0; i <= numSamples; i++)
       {
-        double t = (double)i / (double)(numSamples) * 2.0 * Math.PI;
+        double t = i / (double)(numSamples) * 2.0 * Math.PI;
         Point3d pt = sample.PointAt(t);
         Vector3d t0 = sample.TangentAt(t);
 

@@ -55,7 +55,7 @@ namespace Grasshopper.Kernel.Types
     /// </summary>
     public GH_Transform(Transform transform)
     {
-      m_transforms.Add(new Generic(transform) as ITransform);
+      m_transforms.Add(new Generic(transform));
       ClearCaches();
     }
 
@@ -155,7 +155,7 @@ namespace Grasshopper.Kernel.Types
         m_validcache = true;
         m_transform = value;
         m_transforms.Clear();
-        m_transforms.Add(new Generic(value) as ITransform);
+        m_transforms.Add(new Generic(value));
       }
     }
 
@@ -180,7 +180,7 @@ namespace Grasshopper.Kernel.Types
       for (int i = m_transforms.Count - 1; i >= 0; i--)
       {
         ITransform itrans = m_transforms[i].Reverse();
-        if (itrans == null) itrans = new Identity() as ITransform;
+        if (itrans == null) itrans = new Identity();
         inv.m_transforms.Add(itrans);
       }
 

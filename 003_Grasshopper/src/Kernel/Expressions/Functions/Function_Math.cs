@@ -268,7 +268,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
       if (db & i)
       {
         // On a tie the double wins, e.g. Max(3, 3.0) returns 3.0 as a double.
-        if ((double)i_max > db_max)
+        if (i_max > db_max)
           return new GH_Variant(i_max);
         else
           return new GH_Variant(db_max);
@@ -317,7 +317,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
       if (db & i)
       {
         // On a tie the double is returned, as in Max.
-        if ((double)i_min < db_min)
+        if (i_min < db_min)
           return new GH_Variant(i_min);
         else
           return new GH_Variant(db_min);

@@ -28,7 +28,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
           return new GH_Variant(Math.Sin(args[0]._Double));
 
         case GH_VariantType.@int:
-          return new GH_Variant(Math.Sin((double)args[0]._Int));
+          return new GH_Variant(Math.Sin(args[0]._Int));
 
         case GH_VariantType.complex:
           return new GH_Variant(args[0]._Complex.Sin());
@@ -57,7 +57,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
           return new GH_Variant(Math.Asin(args[0]._Double));
 
         case GH_VariantType.@int:
-          return new GH_Variant(Math.Asin((double)args[0]._Int));
+          return new GH_Variant(Math.Asin(args[0]._Int));
 
         case GH_VariantType.complex:
           return new GH_Variant(args[0]._Complex.ASin());
@@ -86,7 +86,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
           return new GH_Variant(Math.Sinh(args[0]._Double));
 
         case GH_VariantType.@int:
-          return new GH_Variant(Math.Sinh((double)args[0]._Int));
+          return new GH_Variant(Math.Sinh(args[0]._Int));
       }
 
       return null;
@@ -115,7 +115,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
           return new GH_Variant(Math.Cos(args[0]._Double));
 
         case GH_VariantType.@int:
-          return new GH_Variant(Math.Cos((double)args[0]._Int));
+          return new GH_Variant(Math.Cos(args[0]._Int));
 
         case GH_VariantType.complex:
           return new GH_Variant(args[0]._Complex.Cos());
@@ -143,7 +143,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
           return new GH_Variant(Math.Acos(args[0]._Double));
 
         case GH_VariantType.@int:
-          return new GH_Variant(Math.Acos((double)args[0]._Int));
+          return new GH_Variant(Math.Acos(args[0]._Int));
 
         case GH_VariantType.complex:
           return new GH_Variant(args[0]._Complex.ACos());
@@ -171,7 +171,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
           return new GH_Variant(Math.Cosh(args[0]._Double));
 
         case GH_VariantType.@int:
-          return new GH_Variant(Math.Cosh((double)args[0]._Int));
+          return new GH_Variant(Math.Cosh(args[0]._Int));
       }
 
       return null;
@@ -200,7 +200,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
           return new GH_Variant(Math.Tan(args[0]._Double));
 
         case GH_VariantType.@int:
-          return new GH_Variant(Math.Tan((double)args[0]._Int));
+          return new GH_Variant(Math.Tan(args[0]._Int));
 
         case GH_VariantType.complex:
           return new GH_Variant(args[0]._Complex.Tan());
@@ -228,7 +228,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
           return new GH_Variant(Math.Atan(args[0]._Double));
 
         case GH_VariantType.@int:
-          return new GH_Variant(Math.Atan((double)args[0]._Int));
+          return new GH_Variant(Math.Atan(args[0]._Int));
 
         case GH_VariantType.complex:
           return new GH_Variant(args[0]._Complex.ATan());
@@ -275,7 +275,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
           return new GH_Variant(Math.Tanh(args[0]._Double));
 
         case GH_VariantType.@int:
-          return new GH_Variant(Math.Tanh((double)args[0]._Int));
+          return new GH_Variant(Math.Tanh(args[0]._Int));
       }
 
       return null;
@@ -342,7 +342,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
       }
       else if (args[0].Type == GH_VariantType.@int)
       {
-        return new GH_Variant(Math.Log((double)args[0]._Int));
+        return new GH_Variant(Math.Log(args[0]._Int));
       }
       else if (args[0].Type == GH_VariantType.complex)
       {
@@ -371,7 +371,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
       }
       else if (args[0].Type == GH_VariantType.@int)
       {
-        return new GH_Variant(Math.Log10((double)args[0]._Int));
+        return new GH_Variant(Math.Log10(args[0]._Int));
       }
       
       return null;
@@ -431,7 +431,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
       }
       else if (args[0].Type == GH_VariantType.@int)
       {
-        return new GH_Variant(Math.Exp((double)args[0]._Int));
+        return new GH_Variant(Math.Exp(args[0]._Int));
       }
       else if (args[0].Type == GH_VariantType.complex)
       {
@@ -487,7 +487,7 @@ namespace Grasshopper.Kernel.Expressions.Functions
       }
       else if (args[0].Type == GH_VariantType.@int)
       {
-        return new GH_Variant(Math.Sqrt((double)args[0]._Int));
+        return new GH_Variant(Math.Sqrt(args[0]._Int));
       }
       else if (args[0].Type == GH_VariantType.complex)
       {

@@ -1550,7 +1550,7 @@ namespace Grasshopper.Kernel.Geometry.SpatialTrees
       attrib.ColorSource = Rhino.DocObjects.ObjectColorSource.ColorFromObject;
       // The colour follows depth as a fraction of MaximumDepth, so the root takes the gradient's
       // start colour and depth 32 its end.
-      attrib.ObjectColor = m_depthGradient.ColourAt((double)NodeDepth / (double)MaximumDepth);
+      attrib.ObjectColor = m_depthGradient.ColourAt(NodeDepth / (double)MaximumDepth);
 
       // Marks each of the eight box corners with three ticks, each 10% of the edge length along
       // the three edges that meet there, instead of drawing full edges.
