@@ -336,7 +336,7 @@ namespace Grasshopper.Plugin
       GH_DeveloperSettings settings = new GH_DeveloperSettings();
       // The dialog is parented to the Eto editor only when it is visible; otherwise it goes to the
       // Rhino main window. A null editor makes the comparison with true false.
-      return settings.ShowModal(Instances.EtoDocumentEditor?.Visible == flag_TRUE ? (Eto.Forms.Control)Instances.EtoDocumentEditor : RhinoEtoApp.MainWindow);
+      return settings.ShowModal(Instances.EtoDocumentEditor?.Visible == flag_TRUE ? Instances.EtoDocumentEditor : RhinoEtoApp.MainWindow);
     }
 
     public static bool Run_GrasshopperUnloadPlugin()

@@ -152,7 +152,7 @@ namespace Grasshopper.Plugin
         foreach (IGH_DocumentObject obj in doc.Objects)
         {
           if (!(obj is IGH_Param)) { continue; }
-          if (!((IGH_InstanceDescription)obj).NickName.Equals(parameterID)) { continue; }
+          if (!obj.NickName.Equals(parameterID)) { continue; }
 
           target = (IGH_Param)obj;
           break;
@@ -289,7 +289,7 @@ namespace Grasshopper.Plugin
         foreach (IGH_DocumentObject obj in doc.Objects)
         {
           if (!(obj is IGH_BakeAwareObject)) { continue; }
-          if (!((IGH_InstanceDescription)obj).NickName.Equals(objectID)) { continue; }
+          if (!obj.NickName.Equals(objectID)) { continue; }
 
           bakeObject = (IGH_BakeAwareObject)obj;
           break;
