@@ -185,7 +185,7 @@ namespace MathComponents.ArrayComponents
                                     var t = j;
                                     // Spreads the samples evenly over 0..1. With one sample the
                                     // divisor would be zero, so that case uses u = 0.
-                                    var u = bestSimilarity > 1 ? t / ((double)bestSimilarity - 1.0) : 0.0;
+                                    var u = bestSimilarity > 1 ? t / (bestSimilarity - 1.0) : 0.0;
                                     // Example: a list of 10 trimmed to 4 gives v = -0.5, 2.83,
                                     // 6.17, 9.5, which becomes k = 0, 3, 6, and 10 clamped to 9.
                                     // The first and last items are kept.
@@ -344,7 +344,7 @@ namespace MathComponents.ArrayComponents
                                     // No guard for bestSimilarity == 1 is needed here, because a
                                     // list shorter than the longest means bestSimilarity is at
                                     // least 2.
-                                    var u = t / ((double)bestSimilarity - 1.0);
+                                    var u = t / (bestSimilarity - 1.0);
                                     // Example: 3 items grown to 5 gives v = -0.5, 0.25, 1, 1.75,
                                     // 2.5, which becomes k = 0, 0, 1, 2, 2. Each item repeats.
                                     var v = u * subData.Count - 0.5;

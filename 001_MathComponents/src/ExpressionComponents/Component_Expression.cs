@@ -357,7 +357,7 @@ namespace MathComponents.ExpressionComponents
             if (var == null)
                 Value = null;
             else
-                Value = var.Duplicate() as GH_Variant;
+                Value = var.Duplicate();
         }
 
         public VariantType(VariantType var)

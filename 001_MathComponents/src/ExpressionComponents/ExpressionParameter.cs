@@ -65,7 +65,7 @@ namespace MathComponents.ExpressionComponents
                 {
                     VariantParameter vp = param as VariantParameter;
                     if (vp == null) continue;
-                    VariantType gv = ((GH_Structure<VariantType>)vp.VolatileData).FirstItem(true);
+                    VariantType gv = vp.VolatileData.FirstItem(true);
                     ed.Variables[GH_Convert.ToVariableName(vp.NickName)] = gv == null ? new GH_Variant() : gv.Value;
                 }
             }

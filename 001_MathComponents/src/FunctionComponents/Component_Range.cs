@@ -50,7 +50,7 @@ namespace MathComponents.FunctionComponents
       {
         // For example, domain 0 to 1 with N = 4 gives t = 0, 0.25, 0.5, 0.75, 1 and the same
         // values out. A reversed domain yields descending numbers.
-        var t = (double)i / (double)steps;
+        var t = i / (double)steps;
         var x = domain.ParameterAt(t);
         myList.Add(new GH_Number(x));
       }

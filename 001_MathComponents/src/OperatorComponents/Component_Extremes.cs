@@ -284,7 +284,7 @@ namespace MathComponents.OperatorComponents
 
 			// Chooses a letter nickname that the current inputs do not already use.
 			param.NickName = GH_ComponentParamServer.InventUniqueNickname("ABCDEFGHIJKLMNOPQRSTUVWXYZ", names);
-			return param as IGH_Param;
+			return param;
 		}
 
 		// parameters can always be destroyed

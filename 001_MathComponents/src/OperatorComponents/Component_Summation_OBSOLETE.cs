@@ -236,7 +236,7 @@ namespace MathComponents.OperatorComponents
       // Both values are rounded to the nearest integer, with ties going to even, before the
       // remainder is taken. For example, 7.5 % 2 becomes 8 % 2, which is 0. A B that rounds to 0
       // throws DivideByZeroException.
-      return (double)(Convert.ToInt32(A) % Convert.ToInt32(B));
+      return Convert.ToInt32(A) % Convert.ToInt32(B);
     }
 
     protected override Bitmap Icon

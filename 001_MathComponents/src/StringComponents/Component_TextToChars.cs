@@ -56,7 +56,7 @@ namespace MathComponents.StringComponents
             {
                 characters.Add(c.ToString());
                 // The code is the numeric char value, from 0 to 65535; "A" gives 65.
-                codes.Add((int)c);
+                codes.Add(c);
             }
 
             DA.SetDataList(0, characters);

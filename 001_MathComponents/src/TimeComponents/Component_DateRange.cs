@@ -117,7 +117,7 @@ namespace MathComponents.TimeComponents
         {
           // For example, ta=0, tb=100, n=4 and i=1 give par=0.25 and t=25. If B is earlier than A,
           // the values step backwards.
-          double par = (double)i / (double)n;
+          double par = i / (double)n;
           long t = ta + Convert.ToInt64(par * (tb - ta));
           times.Add(new DateTime(t));
         }
