@@ -70,7 +70,7 @@ namespace MassXForms
             {
                 // Fraction i/count times the sweep: count 4 over 2π gives 0, π/2, π, 3π/2, so a
                 // full turn never repeats the first copy.
-                double temp_angle = (double)i / (double)count;
+                double temp_angle = i / (double)count;
                 temp_angle *= angle;
 
                 ITransform xform = new Rotation(plane.Origin, plane.ZAxis, temp_angle);

@@ -101,11 +101,11 @@ namespace SquishyXMorphs
         BrepFace src = (geom as GH_Surface).Face;
     	if (src != null)
     	{
-    	  NurbsSurface nurbs = ((Surface)src).ToNurbsSurface();
+    	  NurbsSurface nurbs = src.ToNurbsSurface();
     	  DeformSurface(nurbs, points, motion);
     	  // Puts the original face's trim curves back onto the deformed surface, within document
     	  // tolerance.
-    	  Brep dest = Brep.CopyTrimCurves(src, (Surface)nurbs, DocumentTolerance());
+    	  Brep dest = Brep.CopyTrimCurves(src, nurbs, DocumentTolerance());
     	  DA.SetData(0, dest);
     	}
         return;

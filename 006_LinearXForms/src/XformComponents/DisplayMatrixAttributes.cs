@@ -70,12 +70,12 @@ namespace XformComponents
         // A 4-row matrix in a height of 100 gives lines at Y+25, Y+50, Y+75.
         for (int i = 1; i < rowCount; i++)
         {
-          double rowY = recB.Y + (double)i / (double)rowCount * recB.Height;
+          double rowY = recB.Y + i / (double)rowCount * recB.Height;
           this.m_rows.Add(Convert.ToInt32(Math.Floor(rowY)));
         }
         for (int j = 1; j < value.ColumnCount; j++)
         {
-          double columnX = recB.X + (double)j / (double)columnCount * recB.Width;
+          double columnX = recB.X + j / (double)columnCount * recB.Width;
           this.m_columns.Add(Convert.ToInt32(Math.Floor(columnX)));
         }
         string format;
@@ -96,10 +96,10 @@ namespace XformComponents
             double cellValue = value[k, l];
             // Edges use the same fractions and flooring as the divider lines, so text cells line
             // up with the drawn grid.
-            double left = recB.X + (double)(l + 0) / (double)columnCount * recB.Width;
-            double right = recB.X + (double)(l + 1) / (double)columnCount * recB.Width;
-            double top = recB.Y + (double)(k + 0) / (double)rowCount * recB.Height;
-            double bottom = recB.Y + (double)(k + 1) / (double)rowCount * recB.Height;
+            double left = recB.X + (l + 0) / (double)columnCount * recB.Width;
+            double right = recB.X + (l + 1) / (double)columnCount * recB.Width;
+            double top = recB.Y + (k + 0) / (double)rowCount * recB.Height;
+            double bottom = recB.Y + (k + 1) / (double)rowCount * recB.Height;
             Cell item = new Cell
             {
               Rectangle = Rectangle.FromLTRB(Convert.ToInt32(Math.Floor(left)), Convert.ToInt32(Math.Floor(top)), Convert.ToInt32(Math.Floor(right)), Convert.ToInt32(Math.Floor(bottom))),
