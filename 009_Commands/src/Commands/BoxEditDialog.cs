@@ -275,16 +275,16 @@ namespace Commands.Commands
       m_r_cplane.SelectedIndexChanged += (sender, e) => OnCPlaneChange();
       m_r_cplane.Orientation = Orientation.Vertical;
       m_chk_local = new CheckBox { Text = Localization.LocalizeString("Transform objects individually", 860), TabIndex = 5 };
-      m_chk_local.CheckedBinding.BindDataContext((BoxEditViewModel m) => (Nullable<bool>)m.LocalMode);
+      m_chk_local.CheckedBinding.BindDataContext((BoxEditViewModel m) => m.LocalMode);
       m_chk_local.CheckedChanged += (sender, e) => UpdateControls();
       m_chk_show = new CheckBox { Text = Localization.LocalizeString("Show bounding box", 861), TabIndex = 6 };
-      m_chk_show.CheckedBinding.BindDataContext((BoxEditViewModel m) => (Nullable<bool>)m.ShowBbox);
+      m_chk_show.CheckedBinding.BindDataContext((BoxEditViewModel m) => m.ShowBbox);
       m_chk_show.CheckedChanged += (sender, e) => UpdateControls();
       m_chk_copy = new CheckBox { Text = Localization.LocalizeString("Copy objects", 862), TabIndex = 7 };
-      m_chk_copy.CheckedBinding.BindDataContext((BoxEditViewModel m) => (Nullable<bool>)m.CopyObjects);
+      m_chk_copy.CheckedBinding.BindDataContext((BoxEditViewModel m) => m.CopyObjects);
       m_chk_copy.CheckedChanged += (sender, e) => UpdateSelCopy();
       m_chk_selcopy = new CheckBox { Text = Localization.LocalizeString("Select copied objects", 863), TabIndex = 8, Enabled = m_chk_copy.Checked == true };
-      m_chk_selcopy.CheckedBinding.BindDataContext((BoxEditViewModel m) => (Nullable<bool>)m.SelectCopiedObjects);
+      m_chk_selcopy.CheckedBinding.BindDataContext((BoxEditViewModel m) => m.SelectCopiedObjects);
       var secopypanel = new TableLayout
       {
         Padding = new Padding(padding.Width * 2, 0, 0, 0),

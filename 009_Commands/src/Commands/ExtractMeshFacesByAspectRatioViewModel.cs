@@ -59,7 +59,7 @@ namespace Commands.Commands
       // A single sample is already its own mean, so no division is needed.
       if (1 < cnt)
       {
-        rc /= (double)cnt;
+        rc /= cnt;
       }
       AspectRatio = rc;
     }

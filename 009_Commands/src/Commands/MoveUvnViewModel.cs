@@ -581,7 +581,7 @@ namespace Commands.Commands
       this.EnableDraw(true);
 
       // Example: with dist 25, a midpoint 4 units from the original location gives a 1 unit move.
-      double len_scale = (double)dist * 0.01;
+      double len_scale = dist * 0.01;
 
       for (ii = 0; count > ii; ii++)
       {
@@ -644,9 +644,9 @@ namespace Commands.Commands
       for (ii = 0; count > ii; ii++)
       {
         // Recomputed each pass because clamping and scaling below change these values per grip.
-        double udist = (double)udist0 * (1.0 / 64.0);
-        double vdist = (double)vdist0 * (1.0 / 64.0);
-        double ndist = (double)ndist0 * (1.0 / 64.0);
+        double udist = udist0 * (1.0 / 64.0);
+        double vdist = vdist0 * (1.0 / 64.0);
+        double ndist = ndist0 * (1.0 / 64.0);
 
         GripObject? gripObject = gripArray[ii];
         if (gripObject is null)
