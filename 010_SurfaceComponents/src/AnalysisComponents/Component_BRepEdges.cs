@@ -65,13 +65,13 @@ namespace SurfaceComponents.AnalysisComponents
           case EdgeAdjacency.Naked:
             // The edge is cast to Curve and duplicated, so each output holds its own copy that
             // does not reference the brep.
-            naked.Add(new GH_Curve(((Curve)edge).DuplicateCurve()));
+            naked.Add(new GH_Curve(edge.DuplicateCurve()));
             break;
           case EdgeAdjacency.Interior:
-            interior.Add(new GH_Curve(((Curve)edge).DuplicateCurve()));
+            interior.Add(new GH_Curve(edge.DuplicateCurve()));
             break;
           case EdgeAdjacency.NonManifold:
-            nonManifold.Add(new GH_Curve(((Curve)edge).DuplicateCurve()));
+            nonManifold.Add(new GH_Curve(edge.DuplicateCurve()));
             break;
         }
       }

@@ -191,7 +191,7 @@ namespace SurfaceComponents.AnalysisComponents
                 double t = domain.Mid;
                 double w = double.MinValue;
                 for (int i = 0;i <= counts;i++) {
-                    double s = domain.ParameterAt((double)i / (double)counts);
+                    double s = domain.ParameterAt(i / (double)counts);
                     Point3d point = crv.PointAt(s);
 
                     double d1 = (point.X - start.X) * (point.X - start.X) + (point.Y - start.Y) * (point.Y - start.Y) + (point.Z - start.Z) * (point.Z - start.Z);

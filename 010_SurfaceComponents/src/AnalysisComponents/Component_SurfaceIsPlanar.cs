@@ -97,7 +97,7 @@ namespace SurfaceComponents.AnalysisComponents
             {
                 // Normalised to 0..1 and then mapped into the real domain, so the samples cover
                 // the domain evenly whatever its bounds.
-                var t = (double)i / (double)spancount;
+                var t = i / (double)spancount;
                 t = interval.ParameterAt(t);
                 var curves = face.TrimAwareIsoCurve(1, t);
                 if (curves == null) { continue; }
@@ -121,7 +121,7 @@ namespace SurfaceComponents.AnalysisComponents
             interval = face.Domain(1);
             for (int i = 0; i <= spancount; i++)
             {
-                var t = (double)i / (double)spancount;
+                var t = i / (double)spancount;
                 t = interval.ParameterAt(t);
                 var curves = face.TrimAwareIsoCurve(0, t);
                 if (curves == null) { continue; }

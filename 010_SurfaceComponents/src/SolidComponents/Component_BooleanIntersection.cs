@@ -124,12 +124,12 @@ namespace SurfaceComponents.SolidComponents
           if (results == null || results.Length == 0)
           {
             //figure out if one Brep contains the other
-            if (cutter.IsPointInside(((Point)IntBrep.Vertices[0]).Location, 0.001, true))
+            if (cutter.IsPointInside(IntBrep.Vertices[0].Location, 0.001, true))
             {
               // IntBrep lies inside the cutter, so their common volume is IntBrep itself.
               results = new[] { IntBrep };
             }
-            else if (IntBrep.IsPointInside(((Point)cutter.Vertices[0]).Location, 0.001, true))
+            else if (IntBrep.IsPointInside(cutter.Vertices[0].Location, 0.001, true))
             {
               results = new[] { cutter };
             }

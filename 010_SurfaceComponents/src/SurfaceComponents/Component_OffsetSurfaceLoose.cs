@@ -44,14 +44,14 @@ namespace SurfaceComponents.SurfaceComponents
 
       // Two separate NURBS copies are taken so normals are always evaluated on the unmoved surface
       // while points move on the other.
-      var nurbsOrig = (iSrf.Value.Faces[0] as Rhino.Geometry.Surface).ToNurbsSurface();
+      var nurbsOrig = iSrf.Value.Faces[0].ToNurbsSurface();
       if (nurbsOrig is null)
         return;
 
       // Face normals point opposite to the surface normals when the face is reversed, so the
       // offset direction is flipped to follow the face.
       int sign = Utility.TernaryIf<int>(iSrf.Face.OrientationIsReversed, -1, 1);
-      var nurbsNew = (iSrf.Value.Faces[0] as Rhino.Geometry.Surface).ToNurbsSurface();
+      var nurbsNew = iSrf.Value.Faces[0].ToNurbsSurface();
       if (nurbsNew is null)
         return;
 
