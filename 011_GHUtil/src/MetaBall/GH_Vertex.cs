@@ -69,7 +69,7 @@ namespace GH_Util.MetaBall
     {
       if (obj == null) return false;
       GH_Vertex other = obj as GH_Vertex;
-      if (other == (GH_Vertex)null) return false;
+      if (other == null) return false;
       return (this == other);
     }
     #endregion
