@@ -223,7 +223,7 @@ namespace GalapagosComponents
             if (n > 1)
             {
                 genome.AddHistoryRecord("Multiple fitness values were supplied, fitness is defined as the average.");
-                genome.Fitness = avg / (double)n;
+                genome.Fitness = avg / n;
                 return;
             }
 
