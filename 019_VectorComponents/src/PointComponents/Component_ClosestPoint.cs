@@ -103,7 +103,7 @@ namespace VectorComponents.PointComponents
             }
             else
             {
-                DA.SetData(0, cloud[minIdx] as GH_Point);
+                DA.SetData(0, cloud[minIdx]);
                 DA.SetData(1, minIdx);
                 DA.SetData(2, minDist);
             }

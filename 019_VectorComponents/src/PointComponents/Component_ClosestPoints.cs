@@ -141,7 +141,7 @@ namespace VectorComponents.PointComponents
                     break;
                 }
 
-                cpoint.Add(cloud[minIdx[i]] as GH_Point);
+                cpoint.Add(cloud[minIdx[i]]);
                 cpidx.Add(minIdx[i]);
                 dist.Add(minDist[i]);
             }

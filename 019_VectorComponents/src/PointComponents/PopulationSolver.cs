@@ -28,7 +28,7 @@ namespace VectorComponents.PointComponents
 
     public Point3dList Populate(int count, IEnumerable<Point3d> existing)
     {
-      if (existing == null) return Populate(count, (Point3dList)null);
+      if (existing == null) return Populate(count, null);
       return Populate(count, new Point3dList(existing));
     }
     public Point3dList Populate(int count, Point3dList existing)
