@@ -200,7 +200,7 @@ namespace AnalysisComponents
       DepthMeasurement[] ms = new DepthMeasurement[mcnt + 1];
       for (int i = 0; i <= mcnt; i++)
       {
-        double t = (double)i / (double)(mcnt);
+        double t = i / (double)(mcnt);
         t = domain.ParameterAt(t);
 
         ms[i] = new DepthMeasurement(crv, t, span, plane);

@@ -152,7 +152,7 @@ namespace CurveComponents
       {
         // Samples lie at i/SampleDensity, so T1 itself is never sampled. For example [0,2] gives
         // 0, 0.133, … up to 1.867.
-        bestCandidates[i] = range.ParameterAt((double)i / (double)SampleDensity);
+        bestCandidates[i] = range.ParameterAt(i / (double)SampleDensity);
         Curve blend = Curve.CreateBlendCurve(A, B, c, bestCandidates[i], bestCandidates[i]);
         if (blend == null)
           continue;

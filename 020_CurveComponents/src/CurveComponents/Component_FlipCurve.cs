@@ -214,7 +214,7 @@ namespace CurveComponents
       int rc = 0;
       for (int i = 0; i < spans; i++)
       {
-        double t = curve.Domain.ParameterAt((double)i / (double)spans);
+        double t = curve.Domain.ParameterAt(i / (double)spans);
         Point3d pt = curve.PointAt(t);
         Vector3d tan = curve.TangentAt(t);
         double t_guide;

@@ -176,7 +176,7 @@ namespace CurveComponents
 
       for (int i = 0; i < N; i++)
       {
-        double t = (double)i / (double)(N);
+        double t = i / (double)(N);
 
         cp.Add(line.PointAt(t));
       }
@@ -196,7 +196,7 @@ namespace CurveComponents
 
       for (int i = 1; i <= N; i++)
       {
-        double t = (double)i / (double)(N);
+        double t = i / (double)(N);
 
         cp.Add(line.PointAt(t));
       }

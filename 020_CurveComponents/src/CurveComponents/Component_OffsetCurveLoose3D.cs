@@ -365,7 +365,7 @@ namespace CurveComponents
       int count = c0.SpanCount * 50;
       for (int i = 0; i <= count; i++)
       {
-        double t = (double)i / (double)count;
+        double t = i / (double)count;
         t = domain.ParameterAt(t);
         Point3d pt0 = c0.PointAt(t);
         Point3d pt1 = c1.PointAt(t);
