@@ -72,7 +72,7 @@ namespace export_IGES
       OptionsList = new DropDown();
       // The checkbox starts from the stored DontShowDialog value, which defaults to false when it
       // was never saved.
-      CheckDontShowDialog = new CheckBox { Text = Localization.LocalizeString("Always use these settings.  Do not show this dialog again.", 91), Checked = (ExportIgesPlugIn.Instance as Rhino.PlugIns.PlugIn).Settings.GetBool("DontShowDialog", false) };
+      CheckDontShowDialog = new CheckBox { Text = Localization.LocalizeString("Always use these settings.  Do not show this dialog again.", 91), Checked = ExportIgesPlugIn.Instance.Settings.GetBool("DontShowDialog", false) };
       
       // Create layout
       var topPanel = new TableLayout
@@ -150,7 +150,7 @@ namespace export_IGES
       {
         ExportIgesPlugIn.Instance.OptionsTable.OptionIndex = index;
       }
-      (ExportIgesPlugIn.Instance as Rhino.PlugIns.PlugIn).Settings.SetInteger("CurrentIndex", ExportIgesPlugIn.Instance.OptionsTable.OptionIndex);
+      ExportIgesPlugIn.Instance.Settings.SetInteger("CurrentIndex", ExportIgesPlugIn.Instance.OptionsTable.OptionIndex);
     }
 
     /// <summary>
@@ -172,7 +172,7 @@ namespace export_IGES
     /// </summary>
     void DetailedDialog()
     {
-      (ExportIgesPlugIn.Instance as Rhino.PlugIns.PlugIn).Settings.SetBool("UseDetailedDialog", true);
+      ExportIgesPlugIn.Instance.Settings.SetBool("UseDetailedDialog", true);
       OnOk(IgesDialogResult.ShowDetailedDialog);
     }
 
