@@ -307,7 +307,7 @@ namespace Grasshopper.GUI
 		public static GH_Animator<int> IntegerAnimator(int A, int B, int duration)
 		{
 			DateTime t0 = DateTime.UtcNow;
-			// duration is in milliseconds at 10,000 ticks each; the long casts keep large
+			// duration is in milliseconds at 10,000 ticks each; the long cast keeps large
 			// durations from overflowing int.
 			DateTime t1 = t0 + new TimeSpan(10000 * ((long)duration));
 			return IntegerAnimator(A, B, t0, t1);

@@ -193,8 +193,7 @@ namespace Grasshopper.Kernel.Types
     [System.ComponentModel.Browsable(false)]
     public IGH_Goo ProxyOwner
     {
-      // The as-cast yields null only when the owner itself is null, since T is constrained to
-      // IGH_Goo.
+      // T is constrained to IGH_Goo, so the owner is returned as it is.
       get { return m_owner; }
     }
 
