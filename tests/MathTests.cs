@@ -329,6 +329,17 @@ public class MathTests
   }
 
   [Fact]
+  public void RecursiveReplaceStopsWhenTheReplacementHoldsTheFragment()
+  {
+    var replace = Solve("Sets/Text/Replace Text", new[] { "aaab", "a-b" }, new[] { "ab", "a" }, new[] { "b", "aa" });
+    ((dynamic)replace).RecursiveReplace = true;
+    replace.ExpireSolution(false);
+    replace.OnPingDocument().NewSolution(false);
+    // "aa" brings back every "a" it replaces, so one pass runs.
+    Assert.Equal(new object[] { "b", "aa-b" }, Out(replace, 0));
+  }
+
+  [Fact]
   public void TextFragmentCopiesAndRejectsAStartPastTheEnd()
   {
     var fragment = Solve("Sets/Text/Text Fragment", "grasshopper", new[] { 5, 0, 20 }, 3);

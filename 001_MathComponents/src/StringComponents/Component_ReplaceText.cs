@@ -13,7 +13,7 @@ namespace MathComponents.StringComponents
 {
   /// <summary>
   /// Replaces every occurrence of Find in Text. With Recursive on, it repeats the replacement until
-  /// a pass leaves the text length unchanged.
+  /// a pass leaves the text length unchanged, or runs one pass when Replace itself contains Find.
   /// </summary>
   public class Component_ReplaceText : GH_Component
   {
@@ -73,14 +73,15 @@ namespace MathComponents.StringComponents
       int oldLength = text.Length;
       // Each pass replaces all occurrences. The loop stops on the first pass that keeps the
       // length. Example: "aaab" with F "ab" and R "b" gives "aab", then "ab", then "b", then "b"
-      // again, and stops there. When F and R have equal length, only one pass ever runs.
+      // again, and stops there. When F and R have equal length, only one pass ever runs. When R
+      // contains F, every pass would bring F back, so only one pass runs too.
       while (true)
       {
         text = text.Replace(find, replace);
         int newLength = text.Length;
         if (oldLength == newLength) { break; }
         oldLength = newLength;
-        if (RecursiveReplace == false) { break; }
+        if (RecursiveReplace == false || replace.Contains(find)) { break; }
       }
       DA.SetData(0, text);
     }
