@@ -340,6 +340,13 @@ public class MathTests
   }
 
   [Fact]
+  public void MatchTextIgnoringCaseKeepsRegexEscapeClasses()
+  {
+    var match = Solve("Sets/Text/Match Text", new[] { "Abc 123", "abc" }, null, @"^\w+\s\d+$", false);
+    Assert.Equal(new object[] { true, false }, Out(match, 0));
+  }
+
+  [Fact]
   public void TextFragmentCopiesAndRejectsAStartPastTheEnd()
   {
     var fragment = Solve("Sets/Text/Text Fragment", "grasshopper", new[] { 5, 0, 20 }, 3);

@@ -65,13 +65,13 @@ namespace MathComponents.StringComponents
       if (regex == null) { regex = string.Empty; }
       if (pattern == null) { pattern = string.Empty; }
 
-      // For case-insensitive matching, the text and both patterns are upper-cased with invariant
-      // rules before any comparison.
+      // For case-insensitive matching, the text and the wildcard pattern are upper-cased with
+      // invariant rules before any comparison. The regex keeps its case, since upper-casing would
+      // turn escapes such as \d, \w and \s into their negations; it ignores case by option below.
       if (caseSensitive == false)
       {
         text = text.ToUpperInvariant();
         pattern = pattern.ToUpperInvariant();
-        regex = regex.ToUpperInvariant();
       }
 
       // StrLikeBinary compares characters by their binary values, so case is handled only by the
