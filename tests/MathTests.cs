@@ -347,6 +347,23 @@ public class MathTests
   }
 
   [Fact]
+  public void VariableExpressionEvaluatesTheExpressionAnUndoReadsBack()
+  {
+    var expression = Solve("Maths/Script/Variable Expression", 3.0, 4.0);
+    ((dynamic)expression).Expression = "a+b";
+    expression.ExpireSolution(false);
+    expression.OnPingDocument().NewSolution(false);
+    expression.RecordUndoEvent("Expression");
+    ((dynamic)expression).Expression = "a*b";
+    expression.ExpireSolution(false);
+    expression.OnPingDocument().NewSolution(false);
+    Assert.Equal(new[] { 12.0 }, Out(expression, 0).Select(Convert.ToDouble));
+
+    Assert.True(expression.OnPingDocument().Undo());
+    Assert.Equal(new[] { 7.0 }, Out(expression, 0).Select(Convert.ToDouble));
+  }
+
+  [Fact]
   public void TextFragmentCopiesAndRejectsAStartPastTheEnd()
   {
     var fragment = Solve("Sets/Text/Text Fragment", "grasshopper", new[] { 5, 0, 20 }, 3);

@@ -350,8 +350,9 @@ namespace MathComponents.ExpressionComponentsObsolete
             // Reset first so that a document without the Expression item loads with no expression
             // rather than the previous one.
             m_expression = null;
+            // The cache is cleared too, so the expression read is parsed again on the next solve.
+            m_queue = null;
 
-            // The cache is not cleared here, so any symbols already cached are kept after reading.
             if(reader.ItemExists("Expression"))
                 m_expression = reader.GetString("Expression");
 
