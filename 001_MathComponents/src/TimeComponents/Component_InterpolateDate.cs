@@ -58,8 +58,9 @@ namespace MathComponents.TimeComponents
             long ticksA = dateA.Ticks;
             long ticksB = dateB.Ticks;
 
-            // Depending on the kind of the pair, the Time kind stops with an error. The Date kind
-            // shifts both tick counts down by 2, and the DateTime kind by 1, before interpolating.
+            // Depending on the kind of the pair, the Mixed kind stops with an error. The PureTime
+            // kind shifts both tick counts down by 2, and the PureDate kind by 1, before
+            // interpolating.
             GH_TimeKind timeKind = GH_Convert.GetTimeKind(dateA, dateB);
             switch (timeKind)
             {
@@ -84,7 +85,7 @@ namespace MathComponents.TimeComponents
             long interpTicks = Convert.ToInt64(ticksA + t * (ticksB - ticksA));
             DateTime tInterp = new DateTime(interpTicks);
 
-            // For the Date kind, the result is passed through CreatePureTime.
+            // For the PureTime kind, the result is passed through CreatePureTime.
             if (timeKind == GH_TimeKind.PureTime)
             {
                 DA.SetData(0, GH_Convert.CreatePureTime(tInterp));
