@@ -218,10 +218,11 @@ namespace Grasshopper.GUI
         vall = Math.Max(vall, MinimumValue);
         vall = Math.Min(vall, MaximumValue);
         // The value is set before the scroller's new bounds, so it is already inside the new
-        // domain when those bounds apply.
+        // domain when those bounds apply, and again after them, since the old bounds clamped it.
         ValueScroller.Value = vall;
         ValueScroller.MinimumValue = MinimumScroller.Value;
         ValueScroller.MaximumValue = MaximumScroller.Value;
+        ValueScroller.Value = vall;
       }
       else
       {
