@@ -442,4 +442,23 @@ public class GuiTests
       bar.DrawToBitmap(shown, bar.ClientRectangle);
     }
   }
+  private const BindingFlags Members = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+
+  [Fact]
+  public void KnobOptionsShowTheRememberedValueAgainAndSamplerPreviewWithoutSamplerReverts()
+  {
+    EtoHeadless.HeadlessPlatform.Init();
+    // Limits 0 to 10 show 10 for a value of 15; the user raising the maximum to 20 shows 15 again.
+    var knob = new GH_ControlKnobOptionsForm { LimitValue = true, MinimumValue = 0, MaximumValue = 10, Value = 15 };
+    Assert.Equal(10m, knob.Value);
+    var maximum = (GH_DigitScroller)typeof(GH_ControlKnobOptionsForm).GetProperty("MaximumScroller", Members).GetValue(knob);
+    maximum.Value = 20;
+    maximum.DigitScroller.OnValueChanged(false);
+    Assert.Equal(15m, knob.Value);
+
+    // Preview with no sampler, then Cancel: the revert has nothing to restore.
+    var sampler = new GH_ImageSamplerSettingsDialog();
+    ((Eto.Forms.Button)typeof(GH_ImageSamplerSettingsDialog).GetField("btnPreview", Members).GetValue(sampler)).PerformClick();
+    sampler.RevertSettings();
+  }
 }

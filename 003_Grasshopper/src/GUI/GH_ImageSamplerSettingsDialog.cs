@@ -533,11 +533,10 @@ namespace Grasshopper.GUI
     {
       const bool yes = true;
 
-      // The flag is set before the null check, so RevertSettings treats the dialog as applied even
-      // when there is no sampler.
-      this.b_applied = true;
-
       if (m_sampler == null) { return; }
+
+      // The flag is set after the null check, so RevertSettings has a backup to restore.
+      this.b_applied = true;
 
       // Apply general settings.
       m_sampler.SamplerInterpolate = this.chkInterpolate.Checked == yes;
