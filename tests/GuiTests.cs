@@ -461,4 +461,14 @@ public class GuiTests
     ((Eto.Forms.Button)typeof(GH_ImageSamplerSettingsDialog).GetField("btnPreview", Members).GetValue(sampler)).PerformClick();
     sampler.RevertSettings();
   }
+
+  [Fact]
+  public void CssStyleRefusedForAUsedSelectorIsNotWritten()
+  {
+    var sheet = new Grasshopper.GUI.HTML.GH_CssStyleSheet();
+    sheet.AddStyle(new Grasshopper.GUI.HTML.GH_CssStyle("p", new Grasshopper.GUI.HTML.GH_CssProperty("color", "red")));
+    Assert.ThrowsAny<System.ArgumentException>(() => sheet.AddStyle(new Grasshopper.GUI.HTML.GH_CssStyle("p", new Grasshopper.GUI.HTML.GH_CssProperty("color", "blue"))));
+    Assert.Single(sheet.Styles);
+    Assert.DoesNotContain("blue", sheet.FormatCss(0));
+  }
 }

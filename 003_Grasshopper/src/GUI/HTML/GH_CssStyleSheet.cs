@@ -83,9 +83,9 @@ namespace Grasshopper.GUI.HTML
         if (!IsStyleDefined(style))
         {
           // m_styles keeps insertion order for output; m_lut only serves lookups. Add throws if a
-          // different style already uses this selector.
-          m_styles.Add(style);
+          // different style already uses this selector, before the style reaches m_styles.
           m_lut.Add(style.Selector, style);
+          m_styles.Add(style);
         }
       }
     }
