@@ -471,4 +471,21 @@ public class GuiTests
     Assert.Single(sheet.Styles);
     Assert.DoesNotContain("blue", sheet.FormatCss(0));
   }
+
+  [Fact]
+  public void RecentFilesClearedAndSavedStayClearedAfterRestart()
+  {
+    var server = new Grasshopper.GUI.MRU.GH_MRU_Server();
+    server.ReadList();
+    server.AppendRecentFileRecord(System.DateTime.Now, Path.Combine(Local.NewFolder("GuiTests_"), "cleared.ghx"));
+    server.WriteList();
+    server.Clear();
+    server.WriteList();
+
+    var restarted = new Grasshopper.GUI.MRU.GH_MRU_Server();
+    restarted.ReadList();
+    Assert.Equal(0, restarted.RecordCount);
+    // The editor's own list goes back to the file for the tests that follow.
+    Grasshopper.Instances.MruServer.WriteList();
+  }
 }

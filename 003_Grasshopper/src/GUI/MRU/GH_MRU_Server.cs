@@ -52,9 +52,6 @@ namespace Grasshopper.GUI.MRU
     /// </summary>
     public void WriteList()
     {
-      // An empty list is never written, so clearing the list and then saving leaves the old file
-      // contents in place.
-      if (m_data.Count == 0) { return; }
       Instances.EnforceInvariantCulture();
 
       GH_SettingsServer srv = new GH_SettingsServer("grasshopper_mru");
