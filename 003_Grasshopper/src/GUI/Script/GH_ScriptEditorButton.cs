@@ -207,6 +207,10 @@ namespace Grasshopper.GUI.Script
                 // The frame is captured before Shrunk is set, so WindowActivated always has the
                 // pre-shrink rectangle to restore whenever Shrunk is true.
                 Frame = window.Bounds;
+                // Mirror of WindowActivated: the 320x200 floor is lowered before the window shrinks
+                // to its toolbar, one 32-pixel button row high.
+                window.MinimumSize = Eto.Drawing.Size.Empty;
+                window.ClientSize = new Eto.Drawing.Size(window.ClientSize.Width, 32);
                 Shrunk = true;
             }
         }
