@@ -488,4 +488,46 @@ public class GuiTests
     // The editor's own list goes back to the file for the tests that follow.
     Grasshopper.Instances.MruServer.WriteList();
   }
+
+  [Fact]
+  public void ScriptEditorShrinksOnDeactivateOpensTheParserAndRestoresACacheWithItsOverrides()
+  {
+    EtoHeadless.HeadlessPlatform.Init();
+    // The window loses the focus with the pointer outside it (focus changes do not come headless).
+    var editor = new Grasshopper.GUI.Script.GH_ScriptEditor(Grasshopper.GUI.Script.GH_ScriptLanguage.VB);
+    var shrink = new Grasshopper.GUI.Script.GH_ShrinkEditorButton { Shrink = true };
+    var frame = new Eto.Drawing.Rectangle(500, 500, 700, 500);
+    editor.Bounds = frame;
+    void Focus(string handler) => typeof(Grasshopper.GUI.Script.GH_ShrinkEditorButton).GetMethod(handler, Members).Invoke(shrink, new object[] { editor, System.EventArgs.Empty });
+    Focus("WindowDeactivated");
+    Assert.True(shrink.Shrunk);
+    Assert.True(editor.ClientSize.Height < 200 && editor.MinimumSize.Height < 200);
+    Focus("WindowActivated");
+    Assert.Equal((frame, new Eto.Drawing.Size(320, 200)), (editor.Bounds, editor.MinimumSize));
+
+    // A cached script comes back with its overrides in their own editor.
+    var code = new Grasshopper.GUI.Script.GH_CodeBlocks();
+    code.Add(new[] { "a", "b" }, false);
+    code.Add(new[] { "o" }, false);
+    editor.SetSourceCode(code);
+    var data = typeof(Grasshopper.GUI.Script.GH_ScriptEditor).GetMethod("ScriptToByteArray", Members).Invoke(editor, null);
+    code = new Grasshopper.GUI.Script.GH_CodeBlocks();
+    code.Add(new[] { "x" }, false);
+    code.Add(new[] { "y" }, false);
+    editor.SetSourceCode(code);
+    Assert.True((bool)typeof(Grasshopper.GUI.Script.GH_ScriptEditor).GetMethod("ByteArrayToScript", Members).Invoke(editor, new[] { data }));
+    Assert.Equal(new[] { "a,b", "o" }, editor.GetSourceCode().Select(block => string.Join(",", block.Lines)));
+    editor.Close();
+
+    // The Read File component's parser has one writable block.
+    var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc);
+    var readFile = new Grasshopper.Kernel.Components.GH_ReadFileComponent();
+    doc.AddObject(readFile, false);
+    var parser = typeof(Grasshopper.Kernel.Components.GH_ReadFileComponent).GetNestedType("GH_ParserCode", BindingFlags.NonPublic);
+    typeof(Grasshopper.Kernel.Components.GH_ReadFileComponent).GetProperty("ParserCode", Members).SetValue(readFile, parser.GetMethod("CreateDefaultCode").Invoke(null, null));
+    readFile.Menu_ParserClicked(null, null);
+    var opened = Grasshopper.GUI.Script.GH_ScriptEditor.FindScriptEditor(readFile);
+    Assert.Equal("action = GH_LineParserAction.Include", opened.GetSourceCode()[0].Lines.First());
+    opened.Close();
+  }
 }

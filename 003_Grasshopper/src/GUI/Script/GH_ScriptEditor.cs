@@ -346,13 +346,12 @@ namespace Grasshopper.GUI.Script
     /// <param name="code">Source code.</param>
     public void SetSourceCode(GH_CodeBlocks code)
     {
-      // Requires at least two writable blocks: the first goes to the Script editor and the second
-      // to the Overrides editor. With fewer, indexing throws, and any further writable blocks are
-      // ignored.
+      // The first writable block goes to the Script editor and the second, if there is one, to the
+      // Overrides editor; any further writable blocks are ignored.
       List<GH_CodeBlock> rw = code.Where(r => !r.ReadOnly).ToList();
 
       this.CodeEditor.Text = string.Join(Environment.NewLine, rw[0].Lines);
-      this.CodeEditor2.Text = string.Join(Environment.NewLine, rw[1].Lines);
+      this.CodeEditor2.Text = rw.Count > 1 ? string.Join(Environment.NewLine, rw[1].Lines) : string.Empty;
 
       this.FocusOnSource();
     }
@@ -910,7 +909,7 @@ namespace Grasshopper.GUI.Script
 
       var code = this.GetSourceCode();
       // The count covers the lines of every block together, so a script of 3 lines plus overrides
-      // of 2 lines writes 5. The reader relies on this single total and has no per-block boundary.
+      // of 2 lines writes 5. The boundary between the blocks is written after the lines.
       writer.Write(code.Sum(r => r.Lines.Count()));
       foreach (var block in code)
       {
@@ -922,6 +921,8 @@ namespace Grasshopper.GUI.Script
           writer.Write(block.ReadOnly);
         }
       }
+      // The script's own line count follows, so a restore parts the overrides from the script.
+      writer.Write(code[0].Lines.Count());
 
       byte[] data = stream.ToArray();
       writer.Close();
@@ -955,23 +956,24 @@ namespace Grasshopper.GUI.Script
         long stamp_ticks = reader.ReadInt64();
         var stamp = new DateTime(stamp_ticks);
 
-        StringBuilder builder = new StringBuilder();
+        List<string> lines = new List<string>();
         // Cache format: the string marker, the save time in ticks, an Int32 total line count, then
-        // for each line its text followed by a read-only flag. Restoring all blocks into the first
-        // editor joins script and overrides into one text, with the overrides appended after the
-        // script lines.
+        // for each line its text followed by a read-only flag, then the Int32 line count of the
+        // script. A cache without that last count restores every line into the script editor.
         int num_lines = reader.ReadInt32();
         for (int i = 0; i <= num_lines - 1; i++)
         {
           string line = reader.ReadString();
-          builder.AppendLine(line);
+          lines.Add(line);
 
           // The flag must be read even though it is unused, so that the next ReadString starts on
           // the following line's text.
           bool ro_flag = reader.ReadBoolean();
         }
+        int script_lines = stream.Position < stream.Length ? reader.ReadInt32() : num_lines;
 
-        this.CodeEditor.Text = builder.ToString();
+        this.CodeEditor.Text = string.Join(Environment.NewLine, lines.Take(script_lines));
+        if (script_lines < num_lines) { this.CodeEditor2.Text = string.Join(Environment.NewLine, lines.Skip(script_lines)); }
         this.FocusOnSource();
       }
       catch (System.Exception)
