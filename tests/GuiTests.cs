@@ -442,4 +442,92 @@ public class GuiTests
       bar.DrawToBitmap(shown, bar.ClientRectangle);
     }
   }
+  private const BindingFlags Members = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+
+  [Fact]
+  public void KnobOptionsShowTheRememberedValueAgainAndSamplerPreviewWithoutSamplerReverts()
+  {
+    EtoHeadless.HeadlessPlatform.Init();
+    // Limits 0 to 10 show 10 for a value of 15; the user raising the maximum to 20 shows 15 again.
+    var knob = new GH_ControlKnobOptionsForm { LimitValue = true, MinimumValue = 0, MaximumValue = 10, Value = 15 };
+    Assert.Equal(10m, knob.Value);
+    var maximum = (GH_DigitScroller)typeof(GH_ControlKnobOptionsForm).GetProperty("MaximumScroller", Members).GetValue(knob);
+    maximum.Value = 20;
+    maximum.DigitScroller.OnValueChanged(false);
+    Assert.Equal(15m, knob.Value);
+
+    // Preview with no sampler, then Cancel: the revert has nothing to restore.
+    var sampler = new GH_ImageSamplerSettingsDialog();
+    ((Eto.Forms.Button)typeof(GH_ImageSamplerSettingsDialog).GetField("btnPreview", Members).GetValue(sampler)).PerformClick();
+    sampler.RevertSettings();
+  }
+
+  [Fact]
+  public void CssStyleRefusedForAUsedSelectorIsNotWritten()
+  {
+    var sheet = new Grasshopper.GUI.HTML.GH_CssStyleSheet();
+    sheet.AddStyle(new Grasshopper.GUI.HTML.GH_CssStyle("p", new Grasshopper.GUI.HTML.GH_CssProperty("color", "red")));
+    Assert.ThrowsAny<System.ArgumentException>(() => sheet.AddStyle(new Grasshopper.GUI.HTML.GH_CssStyle("p", new Grasshopper.GUI.HTML.GH_CssProperty("color", "blue"))));
+    Assert.Single(sheet.Styles);
+    Assert.DoesNotContain("blue", sheet.FormatCss(0));
+  }
+
+  [Fact]
+  public void RecentFilesClearedAndSavedStayClearedAfterRestart()
+  {
+    var server = new Grasshopper.GUI.MRU.GH_MRU_Server();
+    server.ReadList();
+    server.AppendRecentFileRecord(System.DateTime.Now, Path.Combine(Local.NewFolder("GuiTests_"), "cleared.ghx"));
+    server.WriteList();
+    server.Clear();
+    server.WriteList();
+
+    var restarted = new Grasshopper.GUI.MRU.GH_MRU_Server();
+    restarted.ReadList();
+    Assert.Equal(0, restarted.RecordCount);
+    // The editor's own list goes back to the file for the tests that follow.
+    Grasshopper.Instances.MruServer.WriteList();
+  }
+
+  [Fact]
+  public void ScriptEditorShrinksOnDeactivateOpensTheParserAndRestoresACacheWithItsOverrides()
+  {
+    EtoHeadless.HeadlessPlatform.Init();
+    // The window loses the focus with the pointer outside it (focus changes do not come headless).
+    var editor = new Grasshopper.GUI.Script.GH_ScriptEditor(Grasshopper.GUI.Script.GH_ScriptLanguage.VB);
+    var shrink = new Grasshopper.GUI.Script.GH_ShrinkEditorButton { Shrink = true };
+    var frame = new Eto.Drawing.Rectangle(500, 500, 700, 500);
+    editor.Bounds = frame;
+    void Focus(string handler) => typeof(Grasshopper.GUI.Script.GH_ShrinkEditorButton).GetMethod(handler, Members).Invoke(shrink, new object[] { editor, System.EventArgs.Empty });
+    Focus("WindowDeactivated");
+    Assert.True(shrink.Shrunk);
+    Assert.True(editor.ClientSize.Height < 200 && editor.MinimumSize.Height < 200);
+    Focus("WindowActivated");
+    Assert.Equal((frame, new Eto.Drawing.Size(320, 200)), (editor.Bounds, editor.MinimumSize));
+
+    // A cached script comes back with its overrides in their own editor.
+    var code = new Grasshopper.GUI.Script.GH_CodeBlocks();
+    code.Add(new[] { "a", "b" }, false);
+    code.Add(new[] { "o" }, false);
+    editor.SetSourceCode(code);
+    var data = typeof(Grasshopper.GUI.Script.GH_ScriptEditor).GetMethod("ScriptToByteArray", Members).Invoke(editor, null);
+    code = new Grasshopper.GUI.Script.GH_CodeBlocks();
+    code.Add(new[] { "x" }, false);
+    code.Add(new[] { "y" }, false);
+    editor.SetSourceCode(code);
+    Assert.True((bool)typeof(Grasshopper.GUI.Script.GH_ScriptEditor).GetMethod("ByteArrayToScript", Members).Invoke(editor, new[] { data }));
+    Assert.Equal(new[] { "a,b", "o" }, editor.GetSourceCode().Select(block => string.Join(",", block.Lines)));
+    editor.Close();
+
+    // The Read File component's parser has one writable block.
+    var doc = new GH_Document(Rhino.RhinoDoc.ActiveDoc);
+    var readFile = new Grasshopper.Kernel.Components.GH_ReadFileComponent();
+    doc.AddObject(readFile, false);
+    var parser = typeof(Grasshopper.Kernel.Components.GH_ReadFileComponent).GetNestedType("GH_ParserCode", BindingFlags.NonPublic);
+    typeof(Grasshopper.Kernel.Components.GH_ReadFileComponent).GetProperty("ParserCode", Members).SetValue(readFile, parser.GetMethod("CreateDefaultCode").Invoke(null, null));
+    readFile.Menu_ParserClicked(null, null);
+    var opened = Grasshopper.GUI.Script.GH_ScriptEditor.FindScriptEditor(readFile);
+    Assert.Equal("action = GH_LineParserAction.Include", opened.GetSourceCode()[0].Lines.First());
+    opened.Close();
+  }
 }
