@@ -98,6 +98,7 @@ namespace Grasshopper.Kernel.Expressions
             else
             {
               m_t.Add(GH_CharType.stringend);
+              isDoubleQuote = false;
             }
           }
           else
