@@ -172,17 +172,16 @@ namespace Grasshopper.Kernel.Expressions
 
         //VECTOR & COMPLEX ACCESSORS
         sCode.Replace(".x", "α", true, true);
-        // Single-letter accessors are replaced before their longer forms, so ".real" has already
-        // become "α" plus "eal" by the time its own rule runs; keep this order in mind when adding
-        // accessors.
+        // Longer accessors are replaced before the single letters they start with, so ".real" is
+        // not left as "α" plus "eal"; keep this order in mind when adding accessors.
         sCode.Replace(".u", "α", true, true);
-        sCode.Replace(".r", "α", true, true);
         sCode.Replace(".real", "α", true, true);
+        sCode.Replace(".r", "α", true, true);
         sCode.Replace(".y", "β", true, true);
         sCode.Replace(".v", "β", true, true);
-        sCode.Replace(".i", "β", true, true);
-        sCode.Replace(".imag", "β", true, true);
         sCode.Replace(".imaginary", "β", true, true);
+        sCode.Replace(".imag", "β", true, true);
+        sCode.Replace(".i", "β", true, true);
         sCode.Replace(".z", "γ", true, true);
         sCode.Replace(".w", "γ", true, true);
         sCode.Replace(".o", "ο", true, true);
