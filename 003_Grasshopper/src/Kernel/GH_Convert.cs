@@ -634,9 +634,9 @@ namespace Grasshopper.Kernel
       {
         foreach (var obj in objs)
         {
-          // The type check is a bitwise containment test, so a mask such as Surface | Brep only
-          // matches objects whose flags include both bits.
-          if ((obj.ObjectType & type) == type)
+          // The type check is a bitwise overlap test, so a mask such as Surface | Brep matches
+          // objects of either type.
+          if ((obj.ObjectType & type) != 0)
           {
             return obj;
           }
@@ -660,7 +660,7 @@ namespace Grasshopper.Kernel
             {
               foreach (var obj in objs)
               {
-                if ((obj.ObjectType & type) == type)
+                if ((obj.ObjectType & type) != 0)
                 {
                   return obj;
                 }
@@ -2778,8 +2778,7 @@ namespace Grasshopper.Kernel
       string str = null;
       if (ToString_Primary(data, ref str))
       {
-        // The mask needs both bits, so only objects whose type flags include Surface and Brep will
-        // match.
+        // The mask takes objects of either type, Surface or Brep.
         RhinoObject rhObj = FindRhinoObjectByNameAndType(str, ObjectType.Surface | ObjectType.Brep);
         if (rhObj != null)
         {
