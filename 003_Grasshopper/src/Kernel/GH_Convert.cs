@@ -7309,8 +7309,8 @@ namespace Grasshopper.Kernel
           if (!int.TryParse(pieces[2].Trim(), out second)) return false;
         }
 
-        // Adding 12 also applies to "12 PM", which gives hour 24, still within range.
-        if (pm && (hour <= 12))
+        // "12 PM" is noon, so only the hours before it get 12 added.
+        if (pm && (hour < 12))
         {
           // Add 12 hours to the hour count.
           hour += 12;
