@@ -7265,6 +7265,7 @@ namespace Grasshopper.Kernel
 
         // Check if time is munged with PM/pm/AM/am.
         bool pm = ContainsPostMeridiemTag(text);
+        bool am = ContainsAnteMeridiemTag(text);
         // Removing "AM" also deletes those letters inside words such as "DAY", but a tag is
         // counted only when it stands alone.
         text = text.ToUpperInvariant().Replace("PM", string.Empty);
@@ -7315,6 +7316,9 @@ namespace Grasshopper.Kernel
           // Add 12 hours to the hour count.
           hour += 12;
         }
+        // "12 AM" is midnight.
+        if (am && (hour == 12))
+          hour = 0;
 
         if (hour < 0) return false;
         // The upper bounds are inclusive: hour 24, minute 60 and second 60 are accepted, and the
