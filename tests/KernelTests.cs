@@ -222,6 +222,48 @@ public class KernelTests
     Assert.Contains("Data conversion failed from Text to Culture", culture.RuntimeMessages(GH_RuntimeMessageLevel.Error));
   }
 
+  // Expression text: the type table of an expression string, and the accessor rewrite.
+
+  class TypedExpression : Grasshopper.Kernel.Expressions.GH_ExpressionString
+  {
+    public TypedExpression(string text) : base(text) { }
+    public List<Grasshopper.Kernel.Expressions.GH_CharType> Types { get { return m_t; } }
+  }
+
+  [Fact]
+  public void ExpressionTextEndsQuotesAndReadsLongComplexAccessors()
+  {
+    // The code after a closing double quote is code again.
+    var typed = new TypedExpression("\"ab\"+c");
+    Assert.Equal(Grasshopper.Kernel.Expressions.GH_CharType.stringend, typed.Types[3]);
+    Assert.Equal(Grasshopper.Kernel.Expressions.GH_CharType.undefined, typed.Types[4]);
+
+    var parser = new Grasshopper.Kernel.Expressions.GH_ExpressionParser(true);
+    parser.AddVariable("c", new Complex(3, 4));
+    foreach (var (text, part) in new[] { ("c.real", 3.0), ("c.r", 3.0), ("c.imaginary", 4.0), ("c.imag", 4.0), ("c.i", 4.0) })
+      Assert.Equal(part, parser.Evaluate(Grasshopper.Kernel.Expressions.GH_ExpressionSyntaxWriter.RewriteForEvaluator(text))._Double);
+  }
+
+  [Fact]
+  public void NamesFindObjectsOfEitherMaskedTypeAndTwelveStaysInItsHalfOfTheDay()
+  {
+    // A named single-face Brep is found for the Surface-or-Brep and the any-object masks.
+    string name = "face_" + Guid.NewGuid().ToString("N");
+    var face = Brep.CreateFromCornerPoints(new Point3d(0, 0, 0), new Point3d(2, 0, 0), new Point3d(2, 3, 0), new Point3d(0, 3, 0), 0.001);
+    Guid id = Rhino.RhinoDoc.ActiveDoc.Objects.AddBrep(face, new Rhino.DocObjects.ObjectAttributes { Name = name });
+    GH_Surface surface = null;
+    Assert.True(GH_Convert.ToGHSurface(name, GH_Conversion.Both, ref surface));
+    Assert.Equal(id, surface.ReferenceID);
+    Assert.Equal(id, GH_Convert.FindRhinoObjectByNameAndType(name, Rhino.DocObjects.ObjectType.AnyObject)?.Id);
+
+    var time = new DateTime();
+    foreach (var (text, hour) in new[] { ("12:30 PM", 12), ("1:30 PM", 13), ("12:30 AM", 0), ("11:30 AM", 11) })
+    {
+      Assert.True(GH_Convert.StringToTime(text, ref time));
+      Assert.Equal((1, hour, 30), (time.Day, time.Hour, time.Minute));
+    }
+  }
+
   [Fact]
   public void GeometryCacheBakesAndLoadsPointsAndLines()
   {
