@@ -147,6 +147,20 @@ public class KernelTests
   }
 
   [Fact]
+  public void LegacyGraftGivesNullItemsBranchesUnlessStripped()
+  {
+    var d = new ComponentDoc();
+    var graft = d.Add("{10A8674B-F4BB-4fdf-A56E-94DC606ECF33}");
+    var data = (Param_GenericObject)graft.Params.Input[0];
+    data.PersistentData.AppendRange(new IGH_Goo[] { new GH_Integer(1), null, new GH_Integer(2) }, new GH_Path(0));
+    d.Solve();
+    Assert.Equal(new[] { "{0;0}", "{0;1}", "{0;2}" }, Paths(graft.Params.Output[0]));
+    ComponentDoc.Set(graft.Params.Input[1], new GH_Boolean(true));
+    d.Solve();
+    Assert.Equal(new[] { "{0;0}", "{0;2}" }, Paths(graft.Params.Output[0]));
+  }
+
+  [Fact]
   public void UndoAndRedoOfAnEditResolveTheDocument()
   {
     var doc = BuildGraftFlatten(out var numbers, out var graft, out var flatten);

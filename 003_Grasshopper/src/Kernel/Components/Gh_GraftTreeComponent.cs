@@ -9,8 +9,7 @@ using Grasshopper.Kernel.Types;
 namespace Grasshopper.Kernel.Components
 {
   /// <summary>
-  /// Hidden legacy graft; the Strip input is read, but grafting below always uses GH_GraftMode.None
-  /// whatever it says.
+  /// Hidden legacy graft; the Strip input decides whether null items get branches of their own.
   /// </summary>
   public class GH_GraftTreeComponent_OBSOLETE : GH_Component
   {
@@ -49,7 +48,7 @@ namespace Grasshopper.Kernel.Components
       // paths.
       foreach (var path in input.Paths)
       {
-        output.Graft(GH_GraftMode.None, path);
+        output.Graft(strip ? GH_GraftMode.None : GH_GraftMode.GraftNullItems, path);
       }
     }
 
