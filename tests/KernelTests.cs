@@ -181,6 +181,16 @@ public class KernelTests
     Assert.Equal(new[] { 7 }, Values(flatten.Params.Output[0]));
   }
 
+  [Fact]
+  public void DocumentListsItsInactiveObjects()
+  {
+    var doc = BuildGraftFlatten(out var numbers, out var graft, out var flatten);
+    var group = new GH_Group();
+    doc.AddObject(group, false);
+    Assert.Same(group, doc.InactiveObjects().Single());
+    Assert.Equal(3, doc.ActiveObjects().Count);
+  }
+
   [Theory]
   [InlineData(".gh")]
   [InlineData(".ghx")]

@@ -2805,12 +2805,12 @@ namespace Grasshopper.Kernel
       }
       return rho;
     }
-    public static List<IGH_ActiveObject> FilterInactive(List<IGH_DocumentObject> @in)
+    public static List<IGH_DocumentObject> FilterInactive(List<IGH_DocumentObject> @in)
     {
-      List<IGH_ActiveObject> rho = new List<IGH_ActiveObject>();
+      List<IGH_DocumentObject> rho = new List<IGH_DocumentObject>();
       foreach (IGH_DocumentObject varIDObj in @in)
       {
-        if (!(varIDObj is IGH_ActiveObject)) { rho.Add((IGH_ActiveObject)varIDObj); }
+        if (!(varIDObj is IGH_ActiveObject)) { rho.Add(varIDObj); }
       }
       return rho;
     }
@@ -2938,7 +2938,7 @@ namespace Grasshopper.Kernel
     /// This collection is taken to mean any object that does not implement IGH_ActiveObject.
     /// The collection may be empty, but it will never be null.
     /// </summary>
-    public List<IGH_ActiveObject> InactiveObjects() { return FilterInactive(m_objects); }
+    public List<IGH_DocumentObject> InactiveObjects() { return FilterInactive(m_objects); }
     #endregion
     #region local methods
     /// <summary>
