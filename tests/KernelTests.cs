@@ -225,6 +225,22 @@ public class KernelTests
     }
   }
 
+  [Fact]
+  public void BooleanOutputInvertsFromItsMenu()
+  {
+    var d = new ComponentDoc();
+    var compare = d.Add("{1D8B0E2C-E772-4fa9-B7F7-B158251B34B8}");
+    ComponentDoc.Set(compare.Params.Input[0], new GH_StructurePath(new GH_Path(0)));
+    ComponentDoc.Set(compare.Params.Input[1], new GH_String("{*}"));
+    d.Solve();
+    Assert.Equal(new[] { true }, ComponentDoc.Out<bool>(compare, 0));
+    var menu = new System.Windows.Forms.ToolStripDropDown();
+    compare.Params.Output[0].AppendMenuItems(menu);
+    menu.Items.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == "Invert").PerformClick();
+    d.Solve();
+    Assert.Equal(new[] { false }, ComponentDoc.Out<bool>(compare, 0));
+  }
+
   // Core objects of the editor: culture names, the Geometry Cache, the Bar Graph.
 
   [Fact]

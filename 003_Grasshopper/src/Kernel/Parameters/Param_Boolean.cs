@@ -182,10 +182,6 @@ namespace Grasshopper.Kernel.Parameters
     {
       base.AppendAdditionalMenuItems(menu);
 
-      // The invert toggle is left off the menu for output parameters.
-      if (Kind == GH_ParamKind.output)
-        return;
-
       ToolStripMenuItem item = Menu_AppendItem(menu, "Invert", Menu_InvertClick, Resources.Res_ContextMenu.Modifier_Invert_16x16, true, Invert);
       Menu_MoveItem(item, "Simplify", "Graft", "Flatten", "Reverse");
     }
