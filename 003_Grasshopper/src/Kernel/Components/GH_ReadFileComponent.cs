@@ -383,7 +383,7 @@ namespace Grasshopper.Kernel.Components
       }
 
       //Attempt to instantiate the compiled type.
-      if (results.CompiledAssembly == null)
+      if (results.Errors.HasErrors || results.CompiledAssembly == null)
         return null;
 
       var parserType = typeof(GH_LineParser);
