@@ -433,6 +433,15 @@ public class ReadFileTests
   }
 
   [Fact]
+  public void ReadFileNotYetSolvedIsWrittenWithTheDefaultParser()
+  {
+    // As when it is placed while the solver is off: its parser code is written all the same.
+    var archive = new GH_LooseChunk("ReadFile");
+    Assert.True(new GH_ReadFileComponent().Write(archive));
+    Assert.Equal("Return line", archive.FindChunk("UserCode").GetString("Line", 1));
+  }
+
+  [Fact]
   public void ParserWithAMistakeShowsTheCompilersError()
   {
     var doc = new ComponentDoc();

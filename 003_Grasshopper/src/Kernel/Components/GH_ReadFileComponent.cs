@@ -325,7 +325,7 @@ namespace Grasshopper.Kernel.Components
           Message = "Total File";
       }
     }
-    private GH_ParserCode ParserCode { get; set; }
+    private GH_ParserCode ParserCode { get; set; } = GH_ParserCode.CreateDefaultCode();
     public GH_LineParser Parser { get; set; }
     #endregion
 
