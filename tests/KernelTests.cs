@@ -147,6 +147,20 @@ public class KernelTests
   }
 
   [Fact]
+  public void LegacyGraftGivesNullItemsBranchesUnlessStripped()
+  {
+    var d = new ComponentDoc();
+    var graft = d.Add("{10A8674B-F4BB-4fdf-A56E-94DC606ECF33}");
+    var data = (Param_GenericObject)graft.Params.Input[0];
+    data.PersistentData.AppendRange(new IGH_Goo[] { new GH_Integer(1), null, new GH_Integer(2) }, new GH_Path(0));
+    d.Solve();
+    Assert.Equal(new[] { "{0;0}", "{0;1}", "{0;2}" }, Paths(graft.Params.Output[0]));
+    ComponentDoc.Set(graft.Params.Input[1], new GH_Boolean(true));
+    d.Solve();
+    Assert.Equal(new[] { "{0;0}", "{0;2}" }, Paths(graft.Params.Output[0]));
+  }
+
+  [Fact]
   public void UndoAndRedoOfAnEditResolveTheDocument()
   {
     var doc = BuildGraftFlatten(out var numbers, out var graft, out var flatten);
@@ -165,6 +179,16 @@ public class KernelTests
 
     Assert.True(doc.Redo());
     Assert.Equal(new[] { 7 }, Values(flatten.Params.Output[0]));
+  }
+
+  [Fact]
+  public void DocumentListsItsInactiveObjects()
+  {
+    var doc = BuildGraftFlatten(out var numbers, out var graft, out var flatten);
+    var group = new GH_Group();
+    doc.AddObject(group, false);
+    Assert.Same(group, doc.InactiveObjects().Single());
+    Assert.Equal(3, doc.ActiveObjects().Count);
   }
 
   [Theory]
@@ -199,6 +223,22 @@ public class KernelTests
     {
       File.Delete(path);
     }
+  }
+
+  [Fact]
+  public void BooleanOutputInvertsFromItsMenu()
+  {
+    var d = new ComponentDoc();
+    var compare = d.Add("{1D8B0E2C-E772-4fa9-B7F7-B158251B34B8}");
+    ComponentDoc.Set(compare.Params.Input[0], new GH_StructurePath(new GH_Path(0)));
+    ComponentDoc.Set(compare.Params.Input[1], new GH_String("{*}"));
+    d.Solve();
+    Assert.Equal(new[] { true }, ComponentDoc.Out<bool>(compare, 0));
+    var menu = new System.Windows.Forms.ToolStripDropDown();
+    compare.Params.Output[0].AppendMenuItems(menu);
+    menu.Items.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == "Invert").PerformClick();
+    d.Solve();
+    Assert.Equal(new[] { false }, ComponentDoc.Out<bool>(compare, 0));
   }
 
   // Core objects of the editor: culture names, the Geometry Cache, the Bar Graph.
@@ -432,6 +472,15 @@ public class ReadFileTests
   {
     var read = ReadThreeLines(new ComponentDoc(), false, out _);
     Assert.Equal(new[] { Text }, ComponentDoc.Out<string>(read, 0));
+  }
+
+  [Fact]
+  public void ReadFileNotYetSolvedIsWrittenWithTheDefaultParser()
+  {
+    // As when it is placed while the solver is off: its parser code is written all the same.
+    var archive = new GH_LooseChunk("ReadFile");
+    Assert.True(new GH_ReadFileComponent().Write(archive));
+    Assert.Equal("Return line", archive.FindChunk("UserCode").GetString("Line", 1));
   }
 
   [Fact]

@@ -325,7 +325,7 @@ namespace Grasshopper.Kernel.Components
           Message = "Total File";
       }
     }
-    private GH_ParserCode ParserCode { get; set; }
+    private GH_ParserCode ParserCode { get; set; } = GH_ParserCode.CreateDefaultCode();
     public GH_LineParser Parser { get; set; }
     #endregion
 
@@ -383,7 +383,7 @@ namespace Grasshopper.Kernel.Components
       }
 
       //Attempt to instantiate the compiled type.
-      if (results.CompiledAssembly == null)
+      if (results.Errors.HasErrors || results.CompiledAssembly == null)
         return null;
 
       var parserType = typeof(GH_LineParser);
