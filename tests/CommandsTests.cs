@@ -132,6 +132,32 @@ public class CommandsTests
     Assert.Contains("Minimum distance: 1", output);
   }
 
+  // Each point is measured to the closest of the picked objects; with none of them left, the points
+  // drop out of the statistics.
+  [Fact]
+  public void PointDeviationMeasuresEachPointToTheClosestObject()
+  {
+    var p1 = Doc.Objects.Add(new Point(new Point3d(2, 0, 1)), null);
+    var p2 = Doc.Objects.Add(new Point(new Point3d(5, 0, 9)), null);
+    var l1 = Doc.Objects.Add(new LineCurve(new Point3d(0, 0, 0), new Point3d(10, 0, 0)), null);
+    var l2 = Doc.Objects.Add(new LineCurve(new Point3d(0, 0, 10), new Point3d(10, 0, 10)), null);
+    Doc.Objects.UnselectAll();
+
+    var (ok, output) = RunScript($"-_PointDeviation {p1},{p2} {l1},{l2} Deviations GoodPoint=0.5 BadPoint=2 Ignore=20 _Enter _Enter");
+
+    Assert.True(ok, output);
+    Assert.Contains("Close point count: 2", output);
+    Assert.Contains("Maximum distance: 1", output);
+
+    dynamic command = Type.GetType("Commands.Commands.PointDeviationCommand, Commands").GetProperty("Instance").GetValue(null);
+    dynamic data = command.PointDeviationData(Doc);
+    Doc.Objects.Delete(l1, true);
+    Doc.Objects.Delete(l2, true);
+    data.Hairs.Clear();
+    data.TestPoints();
+    Assert.Equal(-1, data.Hairs[1].ObjInd);
+  }
+
   // Permanent hairs go to one layer per band; a second run in the same document finds those layers again.
   [Fact]
   public void PointDeviationPutsItsLinesOnItsBandLayersOnEveryRun()

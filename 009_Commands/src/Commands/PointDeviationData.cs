@@ -127,9 +127,8 @@ namespace Commands.Commands
           Vector3d tan = Vector3d.Unset;
           int dimension = -1;
           bool successfulEval = false;
-          // Hairs[i] is read for point i. GetClosestPoints appends one entry per point for each
-          // object in turn, so the first Points.Count entries belong to the first object that was
-          // found.
+          // Hairs[i] is read for point i. GetClosestPoints leaves one entry per point, on the
+          // closest of the objects, or with ObjInd -1 when no object was found.
           if (0 <= Hairs[i].ObjInd)
             successfulEval = EvaluateGeometry(out pt, out tan, out dimension, Doc.Objects.Find(Objects[Hairs[i].ObjInd]), Hairs[i].Ci, Hairs[i].S, Hairs[i].T, Points[i]);
 
@@ -546,6 +545,8 @@ namespace Commands.Commands
 
     void GetClosestPoints()
     {
+      foreach (var pt in Points)
+        Hairs.Add(new PointOnGeometry());
       for (var i = 0; i < Objects.Count; i++)
       {
         var rhobj = Doc.Objects.Find(Objects[i]);
@@ -595,6 +596,15 @@ namespace Commands.Commands
           }
         }
       }
+      // Each object appended one entry per point after the placeholders. Each point keeps the
+      // entry on the closest object.
+      for (var j = Points.Count; j < Hairs.Count; j++)
+      {
+        var k = j % Points.Count;
+        if (Hairs[k].ObjInd < 0 || Points[k].DistanceTo(Hairs[j].ClosestPoint) < Points[k].DistanceTo(Hairs[k].ClosestPoint))
+          Hairs[k] = Hairs[j];
+      }
+      Hairs.RemoveRange(Points.Count, Hairs.Count - Points.Count);
     }
 
     /// <summary>
