@@ -241,6 +241,28 @@ public class VectorTests
     Assert.Equal(new[] { "Grid polar extents cannot be less than 3." }, bad.RuntimeMessages(GH_RuntimeMessageLevel.Error));
   }
 
+  // Every cell of the hexagonal grid is a regular hexagon of the grid size; the ring's cells sit
+  // around the centre one, each sqrt(3) from it.
+  [Fact]
+  public void HexagonalGridCellsAreRegularHexagons()
+  {
+    var d = new ComponentDoc();
+    var hex = d.Add("{8CE6A747-6D36-4bd4-8AF0-9A1081DF417D}");
+    Set(hex.Params.Input[1], new GH_Integer(2));
+    d.Solve();
+
+    var cells = Out<Curve>(hex, 1);
+    Assert.Equal(7, cells.Length);
+    foreach (var cell in cells)
+    {
+      Assert.True(cell.TryGetPolyline(out Polyline pl));
+      for (int i = 0; i < 6; i++)
+        Near(1, pl[i].DistanceTo(pl[i + 1]));
+    }
+    var centres = Out<Plane>(hex, 2).Select(p => p.Origin).ToArray();
+    Assert.All(centres.Skip(1), c => Near(Math.Sqrt(3), c.DistanceTo(centres[0])));
+  }
+
   [Fact]
   public void DivisionComponentsDivideCurvesAndPlaceFrames()
   {

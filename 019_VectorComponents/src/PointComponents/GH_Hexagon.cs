@@ -23,44 +23,44 @@ namespace VectorComponents.PointComponents
     protected Point3d[] m_C = new Point3d[6];
 
     /// <summary>
-    /// Corners 0 to 2 all get angle 0 and corners 3 to 5 all get angle pi, so HorizontalHexagon
-    /// sets three coincident corners on each side of the center.
+    /// Corner i of HorizontalHexagon lies at angle i * pi / 3, so corners 0 and 3 lie on the X
+    /// axis on either side of the center.
     /// </summary>
     protected static double[] cos_pi = new double[6] {
       Math.Cos (0),
-      Math.Cos (0),
-      Math.Cos (0),
+      Math.Cos (Math.PI / 3),
+      Math.Cos (2 * Math.PI / 3),
       Math.Cos (Math.PI),
-      Math.Cos (Math.PI),
-      Math.Cos (Math.PI) };
+      Math.Cos (4 * Math.PI / 3),
+      Math.Cos (5 * Math.PI / 3) };
 
     protected static double[] sin_pi = new double[6] {  
       Math.Sin (0), 
-      Math.Sin (0), 
-      Math.Sin (0), 
+      Math.Sin (Math.PI / 3), 
+      Math.Sin (2 * Math.PI / 3), 
       Math.Sin (Math.PI), 
-      Math.Sin (Math.PI), 
-      Math.Sin (Math.PI) };
+      Math.Sin (4 * Math.PI / 3), 
+      Math.Sin (5 * Math.PI / 3) };
 
     /// <summary>
-    /// The same three-and-three pattern at 0.5 pi and 1.5 pi puts the VerticalHexagon corners above
-    /// and below the center.
+    /// The same steps turned by pi / 6 put the VerticalHexagon corners 1 and 4 at 0.5 pi and
+    /// 1.5 pi, above and below the center.
     /// </summary>
     protected static double[] cos_pi_05 = new double[6] {
+      Math.Cos (Math.PI / 6),
       Math.Cos (0.5 * Math.PI),
-      Math.Cos (0.5 * Math.PI),
-      Math.Cos (0.5 * Math.PI),
+      Math.Cos (5 * Math.PI / 6),
+      Math.Cos (7 * Math.PI / 6),
       Math.Cos (1.5 * Math.PI),
-      Math.Cos (1.5 * Math.PI),
-      Math.Cos (1.5 * Math.PI) };
+      Math.Cos (11 * Math.PI / 6) };
 
     protected static double[] sin_pi_05 = new double[6] {  
+      Math.Sin (Math.PI / 6), 
       Math.Sin (0.5 * Math.PI), 
-      Math.Sin (0.5 * Math.PI), 
-      Math.Sin (0.5 * Math.PI), 
+      Math.Sin (5 * Math.PI / 6), 
+      Math.Sin (7 * Math.PI / 6), 
       Math.Sin (1.5 * Math.PI), 
-      Math.Sin (1.5 * Math.PI), 
-      Math.Sin (1.5 * Math.PI) };
+      Math.Sin (11 * Math.PI / 6) };
 
     //Constructor
 
