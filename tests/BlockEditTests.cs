@@ -255,6 +255,21 @@ public class BlockEditTests
     Assert.False(Doc.Objects.Find(a.Id).IsLocked);
   }
 
+  // A block with no source archive has the linked option disabled: the dialog starts on the embedded
+  // option and, confirmed as it is, does not report editing a linked file.
+  [Fact]
+  public void LinkedAndEmbeddedDialogWithoutASourceFileStartsOnTheEmbeddedOption()
+  {
+    var (definition, _, _) = MakeBlock();
+    var formType = PlugIn.GetType().Assembly.GetType("BlockEdit.UI.EditLinkedAndEmbeddedForm");
+    var form = (Eto.Forms.Dialog<Result>)formType.GetConstructors(BindingFlags.Instance | BindingFlags.NonPublic).Single().Invoke(new object[] { Doc, definition });
+    var linked = (Eto.Forms.RadioButton)formType.GetProperty("RadioButtonLinked").GetValue(form);
+    Assert.False(linked.Enabled);
+    Assert.False(linked.Checked);
+    form.Close();
+    Assert.False((bool)formType.GetProperty("EditLinkedFile").GetValue(form));
+  }
+
   static object Invoke(string method, params object[] args)
   {
     return typeof(PlugIn).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(PlugIn, args);

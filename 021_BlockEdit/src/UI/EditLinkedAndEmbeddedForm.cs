@@ -80,7 +80,7 @@ namespace BlockEdit.UI
       RadioButtonLinked = new RadioButton
       {
         Text = Rhino.UI.LOC.STR("Launch another copy of Rhino to edit the linked file."),
-        Checked = !EditLinkedFile,
+        Checked = EditLinkedFile,
         Enabled = m_enable_linked
       };
       LableLinked = new Label { Text = m_linked_text ?? string.Empty };
@@ -89,7 +89,7 @@ namespace BlockEdit.UI
       RadioButtonEmbedded = new RadioButton(RadioButtonLinked)
       {
         Text = Rhino.UI.LOC.STR("Edit the embedded block definition."),
-        Checked = EditLinkedFile
+        Checked = !EditLinkedFile
       };
       LableUnlink = new Label { Text = Rhino.UI.LOC.STR("This will permanently unlink the block definition from the linked file.") };
 
