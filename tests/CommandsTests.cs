@@ -158,6 +158,21 @@ public class CommandsTests
     Assert.Equal(-1, data.Hairs[1].ObjInd);
   }
 
+  // Bands narrowed in the same run until no point is close enough leave no statistics of the wider ones.
+  [Fact]
+  public void PointDeviationCountsNoPointOnceTheBandsLeaveNoneClose()
+  {
+    var p1 = Doc.Objects.Add(new Point(new Point3d(2, 0, 1)), null);
+    var line = Doc.Objects.Add(new LineCurve(new Point3d(0, 0, 0), new Point3d(10, 0, 0)), null);
+    Doc.Objects.UnselectAll();
+
+    var (ok, output) = RunScript($"-_PointDeviation {p1} {line} Deviations GoodPoint=0.5 BadPoint=2 Ignore=10 GoodPoint=0.1 BadPoint=0.2 Ignore=0.5 _Enter _Enter");
+
+    Assert.True(ok, output);
+    Assert.Contains("Close point count: 0", output);
+    Assert.Contains("Average distance: 0", output);
+  }
+
   // Permanent hairs go to one layer per band; a second run in the same document finds those layers again.
   [Fact]
   public void PointDeviationPutsItsLinesOnItsBandLayersOnEveryRun()

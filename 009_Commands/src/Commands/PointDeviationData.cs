@@ -111,6 +111,10 @@ namespace Commands.Commands
     {
       MinDistance = 0;
       MaxDistance = 0;
+      PointCount = 0;
+      MeanDistance = 0.0;
+      MedianDistance = 0.0;
+      StandardDeviation = 0.0;
 
       if (0 == Hairs.Count)
       {
