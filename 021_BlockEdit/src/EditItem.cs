@@ -615,8 +615,9 @@ namespace BlockEdit
                 ShowMessageResult result = ShowMessageResult.Cancel;
                 if (null != idef && idef.UpdateType == InstanceDefinitionUpdateType.LinkedAndEmbedded)
                 {
-                    if (BlockEdit.UI.EditLinkedAndEmbeddedForm.ShowForm(null, doc, idef, out editEmbeddedBlock) != Rhino.Commands.Result.Success)
+                    if (BlockEdit.UI.EditLinkedAndEmbeddedForm.ShowForm(null, doc, idef, out bool editLinkedFile) != Rhino.Commands.Result.Success)
                         return false;
+                    editEmbeddedBlock = !editLinkedFile;
 
                     // True with editEmbeddedBlock set means the caller should edit the embedded
                     // copy in place instead of launching Rhino.
