@@ -147,6 +147,20 @@ public class KernelTests
   }
 
   [Fact]
+  public void LegacyGraftGivesNullItemsBranchesUnlessStripped()
+  {
+    var d = new ComponentDoc();
+    var graft = d.Add("{10A8674B-F4BB-4fdf-A56E-94DC606ECF33}");
+    var data = (Param_GenericObject)graft.Params.Input[0];
+    data.PersistentData.AppendRange(new IGH_Goo[] { new GH_Integer(1), null, new GH_Integer(2) }, new GH_Path(0));
+    d.Solve();
+    Assert.Equal(new[] { "{0;0}", "{0;1}", "{0;2}" }, Paths(graft.Params.Output[0]));
+    ComponentDoc.Set(graft.Params.Input[1], new GH_Boolean(true));
+    d.Solve();
+    Assert.Equal(new[] { "{0;0}", "{0;2}" }, Paths(graft.Params.Output[0]));
+  }
+
+  [Fact]
   public void UndoAndRedoOfAnEditResolveTheDocument()
   {
     var doc = BuildGraftFlatten(out var numbers, out var graft, out var flatten);
@@ -165,6 +179,16 @@ public class KernelTests
 
     Assert.True(doc.Redo());
     Assert.Equal(new[] { 7 }, Values(flatten.Params.Output[0]));
+  }
+
+  [Fact]
+  public void DocumentListsItsInactiveObjects()
+  {
+    var doc = BuildGraftFlatten(out var numbers, out var graft, out var flatten);
+    var group = new GH_Group();
+    doc.AddObject(group, false);
+    Assert.Same(group, doc.InactiveObjects().Single());
+    Assert.Equal(3, doc.ActiveObjects().Count);
   }
 
   [Theory]
@@ -201,6 +225,22 @@ public class KernelTests
     }
   }
 
+  [Fact]
+  public void BooleanOutputInvertsFromItsMenu()
+  {
+    var d = new ComponentDoc();
+    var compare = d.Add("{1D8B0E2C-E772-4fa9-B7F7-B158251B34B8}");
+    ComponentDoc.Set(compare.Params.Input[0], new GH_StructurePath(new GH_Path(0)));
+    ComponentDoc.Set(compare.Params.Input[1], new GH_String("{*}"));
+    d.Solve();
+    Assert.Equal(new[] { true }, ComponentDoc.Out<bool>(compare, 0));
+    var menu = new System.Windows.Forms.ToolStripDropDown();
+    compare.Params.Output[0].AppendMenuItems(menu);
+    menu.Items.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == "Invert").PerformClick();
+    d.Solve();
+    Assert.Equal(new[] { false }, ComponentDoc.Out<bool>(compare, 0));
+  }
+
   // Core objects of the editor: culture names, the Geometry Cache, the Bar Graph.
 
   [Fact]
@@ -220,6 +260,48 @@ public class KernelTests
     var names = culture.VolatileData.AllData(true).Select(g => ((GH_Culture)g).Value.Name).ToArray();
     Assert.Equal(new[] { "en-US", "de" }, names);
     Assert.Contains("Data conversion failed from Text to Culture", culture.RuntimeMessages(GH_RuntimeMessageLevel.Error));
+  }
+
+  // Expression text: the type table of an expression string, and the accessor rewrite.
+
+  class TypedExpression : Grasshopper.Kernel.Expressions.GH_ExpressionString
+  {
+    public TypedExpression(string text) : base(text) { }
+    public List<Grasshopper.Kernel.Expressions.GH_CharType> Types { get { return m_t; } }
+  }
+
+  [Fact]
+  public void ExpressionTextEndsQuotesAndReadsLongComplexAccessors()
+  {
+    // The code after a closing double quote is code again.
+    var typed = new TypedExpression("\"ab\"+c");
+    Assert.Equal(Grasshopper.Kernel.Expressions.GH_CharType.stringend, typed.Types[3]);
+    Assert.Equal(Grasshopper.Kernel.Expressions.GH_CharType.undefined, typed.Types[4]);
+
+    var parser = new Grasshopper.Kernel.Expressions.GH_ExpressionParser(true);
+    parser.AddVariable("c", new Complex(3, 4));
+    foreach (var (text, part) in new[] { ("c.real", 3.0), ("c.r", 3.0), ("c.imaginary", 4.0), ("c.imag", 4.0), ("c.i", 4.0) })
+      Assert.Equal(part, parser.Evaluate(Grasshopper.Kernel.Expressions.GH_ExpressionSyntaxWriter.RewriteForEvaluator(text))._Double);
+  }
+
+  [Fact]
+  public void NamesFindObjectsOfEitherMaskedTypeAndTwelveStaysInItsHalfOfTheDay()
+  {
+    // A named single-face Brep is found for the Surface-or-Brep and the any-object masks.
+    string name = "face_" + Guid.NewGuid().ToString("N");
+    var face = Brep.CreateFromCornerPoints(new Point3d(0, 0, 0), new Point3d(2, 0, 0), new Point3d(2, 3, 0), new Point3d(0, 3, 0), 0.001);
+    Guid id = Rhino.RhinoDoc.ActiveDoc.Objects.AddBrep(face, new Rhino.DocObjects.ObjectAttributes { Name = name });
+    GH_Surface surface = null;
+    Assert.True(GH_Convert.ToGHSurface(name, GH_Conversion.Both, ref surface));
+    Assert.Equal(id, surface.ReferenceID);
+    Assert.Equal(id, GH_Convert.FindRhinoObjectByNameAndType(name, Rhino.DocObjects.ObjectType.AnyObject)?.Id);
+
+    var time = new DateTime();
+    foreach (var (text, hour) in new[] { ("12:30 PM", 12), ("1:30 PM", 13), ("12:30 AM", 0), ("11:30 AM", 11) })
+    {
+      Assert.True(GH_Convert.StringToTime(text, ref time));
+      Assert.Equal((1, hour, 30), (time.Day, time.Hour, time.Minute));
+    }
   }
 
   [Fact]
@@ -390,6 +472,15 @@ public class ReadFileTests
   {
     var read = ReadThreeLines(new ComponentDoc(), false, out _);
     Assert.Equal(new[] { Text }, ComponentDoc.Out<string>(read, 0));
+  }
+
+  [Fact]
+  public void ReadFileNotYetSolvedIsWrittenWithTheDefaultParser()
+  {
+    // As when it is placed while the solver is off: its parser code is written all the same.
+    var archive = new GH_LooseChunk("ReadFile");
+    Assert.True(new GH_ReadFileComponent().Write(archive));
+    Assert.Equal("Return line", archive.FindChunk("UserCode").GetString("Line", 1));
   }
 
   [Fact]

@@ -329,6 +329,41 @@ public class MathTests
   }
 
   [Fact]
+  public void RecursiveReplaceStopsWhenTheReplacementHoldsTheFragment()
+  {
+    var replace = Solve("Sets/Text/Replace Text", new[] { "aaab", "a-b" }, new[] { "ab", "a" }, new[] { "b", "aa" });
+    ((dynamic)replace).RecursiveReplace = true;
+    replace.ExpireSolution(false);
+    replace.OnPingDocument().NewSolution(false);
+    // "aa" brings back every "a" it replaces, so one pass runs.
+    Assert.Equal(new object[] { "b", "aa-b" }, Out(replace, 0));
+  }
+
+  [Fact]
+  public void MatchTextIgnoringCaseKeepsRegexEscapeClasses()
+  {
+    var match = Solve("Sets/Text/Match Text", new[] { "Abc 123", "abc" }, null, @"^\w+\s\d+$", false);
+    Assert.Equal(new object[] { true, false }, Out(match, 0));
+  }
+
+  [Fact]
+  public void VariableExpressionEvaluatesTheExpressionAnUndoReadsBack()
+  {
+    var expression = Solve("Maths/Script/Variable Expression", 3.0, 4.0);
+    ((dynamic)expression).Expression = "a+b";
+    expression.ExpireSolution(false);
+    expression.OnPingDocument().NewSolution(false);
+    expression.RecordUndoEvent("Expression");
+    ((dynamic)expression).Expression = "a*b";
+    expression.ExpireSolution(false);
+    expression.OnPingDocument().NewSolution(false);
+    Assert.Equal(new[] { 12.0 }, Out(expression, 0).Select(Convert.ToDouble));
+
+    Assert.True(expression.OnPingDocument().Undo());
+    Assert.Equal(new[] { 7.0 }, Out(expression, 0).Select(Convert.ToDouble));
+  }
+
+  [Fact]
   public void TextFragmentCopiesAndRejectsAStartPastTheEnd()
   {
     var fragment = Solve("Sets/Text/Text Fragment", "grasshopper", new[] { 5, 0, 20 }, 3);

@@ -634,9 +634,9 @@ namespace Grasshopper.Kernel
       {
         foreach (var obj in objs)
         {
-          // The type check is a bitwise containment test, so a mask such as Surface | Brep only
-          // matches objects whose flags include both bits.
-          if ((obj.ObjectType & type) == type)
+          // The type check is a bitwise overlap test, so a mask such as Surface | Brep matches
+          // objects of either type.
+          if ((obj.ObjectType & type) != 0)
           {
             return obj;
           }
@@ -660,7 +660,7 @@ namespace Grasshopper.Kernel
             {
               foreach (var obj in objs)
               {
-                if ((obj.ObjectType & type) == type)
+                if ((obj.ObjectType & type) != 0)
                 {
                   return obj;
                 }
@@ -2778,8 +2778,7 @@ namespace Grasshopper.Kernel
       string str = null;
       if (ToString_Primary(data, ref str))
       {
-        // The mask needs both bits, so only objects whose type flags include Surface and Brep will
-        // match.
+        // The mask takes objects of either type, Surface or Brep.
         RhinoObject rhObj = FindRhinoObjectByNameAndType(str, ObjectType.Surface | ObjectType.Brep);
         if (rhObj != null)
         {
@@ -7266,6 +7265,7 @@ namespace Grasshopper.Kernel
 
         // Check if time is munged with PM/pm/AM/am.
         bool pm = ContainsPostMeridiemTag(text);
+        bool am = ContainsAnteMeridiemTag(text);
         // Removing "AM" also deletes those letters inside words such as "DAY", but a tag is
         // counted only when it stands alone.
         text = text.ToUpperInvariant().Replace("PM", string.Empty);
@@ -7310,12 +7310,15 @@ namespace Grasshopper.Kernel
           if (!int.TryParse(pieces[2].Trim(), out second)) return false;
         }
 
-        // Adding 12 also applies to "12 PM", which gives hour 24, still within range.
-        if (pm && (hour <= 12))
+        // "12 PM" is noon, so only the hours before it get 12 added.
+        if (pm && (hour < 12))
         {
           // Add 12 hours to the hour count.
           hour += 12;
         }
+        // "12 AM" is midnight.
+        if (am && (hour == 12))
+          hour = 0;
 
         if (hour < 0) return false;
         // The upper bounds are inclusive: hour 24, minute 60 and second 60 are accepted, and the
