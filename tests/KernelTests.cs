@@ -302,6 +302,9 @@ public class KernelTests
       Assert.True(GH_Convert.StringToTime(text, ref time));
       Assert.Equal((1, hour, 30), (time.Day, time.Hour, time.Minute));
     }
+    // A fraction of a second in a printed date leaves the time in it, to the whole second.
+    Assert.True(GH_Convert.StringToDate("Thursday, August 19th 2010 (11:04:23.97)", ref time));
+    Assert.Equal(new DateTime(2010, 8, 19, 11, 4, 23), time);
   }
 
   [Fact]

@@ -7258,8 +7258,8 @@ namespace Grasshopper.Kernel
 
         // Rewrite cross-culture delimiters to native ones.
         text = text.Replace(";", ":");
-        // "." and "," are treated as separators, so "11:04:23.97" splits into four pieces and is
-        // then rejected.
+        // "." and "," are treated as separators, so "11:04:23.97" splits into four pieces, the
+        // last of which holds the fraction of a second.
         text = text.Replace(".", ":");
         text = text.Replace(",", ":");
 
@@ -7284,16 +7284,17 @@ namespace Grasshopper.Kernel
             days = 0;
         }
 
-        // Split the string in three parts.
-        // These parts should theoretically contain the hours, minutes and seconds.
+        // Split the string in up to four parts.
+        // These parts should theoretically contain the hours, minutes, seconds and fraction.
         string[] pieces = text.Split(new[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
         if (pieces == null) return false;
         if (pieces.Length == 0) return false;
-        if (pieces.Length > 3) return false;
+        if (pieces.Length > 4) return false;
 
         int hour = 0;
         int minute = 0;
         int second = 0;
+        int fraction = 0;
 
         if (pieces.Length > 0)
         {
@@ -7308,6 +7309,12 @@ namespace Grasshopper.Kernel
         if (pieces.Length > 2)
         {
           if (!int.TryParse(pieces[2].Trim(), out second)) return false;
+        }
+
+        // A pure time holds whole seconds, so the fraction is read but not kept.
+        if (pieces.Length > 3)
+        {
+          if (!int.TryParse(pieces[3].Trim(), out fraction)) return false;
         }
 
         // "12 PM" is noon, so only the hours before it get 12 added.
